@@ -1,0 +1,9 @@
+namespace Battle
+{
+	public enum AppearActionType
+	{
+		Stand,
+		Rush,
+		Appear
+	}
+}

@@ -1,0 +1,34 @@
+using Core;
+using Battle.Buff;
+namespace Battle.Buff
+{
+    /// <summary>
+    /// Magic defence modifier with both a percentage part and a flat part.
+    /// </summary>
+    public class MdefBuffData : PropertyBuffData
+    {
+        public MdefBuffData() : base() { }
+        protected override void ProcessPercentageValue(BaseBuff buff, float delTatime)
+        {
+            buff.buffController.MdefPercentage += percentageValue;
+        }
+        protected override void ProcessAddValue(BaseBuff buff, float delTatime)
+        {
+            buff.buffController.MdefAdd += addValue;
+        }
+        public override void ResolveData(BaseBuff buff)
+        {
+            base.ResolveData(buff);
+            // A positive value in either field shows the raise icon. Zero or negative values show
+            // the reduce icon.
+            if (percentageValue > 0 || addValue > 0)
+            {
+                buffIconPath = "Buff_Magic_defense";
+            }
+            else
+            {
+                buffIconPath = "Buff_Magic_defense_reduce";
+            }
+        }
+    }
+}

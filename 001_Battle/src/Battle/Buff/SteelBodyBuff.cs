@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Battle.Buff
+{
+    /// <summary>
+    /// Steel-body buff; the flag is reapplied each processed tick.
+    /// </summary>
+    public class SteelBodyBuff : BaseBuff
+    {
+
+        public override bool ProcessBuff(float deltaTime)
+        {
+            if (base.ProcessBuff(deltaTime))
+            {
+                // Reasserted every tick so the state lasts as long as the buff.
+                buffController.isSteelBody = true;
+                return true;
+            }
+            return false;
+        }
+        protected override BaseBuffData CreateBuffData()
+        {
+            return new SteelBodyBuffData();
+        }
+    }
+}

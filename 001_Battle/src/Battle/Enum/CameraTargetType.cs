@@ -1,0 +1,7 @@
+namespace Battle.Enum
+{
+    public enum CameraTargetType
+    {
+        Owner, Target
+    }
+}

@@ -1,0 +1,7 @@
+namespace Battle.Enum
+{
+    public enum Sizes
+    {
+        None , Small , Medium , High , Custom
+    }
+}

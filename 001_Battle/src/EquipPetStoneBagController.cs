@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using DB;
+using LitJson;
+using UFramework.UI;
+using UnityEngine;
+using M;
+using M.DBTable;
+using M.Common;
+
+/// <summary>
+/// Hides the table when the list is empty; in that case dataList keeps its earlier contents.
+/// </summary>
+public class EquipPetStoneBagController : EquipStoneBagController
+{
+    public override void SetData(List<User_gem> list)
+    {
+        if (list.Count == 0)
+        {
+            tbView.gameObject.SetActive(false);
+        }
+        else
+        {
+            tbView.gameObject.SetActive(true);
+            dataList = list;
+            Reload();
+        }
+    }
+}

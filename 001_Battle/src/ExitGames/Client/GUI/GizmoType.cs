@@ -1,0 +1,9 @@
+namespace ExitGames.Client.GUI
+{
+	public enum GizmoType{
+		WireSphere,
+		Sphere,
+		WireCube,
+		Cube
+	}
+}

@@ -1,0 +1,9 @@
+using ShareSDKCSharp;
+using UnityEngine;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class InitShareSDK : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+namespace LayerM
+{
+    public class LayerVo
+    {
+        /// <summary>
+        /// Layer category chosen for the role's sprites.
+        /// </summary>
+        public LayerData role;
+        public LayerBloodUi bloodUi;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+ /// <summary>
+ /// Hp snapshot and a done flag for rage passives.
+ /// </summary>
+ public class RageData
+{
+	public float currentHp;
+	public bool Isimplement;
+}

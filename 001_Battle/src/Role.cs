@@ -1,0 +1,6 @@
+/// <summary>
+/// Plain concrete subclass of RoleBase with no extra behaviour.
+/// </summary>
+public class Role : RoleBase
+{
+}

@@ -1,0 +1,5 @@
+public enum RoleAppearPos
+{
+	Left=0,
+	Middle=1
+}

@@ -1,0 +1,6 @@
+public enum SkillNamePos
+{
+    None=0,
+    Up=1,
+    Down=2,
+}

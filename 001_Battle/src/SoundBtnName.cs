@@ -1,0 +1,5 @@
+public enum SoundBtnName
+{
+	//按钮类型：音效名称
+	Click = 0, Disable,
+}

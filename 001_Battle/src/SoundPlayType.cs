@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum SoundPlayType
+{
+	Awake = 0, 
+	OnEnable , 
+	OnDisable ,
+}

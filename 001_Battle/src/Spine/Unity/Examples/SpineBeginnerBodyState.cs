@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Spine.Unity.Examples
+{
+    public enum SpineBeginnerBodyState
+    {
+        Idle = 0,
+        Running = 1,
+        Jumping = 2
+    }
+}

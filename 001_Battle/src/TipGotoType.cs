@@ -1,0 +1,5 @@
+public enum TipGotoType
+{
+    GulfTreasure, //海湾宝藏
+    Flower999, //999玫瑰
+}

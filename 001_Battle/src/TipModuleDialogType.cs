@@ -1,0 +1,5 @@
+public enum TipModuleDialogType
+{
+    LEFTDOWN,//左下
+    UP,//上
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TipSuperEquipEvoFailVo {
+	public int aid;
+    public string itemback;
+	public TipSuperEquipEvoFailVo () {
+
+	}
+}

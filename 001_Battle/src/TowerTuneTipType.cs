@@ -1,0 +1,7 @@
+public enum TowerTuneTipType
+{
+	None,
+	Sneak,
+	Energy,
+	Wave,
+}

@@ -1,0 +1,5 @@
+public enum TypeLayout
+{
+    Horizontal,
+    Vertical
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+namespace M
+{
+	public abstract class BaseISingleton<T> : MonoBehaviour where T : MonoBehaviour
+	{
+		public static bool IsValid()
+		{
+			return instance != null;
+		}
+
+		protected static T instance = null;
+
+		
+
+		/// <summary>
+		/// The first instance wins. Later ones destroy their GameObject and return false so
+		/// subclass Awake stops.
+		/// </summary>
+		protected bool CheckInstance()
+		{
+			if (instance == null)
+			{
+				instance = this as T;
+				return true;
+			}
+			else
+            {		
+            	if (this != instance)
+				{
+					Destroy(this.gameObject);
+				}          			
+                return false;
+			}
+		}
+
+
+		protected virtual void Awake()
+		{
+			CheckInstance();
+		}
+
+		/// <summary>
+		/// Clearing the reference lets IsValid report false, so the next access creates a fresh
+		/// instance.
+		/// </summary>
+		protected virtual void OnDestroy()
+		{
+			if (this == instance)
+			{
+				instance = null;
+			}
+		}
+		
+		
+	}
+	
+	
+}

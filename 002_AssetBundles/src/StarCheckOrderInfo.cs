@@ -1,0 +1,11 @@
+public class StarCheckOrderInfo
+{
+
+    public string cporderid = string.Empty;
+    public string status;
+
+    public StarCheckOrderInfo()
+    {
+    }
+
+}

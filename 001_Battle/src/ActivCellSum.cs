@@ -1,3 +1,4 @@
+using GM;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

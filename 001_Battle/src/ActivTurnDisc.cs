@@ -11,7 +11,7 @@ using M.Common;
 ///<summary>
 ///转盘抽奖活动
 ///</summary>
-public class ActivTurnDisc: UIViewController<ActivTurnDiscVo>
+public class ActivTurnDisc: UIViewController<ActivTurnDiscVoNew>
 {
     [SerializeField] Text txtTime;
     [SerializeField] TextMeshProUGUI txtRefresh;
@@ -106,7 +106,7 @@ public class ActivTurnDisc: UIViewController<ActivTurnDiscVo>
         });
     }
     #region 刷新工作
-    public void SetData(ActivTurnDiscVo _vo)
+    public void SetData(ActivTurnDiscVoNew _vo)
     {
         Data = _vo;
         bp = Data.bp;

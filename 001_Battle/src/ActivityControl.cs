@@ -1,3 +1,4 @@
+using GM;
 using UnityEngine.EventSystems;
 /// <summary>
 /// Event tab button. Hides itself when its event data is missing or when isCloseOther reports the

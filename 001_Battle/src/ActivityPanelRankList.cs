@@ -1,3 +1,4 @@
+using GM;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

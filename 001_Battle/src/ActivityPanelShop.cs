@@ -1,3 +1,4 @@
+using GM;
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using RandomBerry.NineSliceSystem;
 using System.Linq;
 using UnityEngine.Events;
-using VersionEnum;
+using static VersionEnum;
 using DragonBones;
 
 /// <summary>
@@ -347,7 +347,7 @@ public class ActivityYYController : DataListController<Base_plan>
             case 13:
                 if (VersionInit.Instance.versionVo.activityYYType == ActivityYYType.Type1)
                 {
-                    ActivTurnDiscVo vo = new ActivTurnDiscVo();
+                    ActivTurnDiscVoNew vo = new ActivTurnDiscVoNew();
                     vo.bp = obj;
                     vo.callBack = () =>
                     {
@@ -363,7 +363,7 @@ public class ActivityYYController : DataListController<Base_plan>
                         GameObject atdObj = LoadManager.GetBundleAsset<GameObject>("town/ui", "ActivTurnDisc");
                         if (atdObj != null)
                         {
-                            ActivTurnDiscVo vo = new ActivTurnDiscVo();
+                            ActivTurnDiscVoNew vo = new ActivTurnDiscVoNew();
                             vo.bp = obj;
                             vo.callBack = () =>
                             {

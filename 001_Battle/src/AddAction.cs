@@ -18,7 +18,7 @@ public class AddAction
         {
             // The price row is looked up by the next purchase number, so each buy in a day can
             // cost more than the last.
-            Base_cost_get data = M.DB.DBManager.I.DBH.SelectFirstDB<Base_cost_get>("base_cost_get", "type=1 and num=" + (DataPort.user.data.numAddAction + 1).ToString(), string.Empty);
+            Base_cost_get data = DB.DBManager.I.DBH.SelectFirstDB<Base_cost_get>("base_cost_get", "type=1 and num=" + (DataPort.user.data.numAddAction + 1).ToString(), string.Empty);
              cost =  data.cost;
             content = GetContent(data.cost,data.get,vip,num);
             DataPort.tip.ViewAnswer(content, OnEnter);
@@ -51,7 +51,7 @@ public class AddAction
     {
         // The reward is read again by purchase count, which assumes the count has not changed
         // since the dialog opened.
-        Base_cost_get data = M.DB.DBManager.I.DBH.SelectFirstDB<Base_cost_get>("base_cost_get", "type=1 and num=" + (DataPort.user.data.numAddAction + 1).ToString(), string.Empty);
+        Base_cost_get data = DB.DBManager.I.DBH.SelectFirstDB<Base_cost_get>("base_cost_get", "type=1 and num=" + (DataPort.user.data.numAddAction + 1).ToString(), string.Empty);
         DataPort.tip.ViewAwardList("action:" + data.get);
     }
 

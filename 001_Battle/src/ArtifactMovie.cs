@@ -1,3 +1,4 @@
+using GM;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -144,30 +144,3 @@ public class BtnFuncCell : MonoBehaviour
 
 }
 
-/// <summary>
-/// The order of these members sets their integer values, which are used for table lookups and icon
-/// indexes.
-/// </summary>
-public enum BtnFuncCellType
-{
-	z召唤,
-	foot_transport,
-	foot_trade,
-	foot_recruit,
-	foot_messgage,
-	foot_set,
-
-	我要飞升_,
-	礼包兑换_,
-	遗忘神殿_,
-
-	nav_map,
-	nav_pmap,
-	nav_store,
-	nav_build,
-	nav_creed,
-	nav_battle,
-	wipe_bag,
-	name_999_角色,
-	foot_Set,
-}

@@ -1,6 +1,6 @@
 using UnityEngine;
 using M;
-using M.DB;
+using DB;
 using UnityEngine.UI;
 
 public class Cell_ActivDig : MonoBehaviour, IGuildPlay_Cell, ICellSort

@@ -114,7 +114,7 @@ public class Cell_CopyInfoItem : MonoBehaviour {
 				// Only the first enemy flagged as boss gets the icon; setting i to Count ends the
 				// loop.
 				for (int i = 0; i < listIcoStrEnemy.Count; i++) {
-					Base_enemy iicoBase = M.DB.DBManager.I.DBH.SelectFirstDB<Base_enemy> ("base_enemy", "id=" + listIcoStrEnemy [i].eid, "");
+					Base_enemy iicoBase = DB.DBManager.I.DBH.SelectFirstDB<Base_enemy> ("base_enemy", "id=" + listIcoStrEnemy [i].eid, "");
 					if (listIcoStrEnemy [i].boss) {
 						if(cellBossIco == null) {
 							cellBossIco = CommonCell.Create(bossIcon, iicoBase);

@@ -1,4 +1,4 @@
-using VelvaRaSDK;
+using static VelvaRaSDK;
 using M;
 using M.Common;
 using UnityEngine;

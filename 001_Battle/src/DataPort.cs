@@ -87,6 +87,7 @@ public class DataPort
     public static Port_TitleRecevie titleRecevie = new Port_TitleRecevie();
     public static Port_Loader loader = new Port_Loader();
     public static Port_RedMessage redMessage = new Port_RedMessage();
+    public static RedMessage.Port_RedMessageV2 redV2 = new RedMessage.Port_RedMessageV2();
 
     public static Port_gem gem = new Port_gem();
     public static Port_guideStrengthen guideStrengthen = new Port_guideStrengthen();

@@ -1,3 +1,4 @@
+using GM;
 using DB;
 using M;
 using M.Common;

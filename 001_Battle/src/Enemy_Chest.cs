@@ -1,9 +1,8 @@
-using M.Battle.Enum;
+using Battle.Enum;
 using M.Foundation.Services;
 using DG.Tweening;
 using M;
 using M.Effect;
-using M.Util;
 using UnityEngine;
 using System.Collections.Generic;
 

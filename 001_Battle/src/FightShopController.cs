@@ -1,5 +1,4 @@
 using UnityEngine;
-using M.DB;
 using System;
 using System.Collections.Generic;
 using TMPro;

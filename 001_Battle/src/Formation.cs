@@ -6,7 +6,6 @@ using LitJson;
 using UnityEngine.UI;
 using DG.Tweening;
 using WX;
-using Language = I18N.Language;
 using DarkTonic.MasterAudio;
 
 /// <summary>

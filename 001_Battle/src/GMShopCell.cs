@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using M.DB;
 
 public class GMShopCellVo
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using M.DB;
 
 /// <summary>
 /// openGM is read through ShowGMPage; Reset puts it back to 0.

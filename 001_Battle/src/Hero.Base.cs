@@ -1,10 +1,8 @@
 using UnityEngine;
-using M.Battle.Enum;
 using M.Foundation.Services;
 using DG.Tweening;
 using M;
 using M.Effect;
-using M.Util;
 using System.Collections.Generic;
 using System;
 using M.Common;

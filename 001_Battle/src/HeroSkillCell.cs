@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using GameCommon;
+using static GameCommon;
 using DB;
 using TMPro;
 /// <summary>

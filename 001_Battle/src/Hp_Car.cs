@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using M;
-using M.Battle.Enum;
 
 /// <summary>
 /// Healing cart enemy whose AI chooses an action by horizontal distance to the target: 12 or more

@@ -1,5 +1,5 @@
 using DarkTonic.MasterAudio;
-using DataPort;
+using static DataPort;
 using midetec;
 using Server;
 using DORVILIO.Walk;

@@ -1,3 +1,4 @@
+using GM;
 using CorporationFarmV2.JumpUI;
 using LitJson;
 using System;

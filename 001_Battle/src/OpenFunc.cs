@@ -1,3 +1,4 @@
+using GM;
 using DB;
 using DG.Tweening;
 using LitJson;

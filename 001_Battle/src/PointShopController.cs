@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using M.DB;
+using DB;
 using UnityEngine.UI;
 using System;
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using M.DB;
 
 /// <summary>
 /// Row wrapper holding one base_point_shop record.

@@ -1,3 +1,4 @@
+using GM;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using GM;
 using System.Collections.Generic;
 using DB;
 using M;

@@ -1,3 +1,4 @@
+using GM;
 using SimpleSQL;
 using System.Collections.Generic;
 using UnityEngine;

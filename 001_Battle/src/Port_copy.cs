@@ -173,7 +173,7 @@ public class Port_copy
 		return false;
 	}
 
-	public bool isOpenChapterID(int cid, int copyType = (int) CopyType.scenario)
+	public bool isOpenChapterID(int cid, int copyType = 1)
 	{
 		for (int i = 0; i < queue.Count; i++)
 		{
@@ -188,7 +188,7 @@ public class Port_copy
 	}
 
 	///副本是否通关
-	public bool isPassChapterID(int chapter, int copyType = (int) CopyType.scenario)
+	public bool isPassChapterID(int chapter, int copyType = 1)
 	{
 		// A chapter counts as cleared when the player holds at least as many entries as the table
 		// has stages and none of them has isPass 0.

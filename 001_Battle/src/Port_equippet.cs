@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DB;
 using LitJson;
-using Utility;
 using M;
 using Module.Log;
 using AlnoViaLib.ConvertMethods;

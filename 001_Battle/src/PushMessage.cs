@@ -1,5 +1,5 @@
 using com.pelsalio.starutil;
-using VelvaRaSDK;
+using static VelvaRaSDK;
 using UnityEngine;
 
 public class PushMessage : MonoBehaviour

@@ -1,10 +1,10 @@
+using GM;
 using DB;
 using LitJson;
 using M;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using VersionEnum = GameVersionDef.VersionEnum;
 
 #pragma warning disable 169
 

@@ -31,7 +31,7 @@ public class RideFantastyController : UIViewController<Base_ride_group>
 	{
 		switch (VersionInit.Instance.versionVo.rideType)
 		{
-			case GameVersionDef.VersionEnum.RideType.Stone:
+			case VersionEnum.RideType.Stone:
 				foreach (var btn in obj_btn)
 				{
 					if (btn != null)
@@ -41,7 +41,7 @@ public class RideFantastyController : UIViewController<Base_ride_group>
 				}
 
 				break;
-			case GameVersionDef.VersionEnum.RideType.Advance:
+			case VersionEnum.RideType.Advance:
 				foreach (var btn in obj_btn)
 				{
 					btn.SetActive(true);
@@ -63,7 +63,7 @@ public class RideFantastyController : UIViewController<Base_ride_group>
 		List<Base_ride> bRides = Data.Rides;
 		switch (VersionInit.Instance.versionVo.rideType)
 		{
-			case GameVersionDef.VersionEnum.RideType.Stone:
+			case VersionEnum.RideType.Stone:
 				for (int i = 0; i < rideCell.Length; i++)
 				{
 					// Stone mode always fills three cells, so the group needs at least three rides
@@ -80,7 +80,7 @@ public class RideFantastyController : UIViewController<Base_ride_group>
 				}
 
 				break;
-			case GameVersionDef.VersionEnum.RideType.Advance:
+			case VersionEnum.RideType.Advance:
 				// Integer division: 7 rides give totalPage 2. Because OnClickChangePage accepts
 				// totalPage, a group of exactly 6 can reach a third page that shows no cells.
 				totalPage = bRides.Count / 3;

@@ -1,3 +1,4 @@
+using GM;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.ootii.Physics;
-using Config;
+using static Config;
 using DG.Tweening;
 using LayerM;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Battle.Buffs;
 using Battle.Buffs.BuffEffects;
 using Battle.Enum;
 using Battle.MyAnimations;
-using Effect;
 using GameUI.CommonTips;
 using HotfixCSharp.Spine.Unity;
 using Hotfix_UI;

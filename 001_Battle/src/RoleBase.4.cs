@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using M.UI;
-using M.Common.Util;
 using M.Effect;
 using Battle;
 using Spine.Unity;

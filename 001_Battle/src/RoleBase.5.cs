@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using UnityEngine.SceneManagement;
-using M.Common.Util;
+using M.Common;
 using Battle;
 using DG.Tweening;
 using System.Linq;

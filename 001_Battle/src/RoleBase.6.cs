@@ -8,7 +8,7 @@ using M;
 using M.Effect;
 using Space = Battle.Enum.Space;
 
-public partial class RoleBase : BattleStageObject, Battle.IAIRole, IUIRole, Battle.IOnTriggerTest
+public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnTriggerTest
 {
     #region ISTestParticleEffect()
 

@@ -4,26 +4,25 @@ using Common;
 using System;
 using Battle;
 using System.Linq;
-using M.Common.Util;
 using M.Common.Log;
 using DG.Tweening;
 using Pathfinding;
 using M.Data;
 using M.Common;
-using M.Common.Effect;
+using Battle.Effect;
 using DG.Tweening.Core;
 
 public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerTest{
 
 	#region 重写 BattleStageObject 方法
-	public override bool ISTestFixedMirror(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, SMBehaviour.Common.StateTestFixedMirror stateTest)
+	public override bool ISTestFixedMirror(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, Battle.SMBehaviour.Common.StateTestFixedMirror stateTest)
 	{
 		if (FightTesting.UseFixedMirror == false) {
 			return true;
 		}
 		float stateLength = stateTest.StateInfoLength(animator, stateInfo);
 		for (int i = 0; i < stateTest.CurrentData.Length; i++) {
-			SMBehaviour.Common.StateTestFixedMirrorInfo info = stateTest.CurrentData[i];
+			Battle.SMBehaviour.Common.StateTestFixedMirrorInfo info = stateTest.CurrentData[i];
 			if(info.casted == false && stateLength >= info.activeTimeBegin && stateLength < info.activeTimeEnd) {
 				// While this object holds the fixed mirror and it has not finished, casted stays
 				// false, so the entry is tried again on the next test.
@@ -114,12 +113,12 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 		return true;
 	}
 	
-	public override bool ISTestFixedMirrorExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, SMBehaviour.Common.StateTestFixedMirror stateTest)
+	public override bool ISTestFixedMirrorExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, Battle.SMBehaviour.Common.StateTestFixedMirror stateTest)
 	{
 		if (FightTesting.UseFixedMirrorExit == false) {
 			return true;
 		}
-		SMBehaviour.Common.StateTestFixedMirrorInfo[] datas = stateTest.CurrentData;
+		Battle.SMBehaviour.Common.StateTestFixedMirrorInfo[] datas = stateTest.CurrentData;
 		for(int i=0; i<datas.Length; i++) {
 			// Only entries that started but were never ended still hold the slow motion, so only
 			// they are reset when the state is left.
@@ -135,7 +134,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 		return true;
 	}
 
-	public override bool ISTestStatePropertyEvent(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, SMBehaviour.Common.StateTestPropertyEvent stateTest)
+	public override bool ISTestStatePropertyEvent(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, Battle.SMBehaviour.Common.StateTestPropertyEvent stateTest)
 	{
 		if (FightTesting.UseStatePropertyEvent == false) {
 			return true;
@@ -183,7 +182,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 	/// <summary>
 	/// Leaving the state restores the default skill properties, whichever entries fired.
 	/// </summary>
-	public override bool ISTestStatePropertyEventExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, SMBehaviour.Common.StateTestPropertyEvent stateTest)
+	public override bool ISTestStatePropertyEventExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, Battle.SMBehaviour.Common.StateTestPropertyEvent stateTest)
 	{
 		skillArmor = false;
 		skillInvincible = false;

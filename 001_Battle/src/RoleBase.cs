@@ -12,7 +12,6 @@ using UnityEngine;
 using M.Common.UI;
 using M.Common.DataMode;
 using UnityStandardAssets._2D;
-using M.Common.Util;
 using Spine.Unity;
 using pb;
 using DG.Tweening;

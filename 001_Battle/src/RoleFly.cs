@@ -7,10 +7,8 @@ using M.Props;
 using M.Battle;
 using M.Battle.Config;
 using M.Material;
-using M.Config;
 using M.SpineEffect;
 using M.Effect;
-using M.Common.Util;
 
 using com.ootii.Messages;
 using com.ootii.Cameras;

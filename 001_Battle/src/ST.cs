@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using VelvaRaSDK;
+using static VelvaRaSDK;
 using LitJson;
 using Server;
 using UniRx;

@@ -6,7 +6,7 @@ using DB;
 using System;
 using M;
 using SimpleSQL;
-using Role;
+using static Role;
 using UI.Jiyiyuan;
 using LitJson;
 using Server;

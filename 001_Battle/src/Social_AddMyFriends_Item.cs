@@ -1,5 +1,5 @@
 using M;
-using SocialBLL;
+using static SocialBLL;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using LitJson;
 
 using M;
-using SocialBLL;
+using static SocialBLL;
 using UnityEngine;
 using UnityEngine.UI;
 using Server;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Battle;
 using Battle.Commom;
-using M.Common.Util;
 using com.ootii.Physics;
 using M.Effect;
 using Basis.FrameEngine;

@@ -1,3 +1,4 @@
+using GM;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

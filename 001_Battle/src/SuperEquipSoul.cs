@@ -1,3 +1,4 @@
+using GM;
 using DG.Tweening;
 using SimpleJSON;
 using System;

@@ -1,3 +1,4 @@
+using GM;
 using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;

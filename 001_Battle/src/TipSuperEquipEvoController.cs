@@ -1,3 +1,4 @@
+using GM;
 using UnityEngine;
 using TMPro;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using GM;
 using LitJson;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using SimpleSQL;
 using UnityEngine;
 using UnityEngine.UI;
-using Port_WorldBoss;
+using static Port_WorldBoss;
 using TMPro;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System;
-using SocialBLL;
+using static SocialBLL;
 using LitJson;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using SocialBLL;
+using static SocialBLL;
 using LitJson;
 
 /// <summary>

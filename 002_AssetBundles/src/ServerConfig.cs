@@ -2,7 +2,7 @@ public class ServerConfig
 {
     public static void InitData()
     {
-        string serverType = VersionInit.Instance.versionVo.serverType;
+        VersionEnum.ServerType serverType = VersionInit.Instance.versionVo.serverType;
         switch (serverType)
         {
             case VersionEnum.ServerType.hans_valbelio:
@@ -116,7 +116,7 @@ public class ServerConfig
     {
         get
         {
-            string serverType = VersionInit.Instance.versionVo.serverType;
+            VersionEnum.ServerType serverType = VersionInit.Instance.versionVo.serverType;
             if (serverType == VersionEnum.ServerType.hans_valbelio || serverType == VersionEnum.ServerType.hant || serverType == VersionEnum.ServerType.kor)
             {
                 return "http://www.publisher.example/agreement.html";
@@ -138,7 +138,7 @@ public class ServerConfig
     {
         get
         {
-            string serverType = VersionInit.Instance.versionVo.serverType;
+            VersionEnum.ServerType serverType = VersionInit.Instance.versionVo.serverType;
             if (serverType == VersionEnum.ServerType.hant || serverType == VersionEnum.ServerType.hans_valbelio)
             {
                 return "User2";

@@ -502,6 +502,31 @@ public class VersionEnum
         /// 12 繁体
         /// </summary>
         catHant,
+        hans_valbelio,
+        GM,
+        TEST,
+        Test,
+        DEV,
+        LAN,
+        IOS,
+        Review,
+        Verify,
+        Official,
+        Overseas,
+        Publish,
+        release,
+        PUMP_TW,
+        SERVER_KW,
+        cn_GKbenefit,
+        cn_X_LONG,
+        gameMela,
+        GLLZJ,
+        Torvavex,
+        VALREVAN,
+        MELNONIX,
+        TALRELIO,
+        GALDANIA,
+        英雄战斗,
 
     }
     #endregion

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using UnityEngine;
-using VersionEnum;
+using static VersionEnum;
 
 /// <summary>
 /// Editor-facing copy of the regional build settings, mirrored one-to-one with versionVo by

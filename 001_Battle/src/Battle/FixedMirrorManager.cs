@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace Battle
 {
     using M;
-    using M.Common.Util;
     using M.Effect;
     using System;
 

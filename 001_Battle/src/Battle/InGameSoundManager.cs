@@ -3,7 +3,6 @@ using Battle.Enum;
 using UnityEngine.SceneManagement;
 using M;
 using DarkTonic.MasterAudio;
-using M.Common.Util;
 
 namespace Battle
 {

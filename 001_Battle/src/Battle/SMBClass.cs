@@ -6,7 +6,6 @@ using M.Data;
 
 using SimpleSQL;
 using M;
-using M.Common.Util;
 
 /// <summary>
 /// Runtime record of one spawned prefab with its start and end times; -0.01 marks a time not yet

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Battle.Commom;
-using Effect;
+using Battle.Effect;
 using StageObjectAnimation;
 using Battle.Enum;
 using Battle;

@@ -38,7 +38,7 @@ namespace GetWayTo
         /// <summary>
         /// 表格视图数据源
         /// </summary>
-        List<GetWayTo.GetWayToVo> dataList;
+        List<GetWayToVo> dataList;
 
         /// <summary>
         /// 当前展开 活动开启中

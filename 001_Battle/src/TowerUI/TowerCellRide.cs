@@ -1,4 +1,4 @@
-using M.DB;
+using DB;
 using LitJson;
 using MasterServer;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MasterServer;
 using TowerUI;
 
-using M.DB;
 using System;
 using LitJson;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using M.DB;
 using TowerUI;
 using DarkTonic.MasterAudio;
 

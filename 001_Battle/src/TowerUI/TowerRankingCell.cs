@@ -1,4 +1,3 @@
-using M.DB;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

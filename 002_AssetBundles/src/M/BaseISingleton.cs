@@ -11,7 +11,20 @@ namespace M
 
 		protected static T instance = null;
 
-		
+		/// <summary>
+		/// The live instance; when there is none, a GameObject named after T is made to hold a new one.
+		/// </summary>
+		public static T I
+		{
+			get
+			{
+				if (instance == null)
+				{
+					instance = new GameObject(typeof(T).Name).AddComponent<T>();
+				}
+				return instance;
+			}
+		}
 
 		/// <summary>
 		/// The first instance wins. Later ones destroy their GameObject and return false so

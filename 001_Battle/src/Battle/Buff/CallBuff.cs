@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SingleAttribute;
 using Battle.Buff;
 using LitJson;
 using UnityEngine;

@@ -3,11 +3,6 @@ using UnityEngine;
 
 namespace DORVILIO.Walk
 {
-    public enum BornPosType
-    {
-        Born,
-        Transform
-    }
     [System.Serializable]
     public enum ActionType
     {

@@ -5,6 +5,8 @@ namespace DORVILIO.Walk
     {
         Town,
         Copy,
+        Born,
+        Transform,
     }
 
     public class RoleBorn : MonoBehaviour

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Weak.Step;
 using System;
-using Language;
+using static Language;
 
 namespace Weak.Step
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Weak.Step;
-using Language;
+using static Language;
 
 namespace Weak.Step
 {

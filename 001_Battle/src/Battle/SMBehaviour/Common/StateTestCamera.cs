@@ -1,4 +1,3 @@
-using M.Common.Util;
 using UnityEngine;
 using UnityEngine.Playables;
 

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A panel or sub-panel that UIViewSwitcher switches by name (its GameObject name, e.g. "Bag" or
+/// "Farm.Menu"). Entering a state runs, in order: the controllers' OnBeforeShow (or OnBeforeHide),
+/// callBeforeEnterState of the new state, the (de)activation, callAfterLeaveState of the old
+/// state, the controllers' OnAfterShow (or OnAfterHide), callAfterEnterState of the new state.
+/// The panel's own scripts that are no view controllers get the messages OnBeforeEnter and
+/// OnAfterEnter around the showing. CacheVo says whether a hidden panel is kept (UICache).
+/// </summary>
+public class UIView : MonoBehaviour, ICacheObj
+{
+	public UIViewStateTransform[] stateTransform = NewStateTransforms();
+
+	private ViewState state = ViewState.Hide;
+
+	public ViewState viewState
+	{
+		get { return state; }
+	}
+
+	public string viewName
+	{
+		get { return gameObject.name; }
+	}
+
+	public bool IsShow
+	{
+		get { return state == ViewState.Show || state == ViewState.ToggleIn; }
+	}
+
+	public GameObject gameobj
+	{
+		get { return gameObject; }
+	}
+
+	public UICacheVo CacheVo { get; set; } = new UICacheVo();
+
+	public int cacheTimeCurr { get; set; }
+
+	private static UIViewStateTransform[] NewStateTransforms()
+	{
+		UIViewStateTransform[] list = new UIViewStateTransform[4];
+		for (int i = 0; i < list.Length; i++)
+		{
+			list[i] = new UIViewStateTransform();
+		}
+		return list;
+	}
+
+	internal void SetState(ViewState newState)
+	{
+		ViewState oldState = state;
+		bool show = newState == ViewState.Show || newState == ViewState.ToggleIn;
+		List<UIViewController> controllers = Controllers();
+		for (int i = 0; i < controllers.Count; i++)
+		{
+			if (show)
+			{
+				controllers[i].BeforeShow();
+			}
+			else
+			{
+				controllers[i].BeforeHide();
+			}
+		}
+		if (show)
+		{
+			gameObject.SendMessage("OnBeforeEnter", SendMessageOptions.DontRequireReceiver);
+		}
+		stateTransform[(int)newState].callBeforeEnterState.Invoke();
+		gameObject.SetActive(show);
+		state = newState;
+		if (oldState != newState)
+		{
+			stateTransform[(int)oldState].callAfterLeaveState.Invoke();
+		}
+		for (int i = 0; i < controllers.Count; i++)
+		{
+			if (show)
+			{
+				controllers[i].AfterShow();
+			}
+			else
+			{
+				controllers[i].AfterHide();
+			}
+		}
+		if (show)
+		{
+			gameObject.SendMessage("OnAfterEnter", SendMessageOptions.DontRequireReceiver);
+		}
+		stateTransform[(int)newState].callAfterEnterState.Invoke();
+	}
+
+	/// <summary>
+	/// The back key (Escape; keycode -1 reads the keyboard) closes the view.
+	/// </summary>
+	public void keyDownCheck(int keycode = -1)
+	{
+		bool back = keycode == -1 ? Input.GetKeyDown(KeyCode.Escape) : keycode == (int)KeyCode.Escape;
+		if (back)
+		{
+			MainController.CloseUI(viewName);
+		}
+	}
+
+	/// <summary>
+	/// The controllers of this view: those on its GameObject and children that no nearer view owns.
+	/// </summary>
+	private List<UIViewController> Controllers()
+	{
+		List<UIViewController> list = new List<UIViewController>();
+		UIViewController[] all = GetComponentsInChildren<UIViewController>(true);
+		for (int i = 0; i < all.Length; i++)
+		{
+			if (all[i].FindView() == this)
+			{
+				list.Add(all[i]);
+			}
+		}
+		return list;
+	}
+
+	protected virtual void OnDestroy()
+	{
+		UIViewManager.Unregister(this);
+	}
+}

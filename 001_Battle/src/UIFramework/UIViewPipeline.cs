@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Data handed to a view by its name. UIViewSwitcher puts the data given to LoadToState/SetState
+/// here, and the view's controllers read it when the view is shown.
+/// </summary>
+public static class UIViewPipeline
+{
+	private static readonly Dictionary<string, object> datas = new Dictionary<string, object>();
+
+	/// <summary>
+	/// Stores the data for the view; it replaces what the view had not read yet.
+	/// </summary>
+	public static void Set(string viewName, object data)
+	{
+		datas[viewName] = data;
+	}
+
+	/// <summary>
+	/// Returns the data waiting for the view, or null. By default the data is taken out, so it is
+	/// read once; pass false to leave it for the view itself.
+	/// </summary>
+	public static object Get(string viewName, bool remove = true)
+	{
+		object data;
+		if (!datas.TryGetValue(viewName, out data))
+		{
+			return null;
+		}
+		if (remove)
+		{
+			datas.Remove(viewName);
+		}
+		return data;
+	}
+
+	public static void Remove(string viewName)
+	{
+		datas.Remove(viewName);
+	}
+}

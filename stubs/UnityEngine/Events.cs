@@ -1,0 +1,64 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent with runtime listeners, UnityAction delegates).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+	public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+	public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		[NonSerialized] internal List<Delegate> calls = new List<Delegate>();
+		protected void Add(Delegate d) { if (d != null) calls.Add(d); }
+		protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public int GetPersistentEventCount() { return 0; }
+		public string GetPersistentMethodName(int index) { return ""; }
+		public Object GetPersistentTarget(int index) { return null; }
+		public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+		public override string ToString() { return base.ToString() + " " + GetType().FullName; }
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { Add(call); }
+		public void RemoveListener(UnityAction call) { Remove(call); }
+		public void Invoke() { foreach (var d in calls.ToArray()) { try { ((UnityAction)d)(); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+		public void Invoke(T0 arg0) { foreach (var d in calls.ToArray()) { try { ((UnityAction<T0>)d)(arg0); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1) { foreach (var d in calls.ToArray()) { try { ((UnityAction<T0, T1>)d)(arg0, arg1); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+	[Serializable]
+	public class UnityEvent<T0, T1, T2> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (var d in calls.ToArray()) { try { ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+	[Serializable]
+	public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1, T2, T3> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (var d in calls.ToArray()) { try { ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+}

@@ -2,7 +2,6 @@ using System;
 
 using System.Collections.Generic;
 using LitJson;
-using vo_rpc;
 /// <summary>
 /// Achievements keyed by id. The first load of an id adds it silently, and later loads update it
 /// and raise events.

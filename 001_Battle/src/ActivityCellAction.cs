@@ -26,9 +26,9 @@ public class ActivityCellAction : MonoBehaviour {
 
     public Action<JsonData> callBack;
 
-    private User_activityAction userActivityAction;
+    private UserActivityAction userActivityAction;
     private int index;
-    public void setData(User_activityAction _userActivityAction,int _index)
+    public void setData(UserActivityAction _userActivityAction,int _index)
     {
         userActivityAction = _userActivityAction;
         index = _index;

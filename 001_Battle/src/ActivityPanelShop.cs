@@ -51,7 +51,7 @@ public class ActivityPanelShop : MonoBehaviour
 		else
 		{
 			endTimer = baseActiv.changeTimer(baseActiv.time_e);
-			reTime = timeRe_last = baseActiv.propertyDataSeven["reTime"];
+			reTime = timeRe_last = (int)baseActiv.propertyDataSeven["reTime"];
 
 			cellRes.gameObject.SetActive(false);
 			setView();

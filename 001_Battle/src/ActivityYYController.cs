@@ -3,11 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityEngine.EventSystems;
-using RandomBerry.NineSliceSystem;
 using System.Linq;
 using UnityEngine.Events;
 using static VersionEnum;
-using DragonBones;
 
 /// <summary>
 /// Open parameter passed through UIViewPipeline; param is JSON that must contain an integer

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine;
 
-using DataTable;
 using System;
 using M;
 using DarkTonic.MasterAudio;

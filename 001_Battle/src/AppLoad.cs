@@ -7,7 +7,7 @@ public class AppLoad
 	/// </summary>
 	public static void LoadAsset(string assetKey, string cacheKey, Action onComplete)
 	{
-		LoadAsset(new string[1] { assetKey }, cacheKey, delegate
+		LoadAsset(new string[1] { assetKey }, cacheKey, delegate ()
 		{
 			onComplete();
 		});

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Actions;
 /// <summary>
 /// Marker that follows a role on the UI. Instances are pooled in two static lists and never
 /// destroyed on removal.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using vo_rpc;
 /// <summary>
 /// Draw-box state plus the global timers that flip the free-draw flags.
 /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using vo_rpc;
 using System.Collections.Generic;
 public class BuyBackPort
 {

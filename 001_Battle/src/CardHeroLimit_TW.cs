@@ -82,7 +82,7 @@ public class CardHeroLimit_TW : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         // id.
         if (listPIDS.Count == 0)
         {
-            var _vos = M.I<DB.DBManager>().DBH.SelectDB<Base_cardShow>("base_cardShow", "1");
+            var _vos = DB.DBManager.I.DBH.SelectDB<Base_cardShow>("base_cardShow", "1");
             if (_vos != null)
             {
                 for (int i = 0; i < _vos.Count; i++)

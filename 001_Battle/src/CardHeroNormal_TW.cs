@@ -42,7 +42,7 @@ public class CardHeroNormal_TW : MonoBehaviour, IBeginDragHandler, IDragHandler,
     void Awake()
     {
         instances = this;
-        listPIDS = M.I<DB.DBManager>().DBH.SelectDB<Base_cardShow>("base_cardShow", "1");
+        listPIDS = DB.DBManager.I.DBH.SelectDB<Base_cardShow>("base_cardShow", "1");
         // The upper bound is exclusive. With 3 rows this picks 0 or 1, and with 1 row it returns
         // 0.
         currID = Random.Range(0, listPIDS.Count - 1);

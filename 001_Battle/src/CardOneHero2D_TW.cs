@@ -166,7 +166,7 @@ public class CardOneHero2D_TW : MonoBehaviour
         //基本升級需要碎片
         string needPF = "1";
         User_pet up = data.Copy();
-        Base_grow vo = M.I<DB.DBManager>().DBH.SelectFirstDB<Base_grow>("base_grow", "`grow`=" + (data.grow + 1));
+        Base_grow vo = DB.DBManager.I.DBH.SelectFirstDB<Base_grow>("base_grow", "`grow`=" + (data.grow + 1));
         if (vo != null)
         {
             up.grow++;

@@ -1,4 +1,3 @@
-using Cytelor.Util;
 
 /// <summary>
 /// One drawn pet with flags for how its card is shown.

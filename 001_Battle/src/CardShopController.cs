@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Belleria.Configurate;
 using LitJson;
-using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
-using Belleria.Configurate;
 using System;
-using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 

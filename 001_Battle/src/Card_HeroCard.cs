@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Cytelor.Util;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using message;
 using SimpleSQL;
 using LitJson;
 using UnityObject = UnityEngine.Object;

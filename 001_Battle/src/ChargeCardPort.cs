@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using vo_rpc;
 
 public class ChargeCardPort:IPort 
 {

@@ -1,3 +1,5 @@
+using M.Common;
+using DB;
 using UnityEngine;
 using System.Collections;
 using LitJson;

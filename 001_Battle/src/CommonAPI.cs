@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using com.pelsalio.pb;
 using LitJson;
 using UnityEngine;
-using MyLib.Utils;
 
 public class CommonAPI
 {

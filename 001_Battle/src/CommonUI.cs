@@ -5,7 +5,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using SimpleSQL;
-using AllianceStorm;
 
 /// <summary>
 /// One rune slot of a hero: shows the rune icon when equipped, otherwise an add hint when enough

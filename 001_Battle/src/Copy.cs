@@ -1,5 +1,4 @@
 using System;
-using M.NetSingleton;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;

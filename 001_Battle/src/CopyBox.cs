@@ -1,6 +1,5 @@
 using GM;
 using UnityEngine;
-using M.NetSingleton;
 using LitJson;
 using TMPro;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using M.NetSingleton;
 using UnityEngine;
 
 /// <summary>

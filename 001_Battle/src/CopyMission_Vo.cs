@@ -1,5 +1,4 @@
 using System.Linq;
-using M.NetSingleton;
 
 /// <summary>
 /// One star mission parsed from "id:v1,v2"; the part after the colon is optional.

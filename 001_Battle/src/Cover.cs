@@ -192,7 +192,7 @@ public class Cover : MonoBehaviour
         }
 
         VelvaRaSDK.Instance.setLoginCallback(OnSDKLoginSucceed);  // sdk 一次回调
-        LanguageType languageType = VersionInit.Instance.versionVo.languageType;
+        VersionEnum.LanguageType languageType = VersionInit.Instance.versionVo.languageType;
         I2.Loc.LocalizationManager.CurrentLanguageCode = languageType.ToString().Replace("_", "-");
         txtVersion.text = LanguageCoverData.GetCover(47) + GameStartConfig.Instance.GameVersion + "\n" + GlobalData.I.channelID;
 
@@ -1089,11 +1089,11 @@ public class Cover : MonoBehaviour
     void NewUserMovie()
     {
         // 多语言场景加载
-        if (LanguageConfig.ID == LanguageType.cn)
+        if (LanguageConfig.ID == VersionEnum.LanguageType.cn)
         {
             prog = SceneManager.LoadSceneAsync("scene_open");
         }
-        else if (LanguageConfig.ID == LanguageType.tw)
+        else if (LanguageConfig.ID == VersionEnum.LanguageType.tw)
         {
             prog = SceneManager.LoadSceneAsync("scene_openTW");
         }

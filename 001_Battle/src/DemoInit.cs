@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DB;
 using Battle;
-using SimpleJSON;
 using UnityEngine;
 
 /// <summary>

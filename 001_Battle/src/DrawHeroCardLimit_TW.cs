@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
 using System;
-using QH;
 
 public class DrawHeroCardLimit_TW : MonoBehaviour {
 

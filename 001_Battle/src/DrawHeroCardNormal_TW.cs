@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
-using QH;
 
 public class DrawHeroCardNormal_TW : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using System;
-using UI.Common;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Battle.Enum;
-using M.Foundation.Services;
 using DG.Tweening;
 using M;
 using M.Effect;

@@ -1,6 +1,5 @@
 using M;
 using M.Common;
-using UFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using DB;
 using LitJson;
-using UFramework.UI;
 using UnityEngine;
 using M.Common;
 using UnityEngine.UI;
 using M;
-using M.DBTable;
 
 public class EquipPetDecomposeVo
 {

@@ -1,10 +1,8 @@
 using System;
 using DB;
 using M;
-using UFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using M.DBTable;
 using M.Common;
 using TMPro;
 

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using DB;
 using LitJson;
-using UFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using M;
-using M.DBTable;
 using M.Common;
 
 public class EquipPetInfoVo

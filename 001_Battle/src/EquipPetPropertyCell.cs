@@ -1,9 +1,7 @@
 using DB;
-using UFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using M;
-using M.DBTable;
 using M.Common;
 
 public class EquipPetPropertyCellVo

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using DB;
 using LitJson;
-using UFramework.UI;
 using UnityEngine;
 using M;
-using M.DBTable;
 using M.Common;
 
 /// <summary>

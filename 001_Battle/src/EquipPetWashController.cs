@@ -1,5 +1,4 @@
 using UnityEngine;
-using M.Common.Rolling;
 using LitJson;
 using System.Collections.Generic;
 using System;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using M.Common.Rolling;
 using System.Collections.Generic;
 using System;
 

@@ -1,9 +1,7 @@
-using M.Table;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ButtonStatus = M.Common.ButtonStatus;
 using TMPro;
 
 

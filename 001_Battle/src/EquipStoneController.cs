@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using FluorineFx;
 using LitJson;
 using M.Common;
-using Table = M.Table;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using StoreType = M.Common.StoreType;
-using Base = M.Table;
 
 ///
 ///装备镶嵌界面

@@ -1,4 +1,3 @@
-using M.Table;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using FluorineFx;
-using Table = M.Table;
 using UnityEngine;
 using UnityEngine.UI;
 

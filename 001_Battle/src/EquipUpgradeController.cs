@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using UI = UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

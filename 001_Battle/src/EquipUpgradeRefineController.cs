@@ -1,6 +1,5 @@
 using System.Collections;
 using LitJson;
-using Live2DUnity.Module;
 using M.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FluorineFx;
 using M.Common;
-using Table = M.Table;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -2,7 +2,6 @@ using UnityEngine;
 using M;
 using System.Collections;
 using System;
-using DataPortApi;
 using Battle;
 using ChangePlay;
 using System.Collections.Generic;

@@ -4,12 +4,8 @@ using System.Collections.Generic;
 using ChangePlay;
 using Battle;
 using UnityEngine;
-using Analytics;
-using Game;
 using AssetBundles;
-using TeachStep.Base;
 using TeachStep;
-using TeachStep.Steps;
 using LayerM;
 
 public class FightEntrance : MonoBehaviour
@@ -376,8 +372,8 @@ public class FightEntrance : MonoBehaviour
 
     void Update()
     {
-        if (LayerManager.valid)
-            LayerManager.I.Update();
+        if (LayerM.LayerManager.valid)
+            LayerM.LayerManager.I.Update();
 
         SetQuality();
     }

@@ -232,9 +232,9 @@ public class FightMission
         {
             FightMissionVo fmData = listData[i];
             Base_copy_mission baseV = fmData.missionVo.baseVo;
-            if (Battle.GameInfo.fightSType.isKingPvp)
+            if (GameInfo.fightSType.isKingPvp)
             {
-                Battle.GameInfo.fightSType.fightStartKingPvp.dieE++;
+                GameInfo.fightSType.fightStartKingPvp.dieE++;
             }
             switch (baseV.id)
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using AssetBundles;
 using M;
 using M.Common;
-using M.UI;
 
 /// <summary>
 /// Battle music and unit voice clips. bgms is a flat list of bundle name, asset name pairs.

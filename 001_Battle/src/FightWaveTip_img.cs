@@ -18,7 +18,7 @@ public class FightWaveTip_img : FightWaveTipBase
         img.SetNativeSize();
         RectTransform root = img.transform.parent.rectTransform();
         Vector2 size = root.sizeDelta;
-        size.x = img.rectTransform().sizeDelta.x + WIDTH;
+        size.x = img.rectTransform.sizeDelta.x + WIDTH;
         root.sizeDelta = size;
         Invoke("Disappear", TIMEHOLD);
     }

@@ -1,6 +1,5 @@
 using DB;
 using LitJson;
-using LocalModels.Bean;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

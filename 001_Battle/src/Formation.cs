@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine.UI;
 using DG.Tweening;
-using WX;
 using DarkTonic.MasterAudio;
 
 /// <summary>

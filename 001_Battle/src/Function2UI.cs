@@ -1,3 +1,4 @@
+using DB;
 using System;
 using System.Collections;
 using System.Collections.Generic;

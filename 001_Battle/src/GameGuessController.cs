@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using LitJson;
 using M;
 using M.Common;
-using Module.Log;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using DLL;
 using UnityEngine.Events;
 
 

@@ -1,3 +1,4 @@
+using M;
 using System.Collections;
 using System.Collections.Generic;
 using M.Common;

@@ -338,7 +338,7 @@ public partial class GameInfo
 	
 	private static void HandleFightStart(FightStartTypeVo data)
     {
-        if (!LayerManager.valid)
+        if (!LayerM.LayerManager.valid)
             new LayerManager();
         var teachFight = teachFid;
         if (teachFight != FightTeachId.Null)
@@ -576,7 +576,7 @@ public partial class GameInfo
 	    ArmorBreak.Destroy();
 		DorpGoods.DeletGoods();
 		FightMission.Destroy();
-		LayerManager.Destroy();
+		LayerM.LayerManager.Destroy();
 		// This dereferences fightSType before it is cleared below, so it must stay before the
 		// fightSType = null line.
 		fightSType.fightStartType.Destroy();
@@ -1736,8 +1736,8 @@ public partial class GameInfo
         } 
 		
 		GameObject go = UnityEngine.Object.Instantiate(LoadManager.GetBundleAsset<GameObject>("fight/ui","hurtnumber"));
-        if (LayerManager.valid)
-            LayerManager.I.SetLayer(go, LayerData.UI);
+        if (LayerM.LayerManager.valid)
+            LayerM.LayerManager.I.SetLayer(go, LayerData.UI);
 		HurtNumber vb = go.GetComponent<HurtNumber>();
 		if(!isactive)
 		{

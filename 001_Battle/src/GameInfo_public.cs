@@ -253,8 +253,8 @@ public  partial class GameInfo
 	public static void AddRoleInAll(RoleBase r)
 	{
 		listAllRole.Add(r);
-        if (LayerManager.valid)
-            LayerManager.I.UpdateLayer(LayerType.Role);
+        if (LayerM.LayerManager.valid)
+            LayerM.LayerManager.I.UpdateLayer(LayerType.Role);
 	}
 	public static void CheckListAllRole()
 	{

@@ -1,8 +1,5 @@
 using UnityEngine;
-using SyteRel.Network;
 using System.Collections.Generic;
-using vo_rpc;
-using Live2DT;
 
 public class GameVO {
 	public GameVO() { }

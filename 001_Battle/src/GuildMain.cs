@@ -2,10 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using M;
 using M.Common;
-using M.Data;
 using DG.Tweening;
-using Socket.Action;
-using Root;
 using DB;
 using DarkTonic.MasterAudio;
  

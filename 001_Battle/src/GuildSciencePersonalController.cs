@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using M;
 using UnityEngine;
-using FoxUtils;
 using LitJson;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using DB;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

@@ -1,3 +1,4 @@
+using DB;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -1,3 +1,4 @@
+using DB;
 using LitJson;
 using System;
 using System.Collections.Generic;

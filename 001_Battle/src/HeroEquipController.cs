@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using Weak.Step;
 using System;
-using Message;
 using LitJson;
 
 /// <summary>

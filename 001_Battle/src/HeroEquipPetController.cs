@@ -1,11 +1,8 @@
-using Cross;
 using DG.Tweening;
-using Belleria.Equippet;
 using Google.Protobuf.Collections;
 using LitJson;
 using System;
 using System.Collections.Generic;
-using UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 

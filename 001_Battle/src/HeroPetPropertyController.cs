@@ -1,5 +1,3 @@
-using Alias.Core.Scripts.Model.UISys;
-using Alias.Core.Scripts.Enums;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using LitJson;
 using M;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 ///     主角技能界面

@@ -1,4 +1,3 @@
-using ShareSDKCSharp;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using proto;
 
 /// <summary>
 /// Final ranking: top pet models, tribute buttons, shop and betting results.

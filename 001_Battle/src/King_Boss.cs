@@ -1,5 +1,4 @@
 using M;
-using M.Network;
 using Battle;
 using Battle.Enum;
 using ChangePlay;
@@ -7,11 +6,9 @@ using DG.Tweening;
 using HedgehogTeam.EasyTouch;
 using M.Effect;
 using UnityEngine;
-using M.UI;
 using Spine;
 using Spine.Unity;
 using UnityEngine.UI;
-using SimpleDMG;
 
 /// <summary>
 /// Boss used in the ranked boss challenge. It sums all damage taken into Totmaxhurt and cycles

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game;
 using Rank;
 using UnityEngine;
 using UnityEngine.UI;

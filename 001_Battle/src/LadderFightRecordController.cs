@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using Rank;
 using LitJson;
-using HotUpdateScripts;
 
 /// <summary>
 /// Loads the ladder fight history from the pipeline and fills a recycled table with one

@@ -4,7 +4,6 @@ using System;
 using UnityEngine.SceneManagement;
 using I2.Loc;
 using I2.Loc.SimpleJSON;
-using LuaInterface;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using AssetBundles;
-using Kit;
 using SimpleSQL;
 using UnityEngine;
 using UnityEngine.UI;

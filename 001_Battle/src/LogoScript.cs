@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using AssetBundles;
-using com.pelsalio.starutil;
 using M;
 using UnityEngine;
 using UnityEngine.UI;
@@ -213,7 +212,7 @@ public class LogoScript : MonoBehaviour
 
                 // net and local receive the byte sizes still to fetch from the network and from
                 // streaming assets.
-                updateTesting.GetSizeForDown(reques.ToArray(), true, true, ref net, ref local);
+                updateTesting.GetSizeForDown(reques.ToArray(), true, true, out net, out local);
                 AssetBundleUpdate.firstNetSize = net;
                 AssetBundleUpdate.firstStreamingSize = local;
                 // Any network download needs consent. The size is shown in MB, for example 5242880

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 using UnityEngine.UI;
 
 public class LuckyGameAward : UIDataController<LuckyGameAwardVo>

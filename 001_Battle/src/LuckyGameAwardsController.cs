@@ -1,7 +1,6 @@
 using LitJson;
 using M;
 using M.Common;
-using StructEnum;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

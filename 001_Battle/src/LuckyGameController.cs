@@ -1,6 +1,5 @@
 using LitJson;
 using M.Common;
-using StructEnum;
 using System;
 using System.Collections;
 using System.Collections.Generic;

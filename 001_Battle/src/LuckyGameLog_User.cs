@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using ResCenter;
 using SimpleSQL;
-using UI.luckGame;
 
 public class Port_LuckyGameLog : IPort
 {

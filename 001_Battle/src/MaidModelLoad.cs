@@ -1,5 +1,4 @@
 using UnityEngine;
-using uTools;
 
 public class MaidModelLoad : MonoBehaviour 
 {
@@ -29,7 +28,7 @@ public class MaidModelLoad : MonoBehaviour
 		string _loadId2 = _maid.resName + "_Small";
 		System.Collections.Generic.List< string > list = new System.Collections.Generic.List<string>();
 		list.Add("town/personmaid");
-		AppLoad.LoadAsset(list.ToArray(), loadId, delegate {
+		AppLoad.LoadAsset(list.ToArray(), loadId, delegate () {
 			MaidModelLoad comp = null;
 			GameObject obj = LoadManager.GetBundleAsset<GameObject>("town/personmaid", _loadId2);
 			// When the asset is missing, _onComplete is never called.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using uTools;
 using DG.Tweening;
 
 public class MaidOutModel : MonoBehaviour 

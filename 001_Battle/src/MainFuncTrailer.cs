@@ -1,7 +1,6 @@
 using DB;
 using System;
 using System.Collections.Generic;
-using Thinksquirrel;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

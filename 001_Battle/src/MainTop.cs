@@ -2,7 +2,6 @@ using LitJson;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;
-using Thinksquirrel;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using Socket.Action;
-using Root;
 
 /// <summary>
 /// Popup for one statue, showing its rewards, costs and the worship, follow and flower actions.

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using Socket.Action;
-using Root;
-using Func;
 using M;
 using M.Common;
 using DG.Tweening;

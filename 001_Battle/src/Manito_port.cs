@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using Root;
-using Socket.Action;
 using System;
 using DB;
 

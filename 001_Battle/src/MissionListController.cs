@@ -1,5 +1,4 @@
 using GM;
-using CorporationFarmV2.JumpUI;
 using LitJson;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using DB;
 using LitJson;
 using System;
 using System.Collections.Generic;
-using Thinksquirrel;
 using UnityEngine;
 using UnityEngine.UI;
 

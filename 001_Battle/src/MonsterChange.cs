@@ -1,3 +1,4 @@
+using DB;
 using M;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,5 @@
 using DB;
-using Game.UI.Tip;
 using M;
-using MonoBehaviourExtend;
 using MonsterCard;
 using System.Collections.Generic;
 using TMPro;
@@ -125,15 +123,15 @@ public class MonsterGroupPro : UIViewController<object>
                 break;
         }
 
-        languageLabel[0].text = M.Func.Obj2StringNumber(propertyP.hp);
-        languageLabel[1].text = M.Func.Obj2StringNumber(propertyP.pDef);
-        languageLabel[2].text = M.Func.Obj2StringNumber(propertyP.attack);
-        languageLabel[3].text = M.Func.Obj2StringNumber(propertyP.mDef);
+        languageLabel[0].text = Func.Obj2StringNumber(propertyP.hp);
+        languageLabel[1].text = Func.Obj2StringNumber(propertyP.pDef);
+        languageLabel[2].text = Func.Obj2StringNumber(propertyP.attack);
+        languageLabel[3].text = Func.Obj2StringNumber(propertyP.mDef);
 
-        languageLabel[4].text = M.Func.Obj2StringNumber(propertyU.hp);
-        languageLabel[5].text = M.Func.Obj2StringNumber(propertyU.pDef);
-        languageLabel[6].text = M.Func.Obj2StringNumber(propertyU.attack);
-        languageLabel[7].text = M.Func.Obj2StringNumber(propertyU.mDef);
+        languageLabel[4].text = Func.Obj2StringNumber(propertyU.hp);
+        languageLabel[5].text = Func.Obj2StringNumber(propertyU.pDef);
+        languageLabel[6].text = Func.Obj2StringNumber(propertyU.attack);
+        languageLabel[7].text = Func.Obj2StringNumber(propertyU.mDef);
     }
 
 

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using DB;
-using Game.UI;
-using Game.UI.Model.DisplayModel;
-using Game.UI.Model.ViewModel;
 using M;
-using MonoBehaviourExtend;
 using UnityEngine;
 using UnityEngine.UI;
 

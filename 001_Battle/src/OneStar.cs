@@ -1,5 +1,4 @@
 using UnityEngine;
-using BaseType;
 
 public class OneStar : MonoBehaviour
 {

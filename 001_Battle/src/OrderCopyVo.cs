@@ -1,3 +1,4 @@
+using DB;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,3 +1,5 @@
+using Battle;
+using DB;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +12,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using FluorineFx.Json;
 
 /// <summary>

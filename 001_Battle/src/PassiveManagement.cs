@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Battle;
 using Battle.Buff;
-using Battle.Statistics;
 using FluorineFx.Collections;
 using LitJson;
-using MEC;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ConfigManager;
 using M;
 using DB;
 using LitJson;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DB;
 using M;
-using Table_action_ConfigManager;
 using System;
 
 /// <summary>

@@ -5,7 +5,6 @@ using DB;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Fight;
 using TowerUI;
 
 

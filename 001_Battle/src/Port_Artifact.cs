@@ -2,7 +2,6 @@ using GM;
 using SimpleSQL;
 using System.Collections.Generic;
 using UnityEngine;
-using Func = CylaRo.Func;
 
 public class Port_Artifact
 {  

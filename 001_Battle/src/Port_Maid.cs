@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using DB;
-using MiniJSON;
-using ResCenter;
 using SimpleSQL;
 
 public class Port_Maid

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using VO;
-using Func = CommonFuncs.Func;
 
 /// <summary>
 /// 描述：副本活动端口

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using DB;
 using LitJson;
 using M;
-using Module.Log;
-using AlnoViaLib.ConvertMethods;
 
 public class Port_equippet : IPort
 {

@@ -1,14 +1,7 @@
-using Live2D.Cubism.Framework.MotionFade;
-using Live2D.Cubism.Core;
-using Live2D.Cubism.Framework.Motion;
-using Live2D.Cubism.Framework.Expression;
-using Live2D.Cubism.Framework.Pose;
-using Live2D.Cubism.Framework;
 using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using System.Security.Cryptography;
-using UI;
 using UnityEngine;
 
 public class Proxy_BZHW : LAppModelProxy

@@ -1,10 +1,8 @@
-using Data;
 using DB;
 using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Tips;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

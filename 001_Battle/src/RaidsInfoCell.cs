@@ -1,4 +1,3 @@
-using Data;
 using DB;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Thinksquirrel;
 using UnityEngine;
 using UnityEngine.UI;
 

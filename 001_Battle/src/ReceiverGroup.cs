@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// This enumeration tells which group of players will receive a raised event.

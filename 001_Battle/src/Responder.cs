@@ -4,7 +4,6 @@ using System.Security.Cryptography.X509Certificates;
 using System;
 using UnityEngine;
 using System.Collections;
-using Cytelor.Util;
 
 /// <summary>
 /// Fetches a URL and gives the reply text to OnCallOver, or an empty string after an error or after

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using DG.Tweening;
-using R2D;
 using UnityEngine;
 using UnityEngine.UI;
 

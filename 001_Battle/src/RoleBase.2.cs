@@ -6,13 +6,8 @@ using static Config;
 using DG.Tweening;
 using LayerM;
 using UnityEngine;
-using Animancer;
 using Battle;
-using Fight;
 using M;
-using UnityEngine.LowLevel;
-using UnityEngine.PlayerLoop;
-using Character = Battle.Character;
 public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerTest
 {
     public virtual IEnumerator CheckChooseAppearAnimationEnd()
@@ -107,9 +102,9 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
             return;
         }
         _data = roleVo;
-        if (LayerManager.valid)
+        if (LayerM.LayerManager.valid)
         {
-            LayerManager.I.SetLayer(this);
+            LayerM.LayerManager.I.SetLayer(this);
         }
         animator.updateMode = AnimatorUpdateMode.AnimatePhysics;
         if (animatorController)

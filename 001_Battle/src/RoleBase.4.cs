@@ -3,7 +3,6 @@ using M;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using M.UI;
 using M.Effect;
 using Battle;
 using Spine.Unity;

@@ -1,29 +1,17 @@
 using UnityEngine;
-using DragonBones;
 using System;
 using System.Linq;
 using LayerM;
 using com.ootii.Physics;
 using AI;
-using Com.Mankind.Spine;
-using Handler;
-using LuaObj;
 using Battle;
 using Battle.Buff;
 using Battle.Enum;
-using Battle.EquipEffects;
 using com.ootii.Messages;
-using ShaderEffect;
-using Motion;
-using UI;
-using UI.Home;
-using UI.Home.RoleShow;
-using UI.Skill;
 using UnityEngine.Events;
 using UnityEngine.Rendering;
 using SimpleSQL;
 using UnityEngine.SceneManagement;
-using Io.Mankind.SchoolPractice.DTO;
 using ChangePlay;
 using Random = UnityEngine.Random;
 
@@ -755,16 +743,16 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 			shaderSpriteRender.color = color;
 		}
 
-		if (LayerManager.valid)
+		if (LayerM.LayerManager.valid)
 		{
 			if (selectApertureTr != null)
 			{
-				LayerManager.I.UpdateShadow(selectApertureTr, -10);
+				LayerM.LayerManager.I.UpdateShadow(selectApertureTr, -10);
 			}
 
 			if (shadowTr != null)
 			{
-				LayerManager.I.UpdateShadow(shadowTr, 0);
+				LayerM.LayerManager.I.UpdateShadow(shadowTr, 0);
 			}
 		}
 	}

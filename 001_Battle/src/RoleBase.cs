@@ -2,18 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Battle;
-using Battle.Common;
 using Battle.Buff;
 using ChangePlay;
-using DragonBones;
-using M.BulletDanmaku;
-using RebirthLineNS;
 using UnityEngine;
-using M.Common.UI;
-using M.Common.DataMode;
-using UnityStandardAssets._2D;
 using Spine.Unity;
-using pb;
 using DG.Tweening;
 
 public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerTest

@@ -3,11 +3,6 @@ using System.Linq;
 using UnityEngine;
 using M;
 using M.Common;
-using M.Props;
-using M.Battle;
-using M.Battle.Config;
-using M.Material;
-using M.SpineEffect;
 using M.Effect;
 
 using com.ootii.Messages;
@@ -26,7 +21,6 @@ using com.ootii.Collections;
 using Battle;
 using Battle.Enum;
 using Battle.Commom;
-using UnityEngine.U2D;
 
 public class RoleFly : RoleBase
 {
@@ -942,7 +936,7 @@ public class RoleFly : RoleBase
 
                         if (curAiCvo != null)
                         {
-                            if (curAiCvo.type == Battle.AIChangeType.Attack || curAiCvo.type == Battle.AIChangeType.AttackCur)
+                            if (curAiCvo.type == AIChangeType.Attack || curAiCvo.type == AIChangeType.AttackCur)
                             {
                                 // When the unit reaches its hover height, attack AI states are
                                 // changed.

@@ -1,8 +1,6 @@
 using Battle;
-using Battle.StageCreator;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Galvavik.PoolManage;
 
 /// <summary>

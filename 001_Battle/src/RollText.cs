@@ -1,5 +1,4 @@
 using UnityEngine;
-using BaseType;
 using UnityEngine.UI;
 
 public class RollText : MonoBehaviour
@@ -25,7 +24,7 @@ public class RollText : MonoBehaviour
 		status = 1;
 		txt_info.text = vo.rollText;
 		txtWidth = txt_info.preferredWidth;
-		txt_info.rectTransform().SetWdith(txtWidth);
+		txt_info.rectTransform.SetWdith(txtWidth);
 		// Text narrower than the mask stays still at x 0. Wider text starts 10 past the mask's
 		// right edge and scrolls.
 		if (txtWidth >= width_mask)
@@ -37,7 +36,7 @@ public class RollText : MonoBehaviour
 			IsMovable = false;
 		}
 
-		txt_info.rectTransform().SetAnchorPositionX(!IsMovable ? 0 : width_mask + 10);
+		txt_info.rectTransform.SetAnchorPositionX(!IsMovable ? 0 : width_mask + 10);
 		status = 1;
 		isMoving = true;
 	}
@@ -45,7 +44,7 @@ public class RollText : MonoBehaviour
 	private void SetOrgPosition()
 	{
 		txtWidth = txt_info.preferredWidth;
-		txt_info.rectTransform().SetAnchorPositionX(width_mask + 10);
+		txt_info.rectTransform.SetAnchorPositionX(width_mask + 10);
 	}
 
 
@@ -64,11 +63,11 @@ public class RollText : MonoBehaviour
 				}
 				else
 				{
-					Vector3 position = txt_info.rectTransform().anchoredPosition;
+					Vector3 position = txt_info.rectTransform.anchoredPosition;
 					// speed is subtracted once per frame and not scaled by deltaTime, so the
 					// scroll rate follows the frame rate.
 					position.x -= speed;
-					txt_info.rectTransform().anchoredPosition = position;
+					txt_info.rectTransform.anchoredPosition = position;
 				}
 			}
 			else
@@ -86,7 +85,7 @@ public class RollText : MonoBehaviour
 
 	private bool IsTextOutSide()
 	{
-		if (txt_info.rectTransform().anchoredPosition.x <= -txtWidth)
+		if (txt_info.rectTransform.anchoredPosition.x <= -txtWidth)
 		{
 			return true;
 		}

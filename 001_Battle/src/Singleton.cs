@@ -7,7 +7,6 @@ using System;
 using M;
 using SimpleSQL;
 using static Role;
-using UI.Jiyiyuan;
 using LitJson;
 using Server;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using M;
-using M.UI;
 using M.Effect;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using BaseType;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

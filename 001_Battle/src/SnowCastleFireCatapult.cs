@@ -1,6 +1,5 @@
 using UnityEngine;
 using Battle;
-using Basis.FrameEngine;
 using UniRx;
 
 /// <summary>

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using FastBuf;
-using PureMVC;
 
 /// <summary>
 /// This holds the client-side social state: friends, friend requests, stamina gifts, blocked

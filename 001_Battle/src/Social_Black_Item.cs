@@ -6,7 +6,6 @@ using static SocialBLL;
 using UnityEngine;
 using UnityEngine.UI;
 using Server;
-using UI.Pet;
 using TMPro;
 public class Social_Black_Item : MonoBehaviour
 {

@@ -92,7 +92,7 @@ public class SpineChangeDress : MonoBehaviour
 			return;
 		}
 		// Attachments are swapped only after every needed bundle has loaded.
-		AppLoad.LoadAsset(adressList.ToArray(), "spineDress", delegate {
+		AppLoad.LoadAsset(adressList.ToArray(), "spineDress", delegate () {
 			// Empty slots have their source set to null, so changeBody skips those slots instead
 			// of using data from an older dress.
 			if(dressDCache[1] != string.Empty) skeletonDataSource1 = LoadManager.GetBundleAsset<SkeletonDataAsset>("spine/dress/" + dressDCache[1], assetStr);

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using Battle;
+using Enum = Battle.Enum;
 using Battle.Commom;
 using com.ootii.Physics;
 using M.Effect;
-using Basis.FrameEngine;
 
 /// <summary>
 /// 自爆怪

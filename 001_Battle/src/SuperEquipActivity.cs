@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using DarkTonic.MasterAudio;
-using cn.sharesdk.unity3d;
 using LitJson;
 using M;
 using DB;

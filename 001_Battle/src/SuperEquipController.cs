@@ -5,17 +5,11 @@ using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using LitJson;
 using M;
-using SimpleSQL_CS;
-using SimpleSQL_CS.Attribute;
 using DORVILIO;
-using DORVILIO.ActionScript;
 using DORVILIO.Walk;
 using TMPro;
-using UI;
-using UI.Rankings;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Screen controller for the artifact carousel. It tracks the slot in front (index), which owned

@@ -1,4 +1,3 @@
-using DORVILIO.ActionScript;
 using TMPro;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using GM;
 using DG.Tweening;
-using SimpleJSON;
 using System;
 using LitJson;
 using System.Collections;

@@ -1,5 +1,4 @@
 using GM;
-using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.MasterAudio;

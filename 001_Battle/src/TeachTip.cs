@@ -1,3 +1,4 @@
+using M;
 using M.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Cross;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Cross;
 using LitJson;
 using System.Collections;
 using System.Collections.Generic;

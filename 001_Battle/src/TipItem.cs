@@ -1,4 +1,3 @@
-using Cross;
 using DB;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using DarkTonic.MasterAudio;
-using UnityEngine.Timeline;
 
 public class TitleReceiveController : MonoBehaviour
 {

@@ -5,8 +5,6 @@ using M.Common;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using XLua;
-using UMath;
 
 /// <summary>
 /// Auto-play toggle. It shows the auto or manual icon and a lock overlay, and shows a one-time tip

@@ -2,7 +2,6 @@ using M;
 using M.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using XLua;
 
 /// <summary>
 /// Option button that shows a lock overlay in PvP and in the teaching fight.

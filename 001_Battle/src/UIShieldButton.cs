@@ -2,7 +2,6 @@ using Battle;
 using Battle.Buff;
 using UnityEngine;
 using UnityEngine.UI;
-using UMath;
 
 /// <summary>
 /// Shield button. It grants up to max invincibility charges, and each charge lasts cdmax seconds,

@@ -4,7 +4,6 @@ using M.Common;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using XLua;
 
 /// <summary>
 /// Base skill button. It shows cooldown text, a mask that drains as the cooldown ends, a lock state

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using LitJson;
-using Cytelor.Util;
 using AssetBundles;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,3 @@
-using BW;
 using DB;
 using LitJson;
 using M;

@@ -1,4 +1,3 @@
-using BW;
 using DarkTonic.MasterAudio;
 using DB;
 using UnityEngine;

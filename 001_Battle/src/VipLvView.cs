@@ -1,5 +1,4 @@
 using UnityEngine;
-using BW;
 using GM;
 using DB;
 using UnityEngine.UI;

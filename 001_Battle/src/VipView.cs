@@ -5,7 +5,6 @@ using LitJson;
 using GM;
 using System;
 using DB;
-using BW;
 
 /// <summary>
 /// Page for browsing VIP levels with arrow buttons, showing each level's privileges and a claimable

@@ -1319,7 +1319,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 	{
 		return LoadAssetBundle(assetBundleName, group, null, null, null, onCompleted, autoDestroy, runInBackground);
 	}
-	public static AssetBundleUpdate LoadAssetBundle(string assetBundleName, string group, Func<AssetBundleUpdate, IEnumerator> onNetRequestDownload, Action<AssetBundleUpdate, string[], string> onDownloadCancle, Action<AssetBundleUpdate, string[]> onUpdate, Action<AssetBundleUpdate, string[]> onCompleted, bool runInBackground)
+	public static AssetBundleUpdate LoadAssetBundle(string assetBundleName, string group, Func<AssetBundleUpdate, IEnumerator> onNetRequestDownload, Action<AssetBundleUpdate, string[], string> onDownloadCancle, Action<AssetBundleUpdate, string[]> onUpdate, Action<AssetBundleUpdate, string[]> onCompleted, bool runInBackground = false)
 	{
 		return LoadAssetBundle(assetBundleName, group, onNetRequestDownload, onDownloadCancle, onUpdate, onCompleted, true, runInBackground);
 	}
@@ -1351,7 +1351,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 	{
 		return LoadAssetBundle(assetBundleNames, string.Empty, null, null, null, onCompleted, autoDestroy, runInBackground);
 	}
-	public static AssetBundleUpdate LoadAssetBundle(string[] assetBundleNames, string group, Action<AssetBundleUpdate, string[]> onCompleted, bool runInBackground)
+	public static AssetBundleUpdate LoadAssetBundle(string[] assetBundleNames, string group, Action<AssetBundleUpdate, string[]> onCompleted, bool runInBackground = false)
 	{
 		return LoadAssetBundle(assetBundleNames, group, null, null, null, onCompleted, true, runInBackground);
 	}
@@ -1360,7 +1360,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 		return LoadAssetBundle(assetBundleNames, group, null, null, null, onCompleted, autoDestroy, runInBackground);
 	}
 
-	public static AssetBundleUpdate LoadAssetBundle(string[] assetBundleNames, string group, Func<AssetBundleUpdate, IEnumerator> onNetRequestDownload, Action<AssetBundleUpdate, string[], string> onDownloadCancle, Action<AssetBundleUpdate, string[]> onUpdate, Action<AssetBundleUpdate, string[]> onCompleted, bool runInBackground)
+	public static AssetBundleUpdate LoadAssetBundle(string[] assetBundleNames, string group, Func<AssetBundleUpdate, IEnumerator> onNetRequestDownload, Action<AssetBundleUpdate, string[], string> onDownloadCancle = null, Action<AssetBundleUpdate, string[]> onUpdate = null, Action<AssetBundleUpdate, string[]> onCompleted = null, bool runInBackground = false)
 	{
 		return LoadAssetBundle(assetBundleNames, group, onNetRequestDownload, onDownloadCancle, onUpdate, onCompleted, true, runInBackground);
 	}

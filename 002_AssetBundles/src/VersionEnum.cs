@@ -19,6 +19,8 @@ public class VersionEnum
         /// 关
         /// </summary>
         Off,
+        everyBody,
+        onLyVip,
     }
 
     /// <summary>
@@ -27,7 +29,20 @@ public class VersionEnum
     public enum LadderType
     {
         OneDay = 0,
-        MoreDay
+        MoreDay,
+        A,
+        ArenaType,
+        B,
+        Card,
+        Hero,
+        LadderType_Normal,
+        LadderType_Time,
+        LeagueType,
+        Month,
+        MonthLadder,
+        NEW,
+        OriginalLadder,
+        Week,
     }
 
     #region 进度条
@@ -47,6 +62,9 @@ public class VersionEnum
         /// 关
         /// </summary>
         Off,
+        BundleLoadScreenLine,
+        MAIN_SCENE,
+        loader,
     }
 
     #endregion
@@ -67,6 +85,9 @@ public class VersionEnum
         /// 1 有物理攻击
         /// </summary>
         TypeVersion1,
+        CH,
+        TW,
+        台湾版,
     }
 
     /// <summary>
@@ -79,6 +100,16 @@ public class VersionEnum
         /// </summary>
         Normal,
         Career,
+        CAREER,
+        NORMAL,
+        OLD,
+        TYPE_0,
+        TYPE_1,
+        XSNZR_CQ,
+        by_career,
+        old,
+        sort,
+        sortp,
     }
 
     #endregion
@@ -98,7 +129,9 @@ public class VersionEnum
         /// <summary>
         /// 限制 1
         /// </summary>
-        On
+        On,
+        A,
+        B,
     }
 
     #endregion
@@ -117,7 +150,10 @@ public class VersionEnum
         /// <summary>
         /// 限制 1
         /// </summary>
-        CostDig
+        CostDig,
+        angleAlong,
+        new2,
+        normal,
     }
 
     #endregion
@@ -138,6 +174,10 @@ public class VersionEnum
         /// 标签页  1
         /// </summary>
         TabH,
+        Guandan,
+        TexasPoker,
+        Type1,
+        Type2,
     }
 
     #endregion
@@ -158,6 +198,11 @@ public class VersionEnum
         /// 不开启 1
         /// </summary>
         Off,
+        OPEN01,
+        One,
+        Two,
+        合成宝石开启,
+        直接掉落高级材料,
     }
 
     #endregion
@@ -177,6 +222,12 @@ public class VersionEnum
         /// 新引导 1
         /// </summary>
         TeachHantNew = 1,
+        A,
+        B,
+        One,
+        Two,
+        pureFistBlood,
+        pureSecondRush,
     }
 
     /// <summary>
@@ -192,7 +243,8 @@ public class VersionEnum
         /// <summary>
         /// 展示
         /// </summary>
-        Ko
+        Ko,
+        Has,
     }
     #endregion
 
@@ -211,6 +263,7 @@ public class VersionEnum
         /// 关 1
         /// </summary>
         Off = 1,
+        cest,
     }
     #endregion
 
@@ -229,6 +282,8 @@ public class VersionEnum
         /// 物品 1
         /// </summary>
         Item,
+        New,
+        Old,
     }
     #endregion
 
@@ -257,7 +312,9 @@ public class VersionEnum
     {
         None = 0,
 
-        HantNewGod = 1
+        HantNewGod = 1,
+        One,
+        Two,
     }
 
     /// <summary>
@@ -273,7 +330,8 @@ public class VersionEnum
         /// <summary>
         /// 可领取奖励；非这2个状态
         /// </summary>
-        Tip
+        Tip,
+        Two,
     }
     #endregion
     #region 神灵显示隐藏
@@ -284,7 +342,15 @@ public class VersionEnum
     {
         None = 0,
 
-        HantNewRune = 1
+        HantNewRune = 1,
+        BAHAMUT,
+        BLUEBIRD,
+        ByPet,
+        ByStage,
+        PER_HERO,
+        PER_POS,
+        RuneTypeA,
+        RuneTypeB,
     }
     #endregion
     #region 邮箱结束时间开启
@@ -303,6 +369,8 @@ public class VersionEnum
         /// 发7天
         /// </summary>
         Lock3 = 1,
+        TypeOne,
+        TypeTwo,
     }
     #endregion
     #region 装备版本升级
@@ -320,6 +388,18 @@ public class VersionEnum
         /// 1 新版本
         /// </summary>
         Version1 = 1,
+        Division,
+        EQUIP_TYPE1,
+        EQUIP_TYPE2,
+        EquipWing,
+        JinYu1,
+        Normal,
+        Position,
+        VM,
+        XLLD,
+        位置,
+        品质,
+        复活,
     }
     #endregion
 
@@ -367,6 +447,13 @@ public class VersionEnum
         /// 1 有行星系统
         /// </summary>
         Version1 = 1,
+        Close,
+        JP,
+        Lock_1,
+        Normal,
+        Opend,
+        YAYA,
+        时间开启,
     }
     #endregion
 
@@ -385,6 +472,13 @@ public class VersionEnum
         /// 1 有材料购买
         /// </summary>
         Version1 = 1,
+        Buy,
+        Item,
+        Level,
+        Money,
+        ShowAndDress,
+        ShowOnly,
+        Unlock,
     }
     /// <summary>
     /// Evo3 is 0 and is the default.
@@ -400,6 +494,8 @@ public class VersionEnum
         /// 1 进化放到5级
         /// </summary>
         Evo5 = 1,
+        Advance,
+        Stone,
     }
     #endregion
     #region 无尽之塔
@@ -411,6 +507,8 @@ public class VersionEnum
         Normal = 0,
 
         Difficult = 1,
+        Type0,
+        Type1,
     }
     #endregion
 
@@ -429,6 +527,19 @@ public class VersionEnum
         /// 1 新材料配方
         /// </summary>
         Version1 = 1,
+        AddHpBar,
+        Default,
+        Ichime,
+        New,
+        Old,
+        PublicHpBar,
+        RoleFormulaType_A,
+        RoleFormulaType_B,
+        Type1,
+        Type2,
+        V0,
+        V1,
+        Vip,
     }
     #endregion
     #region 服务器标识
@@ -546,6 +657,7 @@ public class VersionEnum
         /// 关
         /// </summary>
         Off = 1,
+        Has,
     }
     #endregion
 
@@ -565,6 +677,8 @@ public class VersionEnum
         /// </summary>
         BuyAndTimes,
 
+        OTHER,
+        XINGKONG,
     }
     #endregion
 
@@ -582,7 +696,9 @@ public class VersionEnum
         /// <summary>
         /// 开启请求
         /// </summary>
-        OpenCall
+        OpenCall,
+        CallForAPI,
+        CallForSocket,
     }
     #endregion
 
@@ -603,6 +719,7 @@ public class VersionEnum
         /// </summary>
         CostSparAndBuy,
 
+        old,
     }
     #endregion
     /// <summary>
@@ -620,6 +737,18 @@ public class VersionEnum
         /// 1
         /// </summary>
         skillCostItems,
+        Base,
+        High,
+        Low,
+        MAIN_SKILL,
+        NORMAL,
+        PATEMPEST,
+        SUMMON_SKILL,
+        SkillInfoNo,
+        SkillInfoYes,
+        Ver190112,
+        类型1,
+        类型2,
     }
     /// <summary>
     /// 英雄技能开启
@@ -636,6 +765,16 @@ public class VersionEnum
         /// 1
         /// </summary>
         SkillCostItems,
+        ATTACK_ELEMENT_SKILL_TYPE,
+        CAREER,
+        NO,
+        NONE,
+        NORMAL,
+        V0,
+        V1,
+        YES,
+        固定一个,
+        自由替换,
     }
     /// <summary>
     /// 英雄增加经验计算
@@ -652,6 +791,12 @@ public class VersionEnum
         /// 1
         /// </summary>
         Version1,
+        BIG_NUMBER,
+        NORMAL,
+        New,
+        Off,
+        Old,
+        On,
     }
     #region 骑宠升级版本
 
@@ -671,6 +816,14 @@ public class VersionEnum
         /// 1
         /// </summary>
         Version1,
+        COLOR,
+        MAX3,
+        MAX5,
+        PetPhaseTypeCyvebex,
+        PetPhaseTypeRentatra,
+        SUIT,
+        V0,
+        V1,
     }
     #endregion
     #region 背包排序权限开关
@@ -689,6 +842,8 @@ public class VersionEnum
         /// 1
         /// </summary>
         SortByID,
+        正常,
+        简单,
     }
     #endregion
     #region 装备强化显示类型
@@ -708,6 +863,10 @@ public class VersionEnum
         /// 1
         /// </summary>
         Ball,
+        E28,
+        E36,
+        EquipStrengthenType1,
+        EquipStrengthenType2,
     }
     #endregion
 
@@ -728,6 +887,9 @@ public class VersionEnum
         /// 1
         /// </summary>
         On,
+        Close,
+        LocalGMStore,
+        OPEN,
     }
 
     #endregion
@@ -748,6 +910,16 @@ public class VersionEnum
         /// 1
         /// </summary>
         Version1,
+        ALL,
+        BASE,
+        NewMonster,
+        None,
+        OldMonster,
+        ThreeKind,
+        TwoKind,
+        ValueAdd,
+        group20,
+        group40,
     }
     #endregion
     #region 禁止奔跑开关
@@ -766,6 +938,7 @@ public class VersionEnum
         /// 不开放
         /// </summary>
         Off ,
+        open,
     }
     #endregion
     #region 格式化数字
@@ -784,6 +957,13 @@ public class VersionEnum
         /// 开放
         /// </summary>
         Comma,
+        Float,
+        International1,
+        PointTwo,
+        Simple,
+        UP,
+        Wan,
+        万,
     }
     #endregion
 
@@ -803,6 +983,9 @@ public class VersionEnum
         /// 未开启
         /// </summary>
         Off,
+        Close,
+        InPet,
+        Opend,
     }
 
     #endregion
@@ -834,6 +1017,23 @@ public class VersionEnum
         /// </summary>
         ja = 4,
 
+        ARABAIN,
+        CN,
+        ENGLISH,
+        FR,
+        JP,
+        KLanguageIndonesia,
+        KOREAN,
+        M,
+        OTHER,
+        SIMPLIFIED_CHINESE,
+        TRADITIONAL_CHINESE,
+        TW,
+        jp,
+        kr,
+        localization,
+        cn,
+        tw,
     }
     #endregion
 
@@ -851,6 +1051,18 @@ public class VersionEnum
         /// 1 先开启女仆副本
         /// </summary>
         CopyFirst,
+        Copy,
+        JIUSHU,
+        Normal,
+        Old,
+        RandomOpenTiming,
+        Third,
+        Time,
+        WU,
+        后台表_base_init里的maid_time,
+        时间无限制,
+        时间限制,
+        目前默认2小时,
     }
 
     /// <summary>
@@ -866,6 +1078,12 @@ public class VersionEnum
         /// 无开启时间限制
         /// </summary>
         SomeTime,
+        LevelVsTime,
+        Open,
+        OpenTime,
+        Setting,
+        ShowTime,
+        时间开启,
     }
 
     /// <summary>
@@ -881,6 +1099,10 @@ public class VersionEnum
         /// 只有大图，武僧字段显示怪物属性
         /// </summary>
         Version1,
+        A,
+        B,
+        无,
+        魔物图鉴,
     }
     /// <summary>
     /// 副本翻牌方式
@@ -895,6 +1117,7 @@ public class VersionEnum
         /// 女仆，无尽 H
         /// </summary>
         Off,
+        NoRice,
     }
     #endregion
 
@@ -913,6 +1136,14 @@ public class VersionEnum
         /// show与纯职业相关文字
         /// </summary>
         Career,
+        Disk,
+        Fish,
+        Origin,
+        SuperEquip,
+        newVersion,
+        old,
+        zh_hant_new,
+        zh_hant_old,
     }
     #endregion
 
@@ -932,6 +1163,9 @@ public class VersionEnum
         /// </summary>
         BaseVipLimit,
 
+        Enough,
+        RefreshShopWithLeastNum,
+        notEnough,
     }
 
     #endregion
@@ -952,6 +1186,16 @@ public class VersionEnum
         /// </summary>
         Version1,
 
+        CHINA,
+        Close,
+        INDONESIA_GOOGLE_PAY,
+        OUT,
+        Opend,
+        ShopType_Dark,
+        ShopType_Medal,
+        TYPE_1,
+        Template1,
+        Template2,
     }
     #endregion
 
@@ -965,7 +1209,12 @@ public class VersionEnum
         /// The members have no explicit values: None is 0 and HantNewFetter is 1.
         /// </summary>
         None,
-        HantNewFetter
+        HantNewFetter,
+        Close,
+        Copy,
+        GROUP,
+        Ladder,
+        NORMAL,
     }
     #endregion
 
@@ -984,6 +1233,8 @@ public class VersionEnum
         /// 按天显示
         /// </summary>
         SignForYear,
+        UnlimitedSign,
+        WeekSign,
     }
     #endregion
 
@@ -1003,6 +1254,8 @@ public class VersionEnum
         /// </summary>
         Version1,
 
+        Close,
+        Opend,
     }
     #endregion
 
@@ -1033,6 +1286,8 @@ public class VersionEnum
 
         New,
 
+        neo,
+        old,
     }
     #endregion
 
@@ -1051,6 +1306,8 @@ public class VersionEnum
         /// 关
         /// </summary>
         Off,
+        OFF,
+        关闭,
     }
     #endregion
 
@@ -1063,6 +1320,7 @@ public class VersionEnum
         Old = 0,
 
         New,
+        NEW,
     }
     #endregion
 
@@ -1081,6 +1339,26 @@ public class VersionEnum
         /// 1 五人
         /// </summary>
         FivePersion,
+        C,
+        CH,
+        Default,
+        FIVE,
+        FormationNumType6,
+        FormationNumType8,
+        HAVEROFESSION,
+        HavingFiveFormation,
+        HavingThreeFormation,
+        NONEPROFESSION,
+        T,
+        THREE,
+        TW,
+        Three,
+        Two,
+        Value3_15,
+        base3,
+        lv3_lv5,
+        台湾版,
+        常规,
     }
     #endregion
 }

@@ -23,7 +23,7 @@ public class VersionInit : MonoBehaviour
     [SerializeField][Header("语言版本")] LanguageType languageType;
     [SerializeField][Header("数字显示类型，0什么都没有，1千分位")] NumberFormat numType;
     [SerializeField][Header("卡片开启版本，")] CardType cardType;
-    [SerializeField][Header("主角技能类型，0技能点，1消耗物品")] SkillType skillType;
+    [SerializeField][Header("主角技能类型，0技能点，1消耗物品")] VersionEnum.SkillType skillType;
     [SerializeField][Header("神器属性类型，0加主角和英雄，1按职业")] SuperEquipType superEquipType;
     [SerializeField][Header("英雄技能类型，0技能点，1消耗物品")] HeroSkillType heroSkillType;
     [SerializeField][Header("女仆开启条件类型，等级开启，关卡开启")] MaidOpenType maidOpenType;
@@ -62,7 +62,7 @@ public class VersionInit : MonoBehaviour
     [SerializeField] CardMonsterOpenType cardMonsterOpenType;
     [SerializeField][Header("限时召唤是否开启开服天数判断")] CardBtnLimitType cardBtnLimitType;
     [SerializeField][Header("宝石合成功能是否开启,0开启，1屏蔽")] StoneOpenType stoneOpenType;
-    [SerializeField][Header("战斗波数提示")] FightWaveTip fightWaveTip;
+    [SerializeField][Header("战斗波数提示")] VersionEnum.FightWaveTip fightWaveTip;
     [SerializeField][Header("熔炉版本old初版，new繁体新版")] ForgeType forgeType;
     [SerializeField][Header("新手动画前播视频多好，none无ko韩国漫画")] TeachMovieType teachMovieType;
     [SerializeField][Header("0配置一个月的，1配置一年的")] SignDayType signDayType;

@@ -28,8 +28,8 @@ namespace SimpleSQL
 		{
 			if (_connection != null || databaseFile == null)
 				return;
-			string name = changeWorkingName && !string.IsNullOrEmpty(workingName) ? workingName.Trim() : databaseFile.name;
-			string path = Path.Combine(Application.persistentDataPath, name);
+			string file = changeWorkingName && !string.IsNullOrEmpty(workingName) ? workingName.Trim() : databaseFile.name;
+			string path = Path.Combine(Application.persistentDataPath, file);
 			if (overwriteIfExists || !File.Exists(path))
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(path));

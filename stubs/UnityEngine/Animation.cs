@@ -109,7 +109,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		class Layer { public int state, prevState; public string stateName; public float start, weight = 1f; public bool fixedTime; }
+		class Layer { public int state, shortState; public string stateName; public float start, weight = 1f; }
 		[NonSerialized] Dictionary<int, object> parameters = new Dictionary<int, object>();
 		[NonSerialized] Dictionary<int, Layer> layers = new Dictionary<int, Layer>();
 		[NonSerialized] List<StateMachineBehaviour> smbs = new List<StateMachineBehaviour>();
@@ -164,16 +164,26 @@ namespace UnityEngine
 		public bool IsParameterControlledByCurve(string name) => false;
 
 		Layer L(int layer) { if (!layers.TryGetValue(layer, out var l)) layers[layer] = l = new Layer(); return l; }
-		AnimationClip Clip(string stateName) => stateName == null ? null : runtimeAnimatorController?.clips.FirstOrDefault(c => c != null && (c.name == stateName || stateName.EndsWith("." + c.name)));
-		AnimationClip ClipOf(Layer l) => l.stateName != null ? Clip(l.stateName) : runtimeAnimatorController?.clips.FirstOrDefault(c => c != null && StringToHash(c.name) == l.state);
+		bool Known(AnimationClip c, int hash, int layer) => c != null && (StringToHash(c.name) == hash || StringToHash(GetLayerName(layer) + "." + c.name) == hash);
+		AnimationClip ClipOf(Layer l, int layer) => runtimeAnimatorController?.clips.FirstOrDefault(c => c != null && (c.name == l.stateName || Known(c, l.state, layer)));
 		void SetState(string stateName, int hash, int layer, float normalizedTime, bool fixedTime)
 		{
-			var l = L(layer < 0 ? 0 : layer);
-			if (stateName != null) { hash = StringToHash(stateName); l.stateName = stateName; }
-			else l.stateName = runtimeAnimatorController?.clips.FirstOrDefault(c => c != null && StringToHash(c.name) == hash)?.name;
-			var old = l.state;
-			l.prevState = old; l.state = hash;
-			float len = ClipOf(l)?.length ?? 1f;
+			if (layer < 0) layer = 0;
+			var l = L(layer);
+			if (stateName != null)
+			{
+				int dot = stateName.LastIndexOf('.');
+				l.stateName = dot < 0 ? stateName : stateName.Substring(dot + 1);
+				l.state = StringToHash(dot < 0 ? GetLayerName(layer) + "." + stateName : stateName);
+				l.shortState = StringToHash(l.stateName);
+			}
+			else
+			{
+				l.stateName = runtimeAnimatorController?.clips.FirstOrDefault(c => Known(c, hash, layer))?.name;
+				l.state = l.stateName == null ? hash : StringToHash(GetLayerName(layer) + "." + l.stateName);
+				l.shortState = l.stateName == null ? hash : StringToHash(l.stateName);
+			}
+			float len = ClipOf(l, layer)?.length ?? 1f;
 			float norm = float.IsNegativeInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
 			l.start = Time.time - (fixedTime ? norm : norm * len) / Math.Max(1e-5f, Math.Abs(speed));
 		}
@@ -205,19 +215,20 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			var l = L(layerIndex);
-			var clip = ClipOf(l);
+			var clip = ClipOf(l, layerIndex);
 			float len = clip?.length ?? 1f;
 			float norm = len <= 0f ? 1f : (Time.time - l.start) * Math.Abs(speed) / len;
 			bool loop = clip != null && (clip.isLooping || clip.wrapMode == WrapMode.Loop);
-			return new AnimatorStateInfo { full = l.state, shortHash = l.stateName == null ? l.state : StringToHash(l.stateName.Substring(l.stateName.LastIndexOf('.') + 1)), norm = norm, len = len, spd = speed, looping = loop };
+			return new AnimatorStateInfo { full = l.state, shortHash = l.shortState, norm = norm, len = len, spd = speed, looping = loop };
 		}
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) => default(AnimatorTransitionInfo);
 		public bool IsInTransition(int layerIndex) => false;
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { var c = ClipOf(L(layerIndex)); return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { c = c } }; }
+		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { var c = ClipOf(L(layerIndex), layerIndex); return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { c = c } }; }
 		public void GetCurrentAnimatorClipInfo(int layerIndex, List<AnimatorClipInfo> clips) { clips.Clear(); clips.AddRange(GetCurrentAnimatorClipInfo(layerIndex)); }
 		public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
-		public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController != null && runtimeAnimatorController.clips.Any(c => c != null && StringToHash(c.name) == stateID) || L(layerIndex).state == stateID;
+		// a controller whose states the start did not list is taken to have every state
+		public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController != null && (runtimeAnimatorController.clips.Count == 0 || runtimeAnimatorController.clips.Any(c => Known(c, stateID, layerIndex)));
 		public float GetLayerWeight(int layerIndex) => L(layerIndex).weight;
 		public void SetLayerWeight(int layerIndex, float weight) => L(layerIndex).weight = weight;
 		public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex;

@@ -32,7 +32,8 @@ namespace UnityEngine
 		internal static void RaiseLog(string m, string s, LogType t)
 		{
 			logMessageReceivedThreaded?.Invoke(m, s, t);
-			logMessageReceived?.Invoke(m, s, t);
+			if (EngineHost.IsMainThread) logMessageReceived?.Invoke(m, s, t);
+			else EngineHost.Post(() => logMessageReceived?.Invoke(m, s, t));
 		}
 		public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
 
@@ -73,7 +74,7 @@ namespace UnityEngine
 			isQuitting = true;
 			Debug.Log("Application.Quit(" + exitCode + ")");
 			quitting?.Invoke();
-			foreach (var mb in EngineHost.behaviours.ToArray()) if (!mb.destroyed) EngineHost.CallMessage(mb, "OnApplicationQuit");
+			foreach (var mb in EngineHost.behaviours.ToArray()) if (!mb.destroyed) EngineHost.CallMessage(mb, "OnApplicationQuit", null, true);
 			EngineHost.QuitRequested(exitCode);
 		}
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }

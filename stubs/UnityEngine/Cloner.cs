@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
 		{
-			if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<Object, Object>();
 			if (src == null)

@@ -31,7 +31,7 @@ namespace UnityEngine
 		{
 			if (!unityLogger.logEnabled) return;
 			string tag = type == LogType.Log ? "" : "[" + type + "] ";
-			lock (typeof(Debug)) Console.WriteLine(tag + message);
+			lock (typeof(Debug)) Console.WriteLine(tag + (type == LogType.Exception && stack != null ? stack : message));
 			Application.RaiseLog(message, stack ?? "", type);
 		}
 		static string S(object o) => o == null ? "Null" : o.ToString();

@@ -40,12 +40,30 @@ namespace UnityEngine
 		public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
 		/// <summary>Registers the assets of an AssetBundle; LoadFromFile finds it by bundle name or by file name.</summary>
 		public static void RegisterAssetBundle(string bundleName, IDictionary<string, Object> assets) { AssetBundle.Register(bundleName, assets); }
+		/// <summary>Makes the AssetBundleManifest object a registered bundle returns for LoadAsset("AssetBundleManifest").</summary>
+		public static AssetBundleManifest CreateManifest(IDictionary<string, string[]> dependencies, IDictionary<string, Hash128> hashes)
+		{
+			var m = new AssetBundleManifest { name = "AssetBundleManifest" };
+			foreach (var kv in dependencies) m.deps[kv.Key] = kv.Value;
+			if (hashes != null) foreach (var kv in hashes) { m.hashes[kv.Key] = kv.Value; if (!m.deps.ContainsKey(kv.Key)) m.deps[kv.Key] = new string[0]; }
+			return m;
+		}
+		static readonly int mainThread = Environment.CurrentManagedThreadId;
+		internal static bool IsMainThread => Environment.CurrentManagedThreadId == mainThread;
 		/// <summary>Creates a prefab asset: a GameObject that is never active, in no scene; parent children to it before adding components.</summary>
 		public static GameObject CreatePrefab(string name, params Type[] components)
 		{
 			var go = new GameObject(name);
 			go.isAsset = true; go.sceneHandle = 0;
 			GameObject.all.Remove(go);
+			foreach (var t in components) go.AddComponent(t);
+			return go;
+		}
+		/// <summary>Creates a GameObject under parent (a RectTransform one if the parent has one) and then adds the components, so a prefab's children never wake.</summary>
+		public static GameObject CreateChild(GameObject parent, string name, params Type[] components)
+		{
+			var go = new GameObject(name, parent.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
+			go.transform.SetParent(parent.transform, false);
 			foreach (var t in components) go.AddComponent(t);
 			return go;
 		}
@@ -129,19 +147,19 @@ namespace UnityEngine
 			while (posted.TryDequeue(out var a)) Guard(a);
 			SceneManager.ProcessPending();
 			MonoBehaviour[] list = Ordered();
-			foreach (var mb in list) if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; CallMessage(mb, "Start"); }
+			foreach (var mb in list) if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Life(mb, "Start"); }
 			fixedAccum += Time.deltaTime;
 			while (fixedAccum >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				fixedAccum -= Time.fixedDeltaTime; Time.inFixedTimeStep = true;
-				foreach (var mb in list) if (mb.live && mb.started) CallMessage(mb, "FixedUpdate");
+				foreach (var mb in list) if (mb.live && mb.started) Life(mb, "FixedUpdate");
 				Time.inFixedTimeStep = false;
 				ResumeCoroutines(y => y is WaitForFixedUpdate);
 			}
-			foreach (var mb in list) if (mb.live && mb.started) CallMessage(mb, "Update");
+			foreach (var mb in list) if (mb.live && mb.started) Life(mb, "Update");
 			RunTimers();
 			ResumeCoroutines(Ready);
-			foreach (var mb in list) if (mb.live && mb.started) CallMessage(mb, "LateUpdate");
+			foreach (var mb in list) if (mb.live && mb.started) Life(mb, "LateUpdate");
 			ResumeCoroutines(y => y is WaitForEndOfFrame);
 			FlushDestroys();
 			Input.EndFrame();
@@ -181,10 +199,10 @@ namespace UnityEngine
 			return m;
 		}
 		/// <summary>Calls a message method by name (private too); an IEnumerator result runs as a coroutine. True if found.</summary>
-		internal static bool CallMessage(object target, string name, object arg = null)
+		internal static bool CallMessage(object target, string name, object arg = null, bool noArgOnly = false)
 		{
 			var t = target.GetType();
-			var m = arg == null ? FindMethod(t, name, 0) ?? FindMethod(t, name, 1) : FindMethod(t, name, 1) ?? FindMethod(t, name, 0);
+			var m = noArgOnly ? FindMethod(t, name, 0) : arg == null ? FindMethod(t, name, 0) ?? FindMethod(t, name, 1) : FindMethod(t, name, 1) ?? FindMethod(t, name, 0);
 			if (m == null) return false;
 			object r = null;
 			try
@@ -200,6 +218,16 @@ namespace UnityEngine
 		}
 
 		// ---------- lifecycle ----------
+		static void Life(MonoBehaviour mb, string name) { CallMessage(mb, name, null, true); }
+		static List<MonoBehaviour> deferred;
+		// while a scene builder runs, Awake/OnEnable wait and then run in execution order, as for a loaded scene
+		internal static void BeginDefer() { if (deferred == null) deferred = new List<MonoBehaviour>(); }
+		internal static void EndDefer()
+		{
+			var l = deferred; deferred = null;
+			if (l == null) return;
+			foreach (var mb in l.OrderBy(b => Order(b.GetType())).ToArray()) if (mb.go != null && mb.go.activeInHierarchy) Wake(mb);
+		}
 		internal static void Added(Component c)
 		{
 			if (c is ParticleSystem ps && c.go.activeInHierarchy) ps.AwakeFromHost();
@@ -210,19 +238,20 @@ namespace UnityEngine
 		static void Wake(MonoBehaviour mb)
 		{
 			if (mb.destroyed) return;
-			if (!mb.awoken) { mb.awoken = true; CallMessage(mb, "Awake"); }
-			if (mb.enabled && !mb.live && !mb.destroyed && mb.go.activeInHierarchy) { mb.live = true; CallMessage(mb, "OnEnable"); }
+			if (deferred != null) { if (!deferred.Contains(mb)) deferred.Add(mb); return; }
+			if (!mb.awoken) { mb.awoken = true; Life(mb, "Awake"); }
+			if (mb.enabled && !mb.live && !mb.destroyed && mb.go.activeInHierarchy) { mb.live = true; Life(mb, "OnEnable"); }
 		}
 		static void Sleep(MonoBehaviour mb)
 		{
-			if (mb.live) { mb.live = false; CallMessage(mb, "OnDisable"); }
+			if (mb.live) { mb.live = false; Life(mb, "OnDisable"); }
 			foreach (var c in mb.coroutines.ToArray()) c.Stop();
 		}
 		internal static void EnabledChanged(Behaviour b)
 		{
 			if (!(b is MonoBehaviour mb) || mb.go == null || !mb.go.activeInHierarchy) return;
 			if (mb.enabled) Wake(mb);
-			else if (mb.live) { mb.live = false; CallMessage(mb, "OnDisable"); }
+			else if (mb.live) { mb.live = false; Life(mb, "OnDisable"); }
 		}
 		internal static void ActiveChanged(GameObject go, bool was, bool destroying = false)
 		{
@@ -241,7 +270,7 @@ namespace UnityEngine
 		{
 			if (!(c is MonoBehaviour mb)) return;
 			Sleep(mb);
-			if (mb.awoken) CallMessage(mb, "OnDestroy");
+			if (mb.awoken) Life(mb, "OnDestroy");
 			CancelInvoke(mb, null);
 		}
 
@@ -318,7 +347,7 @@ namespace UnityEngine
 				{
 					var m = FindMethod(t.owner.GetType(), t.method, 0);
 					if (m == null) Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
-					else CallMessage(t.owner, t.method);
+					else CallMessage(t.owner, t.method, null, true);
 				}
 			}
 		}

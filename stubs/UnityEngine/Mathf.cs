@@ -228,9 +228,14 @@ namespace UnityEngine
 		public int value { get { return m; } set { m = value; } }
 		public static implicit operator int(LayerMask mask) => mask.m;
 		public static implicit operator LayerMask(int i) => new LayerMask { m = i };
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public static int NameToLayer(string name) { int i = Array.IndexOf(names, name); return name == "" ? -1 : i; }
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
+		// Unity's built-in layers; a name the project asks for gets the next user layer (8..31), as its tag manager would define it
+		static readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+		public static int NameToLayer(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return -1;
+			lock (names) { int i = names.IndexOf(name); if (i < 0 && names.Count < 32) { names.Add(name); i = names.Count - 1; } return i; }
+		}
+		public static string LayerToName(int layer) { lock (names) return layer >= 0 && layer < names.Count ? names[layer] : ""; }
 		public static int GetMask(params string[] layerNames) { int r = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) r |= 1 << l; } return r; }
 	}
 

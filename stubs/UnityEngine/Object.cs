@@ -70,7 +70,7 @@ namespace UnityEngine
 		{
 			foreach (var go in GameObject.all.ToArray())
 			{
-				if (!IsAlive(go) || !(includeInactive || go.activeInHierarchy)) continue;
+				if (!IsAlive(go) || !(includeInactive || go.activeInHierarchy) || go.transform.root.gameObject.isAsset) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) yield return go;
 				foreach (var c in go.components.ToArray())
 					if (IsAlive(c) && type.IsInstanceOfType(c)) yield return c;
@@ -91,8 +91,8 @@ namespace UnityEngine
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = "";
-			EngineHost.CallMessage(so, "Awake");
-			EngineHost.CallMessage(so, "OnEnable");
+			EngineHost.CallMessage(so, "Awake", null, true);
+			EngineHost.CallMessage(so, "OnEnable", null, true);
 			return so;
 		}
 		public static ScriptableObject CreateInstance(string className)
@@ -104,6 +104,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		internal override void DestroyNow() { if (!destroyed) { EngineHost.CallMessage(this, "OnDisable"); EngineHost.CallMessage(this, "OnDestroy"); } base.DestroyNow(); }
+		internal override void DestroyNow() { if (!destroyed) { EngineHost.CallMessage(this, "OnDisable", null, true); EngineHost.CallMessage(this, "OnDestroy", null, true); } base.DestroyNow(); }
 	}
 }

@@ -209,25 +209,8 @@ namespace UnityEngine
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers { get; set; } = true;
 		public static bool autoSimulation { get; set; } = true;
-		public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray) => false;
-		public static bool Raycast(Ray ray, float maxDistance) => false;
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q) { hitInfo = default(RaycastHit); return false; }
 		public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => new RaycastHit[0];
-		public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) => 0;
 		public static bool Linecast(Vector3 start, Vector3 end) => false;
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => false;
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
@@ -241,7 +224,6 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => false;
 		public static void Simulate(float step) { }
 		public static void SyncTransforms() { }
@@ -259,17 +241,9 @@ namespace UnityEngine
 			foreach (Collider2D c in Object.AllLive(typeof(Collider2D), false))
 				if (c.enabled && ((1 << c.gameObject.layer) & mask) != 0) yield return c;
 		}
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default(RaycastHit2D);
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default(RaycastHit2D);
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default(RaycastHit2D);
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth) => default(RaycastHit2D);
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth) => default(RaycastHit2D);
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => new RaycastHit2D[0];
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => new RaycastHit2D[0];
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => new RaycastHit2D[0];
 		public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask) => 0;
 		public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask) => 0;
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) => default(RaycastHit2D);
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => default(RaycastHit2D);
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) => default(RaycastHit2D);
 		public static RaycastHit2D GetRayIntersection(Ray ray) => default(RaycastHit2D);
@@ -308,7 +282,6 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider2D a, Collider2D b) { }
 		public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore) { }
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => false;
 		public static bool Simulate(float step) => false;
 		public static void SyncTransforms() { }

@@ -148,8 +148,9 @@ namespace UnityEngine.SceneManagement
 				foreach (var d in scenes.Values.Where(x => x.handle != dontDestroyScene).ToArray()) Unload(d);
 			var data = into ?? NewScene(e.name, e.index);
 			int prev = loadingInto; loadingInto = data.handle;
+			EngineHost.BeginDefer();
 			try { e.build?.Invoke(); } catch (Exception ex) { Debug.LogException(ex); }
-			finally { loadingInto = prev; }
+			finally { loadingInto = prev; EngineHost.EndDefer(); }
 			data.loaded = true;
 			if (mode == LoadSceneMode.Single) { var old = new Scene(active); active = data.handle; Time.levelLoadTime = Time.time; activeSceneChanged?.Invoke(old, new Scene(active)); }
 			sceneLoaded?.Invoke(new Scene(data.handle), mode);

@@ -122,10 +122,11 @@ namespace UnityEngine
 			if (p is object && !p) p = null;
 			bool was = go.activeInHierarchy;
 			Vector3 wp = position; Quaternion wr = rotation; Vector3 wsc = lossyScale;
+			int scene = root.go.sceneHandle;
 			Unlink();
 			parentT = p;
-			if (p != null) { p.children.Add(this); go.sceneHandle = p.root.go.sceneHandle; }
-			else if (go.sceneHandle == 0) go.sceneHandle = SceneManagement.SceneManager.TargetHandle();
+			if (p != null) { p.children.Add(this); scene = p.root.go.sceneHandle; }
+			go.sceneHandle = scene != 0 || go.isAsset ? scene : SceneManagement.SceneManager.TargetHandle();
 			if (worldPositionStays)
 			{
 				position = wp; rotation = wr;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Battle.Enum;
-using BaseClass;
 using UnityEngine;
 
 namespace Battle

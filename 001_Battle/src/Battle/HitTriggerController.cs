@@ -6,12 +6,8 @@ using com.ootii.Actors.Combat;
 using com.ootii.Cameras;
 using com.ootii.Helpers;
 using com.ootii.Geometry;
-using Engine.Character;
-using M.COMBATSYSTEM;
 using M;
-using Assets.Scripts.GameLogic.SocketHpProgress.ES3Types;
 using Battle.SObject;
-using Assets.Scripts.GameLogic;
 
 namespace Battle
 {

@@ -5,7 +5,6 @@ using UnityEngine.Serialization;
 using UnityAnim = UnityEngine.Animation;
 using com.ootii.Physics;
 using LitJson;
-using BaseClass;
 using Battle.Enum;
 using Battle.Commom;
 using Space = Battle.Enum.Space;

@@ -1,4 +1,3 @@
-using RelationshipScene;
 using UnityEngine;
 using com.ootii.Helpers;
 

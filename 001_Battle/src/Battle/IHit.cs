@@ -1,7 +1,6 @@
 using System;
 using Battle.Enum;
 using Battle.Effect;
-using BaseClass;
 using Battle.Buff;
 using Common;
 using Battle;

@@ -1,4 +1,3 @@
-using BaseClass;
 using UnityEngine;
 using Battle.SMBehaviour.Common;
 using Battle.Enum;

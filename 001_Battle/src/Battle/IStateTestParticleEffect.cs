@@ -1,5 +1,4 @@
 using UnityEngine;
-using BaseClass;
 using Battle.SMBehaviour.Common;
 
 namespace Battle

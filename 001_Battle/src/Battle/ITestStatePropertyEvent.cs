@@ -1,4 +1,3 @@
-using BaseClass;
 using Battle.SMBehaviour.Common;
 using UnityEngine;
 

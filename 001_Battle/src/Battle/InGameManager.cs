@@ -11,19 +11,16 @@ using DarkTonic.MasterAudio;
 using DB;
 using DG.Tweening;
 using M.Common;
-using SimpleJSON;
 using HedgehogTeam.EasyTouch;
 using M;
 using UnityEngine.SceneManagement;
 
-using QCCommon.MVC;
 using ChangePlay;
 using Spine;
 
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
 
-using SimpleJsonImproved;
 
 namespace Battle
 {

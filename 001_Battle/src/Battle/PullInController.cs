@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using com.ootii.Physics;
 using Battle.Enum;
-using BaseClass;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;

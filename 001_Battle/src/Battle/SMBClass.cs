@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using Battle;
-using M.Data;
 
 using SimpleSQL;
 using M;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using RelationshipScene;
-using BehaviorDesigner.Runtime;
 using Battle.SObject;
 
 namespace Battle

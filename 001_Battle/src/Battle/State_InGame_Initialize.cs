@@ -8,7 +8,6 @@ using M.Common;
 using DG.Tweening;
 using AssetBundles;
 using UnityEngine.SceneManagement;
-using M.UI;
 using System;
 using LayerM;
 
@@ -263,8 +262,8 @@ namespace Battle {
             Owner.fightEntrance.cameraManager.SetBorder(wallL, wallR);
             Owner.fightEntrance.cameraManager.bgFar = FindObjectsOfType<SceneDepth>();
             var bg = GameObject.FindGameObjectWithTag("FightBg");
-            if (LayerManager.valid) {
-                LayerManager.I.SetLayer(bg, LayerData.Bg);
+            if (LayerM.LayerManager.valid) {
+                LayerM.LayerManager.I.SetLayer(bg, LayerData.Bg);
             }
         }
 

@@ -61,8 +61,8 @@ namespace Battle
 			animator.updateMode = AnimatorUpdateMode.AnimatePhysics;
 			_data = roleVo;
 			InitAtkState ();
-			if(LayerManager.valid){
-				LayerManager.I.SetLayer(this);
+			if(LayerM.LayerManager.valid){
+				LayerM.LayerManager.I.SetLayer(this);
 			}
 			GameInfo.SelfSideStageObjects.AddBuilding(this);
 			bodyWide = 1f;

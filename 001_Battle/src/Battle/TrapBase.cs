@@ -1,7 +1,6 @@
 using UnityEngine;
 using Battle.Commom;
 using Battle.Effect;
-using StageObjectAnimation;
 using Battle.Enum;
 using Battle;
 using LayerM;
@@ -75,8 +74,8 @@ namespace Battle
 				animatorController._baseRole = this;
 			}
 			_data = roleVo;
-			if(LayerManager.valid){
-				LayerManager.I.SetLayer(this);
+			if(LayerM.LayerManager.valid){
+				LayerM.LayerManager.I.SetLayer(this);
 			}
 			if (_data.skills.ContainsKey ("Skill1")) {
 				curAtk = _data.skills ["Skill1"];

@@ -1,7 +1,6 @@
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.UI.Extensions;
 using System.Collections.Generic;
 
 namespace Common

@@ -4,7 +4,6 @@ using AssetBundles;
 using com.ootii.Messages;
 using M;
 using M.Common;
-using M.Common.Extension;
 using SimpleSQL;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleSQL;
 using UnityEngine;
-using M.Common.Extension;
 
 namespace DB
 {

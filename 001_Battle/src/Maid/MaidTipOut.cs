@@ -1,8 +1,6 @@
 using System;
 using DG.Tweening;
-using DragonBones;
 using LitJson;
-using M.Client;
 using UnityEngine;
 using UnityEngine.UI;
 

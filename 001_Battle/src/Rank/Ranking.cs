@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using LitJson;
 using M;
 using SimpleSQL;
-using Species;
 using UnityEngine;
 using UnityEngine.UI;
 using Galvavik.PoolManage;

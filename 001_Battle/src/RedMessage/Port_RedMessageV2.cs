@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Table;
 using LitJson;
 using System.Globalization;
 using Spine.Unity;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.ClientServer;
-using M.GalriVo.JsonExd;
 using M.Common;
 using TMPro;
 using DB;

@@ -1,6 +1,4 @@
-using Framework.ClientServer;
 using M.Common;
-using M.GalriVo.JsonExd;
 using UnityEngine;
 using UnityEngine.UI;
 using DB;

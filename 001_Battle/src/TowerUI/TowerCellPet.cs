@@ -1,6 +1,5 @@
 using DB;
 using LitJson;
-using MasterServer;
 using System;
 using TowerUI;
 using UnityEngine;

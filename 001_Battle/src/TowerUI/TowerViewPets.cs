@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.ClientServer;
-using M.GalriVo.JsonExd;
 using M.Common;
 using TMPro;
 using System;

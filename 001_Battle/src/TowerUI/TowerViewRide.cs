@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using M.GalriVo.JsonExd;
 using M.Common;
 using TMPro;
 

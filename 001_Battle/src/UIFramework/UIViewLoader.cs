@@ -45,7 +45,7 @@ public static class UIViewLoader
 		loaded.Remove(viewName);
 		if (go != null)
 		{
-			UIViewManager.instance.RemoveViews(go);
+			UIViewManager.Unregister(go);
 			Object.Destroy(go);
 		}
 	}

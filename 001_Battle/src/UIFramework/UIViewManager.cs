@@ -88,6 +88,11 @@ public class UIViewManager : MonoBehaviour
 
 	public void RemoveViews(GameObject root)
 	{
+		Unregister(root);
+	}
+
+	internal static void Unregister(GameObject root)
+	{
 		UIView[] list = root.GetComponentsInChildren<UIView>(true);
 		for (int i = 0; i < list.Length; i++)
 		{

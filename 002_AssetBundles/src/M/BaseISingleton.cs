@@ -12,18 +12,28 @@ namespace M
 		protected static T instance = null;
 
 		/// <summary>
-		/// The live instance; when there is none, a GameObject named after T is made to hold a new one.
+		/// The live instance; when there is none, CreateInstance makes a new one.
 		/// </summary>
 		public static T I
 		{
-			get
+			get { return CreateInstance(); }
+		}
+
+		/// <summary>
+		/// Returns the live instance, or builds a GameObject named after T carrying a new one.
+		/// </summary>
+		public static T CreateInstance(bool dontDestroyOnLoad = false)
+		{
+			if (instance == null)
 			{
-				if (instance == null)
+				GameObject go = new GameObject(typeof(T).Name, typeof(T));
+				instance = go.GetComponent<T>();
+				if (dontDestroyOnLoad)
 				{
-					instance = new GameObject(typeof(T).Name).AddComponent<T>();
+					DontDestroyOnLoad(go);
 				}
-				return instance;
 			}
+			return instance;
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Battle.Buff;
-using Battle.Manager;
 using System;
 using UniRx;
 

@@ -1,4 +1,3 @@
-using Battle.Manager;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

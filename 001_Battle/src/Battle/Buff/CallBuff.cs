@@ -5,11 +5,9 @@ using LitJson;
 using UnityEngine;
 using M.Effect;
 using System;
-using DragonBones;
 using UnityEngine.Events;
 using M;
 using UniRx;
-using UMM;
 namespace Battle.Buff
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using Battle.Manager;
 using DB;
 using LitJson;
 using M;

@@ -1,5 +1,4 @@
 using LitJson;
-using Core;
 using M.Effect;
 using UnityEngine;
 using DG.Tweening;

@@ -1,4 +1,3 @@
-using Core;
 using Battle.Buff;
 namespace Battle.Buff
 {

@@ -1,4 +1,3 @@
-using Core;
 using M.Effect;
 using UnityEngine;
 using DG.Tweening;

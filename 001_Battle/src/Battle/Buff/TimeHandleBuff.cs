@@ -1,6 +1,4 @@
-using Live2D.Cubism.Core;
 using M;
-using otherconstants;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using LitJson;
 using M;
 using M.Effect;
-using otherconstants;
 using System;
 using UnityEngine;
 

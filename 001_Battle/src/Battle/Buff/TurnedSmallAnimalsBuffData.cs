@@ -1,6 +1,5 @@
 using LitJson;
 using M;
-using otherconstants;
 using UnityEngine;
 
 namespace Battle.Buff

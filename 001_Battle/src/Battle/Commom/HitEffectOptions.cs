@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityAnim = UnityEngine.Animation;
 using LitJson;
-using BaseClass;
 using Battle.Enum;
 
 namespace Battle.Commom

@@ -4,7 +4,6 @@ using UnityEngine;
 using Battle;
 using Battle.SMBehaviour;
 using Battle.Commom;
-using Battle.Configuration;
 using Battle.Enum;
 
 namespace Battle.SObject

@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using DG.Tweening;
 using FluorineFx.AMF3;
-using M.Common.Extension;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Debug = UnityEngine.Debug;

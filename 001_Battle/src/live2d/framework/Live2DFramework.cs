@@ -1,8 +1,4 @@
 using live2d.framework;
-using live2d.util;
-using live2d.id;
-using live2d.param;
-using live2d.motion;
 using live2d;
 
 namespace live2d.framework {

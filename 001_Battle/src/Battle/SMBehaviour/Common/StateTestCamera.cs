@@ -3,8 +3,6 @@ using UnityEngine.Playables;
 
 namespace Battle.SMBehaviour.Common
 {
-    using M.Timeline;
-    using M.UI.Effect;
     /// <summary>
     /// 技巧檢視工具之狀態機執行檔案專用-鏡頭
     /// </summary>

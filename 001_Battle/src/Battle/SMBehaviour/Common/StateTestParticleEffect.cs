@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using RelationshipScene;
-using BehaviorDesigner.Runtime;
 using System.Linq;
 using Battle.SObject;
 

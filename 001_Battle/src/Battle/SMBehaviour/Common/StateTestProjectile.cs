@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using RelationshipScene;
-using BehaviorDesigner.Runtime;
 using Battle.SObject;
 
 namespace Battle.SMBehaviour.Common

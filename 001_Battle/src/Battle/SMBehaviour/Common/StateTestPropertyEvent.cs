@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using BehaviorDesigner.Runtime;
-using RelationshipScene;
 using Battle.SMBehaviour;
 using Battle.Enum;
 

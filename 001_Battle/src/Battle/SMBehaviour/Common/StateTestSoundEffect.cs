@@ -3,8 +3,6 @@ using UnityEngine;
 using M;
 using M.Common;
 using DarkTonic.MasterAudio;
-using RelationshipScene;
-using BehaviorDesigner.Runtime;
 using Battle.SObject;
 
 namespace Battle.SMBehaviour.Common

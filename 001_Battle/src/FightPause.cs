@@ -1,0 +1,78 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Pause and clock of a fight. runTime counts the seconds the fight has run since StartFight,
+/// standing still while paused and after PauseFightTime (the fight is over). Pausing stops the
+/// game time; onPause tells of every pause, onPauseHandle of pauses asked by the player.
+/// </summary>
+public static class FightPause
+{
+	public static Action<bool> onPause;
+	public static Action<bool> onPauseHandle;
+	public static bool isPause { get; private set; }
+
+	private static bool running;
+	private static float startTime;
+	private static float elapsed;
+	private static float timeScaleBeforePause = 1f;
+
+	public static float runTime
+	{
+		get { return running && !isPause ? elapsed + (Time.time - startTime) : elapsed; }
+	}
+
+	/// <summary>The fight begins: the clock starts from 0.</summary>
+	public static void StartFight()
+	{
+		elapsed = 0;
+		startTime = Time.time;
+		running = true;
+		if (isPause)
+		{
+			Resume();
+		}
+	}
+
+	public static void Pause(bool pause, PauseType type = PauseType.Handle)
+	{
+		if (pause == isPause)
+		{
+			return;
+		}
+		if (pause)
+		{
+			elapsed = runTime;
+			isPause = true;
+			timeScaleBeforePause = Time.timeScale;
+			Time.timeScale = 0;
+		}
+		else
+		{
+			isPause = false;
+			startTime = Time.time;
+			Time.timeScale = timeScaleBeforePause > 0 ? timeScaleBeforePause : 1f;
+		}
+		if (onPause != null)
+		{
+			onPause(pause);
+		}
+		if (type == PauseType.Handle && onPauseHandle != null)
+		{
+			onPauseHandle(pause);
+		}
+	}
+
+	/// <summary>Ends any pause (the game time runs again).</summary>
+	public static void Resume()
+	{
+		Pause(false, PauseType.Handle);
+	}
+
+	/// <summary>The fight is over: the clock keeps its last value.</summary>
+	public static void PauseFightTime()
+	{
+		elapsed = runTime;
+		running = false;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Settings of an AI forward step: how long it walks.
+/// </summary>
+public class ForwardVo
+{
+	public RandomFloat time;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a battle result (FightEndCommon, FightEndLadder).
+/// </summary>
+public interface IFightEndType
+{
+}

@@ -1,0 +1,104 @@
+// The assets the start chain loads by name: Resources prefabs (built from the project's components) and
+// the contents of the asset bundles the download server lists (its cdn folder, GameServer.cdn in the
+// settings): the platform manifest, the bundle lists, the size and version lists, the database, the
+// battle UI. The scenes are in Scenes.cs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Assets
+{
+	public static void Register()
+	{
+		Prefabs();
+		Bundles();
+	}
+
+	static void Res(string path, UnityEngine.Object asset) => EngineHost.RegisterResource(path, asset);
+
+	static void Prefabs()
+	{
+		// DB/DBManager: a DBManager with its SimpleSQL object as a child
+		var db = Kit.Prefab("DBManager");
+		var sql = EngineHost.CreateChild(db, "SimpleSQL", typeof(SimpleSQL.SimpleSQLManager));
+		Kit.Add(db, "DB.DBManager", ("sqlManager", sql.GetComponent<SimpleSQL.SimpleSQLManager>()), ("workingName", "game.bytes"),
+			("changeWorkingName", true), ("overwriteIfExists", true));
+		Res("DB/DBManager", db);
+
+		// God: the Singleton, under the canvas the cover's retry dialogs go into
+		var godCanvas = Kit.Prefab("GodCanvas");
+		godCanvas.AddComponent<Canvas>();
+		var god = EngineHost.CreateChild(godCanvas, "God");
+		Kit.Add(god, "Singleton");
+		Res("God", god);
+
+		var loader = Kit.Prefab("LoaderUI");
+		Kit.Add(loader, "LoaderUI");
+		Res("Load/LoaderUI", loader);
+
+		var bg = Kit.Prefab("LoadingBg");
+		Kit.Add(bg, "UISliderController");
+		Kit.Add(bg, "LoadingBgController", ("Progress", bg), ("loadingObj", new Sprite[0]));
+		Res("Load/Prefabs/LoadingBg", bg);
+
+		Res("prefab/CoverWall", Kit.Prefab("CoverWall"));
+		if (Kit.Type("GlobalData") is System.Type globalData) Res("Data/GlobalData", ScriptableObject.CreateInstance(globalData));
+
+		foreach (var (path, type) in new[] { ("common/TipSimple", "TipSimple"), ("common/TipDialog_Cover", "TipDialog_Cover"),
+			("common/TipDialogTop_Cover", "TipDialogTop_Cover"), ("prefab/AssetBundleResources/TipSys", "TipSys") })
+		{
+			var tip = Kit.Prefab(type);
+			tip.AddComponent<RectTransform>();
+			Kit.Add(tip, type);
+			Res(path, tip);
+		}
+	}
+
+	static string Cdn(string file) => Path.Combine(Program.SettingsDir, Program.Settings.GetProperty("GameServer").GetProperty("cdn").GetString(), file);
+	static JsonElement Json(string file) => JsonDocument.Parse(File.ReadAllText(Cdn(file))).RootElement;
+	static void Bundle(string name, params (string asset, UnityEngine.Object value)[] assets)
+		=> EngineHost.RegisterAssetBundle(name, assets.Where(a => a.value != null).ToDictionary(a => a.asset, a => a.value));
+	static TextAsset Text(string name, string text) => new TextAsset(text) { name = name };
+
+	static void Bundles()
+	{
+		// the platform bundle's manifest: every bundle with its dependencies and hash
+		string platform = AssetBundles.Utility.GetPlatformName();
+		var deps = new Dictionary<string, string[]>();
+		var hashes = new Dictionary<string, Hash128>();
+		foreach (var b in Json(platform).EnumerateObject())
+		{
+			deps[b.Name] = b.Value.GetProperty("deps").EnumerateArray().Select(d => d.GetString()).ToArray();
+			hashes[b.Name] = Hash128.Parse(b.Value.GetProperty("hash").GetString());
+		}
+		Bundle(platform, ("AssetBundleManifest", EngineHost.CreateManifest(deps, hashes)));
+
+		// the bundle lists ("InitAsset", "0", "1") and the size and version lists, as the download holds them
+		var lists = Json("bundlerequestlist").EnumerateArray().Select(e =>
+		{
+			var l = ScriptableObject.CreateInstance<AssetBundles.BundleRequestListScriptableObject>();
+			l.name = e.GetProperty("key").GetString();
+			l.BundleListInfos = new AssetBundles.BundleRequestListScriptableObject.BundleListInfo { key = l.name, bundles = e.GetProperty("bundles").EnumerateArray().Select(x => x.GetString()).ToArray() };
+			return (l.name, (UnityEngine.Object)l);
+		}).ToArray();
+		Bundle("bundlerequestlist", lists);
+		Bundle("assetbundleinfo", ("assetbundleinfo", Text("assetbundleinfo", File.ReadAllText(Cdn("assetbundleinfo")))));
+		Bundle("newversionlist", ("newversionlist", Text("newversionlist", File.ReadAllText(Cdn("newversionlist")))));
+
+		// the database the db bundle holds as "_db", made from the project's SQL
+		string sqlPath = Path.GetFullPath(Path.Combine(Program.SettingsDir, "..", "001_Battle", "db", "base.sql"));
+		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(sqlPath)) { name = "_db" }));
+		Bundle("loadmanager/resources");
+		Bundle("shadervariant");
+
+		// fight/ui: the battle's InGameManager; fight/scene: the battle scenes (Scenes.cs)
+		var igm = Kit.Prefab("InGameManager");
+		Kit.Add(igm, "Battle.InGameManager");
+		Bundle("fight/ui", ("InGameManager", igm));
+		Bundle("fight/scene");
+	}
+}

@@ -1,0 +1,32 @@
+// The player's part, the fewest taps the chain asks for: yes to the download question, the visitor login
+// on a first start, the zone the server list offers, entering the game.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+static class Player
+{
+	static readonly HashSet<string> done = new HashSet<string>();
+
+	public static void Act()
+	{
+		Watch.Check();
+		if (Kit.Live("TipDialog_Cover") is Component ask)
+			Tap(ask, "OnEnter", "yes: " + (Kit.Get(ask, "txtContent") as UnityEngine.UI.Text)?.text, false);
+		var cover = Kit.Live("Cover");
+		if (cover == null) return;
+		if (View("Account.Init")) Tap(cover, "OnClickVisitorLogin", "the visitor login", true);
+		if (View("Account.Servers") && Kit.Get(cover, "conServerCells") is Transform cells && cells.childCount > 0)
+			Tap(cells.GetChild(0).GetComponentInChildren(Kit.Type("CellServer")), "OnClick", "the first server", true);
+		if (View("Account.Start")) Tap(cover, "OnClickEnterCurrentZone", "enter the zone", true);
+	}
+
+	static bool View(string name) { var v = GameObject.Find(name); return v != null && v.activeInHierarchy; }
+
+	static void Tap(Component c, string method, string what, bool once)
+	{
+		if (c == null || (once && !done.Add(method))) return;
+		Console.WriteLine("[player] " + what);
+		c.GetType().GetMethod(method, Type.EmptyTypes).Invoke(c, null);
+	}
+}

@@ -1,0 +1,25 @@
+// What the start watches for while the loop runs: the town (MainController started), the first battle
+// (Battle.InGameManager created and initialised), or the connection error the game itself shows.
+using System;
+using UnityEngine;
+
+static class Watch
+{
+	public static bool Done, Goal;
+	public static string Reached, Last;
+	static int townFrames, battleFrames;
+
+	public static void OnLog(string message, string stack, LogType type) { if (!string.IsNullOrEmpty(message)) Last = message.Split('\n')[0]; }
+
+	public static void Check()
+	{
+		townFrames = Kit.Live("MainController") != null ? townFrames + 1 : 0;
+		battleFrames = Kit.Live("Battle.InGameManager") != null ? battleFrames + 1 : 0;
+		if (townFrames > 1) End("the town: MainController.Start ran", true);
+		else if (battleFrames > 1) End("the first battle: Battle.InGameManager created and initialised", true);
+		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
+			End("the game's own error: " + (Kit.Get(tip, "txtContent") as UnityEngine.UI.Text)?.text, false);
+	}
+
+	static void End(string what, bool goal) { Done = true; Goal = goal; Reached = what; }
+}

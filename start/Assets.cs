@@ -29,10 +29,7 @@ static class Assets
 			("changeWorkingName", true), ("overwriteIfExists", true));
 		Res("DB/DBManager", db);
 
-		// God: the Singleton, under the canvas the cover's retry dialogs go into
-		var godCanvas = Kit.Prefab("GodCanvas");
-		godCanvas.AddComponent<Canvas>();
-		var god = EngineHost.CreateChild(godCanvas, "God");
+		var god = Kit.Prefab("God");
 		Kit.Add(god, "Singleton");
 		Res("God", god);
 
@@ -58,7 +55,7 @@ static class Assets
 		}
 	}
 
-	static string Cdn(string file) => Path.Combine(Program.SettingsDir, Program.Settings.GetProperty("GameServer").GetProperty("cdn").GetString(), file);
+	static string Cdn(string file) => Path.Combine(StartSettings.Dir, StartSettings.Get("GameServer").GetProperty("cdn").GetString(), file);
 	static JsonElement Json(string file) => JsonDocument.Parse(File.ReadAllText(Cdn(file))).RootElement;
 	static void Bundle(string name, params (string asset, UnityEngine.Object value)[] assets)
 		=> EngineHost.RegisterAssetBundle(name, assets.Where(a => a.value != null).ToDictionary(a => a.asset, a => a.value));
@@ -90,7 +87,7 @@ static class Assets
 		Bundle("newversionlist", ("newversionlist", Text("newversionlist", File.ReadAllText(Cdn("newversionlist")))));
 
 		// the database the db bundle holds as "_db", made from the project's SQL
-		string sqlPath = Path.GetFullPath(Path.Combine(Program.SettingsDir, "..", "001_Battle", "db", "base.sql"));
+		string sqlPath = Path.GetFullPath(Path.Combine(StartSettings.Dir, "..", "001_Battle", "db", "base.sql"));
 		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(sqlPath)) { name = "_db" }));
 		Bundle("loadmanager/resources");
 		Bundle("shadervariant");

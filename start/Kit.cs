@@ -115,4 +115,11 @@ static class Kit
 		}
 		return null;
 	}
+
+	/// <summary>The text a Text or TextMeshPro field shows.</summary>
+	public static string TextOf(object target, string field)
+	{
+		var o = Get(target, field);
+		return o?.GetType().GetProperty("text")?.GetValue(o) as string;
+	}
 }

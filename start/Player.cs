@@ -1,5 +1,6 @@
 // The player's part, the fewest taps the chain asks for: yes to the download question, the visitor login
-// on a first start, the zone the server list offers, entering the game.
+// on a first start, the zone the server list offers, entering the game; for a new player skipping the
+// opening once the download is done, and the first role.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,7 +13,11 @@ static class Player
 	{
 		Watch.Check();
 		if (Kit.Live("TipDialog_Cover") is Component ask)
-			Tap(ask, "OnEnter", "yes: " + (Kit.Get(ask, "txtContent") as UnityEngine.UI.Text)?.text, false);
+			Tap(ask, "OnEnter", "yes: " + Kit.TextOf(ask, "txtContent"), false);
+		if (Kit.Live("SceneOpenController") is Component open && Kit.Get(open, "btnSkip") is UnityEngine.UI.Button skip && skip.gameObject.activeInHierarchy)
+			Tap(open, "OnClickSkip", "skip the opening", true);
+		if (Kit.Live("ChooseRoleController") is Component pick && Kit.Get(pick, "lsBasePet") is System.Collections.IList roles && roles.Count > 0)
+			Tap(pick, "OnClickBtnChoose", "the first role", true);
 		var cover = Kit.Live("Cover");
 		if (cover == null) return;
 		if (View("Account.Init")) Tap(cover, "OnClickVisitorLogin", "the visitor login", true);

@@ -10,6 +10,13 @@ static class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene(DataConfig.coverName, 0, Cover);
+		EngineHost.RegisterScene("scene_open", 1, () => Kit.Add(Kit.Obj("SceneOpen"), "SceneOpenController", ("audioClips", new AudioClip[0])));
+		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
+		EngineHost.RegisterScene("Main", 3, TownUI);
+		// the towns (scene_<town>) and the battle scenes of the fight/scene bundle hold the places the game walks and fights in
+		for (int town = 1; town <= 10; town++) EngineHost.RegisterScene("scene_" + town, 3 + town, () => Kit.Obj("Camera").AddComponent<Camera>());
+		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
+			EngineHost.RegisterScene(fight, -1, () => Kit.Obj("Camera").AddComponent<Camera>());
 	}
 
 	/// <summary>The cover scene: version settings, resource update, login and server choice.</summary>
@@ -18,10 +25,10 @@ static class Scenes
 		// VersionInit with the build's VersionVo, GameStartConfig with the game version
 		var vo = ScriptableObject.CreateInstance<VersionVo>();
 		vo.name = "VersionVo";
-		foreach (var p in Program.Settings.GetProperty("VersionVo").EnumerateObject()) Kit.Set(vo, p.Name, p.Value.GetString());
+		foreach (var p in StartSettings.Get("VersionVo").EnumerateObject()) Kit.Set(vo, p.Name, p.Value.GetString());
 		var version = Kit.Obj("VersionInit");
 		Kit.Add(version, "VersionInit", ("versionVo", vo));
-		Kit.Add(version, "GameStartConfig", ("GameVersion", Program.Settings.GetProperty("GameVersion").GetString()));
+		Kit.Add(version, "GameStartConfig", ("GameVersion", StartSettings.Get("GameVersion").GetString()));
 		Kit.Add(Kit.Obj("Language"), "Language");
 
 		// the platform SDK: VelvaRaSDK beside its SDKConnector
@@ -30,8 +37,8 @@ static class Scenes
 		Kit.Add(sdk, "VelvaRaSDK");
 
 		// the resource update: AssetBundleUpdateC holding LogoScript and the (inactive) AssetBundleUpdate
-		var update = Kit.Obj("AssetBundleUpdateC");
-		var abuObj = Kit.Obj("AssetBundleUpdate", update, false);
+		var update = Kit.Obj("AssetBundleUpdate");
+		var abuObj = Kit.Obj("UpdateTesting", update, false);
 		var abu = Kit.Add(abuObj, "AssetBundles.AssetBundleUpdate");
 		var logo = Kit.Obj("LogoScript", update);
 		var logoScript = Kit.Add(logo, "LogoScript", ("abu", abu), ("updateTesting", abu));
@@ -60,6 +67,32 @@ static class Scenes
 		foreach (string view in new[] { "Account.Init", "Account.Login", "Account.Register", "Account.Servers", "Account.Start" })
 			Kit.Add(Kit.Obj(view, canvas, false), "UIView");
 		AddViews(canvas);
+	}
+
+	/// <summary>Role choice for a new player: the three main roles, their pictures, the name and the start button.</summary>
+	static void PickRole()
+	{
+		var canvas = Kit.Obj("Canvas");
+		canvas.AddComponent<RectTransform>();
+		canvas.AddComponent<Canvas>();
+		var view = Kit.Obj("ChooseRole", canvas);
+		Kit.Add(view, "UIView");
+		var sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
+		Kit.Add(view, "ChooseRoleController",
+			("models", Enumerable.Range(0, 3).Select(i => Kit.Add(Kit.Obj("Model" + i, view), "HeroModel")).ToArray()),
+			("spines", Enumerable.Range(0, 3).Select(i => Kit.Obj("Spine" + i, view)).ToArray()),
+			("spCareer", sprites), ("spProps", sprites), ("spCareerBg", sprites),
+			("animatorUI", Enumerable.Range(0, 2).Select(i => Kit.Obj("AnimatorUI" + i, view).AddComponent<Animator>()).ToArray()),
+			("objButtons", Enumerable.Range(0, 3).Select(i => Kit.Obj("Button" + i, view)).ToArray()));
+	}
+
+	/// <summary>The town's UI scene: MainController with its containers.</summary>
+	static void TownUI()
+	{
+		var canvas = Kit.Obj("Canvas");
+		canvas.AddComponent<RectTransform>();
+		canvas.AddComponent<Canvas>();
+		Kit.Add(Kit.Obj("Main", canvas), "MainController", ("tabBtns", new Button[0]), ("iconArr", new Sprite[0]));
 	}
 
 	/// <summary>The views of a scene are known by name to UIViewManager.</summary>

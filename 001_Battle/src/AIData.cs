@@ -6,6 +6,8 @@ public enum AIIdleType
     None,
     Stand,
     Patrol,
+    Default = None,
+    BoarNear,
 }
 
 /// <summary>
@@ -32,4 +34,5 @@ public enum AIAtkType
     Vampire,//吸血鬼
     TowerRune,//闲魔导塔
     HpCar,//血车
+    AIAtkNone = None,
 }

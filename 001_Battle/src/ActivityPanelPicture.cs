@@ -64,7 +64,7 @@ public class ActivityPanelPicture : MonoBehaviour
         SocketController.api("Puzzle.getData", sendData, _data =>
         {
             updataUI();
-        }, isLoading: true);
+        }, showload: true);
     }
 
 
@@ -171,7 +171,7 @@ public class ActivityPanelPicture : MonoBehaviour
                     DataPort.tip.ViewAwardList(d["addWards"].ToString());
                 }
                 UpdateRedMessage();
-            }, isLoading: true);
+            }, showload: true);
         }
         else
         {
@@ -207,7 +207,7 @@ public class ActivityPanelPicture : MonoBehaviour
             User_pet pet = DataPort.pet.GetUserPetPID(DataPort.BaseInit.puzzle);
             CardAnimManager.onShowHeroEff(new List<User_pet>() { pet }, gachaFlag: true, isSaveList: false, callBackClose: closeCB);
             UpdateRedMessage();
-        }, isLoading: true);
+        }, showload: true);
     }
 
 

@@ -184,7 +184,7 @@ public class ActivityPanelRankList : MonoBehaviour {
 
     public void OnClickOpenAwards()
     {
-        MainController.OpenUI("RankListAwardInfo", MainController.ContainerFrontTop, null, openGotoCallBack: delegate (GameObject o)
+        MainController.OpenUI("RankListAwardInfo", MainController.ContainerFrontTop, null, callBack: delegate (GameObject o)
         {
             UIView view = o.GetComponent<UIView>();
             // Hides this panel while the awards view is open and shows it again on state 1, so the

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base of the AI tables (AI/*Data.cs): AtkData lists the actions to draw from, HurtUpData the
 /// reactions after standing up, and CaseType makes the role carry out one step. A timed step
-/// (Stay, Back, Wait, Forward) ends through the role's OnRandomTimeEnd, which asks the manager for
+/// (Stay, Back, Forward) ends through the role's OnRandomTimeEnd, which asks the manager for
 /// the next step; a step that acts at once reports itself complete.
 /// </summary>
 public class BaseCommon : AI.IAIData
@@ -140,7 +140,7 @@ public class BaseCommon : AI.IAIData
 		role.ControllerNormalAttack();
 	}
 
-	/// <summary>Walks (or, by sprintRate, sprints) toward the target; nothing to do without one.</summary>
+	/// <summary>Walks (or, by sprintRate, sprints) toward the target; waits without one.</summary>
 	protected virtual void ToNear(AIChangeVo vo, RoleBase role)
 	{
 		ToNearVo toNearVo = vo.data as ToNearVo;
@@ -154,6 +154,20 @@ public class BaseCommon : AI.IAIData
 			return;
 		}
 		role.CancelInvoke("ChangeAI");
+		// Already in range: by backToMaxAtkDisRate it steps back to the longest distance its
+		// attack reaches; the role ends the step once it has moved that far.
+		if (toNearVo.backToMaxAtkDisRate > 0 && role.curAtk != null && role.FlagAttack(role.pAarm)
+			&& Random.value < toNearVo.backToMaxAtkDisRate)
+		{
+			float dis = role.curAtk.distance - Mathf.Abs(role.pAarm.transform.position.x - role.m_transform.position.x);
+			if (dis > 0)
+			{
+				role.disNeedBack = dis;
+				role.xForNeedBack = role.m_transform.position.x;
+				role.Back();
+				return;
+			}
+		}
 		if (toNearVo.sprintRate > 0 && Random.value < toNearVo.sprintRate && role.IsExistStatus("Rush"))
 		{
 			role.FaceArm();
@@ -163,10 +177,10 @@ public class BaseCommon : AI.IAIData
 		role.ToNear();
 	}
 
+	/// <summary>Stands until the target is in attack range (the role then reports the step done).</summary>
 	protected virtual void Wait(AIChangeVo vo, RoleBase role)
 	{
 		role.Stay();
-		role.Invoke("OnRandomTimeEnd", StepTime(vo, 0.5f));
 	}
 
 	protected virtual void Stay(AIChangeVo vo, RoleBase role)

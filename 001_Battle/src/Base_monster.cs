@@ -8,6 +8,11 @@ public class Base_monster
 	{
 	}
 
+	public static string GetTableName()
+	{
+		return "base_monster";
+	}
+
 	[PrimaryKey]
 	public int id{ get; set; }
 

@@ -11,6 +11,11 @@ public class Base_monster_copy
 	{
 	}
 
+	public static string GetTableName()
+	{
+		return "base_monster_copy";
+	}
+
 	[PrimaryKey]
 	public int id{ get; set; }
 

@@ -10,6 +10,11 @@ public class Base_monster_copy_pro
 	{
 	}
 
+	public static string GetTableName()
+	{
+		return "base_monster_copy_pro";
+	}
+
 	[PrimaryKey]
 	public int id{ get; set; }
 

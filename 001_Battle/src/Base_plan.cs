@@ -38,6 +38,7 @@ public class Base_plan
         public string time_s { get; set; }
         public string time_e { get; set; }
         public string info { get; set; }
+        public string info2 { get; set; }
         public int status { get; set; }
         public int pic { get; set; }
         public int btn { get; set; }
@@ -87,6 +88,10 @@ public class Base_plan
                 if (((IDictionary)json).Contains("info"))
                 {
                         this.info = json["info"].ToString();
+                }
+                if (((IDictionary)json).Contains("info2"))
+                {
+                        this.info2 = json["info2"].ToString();
                 }
                 if (((IDictionary)json).Contains("status"))
                 {

@@ -274,7 +274,6 @@ public class Cell_ActivNormal : MonoBehaviour, IGuildPlay_Cell, ICellSort {
     }
 
     public bool IsTimeOpen() {
-        // Gold maps to 3 here while Trap falls through to 0, unlike setData where Trap uses 3.
         int type = 0;
         switch (this.type) {
             case ActivNormalType.Magic:

@@ -400,7 +400,7 @@ public class Charge : MonoBehaviour
 	void onEnter()
 	{
 		CloseUI();
-		MainController.OpenUI("Mission", type: MissionController.Type_Day);
+		MainController.OpenUI("Mission", obj: MissionController.Type_Day);
 	}
 
 	public void OnClickVIP()

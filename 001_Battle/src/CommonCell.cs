@@ -254,7 +254,7 @@ public class CommonCell : Selectable, IPointerClickHandler
         (transform as RectTransform).sizeDelta = new Vector2(width, width);
     }
 
-    public void setGrey(bool _isGrey, bool isBorderGrey = true)
+    public void setGrey(bool _isGrey = true, bool isBorderGrey = true)
     {
         // Repeated calls with the same state are ignored, so changing only isBorderGrey needs a
         // state change to take effect.

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Finds a component on the child of root that has the given name, searching the whole tree
-/// below root (root itself included).
+/// Finds, in the whole tree below root (root itself included), the child of the given name or a
+/// component on it.
 /// </summary>
 public static class ComponentSearchExtend
 {
@@ -15,6 +15,23 @@ public static class ComponentSearchExtend
 		foreach (T t in root.GetComponentsInChildren<T>(includeInactive))
 		{
 			if (t.gameObject.name == name)
+			{
+				return t;
+			}
+		}
+		return null;
+	}
+
+	public static Transform SearchTransform(this Component self, GameObject root, string name)
+	{
+		return root != null ? root.SearchTransform(name) : null;
+	}
+
+	public static Transform SearchTransform(this GameObject root, string name)
+	{
+		foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+		{
+			if (t.name == name)
 			{
 				return t;
 			}

@@ -10,6 +10,8 @@ public abstract class CustomSMB : StateMachineBehaviour
 {
 	/// <summary>Name of this behaviour; hits without an id of their own take it.</summary>
 	public string id;
+	/// <summary>Name of the animator state this behaviour sits on (the skill it belongs to).</summary>
+	public string stateName;
 	protected GameObject owner;
 	protected Animator animator;
 	protected AnimatorStateInfo stateInfo;
@@ -19,6 +21,11 @@ public abstract class CustomSMB : StateMachineBehaviour
 	/// <summary>True once Initialize has prepared this pass.</summary>
 	protected bool isInitData;
 	private int loopIndex;
+
+	public string Id
+	{
+		get { return id; }
+	}
 
 	public void Init(GameObject owner)
 	{

@@ -11,6 +11,7 @@ public class DataListLoadMode
     ///     -1 为默认
     /// </summary>
     public static int LOAD_DEFAULT = -1;
+    public static int LOAD_DIFFERENT = 0;
 }
 
 /// <summary>

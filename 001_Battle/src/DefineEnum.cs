@@ -36,7 +36,9 @@ public enum MsgType
 {
     SysMsg,//系统消息
     OthersUserMsg,//其他人聊天消息
-    UserMsg//主角聊天消息
+    UserMsg,//主角聊天消息
+    Mine = UserMsg,
+    Other = OthersUserMsg,
 }
 /// <summary>
 /// 聊天item内容解析类型
@@ -378,6 +380,7 @@ public enum ActivNormalType
     Kill,
     Pig,
     Rune,
+    Trap = Gold,
 }
 
 
@@ -419,6 +422,7 @@ public enum ActivityType
     MoneyBasin,
     Picture = 18,
     RankList,
+    SIGN = SignWeek,
 }
 
 public enum ActivityRankListType
@@ -648,7 +652,8 @@ public enum GuildScienceOpenType
 public enum EquipMasterType
 {
     strengthen,
-    refine
+    refine,
+    strenge = strengthen,
 }
 
 public enum InCityType
@@ -661,6 +666,7 @@ public enum FightProcessType
 {
     Result,
     Other,
+    Boot,
 }
 
 public enum FightPropetyType
@@ -796,7 +802,8 @@ public enum ExchangeCommonCellType
 public enum HeroLoadType
 {
     normal,
-    spine
+    spine,
+    Hero = normal,
 }
 
 public enum HeroUpgradeOpenType

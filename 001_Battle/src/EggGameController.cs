@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DB;
-using JetBrains.Annotations;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

@@ -111,7 +111,7 @@ public class EquipPort
         return null;
     }
 
-    public List<User_equip> GetUserEquipList(int career, int type, bool includeEquiped)
+    public List<User_equip> GetUserEquipList(int career, int type, bool includeEquiped = false)
     {
         // With includeEquiped false only unequipped items (position 0) are returned.
         return queueNotSort.FindAll(e => e.BaseEquip.career == career && e.BaseEquip.type == type && (includeEquiped ? true : e.position == 0));
@@ -127,7 +127,7 @@ public class EquipPort
         return queueNotSort;
     }
 
-    public List<User_equip> GetUserEqlipListOrderByFightPower(int career, int type, bool includeEquiped)
+    public List<User_equip> GetUserEqlipListOrderByFightPower(int career, int type, bool includeEquiped = false)
     {
         List<User_equip> list = GetUserEquipList(career, type, includeEquiped);
 

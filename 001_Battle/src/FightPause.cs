@@ -22,6 +22,37 @@ public static class FightPause
 		get { return running && !isPause ? elapsed + (Time.time - startTime) : elapsed; }
 	}
 
+	/// <summary>
+	/// A fight is set up: a new one (isNew) starts unpaused with its clock at 0; the next fight of
+	/// the same sequence keeps the clock and pause state.
+	/// </summary>
+	public static void Init(bool isNew)
+	{
+		if (!isNew)
+		{
+			return;
+		}
+		if (isPause)
+		{
+			Resume();
+		}
+		elapsed = 0;
+		running = false;
+	}
+
+	/// <summary>The battle is left: game time runs again and the listeners are dropped.</summary>
+	public static void Destroy()
+	{
+		if (isPause)
+		{
+			Resume();
+		}
+		running = false;
+		elapsed = 0;
+		onPause = null;
+		onPauseHandle = null;
+	}
+
 	/// <summary>The fight begins: the clock starts from 0.</summary>
 	public static void StartFight()
 	{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LitJson;
 
 /// <summary>
 /// Opponent snapshot built from server JSON. A payload without "pets" is rejected with

@@ -268,7 +268,7 @@ public class FihgtTeach2 : FightTeach
                 {
                     curStep++;
                     rb.findAtkArm.FindSelectForRidicule2(FightEntrance.MainPlayer);
-                    rb.Data.skills["Skill1"].Reset();
+                    rb.Data.skills["Skill1"].Reset(0);
                 }
                 break;
             // This trigger does not advance the step itself. The pause comes 1.5 s later, in

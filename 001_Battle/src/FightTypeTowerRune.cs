@@ -155,7 +155,7 @@ public class FightTypeTowerRune : MonoBehaviour
     /// </summary>
     public void OnFightStart()
     {
-        M.BaseISingleton<FightWaveManager>.I.InitWavePart();
+        M.BaseISingleton<FightWaveManager>.I.InitWavePart(0, 0);
         ball = new FightEnemy(base_fight.jData.listFights[0].special[0]);
 
         var rat = base_fight.jData.listFights[0].special[0]["timeAppear"].ToString().ToArray(',');
@@ -190,7 +190,7 @@ public class FightTypeTowerRune : MonoBehaviour
         //死光所有怪物
         if (r == tower)
         {
-            M.BaseISingleton<FightEndManager>.I.FightEnd();
+            M.BaseISingleton<FightEndManager>.I.FightEnd(false);
             return;
         }
 

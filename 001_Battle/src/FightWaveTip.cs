@@ -195,7 +195,7 @@ public class FightWaveTip: BaseISingleton<FightWaveTip>
     /// <summary>
     /// Marks the tip as running until Update sees the animation finish and fires onEnd.
     /// </summary>
-    public void View(WaveTipVo vo, Action _onEnd)
+    public void View(WaveTipVo vo, Action _onEnd = null)
     {
         this.isEnd = false;
         this.curTipVo = vo;

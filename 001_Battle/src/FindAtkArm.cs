@@ -15,9 +15,15 @@ public class FindAtkArm : MonoBehaviour
 	public void Init()
 	{
 		role = GetComponent<RoleBase>();
-		listEnemySide = role != null && role.m_tag == "Enemy" ? GameInfo.SelfSideStageObjects : GameInfo.OpponentStageObjects;
+		listEnemySide = EnemySide();
 		curArm = null;
 		curFindType = FindAtkArmType.Common;
+	}
+
+	/// <summary>The other side, as the role's tag says (the sides are made anew for each fight).</summary>
+	SideStageObject EnemySide()
+	{
+		return role != null && role.m_tag == "Enemy" ? GameInfo.SelfSideStageObjects : GameInfo.OpponentStageObjects;
 	}
 
 	/// <summary>A taunt: the taunter becomes the target.</summary>
@@ -57,13 +63,14 @@ public class FindAtkArm : MonoBehaviour
 	/// <summary>The nearest living opponent within view distance (null when none).</summary>
 	public void FindSelectForAtkValid()
 	{
-		if (role == null || listEnemySide == null)
+		if (role == null)
 		{
-			Init();
+			role = GetComponent<RoleBase>();
 		}
+		listEnemySide = EnemySide();
 		curFindType = FindAtkArmType.AtkValidTimeEnd;
 		curArm = null;
-		if (role == null || !role.m_transform)
+		if (role == null || !role.m_transform || listEnemySide == null)
 		{
 			return;
 		}

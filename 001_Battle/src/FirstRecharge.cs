@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using TMPro;
+using LitJson;
 
 /// <summary>
 /// Reward panel shown before or after the first purchase; Start publishes this instance through the

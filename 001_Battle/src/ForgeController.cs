@@ -29,11 +29,11 @@ public class ForgeController : UIViewController
 
     /// <summary>
     /// Shows the tab that matches the ForgeOpen page read in CallBeforeEnterState; any value other
-    /// than Compose opens the decompose tab.
+    /// than COMPOSE opens the decompose tab.
     /// </summary>
     public void CallAfterEnterState()
     {
-        if (openPage == ForgeOpen.Compose)
+        if (openPage == ForgeOpen.COMPOSE)
         {
             tabController.OnSwitchTab(0);
             UIViewSwitcher.SetState("ForgeCompose", ViewState.Show);

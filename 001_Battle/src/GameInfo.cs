@@ -433,7 +433,7 @@ public partial class GameInfo
         {
 			resourcesOthers.Add("fight/appear_an");
         }
-        if (BoarUITip.getView != ViewStatus.isClose)
+        if (BoarUITip.getView != BoarTipType.Null)
             resourcesOthers.Add("fight/ui");
         CheckTipRes(_fightData);
 	}
@@ -1695,6 +1695,7 @@ public partial class GameInfo
 		AddHp,//add hp
 		RealInvincible,//$
 		Immune,//#
+		Damage = Ordinary,
 }
 	public static void ShowHurtNum(HurtNumberVo vo)
 	{

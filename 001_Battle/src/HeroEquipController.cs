@@ -150,7 +150,7 @@ public class HeroEquipController : UIDataController<User_pet>
 			//找到对应位置的装备数据
 			User_equip ue = Data.Equips.Find (d => d.BaseEquip.type == (i + 1));
 			//这里找到和当前角色相同的装备 
-			List<User_equip> userEquipList = DataPort.equip.GetUserEquipList(Data.BasePet.career, (Enm_Position)(i + 1), false);
+			List<User_equip> userEquipList = DataPort.equip.GetUserEquipList(Data.BasePet.career, (int)(Enm_Position)(i + 1), false);
 
 
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Google.Protobuf.Collections;
 using LitJson;
 using System;
 using System.Collections.Generic;

@@ -378,7 +378,7 @@ public class HeroModel : UIDataController<User_pet>
         }
     }
 
-    public void SetHeroContainer(bool value) {
+    public void SetHeroContainer(bool value = true) {
         modelContainer.gameObject.SetActive(value);
     }
 

@@ -4,7 +4,6 @@ using LitJson;
 using M;
 using UnityEngine;
 using UnityEngine.UI;
-using FluorineFx.Data;
 using TMPro;
 
 

@@ -178,7 +178,7 @@ public class ItemPort : IPort
     /// <summary>
     /// An item whose type matches more than one entry in types is added once per match.
     /// </summary>
-    public List<User_item> GetAllUserByType(int[] types)
+    public List<User_item> GetAllUserByType(params int[] types)
     {
         var list = new List<User_item>();
         foreach (var po in queue.Values)

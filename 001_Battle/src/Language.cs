@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine.SceneManagement;
 using I2.Loc;
-using I2.Loc.SimpleJSON;
 
 
 /// <summary>
@@ -60,6 +59,30 @@ public class Language : MonoBehaviour
     public static string Get(int key, string[] replaceStrings = null, char split = '#')
     {
         return Get(key.ToString(), replaceStrings, split);
+    }
+
+    public static string Get(string key, params string[] replaceStrings)
+    {
+        return Get(key, replaceStrings, '#');
+    }
+
+    public static string Get(int key, params string[] replaceStrings)
+    {
+        return Get(key.ToString(), replaceStrings, '#');
+    }
+
+    /// <summary>
+    /// Names of text keys; each key is its own name.
+    /// </summary>
+    public static class LanKeys
+    {
+        public const string Equipment4 = "Equipment4";
+        public const string Equipment9 = "Equipment9";
+        public const string Equip_MasterLv = "Equip_MasterLv";
+        public const string Equip_RefineLv = "Equip_RefineLv";
+        public const string Equip_RefineSoulLv = "Equip_RefineSoulLv";
+        public const string Equip_SameLvAll = "Equip_SameLvAll";
+        public const string Piece_Not_Enough = "Piece_Not_Enough";
     }
 
     public static void Destroy()

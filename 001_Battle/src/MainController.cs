@@ -117,11 +117,11 @@ public class MainController : MonoBehaviour
                 // any roleId other than the two listed gets sprRoleGirl.
                 if (iconid == 0x18)
                 {
-                    if (User.instance.data.roleId == 0x3e9)
+                    if (DataPort.user.data.roleId == 0x3e9)
                     {
                         spr = MainController.instance.sprRoleMan;
                     }
-                    else if (User.instance.data.roleId == 0xbb8)
+                    else if (DataPort.user.data.roleId == 0xbb8)
                     {
                         spr = MainController.instance.sprRoleGirl;
                     }
@@ -859,7 +859,7 @@ public class MainController : MonoBehaviour
         }
     }
 
-    public static void CloseUIToView(string viewName, bool isAdd, bool queued = true, bool instant = false)
+    public static void CloseUIToView(string viewName, bool isAdd = false, bool queued = true, bool instant = false)
     {
         UIView uiView = UIViewManager.FindPanel(viewName);
         if (uiView != null)

@@ -90,7 +90,7 @@ public class MainTop : MonoBehaviour
 		MainTop.instances = this;
 	}
 
-	public void upDataUI(User user)
+	public void upDataUI(User user = null)
 	{
 		int lv = DataPort.user.data.lv;
 		this.txt_actionS.text = Func.NumAddUint(DataPort.user.data.action, true) + "/" + Func.Obj2StringNumber(DataPort.BaseInit.actionMax, -1);

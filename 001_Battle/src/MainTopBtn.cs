@@ -199,7 +199,7 @@ public class MainTopBtn : MonoBehaviour {
             {
                   Application.Quit();
             };
-            DataPort.tip.ViewExitGame(tipDialogVo, null);
+            DataPort.tip.ViewExitGame(tipDialogVo);
             break;
             case 1:
                 VelvaRaSDK.SDKConnect.StarSDKShowExitDialog();

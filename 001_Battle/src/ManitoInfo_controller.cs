@@ -67,16 +67,16 @@ public class ManitoInfo_controller : MonoBehaviour
             Img_sparAward[i].gameObject.SetActive(true);
             setLabel(Img_sparAward[i], sparTemp[0]);
             setLabel(Img_goldAward[i], goldTemp[0]);
-            Txt_sparAward[i].text = "X" + Func.Func.Obj2StringNumber(sparTemp[1]);
-            Txt_goldAward[i].text = "X" + Func.Func.Obj2StringNumber(goldTemp[1]);
+            Txt_sparAward[i].text = "X" + Func.Obj2StringNumber(sparTemp[1]);
+            Txt_goldAward[i].text = "X" + Func.Obj2StringNumber(goldTemp[1]);
         }
         for (; i < Img_sparAward.Length; i++)
         {
             Img_sparAward[i].gameObject.SetActive(false);
         }
 
-        txt_costSpar.text = "X" + Func.Func.Obj2StringNumber(costSpar);
-        txt_costGold.text = "X" + Func.Func.Obj2StringNumber(costGold);
+        txt_costSpar.text = "X" + Func.Obj2StringNumber(costSpar);
+        txt_costGold.text = "X" + Func.Obj2StringNumber(costGold);
     }
     void setLabel(Image img, string type)
     {
@@ -103,7 +103,7 @@ public class ManitoInfo_controller : MonoBehaviour
         rank = num;
         uData = data;
         txt_name.text = uData.name;
-        txt_fight.text = Language.Get(23031, new string[] { Func.Func.Obj2StringNumber(uData.fight) });
+        txt_fight.text = Language.Get(23031, new string[] { Func.Obj2StringNumber(uData.fight) });
         // rank indexes rankArr, so positions must stay within the sprites assigned.
         img_num.sprite = Manito_controller.Instance.rankArr[rank];
         img_num.gameObject.SetActive(true);

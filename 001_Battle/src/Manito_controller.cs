@@ -199,7 +199,7 @@ public class Manito_controller : MonoBehaviour
         if (DataPort.guild.userGuild.manitoTime >= Singleton.Instance.curServerTime)
         {
             progressTime = (DataPort.guild.userGuild.manitoTime - Singleton.Instance.curServerTime);
-            txt_time.text = Language.Get(23009, new string[] { Func.Func.dateFormat("xx:xx:xx", progressTime) });
+            txt_time.text = Language.Get(23009, new string[] { Func.dateFormat("xx:xx:xx", progressTime) });
             // Data is reloaded only on the exact tick where the times are equal; a skipped second
             // misses it.
             if (DataPort.guild.userGuild.manitoTime == Singleton.Instance.curServerTime)

@@ -310,7 +310,7 @@ public class MissionListController : MissionList
                     }
                     else
                     {
-                        MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: new Vo_CopySelect(itemLast));
+                        MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: new Vo_CopySelect(itemLast));
                     }
                 }
                 else if (JsonMapper.ToObject(property).Keys.Contains("ccid"))
@@ -325,7 +325,7 @@ public class MissionListController : MissionList
                         }
                         else
                         {
-                            MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: getCopyLastVO(jump));
+                            MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: getCopyLastVO(jump));
                         }
                         return;
                     }
@@ -338,7 +338,7 @@ public class MissionListController : MissionList
                     }
                     else
                     {
-                        MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: new Vo_CopySelect(itemLast));
+                        MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: new Vo_CopySelect(itemLast));
                     }
                 }
                 else
@@ -349,7 +349,7 @@ public class MissionListController : MissionList
                     }
                     else
                     {
-                        MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: getCopyLastVO(jump));
+                        MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: getCopyLastVO(jump));
                     }
                 }
             }
@@ -361,7 +361,7 @@ public class MissionListController : MissionList
                 }
                 else
                 {
-                    MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: getCopyLastVO(jump));
+                    MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: getCopyLastVO(jump));
                 }
             }
         }
@@ -379,7 +379,7 @@ public class MissionListController : MissionList
         }
         else if(jump.Equals("CardEquip"))
         {
-            MainController.OpenUI(UIEnum.ChouCardV2, data: DrawHeroCardV2.Type_Equip);
+            MainController.OpenUI(UIEnum.ChouCardV2, obj: DrawHeroCardV2.Type_Equip);
         }
         else if (jump.Equals("Ladder"))
         {
@@ -387,7 +387,7 @@ public class MissionListController : MissionList
         }
         else if (jump.Equals("Equip"))
         {
-            MainController.OpenUI(UIEnum.HeroUpgradeMainRole, data: HeroUpgradeOpenType.EQUIP);
+            MainController.OpenUI(UIEnum.HeroUpgradeMainRole, obj: HeroUpgradeOpenType.EQUIP);
         }
         else if (jump.Equals("EquipStrong"))
         {
@@ -416,7 +416,7 @@ public class MissionListController : MissionList
                     });
                     p = petNotCanLevel[0];
                     up = p.UserEquipPet;
-                    MainController.OpenUI(UIEnum.EquipPetStrengthen, isClose: false, data: up);
+                    MainController.OpenUI(UIEnum.EquipPetStrengthen, isAdd: true, obj: up);
                 }
                 else
                 {
@@ -435,7 +435,7 @@ public class MissionListController : MissionList
                     HeroPetData heroPetData = new HeroPetData();
                     heroPetData.userPet = p;
                     heroPetData.selectTab = 5;
-                    MainController.OpenUI(UIEnum.HeroPet, isClose: false, data: heroPetData);
+                    MainController.OpenUI(UIEnum.HeroPet, isAdd: true, obj: heroPetData);
                 }
             }
             else
@@ -445,7 +445,7 @@ public class MissionListController : MissionList
         }
         else if (jump.Equals("Skill"))
         {
-            MainController.OpenUI(UIEnum.HeroUpgradeMainRole, data: HeroUpgradeOpenType.SKILL);
+            MainController.OpenUI(UIEnum.HeroUpgradeMainRole, obj: HeroUpgradeOpenType.SKILL);
         }
         else if (jump.Equals("MainRole"))
         {
@@ -475,19 +475,19 @@ public class MissionListController : MissionList
         }
         else if (jump.Equals("CopyGold"))
         {
-            MainController.OpenUI(UIEnum.CopyActivList, data: DataPort.copyAct.GetCopyNumBuyChapter(3));
+            MainController.OpenUI(UIEnum.CopyActivList, obj: DataPort.copyAct.GetCopyNumBuyChapter(3));
         }
         else if (jump.Equals("CopyForest"))
         {
-            MainController.OpenUI(UIEnum.CopyActivList, data: DataPort.copyAct.GetCopyNumBuyChapter(1));
+            MainController.OpenUI(UIEnum.CopyActivList, obj: DataPort.copyAct.GetCopyNumBuyChapter(1));
         }
         else if (jump.Equals("CopyKill"))
         {
-            MainController.OpenUI(UIEnum.CopyActivList, data: DataPort.copyAct.GetCopyNumBuyChapter(2));
+            MainController.OpenUI(UIEnum.CopyActivList, obj: DataPort.copyAct.GetCopyNumBuyChapter(2));
         }
         else if (jump.Equals("CopyRune"))
         {
-            MainController.OpenUI(UIEnum.CopyActivList, data: DataPort.copyAct.GetCopyNumBuyChapter(5));
+            MainController.OpenUI(UIEnum.CopyActivList, obj: DataPort.copyAct.GetCopyNumBuyChapter(5));
         }
         else if (jump.Equals("CopyBoar"))
         {            
@@ -508,7 +508,7 @@ public class MissionListController : MissionList
         else if(jump.Equals("GuildScienceList"))
         {
             User_guild_member member = DataPort.guild.GetMyMember();
-            MainController.OpenUI(UIEnum.GuildMain, data: new GuildJumpVo("GuildScienceList", null));
+            MainController.OpenUI(UIEnum.GuildMain, obj: new GuildJumpVo("GuildScienceList", null));
             if (DataPort.user.data.gid == 0) DataPort.tip.ViewSys(Language.Get(11022), false);
         }
         else if (jump.Equals("MonsterCard"))
@@ -517,7 +517,7 @@ public class MissionListController : MissionList
         }
         else if (jump.Equals("GuildBoss"))
         {
-            MainController.OpenUI(UIEnum.GuildMain, data: new GuildJumpVo("GuildBoss", null));
+            MainController.OpenUI(UIEnum.GuildMain, obj: new GuildJumpVo("GuildBoss", null));
         }
         else if (jump.Equals("CopyGulf"))
         {
@@ -657,7 +657,7 @@ public class MissionListController : MissionList
             }
             else
             {
-                MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: getCopyLastVO());
+                MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: getCopyLastVO());
             }
         }
         else
@@ -677,7 +677,7 @@ public class MissionListController : MissionList
                 }
                 else
                 {
-                    MainController.OpenUI(UIEnum.CopySelect, isClose: true, data: getCopyLastVO());
+                    MainController.OpenUI(UIEnum.CopySelect, isAdd: false, obj: getCopyLastVO());
                 }
                 return;
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using LitJson;
 
 /// <summary>
 /// Confirmation popup for exchanging a monster, showing its price and its name coloured by quality.

@@ -258,7 +258,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
         }
     }
     //是否开启xxx
-    public static bool IsOpen(string _viewName, System.Object vData) {
+    public static bool IsOpen(string _viewName, System.Object vData = null) {
         // -1 means no fixed typeID, so the row is found by viewName instead.
         int typeID = -1;
         Base_openFunc data = null;

@@ -12,7 +12,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using FluorineFx.Json;
 
 /// <summary>
 /// Preparation screen for the boar activity stage. Only one copy is meant to be open: showPanel

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Battle;
 using Battle.Buff;
-using FluorineFx.Collections;
 using LitJson;
 using UnityEngine;
 

@@ -2561,7 +2561,7 @@ public class PetPort
     #endregion
     #region LateUpdateHero
 
-    public void AddKeyWord(string key, int data)
+    public void AddKeyWord(string key, int data = 1)
     {
         if (!UpdateKeyWord.ContainsKey(key))
         {

@@ -163,8 +163,8 @@ public class PharaohKing : RoleBase
         }).AddTo(disposables)
             .AddTo(base.gameObject);
         _skeletonAn.transform.localScale = new Vector3(1f, 1f, 1f);
-        bloodTrack.SetEnabled2(f: false);
-        SetHideAndAppear(isHide: true, isAppear: true);
+        bloodTrack.SetEnabled2(ib: false);
+        SetHideAndAppear(true, true);
         AnimatorUnScaledTime.Add(base.gameObject);
         // Cleared for the length of the appearance and restored in AppearEnd.
         Data.isZoomAppear = false;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DB;
 using M;
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// Seven-day progress keyed by day, plus the peak ranking keyed by uid and the player's own rank.

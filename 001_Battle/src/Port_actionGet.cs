@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// Keeps the player's action-point record in step with the user object by listening to its change

@@ -492,7 +492,7 @@ public class Port_chat : IPort {
 				_chatCom.SetCurJumpTpye(ChatJumpType.PRIVATE);
 				_chatCom.JumpType();
 				_chatCom.tabController.OnSwitchTab((int)ChatTabType.PRIVATE);
-				_uIview.stateTransform[(int)UIStateEnum.Hide].callAfterEnterState.AddListener(() => {
+				_uIview.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() => {
 					if(_closeCB != null) {
 						_closeCB();
 					}
@@ -500,7 +500,7 @@ public class Port_chat : IPort {
 			} else {
 				MainController.OpenUI("Chat", null, ChatJumpType.PRIVATE, false, false, (GameObject o) => {
 					UIView _uIview1 = o.GetComponent<UIView>();
-					_uIview1.stateTransform[(int)UIStateEnum.Hide].callAfterEnterState.AddListener(() => {
+					_uIview1.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() => {
 						if(_closeCB != null) {
 							_closeCB();
 						}

@@ -283,7 +283,7 @@ public class Port_copy
 	/// True when some cleared entry in the chapter has a pass at or above the highest pass listed
 	/// in the table for that chapter and type.
 	/// </summary>
-	public bool isPassAll(int chapter, int type)
+	public bool isPassAll(int chapter, int type = 1)
 	{
 		Base_copy bcVoLast = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_copy>("base_copy",
 			"part=" + chapter + " and type=" + type + " order by pass desc", string.Empty);

@@ -286,7 +286,7 @@ public class Raids : RaidsBase
 			if (i >= awards.Count - 1)
 			{
 				txt_ready.text = "<color=#00ff00>" + Language.Get(43048) + "</color>";
-				DataPort.tip.ViewSys(Language.Get(43048), bVoice: false);
+				DataPort.tip.ViewSys(Language.Get(43048));
 				tipObj.gameObject.SetActive(rundTip());
 			}
 			// The 0.1s and 0.3s waits pace the reveal; isRaids stays true until the last row,
@@ -422,7 +422,7 @@ public class Raids : RaidsBase
 		listmoney.Clear();
 		if (isRaids)
 		{
-			DataPort.tip.ViewSys(Language.Get(43049), bVoice: false);
+			DataPort.tip.ViewSys(Language.Get(43049));
 			return;
 		}
 		// Each shortfall adds a purchase line; when any exist, the server call waits for
@@ -432,7 +432,7 @@ public class Raids : RaidsBase
 			Base_cost_get base_cost_get = isCandBuyAction();
 			if (base_cost_get == null)
 			{
-				DataPort.tip.ViewSys(Language.Get(43050), bVoice: false);
+				DataPort.tip.ViewSys(Language.Get(43050));
 				return;
 			}
 			addInfo(Language.Get(176) + base_cost_get.get, base_cost_get.cost);
@@ -447,7 +447,7 @@ public class Raids : RaidsBase
 			int num = base_vip.resetEliteT - ucopy.resetNum;
 			if (num <= 0)
 			{
-				DataPort.tip.ViewSys(Language.Get(43052), bVoice: false);
+				DataPort.tip.ViewSys(Language.Get(43052));
 				return;
 			}
 			// Cost row is keyed by the next reset number; 20 is used when no row exists.
@@ -557,7 +557,7 @@ public class Raids : RaidsBase
 		}
 		else if (DataPort.copy.GetSection(baseCopy.id).num < modifiedNum)
 		{
-			DataPort.tip.ViewSys(Language.Get(43055), bVoice: false);
+			DataPort.tip.ViewSys(Language.Get(43055));
 			modifiedNum--;
 		}
 		else if (DataPort.raids.userRaids.raidsNum <= 0 || DataPort.raids.userRaids.raidsNum < modifiedNum)
@@ -568,8 +568,8 @@ public class Raids : RaidsBase
 		else if (DataPort.user.data.action <= 0 || DataPort.user.data.action < modifiedNum * baseCopy.needAction)
 		{
 			modifiedNum--;
-			DataPort.tip.ViewSys(Language.Get(24006), bVoice: false);
-			MainController.OpenUI("TipBuyAction", null, null, bNav: false, animation: false, null);
+			DataPort.tip.ViewSys(Language.Get(24006));
+			MainController.OpenUI("TipBuyAction", null, null, false, false, null);
 		}
 		else
 		{

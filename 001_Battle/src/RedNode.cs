@@ -225,11 +225,11 @@ public class RedNode : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
 	{
 		if (ckeckFirstEnter)
 		{
-			DataPort.redMessage.SetPointerDownActive(noteName, isHide: false);
+			DataPort.redMessage.SetPointerDownActive(noteName, v: false);
 		}
 		if (clickOnce)
 		{
-			DataPort.redMessage.SetPointerDownOneActive(noteName, isHide: false);
+			DataPort.redMessage.SetPointerDownOneActive(noteName, v: false);
 		}
 		if (clickAfterUpdate)
 		{

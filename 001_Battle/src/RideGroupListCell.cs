@@ -453,7 +453,7 @@ public class RideGroupListCell : UIDataController<Base_ride_group>{
                 if(VersionInit.Instance.versionVo.serverType == VersionEnum.ServerType.gameMela) {
                     var vip = DataPort.vip.ConvertVIP2GM(bRideLast.vip).ToString();
                     var vo = new ExchangeOpenVO(Exchange.TYPE_GM, false, vip);
-                    MainController.OpenUI("Exchange", vo: vo, isKeep: false, cb: AfterOtherHide);
+                    MainController.OpenUI("Exchange", obj: vo, isAdd: false, callBack: AfterOtherHide);
                 }else {
                     VipSelectType type = new VipSelectType(-1);
                     type.selectVip = bRideLast.vip;

@@ -5,5 +5,6 @@ public enum RideSkillState
 {
     CanNot = 0,
     Once = 1,
-    Infinity = 2
+    Infinity = 2,
+    NoSkill = CanNot,
 }

@@ -347,7 +347,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
         {
             HurtVo h = new HurtVo();
             h.hurt = -(int)per;
-            Hurt(h);
+            Hurt(h, null);
         }
     }
 

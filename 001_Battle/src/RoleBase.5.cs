@@ -27,7 +27,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 
         var at_so = (Battle.BattleStageObject)(object)fromAttack;
 
-        var so_so = (BaseClass.StageObject)(object)fromAttack;
+        var so_so = (Battle.StageObject)(object)fromAttack;
 
         HurtVo vo = GetHurt(at_so.Data, at_so.m_buffController, hit);
 

@@ -874,7 +874,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 		}
 
 		// In the Boot process the AI step is skipped, but physics still runs.
-		if (GameInfo.curProcessType != ProcessType.Boot)
+		if (GameInfo.curProcessType != FightProcessType.Boot)
 		{
 			ProcessApplyRootMotion();
 			if (!GetStateType(RoleStateType.Control))

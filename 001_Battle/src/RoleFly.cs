@@ -6,17 +6,8 @@ using M.Common;
 using M.Effect;
 
 using com.ootii.Messages;
-using com.ootii.Cameras;
-using com.ootii.Geometry;
 using com.ootii.Helpers;
-using com.ootii.Input;
 using com.ootii.Physics;
-using com.ootii.Actors.Attributes;
-using com.ootii.Actors.AnimationControllers;
-using com.ootii.Actors.LifeCores;
-using com.ootii.Actors.Inventories;
-using com.ootii.Actors.Weapons;
-using com.ootii.Collections;
 
 using Battle;
 using Battle.Enum;
@@ -563,7 +554,7 @@ public class RoleFly : RoleBase
         else if(useknockBacksAnimation ==false)
         {
 
-            DeathAction();
+            DeathAction(true);
             hitResult.isPlayAnimation = true;
         }
         

@@ -52,7 +52,7 @@ public class SkillStartTip : MonoBehaviour {
     private void View() {
         ps = BaseINetSingleton<EffectManager>.I.Create(effectId).GetComponent<EffectController>();
         // Unscaled time so the effect still plays and ends while time is stopped.
-        ps.SetUnScaleTime(true);
+        ps.SetUnScaleTime(true, 1f);
         ps.SetLifeTime(timeHold);
         tf = ps.transform;
         // Cleared so the callback fires once per View, not once per frame.

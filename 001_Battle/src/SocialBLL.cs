@@ -638,7 +638,7 @@ public class SocialBLL : IPort
         }
     }
 
-    public void PostGetBlackFriendCb(JsonData j, System.Action _cb)
+    public void PostGetBlackFriendCb(JsonData j, System.Action _cb = null)
     {
         // The list is cleared first, so a reply that is a single object leaves exactly one blocked
         // entry.

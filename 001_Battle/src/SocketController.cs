@@ -1267,7 +1267,7 @@ public class SocketController : IAPIFlow
         SocketController.api(api, parms, callback, show);
     }
 
-    public static void api(string api, JsonData parms, System.Action<JsonData> callback, bool showload = true)
+    public static void api(string api, JsonData parms, System.Action<JsonData> callback = null, bool showload = true)
     {
         SocketController.api(api, parms, callback, null, showload);
     }

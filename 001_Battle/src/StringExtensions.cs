@@ -52,10 +52,10 @@ public static class StringExtensions
 	}
 
 	/// <summary>
-	/// True when str holds value; a null str holds nothing.
+	/// True when array holds value as one of its items; a null array holds nothing.
 	/// </summary>
-	public static bool Contains(string str, string value)
+	public static bool Contains(string[] array, string value)
 	{
-		return str != null && str.Contains(value);
+		return array != null && System.Array.IndexOf(array, value) >= 0;
 	}
 }

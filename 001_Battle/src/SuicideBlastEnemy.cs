@@ -61,7 +61,7 @@ public class SuicideBlastEnemy : RoleBase
         // switched to charging forward and the handlers are rebound by assignment, which replaces
         // earlier subscribers.
         if(this.AI == AIAtkType.BoarForward 
-            && this.AIIdle == AIIdle.BoarNear)
+            && this.AIIdle == AIIdleType.BoarNear)
         {
             this.aiManager.onChangeStatus -= this.OnChangeAction;
             this.aiManager.isAttacking -= this.IsAttacking;

@@ -167,7 +167,7 @@ public class TipRideBuyController : UIViewController<BuyRideVo>
             }
             else
             {
-                DataPort.tip.ViewSys(Language.LanKeys.Piece_Not_Enough.Get(), false);
+                DataPort.tip.ViewSys(Language.Get(Language.LanKeys.Piece_Not_Enough), false);
             }
             MainController.CloseUI("TipRideBuy", false);
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using LitJson;
 
 public class TipUseGet : MonoBehaviour
 {

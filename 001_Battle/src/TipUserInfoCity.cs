@@ -147,7 +147,7 @@ public class TipUserInfoCity : MonoBehaviour
             {
                 DataPort.chat.AddPrivateChat(Vo.uid);
                 HideTipUserInfoCity();
-            }, isMask: true);
+            }, showload: true);
         }
         else
         {

@@ -13,7 +13,7 @@ public class Vo_CopySelect
     public OrderCopyVo orderVo = null;
     public OrderActivCopyVo orderActivVo = null;
 
-    public Vo_CopySelect(int _chapterID, int _typePass, OrderCopyVo _orderVo)
+    public Vo_CopySelect(int _chapterID, int _typePass, OrderCopyVo _orderVo = null)
     {
         chapterID = _chapterID;
         typePass = _typePass;

@@ -286,7 +286,7 @@ public class LoadProgressUI : MonoBehaviour
         timeForClosingUI = 0f;
     }
 
-    public LoadingProgressInfo AddHandle(LoadingProgressInfo.ProgressType _type, Action<LoadProgressUI, LoadingProgressInfo> _onUpdate, Action<LoadProgressUI, LoadingProgressInfo> _onCompleted, float maxProgress = 1f)
+    public LoadingProgressInfo AddHandle(LoadingProgressInfo.ProgressType _type, Action<LoadProgressUI, LoadingProgressInfo> _onUpdate = null, Action<LoadProgressUI, LoadingProgressInfo> _onCompleted = null, float maxProgress = 1f)
     {
         LoadingProgressInfo info = new LoadingProgressInfo(_type, _onCompleted, _onUpdate);
         info.maxProgress = maxProgress;

@@ -9,6 +9,8 @@ public class LoadingProgressInfo {
         Level ,
         Resources,
         Custom,
+        Server = Custom,
+        LoadAssets = Custom,
     }
 
     public ProgressType Type;

@@ -2,7 +2,6 @@ using System;
 using DarkTonic.MasterAudio;
 using UniRx;
 using System.Collections.Generic;
-using UniRx.Triggers;
 using UnityEngine;
 
 

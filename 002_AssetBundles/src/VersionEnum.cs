@@ -1361,4 +1361,15 @@ public class VersionEnum
         常规,
     }
     #endregion
+
+    #region 签到表类型
+    /// <summary>
+    /// Base_sign.type: 0 连续, 1 每天, 2 补签 (month card rows).
+    /// </summary>
+    public enum SignType
+    {
+        SIGN = 1,
+        BUYMTH = 2,
+    }
+    #endregion
 }

@@ -99,7 +99,7 @@ namespace Battle
         /// <summary>
         /// 获取出场点
         /// </summary>
-        public static Vector3 AppearPos(FightRoleVo roleVo, AppearVo vo, int i)
+        public static Vector3 AppearPos(FightRoleVo roleVo, AppearVo vo, int i = 0)
         {
             SideType sideType = roleVo.type == Belong.ROLE ? SideType.Ally : SideType.Enemy;
             bool flag = true; 

@@ -149,7 +149,7 @@ namespace Battle
             }
         }
 
-        public void ResetFixedMirror(Animator animator)
+        public void ResetFixedMirror(Animator animator = null)
         {
             if (isFixedMirror == true)
             {

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using com.ootii.Actors.AnimationControllers;
-using com.ootii.Actors.Combat;
-using com.ootii.Cameras;
 using com.ootii.Helpers;
-using com.ootii.Geometry;
 using M;
 using Battle.SObject;
 

@@ -87,7 +87,7 @@ namespace Battle
 		/// <summary>
 		/// Takes targets from the trigger's hit list, starting from the given array.
 		/// </summary>
-		IHit[] GetHitTargets (IOnTriggerTest trigger, GetTargetType type, IHit[] targets);
+		IHit[] GetHitTargets (IOnTriggerTest trigger, GetTargetType type, IHit[] targets = null);
 
         /// <summary>
         /// Takes targets from the trigger's blockable list.

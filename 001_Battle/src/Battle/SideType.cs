@@ -18,5 +18,7 @@ namespace Battle
         /// </summary>
         BgThing,
 
+        Ally = Left,
+        Enemy = Right,
     }
 }

@@ -811,7 +811,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_LADDER, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -826,7 +826,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_Guild, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -841,7 +841,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_NORMAL, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -862,7 +862,7 @@ namespace GetWayTo
 						DataPort.tip.ViewSys(Language.Get(36, null, '#'),false);
 						return;
 					}
-					MainController.OpenUI("ChouCardV2", vo: DrawHeroCardV2.Type_Equip);
+					MainController.OpenUI("ChouCardV2", obj: DrawHeroCardV2.Type_Equip);
 				}
 				break;
 				case GoToType.SignIn:
@@ -948,7 +948,7 @@ namespace GetWayTo
 						DataPort.tip.ViewSys(Language.Get(36, null, '#'),false);
 						return;
 					}
-					MainController.OpenUI("ChouCardV2", vo: DrawHeroCardV2.Type_Card);
+					MainController.OpenUI("ChouCardV2", obj: DrawHeroCardV2.Type_Card);
 				}
 				break;
 				case GoToType.CardEquippet:
@@ -959,7 +959,7 @@ namespace GetWayTo
 						return;
 					}
 					CloseEquippetUI();
-					MainController.OpenUI("ChouCardV2", vo: DrawHeroCardV2.Type_EquipPet);
+					MainController.OpenUI("ChouCardV2", obj: DrawHeroCardV2.Type_EquipPet);
 				}
 				break;
 				case GoToType.Despair:
@@ -979,7 +979,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_FIGHTER, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -999,7 +999,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_CHALLENGER, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -1019,7 +1019,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_EXPLORER, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -1039,7 +1039,7 @@ namespace GetWayTo
 					{
 						closeReadyFight();
 						ExchangeOpenVO tmpVO = new ExchangeOpenVO(Exchange.TYPE_KINGOFBATTLE, true, string.Empty);
-						MainController.OpenUI("Exchange", vo: tmpVO);
+						MainController.OpenUI("Exchange", obj: tmpVO);
 					}
 					else
 					{
@@ -1332,7 +1332,7 @@ namespace GetWayTo
 			}
 			else
 			{
-				MainController.OpenUI("MonsterCard", vo: vo.copyType);
+				MainController.OpenUI("MonsterCard", obj: vo.copyType);
 			}
 
 			return true;
@@ -1380,7 +1380,7 @@ namespace GetWayTo
 					return false;
 				}
 				MaidOpenVO vo = new MaidOpenVO(1, true);
-				MainController.OpenUI("MaidLive2D", vo: vo);
+				MainController.OpenUI("MaidLive2D", obj: vo);
 			}
 			return true;
 		}
@@ -1526,7 +1526,7 @@ namespace GetWayTo
 				return false;
 			}
 			GuildJumpVo vo = new GuildJumpVo("GuildBoss", null);
-			MainController.OpenUI("GuildMain", vo: vo);
+			MainController.OpenUI("GuildMain", obj: vo);
 			return true;
 		}
 
@@ -1555,7 +1555,7 @@ namespace GetWayTo
 			}
 
 			GuildJumpVo vo = new GuildJumpVo("GuildFightList", null);
-			MainController.OpenUI("GuildMain", vo: vo);
+			MainController.OpenUI("GuildMain", obj: vo);
 			return true;
 		}
 
@@ -1708,7 +1708,7 @@ namespace GetWayTo
 					Panel_Bag.instance.OnClickClose();
 				if (GetWayTo.instance)
 					GetWayTo.instance.OnClickClose();
-				MainController.directOpen("ReadyFight", MainController.ContainerMiddle, cell_vo, isForward: false);
+				MainController.directOpen("ReadyFight", MainController.ContainerMiddle, cell_vo, false);
 				return false;
 			}
 			// From the farm scene, the main scene loads with CopySelect.
@@ -1780,7 +1780,7 @@ namespace GetWayTo
 				vType.selectVip = cellVo.vipLvs[0];
 			}
 
-			MainController.OpenUI("VIP", vo: vType);
+			MainController.OpenUI("VIP", obj: vType);
 			return true;
 
 		}

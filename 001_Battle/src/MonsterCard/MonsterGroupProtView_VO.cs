@@ -1,6 +1,7 @@
 using DB;
 using M;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace MonsterCard

@@ -635,7 +635,7 @@ namespace Server{
                     // queue.
                     if (sigQ.Contains(sigstr)) return;
                     sigQ.Enqueue(sigstr);
-                    Result r = new Result(true);
+                    Result r = new Result(true, null);
                     if (apiFlow != null)
                     {
                         // apiFlow can veto a reply. On failure the error callback gets r.error and

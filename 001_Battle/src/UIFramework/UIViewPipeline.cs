@@ -20,14 +20,14 @@ public static class UIViewPipeline
 	/// Returns the data waiting for the view, or null. By default the data is taken out, so it is
 	/// read once; pass false to leave it for the view itself.
 	/// </summary>
-	public static object Get(string viewName, bool remove = true)
+	public static object Get(string viewName, bool bClear = true)
 	{
 		object data;
 		if (!datas.TryGetValue(viewName, out data))
 		{
 			return null;
 		}
-		if (remove)
+		if (bClear)
 		{
 			datas.Remove(viewName);
 		}

@@ -326,17 +326,14 @@ namespace Battle.Buff
         }
 
         /// <summary>
-        /// The buff has ended: entries still held are removed, the effect ends, the end effect
-        /// plays, and the component goes so that the next buff of its type starts fresh.
+        /// The buff has ended: the effect ends, the end effect plays, and the component goes so
+        /// that the next buff of its type starts fresh.
         /// </summary>
         public virtual void RemoveBuff()
         {
-            for (int i = buffs.Count - 1; i >= 0; i--)
-            {
-                BaseBuffData data = buffs[i];
-                buffs.RemoveAt(i);
-                data.RemoveBuffData(this);
-            }
+            // Entries that ran their time were removed by ProcessBuff; the callers that end a
+            // buff early (RemoveAllBuff, RemoveBuffID) have already removed the data of the rest.
+            buffs.Clear();
             ClearEffect();
             if (!string.IsNullOrEmpty(destroyEffect) && buffController != null && buffController.roleBase != null)
             {
@@ -348,31 +345,6 @@ namespace Battle.Buff
                 }
             }
             Destroy(this);
-        }
-
-        /// <summary>
-        /// Finds a child transform by name anywhere below root; null if there is none.
-        /// </summary>
-        public Transform SearchTransform(GameObject root, string name)
-        {
-            if (root == null)
-            {
-                return null;
-            }
-            Transform t = root.transform;
-            if (t.name == name)
-            {
-                return t;
-            }
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Transform found = SearchTransform(t.GetChild(i).gameObject, name);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
     }
 }

@@ -2,7 +2,7 @@ namespace Battle.Buff
 {
     /// <summary>
     /// Base of the buffs that hold the role still (stun, freeze, petrify, sleep): while any entry
-    /// is active the role cannot move and the controller reports it as frozen.
+    /// is active the controller reports the role as frozen (isFreeze is rebuilt every step).
     /// </summary>
     public abstract class BaseFreezeBuff : BaseBuff
     {
@@ -16,7 +16,6 @@ namespace Battle.Buff
             if (base.ProcessBuff(deltaTime))
             {
                 buffController.isFreeze = true;
-                buffController.isCannotMove = true;
                 return true;
             }
             return false;

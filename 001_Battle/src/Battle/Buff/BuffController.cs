@@ -146,7 +146,7 @@ namespace Battle.Buff
         /// is merged into the existing component rather than added again. Returns null when the
         /// buff is rejected or its type has no case here.
         /// </summary>
-        public BaseBuff.BaseBuffData AddBuff(int eid, UnityEngine.Object owner, User_skill_buff data, Property property, object obj)
+        public BaseBuff.BaseBuffData AddBuff(int eid, UnityEngine.Object owner, User_skill_buff data, Property property = null, object obj = null)
         {
             if (data == null)
                 return null;

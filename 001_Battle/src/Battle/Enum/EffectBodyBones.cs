@@ -5,6 +5,7 @@ namespace Battle.Enum
     /// </summary>
     public enum EffectBodyBones
     {
-        Top, Center, Bottom
+        Top, Center, Bottom,
+        Head = Top,
     }
 }

@@ -12,7 +12,8 @@ namespace Battle.Enum
 		/// <summary>
 		/// 目标
 		/// </summary>
-        Target
-
+        Target,
+        Self = Owner,
+        Root = Owner,
 	}
 }

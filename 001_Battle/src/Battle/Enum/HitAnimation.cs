@@ -7,6 +7,8 @@ namespace Battle.Enum
     {
         General,
         KnockBack,
-        KnockDown
+        KnockDown,
+        Default = General,
+        Normal = General,
     }
 }

@@ -21,5 +21,7 @@ namespace Battle.Enum
         /// 猛击
         /// </summary>
         Crumple,
+        Light = Weak,
+        Normal = Weak,
     }
 }

@@ -32,5 +32,7 @@ namespace Battle.Enum
 		/// </summary>
 		HeroicPriority,
 
+        Normal = Damage,
+        Hit = Damage,
     }
 }

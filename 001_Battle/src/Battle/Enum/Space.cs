@@ -16,6 +16,7 @@ namespace Battle.Enum
 		/// <summary>
 		/// 场景
 		/// </summary>
-        Root = 2
+        Root = 2,
+        Nothing = World,
 	}
 }

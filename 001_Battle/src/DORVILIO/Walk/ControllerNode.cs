@@ -57,7 +57,7 @@ namespace DORVILIO.Walk
 			{
 				return;
 			}
-			WalkServerAPI.LeaveRoom(NoticeTip: false);
+			WalkServerAPI.LeaveRoom(del: false);
 			addUI();
 			WalkServerAPI.HideRemotes();
 			if (!base.gameObject.ToString().StartsWith("Tutorial"))
@@ -148,7 +148,7 @@ namespace DORVILIO.Walk
 			{
 				list3.Add(key, key);
 			}
-			WalkServerAPI.LeaveRoom(NoticeTip: false);
+			WalkServerAPI.LeaveRoom(del: false);
 			WalkServerAPI.HideRemotes();
 		}
 

@@ -206,7 +206,7 @@ namespace DORVILIO.Walk
 			{
 				// The model is created asynchronously; setRolePro runs only once the callback
 				// delivers it.
-				PersonModel.CreatePersonModelWalk(DataPort.user.Role, base.transform, usingSkintAnimtion: false, delegate(PersonModel pm)
+				PersonModel.CreatePersonModelWalk(DataPort.user.Role, base.transform, _isUI: false, delegate(PersonModel pm)
 				{
 					userRole = pm;
 					setRolePro();
@@ -402,7 +402,7 @@ namespace DORVILIO.Walk
 
 		public void SetStopMove()
 		{
-			userRole.SetAction("Idle", loop: false);
+			userRole.SetAction("Idle", isAction: false);
 			userRole.SetStopMove();
 		}
 
@@ -472,7 +472,7 @@ namespace DORVILIO.Walk
 			}
 			else
 			{
-				userRole.SetShowAutoMove(isShow: true);
+				userRole.SetShowAutoMove(_type: true);
 				navMove.agent.SetDestination(vector);
 			}
 			navMove.isWalking = false;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using LitJson;
 
 namespace Mail.Script
@@ -53,7 +52,7 @@ namespace Mail.Script
         /// </summary>
         /// <param name="status"></param>
         /// <param name="mailitem"></param>
-        public void DisplayDetailPanel(bool status, MailItem mailitem)
+        public void DisplayDetailPanel(bool status, MailItem mailitem = null)
         {
             // Listeners are cleared on every open and close so the buttons never keep handlers
             // from an earlier mail.

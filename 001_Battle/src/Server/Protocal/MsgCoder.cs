@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using FluorineFx;
-using FluorineFx.Messaging.Messages;
 using FluorineFx.AMF3;
 
 namespace Server.Protocal

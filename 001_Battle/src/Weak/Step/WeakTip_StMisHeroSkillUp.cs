@@ -70,7 +70,7 @@ namespace Weak.Step
 				_vo.nextTypes.Add("H");
 				_vo.findContTrans = "BtnLongBlue";
 				_vo.findContFunc = findSkillBtn;
-				_vo.msg = Language.Language.Get("WEAKTIP_MSG1");
+				_vo.msg = Language.Get("WEAKTIP_MSG1");
 				_vo.msgPos = new Vector2(0f,-246);
 				steps.Add(_vo);
 			}

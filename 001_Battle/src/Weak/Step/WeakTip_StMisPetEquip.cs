@@ -233,7 +233,7 @@ namespace Weak.Step
 							if(btn.IsCanGetRune()&&action!=null){
 								action (btn.gameObject);
 								//在符文面板特殊显示一个提示
-								WeakTip.instances.setMsgTemp(Language.Language.Get("WEAKTIP_MSG3"),new Vector2(0f,-50f));
+								WeakTip.instances.setMsgTemp(Language.Get("WEAKTIP_MSG3"),new Vector2(0f,-50f));
 								break;
 							}
 						}

@@ -63,7 +63,7 @@ namespace Weak.Step
 				_vo.delayShow = 0.2f;
 				_vo.nextTypes.Add("TipEquipMaterial");
 				_vo.findContTrans = "EquipRiseStoneCell(Clone)/TransCommonCell";
-				_vo.msg =  Language.Language.Get("WEAKTIP_MSG5");
+				_vo.msg =  Language.Get("WEAKTIP_MSG5");
 				_vo.msgPos = new Vector2(12f,-271);
 				steps.Add(_vo);
 			}
@@ -82,7 +82,7 @@ namespace Weak.Step
 				_vo.name = "进阶按钮";
 				_vo.nextTypes.Add("f");
 				_vo.findContTrans = "Content/EquipRisePanel/btn";
-				_vo.msg = Language.Language.Get("WEAKTIP_MSG6");
+				_vo.msg = Language.Get("WEAKTIP_MSG6");
 				_vo.msgPos = new Vector2(16f,-395);
 				steps.Add(_vo);
 			}

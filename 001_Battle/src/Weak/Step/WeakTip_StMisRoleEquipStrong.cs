@@ -62,7 +62,7 @@ namespace Weak.Step
                 _vo.nextTypes.Add("f");
 				_vo.soundKey = "30006_05";
                 _vo.findContTrans = "txt_matrial/BtnLevelUp";
-                _vo.msg = Language.Language.Get("WEAKTIP_MSG7");
+                _vo.msg = Language.Get("WEAKTIP_MSG7");
                 _vo.msgPos = new Vector2(0, -112);
                 steps.Add(_vo);
             }

@@ -62,7 +62,7 @@ namespace Weak.Step
 				_vo.isFinger = false;
 				_vo.isCricle = false;
 				_vo.soundKey = "30008_05";
-				_vo.msg = Language.Language.Get("WEAKTIP_MSG9");
+				_vo.msg = Language.Get("WEAKTIP_MSG9");
 				_vo.msgPos = new Vector2(66f,-167);
 				steps.Add(_vo);
 			}

@@ -1,4 +1,3 @@
-using com.ootii.Actors.AnimationControllers;
 using UnityEngine;
 
 namespace Battle.SMBehaviour.Common

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.ootii.Actors.AnimationControllers;
 using com.ootii.Physics;
 
 namespace Battle.SMBehaviour.Common {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Tabs of the guild information panel; the first one is the information page.
+/// </summary>
+public enum GuildViewType
+{
+	INFO = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Side names stored in FightRoleVo.type and compared through ToString.
+/// </summary>
+public enum RoleType
+{
+	enemy,
+}

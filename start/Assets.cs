@@ -87,8 +87,7 @@ static class Assets
 		Bundle("newversionlist", ("newversionlist", Text("newversionlist", File.ReadAllText(Cdn("newversionlist")))));
 
 		// the database the db bundle holds as "_db", made from the project's SQL
-		string sqlPath = Path.GetFullPath(Path.Combine(StartSettings.Dir, "..", "001_Battle", "db", "base.sql"));
-		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(sqlPath)) { name = "_db" }));
+		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(StartSettings.Project("001_Battle/db/base.sql"))) { name = "_db" }));
 		Bundle("loadmanager/resources");
 		Bundle("shadervariant");
 

@@ -120,7 +120,7 @@ public class FightData  {
 		this.listTrap = new List<FightTrap>();
 		// Default time limit is 150 instead of 120 for this language or server; a "time" key still
 		// overrides it.
-		if(VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.TW || VersionInit.Instance.versionVo.serverType == VersionEnum.ServerType.SERVER_KW)
+		if(VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.zh_TW || VersionInit.Instance.versionVo.serverType == VersionEnum.ServerType.SERVER_KW)
 		{
 			time = 150;
 		}

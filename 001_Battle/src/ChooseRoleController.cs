@@ -145,7 +145,7 @@ public class ChooseRoleController : UIViewController, IBeginDragHandler, IDragHa
             var temp = "_3";
             switch (VersionInit.Instance.versionVo.languageType)
             {
-                case VersionEnum.LanguageType.CN:
+                case VersionEnum.LanguageType.zh_CN:
                     temp = "_1";
                     break;
                 default:
@@ -230,7 +230,7 @@ public class ChooseRoleController : UIViewController, IBeginDragHandler, IDragHa
     {
         switch (VersionInit.Instance.versionVo.languageType)
         {
-            case VersionEnum.LanguageType.JP:
+            case VersionEnum.LanguageType.ja:
                 return str;
             default:
                 break;

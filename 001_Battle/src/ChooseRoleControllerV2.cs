@@ -85,7 +85,7 @@ public class ChooseRoleControllerV2 : MonoBehaviour {
         var temp = "_3";
         switch (VersionInit.Instance.versionVo.languageType)
         {
-            case VersionEnum.LanguageType.CN:
+            case VersionEnum.LanguageType.zh_CN:
                 temp = "_1";
                 break;
             default:

@@ -1089,11 +1089,11 @@ public class Cover : MonoBehaviour
     void NewUserMovie()
     {
         // 多语言场景加载
-        if (LanguageConfig.ID == VersionEnum.LanguageType.cn)
+        if (LanguageConfig.ID == VersionEnum.LanguageType.zh_CN)
         {
             prog = SceneManager.LoadSceneAsync("scene_open");
         }
-        else if (LanguageConfig.ID == VersionEnum.LanguageType.tw)
+        else if (LanguageConfig.ID == VersionEnum.LanguageType.zh_TW)
         {
             prog = SceneManager.LoadSceneAsync("scene_openTW");
         }

@@ -129,7 +129,7 @@ public class Exchange : MonoBehaviour
     public static string TYPE_CHALLENGER = "challenger";
     public static string TYPE_EXPLORER = "explorer";
     public static string TYPE_GM = "gm";      // GM 商店
-    public static string TYPE_EXCHANGEITEM = TYPE_NORMAL;
+    public static string TYPE_EXCHANGEITEM = "exchangeItem";
 
     private ExchangeCellType curPaging;
     private ExchangeCommonCellType commonCurPaging;

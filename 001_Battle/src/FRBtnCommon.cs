@@ -394,6 +394,14 @@ public class FRBtnCommon : FRBtn
         }
     }
 
+    /// <summary>
+    /// Shows the buttons again for the current result (FRNextCopy.Refresh).
+    /// </summary>
+    public void NextCopyReset()
+    {
+        Reset(vo);
+    }
+
     private void SetBtnState()
     {
         listBtnData = ConfigBtn();

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Pause and clock of a fight. runTime counts the seconds the fight has run since StartFight,
+/// Pause and clock of a fight. runTime counts the whole seconds the fight has run since StartFight,
 /// standing still while paused and after PauseFightTime (the fight is over). Pausing stops the
 /// game time; onPause tells of every pause, onPauseHandle of pauses asked by the player.
 /// </summary>
@@ -17,9 +17,9 @@ public static class FightPause
 	private static float elapsed;
 	private static float timeScaleBeforePause = 1f;
 
-	public static float runTime
+	public static int runTime
 	{
-		get { return running && !isPause ? elapsed + (Time.time - startTime) : elapsed; }
+		get { return (int)(running && !isPause ? elapsed + (Time.time - startTime) : elapsed); }
 	}
 
 	/// <summary>

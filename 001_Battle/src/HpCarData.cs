@@ -4,53 +4,53 @@ using AI;
 /// Attack table for the vehicle type: approach 65, back off 20, stay 15, for a total of 100. It
 /// overrides attack and approach handling.
 /// </summary>
-public class HpCarData : AI.BaseCommon {
-	public override AI.AIVo AtkData () {
-		AI.AIVo data = new AI.AIVo ();
-		data.data = new System.Collections.Generic.List<AI.AIActionVo> ();
+public class HpCarData : BaseCommon {
+	public override AIVo AtkData () {
+		AIVo data = new AIVo ();
+		data.data = new System.Collections.Generic.List<AIActionVo> ();
 
-		AI.AIActionVo actionVo = new AI.AIActionVo ();
+		AIActionVo actionVo = new AIActionVo ();
 		actionVo.weight = 65;
-		actionVo.list = new System.Collections.Generic.List<AI.AIChangeVo> ();
+		actionVo.list = new System.Collections.Generic.List<AIChangeVo> ();
 
-		AI.AIChangeVo changeVo = new AI.AIChangeVo ();
+		AIChangeVo changeVo = new AIChangeVo ();
 		changeVo.type = AIChangeType.ToNear;
-		AI.ToNearVo toNearVo = new AI.ToNearVo ();
+		ToNearVo toNearVo = new ToNearVo ();
 		toNearVo.canSkill = false;
 		changeVo.data = toNearVo;
 		actionVo.list.Add (changeVo);
 
-		changeVo = new AI.AIChangeVo ();
+		changeVo = new AIChangeVo ();
 		changeVo.type = AIChangeType.AttackCur;
 		actionVo.list.Add (changeVo);
 
 		data.data.Add (actionVo);
 
-		actionVo = new AI.AIActionVo ();
+		actionVo = new AIActionVo ();
 		actionVo.weight = 20;
-		actionVo.list = new System.Collections.Generic.List<AI.AIChangeVo> ();
+		actionVo.list = new System.Collections.Generic.List<AIChangeVo> ();
 
-		changeVo = new AI.AIChangeVo ();
+		changeVo = new AIChangeVo ();
 		changeVo.type = AIChangeType.Back;
-		changeVo.data = new AI.RandomFloat (0.5f, 1f);
+		changeVo.data = new RandomFloat (0.5f, 1f);
 		actionVo.list.Add (changeVo);
 
 		data.data.Add (actionVo);
 
-		actionVo = new AI.AIActionVo ();
+		actionVo = new AIActionVo ();
 		actionVo.weight = 15;
-		actionVo.list = new System.Collections.Generic.List<AI.AIChangeVo> ();
+		actionVo.list = new System.Collections.Generic.List<AIChangeVo> ();
 
-		changeVo = new AI.AIChangeVo ();
+		changeVo = new AIChangeVo ();
 		changeVo.type = AIChangeType.Stay;
-		changeVo.data = new AI.RandomFloat (1f, 2f);
+		changeVo.data = new RandomFloat (1f, 2f);
 		actionVo.list.Add (changeVo);
 		data.data.Add (actionVo);
 
 		return data;
 	}
 
-	protected override void AttackCur (AI.AIChangeVo vo, RoleBase role) {
+	protected override void AttackCur (AIChangeVo vo, RoleBase role) {
 		string type = string.Empty;
 		// With no current attack or no state to act on, the role re-picks its AI action instead of
 		// attacking.
@@ -90,10 +90,10 @@ public class HpCarData : AI.BaseCommon {
 		}
 	}
 
-	protected override void ToNear (AI.AIChangeVo vo, RoleBase role) {
-		AI.ToNearVo toNearVo = vo.data as AI.ToNearVo;
+	protected override void ToNear (AIChangeVo vo, RoleBase role) {
+		ToNearVo toNearVo = vo.data as ToNearVo;
 		if (toNearVo == null) {
-			toNearVo = new AI.ToNearVo ();
+			toNearVo = new ToNearVo ();
 		}
 		//check is have arm
 		if (role.pAarm == null) {

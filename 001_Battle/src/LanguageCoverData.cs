@@ -27,7 +27,7 @@ public class LanguageCoverData : MonoBehaviour
                 coverLanguage = new Dictionary<int, string>();
                 // The branches are compared one after another against the same language type. Only
                 // the first match fills the dictionary.
-                if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.TRADITIONAL_CHINESE)
+                if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.zh_TW)
                 {//繁体中
                     coverLanguage.Add(1, "切換帳號");
                     coverLanguage.Add(2, "伺服器列表");
@@ -197,7 +197,7 @@ public class LanguageCoverData : MonoBehaviour
                     // with one decimal place, for example 3.0 gives "3.0".
                     coverLanguage.Add(154, "檢測到當前有新的遊戲版本，是否安裝更新包？\r\n更新下載需要消耗{0:0.0}M流量，建議在無線網絡環境下進行更新。\r\n(選擇\"取消\"則退出遊戲)");
                 }
-                else if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.SIMPLIFIED_CHINESE)
+                else if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.zh_CN)
                 {//简体
                     coverLanguage.Add(1, "切换帐号");
                     coverLanguage.Add(2, "服务器列表");
@@ -355,7 +355,7 @@ public class LanguageCoverData : MonoBehaviour
                     coverLanguage.Add(153, "是否退出游戏？");
                     coverLanguage.Add(154, "检测到当前有新的游戏版本，是否安装更新包？\r\n更新下载需要消耗{0:0.0}M流量，建议在无线网络环境下进行更新。\r\n(选择\"取消\"则退出游戏)");
                 }
-                else if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.ENGLISH )
+                else if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.en )
                 {
                     coverLanguage.Add(1, "Switch User");
                     coverLanguage.Add(2, "Server List");
@@ -516,7 +516,7 @@ public class LanguageCoverData : MonoBehaviour
                     coverLanguage.Add(153, "Whether to log out of the game？");
                     coverLanguage.Add(154, "New update files needed, download now?\r\nThe update size is {0:0.0}MB, it's recommended to connect to a Wi-Fi network.\r\n(Cancel will exit the game)");
                 }
-                else if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.KOREAN)
+                else if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.ko)
                 {
                     coverLanguage.Add(1, "계정 변경");
                     coverLanguage.Add(2, "서버 리스트");

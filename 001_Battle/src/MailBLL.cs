@@ -162,6 +162,24 @@ public class MailBLL : IPort
         }
     }
     /// <summary>
+    /// The list of the timed Mail.MyMails poll (CheckForMailNew) replaces the mail list. The first
+    /// reply repeats the login data, whose red points are already shown; later ones refresh them.
+    /// </summary>
+    public void CheckForMail(LitJson.JsonData list, bool isLoginData)
+    {
+        _user_mail = new List<User_mail>();
+        for (int i = 0; i < list.Count; i++)
+        {
+            _user_mail.Add(new User_mail(list[i]));
+        }
+        if (!isLoginData)
+        {
+            DataPort.redMessage.UpdateMessageByName("menu/mail", null);
+            DataPort.redMessage.UpdateMessageByName("menu", null);
+        }
+    }
+
+    /// <summary>
     /// 读取邮件
     /// </summary>
     /// <param name="id"></param>

@@ -71,6 +71,11 @@ public class Port_Activity
     //是否在签到活动中
     public bool inSignActivity;
 
+    /// <summary>
+    /// The head's talent field of act.getAffiche, set by the activity panel.
+    /// </summary>
+    public int talentIndex;
+
     private Base_activity baseAcitvity;
 
     public Port_Activity() { }
@@ -155,6 +160,14 @@ public class Port_Activity
         {
             AddUserData(jsonData);
         }
+    }
+
+    /// <summary>
+    /// The body of act.getAffiche, loaded as Load does.
+    /// </summary>
+    public void SetData(LitJson.JsonData jsonData)
+    {
+        Load(jsonData);
     }
 
     private void AddUserData(LitJson.JsonData jsonData)

@@ -462,7 +462,7 @@ public class Port_copyActivity
 				switch (VersionInit.Instance.versionVo.languageType)
 				{
 					case VersionEnum.LanguageType.en:
-					case VersionEnum.LanguageType.kr:
+					case VersionEnum.LanguageType.ko:
 						weeks = weeks + week + ",";
 						break;
 					default:

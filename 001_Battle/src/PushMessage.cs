@@ -17,7 +17,7 @@ public class PushMessage : MonoBehaviour
     void OnApplicationPause(bool paused)
     {
         // While a payment is in progress, reminders are neither scheduled nor cancelled.
-        if (SDKConnect.isPaying)
+        if (isPaying)
         {
             return;
         }

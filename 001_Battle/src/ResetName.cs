@@ -223,7 +223,7 @@ public class ResetName : MonoBehaviour
 
         // Length limits depend on language: Japanese 3 to 20, others 4 to 12, counted by
         // Func.GetLength.
-        if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.jp)
+        if (VersionInit.Instance.versionVo.languageType == VersionEnum.LanguageType.ja)
         {
             //判断长度(日语3~20个字符)
             if (length < 3 || length > 20)

@@ -1,5 +1,6 @@
 public enum RoleAppearPos
 {
 	Left=0,
-	Middle=1
+	Middle=1,
+	Right=2
 }

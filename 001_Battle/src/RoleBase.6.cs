@@ -104,8 +104,6 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
 	                }
                 }
 
-                // transform is null here when basedUpon is neither Root nor Target and a target
-                // was found.
                 effectPos = transform.position;
                 if (particleEffect.particleEffect.positionOffSetSpace == Space.Self)
                 {
@@ -113,8 +111,8 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                 }
                 else if (particleEffect.particleEffect.positionOffSetSpace == Space.Root)
                 {
-                    // baseLine is null when the position base is Target with no target, or is
-                    // neither Root nor Target; TransformVector would then throw.
+                    // baseLine is null when the position base is Target with no target;
+                    // TransformVector would then throw.
                     Transform baseLine = null;
                     if (particleEffect.particleEffect.baseUponPosition == GameObjectBasedUpon.Target && spawnTarget != null)
                     {

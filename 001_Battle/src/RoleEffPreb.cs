@@ -30,20 +30,6 @@ public class RoleEffPreb : M.BaseISingleton<RoleEffPreb>
 		get { return waitPre.Count == 0; }
 	}
 
-	public static RoleEffPreb CreateInstance(bool dontDestroyOnLoad = false)
-	{
-		if (instance == null)
-		{
-			GameObject go = new GameObject(typeof(RoleEffPreb).Name);
-			instance = go.AddComponent<RoleEffPreb>();
-			if (dontDestroyOnLoad)
-			{
-				DontDestroyOnLoad(go);
-			}
-		}
-		return instance;
-	}
-
 	/// <summary>
 	/// Called once the game data is downloaded: the instance is kept for the whole session.
 	/// </summary>

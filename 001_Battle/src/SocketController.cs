@@ -139,7 +139,7 @@ public class SocketController : IAPIFlow
             // reply is loaded as usual.
             Cover.isStart = false;
             SocketController.getInstance().isUpdateBlock = false;
-            if (LanguageConfig.ID == VersionEnum.LanguageType.TW)
+            if (LanguageConfig.ID == VersionEnum.LanguageType.zh_TW)
             {
                 if (!SocketController.isServerMode)
                 {
@@ -1088,11 +1088,11 @@ public class SocketController : IAPIFlow
     /// </summary>
     private static void CreatLoader()
     {
-        if (LanguageConfig.ID == VersionEnum.LanguageType.CN)
+        if (LanguageConfig.ID == VersionEnum.LanguageType.zh_CN)
         {
             loader = Resources.Load<GameObject>("Load/Loader");
         }
-        else if (LanguageConfig.ID == VersionEnum.LanguageType.TW)
+        else if (LanguageConfig.ID == VersionEnum.LanguageType.zh_TW)
         {
             loader = Resources.Load<GameObject>("Load/LoaderHant");
         }

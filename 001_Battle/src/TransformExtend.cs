@@ -171,4 +171,18 @@ public static class TransformExtend
 		v.y = -top;
 		rt.offsetMax = v;
 	}
+
+	/// <summary>
+	/// Master Audio name of a sound group of this object: dynamic groups carry the key of the
+	/// object's DynamicGroupMasterAudioKey (here or above) after their name.
+	/// </summary>
+	public static string GetMasterAudioKeySound(this Transform t, string soundName)
+	{
+		DarkTonic.MasterAudio.DynamicGroupMasterAudioKey masterAudioKey = t.GetComponentInParent<DarkTonic.MasterAudio.DynamicGroupMasterAudioKey>();
+		if (masterAudioKey == null || string.IsNullOrEmpty(masterAudioKey.key))
+		{
+			return soundName;
+		}
+		return soundName + masterAudioKey.key;
+	}
 }

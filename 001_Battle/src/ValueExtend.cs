@@ -20,6 +20,11 @@ public static class ValueExtend
 		return (a - b).sqrMagnitude <= precision * precision;
 	}
 
+	public static bool Equals(this Vector3 v, float x, float y, float z)
+	{
+		return v.x == x && v.y == y && v.z == z;
+	}
+
 	/// <summary>
 	/// precision is the angle in degrees.
 	/// </summary>

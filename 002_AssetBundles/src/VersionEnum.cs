@@ -100,14 +100,14 @@ public class VersionEnum
         /// </summary>
         Normal,
         Career,
-        CAREER,
-        NORMAL,
-        OLD,
+        CAREER = Career,
+        NORMAL = Normal,
+        OLD = Normal,
         TYPE_0,
         TYPE_1,
         XSNZR_CQ,
-        by_career,
-        old,
+        by_career = Career,
+        old = Normal,
         sort,
         sortp,
     }
@@ -244,7 +244,7 @@ public class VersionEnum
         /// 展示
         /// </summary>
         Ko,
-        Has,
+        Has = Ko,
     }
     #endregion
 
@@ -657,7 +657,7 @@ public class VersionEnum
         /// 关
         /// </summary>
         Off = 1,
-        Has,
+        Has = On,
     }
     #endregion
 
@@ -719,7 +719,7 @@ public class VersionEnum
         /// </summary>
         CostSparAndBuy,
 
-        old,
+        old = CostSpar,
     }
     #endregion
     /// <summary>
@@ -887,9 +887,9 @@ public class VersionEnum
         /// 1
         /// </summary>
         On,
-        Close,
+        Close = Off,
         LocalGMStore,
-        OPEN,
+        OPEN = On,
     }
 
     #endregion
@@ -938,7 +938,7 @@ public class VersionEnum
         /// 不开放
         /// </summary>
         Off ,
-        open,
+        open = On,
     }
     #endregion
     #region 格式化数字
@@ -983,9 +983,9 @@ public class VersionEnum
         /// 未开启
         /// </summary>
         Off,
-        Close,
+        Close = Off,
         InPet,
-        Opend,
+        Opend = On,
     }
 
     #endregion
@@ -1018,22 +1018,11 @@ public class VersionEnum
         ja = 4,
 
         ARABAIN,
-        CN,
-        ENGLISH,
         FR,
-        JP,
         KLanguageIndonesia,
-        KOREAN,
         M,
         OTHER,
-        SIMPLIFIED_CHINESE,
-        TRADITIONAL_CHINESE,
-        TW,
-        jp,
-        kr,
         localization,
-        cn,
-        tw,
     }
     #endregion
 
@@ -1233,8 +1222,8 @@ public class VersionEnum
         /// 按天显示
         /// </summary>
         SignForYear,
-        UnlimitedSign,
-        WeekSign,
+        UnlimitedSign = SignForMonth,
+        WeekSign = SignForYear,
     }
     #endregion
 
@@ -1286,8 +1275,8 @@ public class VersionEnum
 
         New,
 
-        neo,
-        old,
+        neo = New,
+        old = Old,
     }
     #endregion
 
@@ -1306,8 +1295,8 @@ public class VersionEnum
         /// 关
         /// </summary>
         Off,
-        OFF,
-        关闭,
+        OFF = Off,
+        关闭 = Off,
     }
     #endregion
 
@@ -1320,7 +1309,7 @@ public class VersionEnum
         Old = 0,
 
         New,
-        NEW,
+        NEW = New,
     }
     #endregion
 
@@ -1342,17 +1331,17 @@ public class VersionEnum
         C,
         CH,
         Default,
-        FIVE,
+        FIVE = FivePersion,
         FormationNumType6,
         FormationNumType8,
         HAVEROFESSION,
-        HavingFiveFormation,
-        HavingThreeFormation,
+        HavingFiveFormation = FivePersion,
+        HavingThreeFormation = ThreePersion,
         NONEPROFESSION,
         T,
-        THREE,
+        THREE = ThreePersion,
         TW,
-        Three,
+        Three = ThreePersion,
         Two,
         Value3_15,
         base3,

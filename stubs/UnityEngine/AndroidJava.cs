@@ -15,9 +15,6 @@ namespace UnityEngine
 		public T Get<T>(string fieldName) { return default(T); }
 		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) { return default(T); }
-		public void SetStatic<T>(string fieldName, T val) { }
-		public IntPtr GetRawObject() { return IntPtr.Zero; }
-		public IntPtr GetRawClass() { return IntPtr.Zero; }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject

@@ -5,10 +5,9 @@ namespace UnityEngine
 {
 	public enum RuntimeInitializeLoadType { AfterSceneLoad = 0, BeforeSceneLoad = 1, AfterAssembliesLoaded = 2, BeforeSplashScreen = 3, SubsystemRegistration = 4 }
 
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeReference : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)] public sealed class PreferBinarySerialization : Attribute { }
+	public sealed class HideInInspector : Attribute { }
 	public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
@@ -21,9 +20,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } public ContextMenu(string itemName, bool isValidateFunction) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class ContextMenuItemAttribute : PropertyAttribute { public ContextMenuItemAttribute(string name, string function) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class HelpURLAttribute : Attribute { public HelpURLAttribute(string url) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute
 	{
@@ -46,7 +43,6 @@ namespace UnityEngine
 		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
 		public RuntimeInitializeLoadType loadType { get; private set; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
 }
 
 namespace UnityEngine.Serialization
@@ -57,9 +53,4 @@ namespace UnityEngine.Serialization
 		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
 		public string oldName { get; }
 	}
-}
-
-namespace UnityEngine.Scripting
-{
-	[AttributeUsage(AttributeTargets.All)] public class PreserveAttribute : Attribute { }
 }

@@ -74,7 +74,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, started, live;
 		[NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		public bool useGUILayout { get; set; } = true;
-		public bool runInEditMode { get; set; }
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -98,7 +97,6 @@ namespace UnityEngine
 			if (c != null) c.methodName = methodName;
 			return c;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.root == routine) c.Stop(); }
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 		public void StopCoroutine(string methodName) { foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }

@@ -24,8 +24,6 @@ namespace UnityEngine
 	{
 		public static ILogger unityLogger { get; } = new Logger(null);
 		public static ILogger logger => unityLogger;
-		public static bool isDebugBuild => true;
-		public static bool developerConsoleVisible { get; set; }
 
 		internal static void Write(LogType type, string message, string stack)
 		{
@@ -41,8 +39,6 @@ namespace UnityEngine
 		public static void LogFormat(Object context, string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message) => Write(LogType.Warning, S(message), null);
 		public static void LogWarning(object message, Object context) => LogWarning(message);
-		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-		public static void LogWarningFormat(Object context, string format, params object[] args) => LogWarning(string.Format(format, args));
 		public static void LogError(object message) => Write(LogType.Error, S(message), null);
 		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
@@ -53,14 +49,9 @@ namespace UnityEngine
 		public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }
 		public static void Assert(bool condition, string message) { if (!condition) LogAssertion(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-	public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
-	public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -19,10 +17,6 @@ namespace UnityEngine.Events
 		protected void Add(Delegate d) { if (d != null) calls.Add(d); }
 		protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		public string GetPersistentMethodName(int index) { return ""; }
-		public Object GetPersistentTarget(int index) { return null; }
-		public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 		public override string ToString() { return base.ToString() + " " + GetType().FullName; }
 	}
 

@@ -11,16 +11,12 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
-		public float pressure { get; set; }
 		public TouchType type { get; set; }
 	}
-	public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
-	public class Gyroscope { public bool enabled { get; set; } public Vector3 rotationRate => Vector3.zero; public Quaternion attitude => Quaternion.identity; public Vector3 gravity => Vector3.zero; public Vector3 userAcceleration => Vector3.zero; }
+	public class Gyroscope { public bool enabled { get; set; } public Vector3 gravity => Vector3.zero; }
 
 	public static class Input
 	{
@@ -42,38 +38,16 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) => held.Contains(Name(key).ToLowerInvariant());
 		public static bool GetKeyDown(KeyCode key) => down.Contains(Name(key).ToLowerInvariant());
-		public static bool GetKeyUp(KeyCode key) => up.Contains(Name(key).ToLowerInvariant());
 		public static bool GetKey(string name) => held.Contains(name.ToLowerInvariant());
 		public static bool GetKeyDown(string name) => down.Contains(name.ToLowerInvariant());
-		public static bool GetKeyUp(string name) => up.Contains(name.ToLowerInvariant());
-		public static bool GetButton(string name) => held.Contains(name.ToLowerInvariant());
-		public static bool GetButtonDown(string name) => down.Contains(name.ToLowerInvariant());
-		public static bool GetButtonUp(string name) => up.Contains(name.ToLowerInvariant());
 		public static bool GetMouseButton(int button) => GetKey((KeyCode)((int)KeyCode.Mouse0 + button));
 		public static bool GetMouseButtonDown(int button) => GetKeyDown((KeyCode)((int)KeyCode.Mouse0 + button));
-		public static bool GetMouseButtonUp(int button) => GetKeyUp((KeyCode)((int)KeyCode.Mouse0 + button));
-		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-		public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-		public static bool anyKey => held.Count > 0;
-		public static bool anyKeyDown => down.Count > 0;
-		public static string inputString => typed;
 		public static Vector3 mousePosition => mouse;
-		public static Vector2 mouseScrollDelta => new Vector2(0f, GetAxis("Mouse ScrollWheel"));
-		public static bool mousePresent => true;
 		public static int touchCount => touchList.Length;
 		public static Touch[] touches => touchList.ToArray();
 		public static Touch GetTouch(int index) => touchList[index];
-		public static bool touchSupported => true;
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool imeIsSelected => false;
-		public static string compositionString => "";
-		public static Vector2 compositionCursorPos { get; set; }
 		public static Vector3 acceleration => Vector3.zero;
-		public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
-		public static Gyroscope gyro => gyroscope;
-		public static bool backButtonLeavesApp { get; set; }
-		public static void ResetInputAxes() { ResetAll(); }
 	}
 
 	public enum KeyCode

@@ -27,10 +27,6 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
 			using (var doc = JsonDocument.Parse(json)) return Read(doc.RootElement, type, null);
 		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			using (var doc = JsonDocument.Parse(json)) Read(doc.RootElement, objectToOverwrite.GetType(), objectToOverwrite);
-		}
 		static object New(Type t) { try { return Activator.CreateInstance(t, true); } catch (MissingMethodException) { return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); } }
 		static Type Elem(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 		static object Read(JsonElement e, Type t, object into)

@@ -45,16 +45,8 @@ namespace UnityEngine
 		public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-		public static float LerpAngle(float a, float b, float t) { float d = Repeat(b - a, 360f); if (d > 180f) d -= 360f; return a + d * Clamp01(t); }
 		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
 		public static float MoveTowards(float c, float target, float maxDelta) => Math.Abs(target - c) <= maxDelta ? target : c + Sign(target - c) * maxDelta;
-		public static float MoveTowardsAngle(float c, float target, float maxDelta)
-		{
-			float d = DeltaAngle(c, target);
-			if (-maxDelta < d && d < maxDelta) return target;
-			return MoveTowards(c, c + d, maxDelta);
-		}
-		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
 		public static float SmoothDamp(float current, float target, ref float vel, float smoothTime) => SmoothDamp(current, target, ref vel, smoothTime, Infinity, Time.deltaTime);
 		public static float SmoothDamp(float current, float target, ref float vel, float smoothTime, float maxSpeed) => SmoothDamp(current, target, ref vel, smoothTime, maxSpeed, Time.deltaTime);
 		public static float SmoothDamp(float current, float target, ref float vel, float smoothTime, float maxSpeed, float deltaTime)
@@ -69,21 +61,9 @@ namespace UnityEngine
 			if (orig - current > 0f == output > orig) { output = orig; vel = (output - orig) / deltaTime; }
 			return output;
 		}
-		public static float SmoothDampAngle(float current, float target, ref float vel, float smoothTime) => SmoothDamp(current, current + DeltaAngle(current, target), ref vel, smoothTime);
 		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
-		public static float DeltaAngle(float c, float target) { float d = Repeat(target - c, 360f); if (d > 180f) d -= 360f; return d; }
 		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-		public static bool IsPowerOfTwo(int v) => v > 0 && (v & (v - 1)) == 0;
-		public static int NextPowerOfTwo(int v) { int p = 1; while (p < v) p <<= 1; return p; }
-		public static int ClosestPowerOfTwo(int v) { int n = NextPowerOfTwo(v), l = n >> 1; return v - l < n - v ? l : n; }
-		public static float PerlinNoise(float x, float y)
-		{
-			float h(int i, int j) { unchecked { int n = i * 374761393 + j * 668265263; n = (n ^ (n >> 13)) * 1274126177; return ((n ^ (n >> 16)) & 0xffff) / 65535f; } }
-			int xi = FloorToInt(x), yi = FloorToInt(y); float fx = x - xi, fy = y - yi;
-			float sx = fx * fx * (3 - 2 * fx), sy = fy * fy * (3 - 2 * fy);
-			return LerpUnclamped(LerpUnclamped(h(xi, yi), h(xi + 1, yi), sx), LerpUnclamped(h(xi, yi + 1), h(xi + 1, yi + 1), sx), sy);
-		}
 	}
 
 	public static class Random
@@ -97,10 +77,7 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static Vector2 insideUnitCircle { get { float a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
-		public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(1 - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
-		public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
 		public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
-		public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
 	}
 
 	[Serializable]
@@ -112,19 +89,13 @@ namespace UnityEngine
 		public float this[int i] { get { return i == 0 ? r : i == 1 ? g : i == 2 ? b : a; } set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else a = value; } }
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color green => new Color(0, 1, 0, 1);
-		public static Color blue => new Color(0, 0, 1, 1);
 		public static Color white => new Color(1, 1, 1, 1);
 		public static Color black => new Color(0, 0, 0, 1);
 		public static Color yellow => new Color(1, 0.921568632f, 0.0156862754f, 1);
-		public static Color cyan => new Color(0, 1, 1, 1);
-		public static Color magenta => new Color(1, 0, 1, 1);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
 		public static Color grey => gray;
 		public static Color clear => new Color(0, 0, 0, 0);
-		public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-		public float maxColorComponent => Math.Max(r, Math.Max(g, b));
 		public Color linear => this;
-		public Color gamma => this;
 		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(x, y, t); }
 		public static Color LerpUnclamped(Color x, Color y, float t) => new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
@@ -137,14 +108,6 @@ namespace UnityEngine
 		public static bool operator !=(Color x, Color y) => !(x == y);
 		public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
 		public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
-		public static void RGBToHSV(Color c, out float H, out float S, out float V)
-		{
-			float max = Math.Max(c.r, Math.Max(c.g, c.b)), min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
-			V = max; S = max > 0f ? d / max : 0f;
-			if (d <= 0f) { H = 0f; return; }
-			float h = max == c.r ? (c.g - c.b) / d : max == c.g ? 2f + (c.b - c.r) / d : 4f + (c.r - c.g) / d;
-			h /= 6f; if (h < 0f) h += 1f; H = h;
-		}
 		public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
 		public static Color HSVToRGB(float H, float S, float V, bool hdr)
 		{
@@ -171,6 +134,15 @@ namespace UnityEngine
 		public override string ToString() => string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 	}
 
+	public static class ColorUtility
+	{
+		public static string ToHtmlStringRGB(Color color)
+		{
+			Color32 c = color;
+			return c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2");
+		}
+	}
+
 	[Serializable]
 	public struct Rect : IEquatable<Rect>
 	{
@@ -193,8 +165,6 @@ namespace UnityEngine
 		public float yMax { get { return Math.Max(my, my + mh); } set { mh = value - my; } }
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public bool Contains(Vector3 p) => Contains((Vector2)p);
-		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 		public void Set(float x, float y, float w, float h) { mx = x; my = y; mw = w; mh = h; }
 		public static bool operator ==(Rect a, Rect b) => a.mx == b.mx && a.my == b.my && a.mw == b.mw && a.mh == b.mh;
 		public static bool operator !=(Rect a, Rect b) => !(a == b);
@@ -215,7 +185,6 @@ namespace UnityEngine
 		public void SetMinMax(Vector3 mn, Vector3 mx) { extents = (mx - mn) * 0.5f; center = mn + extents; }
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
 		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public void Expand(float amount) { extents += Vector3.one * (amount * 0.5f); }
 		public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
 		public bool Intersects(Bounds o) { return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z; }
 		public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
@@ -235,8 +204,6 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(name)) return -1;
 			lock (names) { int i = names.IndexOf(name); if (i < 0 && names.Count < 32) { names.Add(name); i = names.Count - 1; } return i; }
 		}
-		public static string LayerToName(int layer) { lock (names) return layer >= 0 && layer < names.Count ? names[layer] : ""; }
-		public static int GetMask(params string[] layerNames) { int r = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) r |= 1 << l; } return r; }
 	}
 
 	public struct Ray
@@ -245,7 +212,6 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
 		public Vector3 origin { get { return o; } set { o = value; } }
 		public Vector3 direction { get { return d; } set { d = value.normalized; } }
-		public Vector3 GetPoint(float distance) => o + d * distance;
 	}
 
 	public struct Ray2D
@@ -253,7 +219,6 @@ namespace UnityEngine
 		public Ray2D(Vector2 origin, Vector2 direction) { this.origin = origin; this.direction = direction.normalized; }
 		public Vector2 origin { get; set; }
 		public Vector2 direction { get; set; }
-		public Vector2 GetPoint(float distance) => origin + direction * distance;
 	}
 }
 

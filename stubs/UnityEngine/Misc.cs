@@ -13,13 +13,11 @@ namespace UnityEngine
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other) { if (other == null) return; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; normal.textColor = other.normal.textColor; normal.background = other.normal.background; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public GUIStyleState hover { get; set; } = new GUIStyleState();
 		public GUIStyleState active { get; set; } = new GUIStyleState();
 		public int fontSize { get; set; }
 		public FontStyle fontStyle { get; set; }
 		public TextAnchor alignment { get; set; }
 		public bool wordWrap { get; set; }
-		public bool richText { get; set; } = true;
 		public Font font { get; set; }
 		public static GUIStyle none => new GUIStyle();
 	}
@@ -38,18 +36,14 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; } = Color.white;
 		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
 		public static int depth { get; set; }
 		public static bool changed { get; set; }
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Label(Rect position, Texture image) { }
-		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text) => false;
 		public static bool Button(Rect position, string text, GUIStyle style) => false;
-		public static void DrawTexture(Rect position, Texture image) { }
-		public static string TextField(Rect position, string text) => text;
 	}
 	public static class GUILayout
 	{
@@ -57,14 +51,7 @@ namespace UnityEngine
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) => false;
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
-		public static string TextField(string text, params GUILayoutOption[] options) => text;
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
 		public static void Space(float pixels) { }
-		public static GUILayoutOption Width(float width) => new GUILayoutOption();
-		public static GUILayoutOption Height(float height) => new GUILayoutOption();
 	}
 	public sealed class GUITexture : Behaviour
 	{
@@ -87,7 +74,6 @@ namespace UnityEngine
 	{
 		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 		public static void CaptureScreenshot(string filename, int superSize) { Debug.Log("ScreenCapture.CaptureScreenshot: " + filename + " (nothing is drawn, no file written)"); }
-		public static Texture2D CaptureScreenshotAsTexture() => new Texture2D(Screen.width, Screen.height);
 	}
 
 	public static class Graphics
@@ -101,8 +87,6 @@ namespace UnityEngine
 	public sealed class ShaderVariantCollection : Object
 	{
 		public bool isWarmedUp { get; private set; }
-		public int shaderCount => 0;
-		public int variantCount => 0;
 		public void WarmUp() { isWarmedUp = true; }
 	}
 
@@ -130,7 +114,6 @@ namespace UnityEngine.Rendering
 namespace UnityEngine.Playables
 {
 	public enum PlayState { Paused = 0, Playing = 1 }
-	public enum DirectorWrapMode { Hold = 0, Loop = 1, None = 2 }
 	public class PlayableAsset : ScriptableObject { public virtual double duration => 0; }
 	public class PlayableDirector : Behaviour
 	{
@@ -138,8 +121,6 @@ namespace UnityEngine.Playables
 		public double time { get { return state == PlayState.Playing ? Math.Min(Time.time - started, duration) : pausedTime; } set { pausedTime = value; started = Time.time - (float)value; } }
 		public double duration => playableAsset?.duration ?? 0;
 		public PlayState state { get; private set; } = PlayState.Paused;
-		public DirectorWrapMode extrapolationMode { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		float started; double pausedTime;
 		public event Action<PlayableDirector> played, paused, stopped;
 		public void Play() { started = Time.time - (float)pausedTime; state = PlayState.Playing; played?.Invoke(this); }

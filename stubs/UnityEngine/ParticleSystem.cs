@@ -10,18 +10,10 @@ namespace UnityEngine
 	public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
 	public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
 
-
 	public sealed class ParticleSystemRenderer : Renderer
 	{
 		public ParticleSystemRenderMode renderMode { get; set; }
-		public Mesh mesh { get; set; }
-		public float lengthScale { get; set; } = 2f;
-		public float velocityScale { get; set; }
-		public float maxParticleSize { get; set; } = 0.5f;
-		public float minParticleSize { get; set; }
-		public float sortingFudge { get; set; }
 		public Vector3 pivot { get; set; }
-		public Material trailMaterial { get; set; }
 	}
 
 	public sealed class ParticleSystem : Component
@@ -54,32 +46,16 @@ namespace UnityEngine
 			internal MainModule(ParticleSystem ps) { this.ps = ps; }
 			public float duration { get { return ps.dur; } set { ps.dur = value; } }
 			public bool loop { get { return ps.loopValue; } set { ps.loopValue = value; } }
-			public bool prewarm { get; set; }
 			public MinMaxCurve startDelay { get { return ps.delay; } set { ps.delay = value; } }
-			public float startDelayMultiplier { get { return ps.delay.constant; } set { ps.delay = value; } }
 			public MinMaxCurve startLifetime { get { return ps.life; } set { ps.life = value; } }
-			public float startLifetimeMultiplier { get { return ps.life.constant; } set { ps.life = value; } }
-			public MinMaxCurve startSpeed { get { return ps.speedValue; } set { ps.speedValue = value; } }
 			public MinMaxCurve startSize { get { return ps.size; } set { ps.size = value; } }
-			public float startSizeMultiplier { get { return ps.size.constant; } set { ps.size = value; } }
-			public MinMaxCurve startRotation { get { return ps.rot; } set { ps.rot = value; } }
-			public MinMaxGradient startColor { get { return ps.color; } set { ps.color = value; } }
-			public MinMaxCurve gravityModifier { get { return ps.gravity; } set { ps.gravity = value; } }
-			public float simulationSpeed { get { return ps.simSpeed; } set { ps.simSpeed = value; } }
-			public bool playOnAwake { get { return ps.playOnAwakeValue; } set { ps.playOnAwakeValue = value; } }
-			public int maxParticles { get { return ps.maxParticlesValue; } set { ps.maxParticlesValue = value; } }
 			public ParticleSystemScalingMode scalingMode { get { return ps.scaling; } set { ps.scaling = value; } }
-			public ParticleSystemSimulationSpace simulationSpace { get { return ps.space; } set { ps.space = value; } }
-			public ParticleSystemStopAction stopAction { get { return ps.stopActionValue; } set { ps.stopActionValue = value; } }
-			public bool useUnscaledTime { get; set; }
 		}
 		public struct EmissionModule
 		{
 			readonly ParticleSystem ps;
 			internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
 			public bool enabled { get { return ps.emit; } set { ps.emit = value; } }
-			public MinMaxCurve rateOverTime { get { return ps.rate; } set { ps.rate = value; } }
-			public float rateOverTimeMultiplier { get { return ps.rate.constant; } set { ps.rate = value; } }
 		}
 
 		internal float dur = 5f, simSpeed = 1f;
@@ -93,21 +69,13 @@ namespace UnityEngine
 		[NonSerialized] float started = -1f, stopped = -1f, pausedTime = -1f;
 
 		public MainModule main => new MainModule(this);
-		public EmissionModule emission => new EmissionModule(this);
 		public float duration => dur;
 		public bool loop { get { return loopValue; } set { loopValue = value; } }
 		public float startDelay { get { return delay.constant; } set { delay = value; } }
 		public float startLifetime { get { return life.constant; } set { life = value; } }
 		public float startSize { get { return size.constant; } set { size = value; } }
-		public float startSpeed { get { return speedValue.constant; } set { speedValue = value; } }
-		public Color startColor { get { return color.color; } set { color = value; } }
 		public bool enableEmission { get { return emit; } set { emit = value; } }
 		public float emissionRate { get { return rate.constant; } set { rate = value; } }
-		public float playbackSpeed { get { return simSpeed; } set { simSpeed = value; } }
-		public bool playOnAwake { get { return playOnAwakeValue; } set { playOnAwakeValue = value; } }
-		public int maxParticles { get { return maxParticlesValue; } set { maxParticlesValue = value; } }
-		public bool useAutoRandomSeed { get; set; } = true;
-		public uint randomSeed { get; set; }
 
 		float Elapsed => started < 0f ? 0f : ((pausedTime >= 0f ? pausedTime : Time.time) - started) * simSpeed - delay.constant;
 		public float time
@@ -116,10 +84,8 @@ namespace UnityEngine
 			set { started = Time.time - (value + delay.constant) / Math.Max(1e-5f, simSpeed); }
 		}
 		public bool isPlaying => started >= 0f && pausedTime < 0f && stopped < 0f && (loopValue || Elapsed < dur);
-		public bool isEmitting => isPlaying && emit;
 		public bool isPaused => pausedTime >= 0f;
 		public bool isStopped => !isPlaying && !isPaused;
-		public int particleCount => 0;
 		ParticleSystem[] Subtree(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 		public void Play() => Play(true);
 		public void Play(bool withChildren) { foreach (var p in Subtree(withChildren)) { if (p.pausedTime >= 0f) { p.started += Time.time - p.pausedTime; p.pausedTime = -1f; } else if (!p.isPlaying) p.started = Time.time; p.stopped = -1f; } }

@@ -9,12 +9,9 @@ namespace UnityEngine
 	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public enum LightmapsMode { NonDirectional = 0, CombinedDirectional = 1, SeparateDirectional = 2, Single = 0, Dual = 1, Directional = 2 }
 	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
 	public class Camera : Behaviour
 	{
-		public enum MonoOrStereoscopicEye { Left = 0, Right = 1, Mono = 2 }
 		public static Camera main => Object.AllLive(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 		public static Camera current => null;
 		public static Camera[] allCameras => Object.AllLive(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).ToArray();
@@ -26,7 +23,6 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public int eventMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
@@ -35,14 +31,8 @@ namespace UnityEngine
 		public int pixelHeight => (int)pixelRect.height;
 		public float aspect { get { return aspectSet > 0f ? aspectSet : pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } set { aspectSet = value; } }
 		float aspectSet;
-		public void ResetAspect() { aspectSet = 0f; }
 		public RenderTexture targetTexture { get; set; }
-		public DepthTextureMode depthTextureMode { get; set; }
 		public bool allowHDR { get; set; }
-		public bool allowMSAA { get; set; }
-		public bool useOcclusionCulling { get; set; } = true;
-		public float[] layerCullDistances { get; set; } = new float[32];
-		public bool layerCullSpherical { get; set; }
 		public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix;
 		public Matrix4x4 projectionMatrix
 		{
@@ -50,11 +40,7 @@ namespace UnityEngine
 			set { projSet = value; }
 		}
 		Matrix4x4? projSet;
-		public void ResetProjectionMatrix() { projSet = null; }
 		public void Render() { }
-		public void RenderWithShader(Shader shader, string replacementTag) { }
-		public void SetReplacementShader(Shader shader, string replacementTag) { }
-		public void ResetReplacementShader() { }
 
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
@@ -74,7 +60,6 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); var r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { var r = pixelRect; return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z)); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { var r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { var r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
 		public Ray ScreenPointToRay(Vector3 p) { var vp = ScreenToViewportPoint(p); return ViewportPointToRay(vp); }
 		public Ray ViewportPointToRay(Vector3 p)
 		{
@@ -96,27 +81,17 @@ namespace UnityEngine
 			set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; ownMaterial = true; }
 		}
 		[NonSerialized] bool ownMaterial;
-		public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; ownMaterial = false; } }
-		public Material[] materials { get { return mats.ToArray(); } set { mats = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return mats.ToArray(); } set { mats = value ?? new Material[0]; } }
 		public int sortingOrder { get; set; }
-		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-		public bool receiveShadows { get; set; } = true;
-		public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
 		public int lightmapIndex { get; set; } = -1;
 		public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
 		public int realtimeLightmapIndex { get; set; } = -1;
 		public Vector4 realtimeLightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
-		public void SetPropertyBlock(MaterialPropertyBlock properties) { block = properties; }
-		public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(block); }
 		[NonSerialized] MaterialPropertyBlock block;
 	}
 	public class MaterialPropertyBlock
 	{
 		internal Dictionary<string, object> values = new Dictionary<string, object>();
-		internal void CopyFrom(MaterialPropertyBlock b) { values = b == null ? new Dictionary<string, object>() : new Dictionary<string, object>(b.values); }
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public void SetFloat(int id, float value) { values[Shader.IdName(id)] = value; }
 		public float GetFloat(string name) => values.TryGetValue(name, out var v) && v is float f ? f : 0f;
@@ -128,51 +103,16 @@ namespace UnityEngine
 		public bool isEmpty => values.Count == 0;
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } public Transform rootBone { get; set; } public Transform[] bones { get; set; } = new Transform[0]; }
-	public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
-	public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-	public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
+	public class MeshFilter : Component { }
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
-		public SpriteDrawMode drawMode { get; set; }
 		public Vector2 size { get; set; }
-		public SpriteMaskInteraction maskInteraction { get; set; }
-	}
-	public class LineRenderer : Renderer
-	{
-		[NonSerialized] Vector3[] points = new Vector3[0];
-		public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
-		public void SetVertexCount(int count) { positionCount = count; }
-		public void SetPosition(int index, Vector3 position) { points[index] = position; }
-		public Vector3 GetPosition(int index) => points[index];
-		public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
-		public int GetPositions(Vector3[] positions) { Array.Copy(points, positions, Math.Min(points.Length, positions.Length)); return points.Length; }
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public float widthMultiplier { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public bool useWorldSpace { get; set; } = true;
-		public bool loop { get; set; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 	}
 	public sealed class TrailRenderer : Renderer
 	{
 		public float time { get; set; } = 5f;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public float widthMultiplier { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public bool emitting { get; set; } = true;
-		public bool autodestruct { get; set; }
-		public float minVertexDistance { get; set; } = 0.1f;
-		public int positionCount => 0;
 		public void Clear() { }
 	}
 	public sealed class TextMesh : Component
@@ -182,13 +122,8 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 		public FontStyle fontStyle { get; set; }
 		public Color color { get; set; } = Color.white;
-		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
-		public float offsetZ { get; set; }
-		public TextAnchor anchor { get; set; }
 		public TextAlignment alignment { get; set; }
-		public bool richText { get; set; } = true;
-		public float tabSize { get; set; } = 4f;
 	}
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
@@ -197,22 +132,17 @@ namespace UnityEngine
 	{
 		public LightType type { get; set; } = LightType.Point;
 		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
 		public float range { get; set; } = 10f;
-		public float spotAngle { get; set; } = 30f;
-		public LightShadows shadows { get; set; }
 		public int cullingMask { get; set; } = -1;
 	}
 	public sealed class LightmapData
 	{
 		public Texture2D lightmapColor { get; set; }
 		public Texture2D lightmapDir { get; set; }
-		public Texture2D shadowMask { get; set; }
-		[Obsolete] public Texture2D lightmapLight { get { return lightmapColor; } set { lightmapColor = value; } }
 		[Obsolete] public Texture2D lightmapFar { get { return lightmapColor; } set { lightmapColor = value; } }
 		[Obsolete] public Texture2D lightmapNear { get { return lightmapDir; } set { lightmapDir = value; } }
 	}
-	public sealed class LightProbes : Object { public int count => 0; public int cellCount => 0; }
+	public sealed class LightProbes : Object { public int count => 0; }
 	public static class LightmapSettings
 	{
 		public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
@@ -243,35 +173,19 @@ namespace UnityEngine
 		public static float haloStrength { get; set; }
 		public static float flareStrength { get; set; }
 		public static float flareFadeSpeed { get; set; }
-		public static Color subtractiveShadowColor { get; set; }
 		public static Rendering.SphericalHarmonicsL2 ambientProbe { get; set; }
 	}
 	public static class QualitySettings
 	{
-		public static int vSyncCount { get; set; } = 1;
 		public static int antiAliasing { get; set; }
-		public static int GetQualityLevel() => level;
-		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 		static int level;
 		public static string[] names => new[] { "Low", "Medium", "High" };
-		public static int masterTextureLimit { get; set; }
-		public static float lodBias { get; set; } = 1f;
-		public static int pixelLightCount { get; set; } = 1;
-		public static ShadowQuality shadows { get; set; }
-		public static float shadowDistance { get; set; } = 40f;
 	}
-	public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
-	public class Terrain : Behaviour { public int realtimeLightmapIndex { get; set; } = -1; public Vector4 realtimeLightmapScaleOffset { get; set; } public static Terrain activeTerrain => null; public static Terrain[] activeTerrains => new Terrain[0]; public int lightmapIndex { get; set; } = -1; public Vector4 lightmapScaleOffset { get; set; } public float SampleHeight(Vector3 worldPosition) => 0f; }
+	public class Terrain : Behaviour { public int realtimeLightmapIndex { get; set; } = -1; public Vector4 realtimeLightmapScaleOffset { get; set; } public int lightmapIndex { get; set; } = -1; public Vector4 lightmapScaleOffset { get; set; } }
 }
 
 namespace UnityEngine.Rendering
 {
 	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
 	public enum DefaultReflectionMode { Skybox = 0, Custom = 1 }
-	public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-	public enum BlendMode { Zero = 0, One = 1, DstColor = 2, SrcColor = 3, OneMinusDstColor = 4, SrcAlpha = 5, OneMinusSrcColor = 6, DstAlpha = 7, OneMinusDstAlpha = 8, SrcAlphaSaturate = 9, OneMinusSrcAlpha = 10 }
-	public enum CompareFunction { Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4, Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8 }
-	public enum StencilOp { Keep = 0, Zero = 1, Replace = 2, IncrementSaturate = 3, DecrementSaturate = 4, Invert = 5, IncrementWrap = 6, DecrementWrap = 7 }
-	public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
 }

@@ -52,18 +52,14 @@ namespace UnityEngine
 			return assets.Where(kv => k == "" || kv.Key.Equals(k, StringComparison.OrdinalIgnoreCase) || kv.Key.StartsWith(k + "/", StringComparison.OrdinalIgnoreCase))
 				.SelectMany(kv => kv.Value).Select(o => Pick(new[] { o }, type)).Where(o => o != null).ToArray();
 		}
-		public static T GetBuiltinResource<T>(string path) where T : Object => Load<T>(path);
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
-		public static Object[] FindObjectsOfTypeAll(Type type) => Object.AllLive(type, true).ToArray();
 	}
 
 	public class AssetBundleRequest : AsyncOperation
 	{
 		internal Object[] results = new Object[0];
 		public Object asset => results.FirstOrDefault();
-		public Object[] allAssets => results;
 	}
 	public class AssetBundleCreateRequest : AsyncOperation
 	{
@@ -90,7 +86,6 @@ namespace UnityEngine
 			if (hit.Value != null) return hit.Value;
 			return registry.TryGetValue(Path.GetFileName(path), out c) ? c : null;
 		}
-		public bool isStreamedSceneAssetBundle => false;
 		public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0u, 0ul);
 		public static AssetBundle LoadFromFile(string path, uint crc) => LoadFromFile(path, crc, 0ul);
 		public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
@@ -108,8 +103,6 @@ namespace UnityEngine
 			EngineHost.Post(r.Finish);
 			return r;
 		}
-		public static AssetBundle[] GetAllLoadedAssetBundles() => loaded.ToArray();
-		public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
 
 		Object Find(string name, Type type)
 		{
@@ -152,7 +145,6 @@ namespace UnityEngine
 			return r;
 		}
 		public string[] GetAllAssetNames() => content == null ? new string[0] : content.Keys.Select(k => k.ToLowerInvariant()).ToArray();
-		public string[] GetAllScenePaths() => new string[0];
 		public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); content = null; destroyed = true; }
 	}
 
@@ -163,7 +155,6 @@ namespace UnityEngine
 		public string[] GetAllAssetBundles() => deps.Keys.ToArray();
 		public string[] GetAllAssetBundlesWithVariant() => new string[0];
 		public string[] GetAllDependencies(string assetBundleName) => deps.TryGetValue(assetBundleName, out var d) ? d : new string[0];
-		public string[] GetDirectDependencies(string assetBundleName) => GetAllDependencies(assetBundleName);
 		public Hash128 GetAssetBundleHash(string assetBundleName) => hashes.TryGetValue(assetBundleName, out var h) ? h : default(Hash128);
 	}
 

@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
-	public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
 	public struct LoadSceneParameters
 	{
 		public LoadSceneMode loadSceneMode { get; set; }
@@ -23,9 +22,7 @@ namespace UnityEngine.SceneManagement
 		public string path => data == null ? null : "Assets/Scenes/" + data.name + ".unity";
 		public int buildIndex => data?.buildIndex ?? -1;
 		public bool isLoaded => data != null && data.loaded;
-		public bool isDirty => false;
 		public bool IsValid() => data != null;
-		public int rootCount => GetRootGameObjects().Length;
 		public GameObject[] GetRootGameObjects()
 		{
 			int me = h;
@@ -79,22 +76,9 @@ namespace UnityEngine.SceneManagement
 		internal static int RootIndex(GameObject go) { return Array.IndexOf(new Scene(go.sceneHandle).GetRootGameObjects(), go); }
 		internal static void ResetAll() { scenes.Clear(); pending.Clear(); entries.Clear(); active = loadingInto = 0; ddol = -1; }
 		static void EnsureDontDestroy() { if (ddol < 0 || Get(ddol) == null) { var d = NewScene("DontDestroyOnLoad", -1); d.loaded = true; ddol = d.handle; } }
-
-		public static int sceneCount => scenes.Values.Count(d => d.loaded && d.handle != dontDestroyScene);
-		public static int sceneCountInBuildSettings => entries.Count;
 		public static Scene GetActiveScene() { TargetHandle(); return new Scene(active); }
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded) return false;
-			var old = new Scene(active); active = scene.handle;
-			if (old != scene) activeSceneChanged?.Invoke(old, scene);
-			return true;
-		}
-		public static Scene GetSceneAt(int index) => new Scene(scenes.Values.Where(d => d.loaded && d.handle != dontDestroyScene).ElementAt(index).handle);
 		public static Scene GetSceneByName(string name) => new Scene(scenes.Values.FirstOrDefault(d => d.loaded && d.name == name)?.handle ?? 0);
 		public static Scene GetSceneByBuildIndex(int index) => new Scene(scenes.Values.FirstOrDefault(d => d.loaded && d.buildIndex == index)?.handle ?? 0);
-		public static Scene CreateScene(string sceneName) { var d = NewScene(sceneName, -1); d.loaded = true; return new Scene(d.handle); }
-		public static void MoveGameObjectToScene(GameObject go, Scene scene) { if (go.transform.parent == null) go.sceneHandle = scene.handle; }
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Find(sceneName), sceneName, mode); }
@@ -120,7 +104,6 @@ namespace UnityEngine.SceneManagement
 			Unload(scene.data);
 			var op = new AsyncOperation(); op.Finish(); return op;
 		}
-		[Obsolete] public static bool UnloadScene(string sceneName) => UnloadSceneAsync(sceneName) != null;
 
 		static void Unload(Data d)
 		{

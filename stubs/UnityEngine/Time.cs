@@ -4,21 +4,16 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get; private set; }
-		public static double timeAsDouble => time;
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad => time - levelLoadTime;
 		public static float fixedTime { get; private set; }
-		public static float fixedUnscaledTime => fixedTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static float smoothDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static int renderedFrameCount => frameCount;
-		public static int captureFramerate { get; set; }
 		public static bool inFixedTimeStep { get; internal set; }
 		internal static float levelLoadTime;
 

@@ -69,8 +69,6 @@ namespace UnityEngine
 		public bool isDone => done;
 		public string error => done ? err : null;
 		public float progress => done ? 1f : 0f;
-		public float uploadProgress => done ? 1f : 0f;
-		public int bytesDownloaded => done ? data.Length : 0;
 		public byte[] bytes => done ? data : new byte[0];
 		public int size => bytes.Length;
 		public string text
@@ -82,7 +80,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(data, skip, data.Length - skip);
 			}
 		}
-		public Dictionary<string, string> responseHeaders => done ? headers : new Dictionary<string, string>();
 		public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
 		public AssetBundle assetBundle
 		{
@@ -94,7 +91,6 @@ namespace UnityEngine
 			}
 		}
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public void Dispose() { }
 	}
 
@@ -103,11 +99,9 @@ namespace UnityEngine
 		public string path => Caching.Root;
 		public bool valid => true;
 		public bool ready => true;
-		public bool readOnly => false;
 		public long spaceOccupied { get { long n = 0; if (Directory.Exists(Caching.Root)) foreach (var f in Directory.GetFiles(Caching.Root, "*", SearchOption.AllDirectories)) n += new FileInfo(f).Length; return n; } }
 		public long spaceFree => maximumAvailableStorageSpace - spaceOccupied;
 		public long maximumAvailableStorageSpace { get; set; }
-		public int expirationDelay { get; set; }
 		public bool ClearCache() => Caching.ClearCache();
 	}
 
@@ -121,15 +115,10 @@ namespace UnityEngine
 		}
 		internal static string FileFor(string name, string hash) => Path.Combine(Root, name, hash, "__data");
 		public static bool ready => true;
-		public static bool compressionEnabled { get; set; } = true;
 		public static Cache currentCacheForWriting { get; set; } = new Cache { maximumAvailableStorageSpace = long.MaxValue / 2 };
-		public static Cache defaultCache => currentCacheForWriting;
-		public static int cacheCount => 1;
 		public static bool IsVersionCached(string url, Hash128 hash) => File.Exists(FileFor(NameOf(url), hash.ToString()));
 		public static bool IsVersionCached(string url, int version) => File.Exists(FileFor(NameOf(url), "v" + version));
 		public static bool MarkAsUsed(string url, Hash128 hash) { var f = FileFor(NameOf(url), hash.ToString()); if (!File.Exists(f)) return false; File.SetLastWriteTimeUtc(f, DateTime.UtcNow); return true; }
 		public static bool ClearCache() { if (Directory.Exists(Root)) Directory.Delete(Root, true); return true; }
-		public static bool ClearCachedVersion(string assetBundleName, Hash128 hash) { var d = Path.GetDirectoryName(FileFor(assetBundleName, hash.ToString())); if (!Directory.Exists(d)) return false; Directory.Delete(d, true); return true; }
-		public static bool ClearAllCachedVersions(string assetBundleName) { var d = Path.Combine(Root, assetBundleName); if (!Directory.Exists(d)) return false; Directory.Delete(d, true); return true; }
 	}
 }

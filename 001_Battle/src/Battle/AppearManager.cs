@@ -131,7 +131,7 @@ namespace Battle
 			            pos = new Vector3(0, 0, -15);
 			        }
 			        else
-			        if (GameInfo.rolePos == RolePos.Right)
+			        if (GameInfo.rolePos == RoleAppearPos.Right)
 			        {
 			            // With the player on the right, allies line up 2 units apart leftwards
 			            // from sceneLeftX + 8: i = 3 gives sceneLeftX + 2.
@@ -179,7 +179,7 @@ namespace Battle
 			        pos.x =  i * DIS_X + 7;
 			    }
                 //右侧敌人 横版跑酷
-                else if (GameInfo.rolePos == RolePos.Right)
+                else if (GameInfo.rolePos == RoleAppearPos.Right)
                 {
                     // Starts half a camera width past sceneLeftX + 8, then spaces by DIS_X; e.g.
                     // sceneLeftX 0, camera width 20, i = 2 gives 0 + 8 + 10 + 5 = 23.

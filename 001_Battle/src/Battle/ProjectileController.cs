@@ -939,8 +939,6 @@ namespace Battle
                 {
                     _process = projectileCenter;
                 }
-                // Space.Root needs baseUponPosition to be Target or Self; any other value leaves
-                // _process null.
                 position += _process.TransformVector(projectile.positionOffSet);
             }
             else

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
 
 //动态版本信息描述
 namespace AssetBundles

@@ -20,10 +20,15 @@ namespace M
 		}
 
 		/// <summary>
-		/// Returns the live instance, or builds a GameObject named after T carrying a new one.
+		/// Returns the live instance (one already in the scene counts, even before its Awake), or
+		/// builds a GameObject named after T carrying a new one.
 		/// </summary>
 		public static T CreateInstance(bool dontDestroyOnLoad = false)
 		{
+			if (instance == null)
+			{
+				instance = FindObjectOfType<T>();
+			}
 			if (instance == null)
 			{
 				GameObject go = new GameObject(typeof(T).Name, typeof(T));
@@ -37,12 +42,12 @@ namespace M
 		}
 
 		/// <summary>
-		/// The first instance wins. Later ones destroy their GameObject and return false so
-		/// subclass Awake stops.
+		/// The first instance wins (also when I found it before its Awake). Later ones destroy their
+		/// GameObject and return false so subclass Awake stops.
 		/// </summary>
 		protected bool CheckInstance()
 		{
-			if (instance == null)
+			if (instance == null || instance == this)
 			{
 				instance = this as T;
 				return true;

@@ -103,7 +103,11 @@ namespace Server.Net
         void CallbackRecv(IAsyncResult ar)
         {
             //接受到的数据长度
-            int num = socket.EndReceive(ar);
+            int num;
+            // A receive still pending when Close runs ends in an exception; Unity only logged
+            // exceptions of socket callbacks, while .NET would end the process.
+            try { num = socket.EndReceive(ar); }
+            catch (Exception e) { Debug.LogException(e); return; }
             if (num > 0)
             {
                 //通知外部

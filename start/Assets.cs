@@ -37,6 +37,13 @@ static class Assets
 		Kit.Add(loader, "LoaderUI");
 		Res("Load/LoaderUI", loader);
 
+		// the waiting overlay of server calls (Loader) and the loading screen between scenes (LoadingBg)
+		foreach (string path in new[] { "Load/Loader", "Load/LoaderHant" })
+		{
+			var wait = Kit.Prefab("Loader");
+			Kit.Add(wait, "Loader");
+			Res(path, wait);
+		}
 		var bg = Kit.Prefab("LoadingBg");
 		Kit.Add(bg, "UISliderController");
 		Kit.Add(bg, "LoadingBgController", ("Progress", bg), ("loadingObj", new Sprite[0]));
@@ -53,6 +60,14 @@ static class Assets
 			Kit.Add(tip, type);
 			Res(path, tip);
 		}
+	}
+
+	static GameObject Progress(string name)
+	{
+		var go = Kit.Prefab(name);
+		Kit.Add(go, "UISliderController");
+		Kit.Add(go, "LoadProgressUI", ("Progress", go), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
+		return go;
 	}
 
 	static string Cdn(string file) => Path.Combine(StartSettings.Dir, StartSettings.Get("GameServer").GetProperty("cdn").GetString(), file);
@@ -88,7 +103,8 @@ static class Assets
 
 		// the database the db bundle holds as "_db", made from the project's SQL
 		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(StartSettings.Project("001_Battle/db/base.sql"))) { name = "_db" }));
-		Bundle("loadmanager/resources");
+		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads
+		Bundle("loadmanager/resources", ("LoadScene", Progress("LoadScene")), ("LoadResources", Progress("LoadResources")));
 		Bundle("shadervariant");
 
 		// fight/ui: the battle's InGameManager; fight/scene: the battle scenes (Scenes.cs)

@@ -68,7 +68,7 @@ static class Kit
 		return v;
 	}
 
-	static bool Serialized(FieldInfo f) => !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+	static bool Serialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
 
 	/// <summary>Engine and UI references that are still empty get a child of their type.</summary>
 	public static void Fill(Component c)

@@ -1,7 +1,6 @@
 // The scenes of the start chain, registered under the names the code loads them by, each built from the
 // project's own components as the scene holds them; the serialized fields the scene sets are set here.
 using System.Linq;
-using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,7 +9,11 @@ static class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene(DataConfig.coverName, 0, Cover);
-		EngineHost.RegisterScene("scene_open", 1, () => Kit.Add(Kit.Obj("SceneOpen"), "SceneOpenController", ("audioClips", new AudioClip[0])));
+		EngineHost.RegisterScene("scene_open", 1, () =>
+		{
+			var open = Kit.Obj("SceneOpen");
+			Kit.Add(open, "SceneOpenController", ("uiSliderController", Kit.Add(Kit.Obj("Slider", open), "UISliderController")), ("audioClips", new AudioClip[0]));
+		});
 		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
 		EngineHost.RegisterScene("Main", 3, TownUI);
 		// the towns (scene_<town>) and the battle scenes of the fight/scene bundle hold the places the game walks and fights in
@@ -36,7 +39,8 @@ static class Scenes
 		Kit.Add(sdk, "com.pelsalio.starsdk.SDKConnector");
 		Kit.Add(sdk, "VelvaRaSDK");
 
-		// the resource update: AssetBundleUpdateC holding LogoScript and the (inactive) AssetBundleUpdate
+		// the resource update: "AssetBundleUpdate" (found by that name) with AssetBundleUpdateC, holding LogoScript and
+		// the AssetBundles.AssetBundleUpdate that LogoScript activates
 		var update = Kit.Obj("AssetBundleUpdate");
 		var abuObj = Kit.Obj("UpdateTesting", update, false);
 		var abu = Kit.Add(abuObj, "AssetBundles.AssetBundleUpdate");
@@ -53,11 +57,13 @@ static class Scenes
 		var animator = anim.AddComponent<Animator>();
 		animator.runtimeAnimatorController = AnimationEvents.CoverController();
 		var cells = Kit.Obj("CellServers", coverObj, false);
-		Kit.Add(cells, "CellServers", ("cell", Enumerable.Range(0, 2).Select(i => Kit.Add(Kit.Obj("CellServer" + i, cells), "CellServer")).ToArray()));
+		Kit.Add(cells, "CellServers", ("cell", Enumerable.Range(0, 2).Select(i => ServerCell(Kit.Obj("CellServer" + i, cells))).ToArray()));
+		var accounts = Kit.Obj("DropDownAccount", coverObj).AddComponent<Dropdown>();
+		accounts.captionText = Kit.Obj("Label", accounts.gameObject).AddComponent<Text>();
 		var cover = Kit.Add(coverObj, "Cover",
-			("assetBundleUpdate", abu), ("coverAnimator", animator), ("cellServer", cells),
-			("lastServerCell", Kit.Add(Kit.Obj("LastServer", coverObj), "CellServer")),
-			("startServerCell", Kit.Add(Kit.Obj("StartServer", coverObj), "CellServer")),
+			("dropDownAccount", accounts), ("assetBundleUpdate", abu), ("coverAnimator", animator), ("cellServer", cells),
+			("lastServerCell", ServerCell(Kit.Obj("LastServer", coverObj))),
+			("startServerCell", ServerCell(Kit.Obj("StartServer", coverObj))),
 			("inputsLogin", Kit.Many(coverObj, "InputLogin", "UnityEngine.UI.InputField", 2)),
 			("inputsRegister", Kit.Many(coverObj, "InputRegister", "UnityEngine.UI.InputField", 4)),
 			("inputsForgetPwd", Kit.Many(coverObj, "InputForgetPwd", "UnityEngine.UI.InputField", 4)),
@@ -69,6 +75,11 @@ static class Scenes
 		AddViews(canvas);
 	}
 
+	/// <summary>A server entry, with the icons of the two starting roles.</summary>
+	static Component ServerCell(GameObject go) => Kit.Add(go, "CellServer", ("sprRole", Sprites(2)));
+
+	static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
+
 	/// <summary>Role choice for a new player: the three main roles, their pictures, the name and the start button.</summary>
 	static void PickRole()
 	{
@@ -77,7 +88,7 @@ static class Scenes
 		canvas.AddComponent<Canvas>();
 		var view = Kit.Obj("ChooseRole", canvas);
 		Kit.Add(view, "UIView");
-		var sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
+		var sprites = Sprites(3);
 		Kit.Add(view, "ChooseRoleController",
 			("models", Enumerable.Range(0, 3).Select(i => Kit.Add(Kit.Obj("Model" + i, view), "HeroModel")).ToArray()),
 			("spines", Enumerable.Range(0, 3).Select(i => Kit.Obj("Spine" + i, view)).ToArray()),

@@ -18,7 +18,7 @@ static class Watch
 		if (townFrames > 1) End("the town: MainController.Start ran", true);
 		else if (battleFrames > 1) End("the first battle: Battle.InGameManager created and initialised", true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
-			End("the game's own error dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
+			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}
 
 	static void End(string what, bool goal) { Done = true; Goal = goal; Reached = what; }

@@ -13,19 +13,25 @@ public class Tip_Block : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			GameObject go = new GameObject("Tip_Block", typeof(RectTransform));
-			instance = go.AddComponent<Tip_Block>();
-			RectTransform rt = go.GetComponent<RectTransform>();
-			rt.SetParent(parent, false);
-			rt.anchorMin = Vector2.zero;
-			rt.anchorMax = Vector2.one;
-			rt.offsetMin = Vector2.zero;
-			rt.offsetMax = Vector2.zero;
-			Image img = go.AddComponent<Image>();
-			img.color = new Color(0, 0, 0, 0);
-			img.raycastTarget = true;
+			instance = CreateLayer("Tip_Block", parent).AddComponent<Tip_Block>();
 		}
 		instance.transform.SetAsLastSibling();
+	}
+
+	/// <summary>A full-screen transparent image under parent that catches every touch.</summary>
+	public static GameObject CreateLayer(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name, typeof(RectTransform));
+		RectTransform rt = go.GetComponent<RectTransform>();
+		rt.SetParent(parent, false);
+		rt.anchorMin = Vector2.zero;
+		rt.anchorMax = Vector2.one;
+		rt.offsetMin = Vector2.zero;
+		rt.offsetMax = Vector2.zero;
+		Image img = go.AddComponent<Image>();
+		img.color = new Color(0, 0, 0, 0);
+		img.raycastTarget = true;
+		return go;
 	}
 
 	public static void Hide()

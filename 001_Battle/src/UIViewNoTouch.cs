@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Invisible full-screen layer that swallows touches while a panel is being opened, so a second
@@ -17,17 +16,7 @@ public class UIViewNoTouch : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			GameObject go = new GameObject("UIViewNoTouch", typeof(RectTransform));
-			instance = go.AddComponent<UIViewNoTouch>();
-			RectTransform rt = go.GetComponent<RectTransform>();
-			rt.SetParent(parent, false);
-			rt.anchorMin = Vector2.zero;
-			rt.anchorMax = Vector2.one;
-			rt.offsetMin = Vector2.zero;
-			rt.offsetMax = Vector2.zero;
-			Image img = go.AddComponent<Image>();
-			img.color = new Color(0, 0, 0, 0);
-			img.raycastTarget = true;
+			instance = Tip_Block.CreateLayer("UIViewNoTouch", parent).AddComponent<UIViewNoTouch>();
 		}
 		instance.gameObject.SetActive(true);
 		instance.transform.SetAsLastSibling();

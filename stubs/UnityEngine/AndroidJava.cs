@@ -19,7 +19,8 @@ namespace UnityEngine
 	}
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) { this.className = className; }
+		// There is no Java VM here: like Unity off a device, the class cannot be found.
+		public AndroidJavaClass(string className) { throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className, ""); }
 	}
 	public class AndroidJavaProxy
 	{

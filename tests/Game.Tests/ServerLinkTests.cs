@@ -57,6 +57,7 @@ public class ServerLinkTests : IDisposable
 	public void Dispose()
 	{
 		SocketController.isServerMode = false;
+		Server.SocketServer.UnInit();
 		server.StandardInput.Close();
 		if (!server.WaitForExit(5000)) server.Kill();
 		server.Dispose();

@@ -1,29 +1,10 @@
-using System.Collections.Generic;
-
 namespace TeachStep
 {
     /// <summary>
-    /// Takes the mission 4: from the main city to the NPC to accept it (TeachStepManage.MainToNpcTalk);
-    /// once accepted (mainAgain not 0) on to the fight (TeachStepManage.MainToFight).
+    /// Takes the mission 4: the same steps as Teach_StepMissionToFight, from the main city to the NPC
+    /// to accept it, then on to the fight.
     /// </summary>
-    public class Teach_StepMissionToFignt4 : Teach_Step
+    public class Teach_StepMissionToFignt4 : Teach_StepMissionToFight
     {
-        public Teach_StepMissionToFignt4()
-        {
-            currStep = 0;
-            ListStep = new List<List<SLGTutorialStep>>();
-            addData();
-        }
-
-        protected override void addData()
-        {
-            ListStep.Add(TeachStepManage.MainToNpcTalk());
-            ListStep.Add(TeachStepManage.MainToFight());
-        }
-
-        public override List<SLGTutorialStep> getData(int mainAgain = 0)
-        {
-            return mainAgain == 0 ? ListStep[0] : ListStep[1];
-        }
     }
 }

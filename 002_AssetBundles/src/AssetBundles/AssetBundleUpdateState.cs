@@ -22,7 +22,8 @@ namespace AssetBundles
 		StreamingDownload,
 		NetWorkDownload,
 		DownloadCaching,
-		Complete,
 		Finsh,
+		// The download has ended: SceneOpenController names this state Complete.
+		Complete = Finsh,
 	}
 }

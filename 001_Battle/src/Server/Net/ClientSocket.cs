@@ -71,7 +71,10 @@ namespace Server.Net
                 isConnected = false;
                 EvErrorState(false);
             }
-            socket.EndConnect(ar);
+            // After a failed connect socket is already null here; Unity only logged the exception
+            // of a socket callback, while .NET would end the process.
+            try { socket.EndConnect(ar); }
+            catch (Exception e) { Debug.LogException(e); }
         }        
        
         /// <summary>

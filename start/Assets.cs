@@ -1,7 +1,7 @@
 // The assets the start chain loads by name: Resources prefabs (built from the project's components) and
 // the contents of the asset bundles the download server lists (its cdn folder, GameServer.cdn in the
 // settings): the platform manifest, the bundle lists, the size and version lists, the database, the
-// battle UI. The scenes are in Scenes.cs.
+// role models, the battle music and the battle's manager. The scenes are in Scenes.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +62,25 @@ static class Assets
 		}
 	}
 
+	static string[] BasePets() => Json("town/person").EnumerateArray().Select(e => e.GetString()).ToArray();
+
+	static GameObject Person(string id)
+	{
+		var go = Kit.Prefab(id);
+		var animator = go.AddComponent<Animator>();
+		animator.runtimeAnimatorController = new RuntimeAnimatorController { name = id };
+		var body = EngineHost.CreateChild(go, "Body", Kit.Type("DORVILIO.Walk.BodyPart"));
+		Kit.Add(go, "PersonModel", ("animator", animator), ("bodyPart", body.GetComponent(Kit.Type("DORVILIO.Walk.BodyPart"))));
+		return go;
+	}
+
+	static GameObject Sound(string name)
+	{
+		var go = Kit.Prefab(name);
+		go.AddComponent<AudioSource>();
+		return go;
+	}
+
 	static GameObject Progress(string name)
 	{
 		var go = Kit.Prefab(name);
@@ -107,9 +126,28 @@ static class Assets
 		Bundle("loadmanager/resources", ("LoadScene", Progress("LoadScene")), ("LoadResources", Progress("LoadResources")));
 		Bundle("shadervariant");
 
+		// town/person: the role models (PersonModel with its Animator and body parts) by their urlSwf; audio/role: their sounds
+		Bundle("town/person", BasePets().Select(id => (id, (UnityEngine.Object)Person(id))).ToArray());
+		Bundle("audio/role");
+		// audionolang/ui: the battle music (FightSoundManager: "Bgm" and the stage's part), each an AudioSource
+		Bundle("audionolang/ui", Json("audionolang/ui").EnumerateArray().Select(e => (e.GetString(), (UnityEngine.Object)Sound(e.GetString()))).ToArray());
+
 		// fight/ui: the battle's InGameManager; fight/scene: the battle scenes (Scenes.cs)
 		var igm = Kit.Prefab("InGameManager");
-		Kit.Add(igm, "Battle.InGameManager");
+		// the battle manager's prefab: the skill tip and black screen effects beside it, its resource loader as a child
+		Kit.Add(igm, "SkillStartTip");
+		Kit.Add(igm, "BlackScene");
+		var igmUpdate = EngineHost.CreateChild(igm, "AssetBundleUpdate");
+		// the fight's camera with its CameraManager and the FightEntrance that holds it
+		var entrance = EngineHost.CreateChild(igm, "FightEntrance", typeof(Camera));
+		Kit.Add(entrance, "CameraManager");
+		// the battle's UI: the stage's top bar and the fight clock with its Animator
+		var fightUI = EngineHost.CreateChild(igm, "FightUI", typeof(RectTransform), typeof(Canvas));
+		var clock = EngineHost.CreateChild(fightUI, "FightTime", typeof(Animator));
+		var ui = Kit.Add(fightUI, "FightUI", ("topCopy", Kit.Add(EngineHost.CreateChild(fightUI, "TopCopy"), "FightCopyTopUI")),
+			("time", Kit.Add(clock, "FightTime")));
+		Kit.Add(igm, "Battle.InGameManager", ("assetBundleUpdate", Kit.Add(igmUpdate, "AssetBundles.AssetBundleUpdate")),
+			("fightEntrance", Kit.Add(entrance, "FightEntrance", ("fightUI", ui))));
 		Bundle("fight/ui", ("InGameManager", igm));
 		Bundle("fight/scene");
 	}

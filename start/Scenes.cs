@@ -19,7 +19,12 @@ static class Scenes
 		// the towns (scene_<town>) and the battle scenes of the fight/scene bundle hold the places the game walks and fights in
 		for (int town = 1; town <= 10; town++) EngineHost.RegisterScene("scene_" + town, 3 + town, () => Kit.Obj("Camera").AddComponent<Camera>());
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
-			EngineHost.RegisterScene(fight, -1, () => Kit.Obj("Camera").AddComponent<Camera>());
+			EngineHost.RegisterScene(fight, -1, () =>
+			{
+				Kit.Obj("Camera").AddComponent<Camera>();
+				// the battlefield's walls and background, found by their tags
+				foreach (string tag in new[] { "WallL", "WallR", "FightBg" }) Kit.Obj(tag).tag = tag;
+			});
 	}
 
 	/// <summary>The cover scene: version settings, resource update, login and server choice.</summary>

@@ -14,9 +14,12 @@ static class Watch
 	public static void Check()
 	{
 		townFrames = Kit.Live("MainController") != null ? townFrames + 1 : 0;
-		battleFrames = Kit.Live("Battle.InGameManager") != null ? battleFrames + 1 : 0;
+		// the battle counts once InGameManager.Initialize has put its state manager into its first state
+		var battle = Kit.Live("Battle.InGameManager");
+		var state = battle == null ? null : Kit.Get(Kit.Get(battle, "m_StateManager"), "<CurrentState>k__BackingField");
+		battleFrames = state != null ? battleFrames + 1 : 0;
 		if (townFrames > 1) End("the town: MainController.Start ran", true);
-		else if (battleFrames > 1) End("the first battle: Battle.InGameManager created and initialised", true);
+		else if (battleFrames > 1) End("the first battle: Battle.InGameManager created and initialised (" + state.GetType().Name + ")", true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

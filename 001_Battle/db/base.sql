@@ -9,7 +9,7 @@ CREATE TABLE "base_activity_snatch" ("id" INTEGER PRIMARY KEY, "award" TEXT, "pr
 CREATE TABLE "base_activity_sum" ("id" INTEGER PRIMARY KEY, "aid" INTEGER, "sum" INTEGER, "awards" TEXT);
 CREATE TABLE "base_activity_treasure" ("num" INTEGER PRIMARY KEY, "cost" INTEGER, "obtain" INTEGER);
 CREATE TABLE "base_ai" ("id" INTEGER PRIMARY KEY, "key" TEXT, "content" TEXT);
-CREATE TABLE "base_area_starbox" ("id" INTEGER PRIMARY KEY, "chapter" INTEGER, "copyType" INTEGER, "star" INTEGER, "prizes" TEXT, "cid" INTEGER);
+CREATE TABLE "base_area_starbox" ("id" INTEGER PRIMARY KEY, "chapter" INTEGER, "copyType" INTEGER, "star" INTEGER, "prizes" TEXT);
 CREATE TABLE "base_artifact" ("id" INTEGER PRIMARY KEY, "name" TEXT, "career" INTEGER, "spec" TEXT, "award" TEXT, "open" TEXT, "param" TEXT, "line" TEXT, "status" INTEGER, "content" TEXT, "info" TEXT);
 CREATE TABLE "base_artifact_soul" ("id" INTEGER PRIMARY KEY, "aid" INTEGER, "lv" INTEGER, "soul" INTEGER, "property_role" TEXT, "property_pet" TEXT, "sp" REAL, "cost" INTEGER, "career" INTEGER, "property" TEXT);
 CREATE TABLE "base_artifact_spec" ("id" INTEGER PRIMARY KEY, "type" INTEGER, "open" TEXT, "param" TEXT, "spec_role" TEXT, "spec_pet" TEXT, "tipType" INTEGER, "career" INTEGER, "property" TEXT);
@@ -74,7 +74,7 @@ CREATE TABLE "base_guild_sign" ("lv" INTEGER PRIMARY KEY, "signAward" TEXT, "sig
 CREATE TABLE "base_item" ("id" INTEGER PRIMARY KEY, "career" INTEGER, "name" TEXT, "type" INTEGER, "quality" INTEGER, "property" TEXT, "maxInBag" INTEGER, "info" TEXT, "source" TEXT, "urlPic" TEXT, "reviveCost" REAL, "code" TEXT, "quick_get" TEXT);
 CREATE TABLE "base_ladder_awards" ("limitUp" INTEGER PRIMARY KEY, "limitDown" INTEGER, "pk" TEXT, "count" TEXT, "day" TEXT);
 CREATE TABLE "base_loadinfo" ("id" INTEGER PRIMARY KEY, "info" TEXT, "openLv" INTEGER);
-CREATE TABLE "base_maid" ("id" INTEGER PRIMARY KEY, "name" TEXT, "preid" INTEGER, "nextid" INTEGER, "max" INTEGER, "openGift" INTEGER, "giftNum" INTEGER, "spar" INTEGER, "highSpar" INTEGER, "conSpar" INTEGER, "exp" INTEGER, "talk1" TEXT, "pic1" TEXT, "talk2" TEXT, "pic2" TEXT, "resName" TEXT, "cid" INTEGER);
+CREATE TABLE "base_maid" ("id" INTEGER PRIMARY KEY, "name" TEXT, "preid" INTEGER, "nextid" INTEGER, "max" INTEGER, "openGift" INTEGER, "giftNum" INTEGER, "spar" INTEGER, "highSpar" INTEGER, "conSpar" INTEGER, "exp" INTEGER, "talk1" TEXT, "pic1" TEXT, "talk2" TEXT, "pic2" TEXT, "resName" TEXT);
 CREATE TABLE "base_maid_exp" ("id" INTEGER PRIMARY KEY, "mid" INTEGER, "lv" INTEGER, "exp" INTEGER, "proRole" TEXT, "proPet" TEXT, "talentlv" INTEGER, "info" TEXT, "boxlv" INTEGER, "giftlv" INTEGER, "goldlv" INTEGER);
 CREATE TABLE "base_maid_other" ("id" INTEGER PRIMARY KEY, "speedup" REAL, "openHigh" INTEGER, "openCon" INTEGER);
 CREATE TABLE "base_maid_talent" ("id" INTEGER PRIMARY KEY, "lv" INTEGER, "gold" INTEGER, "gift" INTEGER, "box" INTEGER, "award" TEXT);
@@ -125,7 +125,19 @@ CREATE TABLE "base_vip" ("id" INTEGER PRIMARY KEY, "lv" INTEGER, "needRMB" REAL,
 CREATE TABLE "base_vip_power" ("id" INTEGER PRIMARY KEY, "lv" INTEGER, "info" TEXT, "award" TEXT, "award2" TEXT);
 CREATE TABLE "base_worldboss" ("id" INTEGER PRIMARY KEY, "type" INTEGER, "name" TEXT, "pet" TEXT, "award" TEXT, "fid" TEXT, "times" INTEGER, "invite" INTEGER);
 CREATE TABLE "base_worldboss_award" ("id" INTEGER PRIMARY KEY, "start" INTEGER, "end" INTEGER, "award" TEXT);
--- LogoScript reads base_ai id 1 after the download to check that the database can be read.
-INSERT INTO "base_ai" ("id") VALUES (1);
+-- LogoScript reads base_ai id 1 after the download to check that the database can be read; the roles' AI (Base_pet.AI) is its key.
+INSERT INTO "base_ai" ("id", "key") VALUES (1, 'Common');
 -- ValidationTool.IsOpen reads this switch on every check; "1" keeps the data checks on.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('vType', '1');
+-- ChooseRoleController lists the choosable roles (BaseIDSet.MAIN_ROLE) with their model and text; PetPort keeps isshow rows.
+INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai") VALUES (1001, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1);
+INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai") VALUES (3000, 3, 'Mage', 'A mage.', '3000', 1, 1);
+-- Copy 1011, the first battle (ChooseRoleController, Cover for teachID <= 2): its star mission, its fight.
+INSERT INTO "base_copy_mission" ("id", "info") VALUES (1, 'Win the battle');
+-- FightStartCommon's default star missions "1#16#4:90".
+INSERT INTO "base_copy_mission" ("id", "info") VALUES (4, 'Win within {0} seconds');
+INSERT INTO "base_copy_mission" ("id", "info") VALUES (16, 'Lose no hero');
+INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "fightAdvice", "fightID", "starMission", "scene") VALUES (1011, 'First battle', 1, 1, 1, 0, 0, 1011, '1', 'Scene_Fight_1');
+INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
+-- The enemy of copy 1011's wave.
+INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "urlSwf") VALUES (101, 'Slime', 1, 1, 100, 10, 0, 0, '101');

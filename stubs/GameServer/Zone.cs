@@ -22,6 +22,8 @@ namespace GameServer
 			return new JsonObject { ["err"] = text };
 		}
 
+		const int FirstFightStep = 2;
+
 		/// <summary>A starting value of a new role, from the settings' newPlayer.</summary>
 		int Initial(string key)
 		{
@@ -175,9 +177,10 @@ namespace GameServer
 					if (got[i] == "1") have[i] = "1";
 				}
 				c.starMissionStatus = string.Join(",", have);
-				if (pl.teachID <= Initial("teachID"))
+				// the tutorial's first fight is its step 2 (the game's TeachStepManage.ID_Fight1); winning it moves the role to step 3
+				if (pl.teachID <= FirstFightStep)
 				{
-					pl.teachID = Initial("teachID") + 1;
+					pl.teachID = FirstFightStep + 1;
 					update["teachID"] = pl.teachID;
 				}
 			}

@@ -1,7 +1,6 @@
-// The language source the game's I2 terms come from. The project holds no translations, so this is the
-// start's own short English text for the terms that the start chain formats with values (a missing one
-// would be a null format), for the connection prompt, and the two starting role names (the Chinese
-// defaults Number2String holds), in the language the settings' VersionVo names.
+// The language source the game's I2 terms come from. The project holds no translations, so each term that
+// the start chain formats with values (a missing one would be a null format) stands as its own key with
+// the placeholders its caller fills in; no wording is made up. In the language the settings' VersionVo names.
 using I2.Loc;
 
 static class Terms
@@ -12,18 +11,18 @@ static class Terms
 		string code = StartSettings.Get("VersionVo").GetProperty("languageType").GetString().Replace('_', '-');
 		foreach (var (term, text) in new[]
 		{
-			("Cover/96", "The connection to the server failed. Try again?"),
-			("Cover/114", "Download {0:0.00} MB of resources?"),
-			("Cover/102", "The update server did not answer (state {0}, request {1}). "),
-			("Cover/107", "The bundle size list could not be loaded (state {0})."),
-			("Cover/108", "The version list could not be loaded (state {0})."),
-			("Cover/110", "The bundled resources could not be read (state {0})."),
-			("Cover/111", "{1} downloads failed (state {0})."),
-			("Cover/112", "A download failed (state {0})."),
-			("Cover/154", "Download {0:0.00} MB?"),
-			("Cover/168", "Loading {0}"),
-			("47020", "见习战士"),
-			("47021", "见习法师"),
+			("Cover/96", "Cover/96"),
+			("Cover/114", "Cover/114 {0:0.00}"),
+			("Cover/102", "Cover/102 {0} {1}"),
+			("Cover/107", "Cover/107 {0}"),
+			("Cover/108", "Cover/108 {0}"),
+			("Cover/110", "Cover/110 {0}"),
+			("Cover/111", "Cover/111 {0} {1}"),
+			("Cover/112", "Cover/112 {0}"),
+			("Cover/154", "Cover/154 {0:0.00}"),
+			("Cover/168", "Cover/168 {0}"),
+			("47020", "47020"),
+			("47021", "47021"),
 		})
 			source.SetTerm(code, term, text);
 		LocalizationManager.AddSource(source);

@@ -1,7 +1,8 @@
 // The assets the start chain loads by name: Resources prefabs (built from the project's components) and
 // the contents of the asset bundles the download server lists (its cdn folder, GameServer.cdn in the
 // settings): the platform manifest, the bundle lists, the size and version lists, the database, the
-// role models, the battle music and the battle's manager. The scenes are in Scenes.cs.
+// role models, the battle music, the battle's manager and UI, its fight roles and its money icons.
+// The scenes are in Scenes.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +75,57 @@ static class Assets
 		return go;
 	}
 
+	/// <summary>A fight role as its prefab holds it: RoleBase on a 2D body with its box, its body and hurt
+	/// triggers and its animated body.</summary>
+	static GameObject Role(string name)
+	{
+		var go = Kit.Prefab(name);
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>();
+		EngineHost.CreateChild(go, "BodyTrigger", typeof(BoxCollider2D));
+		EngineHost.CreateChild(go, "HurtTrigger", typeof(BoxCollider2D));
+		EngineHost.CreateChild(go, "Body", typeof(Animator)).GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = name };
+		Kit.Add(go, "RoleBase");
+		return go;
+	}
+
+	/// <summary>A dropped coin: GoodsController on a 2D body, its sprite on a child.</summary>
+	static GameObject Goods(string name)
+	{
+		var go = Kit.Prefab(name);
+		go.AddComponent<Rigidbody2D>();
+		Kit.Add(go, "GoodsController");
+		return go;
+	}
+
+	/// <summary>A battle UI prefab: its component on a RectTransform.</summary>
+	static GameObject Ui(string name, string type, params (string, object)[] fields)
+	{
+		var go = Kit.Prefab(name);
+		go.AddComponent<RectTransform>();
+		Kit.Add(go, type, fields);
+		return go;
+	}
+
+	/// <summary>A skill button of the fight UI: its slot and its icon, mask and cooldown text as children.</summary>
+	static Component Button(GameObject parent, string name, string type, int slot)
+		=> Kit.Add(EngineHost.CreateChild(parent, name, typeof(RectTransform)), type, ("_skillId", slot));
+
+	/// <summary>The marker of enemies outside the screen on one side: its image as a child and its two pictures.</summary>
+	static Component Tip(GameObject parent, string name, bool left)
+	{
+		var go = EngineHost.CreateChild(parent, name, typeof(RectTransform));
+		EngineHost.CreateChild(go, "Image", typeof(Image));
+		return Kit.Add(go, "OutsideTip", ("left", left), ("sprite", new[] { Icon("tip"), Icon("boom") }));
+	}
+
+	static Sprite Icon(string name)
+	{
+		var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+		sprite.name = name;
+		return sprite;
+	}
+
 	static GameObject Sound(string name)
 	{
 		var go = Kit.Prefab(name);
@@ -140,15 +192,36 @@ static class Assets
 		var igmUpdate = EngineHost.CreateChild(igm, "AssetBundleUpdate");
 		// the fight's camera with its CameraManager and the FightEntrance that holds it
 		var entrance = EngineHost.CreateChild(igm, "FightEntrance", typeof(Camera));
+		entrance.tag = "MainCamera";
 		Kit.Add(entrance, "CameraManager");
 		// the battle's UI: the stage's top bar and the fight clock with its Animator
 		var fightUI = EngineHost.CreateChild(igm, "FightUI", typeof(RectTransform), typeof(Canvas));
+		fightUI.tag = "FightUI";
+		// the container of the head bars and hurt numbers
+		EngineHost.CreateChild(fightUI, "Container").tag = "container";
 		var clock = EngineHost.CreateChild(fightUI, "FightTime", typeof(Animator));
+		// the skill buttons (the slots of GameInfo.uiSkills, the special skill and the mount) and the change-play bar with its own mount button
+		var skills = Enumerable.Range(0, 3).Select(i => Button(fightUI, "Skill" + (i + 1), "UISkillButton", i)).ToArray();
+		var changePlay = EngineHost.CreateChild(fightUI, "ChangePlayUI", typeof(RectTransform));
+		Kit.Add(changePlay, "ChangePlay.ChangeBottomUI", ("cells", Kit.Add(EngineHost.CreateChild(changePlay, "RoleCell", typeof(RectTransform)), "ChangePlay.RoleCell")),
+			("uiRide", Button(changePlay, "Ride", "UIRideButton", -2)));
+		// the banners of the roles' bonds (RestraintUI)
+		Kit.Add(fightUI, "RestraintUI");
 		var ui = Kit.Add(fightUI, "FightUI", ("topCopy", Kit.Add(EngineHost.CreateChild(fightUI, "TopCopy"), "FightCopyTopUI")),
-			("time", Kit.Add(clock, "FightTime")));
+			("time", Kit.Add(clock, "FightTime")), ("uiSkills", skills), ("_uiAoyi", Button(fightUI, "Aoyi", "UIAoyiButton", -1)),
+			("uiRide", Button(fightUI, "Ride", "UIRideButton", -2)), ("changePlayUI", changePlay),
+			("enemyTipLeft", Tip(fightUI, "EnemyTipLeft", true)), ("enemyTipRight", Tip(fightUI, "EnemyTipRight", false)));
 		Kit.Add(igm, "Battle.InGameManager", ("assetBundleUpdate", Kit.Add(igmUpdate, "AssetBundles.AssetBundleUpdate")),
 			("fightEntrance", Kit.Add(entrance, "FightEntrance", ("fightUI", ui))));
-		Bundle("fight/ui", ("InGameManager", igm));
+		// with the hurt numbers and the head bars of enemies and roles
+		Bundle("fight/ui", ("InGameManager", igm), ("hurtnumber", Ui("hurtnumber", "HurtNumber")),
+			("enenyblood", Ui("enenyblood", "BloodTrack", ("CareerArray", new Sprite[0]), ("_sprite", new Sprite[0]))),
+			("roleblood", Ui("roleblood", "BloodTrack", ("CareerArray", new Sprite[0]), ("_sprite", new Sprite[0]))));
 		Bundle("fight/scene");
+		// fight/role: the fight roles by their names (urlSwf and phase) and the "_Preparation" object shown while they load
+		Bundle("fight/role", Json("fight/role").EnumerateArray().Select(e => e.GetString())
+			.Select(n => (n, (UnityEngine.Object)(n == "_Preparation" ? Kit.Prefab(n) : n == "goodscontroller" ? Goods(n) : Role(n)))).ToArray());
+		// icon/money: the sprites of the money a fight drops
+		Bundle("icon/money", Json("icon/money").EnumerateArray().Select(e => (e.GetString(), (UnityEngine.Object)Icon(e.GetString()))).ToArray());
 	}
 }

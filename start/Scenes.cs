@@ -22,8 +22,8 @@ static class Scenes
 			EngineHost.RegisterScene(fight, -1, () =>
 			{
 				Kit.Obj("Camera").AddComponent<Camera>();
-				// the battlefield's walls and background, found by their tags
-				foreach (string tag in new[] { "WallL", "WallR", "FightBg" }) Kit.Obj(tag).tag = tag;
+				// the battlefield's walls and background and the place of dropped goods, found by their tags
+				foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent" }) Kit.Obj(tag).tag = tag;
 			});
 	}
 

@@ -119,16 +119,7 @@ public class BattleTests : System.IDisposable
 	{
 		// The game database with the main role and the first stage it fights (base.sql), and the cover's
 		// version settings and game version.
-		EngineHost.RegisterAssetBundle("db", new Dictionary<string, Object> { { "_db", new TextAsset(GameDatabase.Build(Root("001_Battle/db/base.sql"))) { name = "_db" } } });
-		AssetBundles.AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("db"));
-		var dbObject = new GameObject("DBManager");
-		new GameObject("SimpleSQL", typeof(SimpleSQL.SimpleSQLManager)).transform.SetParent(dbObject.transform);
-		var db = dbObject.AddComponent<DB.DBManager>();
-		db.changeWorkingName = true;
-		db.workingName = "battle_" + System.Guid.NewGuid().ToString("N") + ".sqlite";
-		db.overwriteIfExists = true;
-		db.InitDB();
-		string dbFile = System.IO.Path.Combine(Application.persistentDataPath, db.workingName);
+		var dbObject = TestDatabase.Open();
 		var version = new GameObject("VersionInit");
 		version.SetActive(false);
 		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
@@ -224,9 +215,8 @@ public class BattleTests : System.IDisposable
 			AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
 			foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
 				((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-			Object.DestroyImmediate(dbObject);
+			TestDatabase.Close(dbObject);
 			DataPort.Reset();
-			System.IO.File.Delete(dbFile);
 		}
 	}
 

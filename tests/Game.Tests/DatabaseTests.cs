@@ -12,32 +12,10 @@ namespace Game.Tests
 {
 	public class DatabaseTests
 	{
-		static string SqlPath()
-		{
-			for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string path = Path.Combine(dir.FullName, "001_Battle", "db", "base.sql");
-				if (File.Exists(path))
-					return path;
-			}
-			throw new FileNotFoundException("001_Battle/db/base.sql");
-		}
-
 		[Fact]
 		public void DBHandle_returns_rows_of_the_shipped_database()
 		{
-			// The downloaded "db" bundle holds the database as the TextAsset "_db" (DBManager.InitDB loads it from there).
-			var db = new TextAsset(GameDatabase.Build(SqlPath())) { name = "_db" };
-			EngineHost.RegisterAssetBundle("db", new Dictionary<string, Object> { { "_db", db } });
-			AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
-			// The DB/DBManager prefab: the manager with its SimpleSQL object as a child.
-			var go = new GameObject("DBManager");
-			new GameObject("SimpleSQL", typeof(SimpleSQLManager)).transform.SetParent(go.transform);
-			var manager = go.AddComponent<DBManager>();
-			manager.changeWorkingName = true;
-			manager.workingName = "test_" + System.Guid.NewGuid().ToString("N") + ".sqlite";
-			manager.overwriteIfExists = true;
-			manager.InitDB();
+			var go = TestDatabase.Open();
 			DBHandle dbh = DBManager.I.DBH;
 			try
 			{
@@ -51,8 +29,7 @@ namespace Game.Tests
 			}
 			finally
 			{
-				AssetBundleManager.LoadedAssetBundles.Remove("db");
-				Object.DestroyImmediate(go);
+				TestDatabase.Close(go);
 			}
 		}
 	}

@@ -14,12 +14,12 @@ using SimpleSQL;
 using SQLite;
 using UnityEngine;
 using Xunit;
+using static TestDatabase;
 
 [Collection("Engine")]
 public class JobsShopsTests : IDisposable
 {
 	GameObject dbManager;
-	string dbFile;
 	// Kept apart from DataPort.Reset: put back as found.
 	readonly PortFirstChargeAward firstCharge = DataPort.firstCharge;
 	readonly Dictionary<string, int> channelC = GameVO.channelC;
@@ -57,66 +57,15 @@ public class JobsShopsTests : IDisposable
 		OpenFunc.ClearData();
 		DataPort.Reset();
 		DataPort.firstCharge = firstCharge;
-		if (dbManager != null)
-		{
-			AssetBundleManager.LoadedAssetBundles.Remove("db");
-			UnityEngine.Object.DestroyImmediate(dbManager);
-			File.Delete(Path.Combine(Application.persistentDataPath, dbFile));
-		}
+		TestDatabase.Close(dbManager);
 		EngineHost.Reset();
-	}
-
-	static string SqlPath()
-	{
-		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-		{
-			string path = Path.Combine(dir.FullName, "001_Battle", "db", "base.sql");
-			if (File.Exists(path))
-				return path;
-		}
-		throw new FileNotFoundException("001_Battle/db/base.sql");
 	}
 
 	/// <summary>The game database built from base.sql plus the test's own rows (SQL with ? parameters), opened by
 	/// DBManager.InitDB from the "db" bundle as the program does.</summary>
 	void Database(params object[][] inserts)
 	{
-		string file = Path.Combine(Path.GetTempPath(), "jobsshops_" + Guid.NewGuid().ToString("N") + ".sqlite");
-		File.WriteAllBytes(file, GameDatabase.Build(SqlPath()));
-		byte[] bytes;
-		try
-		{
-			using (var db = new SQLiteConnection(file))
-				foreach (object[] insert in inserts)
-					db.Execute((string)insert[0], insert[1..]);
-			bytes = File.ReadAllBytes(file);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
-		EngineHost.RegisterAssetBundle("db", new Dictionary<string, UnityEngine.Object> { { "_db", new TextAsset(bytes) { name = "_db" } } });
-		AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
-		dbManager = new GameObject("DBManager");
-		new GameObject("SimpleSQL", typeof(SimpleSQLManager)).transform.SetParent(dbManager.transform);
-		var manager = dbManager.AddComponent<DBManager>();
-		manager.changeWorkingName = true;
-		manager.workingName = dbFile = "jobsshops_" + Guid.NewGuid().ToString("N") + ".sqlite";
-		manager.overwriteIfExists = true;
-		manager.InitDB();
-	}
-
-	static object[] Row(string sql, params object[] args)
-	{
-		var row = new object[args.Length + 1];
-		row[0] = sql;
-		args.CopyTo(row, 1);
-		return row;
-	}
-
-	static Server.Result Before(string json)
-	{
-		return SocketController.getInstance().before(JsonMapper.ToObject(json));
+		dbManager = TestDatabase.Open(inserts);
 	}
 
 	/// <summary>The call SocketServer is waiting on (kept for re-sending), null when none: its api and arguments.</summary>

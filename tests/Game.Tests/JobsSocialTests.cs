@@ -12,12 +12,12 @@ using SimpleSQL;
 using SQLite;
 using UnityEngine;
 using Xunit;
+using static TestDatabase;
 
 [Collection("Engine")]
 public class JobsSocialTests : IDisposable
 {
 	GameObject dbManager;
-	string dbFile;
 	// Port_mission.Load sets the music volume for the tutorial through TeachStepManage.SetBgmVolume.
 	static readonly FieldInfo LastTeachForVol = typeof(TeachStepManage).GetField("lastTeachForVol", BindingFlags.NonPublic | BindingFlags.Static);
 	readonly object lastTeachForVol = LastTeachForVol.GetValue(null);
@@ -36,66 +36,15 @@ public class JobsSocialTests : IDisposable
 		LastTeachForVol.SetValue(null, lastTeachForVol);
 		DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume = playlistVolume;
 		DataPort.Reset();
-		if (dbManager != null)
-		{
-			AssetBundleManager.LoadedAssetBundles.Remove("db");
-			UnityEngine.Object.DestroyImmediate(dbManager);
-			File.Delete(Path.Combine(Application.persistentDataPath, dbFile));
-		}
+		TestDatabase.Close(dbManager);
 		EngineHost.Reset();
-	}
-
-	static string SqlPath()
-	{
-		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-		{
-			string path = Path.Combine(dir.FullName, "001_Battle", "db", "base.sql");
-			if (File.Exists(path))
-				return path;
-		}
-		throw new FileNotFoundException("001_Battle/db/base.sql");
 	}
 
 	/// <summary>The game database built from base.sql plus the test's own rows (SQL with ? parameters), opened by
 	/// DBManager.InitDB from the "db" bundle as the program does.</summary>
 	void Database(params object[][] inserts)
 	{
-		string file = Path.Combine(Path.GetTempPath(), "jobssocial_" + Guid.NewGuid().ToString("N") + ".sqlite");
-		File.WriteAllBytes(file, GameDatabase.Build(SqlPath()));
-		byte[] bytes;
-		try
-		{
-			using (var db = new SQLiteConnection(file))
-				foreach (object[] insert in inserts)
-					db.Execute((string)insert[0], insert[1..]);
-			bytes = File.ReadAllBytes(file);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
-		EngineHost.RegisterAssetBundle("db", new Dictionary<string, UnityEngine.Object> { { "_db", new TextAsset(bytes) { name = "_db" } } });
-		AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
-		dbManager = new GameObject("DBManager");
-		new GameObject("SimpleSQL", typeof(SimpleSQLManager)).transform.SetParent(dbManager.transform);
-		var manager = dbManager.AddComponent<DBManager>();
-		manager.changeWorkingName = true;
-		manager.workingName = dbFile = "jobssocial_" + Guid.NewGuid().ToString("N") + ".sqlite";
-		manager.overwriteIfExists = true;
-		manager.InitDB();
-	}
-
-	static object[] Row(string sql, params object[] args)
-	{
-		var row = new object[args.Length + 1];
-		row[0] = sql;
-		args.CopyTo(row, 1);
-		return row;
-	}
-
-	static Server.Result Before(string json)
-	{
-		return SocketController.getInstance().before(JsonMapper.ToObject(json));
+		dbManager = TestDatabase.Open(inserts);
 	}
 
 	/// <summary>A push as SocketServer hands "sig_boUser" to the handler SocketController.connectGame registers.</summary>

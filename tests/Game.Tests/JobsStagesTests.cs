@@ -19,29 +19,15 @@ using Xunit;
 
 public class JobsStagesTests : System.IDisposable
 {
-	static byte[] baseDb;
 	readonly GameObject dbObject;
-	readonly string dbFile;
 	readonly VersionVo version;
 
 	public JobsStagesTests()
 	{
 		EngineHost.Reset();
 		DataPort.Reset();
-		if (baseDb == null)
-			baseDb = GameDatabase.Build(SqlPath());
 		// The "db" bundle with the database as "_db", and the DB/DBManager prefab's parts (DatabaseTests).
-		var db = new TextAsset(baseDb) { name = "_db" };
-		EngineHost.RegisterAssetBundle("db", new Dictionary<string, Object> { { "_db", db } });
-		AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
-		dbObject = new GameObject("DBManager");
-		new GameObject("SimpleSQL", typeof(SimpleSQLManager)).transform.SetParent(dbObject.transform);
-		var manager = dbObject.AddComponent<DBManager>();
-		manager.changeWorkingName = true;
-		manager.workingName = "jobsstages_" + System.Guid.NewGuid().ToString("N") + ".sqlite";
-		manager.overwriteIfExists = true;
-		manager.InitDB();
-		dbFile = Path.Combine(Application.persistentDataPath, manager.workingName);
+		dbObject = TestDatabase.Open();
 		// The cover scene's VersionInit with its region switches, and the "God" prefab behind Singleton.Instance.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
 		GameObject init = new GameObject("VersionInit");
@@ -53,44 +39,21 @@ public class JobsStagesTests : System.IDisposable
 
 	public void Dispose()
 	{
-		AssetBundleManager.LoadedAssetBundles.Remove("db");
-		Object.DestroyImmediate(dbObject);
+		TestDatabase.Close(dbObject);
 		DataPort.Reset();
 		EngineHost.Reset();
-		File.Delete(dbFile);
-	}
-
-	static string SqlPath()
-	{
-		for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-		{
-			string path = Path.Combine(dir.FullName, "001_Battle", "db", "base.sql");
-			if (File.Exists(path))
-				return path;
-		}
-		throw new FileNotFoundException("001_Battle/db/base.sql");
 	}
 
 	// One row into this test's database copy: column names and values in pairs, the values as parameters.
 	void Insert(string table, params object[] pairs)
 	{
-		var cols = new List<string>();
-		var marks = new List<string>();
-		var values = new List<object>();
-		for (int i = 0; i < pairs.Length; i += 2)
-		{
-			cols.Add("\"" + pairs[i] + "\"");
-			marks.Add("?");
-			values.Add(pairs[i + 1]);
-		}
-		using (var conn = new SQLiteConnection(dbFile))
-			conn.Execute("INSERT INTO " + table + " (" + string.Join(",", cols) + ") VALUES (" + string.Join(",", marks) + ")", values.ToArray());
+		TestDatabase.Insert(dbObject, table, pairs);
 	}
 
 	// A server reply through the program's own handling of every reply.
 	static void Before(string json)
 	{
-		Assert.True(SocketController.getInstance().before(JsonMapper.ToObject(json)).success);
+		Assert.True(TestDatabase.Before(json).success);
 	}
 
 	[Fact]

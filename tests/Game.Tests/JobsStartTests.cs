@@ -17,6 +17,7 @@ using LitJson;
 using SimpleSQL;
 using UnityEngine;
 using Xunit;
+using static TestDatabase;
 
 [Collection("Engine")]
 public class JobsStartTests : IDisposable
@@ -77,36 +78,10 @@ public class JobsStartTests : IDisposable
 
 	/// <summary>The game database as DBManager.InitDB opens it from the downloaded "db" bundle: base.sql and the
 	/// rows of the test, inserted with parameters.</summary>
-	void Database(params (string sql, object[] args)[] rows)
+	void Database(params object[][] rows)
 	{
-		string file = Path.Combine(Path.GetTempPath(), "jobsstart_" + Guid.NewGuid().ToString("N") + ".sqlite");
-		temp.Add(file);
-		File.WriteAllBytes(file, GameDatabase.Build(Path.Combine(Root(), "001_Battle", "db", "base.sql")));
-		using (SQLite.SQLiteConnection c = new SQLite.SQLiteConnection(file))
-		{
-			foreach ((string sql, object[] args) in rows) c.Execute(sql, args);
-		}
-		TextAsset db = new TextAsset(File.ReadAllBytes(file)) { name = "_db" };
-		EngineHost.RegisterAssetBundle("db", new Dictionary<string, UnityEngine.Object> { { "_db", db } });
-		AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
-		GameObject go = new GameObject("DBManager");
-		new GameObject("SimpleSQL", typeof(SimpleSQLManager)).transform.SetParent(go.transform);
-		DBManager manager = go.AddComponent<DBManager>();
-		manager.changeWorkingName = true;
-		manager.workingName = "jobs_" + Guid.NewGuid().ToString("N") + ".sqlite";
-		manager.overwriteIfExists = true;
-		manager.InitDB();
-		temp.Add(Path.Combine(Application.persistentDataPath, manager.workingName));
-		undo.Add(() =>
-		{
-			AssetBundleManager.LoadedAssetBundles.Remove("db");
-			UnityEngine.Object.DestroyImmediate(go);
-		});
-	}
-
-	static (string, object[]) Row(string sql, params object[] args)
-	{
-		return (sql, args);
+		GameObject go = TestDatabase.Open(rows);
+		undo.Add(() => TestDatabase.Close(go));
 	}
 
 	static int FreePort()

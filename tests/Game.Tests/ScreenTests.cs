@@ -14,9 +14,7 @@ using Xunit;
 
 public class ScreenTests : System.IDisposable
 {
-	static byte[] baseDb;
 	GameObject dbObject;
-	string dbFile;
 
 	public ScreenTests()
 	{
@@ -26,39 +24,18 @@ public class ScreenTests : System.IDisposable
 
 	public void Dispose()
 	{
-		AssetBundleManager.LoadedAssetBundles.Remove("db");
-		if (dbObject != null)
-			Object.DestroyImmediate(dbObject);
+		TestDatabase.Close(dbObject);
 		OpenFunc.ClearData();
 		UICache.ClearCache();
 		DataPort.Reset();
 		EngineHost.Reset();
-		if (dbFile != null)
-			File.Delete(dbFile);
 	}
 
 	// OpenUI asks OpenFunc whether the panel may open, and OpenFunc reads base_openfunc: the database built from
 	// base.sql in the "db" bundle, set up as DatabaseTests does.
 	void OpenDatabase()
 	{
-		if (baseDb == null)
-		{
-			string sql = null;
-			for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null && sql == null; dir = dir.Parent)
-				if (File.Exists(Path.Combine(dir.FullName, "001_Battle", "db", "base.sql")))
-					sql = Path.Combine(dir.FullName, "001_Battle", "db", "base.sql");
-			baseDb = GameDatabase.Build(sql);
-		}
-		EngineHost.RegisterAssetBundle("db", new Dictionary<string, Object> { { "_db", new TextAsset(baseDb) { name = "_db" } } });
-		AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
-		dbObject = new GameObject("DBManager");
-		new GameObject("SimpleSQL", typeof(SimpleSQLManager)).transform.SetParent(dbObject.transform);
-		var manager = dbObject.AddComponent<DBManager>();
-		manager.changeWorkingName = true;
-		manager.workingName = "screens_" + System.Guid.NewGuid().ToString("N") + ".sqlite";
-		manager.overwriteIfExists = true;
-		manager.InitDB();
-		dbFile = Path.Combine(Application.persistentDataPath, manager.workingName);
+		dbObject = TestDatabase.Open();
 	}
 
 	static void SetField(Component c, string name, object value)

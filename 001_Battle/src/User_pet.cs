@@ -397,7 +397,7 @@ public class User_pet
 	/// <summary>
 	/// Keys a reply leaves out read as 0; booleans come as 0/1 or true/false.
 	/// </summary>
-	private static int Int (JsonData data, string key){
+	public static int Int (JsonData data, string key){
 		if (!data.Keys.Contains (key) || data [key] == null) {
 			return 0;
 		}

@@ -96,46 +96,26 @@ public class User_ride
 
 	public void SetData (JsonData data)
 	{
-		id = Int (data, "id");
-		uid = Int (data, "uid");
+		id = User_pet.Int (data, "id");
+		uid = User_pet.Int (data, "uid");
 		rid = (int)data ["rid"];
 		lv = (int)data ["lv"];
-		status = Int (data, "status");
-		hatchTime = Int (data, "hatchTime");
-		equip = Int (data, "equip");
-		equipGuild = Int (data, "equipGuild");
-		equipFs = Int (data, "equipFs");
-		equipPig = Int (data, "equipPig") > 0;
-		equipMaid = Int (data, "equipMaid") > 0;
-		equipLadder = Int (data, "equipLadder") > 0;
-		equipTower = Int (data, "equipTower") > 0;
-		equipdesp = Int (data, "equipdesp") > 0;
-		ownerpetid = Int (data, "ownerpetid");
-		isUsed = Int (data, "isUsed") > 0;
-		isUsedB = Int (data, "isUsedB") > 0;
-		revival = Int (data, "revival");
+		status = User_pet.Int (data, "status");
+		hatchTime = User_pet.Int (data, "hatchTime");
+		equip = User_pet.Int (data, "equip");
+		equipGuild = User_pet.Int (data, "equipGuild");
+		equipFs = User_pet.Int (data, "equipFs");
+		equipPig = User_pet.Int (data, "equipPig") > 0;
+		equipMaid = User_pet.Int (data, "equipMaid") > 0;
+		equipLadder = User_pet.Int (data, "equipLadder") > 0;
+		equipTower = User_pet.Int (data, "equipTower") > 0;
+		equipdesp = User_pet.Int (data, "equipdesp") > 0;
+		ownerpetid = User_pet.Int (data, "ownerpetid");
+		isUsed = User_pet.Int (data, "isUsed") > 0;
+		isUsedB = User_pet.Int (data, "isUsedB") > 0;
+		revival = User_pet.Int (data, "revival");
 	}
 
-	/// <summary>
-	/// Keys a reply leaves out read as 0; booleans come as 0/1 or true/false.
-	/// </summary>
-	private static int Int (JsonData data, string key)
-	{
-		if (!data.Keys.Contains (key) || data [key] == null) {
-			return 0;
-		}
-		JsonData v = data [key];
-		if (v.IsBoolean) {
-			return (bool)v ? 1 : 0;
-		}
-		if (v.IsInt) {
-			return (int)v;
-		}
-		if (v.IsLong) {
-			return (int)(long)v;
-		}
-		return int.Parse (v.ToString ());
-	}
 
 	/// <summary>
 	/// Copies only raw fields, for previews at another level.

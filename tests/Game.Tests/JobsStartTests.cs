@@ -84,15 +84,6 @@ public class JobsStartTests : IDisposable
 		undo.Add(() => TestDatabase.Close(go));
 	}
 
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
 	/// <summary>Starts the server stand-in on free ports with the start's settings and points ServerConfig at it; the
 	/// process is ended when the test is disposed.</summary>
 	void StartServer()
@@ -111,7 +102,8 @@ public class JobsStartTests : IDisposable
 			}
 			dll = Path.Combine(dir, "bin", "GameServer.dll");
 		}
-		int httpPort = FreePort(), worldPort = FreePort(), zonePort = FreePort();
+		int[] ports = ServerLinkTests.FreePorts(3);
+		int httpPort = ports[0], worldPort = ports[1], zonePort = ports[2];
 		JsonNode settings = JsonNode.Parse(File.ReadAllText(Path.Combine(root, "start", "settings.json")));
 		JsonNode config = settings["ServerConfig"];
 		foreach (string key in new[] { "REQUEST_DOWNLOAD_URL", "authURL", "payURL" })

@@ -19,7 +19,8 @@ public class ServerLinkTests : IDisposable
 {
 	readonly Process server;
 	readonly string dir = Path.Combine(Path.GetTempPath(), "serverlink_" + Guid.NewGuid().ToString("N"));
-	readonly int httpPort = FreePort(), worldPort = FreePort(), zonePort = FreePort();
+	static readonly int[] ports = FreePorts(3);
+	readonly int httpPort = ports[0], worldPort = ports[1], zonePort = ports[2];
 
 	public ServerLinkTests()
 	{
@@ -66,13 +67,22 @@ public class ServerLinkTests : IDisposable
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
 
-	static int FreePort()
+	/// <summary>n distinct free ports: every listener stays open until all are chosen.</summary>
+	internal static int[] FreePorts(int n)
 	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
+		TcpListener[] ls = new TcpListener[n];
+		for (int i = 0; i < n; i++)
+		{
+			ls[i] = new TcpListener(IPAddress.Loopback, 0);
+			ls[i].Start();
+		}
+		int[] ports = new int[n];
+		for (int i = 0; i < n; i++)
+		{
+			ports[i] = ((IPEndPoint)ls[i].LocalEndpoint).Port;
+			ls[i].Stop();
+		}
+		return ports;
 	}
 
 	static void Run(string file, string args)

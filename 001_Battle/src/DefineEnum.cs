@@ -784,6 +784,7 @@ public enum ExchangeCellType
     Challenger,     //挑战者
     Explorer,    //探索者
     GM,
+    ExchangeItem,   //兑换道具
 }
 
 public enum ExchangeCommonCellType

@@ -25,6 +25,7 @@ public class BuyShopType
     public static int EXPLORER = 5;
 
     public static int GM=7;
+    public static int EXCHANGE_ITEM = 8;//兑换道具：不走 Exchange.Buy，数量交给兑换界面
 }
 /// <summary>
 /// Buy dialog for one shop item. It handles quantity, the total price, the currency check and the
@@ -76,6 +77,7 @@ public class EBuyCell : MonoBehaviour
     private ExchangeItemData data;
 
     private int type, index;
+    private Action<int> onBuyNum;//兑换道具：选好的数量交给兑换界面
 
     int sumPrice;
     private string leastnum = string.Empty;//小于1时保证为leastnum
@@ -94,6 +96,7 @@ public class EBuyCell : MonoBehaviour
     }
     public void Show(ExchangeCellType _type, ExchangeItemData _data, int _index)
     {
+        this.onBuyNum = null;
         if (group) group.gameObject.SetActive(false);
         this.data = _data;
         this.index = _index;
@@ -150,6 +153,16 @@ public class EBuyCell : MonoBehaviour
                 SetGM();
                 SetItem();
                 break;
+            // An exchange-item offer: quantity buttons up to its remaining count, priced in its
+            // cost item, whose icon stands for the money icon.
+            case ExchangeCellType.ExchangeItem:
+                type = BuyShopType.EXCHANGE_ITEM;
+                SetOther(false, true, false, true);
+                curNum = 1;
+                SetItem();
+                CommonCellData cost = new CommonCellData(data.priceType + ":0");
+                priceType.sprite = LoadManager.GetBundleAsset<Sprite>(cost.urlPicBundle, cost.urlPic);
+                break;
 
             default:
                 break;
@@ -187,6 +200,21 @@ public class EBuyCell : MonoBehaviour
             }
         }
         Show(ExchangeCellType.GM, exchangedata, 0);
+    }
+    /// <summary>
+    /// Buy dialog for an exchange-item offer: the offered item for the cost item's count, at most
+    /// maxNum; Buy hands the chosen count to onBuy, which sends the exchange.
+    /// </summary>
+    public void Show(ExchangeItemCellVo vo, Action<int> onBuy, int maxNum)
+    {
+        ExchangeItemData exchangedata = new ExchangeItemData();
+        exchangedata.award = vo.Iid;
+        exchangedata.priceType = vo.needIid;
+        exchangedata.price = int.Parse(vo.needNum);
+        // gm_least is the remaining count, as for the member shop.
+        exchangedata.gm_least = maxNum;
+        Show(ExchangeCellType.ExchangeItem, exchangedata, 0);
+        this.onBuyNum = onBuy;
     }
     /// <summary>
     /// 设置物品信息
@@ -232,10 +260,10 @@ public class EBuyCell : MonoBehaviour
         priceType.sprite = DataPort.func.MoneyIcon(data.priceType);
 
 
-        if (type != BuyShopType.GM)
+        if (type != BuyShopType.GM && type != BuyShopType.EXCHANGE_ITEM)
         {
-            // Outside the member shop, the starting quantity is the award's own count, with a
-            // minimum of 1.
+            // Outside the member shop and the exchange-item offers, the starting quantity is the
+            // award's own count, with a minimum of 1.
             curNum = cell.Data.num <= 0 ? 1 : (int)cell.Data.num;
         }
         SetMoney();
@@ -363,7 +391,7 @@ public class EBuyCell : MonoBehaviour
     /// </summary>
     public void OnClickAddOrSub(bool isAdd)
     {
-        int MaxNum = type == BuyShopType.GM ? data.gm_least : 99;
+        int MaxNum = type == BuyShopType.GM || type == BuyShopType.EXCHANGE_ITEM ? data.gm_least : 99;
         if (!isAdd)
         {
             if (curNum > 1)
@@ -419,7 +447,7 @@ public class EBuyCell : MonoBehaviour
             tempNum = tempNum == 0 ? _num - 10 : _num - tempNum;
         }
 
-        int MaxNum = type == BuyShopType.GM ? data.gm_least : 99;
+        int MaxNum = type == BuyShopType.GM || type == BuyShopType.EXCHANGE_ITEM ? data.gm_least : 99;
         if (tempNum > MaxNum)
         {
             tempNum = MaxNum;
@@ -570,6 +598,13 @@ public class EBuyCell : MonoBehaviour
         if (this.curNum == 0)
         {
             DataPort.tip.ViewSys(Language.Get(310));
+            return;
+        }
+        // An exchange-item offer is sent by the exchange screen, which checks the cost item itself.
+        if (this.onBuyNum != null)
+        {
+            this.onBuyNum(this.curNum);
+            OnCancel();
             return;
         }
         if (CheckMoney())

@@ -710,6 +710,9 @@ public class Exchange : MonoBehaviour
                 this.bg_shop.SetActive( false );
                 IsChoose( ExchangeCellType.GM );
                 break;
+            case "exchangeItem":
+                IsChoose( ExchangeCellType.ExchangeItem );
+                break;
         }
     }
 
@@ -782,6 +785,7 @@ public class Exchange : MonoBehaviour
         bool isShowChallenger = false;
         bool isShowExplorer = false;
         bool isShowGM = false;
+        bool isShowExchangeItem = false;
 
         // 控制显示 通用界面 “商店/神秘商店/GM商店”的大“商店”
         bool isShowTitleSale = true;
@@ -825,6 +829,9 @@ public class Exchange : MonoBehaviour
                 isShowGM = true;
                 isShowTitleSale = false;
                 break;
+            case ExchangeCellType.ExchangeItem:
+                isShowExchangeItem = true;
+                break;
         }
 
         this.SetTitleVisible( isShowTitleSale );
@@ -837,6 +844,7 @@ public class Exchange : MonoBehaviour
         ShowCallHero( isShowCallHero );
         ShowKingOfBattle( isShowKingOfBattle );
         ShowGM( isShowGM );
+        ShowExchangeItem( isShowExchangeItem );
 
         // These four stores exist only in the overseas edition and are never toggled on the
         // domestic one.
@@ -1465,6 +1473,30 @@ public class Exchange : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The exchange-item shop shares the point store container; it is loaded on first show and
+    /// then reused, and hiding it only deactivates it.
+    /// </summary>
+    public void ShowExchangeItem( bool _isShow = false )
+    {
+        if ( _isShow )
+        {
+            if ( null == ExchangeItem.Instance )
+            {
+                UIViewSwitcher.LoadToState( this.pointShopContainer, "ExchangeItem", ViewState.Show, null );
+            }
+            else
+            {
+                ExchangeItem.Instance.gameObject.SetActive( true );
+                ExchangeItem.Instance.UpdateItem();
+            }
+        }
+        else if ( null != ExchangeItem.Instance )
+        {
+            ExchangeItem.Instance.gameObject.SetActive( false );
+        }
+    }
+
     public void ShowBuy( ExchangeItemData data, int index )
     {
         this.buyCell.Show( curPaging, data, index );
@@ -1473,6 +1505,11 @@ public class Exchange : MonoBehaviour
     public void ShowBuy( GMShopCellVo vo )
     {
         this.buyCell.Show( vo );
+    }
+
+    public void ShowBuy( ExchangeItemCellVo vo, Action<int> onBuy, int maxNum )
+    {
+        this.buyCell.Show( vo, onBuy, maxNum );
     }
 
     /// <summary>

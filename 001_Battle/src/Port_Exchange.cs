@@ -71,6 +71,11 @@ public class Port_Exchange : IPort
     public Port_ShopGM shopGM = new Port_ShopGM();
 
     /// <summary>
+    /// 兑换道具: the title bar's currencies and the offers, null until a reply has carried them.
+    /// </summary>
+    public ExchangeItemVo exchangeItemVo;
+
+    /// <summary>
     /// Finalizer only drops the event delegates; Destroy does the real teardown and has to be
     /// called explicitly.
     /// </summary>
@@ -627,6 +632,28 @@ public class Port_Exchange : IPort
 
         return data;
 
+    }
+
+    /// <summary>
+    /// Each reply that carries the exchange items replaces them whole, so the bought counts n_c
+    /// come fresh after an exchange.
+    /// </summary>
+    public void LoadExchangeItem(JsonData jsonData)
+    {
+        ExchangeItemVo vo = new ExchangeItemVo();
+        vo.listItem = new List<string>();
+        vo.items = new List<ExchangeItemCellVo>();
+        for (int i = 0; i < jsonData["listItem"].Count; i++)
+        {
+            vo.listItem.Add(jsonData["listItem"][i].ToString());
+        }
+        for (int i = 0; i < jsonData["items"].Count; i++)
+        {
+            ExchangeItemCellVo cell = new ExchangeItemCellVo();
+            cell.SetData(jsonData["items"][i]);
+            vo.items.Add(cell);
+        }
+        exchangeItemVo = vo;
     }
 
     //购买刷新

@@ -1036,6 +1036,10 @@ public class SocketController : IAPIFlow
         {
             DataPort.exchange.shopGM.Load(data["user_shop_gm"]);
         }
+        if (data.Contains("exchangeItem"))
+        {
+            DataPort.exchange.LoadExchangeItem(data["exchangeItem"]);
+        }
 
         if (data.Contains("user7thData"))
         {

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent with runtime listeners, UnityAction delegates).
+// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent with runtime listeners and the persistent ones a
+// prefab or scene holds, UnityAction delegates), and the editor's UnityEventTools that writes a persistent listener.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,18 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[NonSerialized] internal List<Delegate> calls = new List<Delegate>();
+		/// <summary>The persistent listeners: a target object and its method by name, copied (and remapped) with the object.</summary>
+		[SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
+		public int GetPersistentEventCount() { return persistentCalls.Count; }
+		protected void InvokePersistent()
+		{
+			foreach (var p in persistentCalls.ToArray())
+			{
+				if (!Object.IsAlive(p.target)) continue;
+				var m = p.target.GetType().GetMethod(p.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				try { m.Invoke(p.target, null); } catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			}
+		}
 		protected void Add(Delegate d) { if (d != null) calls.Add(d); }
 		protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
 		public void RemoveAllListeners() { calls.Clear(); }
@@ -25,7 +38,14 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction call) { Add(call); }
 		public void RemoveListener(UnityAction call) { Remove(call); }
-		public void Invoke() { foreach (var d in calls.ToArray()) { try { ((UnityAction)d)(); } catch (Exception e) { Debug.LogException(e); } } }
+		public void Invoke() { InvokePersistent(); foreach (var d in calls.ToArray()) { try { ((UnityAction)d)(); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		public Object target;
+		public string methodName;
 	}
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
@@ -54,5 +74,19 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0, T1, T2, T3> call) { Add(call); }
 		public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { Remove(call); }
 		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (var d in calls.ToArray()) { try { ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3); } catch (Exception e) { Debug.LogException(e); } } }
+	}
+}
+
+namespace UnityEditor.Events
+{
+	using UnityEngine.Events;
+
+	public static class UnityEventTools
+	{
+		/// <summary>Adds a persistent listener: the call's target (an engine object) and method, kept with the event.</summary>
+		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+		{
+			unityEvent.persistentCalls.Add(new PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+		}
 	}
 }

@@ -297,64 +297,6 @@ public class JobsSocialTests : IDisposable
 			DarkTonic.MasterAudio.MasterAudio.MixerMuted = mixer;
 		}
 	}
-	// Job 60: the Ranking screen's Ranking.getRanking callback (ServerCb): the rows it lists and the player's own
-	// line.
-	[Fact]
-	public void RankingCallbackListsRowsAndShowsMyRank()
-	{
-		Assert.True(Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\",\"fight\":900}}").success);
-		var go = new GameObject("Ranking");
-		go.SetActive(false);
-		var ranking = go.AddComponent<Rank.Ranking>();
-		ranking.tbView = new GameObject("TableView").AddComponent<TableView>();
-		foreach (string field in new[] { "txtLv", "txtName", "txtFight" })
-			typeof(Rank.Ranking).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ranking, new GameObject(field).AddComponent<UnityEngine.UI.Text>());
-		var txtRank = new GameObject("txtRank").AddComponent<TMPro.TextMeshProUGUI>();
-		typeof(Rank.Ranking).GetField("txtRank", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ranking, txtRank);
-		go.SetActive(true);
-
-		typeof(Rank.Ranking).GetMethod("ServerCb", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ranking, new object[] { JsonMapper.ToObject(
-			"{\"ranking\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"lp\":120},{\"uid\":7,\"name\":\"Me\",\"lv\":12,\"fight\":900}],\"myRank\":2}") });
-
-		Assert.Equal(new[] { 3, 7 }, ranking.dataList.ConvertAll(r => r.uid));
-		Assert.Equal("5000", ranking.dataList[0].data);
-		Assert.Equal("120", ranking.dataList[0].point);
-		Assert.Equal("0", ranking.dataList[1].point);
-		Assert.Equal("2", txtRank.text);
-		Assert.EndsWith("900", ((UnityEngine.UI.Text)typeof(Rank.Ranking).GetField("txtFight", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ranking)).text);
-	}
-	// Job 62: guild science. The guild's levels and progress (user_guild slv/sexp) laid over the base_guild_science
-	// rows by GuildScienceListController's Guild.open callback; a Guild.donation reply raises the level.
-	[Fact]
-	public void GuildScienceListShowsTheGuildsLevelsOverTheTable()
-	{
-		Database(
-			Row("INSERT INTO base_guild_science (id, name, exp, guildLv, count, cost) VALUES (?, ?, ?, ?, ?, ?)", 1, "atk", "0,10,20", "1,1,5", "10,20,30", "c:50"),
-			Row("INSERT INTO base_guild_science (id, name, exp, guildLv, count, cost) VALUES (?, ?, ?, ?, ?, ?)", 2, "def", "0,10,20", "1,2,5", "10,20,30", "c:50"));
-		Assert.True(Before("{\"user\":{\"uid\":7,\"gid\":3},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"1,0\",\"sexp\":\"4,0\"}}").success);
-		var go = new GameObject("GuildScienceList");
-		go.SetActive(false);
-		var list = go.AddComponent<GuildScienceListController>();
-		list.tbView = new GameObject("TableView").AddComponent<TableView>();
-		go.SetActive(true);
-		MethodInfo onDataInit = typeof(GuildScienceListController).GetMethod("OnDataInit", BindingFlags.NonPublic | BindingFlags.Instance);
-
-		onDataInit.Invoke(list, new object[] { JsonMapper.ToObject("{}") });
-		Assert.Equal(new[] { 1, 2 }, list.dataList.ConvertAll(d => d.sid));
-		Assert.Equal(1, list.dataList[0].lv);
-		Assert.Equal(4, list.dataList[0].progress);
-		Assert.Equal(0, list.dataList[1].lv);
-
-		// The donation's reply carries the new levels.
-		Assert.True(Before("{\"user_guild\":{\"slv\":\"2,1\",\"sexp\":\"0,3\"}}").success);
-		onDataInit.Invoke(list, new object[] { JsonMapper.ToObject("{}") });
-		Assert.Equal(2, list.dataList[0].lv);
-		Assert.Equal(0, list.dataList[0].progress);
-		Assert.Equal(3, list.dataList[1].progress);
-		Assert.Equal("atk", DataPort.guild.userGuild.GetUserGuildScience(1).BaseGuildScience.name);
-		Assert.False(DataPort.guild.userGuild.GetUserGuildScience(1).IsLvTop());
-		Assert.Equal(30, DataPort.guild.userGuild.GetUserGuildScience(1).Count());
-	}
 	// Job 63: guild boss. The player's boss record (uboss) and the damage list (guildbosslist) that both rank
 	// tabs of GuildBossController bind; each list reply replaces the last.
 	[Fact]

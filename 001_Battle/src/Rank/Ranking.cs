@@ -90,10 +90,11 @@ namespace Rank
 		}
 
 		/// <summary>
-		/// With no argument passed in, the previous or default tab is reopened.
+		/// With no argument passed in, the previous or default tab is reopened. The check leaves the
+		/// argument in the pipeline for the read that takes it.
 		/// </summary>
 		public void beforeEnter(){
-			if(UIViewPipeline.Get("Ranking") != null){
+			if(UIViewPipeline.Get("Ranking", false) != null){
 				_enter_from = (RankType)UIViewPipeline.Get("Ranking");
 			}
 			Open (_enter_from);

@@ -1,0 +1,216 @@
+// The panel prefabs that the jobs open by name (MainController.OpenUI -> UIViewSwitcher -> UIViewLoader ->
+// UICache.GetPrefab), each in its plainest working form, registered under the UI bundle's folder
+// (UIViewName.BUNDLE_DIR, "town/ui/<view>"), where UICache finds them. The start registers them; the tests
+// compile this file and register the same prefabs.
+//
+// The table: one row a view, all built by Build. A row is
+//   new View("ViewName", "PanelComponent", ...)   a GameObject named as the view, with its UIView and these
+//                                                 components (type names as Kit.Type finds them)
+// with, where the panel needs them:
+//   Before = { "Type.method" }      hooks that the UIView calls before it shows the view
+//                                   (stateTransform[Show/ToggleIn].callBeforeEnterState, persistent listeners)
+//   After = { "Type.method" }       hooks that it calls once the view is shown (callAfterEnterState)
+//   Cells = { ["field"] = new[] { "CellType", ... } }   a cell prefab holding these components (its own fields
+//                                   filled as below), set into the panel's field (as GameObject or as component)
+//   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components
+//   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
+//                                   an int for an array of parts makes that many children
+// A key "part.field" (or "cell.field", deeper alike) names a field of a part's or a cell's components instead.
+// Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
+// reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
+// sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
+// content. Rows of different jobs go in separate blocks; add a block for a new job.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+static class Panels
+{
+	public sealed class View
+	{
+		public readonly string Name;
+		public readonly string[] Components;
+		public List<string> Before { get; } = new List<string>();
+		public List<string> After { get; } = new List<string>();
+		public Dictionary<string, string[]> Cells { get; } = new Dictionary<string, string[]>();
+		public Dictionary<string, string[]> Parts { get; } = new Dictionary<string, string[]>();
+		public Dictionary<string, object> Fields { get; } = new Dictionary<string, object>();
+
+		public View(string name, params string[] components)
+		{
+			Name = name;
+			Components = components;
+		}
+	}
+
+	public static readonly List<View> Table = new List<View>
+	{
+		// job 60: rankings
+		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
+
+		// job 62: guild science (the guild's page and the personal page, each a list of its cells)
+		new View("GuildScienceList", "GuildScienceLibraryController")
+		{
+			Before = { "GuildScienceLibraryController.OnBeforeShow" },
+			Cells = { ["prefScience"] = new[] { "GuildScienceListController" }, ["prefScience.prefabCell"] = new[] { "GuildScienceCell" },
+				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
+		},
+	};
+
+	const int Blanks = 10;
+	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	static readonly Assembly game = typeof(ServerConfig).Assembly;
+
+	/// <summary>Registers every view of the table under the UI bundle's folder.</summary>
+	public static void Register()
+	{
+		foreach (View v in Table)
+		{
+			GameObject prefab = Build(v);
+			if (prefab != null) EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/" + v.Name, prefab);
+		}
+	}
+
+	public static GameObject Build(View v)
+	{
+		var go = Kit.Prefab(v.Name);
+		go.AddComponent<RectTransform>();
+		go.AddComponent<UIView>();
+		// the objects by their path of fields from the view ("" the view itself, "field.inner" inside a part or cell)
+		var holders = new Dictionary<string, GameObject> { [string.Empty] = go };
+		if (!Add(go, v.Components)) return null;
+		foreach (var entry in v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')))
+		{
+			string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
+			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[parent], field) : Cell(field);
+			Add(holder, entry.Item1.Value);
+			holders[path] = holder;
+			Place(holders[parent], field, holder);
+		}
+		foreach (var field in v.Fields) Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value);
+		foreach (GameObject holder in holders.Values)
+			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
+		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
+		foreach (string hook in v.After) Hook(go, hook, s => s.callAfterEnterState);
+		return go;
+	}
+
+	static string Parent(string path) => path.Contains('.') ? path.Substring(0, path.LastIndexOf('.')) : string.Empty;
+
+	static GameObject Cell(string name)
+	{
+		var cell = Kit.Prefab(name);
+		cell.AddComponent<RectTransform>();
+		return cell;
+	}
+
+	/// <summary>Adds the named components; false when one is not in the build.</summary>
+	static bool Add(GameObject go, string[] types)
+	{
+		foreach (string name in types)
+		{
+			Type t = Kit.Type(name);
+			if (t == null) return false;
+			if (go.GetComponent(t) == null) go.AddComponent(t);
+		}
+		return true;
+	}
+
+	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many.</summary>
+	static void Place(GameObject holder, string field, object value)
+	{
+		foreach (Component c in holder.GetComponents<MonoBehaviour>())
+		{
+			FieldInfo f = Field(c.GetType(), field);
+			if (f == null) continue;
+			if (value is int n && f.FieldType.IsArray && !f.FieldType.GetElementType().IsPrimitive)
+				value = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, f.FieldType.GetElementType())).ToArray();
+			Kit.Set(c, field, value);
+			return;
+		}
+		Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
+	}
+
+	static FieldInfo Field(Type type, string name)
+	{
+		for (Type t = type; t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, Fields);
+			if (f != null) return f;
+		}
+		return null;
+	}
+
+	static bool Serialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+
+	static Sprite Blank(string name)
+	{
+		var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+		sprite.name = name;
+		return sprite;
+	}
+
+	/// <summary>A child of the named type: the object itself, its transform, or a component on it (filled in turn).</summary>
+	static object Part(GameObject parent, string name, Type type, int depth = 1)
+	{
+		var child = EngineHost.CreateChild(parent, name);
+		if (type == typeof(GameObject)) return child;
+		if (type == typeof(Transform) || type == typeof(RectTransform))
+		{
+			if (type == typeof(RectTransform) && !(child.transform is RectTransform))
+			{
+				UnityEngine.Object.DestroyImmediate(child);
+				child = EngineHost.CreateChild(parent, name, typeof(RectTransform));
+			}
+			return child.transform;
+		}
+		var c = child.GetComponent(type) ?? child.AddComponent(type);
+		if (depth < 3) Fill(c, depth);
+		return c;
+	}
+
+	/// <summary>The serialized fields of the project's component that are still empty, filled as a prefab holds them.</summary>
+	static void Fill(Component c, int depth)
+	{
+		if (c is ScrollRect scroll && scroll.content == null) scroll.content = (RectTransform)Part(c.gameObject, "Content", typeof(RectTransform));
+		for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(Fields))
+			{
+				if (!Serialized(f)) continue;
+				Type ft = f.FieldType;
+				object value = f.GetValue(c);
+				if (ft == typeof(Sprite[]) && (value == null || ((Array)value).Length == 0))
+					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => Blank(f.Name + i)).ToArray());
+				if (value != null && !(value is UnityEngine.Object o && !o)) continue;
+				if (ft == typeof(string)) f.SetValue(c, string.Empty);
+				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
+				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters))
+					f.SetValue(c, Part(c.gameObject, f.Name, ft, depth + 1));
+			}
+	}
+
+	/// <summary>Ties "Type.method" of the view's component to an event of its show states.</summary>
+	static void Hook(GameObject go, string hook, Func<UIViewStateTransform, UnityEvent> pick)
+	{
+		int dot = hook.LastIndexOf('.');
+		Type t = Kit.Type(hook.Substring(0, dot));
+		Component target = t == null ? null : go.GetComponentInChildren(t, true);
+		MethodInfo m = target?.GetType().GetMethod(hook.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		if (m == null)
+		{
+			Console.WriteLine("[start] panel " + go.name + " has no hook " + hook);
+			return;
+		}
+		var call = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, m);
+		UIView view = go.GetComponent<UIView>();
+		foreach (ViewState state in new[] { ViewState.Show, ViewState.ToggleIn })
+			UnityEditor.Events.UnityEventTools.AddPersistentListener(pick(view.stateTransform[(int)state]), call);
+	}
+}

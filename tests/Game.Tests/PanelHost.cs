@@ -1,0 +1,147 @@
+// What a panel job's test stands on: the database (base.sql and the test's rows), the panel prefabs of
+// start/Panels.cs, the town's UI root with its front canvas, and the zone link of SocketController to a
+// listener of the test's own on this machine. A test opens its panel by name (MainController.OpenUI, as the
+// town's button does), reads the call the panel sends off the wire (Sent), and hands the reply to
+// SocketServer's dispatcher as the socket does (Reply: the frame into the link's incoming queue, which the
+// socket's decoder fills and the "<Net>" pump empties on the next frame).
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public sealed class PanelHost : IDisposable
+{
+	readonly GameObject db;
+	readonly TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
+	readonly TcpClient client;
+	readonly NetworkStream link;
+	readonly string ip = GameVO.IP;
+	readonly int port = GameVO.Port;
+	// The resource update is done in the town: the loads of the panels' bundles (icons) do not start it again.
+	static readonly System.Reflection.PropertyInfo updated = typeof(AssetBundles.AssetBundleUpdate).GetProperty("IsInitialize");
+	readonly object wasUpdated = updated.GetValue(null);
+	string sig;
+
+	/// <param name="rows">Rows of the database (TestDatabase.Row) beside base.sql.</param>
+	public PanelHost(params object[][] rows)
+	{
+		EngineHost.Reset();
+		DataPort.Reset();
+		Server.SocketServer.UnInit();
+		db = TestDatabase.Open(rows);
+		updated.SetValue(null, true);
+		Panels.Register();
+		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
+		// the busy overlay of calls, and the UI root with its front canvas.
+		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
+		GameObject version = new GameObject("VersionInit");
+		version.SetActive(false);
+		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		version.SetActive(true);
+		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
+		GameObject sdk = new GameObject("VelvaRaSDK");
+		sdk.AddComponent<com.pelsalio.starsdk.SDKConnector>();
+		sdk.AddComponent<VelvaRaSDK>();
+		GameObject loader = Kit.Prefab("Loader");
+		Kit.Add(loader, "Loader");
+		EngineHost.RegisterResource("Load/Loader", loader);
+		GameObject front = new GameObject("CanvasFront", typeof(RectTransform), typeof(Canvas));
+		front.tag = "CanvasFront";
+		new GameObject("UIController").AddComponent<UIController>().canvasFront = front.GetComponent<Canvas>();
+
+		EngineHost.RealTime = true;
+		zone.Start();
+		GameVO.IP = "127.0.0.1";
+		GameVO.Port = ((IPEndPoint)zone.LocalEndpoint).Port;
+		bool connected = false;
+		SocketController.connectGame(d => connected = true);
+		Assert.True(EngineHost.RunUntil(() => connected && SocketController.connected(), 10f), "no link");
+		client = zone.AcceptTcpClient();
+		link = client.GetStream();
+	}
+
+	public void Dispose()
+	{
+		client.Close();
+		zone.Stop();
+		EngineHost.RunUntil(() => !SocketController.connected(), 5f);
+		Server.SocketServer.UnInit();
+		SocketController.Reset();
+		GameVO.IP = ip;
+		GameVO.Port = port;
+		TestDatabase.Close(db);
+		updated.SetValue(null, wasUpdated);
+		OpenFunc.ClearData();
+		UICache.ClearCache();
+		DataPort.Reset();
+		EngineHost.RealTime = false;
+		EngineHost.Reset();
+	}
+
+	/// <summary>A server reply through the program's own handling of every reply (data the panel finds loaded).</summary>
+	public static void Before(string json)
+	{
+		Assert.True(TestDatabase.Before(json).success);
+	}
+
+	/// <summary>Opens the view by name as the town's button does; the view, shown.</summary>
+	public UIView Open(string view, object data = null)
+	{
+		MainController.OpenUI(view, null, data);
+		EngineHost.RunFrames(1);
+		UIView shown = UIViewManager.FindPanel(view);
+		Assert.True(shown != null && shown.IsShow, view + " is not shown");
+		return shown;
+	}
+
+	/// <summary>The panel's component of the view.</summary>
+	public static T Panel<T>(string view) where T : Component
+	{
+		return UIViewManager.FindPanel(view).GetComponentInChildren<T>(true);
+	}
+
+	/// <summary>The params of the next call of this api the client sends (others before it are passed over).</summary>
+	public JsonData Sent(string api)
+	{
+		while (true)
+		{
+			Assert.True(EngineHost.RunUntil(() => link.DataAvailable, 10f), api + " not sent");
+			byte[] head = Read(8);
+			JsonData frame = JsonMapper.ToObject(Encoding.UTF8.GetString(Read((head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7])));
+			JsonData p = JsonMapper.ToObject(Unwrap((string)frame["P"]));
+			if (Unwrap((string)frame["A"]) != api)
+				continue;
+			sig = p.ContainsKey("sig") ? (string)p["sig"] : null;
+			return p;
+		}
+	}
+
+	/// <summary>The reply to the call Sent read last, as the socket's decoder hands it on; the frame after it ran.</summary>
+	public void Reply(string json)
+	{
+		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"" + sig + "\",\"1\":" + json + "}"));
+		EngineHost.RunFrames(2);
+	}
+
+	byte[] Read(int n)
+	{
+		byte[] buf = new byte[n];
+		for (int got = 0; got < n;)
+		{
+			int r = link.Read(buf, got, n - got);
+			Assert.True(r > 0, "link closed");
+			got += r;
+		}
+		return buf;
+	}
+
+	/// <summary>The text inside MsgCoder.encrypt's coding: Base64 of 32 hex digits of the key and the Base64 of the text.</summary>
+	static string Unwrap(string coded)
+	{
+		string outer = Encoding.UTF8.GetString(Convert.FromBase64String(coded));
+		return Encoding.UTF8.GetString(Convert.FromBase64String(outer.Substring(32)));
+	}
+}

@@ -1,11 +1,12 @@
 // The panel prefabs that the jobs open by name (MainController.OpenUI -> UIViewSwitcher -> UIViewLoader ->
-// UICache.GetPrefab), each in its plainest working form, registered under the UI bundle's folder
-// (UIViewName.BUNDLE_DIR, "town/ui/<view>"), where UICache finds them. The start registers them; the tests
-// compile this file and register the same prefabs.
+// UICache.GetPrefab), each in its plainest working form, and the shared cells the panels take from the same
+// bundle (CommonCell ...): the assets of the UI bundle (UIViewName.BUNDLE_DIR, "town/ui"). The start registers
+// the bundle; the tests compile this file and register the same one.
 //
 // The table: one row a view, all built by Build. A row is
 //   new View("ViewName", "PanelComponent", ...)   a GameObject named as the view, with its UIView and these
 //                                                 components (type names as Kit.Type finds them)
+//   new View("CellName", "CellComponent") { Shared = true }   a shared cell of the bundle: no UIView
 // with, where the panel needs them:
 //   Before = { "Type.method" }      hooks that the UIView calls before it shows the view
 //                                   (stateTransform[Show/ToggleIn].callBeforeEnterState, persistent listeners)
@@ -19,7 +20,7 @@
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
-// content. Rows of different jobs go in separate blocks; add a block for a new job.
+// content; parts hold parts of their own down to a few levels. Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +36,7 @@ static class Panels
 	{
 		public readonly string Name;
 		public readonly string[] Components;
+		public bool Shared { get; set; }
 		public List<string> Before { get; } = new List<string>();
 		public List<string> After { get; } = new List<string>();
 		public Dictionary<string, string[]> Cells { get; } = new Dictionary<string, string[]>();
@@ -50,6 +52,34 @@ static class Panels
 
 	public static readonly List<View> Table = new List<View>
 	{
+		// the shared cells that the panels take from the bundle
+		new View("CommonCell", "CommonCell") { Shared = true },
+		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
+
+		// job 14: tower
+		new View("TowerPanel", "TowerPanel")
+		{
+			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
+			Fields = { ["layerView.layerCells"] = 5 },
+		},
+
+		// job 18: world boss (its ranking and the player's own row)
+		new View("WorldBoss", "WorldBossController")
+		{
+			Before = { "WorldBossController.BeforeShowEnter" },
+			Cells = { ["prefabCell"] = new[] { "WorldBossCell" } },
+			Parts = { ["worldBossCell"] = new[] { "WorldBossCell" } },
+			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
+		},
+
+		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
+		new View("Ladder", "LadderController")
+		{
+			Cells = { ["challengePlayer"] = new[] { "LadderPlayerChallenge" }, ["formationPosAdd.prefabCell"] = new[] { "FormationPosAddCell" } },
+			Parts = { ["formationPosAdd"] = new[] { "FormationPosAdd" } },
+			Fields = { ["buttonGroup"] = 2 },
+		},
+
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
 
@@ -63,24 +93,28 @@ static class Panels
 	};
 
 	const int Blanks = 10;
+	// how deep parts hold parts of their own; below that, references stay empty (their arrays, lists and strings are set)
+	const int Depth = 4;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 	static readonly Assembly game = typeof(ServerConfig).Assembly;
 
-	/// <summary>Registers every view of the table under the UI bundle's folder.</summary>
+	/// <summary>Registers the UI bundle with every row of the table.</summary>
 	public static void Register()
 	{
+		var assets = new Dictionary<string, UnityEngine.Object>();
 		foreach (View v in Table)
 		{
 			GameObject prefab = Build(v);
-			if (prefab != null) EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/" + v.Name, prefab);
+			if (prefab != null) assets[v.Name] = prefab;
 		}
+		EngineHost.RegisterAssetBundle(UIViewName.BUNDLE_DIR, assets);
 	}
 
 	public static GameObject Build(View v)
 	{
 		var go = Kit.Prefab(v.Name);
 		go.AddComponent<RectTransform>();
-		go.AddComponent<UIView>();
+		if (!v.Shared) go.AddComponent<UIView>();
 		// the objects by their path of fields from the view ("" the view itself, "field.inner" inside a part or cell)
 		var holders = new Dictionary<string, GameObject> { [string.Empty] = go };
 		if (!Add(go, v.Components)) return null;
@@ -128,8 +162,14 @@ static class Panels
 		{
 			FieldInfo f = Field(c.GetType(), field);
 			if (f == null) continue;
-			if (value is int n && f.FieldType.IsArray && !f.FieldType.GetElementType().IsPrimitive)
-				value = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, f.FieldType.GetElementType())).ToArray();
+			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+			if (value is int n && element != null && !element.IsPrimitive)
+			{
+				var parts = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, element)).ToArray();
+				var list = (IList)Activator.CreateInstance(f.FieldType.IsArray ? typeof(List<>).MakeGenericType(element) : f.FieldType);
+				foreach (object part in parts) list.Add(part);
+				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
+			}
 			Kit.Set(c, field, value);
 			return;
 		}
@@ -170,7 +210,7 @@ static class Panels
 			return child.transform;
 		}
 		var c = child.GetComponent(type) ?? child.AddComponent(type);
-		if (depth < 3) Fill(c, depth);
+		Fill(c, depth);
 		return c;
 	}
 
@@ -191,7 +231,7 @@ static class Panels
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
 				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters))
+				else if (depth < Depth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)))
 					f.SetValue(c, Part(c.gameObject, f.Name, ft, depth + 1));
 			}
 	}

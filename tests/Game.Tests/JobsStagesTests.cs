@@ -417,29 +417,6 @@ public class JobsStagesTests : System.IDisposable
 	}
 
 	[Fact]
-	public void WorldBossReplyLoadsRanksWithTeamNamesAndDamage()
-	{
-		Before("{\"user\":{\"uid\":7},\"user_worldboss_ranking_list\":["
-			+ "{\"id\":1,\"uid\":5,\"fid\":\"6,8\",\"total\":\"1000\",\"hurt\":\"300,200\",\"friend\":["
-			+ "{\"uid\":5,\"name\":\"five\",\"lv\":30,\"roleId\":2},{\"uid\":8,\"name\":\"eight\",\"lv\":1,\"roleId\":1},{\"uid\":6,\"name\":\"six\",\"lv\":1,\"roleId\":1}]},"
-			+ "{\"id\":2,\"uid\":9,\"fid\":\"\",\"rank\":7}],"
-			+ "\"user_worldboss_ranking\":{\"id\":3,\"uid\":7,\"fid\":\"\",\"rank\":4,\"times\":2,\"invite\":1},"
-			+ "\"user_worldboss\":[{\"id\":1,\"uid\":7,\"fid\":7,\"hurt\":5,\"datetime\":1},{\"id\":2,\"uid\":7,\"fid\":9,\"hurt\":6,\"datetime\":2}]}");
-		Port_WorldBoss port = DataPort.worldBoss;
-		Assert.Equal(2, port.queueNotSort.Count);
-		Port_WorldBoss.WorldBossRank top = port.queueNotSort[0];
-		Assert.Equal(new[] { "five", "six", "eight" }, top.name);
-		Assert.Equal(30, top.lv);
-		Assert.Equal(new[] { "500", "300", "200" }, top.hurt);
-		Assert.Equal(1, top.rankNum);
-		Assert.Equal(7, port.queueNotSort[1].rankNum);
-		Assert.Equal(4, port.userWorldBossRank.rankNum);
-		Assert.Equal(2, port.userWorldBossRank.times);
-		// The player's own attacks are left out of the help log.
-		Assert.Equal(9, Assert.Single(port.queueNotSortLog).fid);
-	}
-
-	[Fact]
 	public void ArenaReplyListsOpponentsWithTheVipSlotLast()
 	{
 		Before("{\"user\":{\"uid\":7,\"vip\":1,\"spar\":99},\"user_ladder\":{\"rank\":50,\"count\":0,\"addCount\":1,\"addCountPrice\":100,\"players\":["

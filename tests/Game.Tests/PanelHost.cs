@@ -24,6 +24,7 @@ public sealed class PanelHost : IDisposable
 	static readonly System.Reflection.PropertyInfo updated = typeof(AssetBundles.AssetBundleUpdate).GetProperty("IsInitialize");
 	readonly object wasUpdated = updated.GetValue(null);
 	string sig;
+	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData();
 
 	/// <param name="rows">Rows of the database (TestDatabase.Row) beside base.sql.</param>
 	public PanelHost(params object[][] rows)
@@ -33,7 +34,10 @@ public sealed class PanelHost : IDisposable
 		Server.SocketServer.UnInit();
 		db = TestDatabase.Open(rows);
 		updated.SetValue(null, true);
+		// The UI bundle, loaded as the download leaves it (LoadManager holds it for GetBundleAsset).
 		Panels.Register();
+		AssetBundles.AssetBundleManager.LoadedAssetBundles[UIViewName.BUNDLE_DIR] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(UIViewName.BUNDLE_DIR));
+		LoadManager.GetBundleAsset(UIViewName.BUNDLE_DIR, string.Empty, o => { });
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
 		// the busy overlay of calls, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
@@ -52,6 +56,7 @@ public sealed class PanelHost : IDisposable
 		front.tag = "CanvasFront";
 		new GameObject("UIController").AddComponent<UIController>().canvasFront = front.GetComponent<Canvas>();
 
+		I2.Loc.LocalizationManager.AddSource(texts);
 		EngineHost.RealTime = true;
 		zone.Start();
 		GameVO.IP = "127.0.0.1";
@@ -72,7 +77,9 @@ public sealed class PanelHost : IDisposable
 		SocketController.Reset();
 		GameVO.IP = ip;
 		GameVO.Port = port;
+		I2.Loc.LocalizationManager.Sources.Remove(texts);
 		TestDatabase.Close(db);
+		LoadManager.UnloadAssetBundle(UIViewName.BUNDLE_DIR, true);
 		updated.SetValue(null, wasUpdated);
 		OpenFunc.ClearData();
 		UICache.ClearCache();
@@ -85,6 +92,12 @@ public sealed class PanelHost : IDisposable
 	public static void Before(string json)
 	{
 		Assert.True(TestDatabase.Before(json).success);
+	}
+
+	/// <summary>Texts of the language source (I2 terms) that the panel formats: term and text in pairs.</summary>
+	public void Texts(params string[] termAndText)
+	{
+		for (int i = 0; i < termAndText.Length; i += 2) texts.SetTerm("zh-CN", termAndText[i], termAndText[i + 1]);
 	}
 
 	/// <summary>Opens the view by name as the town's button does; the view, shown.</summary>

@@ -14,6 +14,8 @@
 //   Cells = { ["field"] = new[] { "CellType", ... } }   a cell prefab holding these components (its own fields
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components
+//   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
+//                                   hides) instead of the panel's; the other part comes first in Parts
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array of parts makes that many children
 // A key "part.field" (or "cell.field", deeper alike) names a field of a part's or a cell's components instead.
@@ -41,6 +43,7 @@ static class Panels
 		public List<string> After { get; } = new List<string>();
 		public Dictionary<string, string[]> Cells { get; } = new Dictionary<string, string[]>();
 		public Dictionary<string, string[]> Parts { get; } = new Dictionary<string, string[]>();
+		public Dictionary<string, string> Under { get; } = new Dictionary<string, string>();
 		public Dictionary<string, object> Fields { get; } = new Dictionary<string, object>();
 
 		public View(string name, params string[] components)
@@ -90,6 +93,31 @@ static class Panels
 			Cells = { ["prefScience"] = new[] { "GuildScienceListController" }, ["prefScience.prefabCell"] = new[] { "GuildScienceCell" },
 				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
 		},
+
+		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
+		// currencies over it) into the point store's container
+		new View("Exchange", "Exchange")
+		{
+			Parts = { ["commonShop"] = new string[0], ["commonCell"] = new[] { "EItemCell" } },
+			Under = { ["commonCell"] = "commonShop" },
+		},
+		new View("ExchangeItem", "ExchangeItem")
+		{
+			Cells = { ["prefabCell"] = new[] { "ExchangeItemCell" }, ["exchangeItemTitle.prefabCell"] = new[] { "ExchangeItemTitleCell" } },
+			Parts = { ["exchangeItemTitle"] = new[] { "ExchangeItemTitle" } },
+		},
+
+		// the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
+		// to visit (a name to click) and the visitors under the farm's title
+		new View("Farm", "Farm")
+		{
+			Parts = { ["farmPlant"] = new[] { "FarmPlant" }, ["farmPlant.warehouseAndSeeds"] = new[] { "WarehouseAndSeeds" },
+				["farmPlant.farmSeedsShop"] = new[] { "FarmSeedsShop" }, ["farmPlant.gotoFrends"] = new[] { "GotoFriends" },
+				["farmPlant.farmTitle"] = new[] { "FarmTitle" } },
+			Cells = { ["farmPlant.warehouseAndSeeds.prefabCell"] = new[] { "CommonCell" }, ["farmPlant.farmSeedsShop.prefabCell"] = new[] { "CommonCell" },
+				["farmPlant.gotoFrends.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" },
+				["farmPlant.farmTitle.prefabCell"] = new[] { "UnityEngine.UI.Text" } },
+		},
 	};
 
 	const int Blanks = 10;
@@ -121,7 +149,7 @@ static class Panels
 		foreach (var entry in v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')))
 		{
 			string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
-			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[parent], field) : Cell(field);
+			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[v.Under.TryGetValue(path, out string under) ? under : parent], field) : Cell(field);
 			Add(holder, entry.Item1.Value);
 			holders[path] = holder;
 			Place(holders[parent], field, holder);

@@ -30,8 +30,10 @@ static class Assets
 			("changeWorkingName", true), ("overwriteIfExists", true));
 		Res("DB/DBManager", db);
 
+		// God: the persistent root, with the server clock's timer (TimerGlobal: the heartbeat)
 		var god = Kit.Prefab("God");
 		Kit.Add(god, "Singleton");
+		Kit.Add(god, "TimerGlobal");
 		Res("God", god);
 
 		var loader = Kit.Prefab("LoaderUI");
@@ -180,6 +182,8 @@ static class Assets
 
 		// town/person: the role models (PersonModel with its Animator and body parts) by their urlSwf; audio/role: their sounds
 		Bundle("town/person", BasePets().Select(id => (id, (UnityEngine.Object)Person(id))).ToArray());
+		// town/ui and town/personwalk: Town.cs
+		Town.Bundles(BasePets());
 		Bundle("audio/role");
 		// audionolang/ui: the battle music (FightSoundManager: "Bgm" and the stage's part), each an AudioSource
 		Bundle("audionolang/ui", Json("audionolang/ui").EnumerateArray().Select(e => (e.GetString(), (UnityEngine.Object)Sound(e.GetString()))).ToArray());

@@ -15,9 +15,9 @@ static class Scenes
 			Kit.Add(open, "SceneOpenController", ("uiSliderController", Kit.Add(Kit.Obj("Slider", open), "UISliderController")), ("audioClips", new AudioClip[0]));
 		});
 		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
-		EngineHost.RegisterScene("Main", 3, TownUI);
-		// the towns (scene_<town>) and the battle scenes of the fight/scene bundle hold the places the game walks and fights in
-		for (int town = 1; town <= 10; town++) EngineHost.RegisterScene("scene_" + town, 3 + town, () => Kit.Obj("Camera").AddComponent<Camera>());
+		// the towns (scene_<town>) and the town's UI scene "Main": Town.cs
+		Town.Register();
+		// the battle scenes of the fight/scene bundle hold the places the game fights in
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
 			EngineHost.RegisterScene(fight, -1, () =>
 			{
@@ -100,15 +100,6 @@ static class Scenes
 			("spCareer", sprites), ("spProps", sprites), ("spCareerBg", sprites),
 			("animatorUI", Enumerable.Range(0, 2).Select(i => Kit.Obj("AnimatorUI" + i, view).AddComponent<Animator>()).ToArray()),
 			("objButtons", Enumerable.Range(0, 3).Select(i => Kit.Obj("Button" + i, view)).ToArray()));
-	}
-
-	/// <summary>The town's UI scene: MainController with its containers.</summary>
-	static void TownUI()
-	{
-		var canvas = Kit.Obj("Canvas");
-		canvas.AddComponent<RectTransform>();
-		canvas.AddComponent<Canvas>();
-		Kit.Add(Kit.Obj("Main", canvas), "MainController", ("tabBtns", new Button[0]), ("iconArr", new Sprite[0]));
 	}
 
 	/// <summary>The views of a scene are known by name to UIViewManager.</summary>

@@ -1,5 +1,6 @@
-// What the start watches for while the loop runs: the town (MainController started), the first battle
+// What the start watches for while the loop runs: the town (its steps in Town.cs), the first battle
 // (Battle.InGameManager's state manager stepped on to its START state), or the connection error the game itself shows.
+// An exception out of the game's code once the town begins to load ends the run.
 using System;
 using UnityEngine;
 
@@ -7,19 +8,25 @@ static class Watch
 {
 	public static bool Done, Goal;
 	public static string Reached, Last, Battle;
-	static int townFrames, battleFrames;
+	static int battleFrames;
 
-	public static void OnLog(string message, string stack, LogType type) { if (!string.IsNullOrEmpty(message)) Last = message.Split('\n')[0]; }
+	public static void OnLog(string message, string stack, LogType type)
+	{
+		if (!string.IsNullOrEmpty(message)) Last = message.Split('\n')[0];
+		if (type == LogType.Exception && Town.Entered && !Done)
+			End("an exception in the town: " + Last + " " + Array.Find(stack.Split('\n'), l => l.TrimStart().StartsWith("at "))?.Trim(), false);
+	}
 
 	public static void Check()
 	{
-		townFrames = Kit.Live("MainController") != null ? townFrames + 1 : 0;
+		for (string step; !Done && (step = Town.Next()) != null;) Console.WriteLine("[start] " + step);
 		// the battle counts once its state manager, from State_InGame_Initialize on, has reached State_InGame_Start
 		var battle = Kit.Live("Battle.InGameManager");
 		var state = battle == null ? null : Kit.Get(Kit.Get(battle, "m_StateManager"), "<CurrentState>k__BackingField");
 		if (state != null && state.GetType().Name != Battle) Console.WriteLine("[start] battle state " + (Battle = state.GetType().Name));
 		battleFrames = Battle == "State_InGame_Start" ? battleFrames + 1 : 0;
-		if (townFrames > 1) End("the town: MainController.Start ran", true);
+		if (Done) return;
+		if (Town.Reached) End("the town: " + Town.Steps, true);
 		else if (battleFrames > 1) End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle, true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);

@@ -130,8 +130,9 @@ INSERT INTO "base_ai" ("id", "key") VALUES (1, 'Common');
 -- ValidationTool.IsOpen reads this switch on every check; "1" keeps the data checks on.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('vType', '1');
 -- ChooseRoleController lists the choosable roles (BaseIDSet.MAIN_ROLE) with their model and text; PetPort keeps isshow rows.
-INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai") VALUES (1001, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1);
-INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai") VALUES (3000, 3, 'Mage', 'A mage.', '3000', 1, 1);
+-- property_up lists the stats that the data check (Base_pet.SelfCheck, every 15 s in the town) compares: none.
+INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai", "property_up") VALUES (1001, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1, '{}');
+INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai", "property_up") VALUES (3000, 3, 'Mage', 'A mage.', '3000', 1, 1, '{}');
 -- Copy 1011, the first battle (ChooseRoleController, Cover for teachID <= 2): its star mission, its fight.
 INSERT INTO "base_copy_mission" ("id", "info") VALUES (1, 'Win the battle');
 -- FightStartCommon's default star missions "1#16#4:90".
@@ -141,3 +142,7 @@ INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "figh
 INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
 -- The enemy of copy 1011's wave.
 INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "urlSwf") VALUES (101, 'Slime', 1, 1, 100, 10, 0, 0, '101');
+-- The town: the VIP levels (VipPort reads the row of the player's level for the town's red dots).
+INSERT INTO "base_vip" ("id", "lv") VALUES (1, 0);
+INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
+INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);

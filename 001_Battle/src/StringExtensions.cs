@@ -11,10 +11,14 @@ public static class StringExtensions
 	/// <summary>
 	/// Splits str on separator (',' when not given). isDelon drops items that are empty (after trimming when pure is
 	/// set), so a trailing separator adds no item; pure cuts white space around each item.
-	/// A null str throws, as callers expect.
+	/// A null str is a list never given: no items (User.HandlerRed splits the player's red dots before any were set).
 	/// </summary>
 	public static string[] ToArray(this string str, char separator = ',', bool isDelon = false, bool pure = false)
 	{
+		if (str == null)
+		{
+			return new string[0];
+		}
 		string[] parts = str.Split(separator);
 		List<string> list = new List<string>(parts.Length);
 		for (int i = 0; i < parts.Length; i++)

@@ -13,8 +13,7 @@ public class User_actionGet
 
     public User_actionGet(string actGet, int actGetTime)
     {
-        // Throws if actGet is null, which is the case when User has received actGetTime but never
-        // actGet.
+        // A null actGet (User has received actGetTime but never actGet) gives no status.
         status = actGet.ToArray(',',true,true);
         lastTime = actGetTime;
     }

@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public class Zone
+	public partial class Zone
 	{
 		readonly Settings settings;
 		readonly Store store;
@@ -90,7 +90,7 @@ namespace GameServer
 				case "Copy.endFight":
 					return EndFight(pl, World.Str(p, "cid"), World.Str(p, "FT"), World.Str(p, "win") == "1", World.Str(p, "star"));
 			}
-			return Err("unknown command " + api);
+			return TownCommand(pl, api, p) ?? Err("unknown command " + api);
 		}
 
 		string CreateRole(Player pl, string roleId, string name)
@@ -120,7 +120,7 @@ namespace GameServer
 			{
 				copies.Add(CopyJson(pl, c));
 			}
-			return new JsonObject
+			JsonObject state = new JsonObject
 			{
 				["user"] = new JsonObject
 				{
@@ -132,6 +132,8 @@ namespace GameServer
 				["user_copy"] = copies,
 				["timezone"] = (int)TimeZoneInfo.Local.BaseUtcOffset.TotalHours
 			};
+			AddTownState(pl, state);
+			return state;
 		}
 
 		/// <summary>A stage record as User_copy.setData reads it; the chapter is the stage id's tens and hundreds (1011: 1).</summary>

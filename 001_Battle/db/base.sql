@@ -142,7 +142,9 @@ INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "figh
 INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
 -- The enemy of copy 1011's wave.
 INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "urlSwf") VALUES (101, 'Slime', 1, 1, 100, 10, 0, 0, '101');
--- The town: the VIP levels (VipPort reads the row of the player's level for the town's red dots).
-INSERT INTO "base_vip" ("id", "lv") VALUES (1, 0);
+-- The town's red dots as it loads (Port_RedMessage.UpdateAll): the VIP level 0 (VipPort), the liveness chest of the day
+-- (Port_missionDaily.HasGetBox; the zone stand-in's settings count it as town.livelyBoxes), the monster book's sweeps
+-- from level 1 (Port_monsterCard).
+INSERT INTO "base_vip" ("id", "lv") VALUES (100, 0);
 INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
 INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);

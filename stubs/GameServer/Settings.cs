@@ -29,9 +29,8 @@ namespace GameServer
 		public List<ZoneInfo> Zones = new List<ZoneInfo>();
 		/// <summary>The starting values of a new role (lv, teachID, town, action, gold, spar, vip, firstCopy, copyNum).</summary>
 		public JsonObject NewPlayer;
-		/// <summary>The game's settings the town reads (baseInit) and the notices it shows (NoticeActList).</summary>
-		public JsonObject BaseInit;
-		public JsonArray Notices;
+		/// <summary>What the town reads as it loads: the game's settings (baseInit), the notices (NoticeActList) and the
+		/// event stages' challenges a day by chapter (copyActivityNum).</summary>
 		public JsonObject Town;
 
 		public static Settings Load(string path, string dataDir)
@@ -56,8 +55,6 @@ namespace GameServer
 				s.Zones.Add(new ZoneInfo { id = (string)z["id"], name = (string)z["name"], ip = (string)z["ip"], port = (int)z["port"] });
 			}
 			s.NewPlayer = server["newPlayer"].AsObject();
-			s.BaseInit = server["baseInit"].AsObject();
-			s.Notices = server["notices"].AsArray();
 			s.Town = server["town"].AsObject();
 			return s;
 		}

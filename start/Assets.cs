@@ -52,6 +52,14 @@ static class Assets
 		Kit.Add(bg, "LoadingBgController", ("Progress", bg), ("loadingObj", new Sprite[0]));
 		Res("Load/Prefabs/LoadingBg", bg);
 
+		// the download screens of a known player whose bundles changed (UpdateTestingUI.CreateTesting*UI)
+		foreach (string screen in new[] { "UpdateTestingStreamingAssetUI", "UpdateTestingNetAssetUI" })
+		{
+			var ui = Kit.Prefab(screen);
+			ui.AddComponent<RectTransform>();
+			Kit.Add(ui, "AssetBundles.UpdateTestingUI", ("imgUrl", new string[0]));
+			Res("Load/Prefabs/" + screen, ui);
+		}
 		Res("prefab/CoverWall", Kit.Prefab("CoverWall"));
 		if (Kit.Type("GlobalData") is System.Type globalData) Res("Data/GlobalData", ScriptableObject.CreateInstance(globalData));
 

@@ -32,6 +32,8 @@ static class Player
 	{
 		if (c == null || (once && !done.Add(method))) return;
 		Console.WriteLine("[player] " + what);
-		c.GetType().GetMethod(method, Type.EmptyTypes).Invoke(c, null);
+		// an exception out of the tapped handler is logged, as the engine does for a click
+		try { c.GetType().GetMethod(method, Type.EmptyTypes).Invoke(c, null); }
+		catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
 	}
 }

@@ -467,8 +467,9 @@ public class JobsShopsTests : IDisposable
 	[Fact]
 	public void VipRewardsAreClaimableUpToThePlayersLevel()
 	{
+		// Level 0 is the database's own row (base.sql), levels 1 to 3 the test's.
 		Database(
-			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 1, 0, 0),
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 100, 0, 0),
 			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 2, 1, 0),
 			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 3, 2, 1),
 			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 4, 3, 2),

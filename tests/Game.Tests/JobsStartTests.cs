@@ -515,49 +515,6 @@ public class JobsStartTests : IDisposable
 		Assert.True(OpenFunc.IsOpen(BtnFuncCellType.c充值));
 	}
 
-	// Job 6: a town scene of another town than the player's moves the player there (Main.GotoTown) and sets the
-	// town's NPC stage from the reply; the town's walk handlers take the server's pushes (SR): a town change asks
-	// for the current town again, and the treasure times are kept.
-	[Fact]
-	public void TownSceneMovesThePlayerAndTakesTheTownPushes()
-	{
-		NetworkStream link = Zone();
-		int curSence = ControllerMap.curSence;
-		string npcCopy = DORVILIO.Walk.LocalRoleCreater.npcCopy;
-		undo.Add(() =>
-		{
-			ControllerMap.curSence = curSence;
-			DORVILIO.Walk.LocalRoleCreater.npcCopy = npcCopy;
-		});
-		SocketController.getInstance().before(Reply("{\"user\":{\"lv\":5,\"town\":1}}"));
-
-		GameObject scene = new GameObject("ControllerScene");
-		scene.SetActive(false);
-		scene.AddComponent<ControllerScene>().curScene = "scene_2";
-		scene.SetActive(true);
-		Assert.Equal(2, ControllerMap.curSence);
-		JsonData go = ReadCall(link, "Main.GotoTown");
-		Assert.Equal("2", go["town"].ToString());
-		Send(link, (string)go["sig"], "{\"updateUser\":{\"town\":2}}");
-		Assert.True(EngineHost.RunUntil(() => DORVILIO.Walk.LocalRoleCreater.npcCopy == "200", 10f));
-		Assert.Equal(2, DataPort.user.data.town);
-
-		new DORVILIO.Walk.Net.WalkServerAPI().InitEventListener();
-		undo.Add(() =>
-		{
-			foreach (string sig in new[] { "SE", "SL", "SN", "SR" }) Server.SocketServer.RemoveAll(sig);
-		});
-		// The pushes are taken again once the player's own walk is sent (the scene left the old town's room).
-		DORVILIO.Walk.Net.WalkServerAPI.BroadcastMoveData(new DORVILIO.Walk.Net.WalkData { uid = "7", town = 2, name = "me" });
-		Send(link, "SR", "{\"d\":\"E@1234\"}");
-		Assert.True(EngineHost.RunUntil(() => DataPort.chest.chestET == 1234, 10f));
-		Send(link, "SR", "{\"d\":\"C@\"}");
-		JsonData again = ReadCall(link, "Main.GotoTown");
-		Assert.Equal("2", again["town"].ToString());
-		Send(link, (string)again["sig"], "{\"updateUser\":{\"town\":2}}");
-		Assert.True(EngineHost.RunUntil(() => Server.SocketServer.getCurrentAPI() == string.Empty, 10f));
-	}
-
 	// Job 7: buying stamina: the price and the stamina of the next buy come from base_cost_get by the buys made
 	// today, up to the VIP level's daily number (base_vip.buyPhyT); too little spar refuses the buy before any
 	// call; the reply's updateUser moves the count on to the next price, and at the cap the VIP screen is offered.

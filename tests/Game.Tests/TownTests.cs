@@ -1,0 +1,244 @@
+// Job 6 of the jobs map (shared/jobs.md section 4), the town: its scenes as the start registers them (start/Town.cs)
+// loaded on the engine's frames after the login reply, linked to a zone server of the test's own on the game's wire.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using AssetBundles;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class TownTests : IDisposable
+{
+	readonly List<Action> undo = new List<Action>();
+
+	public TownTests()
+	{
+		DataPort.Reset();
+		EngineHost.Reset();
+		Server.SocketServer.UnInit();
+	}
+
+	public void Dispose()
+	{
+		for (int i = undo.Count - 1; i >= 0; i--) undo[i]();
+		Server.SocketServer.UnInit();
+		DataPort.Reset();
+		EngineHost.RealTime = false;
+		EngineHost.Reset();
+	}
+
+	/// <summary>What the cover leaves for the town: the database, the version settings, the persistent root (Singleton
+	/// with the heartbeat's TimerGlobal), the busy overlay, the SDK, and the bundles of the download's list "0" loaded
+	/// by LoadManager as LogoScript loads them (the others come on demand).</summary>
+	void Cover()
+	{
+		// kept over scene loads as DB.DBManager.CreateDBManager keeps it
+		GameObject db = TestDatabase.Open();
+		UnityEngine.Object.DontDestroyOnLoad(db);
+		undo.Add(() => TestDatabase.Close(db));
+		GameObject version = new GameObject("VersionInit");
+		version.SetActive(false);
+		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		version.AddComponent<GameStartConfig>().GameVersion = "1.0.0";
+		version.SetActive(true);
+		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton), typeof(TimerGlobal)));
+		GameObject busy = EngineHost.CreatePrefab("Loader");
+		Kit.Add(busy, "Loader");
+		EngineHost.RegisterResource("Load/Loader", busy);
+		GameObject sdk = new GameObject("VelvaRaSDK");
+		sdk.AddComponent<com.pelsalio.starsdk.SDKConnector>();
+		sdk.AddComponent<VelvaRaSDK>();
+
+		var hashes = new Dictionary<string, Hash128>();
+		foreach (var b in System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/Android"))).AsObject())
+			hashes[b.Key] = Hash128.Parse((string)b.Value["hash"]);
+		AssetBundleManager.AssetBundleManifestObject = EngineHost.CreateManifest(hashes.ToDictionary(h => h.Key, h => new string[0]), hashes);
+		AssetBundleManager bundles = AssetBundleManager.CreateInstance();
+		foreach (string name in hashes.Keys)
+			bundles.SetAssetCaching(name);
+		FieldInfo sizes = typeof(AssetBundleUpdate).GetField("assetSizeDict", BindingFlags.NonPublic | BindingFlags.Static);
+		sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/assetbundleinfo"))));
+		AssetBundleUpdate.BundleRequestList = new BundleRequestListScriptableObject[0];
+		PropertyInfo initialized = typeof(AssetBundleUpdate).GetProperty("IsInitialize");
+		initialized.SetValue(null, true);
+		undo.Add(() =>
+		{
+			initialized.SetValue(null, false);
+			AssetBundleUpdate.BundleRequestList = null;
+			sizes.SetValue(null, null);
+			AssetBundleManager.ResetAssetBundleManagerInfo();
+			foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
+				((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		});
+		EngineHost.RegisterAssetBundle("audio/role", new Dictionary<string, UnityEngine.Object>());
+		Town.Bundles(new[] { "1001" });
+		bool loaded = false;
+		AppLoad.LoadAsset("town/ui", "0", () => loaded = true);
+		Assert.True(EngineHost.RunUntil(() => loaded, 10f));
+	}
+
+	/// <summary>A zone server of the test's own, linked by SocketController.connectGame: the test reads the client's
+	/// calls and answers them.</summary>
+	NetworkStream Zone()
+	{
+		EngineHost.RealTime = true;
+		TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
+		zone.Start();
+		undo.Add(zone.Stop);
+		int port = GameVO.Port;
+		string ip = GameVO.IP;
+		undo.Add(() =>
+		{
+			GameVO.Port = port;
+			GameVO.IP = ip;
+		});
+		GameVO.IP = "127.0.0.1";
+		GameVO.Port = ((IPEndPoint)zone.LocalEndpoint).Port;
+		bool connected = false;
+		SocketController.connectGame(d => connected = true);
+		Assert.True(EngineHost.RunUntil(() => connected && zone.Pending(), 10f));
+		System.Threading.Thread.Sleep(100);
+		TcpClient client = zone.AcceptTcpClient();
+		undo.Add(() =>
+		{
+			client.Close();
+			EngineHost.RunUntil(() => !SocketController.connected(), 10f);
+		});
+		return client.GetStream();
+	}
+
+	/// <summary>The next call of this api the client sends (others are passed over): its params.</summary>
+	static JsonData ReadCall(NetworkStream s, string api)
+	{
+		while (true)
+		{
+			Assert.True(EngineHost.RunUntil(() => s.DataAvailable, 10f), "no " + api + " sent");
+			byte[] head = Read(s, 8);
+			JsonData frame = JsonMapper.ToObject(System.Text.Encoding.UTF8.GetString(Read(s, (head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7])));
+			if (Unwrap((string)frame["A"]) == api) return JsonMapper.ToObject(Unwrap((string)frame["P"]));
+		}
+	}
+
+	static byte[] Read(NetworkStream s, int n)
+	{
+		byte[] buf = new byte[n];
+		for (int got = 0; got < n; got += s.Read(buf, got, n - got)) { }
+		return buf;
+	}
+
+	/// <summary>The text inside MsgCoder.encrypt's coding (the Base64 of 32 hex digits of the key and the Base64 of the
+	/// text); calls sent by api2 (the walk's W.*) are plain.</summary>
+	static string Unwrap(string coded)
+	{
+		try
+		{
+			string outer = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(coded));
+			return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(outer.Substring(32)));
+		}
+		catch (FormatException)
+		{
+			return coded;
+		}
+	}
+
+	static void Send(NetworkStream s, string sig, string json)
+	{
+		byte[] body = System.Text.Encoding.UTF8.GetBytes("{\"0\":8,\"SIG\":\"" + sig + "\",\"1\":" + json + "}");
+		byte[] frame = new byte[body.Length + 8];
+		frame[3] = 10;
+		for (int i = 0; i < 4; i++) frame[4 + i] = (byte)(body.Length >> (24 - 8 * i));
+		body.CopyTo(frame, 8);
+		s.Write(frame, 0, frame.Length);
+	}
+
+	static string Root(string file)
+	{
+		for (var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			if (System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, file)))
+				return System.IO.Path.Combine(dir.FullName, file);
+		throw new System.IO.FileNotFoundException(file);
+	}
+
+	// Job 6: after the login reply of a player in town 1 (as the zone stand-in sends it), the town's scenes load as
+	// the start registers them: MainController.Awake and Start run to their end (the item cells pooled, the notice
+	// panel opened by itself once after login, the data check's timer added), the player's role stands at the town's
+	// born place, the walk leaves the old room (W.L) and the heartbeat goes out on its timer. A town scene of another
+	// town moves the player there (Main.GotoTown) and sets its NPC stage from the reply; the walk's handlers take the
+	// server's pushes.
+	[Fact]
+	public void TownLoadsWithTheRoleTheFirstPanelAndTheHeartbeat()
+	{
+		Cover();
+		NetworkStream link = Zone();
+		int curSence = ControllerMap.curSence;
+		string npcCopy = DORVILIO.Walk.LocalRoleCreater.npcCopy;
+		undo.Add(() =>
+		{
+			ControllerMap.curSence = curSence;
+			DORVILIO.Walk.LocalRoleCreater.npcCopy = npcCopy;
+			Port_sign.isLand = true;
+		});
+		// The login reply: the player, its role, the game's settings with the stamina windows, the day's windows,
+		// liveness chests, event stage plays, monster book and VIP rewards, and the notices.
+		string actionPro = "{\\\"cost\\\":\\\"spar:20\\\",\\\"0\\\":{\\\"timeS\\\":43200,\\\"timeE\\\":50400,\\\"awards\\\":\\\"action:60\\\"}}";
+		string plays = string.Join(",", new[] { 1, 2, 3, 4 }.Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}"));
+		Assert.True(TestDatabase.Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":3,\"town\":1,\"actGet\":\"3\",\"reds\":\"\"}," +
+			"\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"baseInit\":{\"fb\":\"\",\"actionPro\":\"" + actionPro + "\"}," +
+			"\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3\",\"lastTime\":0},\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_copyActNum\":[" + plays + "]," +
+			"\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false}," +
+			"\"NoticeActList\":[{\"id\":1,\"pic\":\"notice1\",\"openlv\":1,\"func\":\"\"}],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}").success);
+
+		Town.Register();
+		SceneManager.LoadScene("scene_1");
+		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
+		DORVILIO.Walk.LocalRoleCreater creater = null;
+		Assert.True(EngineHost.RunUntil(() => (creater = DORVILIO.Walk.LocalRoleCreater.singleton) != null && creater.GetComponentInChildren<PersonModel>() != null, 10f));
+		Assert.NotNull(MainController.instance);
+		Assert.False(Port_sign.isLand);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<CommonCell>(true));
+		Assert.True(UIViewManager.FindPanel("NoticeAct").IsShow);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<midetec.ValidationTimer>());
+		Assert.Equal(1, ControllerMap.curSence);
+		Assert.Equal("100", DORVILIO.Walk.LocalRoleCreater.npcCopy);
+		PersonModel role = creater.GetComponentInChildren<PersonModel>();
+		Assert.Equal("1001", role.name.Replace("(Clone)", string.Empty));
+		Assert.Same(creater.transform, role.transform.parent);
+		Assert.Equal(creater.defaultPos.transform.position, role.transform.position);
+		Assert.Equal("1", ReadCall(link, "W.L")["1"].ToString());
+
+		// The heartbeat goes out when the server's time reaches a hundred.
+		TimerGlobal.SEVER_TIME = 1750000099;
+		Assert.Equal("1750000100", ReadCall(link, "Main.socket_hold_link")["RSize"].ToString());
+
+		// Town 2's scene: the player is moved there and its NPC stage follows the reply.
+		SceneManager.LoadScene("scene_2");
+		JsonData go = ReadCall(link, "Main.GotoTown");
+		Assert.Equal("2", go["town"].ToString());
+		Send(link, (string)go["sig"], "{\"updateUser\":{\"town\":2}}");
+		Assert.True(EngineHost.RunUntil(() => DORVILIO.Walk.LocalRoleCreater.npcCopy == "200", 10f));
+		Assert.Equal(2, ControllerMap.curSence);
+		Assert.Equal(2, DataPort.user.data.town);
+
+		// The town's walk handlers take the server's pushes (SR) again once the player's own walk is sent (the
+		// scene left the old town's room): the treasure times are kept, a town change asks for the current town.
+		new DORVILIO.Walk.Net.WalkServerAPI().InitEventListener();
+		undo.Add(() =>
+		{
+			foreach (string sig in new[] { "SE", "SL", "SN", "SR" }) Server.SocketServer.RemoveAll(sig);
+		});
+		DORVILIO.Walk.Net.WalkServerAPI.BroadcastMoveData(new DORVILIO.Walk.Net.WalkData { uid = "7", town = 2, name = "me" });
+		Send(link, "SR", "{\"d\":\"E@1234\"}");
+		Assert.True(EngineHost.RunUntil(() => DataPort.chest.chestET == 1234, 10f));
+		Send(link, "SR", "{\"d\":\"C@\"}");
+		JsonData again = ReadCall(link, "Main.GotoTown");
+		Assert.Equal("2", again["town"].ToString());
+		Send(link, (string)again["sig"], "{\"updateUser\":{\"town\":2}}");
+		Assert.True(EngineHost.RunUntil(() => Server.SocketServer.getCurrentAPI() == string.Empty, 10f));
+	}
+}

@@ -2,8 +2,9 @@
 // town and its room, and LocalRoleCreater, which places the player's walking role at its born place under the
 // town's camera), the town's UI scene "Main" (UIController with its canvases, MainController with its
 // containers and floor buttons) and the town's bundle assets: town/ui (the item cell CommonCell, the auto-walk
-// mark fx_Auto, and the notice panel NoticeAct, which the town opens by itself on its first load after login)
-// and town/personwalk (the walking role models by their urlSwf). Art is blank.
+// mark fx_Auto, the scrolling news line Note and the notice panel NoticeAct, which the town opens by itself on
+// its first load after login) and town/personwalk (the walking role models by their urlSwf). Art is blank.
+// What the town has come to as it loads is told step by step (Next), for the start's Watch.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -23,8 +24,8 @@ static class Town
 
 	/// <summary>The next step the town has come to, once each, in order: MainController.Awake and Start ran to
 	/// their end; the player's role stands in the town; the panel the town opens by itself on its first load is
-	/// shown and no call waits for its answer; the heartbeat went out on its timer. Null while
-	/// the town is on its way to the next one.</summary>
+	/// shown and no call waits for its answer; the heartbeat went out on its timer (every 100 s of server time).
+	/// Null while the town is on its way to the next one.</summary>
 	public static string Next()
 	{
 		if (!Entered || Reached) return null;
@@ -67,9 +68,8 @@ static class Town
 	}
 
 	/// <summary>The town's bundles: town/ui with the item cell (CommonCell on its image, number and level texts),
-	/// the auto-walk mark, the notice panel (its UIView and NoticeAct_Controller) and the scrolling news line
-	/// (Note); town/personwalk with the
-	/// walking role of each urlSwf of roles.</summary>
+	/// the auto-walk mark, the notice panel (its UIView and NoticeAct_Controller) and the scrolling news line (Note);
+	/// town/personwalk with the walking role of each urlSwf of roles.</summary>
 	public static void Bundles(string[] roles)
 	{
 		var cell = Kit.Prefab("CommonCell");

@@ -29,8 +29,10 @@ static class Town
 	public static string Next()
 	{
 		if (!Entered || Reached) return null;
-		// the last call sent (SocketServer.Call keeps its name until the next one)
-		heartbeat |= (string)typeof(Server.SocketServer).GetField("currentCallingAPI", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) == Heartbeat;
+		// the last call made (SocketServer.Call keeps its name until the next one), gone out once the link's
+		// queue of frames to send is empty
+		heartbeat |= (string)typeof(Server.SocketServer).GetField("currentCallingAPI", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) == Heartbeat
+			&& Server.Net.NetChannels.link.outMessages.size == 0;
 		string next = null;
 		switch (step)
 		{

@@ -30,8 +30,10 @@ static class Assets
 			("changeWorkingName", true), ("overwriteIfExists", true));
 		Res("DB/DBManager", db);
 
+		// God: the persistent root, with the server clock's timer (TimerGlobal: the heartbeat)
 		var god = Kit.Prefab("God");
 		Kit.Add(god, "Singleton");
+		Kit.Add(god, "TimerGlobal");
 		Res("God", god);
 
 		var loader = Kit.Prefab("LoaderUI");
@@ -50,6 +52,14 @@ static class Assets
 		Kit.Add(bg, "LoadingBgController", ("Progress", bg), ("loadingObj", new Sprite[0]));
 		Res("Load/Prefabs/LoadingBg", bg);
 
+		// the download screens of a known player whose bundles changed (UpdateTestingUI.CreateTesting*UI)
+		foreach (string screen in new[] { "UpdateTestingStreamingAssetUI", "UpdateTestingNetAssetUI" })
+		{
+			var ui = Kit.Prefab(screen);
+			ui.AddComponent<RectTransform>();
+			Kit.Add(ui, "AssetBundles.UpdateTestingUI", ("imgUrl", new string[0]));
+			Res("Load/Prefabs/" + screen, ui);
+		}
 		Res("prefab/CoverWall", Kit.Prefab("CoverWall"));
 		if (Kit.Type("GlobalData") is System.Type globalData) Res("Data/GlobalData", ScriptableObject.CreateInstance(globalData));
 
@@ -180,6 +190,8 @@ static class Assets
 
 		// town/person: the role models (PersonModel with its Animator and body parts) by their urlSwf; audio/role: their sounds
 		Bundle("town/person", BasePets().Select(id => (id, (UnityEngine.Object)Person(id))).ToArray());
+		// town/ui (the panel table, Panels.cs) and town/personwalk: Town.cs
+		Town.Bundles(BasePets());
 		Bundle("audio/role");
 		// audionolang/ui: the battle music (FightSoundManager: "Bgm" and the stage's part), each an AudioSource
 		Bundle("audionolang/ui", Json("audionolang/ui").EnumerateArray().Select(e => (e.GetString(), (UnityEngine.Object)Sound(e.GetString()))).ToArray());

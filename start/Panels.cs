@@ -58,6 +58,10 @@ static class Panels
 		// the shared cells that the panels take from the bundle
 		new View("CommonCell", "CommonCell") { Shared = true },
 		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
+		// the town's own: the auto-walk mark, the scrolling news line, the notice panel it opens by itself
+		new View("fx_Auto") { Shared = true },
+		new View("Note", "Note") { Shared = true },
+		new View("NoticeAct", "NoticeAct_Controller"),
 
 		// job 14: tower
 		new View("TowerPanel", "TowerPanel")

@@ -115,11 +115,7 @@ public class PanelShopsFarmTests : IDisposable
 			Kit.Add(scene, "FarmScene", ("lands", new[] { Kit.Obj("Land0", scene).transform, Kit.Obj("Land1", scene).transform }),
 				("plants", new[] { Kit.Obj("Plant0", scene), Kit.Obj("Plant1", scene) }));
 		});
-		EngineHost.RegisterScene("Main", 3, () =>
-		{
-			GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-			Kit.Add(Kit.Obj("Main", canvas), "MainController", ("tabBtns", new Button[0]), ("iconArr", new Sprite[0]));
-		});
+		Town.Register();
 
 		// The database is kept across scenes, as the program keeps it before its first scene.
 		DB.DBManager.CreateDBManager();

@@ -28,12 +28,17 @@ public class UIViewManager : MonoBehaviour
 		}
 	}
 
+	// The manager lives until the application quits; once it quits, no new one is made.
+	void OnApplicationQuit()
+	{
+		destroyed = true;
+	}
+
 	void OnDestroy()
 	{
 		if (_instance == this)
 		{
 			_instance = null;
-			destroyed = true;
 		}
 	}
 

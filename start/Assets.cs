@@ -75,8 +75,8 @@ static class Assets
 		return go;
 	}
 
-	/// <summary>A fight role as its prefab holds it: RoleBase on a 2D body with its box, its body and hurt
-	/// triggers and its animated body.</summary>
+	/// <summary>A fight role as its prefab holds it: RoleBase (MainRole, that takes the touch controls, for the
+	/// player's roles) on a 2D body with its box, its body and hurt triggers and its animated body.</summary>
 	static GameObject Role(string name)
 	{
 		var go = Kit.Prefab(name);
@@ -85,7 +85,7 @@ static class Assets
 		EngineHost.CreateChild(go, "BodyTrigger", typeof(BoxCollider2D));
 		EngineHost.CreateChild(go, "HurtTrigger", typeof(BoxCollider2D));
 		EngineHost.CreateChild(go, "Body", typeof(Animator)).GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = name };
-		Kit.Add(go, "RoleBase");
+		Kit.Add(go, BasePets().Any(pet => name.StartsWith(pet + "_")) ? "MainRole" : "RoleBase");
 		return go;
 	}
 
@@ -211,6 +211,7 @@ static class Assets
 			("time", Kit.Add(clock, "FightTime")), ("uiSkills", skills), ("_uiAoyi", Button(fightUI, "Aoyi", "UIAoyiButton", -1)),
 			("uiRide", Button(fightUI, "Ride", "UIRideButton", -2)), ("changePlayUI", changePlay),
 			("enemyTipLeft", Tip(fightUI, "EnemyTipLeft", true)), ("enemyTipRight", Tip(fightUI, "EnemyTipRight", false)));
+		Tutorial.FightUI(fightUI);
 		Kit.Add(igm, "Battle.InGameManager", ("assetBundleUpdate", Kit.Add(igmUpdate, "AssetBundles.AssetBundleUpdate")),
 			("fightEntrance", Kit.Add(entrance, "FightEntrance", ("fightUI", ui))));
 		// with the hurt numbers and the head bars of enemies and roles

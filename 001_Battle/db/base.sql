@@ -141,3 +141,6 @@ INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "figh
 INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
 -- The enemy of copy 1011's wave.
 INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "urlSwf") VALUES (101, 'Slime', 1, 1, 100, 10, 0, 0, '101');
+-- MainRole, the player's role in a fight, keeps its level and exp (PetPort.GetFormatPetExp): the row of the level cap (GameConfig.PET_LV_MAX) and of the next level.
+INSERT INTO "base_exp" ("id", "lv", "exp", "pexp") VALUES (2, 2, 100, 100);
+INSERT INTO "base_exp" ("id", "lv", "exp", "pexp") VALUES (90, 90, 100000, 100000);

@@ -527,6 +527,7 @@ public class FRBtnCommon : FRBtn
                 else
                 {
                     WeakTip.onClickBtnNext(null, "FightNextBtn");
+                    FightTeachManager.OnTarget(FightTeachType.EndClick);
 
                     // The panel closes before the result action runs.
                     frBase.Close();

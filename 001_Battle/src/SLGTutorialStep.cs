@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// One step of the tutorial (TeachStep/Teach_Step* build lists of them): the target to point at
 /// (by path or callback, or a fixed position set with setFollow), the mask and touch area, the
-/// message and its voice, the arrow, and the game states (currBefor) it belongs to. end marks the
-/// step that finishes its tutorial part.
+/// message and its voice, the arrow, and the game states (currBefor) it belongs to. end marks a
+/// step whose doing hides the guide until the game moves it on to the step after it.
 /// </summary>
 public class SLGTutorialStep
 {

@@ -2,15 +2,20 @@ using System;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Weak.Step;
 
 /// <summary>
 /// The weak guide: a chain of hints (WeakTip_Vo) that leads the player to a function. Each hint
 /// waits for one of its nextTypes, reported by the screens through onClickBtnNext / NextStep, or
 /// for its nextFunc to answer 1; then the next hint shows. The chain comes from a WeakTip_Step,
-/// set directly (setVOToStep) or from the player's weakID (setVO).
+/// set directly (setVOToStep) or from the player's weakID (setVO). A shown hint waits its delayShow,
+/// then finds its target (findContFunc, else the path findContTrans) and puts a copy of the finger
+/// on each target found (vectFinger from it); a tap on a target reports the hint's first nextType.
+/// Its mask (isMask) takes the touches that miss the targets; with clickNext a tap on it moves on.
 /// </summary>
-public class WeakTip : MonoBehaviour
+public class WeakTip : MonoBehaviour, ICanvasRaycastFilter
 {
 	public static WeakTip instances;
 
@@ -28,6 +33,15 @@ public class WeakTip : MonoBehaviour
 	/// <summary>Copies of the finger made for hints that point at several objects.</summary>
 	public List<GameObject> cloneFingers = new List<GameObject>();
 	private List<WeakTip_Vo> listSteps;
+	private float showTime;
+	/// <summary>The current hint has found its targets (or needs none).</summary>
+	private bool isFind;
+	private readonly List<KeyValuePair<Button, UnityAction>> targetTaps = new List<KeyValuePair<Button, UnityAction>>();
+	private GameObject mask;
+	private GameObject arrow;
+	private Text msgText;
+	private GameObject msgBtn;
+	private Text msgBtnText;
 
 	public List<WeakTip_Vo> GetListSteps
 	{
@@ -44,7 +58,7 @@ public class WeakTip : MonoBehaviour
 	{
 		if (instances == null)
 		{
-			GameObject go = new GameObject("WeakTip");
+			GameObject go = new GameObject(UIViewName.WEAKTIP, typeof(RectTransform));
 			DontDestroyOnLoad(go);
 			instances = go.AddComponent<WeakTip>();
 		}
@@ -218,8 +232,10 @@ public class WeakTip : MonoBehaviour
 		{
 			return;
 		}
+		removeCloneFinger();
 		msgTemp = string.Empty;
 		isArrowVisible = vo.isArrow;
+		showTime = Time.unscaledTime + vo.delayShow;
 		if (vo.showFunc != null)
 		{
 			vo.showFunc();
@@ -230,13 +246,160 @@ public class WeakTip : MonoBehaviour
 		}
 	}
 
+	void Awake()
+	{
+		RectTransform root = (RectTransform)transform;
+		root.sizeDelta = new Vector2(Screen.width, Screen.height);
+		gameObject.AddComponent<Canvas>().sortingOrder = 100;
+		gameObject.AddComponent<GraphicRaycaster>();
+		mask = Part("Mask", transform).gameObject;
+		RectTransform maskT = (RectTransform)mask.transform;
+		maskT.anchorMin = Vector2.zero;
+		maskT.anchorMax = Vector2.one;
+		maskT.sizeDelta = Vector2.zero;
+		mask.AddComponent<Image>();
+		mask.AddComponent<Button>().onClick.AddListener(OnClickMask);
+		arrow = Part("Arrow", transform).gameObject;
+		arrow.AddComponent<Image>().raycastTarget = false;
+		msgText = Part("Msg", transform).gameObject.AddComponent<Text>();
+		msgText.raycastTarget = false;
+		msgBtn = Part("msgBtn", Part("btnGirl", transform)).gameObject;
+		msgBtn.AddComponent<Image>();
+		msgBtn.AddComponent<Button>().onClick.AddListener(OnClickMsgBtn);
+		msgBtnText = Part("Label", msgBtn.transform).gameObject.AddComponent<Text>();
+		msgBtnText.raycastTarget = false;
+	}
+
+	static RectTransform Part(string name, Transform parent)
+	{
+		RectTransform t = new GameObject(name, typeof(RectTransform)).GetComponent<RectTransform>();
+		t.SetParent(parent, false);
+		return t;
+	}
+
 	void Update()
 	{
 		WeakTip_Vo vo = stepGet;
+		bool show = vo != null && !end && isVisible && Time.unscaledTime >= showTime;
+		if (show && !isFind)
+		{
+			FindTarget(vo);
+		}
+		mask.SetActive(show && (vo.isMask || vo.clickNext != 0));
+		if (show)
+		{
+			mask.GetComponent<Image>().color = new Color(0f, 0f, 0f, vo.isMask ? 0.6f : 0f);
+		}
+		arrow.SetActive(show && vo.isArrow && isArrowVisible);
+		if (arrow.activeSelf)
+		{
+			arrow.transform.localPosition = vo.E_Pos;
+			arrow.transform.localEulerAngles = vo.E_Rotation;
+			arrow.transform.localScale = vo.E_Scale;
+		}
+		string msg = show ? (msgTemp != string.Empty ? msgTemp : vo.msg) : string.Empty;
+		msgText.gameObject.SetActive(msg != string.Empty);
+		msgText.text = msg;
+		msgText.rectTransform.anchoredPosition = msgTemp != string.Empty ? msgTempPos : (vo != null ? vo.msgPos : Vector2.zero);
+		msgBtn.SetActive(show && vo.msgBtnLabel != string.Empty);
+		msgBtnText.text = vo != null ? vo.msgBtnLabel : string.Empty;
+		for (int i = 0; i < cloneFingers.Count; i++)
+		{
+			if (cloneFingers[i] != null)
+			{
+				cloneFingers[i].SetActive(show);
+			}
+		}
 		if (vo != null && isVisible && vo.updataFunc != null)
 		{
 			vo.updataFunc(this);
 		}
+	}
+
+	/// <summary>Looks for the hint's targets, each frame until they are there; a hint that names none needs none.</summary>
+	void FindTarget(WeakTip_Vo vo)
+	{
+		int at = CurrStep;
+		if (vo.findContFunc != null)
+		{
+			vo.findContFunc(target =>
+			{
+				if (target != null && CurrStep == at && stepGet == vo)
+				{
+					PointAt(target, vo);
+				}
+			});
+		}
+		else if (vo.findContTrans != string.Empty)
+		{
+			GameObject target = GameObject.Find(vo.findContTrans);
+			if (target != null)
+			{
+				PointAt(target, vo);
+			}
+		}
+		else
+		{
+			isFind = true;
+		}
+	}
+
+	/// <summary>A copy of the finger (and its circle) on the target; the target's tap reports the hint's first nextType.</summary>
+	void PointAt(GameObject target, WeakTip_Vo vo)
+	{
+		isFind = true;
+		RectTransform finger = Part("Finger", target.transform);
+		finger.localPosition = vo.vectFinger;
+		Part("Circle", finger).gameObject.SetActive(vo.isCricle);
+		Part("Hand", finger).gameObject.SetActive(vo.isFinger);
+		cloneFingers.Add(finger.gameObject);
+		Button button = target.GetComponent<Button>();
+		if (button != null)
+		{
+			int at = CurrStep;
+			UnityAction tap = () =>
+			{
+				if (CurrStep == at && stepGet == vo)
+				{
+					onClickBtnNext(target, vo.nextTypes.Count > 0 ? vo.nextTypes[0] : string.Empty);
+				}
+			};
+			button.onClick.AddListener(tap);
+			targetTaps.Add(new KeyValuePair<Button, UnityAction>(button, tap));
+		}
+	}
+
+	void OnClickMask()
+	{
+		WeakTip_Vo vo = stepGet;
+		if (vo != null && vo.clickNext != 0 && !end)
+		{
+			Next();
+		}
+	}
+
+	void OnClickMsgBtn()
+	{
+		WeakTip_Vo vo = stepGet;
+		if (vo != null && vo.msgBtnAct != null)
+		{
+			vo.msgBtnAct();
+		}
+		onClickBtnNext(msgBtn, "WeakTipMsgBtn");
+	}
+
+	/// <summary>The mask takes a touch unless it falls on a target of the hint.</summary>
+	public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+	{
+		for (int i = 0; i < cloneFingers.Count; i++)
+		{
+			if (cloneFingers[i] != null && cloneFingers[i].transform.parent is RectTransform target
+				&& RectTransformUtility.RectangleContainsScreenPoint(target, sp, eventCamera))
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 
 	public void setVisible(bool visible)
@@ -259,6 +422,7 @@ public class WeakTip : MonoBehaviour
 		}
 	}
 
+	/// <summary>Takes the fingers off the targets; the hint looks for its targets again.</summary>
 	public void removeCloneFinger()
 	{
 		for (int i = 0; i < cloneFingers.Count; i++)
@@ -269,6 +433,15 @@ public class WeakTip : MonoBehaviour
 			}
 		}
 		cloneFingers.Clear();
+		for (int i = 0; i < targetTaps.Count; i++)
+		{
+			if (targetTaps[i].Key != null)
+			{
+				targetTaps[i].Key.onClick.RemoveListener(targetTaps[i].Value);
+			}
+		}
+		targetTaps.Clear();
+		isFind = false;
 	}
 
 	/// <summary>A message shown with the current hint until the next one.</summary>

@@ -27,6 +27,10 @@ public class WeakTipManage
 	{
 		switch ((BtnFuncCellType)weakID)
 		{
+			case BtnFuncCellType.mis召唤第二章:
+				return new WeakTip_StepCallHero();
+			case BtnFuncCellType.mis装备符文:
+				return new WeakTip_StMisPetEquip();
 			case BtnFuncCellType.mis神灵升级:
 				return new WeakTip_StMisHeroGods();
 			case BtnFuncCellType.mis英雄升级:
@@ -48,6 +52,10 @@ public class WeakTipManage
 				return new WeakTip_StMisHeroGodsUp();
 			case BtnFuncCellType.mis神器:
 				return new WeakTip_StMisSuperEquip();
+			case BtnFuncCellType.mis神器2:
+			case BtnFuncCellType.mis神器3:
+			case BtnFuncCellType.mis神器4:
+				return new WeakTip_StMisSuperEquip234();
 			case BtnFuncCellType.mis挖矿:
 				return new WeakTip_StepDigMine();
 			case BtnFuncCellType.mis第一次强化装备:
@@ -56,6 +64,8 @@ public class WeakTipManage
 				return new WeakTip_Step7DayActiv();
 			case BtnFuncCellType.miss首充:
 				return new WeakTip_StepFirstCharge();
+			case BtnFuncCellType.mis拼图:
+				return new WeakTip_StepPicture();
 		}
 		return null;
 	}

@@ -1,5 +1,6 @@
-// Stand-in for EasyTouch (HedgehogTeam.EasyTouch): the touch events the game listens to. No touch device is attached,
-// so no gesture is ever raised; the instance keeps its settings.
+// Stand-in for EasyTouch (HedgehogTeam.EasyTouch): the touch events the game listens to. Each frame the scene's
+// EasyTouch turns the touches Input reports (set through EngineHost.SetTouches) into TouchStart (a touch begins),
+// TouchDown (it is held or moved) and TouchUp (it ends); the instance keeps its settings.
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
@@ -48,7 +49,18 @@ namespace HedgehogTeam.EasyTouch
 			get { if (inst == null) inst = FindObjectOfType<EasyTouch>(); return inst; }
 		}
 
-		// Fingers down now: none without a touch device.
-		public static int GetTouchCount() { return 0; }
+		// Fingers down now.
+		public static int GetTouchCount() { return Input.touchCount; }
+
+		void Update()
+		{
+			foreach (Touch t in Input.touches)
+			{
+				var g = new Gesture { fingerIndex = t.fingerId, position = t.position, deltaPosition = t.deltaPosition };
+				if (t.phase == TouchPhase.Began) On_TouchStart?.Invoke(g);
+				else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) On_TouchUp?.Invoke(g);
+				else On_TouchDown?.Invoke(g);
+			}
+		}
 	}
 }

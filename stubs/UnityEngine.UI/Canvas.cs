@@ -1,6 +1,6 @@
 // Stand-in for Unity UI: Canvas, CanvasGroup, CanvasRenderer, RectTransformUtility (namespace UnityEngine) and the
-// GraphicRaycaster. They keep what is set on them; nothing is drawn. Screen points map onto a rect's plane through
-// the camera, or 1:1 onto x/y when there is no camera (overlay canvas).
+// GraphicRaycaster, and ICanvasRaycastFilter. They keep what is set on them; nothing is drawn. Screen points map onto
+// a rect's plane through the camera, or 1:1 onto x/y when there is no camera (overlay canvas).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -31,6 +31,12 @@ namespace UnityEngine
 		public float GetAlpha() { return color.a; }
 		public void SetColor(Color color) { this.color = color; }
 		public Color GetColor() { return color; }
+	}
+
+	/// <summary>A component that decides for its graphic and the graphics under it whether a screen point hits them.</summary>
+	public interface ICanvasRaycastFilter
+	{
+		bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
 	}
 
 	public static class RectTransformUtility
@@ -77,8 +83,9 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(Canvas))]
 	public class GraphicRaycaster : UIBehaviour
 	{
-		/// <summary>Adds a hit for every active raycast-target Graphic under this canvas whose rect holds the pointer
-		/// and that no CanvasGroup makes see-through; later siblings lie on top (higher depth).</summary>
+		/// <summary>Adds a hit for every active raycast-target Graphic under this canvas whose rect holds the pointer,
+		/// that no CanvasGroup makes see-through and no ICanvasRaycastFilter on it or its parents turns away; later
+		/// siblings lie on top (higher depth), canvases of a higher sorting order above lower ones.</summary>
 		public virtual void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
 		{
 			var canvas = GetComponent<Canvas>();
@@ -88,9 +95,17 @@ namespace UnityEngine.UI
 			{
 				var g = graphics[i];
 				if (!g.raycastTarget || !g.isActiveAndEnabled || !BlocksRaycasts(g.transform)) continue;
-				if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam)) continue;
-				resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, depth = i, screenPosition = eventData.position });
+				if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam) || !Valid(g.transform, eventData.position, cam)) continue;
+				resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, depth = i, sortingOrder = canvas == null ? 0 : canvas.sortingOrder, screenPosition = eventData.position });
 			}
+		}
+
+		static bool Valid(Transform t, Vector2 position, Camera cam)
+		{
+			for (; t != null; t = t.parent)
+				foreach (var c in t.GetComponents<Component>())
+					if (c is ICanvasRaycastFilter f && (!(c is Behaviour b) || b.isActiveAndEnabled) && !f.IsRaycastLocationValid(position, cam)) return false;
+			return true;
 		}
 
 		static bool BlocksRaycasts(Transform t)

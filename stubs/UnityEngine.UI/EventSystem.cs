@@ -19,6 +19,7 @@ namespace UnityEngine.EventSystems
 	{
 		public GameObject gameObject;
 		public int depth;
+		public int sortingOrder;
 		public Vector2 screenPosition;
 	}
 
@@ -41,12 +42,12 @@ namespace UnityEngine.EventSystems
 			ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
 		}
 
-		/// <summary>Hits of every active GraphicRaycaster, the topmost first.</summary>
+		/// <summary>Hits of every active GraphicRaycaster, the topmost first (by canvas sorting order, then depth).</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();
 			foreach (var r in FindObjectsOfType<UnityEngine.UI.GraphicRaycaster>()) if (r.isActiveAndEnabled) r.Raycast(eventData, raycastResults);
-			raycastResults.Sort((a, b) => b.depth.CompareTo(a.depth));
+			raycastResults.Sort((a, b) => a.sortingOrder != b.sortingOrder ? b.sortingOrder.CompareTo(a.sortingOrder) : b.depth.CompareTo(a.depth));
 		}
 	}
 

@@ -148,15 +148,16 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			if (name == null) return null;
+			// a path names an object by its last parents; with a leading "/" the first name is a root
 			if (name.Contains("/"))
 			{
-				string path = name.TrimStart('/');
-				int i = path.IndexOf('/');
-				string head = i < 0 ? path : path.Substring(0, i);
-				foreach (var r in Live().Where(g => g.transform.parent == null && g.name == head))
+				string[] path = name.Trim('/').Split('/');
+				foreach (var g in Live().Where(g => g.name == path[path.Length - 1]))
 				{
-					var t = i < 0 ? r.transform : r.transform.Find(path.Substring(i + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					var t = g.transform;
+					int k = path.Length - 1;
+					for (; k > 0 && t.parent != null && t.parent.name == path[k - 1]; k--) t = t.parent;
+					if (k == 0 && (!name.StartsWith("/") || t.parent == null)) return g;
 				}
 				return null;
 			}

@@ -12,10 +12,14 @@ static class Tutorial
 {
 	static SLGTutorialStep seen, shown, done;
 	static int waited, finger = -1;
+	static float shownAt;
 	static Vector2 from, way = Vector2.right;
 
 	/// <summary>The first fight's teaching has begun and is not over.</summary>
 	public static bool Running => FightTeachManager.isTeach && (Teach.instance != null || FightTeachManager.I.curStep < 1);
+
+	/// <summary>The step that has stayed on the screen for 15 s though the player did it, or null.</summary>
+	public static string Waiting => shown != null && shown == seen && Time.unscaledTime - shownAt > 15f ? shown.name : null;
 
 	/// <summary>The fight UI prefab's first two skill buttons where the first fight's teaching points at them
 	/// (its touch areas), each a Button that calls FightUI's click of its slot; the UI takes raycasts.</summary>
@@ -43,9 +47,12 @@ static class Tutorial
 			return;
 		}
 		if (step != null && step != shown)
+		{
+			shownAt = Time.unscaledTime;
 			Console.WriteLine("[tutorial] step \"" + (shown = step).name + "\" shown" + (FightTeachManager.isTeach ? " (fight teaching at " + FightTeachManager.I.curStep + ")" : "")
 				+ ": mask " + step.mask + ", message " + step.message + ", touch area " + step.touchSize + " at " + (Vector2)teach.transform.Find("Rect").position
 				+ (step.showJianTou ? ", arrow turned " + step.jianTouRotation.z : ""));
+		}
 		if (finger >= 0)
 		{
 			Hold(step);

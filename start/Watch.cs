@@ -1,6 +1,6 @@
 // What the start watches for while the loop runs: the town (MainController started), the first battle
-// (Battle.InGameManager's state manager stepped on to its START state, and its teaching over), or the connection error
-// the game itself shows.
+// (Battle.InGameManager's state manager stepped on to its START state, and its teaching over or waiting at a step the
+// player did), or the connection error the game itself shows.
 using System;
 using UnityEngine;
 
@@ -21,7 +21,9 @@ static class Watch
 		if (state != null && state.GetType().Name != Battle) Console.WriteLine("[start] battle state " + (Battle = state.GetType().Name));
 		battleFrames = Battle == "State_InGame_Start" ? battleFrames + 1 : 0;
 		if (townFrames > 1) End("the town: MainController.Start ran", true);
-		else if (battleFrames > 1 && !Tutorial.Running) End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle, true);
+		else if (battleFrames > 1 && (!Tutorial.Running || Tutorial.Waiting != null))
+			End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle
+				+ (Tutorial.Waiting != null ? "; its teaching waits at its step \"" + Tutorial.Waiting + "\"" : ""), true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

@@ -1,5 +1,6 @@
 // What the start watches for while the loop runs: the town (its steps in Town.cs), the first battle
-// (Battle.InGameManager's state manager stepped on to its START state), or the connection error the game itself shows.
+// (Battle.InGameManager's state manager stepped on to its START state, and its teaching over or waiting at a step the
+// player did), or the connection error the game itself shows.
 // An exception out of the game's code once the town begins to load ends the run.
 using System;
 using UnityEngine;
@@ -27,7 +28,9 @@ static class Watch
 		battleFrames = Battle == "State_InGame_Start" ? battleFrames + 1 : 0;
 		if (Done) return;
 		if (Town.Reached) End("the town: " + Town.Steps, true);
-		else if (battleFrames > 1) End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle, true);
+		else if (battleFrames > 1 && (!Tutorial.Running || Tutorial.Waiting != null))
+			End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle
+				+ (Tutorial.Waiting != null ? "; its teaching waits at its step \"" + Tutorial.Waiting + "\"" : ""), true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

@@ -148,3 +148,6 @@ INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pD
 INSERT INTO "base_vip" ("id", "lv") VALUES (100, 0);
 INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
 INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);
+-- MainRole, the player's role in a fight, keeps its level and exp (PetPort.GetFormatPetExp): the row of the level cap (GameConfig.PET_LV_MAX) and of the next level.
+INSERT INTO "base_exp" ("id", "lv", "exp", "pexp") VALUES (2, 2, 100, 100);
+INSERT INTO "base_exp" ("id", "lv", "exp", "pexp") VALUES (90, 90, 100000, 100000);

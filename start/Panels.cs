@@ -20,6 +20,8 @@
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
 // content. Rows of different jobs go in separate blocks; add a block for a new job.
+// The cells that panels make by name from the loaded UI bundle itself (CommonCell.Create) are that bundle's
+// assets (SharedCells), each a cell prefab holding its component.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,7 +62,29 @@ static class Panels
 			Cells = { ["prefScience"] = new[] { "GuildScienceListController" }, ["prefScience.prefabCell"] = new[] { "GuildScienceCell" },
 				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
 		},
+
+		// jobs 26-49 (heroes' gear, shops, recharge, VIP)
+		// job 46: gold pointing
+		new View("GoldPointing", "GoldPointingController") { Before = { "GoldPointingController.HideBeforEnter" } },
+		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows)
+		new View("VIP", "VipController")
+		{
+			Before = { "VipController.OnBeforeCall" },
+			Parts = { ["_vipView"] = new[] { "VipView" }, ["_vipView.m_ReceiveButton"] = new[] { "UnityEngine.UI.Button" }, ["_vipDailyView"] = new[] { "VipDailyView" } },
+			Cells = { ["_vipView.prefabCell"] = new[] { "VipAwardCell" }, ["_vipDailyView.cell"] = new[] { "VipDailyCellView" } },
+		},
+		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
+		new View("LimitGift", "LimitGiftController")
+		{
+			Parts = { ["panel_limitGift"] = new[] { "LimitGiftPanelController", "UnityEngine.CanvasGroup" } },
+			Cells = { ["pref_btn"] = new[] { "LimitGiftPageCell" }, ["panel_limitGift.pref_cell"] = new[] { "LimitGiftCell" } },
+			Fields = { ["pref_btn.obj_btn"] = 2 },
+		},
+		// job 47: recharge (a cell a package; the month and extreme cards beside them)
+		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
 	};
+
+	public static readonly string[] SharedCells = { "CommonCell" };
 
 	const int Blanks = 10;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -74,6 +98,7 @@ static class Panels
 			GameObject prefab = Build(v);
 			if (prefab != null) EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/" + v.Name, prefab);
 		}
+		EngineHost.RegisterAssetBundle(UIViewName.BUNDLE_DIR, SharedCells.ToDictionary(n => n, n => (UnityEngine.Object)Holder(n)));
 	}
 
 	public static GameObject Build(View v)
@@ -98,6 +123,14 @@ static class Panels
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
 		foreach (string hook in v.After) Hook(go, hook, s => s.callAfterEnterState);
 		return go;
+	}
+
+	static GameObject Holder(string type)
+	{
+		GameObject cell = Cell(type);
+		Add(cell, new[] { type });
+		foreach (Component c in cell.GetComponents<MonoBehaviour>()) Fill(c, 1);
+		return cell;
 	}
 
 	static string Parent(string path) => path.Contains('.') ? path.Substring(0, path.LastIndexOf('.')) : string.Empty;

@@ -315,14 +315,19 @@ public static class Func
 	}
 
 	/// <summary>
-	/// A colour given as a number or as hex text ("ff0000ff", "#ff0000ff"), RRGGBBAA.
+	/// A colour given as a number or as hex text ("ff0000ff", "#ff0000ff", "0xff0000ff"), RRGGBBAA.
 	/// </summary>
 	public static Color Obj2Color(object obj)
 	{
 		uint value;
 		if (obj is string)
 		{
-			value = uint.Parse(((string)obj).TrimStart('#'), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+			string hex = ((string)obj).TrimStart('#');
+			if (hex.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+			{
+				hex = hex.Substring(2);
+			}
+			value = uint.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
 		}
 		else
 		{

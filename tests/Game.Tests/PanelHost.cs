@@ -34,6 +34,9 @@ public sealed class PanelHost : IDisposable
 		db = TestDatabase.Open(rows);
 		updated.SetValue(null, true);
 		Panels.Register();
+		// The UI bundle loaded, as the town has it, for the cells the panels make from it by name.
+		AssetBundles.AssetBundleManager.LoadedAssetBundles[UIViewName.BUNDLE_DIR] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(UIViewName.BUNDLE_DIR));
+		LoadManager.GetBundleAllAsset(UIViewName.BUNDLE_DIR, assets => { });
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
 		// the busy overlay of calls, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
@@ -72,6 +75,7 @@ public sealed class PanelHost : IDisposable
 		SocketController.Reset();
 		GameVO.IP = ip;
 		GameVO.Port = port;
+		LoadManager.UnloadAllAssetBundle();
 		TestDatabase.Close(db);
 		updated.SetValue(null, wasUpdated);
 		OpenFunc.ClearData();

@@ -1,0 +1,138 @@
+// Jobs 40-49 from their panels (bag, weapon summon, fighter/challenger shops, GM and point shops, gold pointing,
+// recharge, gift packs, VIP): each opens its panel by name as the town's button does (PanelHost), checks the call
+// it sends, hands the reply to SocketServer's dispatcher and reads the result off the panel.
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static TestDatabase;
+
+[Collection("Engine")]
+public class PanelShopsTests : System.IDisposable
+{
+	PanelHost host;
+
+	void Host(params object[][] rows)
+	{
+		host = new PanelHost(rows);
+	}
+
+	public void Dispose()
+	{
+		host?.Dispose();
+	}
+
+	// Job 46: gold pointing asks for the day's records, shows the exchanges left and the next price, and
+	// exchanges one.
+	[Fact]
+	public void GoldPointingShowsExchangesLeftAndExchangesOne()
+	{
+		Host(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":1,\"goldenNum\":2,\"spar\":100}}");
+		host.Open("GoldPointing");
+		host.Sent("GoldPointing.GetTodayGoldPointingList");
+		host.Reply("{\"user_gold_pointing\":[{\"id\":1,\"uid\":7,\"spar\":10,\"gold\":20000,\"multiple\":1,\"timeStamp\":900}]}");
+		GoldPointingView view = PanelHost.Panel<GoldPointingView>("GoldPointing");
+		Assert.EndsWith("2/4", Show.Text(view, "_sparExchangeText"));
+		Assert.Equal("15", Show.Text(view, "_sparText"));
+
+		view.UseGoldenNum();
+		Assert.Equal(1, (int)host.Sent("GoldPointing.SparExchangeGold")["num"]);
+		host.Reply("{\"user\":{\"goldenNum\":3,\"spar\":85}}");
+		Assert.EndsWith("1/4", Show.Text(view, "_sparExchangeText"));
+		Assert.Equal("21224", Show.Text(view, "_goldText"));
+	}
+
+	// Job 49: the VIP panel opens on the first reached level whose reward is not claimed, claims it, and shows
+	// it claimed after the reply.
+	[Fact]
+	public void VipPanelClaimsTheFirstUnclaimedReachedLevel()
+	{
+		Host(Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 100, 3, 2, 500, 4, 3, 900),
+			Row("INSERT INTO base_vip_power (id, lv, award) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 1, 1, "i_1001:1", 2, 2, "i_1001:2,i_1002:1", 3, 3, "i_1002:5"),
+			Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":2,\"spartotal\":600},\"user_vip\":{\"id\":1,\"uid\":7,\"isGet\":\"1,0,0\",\"dailyGet\":false}}");
+		host.Open("VIP");
+		VipView levels = PanelHost.Panel<VipView>("VIP");
+		Assert.True(EngineHost.RunUntil(() => levels.tbView.content.GetComponentsInChildren<VipAwardCell>().Length == 2, 2f));
+		Assert.True(levels.transform.Find("m_ReceiveButton").gameObject.activeSelf);
+
+		levels.ReceiveButton();
+		Assert.Equal(2, (int)host.Sent("Vip.GetVipPrize")["pIndex"]);
+		host.Reply("{\"user_vip\":{\"id\":1,\"uid\":7,\"isGet\":\"1,1,0\",\"dailyGet\":false}}");
+		// The next one is above the player's level: shown, not claimable.
+		Assert.Single(levels.tbView.content.GetComponentsInChildren<VipAwardCell>());
+		Assert.False(levels.transform.Find("m_ReceiveButton").GetComponent<Button>().interactable);
+	}
+
+	// Job 48: the gift pack panel asks for the packs, shows a page a pack with the first one open, and buys it
+	// through the game server's test purchase, which the unpaid answer leaves unbought.
+	[Fact]
+	public void LimitGiftListsThePacksAndAsksTheServerToBuyTheOpenOne()
+	{
+		Host(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7}}");
+		host.Open("LimitGift");
+		host.Sent("RechargeGift.GetData");
+		string pack = "\"uid\":7,\"statue\":0,\"price\":\"2\",\"priceOrg\":\"4\",\"timeEnd\":5000,\"awards\":\"i_1001:1\",\"pic\":\"0\",\"giftProperty\":\"{}\"";
+		host.Reply("{\"cGift_timeEnd\":5000,\"user_charge_gift\":[{\"ggid\":6,\"gid\":16,\"type\":2,\"title\":\"B\",\"name\":\"b\",\"sort\":2," + pack + "}," +
+			"{\"ggid\":5,\"gid\":15,\"type\":1,\"title\":\"A\",\"name\":\"a\",\"sort\":1," + pack + "}]}");
+		LimitGiftController gift = PanelHost.Panel<LimitGiftController>("LimitGift");
+		LimitGiftPanelController open = gift.GetComponentInChildren<LimitGiftPanelController>();
+		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(gift.GetComponentsInChildren<LimitGiftPageCell>(), c => Show.Text(c, "txt_title")));
+		Assert.Equal("a", Show.Text(open, "txt_name"));
+
+		open.OnClickBuy();
+		JsonData buy = host.Sent("RechargeGift.TestBuy");
+		Assert.Equal(1, (int)buy["type"]);
+		Assert.Equal(15, (int)buy["gid"]);
+		host.Reply("{\"giftBuySuccess\":0}");
+		Assert.Equal(2, gift.GetComponentsInChildren<LimitGiftPageCell>().Length);
+	}
+
+	// Job 47: the recharge panel lists the packages apart from the cards, hides the month card the player holds,
+	// and sends a package's purchase to the game server, whose unpaid answer gives nothing.
+	[Fact]
+	public void RechargeListsPackagesAndSendsTheChosenOnesPurchase()
+	{
+		Host(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"),
+			Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 100));
+		var channels = GameVO.channelC;
+		GameVO.channelC = new System.Collections.Generic.Dictionary<string, int> { { "1", 1 } };
+		try
+		{
+			string offer = "\"price\":\"4.99\",\"spar\":300,\"prize\":30,\"firtPrize\":\"60\",\"picid\":\"spar\",\"isShow\":1,\"showPos\":\"False\"";
+			PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0,\"chargenum\":\"0,1\"}," +
+				"\"base_charge\":[{\"id\":1,\"type\":0,\"fpid\":\"month\"," + offer + "},{\"id\":2,\"type\":4,\"fpid\":\"extreme\"," + offer + "}," +
+				"{\"id\":3,\"type\":1,\"fpid\":\"p300\"," + offer + "},{\"id\":4,\"type\":1,\"fpid\":\"p980\"," + offer + "}]," +
+				"\"user_charge_card\":{\"id\":1,\"uid\":7,\"isBuy\":true,\"buyTime\":900,\"isGet\":true,\"daysNum\":20,\"isBuyExtreme\":false,\"isGetExtreme\":false,\"buyExtremeTime\":0,\"todayLogin\":0,\"viewMonth\":2,\"viewExtreme\":2}}");
+			host.Open("Charge");
+			Charge charge = PanelHost.Panel<Charge>("Charge");
+			Assert.True(EngineHost.RunUntil(() => charge.tbView.content.GetComponentsInChildren<ChargeCell>().Length == 2, 2f));
+			Assert.False(charge.transform.Find("cardMonth").gameObject.activeSelf);
+			Assert.True(charge.transform.Find("cardExtreme").gameObject.activeSelf);
+
+			ChargeCell second = charge.tbView.content.GetComponentsInChildren<ChargeCell>()[1];
+			second.getSpar();
+			Assert.Equal(4, (int)host.Sent("Recharge.RechargeRMB")["id"]);
+			host.Reply("{\"err\":\"unpaid\"}");
+			Assert.Equal("0", Show.Text(charge, "_vipLvView/_vipLvText"));
+		}
+		finally
+		{
+			GameVO.channelC = channels;
+		}
+	}
+}
+
+/// <summary>What the tests of PanelShopsTests and PanelEquipTests read off a panel.</summary>
+static class Show
+{
+	/// <summary>The text of the label at path under the component (a field's child is named as the field).</summary>
+	public static string Text(Component c, string path)
+	{
+		Transform t = c.transform.Find(path);
+		Assert.True(t != null, path);
+		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>().text;
+	}
+}

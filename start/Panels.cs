@@ -82,6 +82,24 @@ static class Panels
 		},
 		// job 47: recharge (a cell a package; the month and extreme cards beside them)
 		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
+		// job 26: runes (the hero panel on its first tab, six rune cells); job 27: gods (its god tab, made when chosen)
+		new View("HeroPetProperty", "HeroPetProperty")
+		{
+			Before = { "HeroPetProperty.OnBeforeShowC" },
+			Parts =
+			{
+				["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" },
+			},
+			Cells = { ["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
+			Fields =
+			{
+				["preEff"] = 3, ["redMessage"] = 3, ["heroPetPropertyController.red"] = 7, ["heroPetPropertyController.buttonRise"] = 1,
+				["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.runePropertyCell1.index"] = 1,
+				["heroPetPropertyController.runePropertyCell2.index"] = 2, ["heroPetPropertyController.runePropertyCell3.index"] = 3,
+				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
+			},
+		},
 	};
 
 	public static readonly string[] SharedCells = { "CommonCell" };
@@ -117,7 +135,9 @@ static class Panels
 			holders[path] = holder;
 			Place(holders[parent], field, holder);
 		}
-		foreach (var field in v.Fields) Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value);
+		foreach (var field in v.Fields)
+			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is object[] many)
+				for (int i = 0; i < many.Length; i++) holders[field.Key + i] = many[i] as GameObject ?? (many[i] as Component)?.gameObject;
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -154,8 +174,9 @@ static class Panels
 		return true;
 	}
 
-	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many.</summary>
-	static void Place(GameObject holder, string field, object value)
+	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many
+	/// (children "field0", "field1" ..., whose own fields the keys "field0.inner" ... name). The value set.</summary>
+	static object Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())
 		{
@@ -164,9 +185,10 @@ static class Panels
 			if (value is int n && f.FieldType.IsArray && !f.FieldType.GetElementType().IsPrimitive)
 				value = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, f.FieldType.GetElementType())).ToArray();
 			Kit.Set(c, field, value);
-			return;
+			return value;
 		}
 		Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
+		return null;
 	}
 
 	static FieldInfo Field(Type type, string name)

@@ -72,7 +72,8 @@ public class HeroPetProperty : UIViewController<HeroPetData>
 
     public void OnBeforeShowC()
     {
-        Data = (HeroPetData)UIViewPipeline.Get("HeroPetProperty");
+        // The data stays in the pipeline for UpdateUIData, which reads it again on each refresh.
+        Data = (HeroPetData)UIViewPipeline.Get("HeroPetProperty", false);
         // Tabs count from 1 here while the tab controller counts from 0, hence the minus one.
         SelectTab(Data.selectTab);
         tabController.OnSwitchTab(Data.selectTab - 1);
@@ -99,7 +100,7 @@ public class HeroPetProperty : UIViewController<HeroPetData>
     public void UpdateUIData()
     {
 
-        Data = (HeroPetData)UIViewPipeline.Get("HeroPetProperty");
+        Data = (HeroPetData)UIViewPipeline.Get("HeroPetProperty", false);
         UpdateReviveButton();
     }
 

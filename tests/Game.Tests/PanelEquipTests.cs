@@ -1,0 +1,64 @@
+// Jobs 26-39 from their panels (runes, gods, hero rebirth, formation, equipment, equipment master, gems, forge,
+// hero weapons, artifact, mounts, dress-up, titles): each opens its panel by name as the town's button does
+// (PanelHost), checks the call it sends, hands the reply to SocketServer's dispatcher and reads the result off
+// the panel.
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static TestDatabase;
+
+[Collection("Engine")]
+public class PanelEquipTests : System.IDisposable
+{
+	PanelHost host;
+
+	void Host(params object[][] rows)
+	{
+		host = new PanelHost(rows);
+	}
+
+	public void Dispose()
+	{
+		host?.Dispose();
+	}
+
+	// The hero 2001 beside the main role 1001 of base.sql, with its star row, the rebirth level and levels' exp.
+	static object[][] Heroes(params object[][] more)
+	{
+		var rows = new System.Collections.Generic.List<object[]>
+		{
+			Row("INSERT INTO base_pet (id, career, name, type, quality, isshow, urlSwf, skill) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 2, "Knight", 1, 2, 1, "2001", ""),
+			Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
+			Row("INSERT INTO base_revive (id, param) VALUES (?, ?)", 5, "30"),
+			Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?)",
+				1, 10, 100, 1000, 100, 1000, 2, 11, 100, 1100, 100, 1100, 3, 90, 100, 9000, 100, 9000),
+		};
+		rows.AddRange(more);
+		return rows.ToArray();
+	}
+
+	const string Team = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":20,\"gold\":1000,\"spar\":100},\"user_pet\":[{\"pid\":1001,\"lv\":20,\"position\":1},";
+
+	// Job 26: the hero panel's rune tab wears the runes the player holds and then offers the rise.
+	[Fact]
+	public void RuneTabWearsTheHeldRunesAndThenOffersTheRise()
+	{
+		Host(Heroes(Row("INSERT INTO base_rune_grade (id, grow, type, gradeRune, runeNum) VALUES (?, ?, ?, ?, ?), (?, ?, ?, ?, ?)",
+				1, 1, 1, "1_301,1_302,1_303,1_304,1_305,1_306", "1,1,1,1,1,1", 2, 2, 1, "1_301,1_302,1_303,1_304,1_305,1_306", "1,1,1,1,1,1"),
+			Row("INSERT INTO base_rune (id, name, lv) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?), (?, ?, ?), (?, ?, ?), (?, ?, ?)",
+				301, "a", 1, 302, "b", 1, 303, "c", 1, 304, "d", 1, 305, "e", 1, 306, "f", 1)));
+		VersionInit.Instance.versionVo.runeType = VersionEnum.RuneType.RuneTypeA;
+		VersionInit.Instance.versionVo.roleFormulaType = VersionEnum.RoleFormulaType.RoleFormulaType_A;
+		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":2,\"god\":\"1,1,1,1\",\"rune\":\"0,0,0,0,0,0\"}],\"user_rune\":[{\"id\":1,\"uid\":7,\"runeId\":301,\"num\":2}]}");
+		host.Open("HeroPetProperty", new HeroPetData { userPet = DataPort.pet.GetUserPetPID(2001), selectTab = 1 });
+		HeroPetPropertyController runes = PanelHost.Panel<HeroPetPropertyController>("HeroPetProperty");
+		Assert.True(runes.transform.Find("btnWearRune").gameObject.activeSelf);
+
+		runes.OnClickWearRune();
+		Assert.Equal(2001, (int)host.Sent("Rune.EquipRune")["pid"]);
+		host.Reply("{\"user_pet\":{\"pid\":2001,\"lv\":10,\"position\":2,\"god\":\"1,1,1,1\",\"rune\":\"301,302,303,304,305,306\"},\"user_rune\":{\"id\":1,\"uid\":7,\"runeId\":301,\"num\":1}}");
+		Assert.False(runes.transform.Find("btnWearRune").gameObject.activeSelf);
+		Assert.True(runes.transform.Find("btnRiseRune").gameObject.activeSelf);
+	}
+}

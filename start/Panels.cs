@@ -98,6 +98,9 @@ static class Panels
 				["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.runePropertyCell1.index"] = 1,
 				["heroPetPropertyController.runePropertyCell2.index"] = 2, ["heroPetPropertyController.runePropertyCell3.index"] = 3,
 				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
+				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
+				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
+				["heroPetGodControllerObj.redGemArr"] = 3,
 			},
 		},
 	};

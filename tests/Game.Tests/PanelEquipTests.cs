@@ -61,4 +61,28 @@ public class PanelEquipTests : System.IDisposable
 		Assert.False(runes.transform.Find("btnWearRune").gameObject.activeSelf);
 		Assert.True(runes.transform.Find("btnRiseRune").gameObject.activeSelf);
 	}
+
+	// Job 27: the hero panel's god tab raises the chosen god a level for its gold and shows the next level's price.
+	[Fact]
+	public void GodTabRaisesTheGodAndShowsTheNextPrice()
+	{
+		Host(Heroes(Row("INSERT INTO base_god_grade (lv, petLv, isUpdate, needGold, heartPro) VALUES (?, ?, ?, ?, ?), (?, ?, ?, ?, ?), (?, ?, ?, ?, ?)",
+				0, 1, 0, 500, "{}", 1, 1, 0, 800, "{\"attack\":10}", 2, 1, 0, 900, "{\"attack\":20}"),
+			Row("INSERT INTO base_god (id, name, gem, info, openNeed) VALUES (?, ?, ?, ?, ?), (?, ?, ?, ?, ?), (?, ?, ?, ?, ?), (?, ?, ?, ?, ?)",
+				1, "heart", "1", "", "0,1,2", 2, "body", "1", "", "0,1,2", 3, "sprite", "1", "", "0,1,2", 4, "eye", "1", "", "0,1,2"),
+			Row("INSERT INTO base_openfunc (id, typeID, enterType, openType, lv) VALUES (?, ?, ?, ?, ?)", 1, 2207, 1, 1, 1)));
+		VersionInit.Instance.versionVo.roleFormulaType = VersionEnum.RoleFormulaType.RoleFormulaType_A;
+		string god = "\"god\":\"0,0,0,0\",\"godGem\":\"0,0,0|0,0,0|0,0,0|0,0,0\",\"godRate\":\"0,0,0,0\"";
+		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":2," + god + "}]}");
+		host.Open("HeroPetProperty", new HeroPetData { userPet = DataPort.pet.GetUserPetPID(2001), selectTab = 3 });
+		HeroPetGodController gods = PanelHost.Panel<HeroPetGodController>("HeroPetProperty");
+		Assert.Equal("500", Show.Text(gods, "UpLvObjNeedGold"));
+
+		gods.OnClickUpLvGrade();
+		JsonData sent = host.Sent("God.UpdateLv");
+		Assert.Equal(2001, (int)sent["pid"]);
+		Assert.Equal(0, (int)sent["index"]);
+		host.Reply("{\"user\":{\"gold\":500},\"user_pet\":{\"pid\":2001,\"lv\":10,\"position\":2," + god.Replace("0,0,0,0\",\"godGem", "1,0,0,0\",\"godGem") + "}}");
+		Assert.Equal("800", Show.Text(gods, "UpLvObjNeedGold"));
+	}
 }

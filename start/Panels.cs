@@ -103,6 +103,10 @@ static class Panels
 				["heroPetGodControllerObj.redGemArr"] = 3,
 			},
 		},
+		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
+		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
+		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
+		new View("TipDialog", "TipDialog"),
 	};
 
 	public static readonly string[] SharedCells = { "CommonCell" };

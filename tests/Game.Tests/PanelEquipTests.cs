@@ -30,7 +30,7 @@ public class PanelEquipTests : System.IDisposable
 		{
 			Row("INSERT INTO base_pet (id, career, name, type, quality, isshow, urlSwf, skill) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 2, "Knight", 1, 2, 1, "2001", ""),
 			Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
-			Row("INSERT INTO base_revive (id, param) VALUES (?, ?)", 5, "30"),
+			Row("INSERT INTO base_revive (id, param) VALUES (?, ?)", 5, "10"),
 			Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?)",
 				1, 10, 100, 1000, 100, 1000, 2, 11, 100, 1100, 100, 1100, 3, 90, 100, 9000, 100, 9000),
 		};
@@ -84,5 +84,28 @@ public class PanelEquipTests : System.IDisposable
 		Assert.Equal(0, (int)sent["index"]);
 		host.Reply("{\"user\":{\"gold\":500},\"user_pet\":{\"pid\":2001,\"lv\":10,\"position\":2," + god.Replace("0,0,0,0\",\"godGem", "1,0,0,0\",\"godGem") + "}}");
 		Assert.Equal("800", Show.Text(gods, "UpLvObjNeedGold"));
+	}
+
+	// Job 29: the rebirth panel prices the refund of the hero's levels, asks before the rebirth, sends it, and
+	// empties the refund once the reply comes.
+	[Fact]
+	public void RebirthPricesTheRefundAndEmptiesItAfterTheReply()
+	{
+		Host(Heroes(Row("INSERT INTO base_revive (id, param) VALUES (?, ?), (?, ?), (?, ?)", 1, "0.3,0.6", 2, "1,1,1,1,1", 4, "2,2"),
+			Row("INSERT INTO base_item (id, name, property, reviveCost) VALUES (?, ?, ?, ?)", 1001, "exp potion", "{\"pexp\":100}", 5)));
+		PanelHost.Before("{\"serverTime\":1000}");
+		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":0,\"god\":\"0,0,0,0\"}]}");
+		host.Open("ResetHero", DataPort.pet.GetUserPetPID(2001));
+		ResetHero rebirth = PanelHost.Panel<ResetHero>("ResetHero");
+		// 1000 exp of level 10 at 30%: three potions at 5, times 2 and 1.
+		Assert.Equal("30", Show.Text(rebirth, "txtMoney"));
+
+		rebirth.onClickReset();
+		PanelHost.Panel<TipDialog>("TipDialog").OnEnter();
+		JsonData sent = host.Sent("Revive.petRevive");
+		Assert.Equal(2001, (int)sent["pid"]);
+		Assert.Equal(0, (int)sent["type"]);
+		host.Reply("{\"addWards\":\"i_1001:3\",\"user_pet\":{\"pid\":2001,\"lv\":1,\"position\":0,\"god\":\"0,0,0,0\"}}");
+		Assert.Equal("X0", Show.Text(rebirth, "txtMoney"));
 	}
 }

@@ -53,7 +53,9 @@ public sealed class PanelHost : IDisposable
 		EngineHost.RegisterResource("Load/Loader", loader);
 		GameObject front = new GameObject("CanvasFront", typeof(RectTransform), typeof(Canvas));
 		front.tag = "CanvasFront";
-		new GameObject("UIController").AddComponent<UIController>().canvasFront = front.GetComponent<Canvas>();
+		// The front panels (ResetHero and the like) open on UIController's own front canvas, apart from the tips
+		// (DataPort.tip) on the tagged one, as a panel stays under the dialog it asks through.
+		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
 
 		EngineHost.RealTime = true;
 		zone.Start();

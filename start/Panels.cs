@@ -72,6 +72,16 @@ static class Panels
 			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
 		},
 
+		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
+		new View("KingOfBattle", "KingOfBattleController")
+		{
+			Before = { "KingOfBattleController.OnBeforeShowC" },
+			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" } },
+		},
+
+		// job 21: monster cards
+		new View("MonsterCard", "MonsterCardMain") { Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } } },
+
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")
 		{
@@ -89,6 +99,15 @@ static class Panels
 			Before = { "GuildScienceLibraryController.OnBeforeShow" },
 			Cells = { ["prefScience"] = new[] { "GuildScienceListController" }, ["prefScience.prefabCell"] = new[] { "GuildScienceCell" },
 				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
+		},
+
+		// job 63: guild boss (the damage ranking of the guild's members)
+		new View("GuildBoss", "GuildBossController")
+		{
+			Before = { "GuildBossController.BeforeShowEnter" },
+			Parts = { ["guildBossHurtRank"] = new[] { "GuildBossHurtRank" } },
+			Cells = { ["guildBossHurtRank.prefabCell"] = new[] { "GuildBossHurtCell" } },
+			Fields = { ["txtName"] = 3, ["objRole"] = 3, ["heroModel"] = 3 },
 		},
 	};
 

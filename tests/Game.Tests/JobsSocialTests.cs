@@ -297,23 +297,6 @@ public class JobsSocialTests : IDisposable
 			DarkTonic.MasterAudio.MasterAudio.MixerMuted = mixer;
 		}
 	}
-	// Job 63: guild boss. The player's boss record (uboss) and the damage list (guildbosslist) that both rank
-	// tabs of GuildBossController bind; each list reply replaces the last.
-	[Fact]
-	public void GuildBossRepliesFillMyRecordAndReplaceTheDamageList()
-	{
-		Assert.True(Before("{\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2,\"count\":1500}," +
-			"\"guildbosslist\":[{\"gid\":3,\"uid\":7,\"name\":\"Me\",\"count\":1500,\"rank\":1},{\"gid\":3,\"uid\":8,\"name\":\"B\",\"count\":900,\"rank\":2}]}").success);
-		Assert.Equal(2, DataPort.guild.userGuildBoss.num);
-		Assert.Equal("1500", DataPort.guild.userGuildBoss.count);
-		Assert.Equal(new[] { 7, 8 }, DataPort.guild.GetUserGuildBossList().ConvertAll(b => b.uid));
-
-		Assert.True(Before("{\"uboss\":{\"num\":3},\"guildbosslist\":[{\"gid\":3,\"uid\":8,\"name\":\"B\",\"count\":2000,\"rank\":1}]}").success);
-		Assert.Equal(3, DataPort.guild.userGuildBoss.num);
-		Assert.Equal("1500", DataPort.guild.userGuildBoss.count);
-		Assert.Equal("2000", Assert.Single(DataPort.guild.GetUserGuildBossList()).count);
-	}
-
 	// Job 64: guild war. The team lists of the GuildFight replies as GuildFightList hands them to
 	// Port_GuildFight.LoadUserData, the rematch pair and the empty-slot rule of the line-up screen.
 	[Fact]

@@ -472,13 +472,9 @@ public class JobsStagesTests : System.IDisposable
 	[Fact]
 	public void MonsterCardsAreEnoughWhenOwnedCoverTheUpgradesAhead()
 	{
-		var groups = new List<Base_monster_group>
-		{
-			new Base_monster_group { id = 1, chapter = 1, type = 1, lv = 1, monster = "mo_5:1" },
-			new Base_monster_group { id = 2, chapter = 1, type = 1, lv = 2, monster = "mo_5:2,mo_6:9" },
-			new Base_monster_group { id = 3, chapter = 2, type = 1, lv = 1, monster = "mo_5:9" },
-		};
-		typeof(Port_monsterCard).GetField("_baseGroup", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(DataPort.monsterC, groups);
+		Insert("base_monster_group", "id", 1, "chapter", 1, "type", 1, "lv", 1, "monster", "mo_5:1");
+		Insert("base_monster_group", "id", 2, "chapter", 1, "type", 1, "lv", 2, "monster", "mo_5:2,mo_6:9");
+		Insert("base_monster_group", "id", 3, "chapter", 2, "type", 1, "lv", 1, "monster", "mo_5:9");
 		Before("{\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},"
 			+ "\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
 		Port_monsterCard port = DataPort.monsterC;

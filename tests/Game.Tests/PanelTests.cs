@@ -130,4 +130,60 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("3/10", TextOf(ladder, "myLastChallengeTimes"));
 		Assert.Equal(2, ladder.transform.Find("challengeGroup").childCount);
 	}
+
+	// Job 20: the King of Battle panel asks for the cup on opening and shows the stage of its reply: at registration,
+	// the cup's title and the servers that take part.
+	[Fact]
+	public void KingOfBattleShowsTheStageOfTheReply()
+	{
+		Host();
+		host.Texts("54017", "cup {0}");
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+
+		host.Reply("{\"fs_ready\":{\"state\":1,\"open\":[3,5],\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"enroll\":1,\"noEnroll\":\"False\","
+			+ "\"servers\":[{\"enroll\":4,\"gid\":1,\"name\":\"S1\",\"hurt\":0,\"topUsers\":[]}],\"team\":[]}}");
+		KingOfBattleController cup = PanelHost.Panel<KingOfBattleController>("KingOfBattle");
+		Assert.Equal("cup 2", TextOf(cup, "txtTitle"));
+		KOBReadyJoinStageCell server = cup.GetComponentInChildren<KOBReadyJoinStageCell>();
+		Assert.Equal("S1", TextOf(server, "txtTitle"));
+	}
+
+	// Job 21: the monster card panel asks for the cards on opening and lists the card groups of the chapter reached.
+	[Fact]
+	public void MonsterCardsListTheGroupsOfTheChapterReached()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, "mo_5:1"),
+			TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 2, "bats", 1, 2, 1, "mo_6:1"),
+			TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 3, "orcs", 2, 1, 1, "mo_5:9"),
+			TestDatabase.Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1),
+			TestDatabase.Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 6, "bat", 1, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7}}");
+		host.Open("MonsterCard");
+		host.Sent("Monster.open");
+
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0,2:0\"}]}");
+		MonsterCardMain cards = PanelHost.Panel<MonsterCardMain>("MonsterCard");
+		Assert.Equal(2, cards.tbView.content.GetComponentsInChildren<MonsterCard.MonsterCard_Cell>().Length);
+	}
+
+	// Job 63: the guild boss panel asks for the boss on opening and shows the player's damage and the members' ranking.
+	[Fact]
+	public void GuildBossShowsMyDamageAndTheMembersRanking()
+	{
+		// The guild's courage science (id 5) adds its count to the boss fight.
+		Host(TestDatabase.Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
+			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}}");
+		host.Open("GuildBoss");
+		host.Sent("GuildBoss.config");
+
+		host.Reply("{\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2,\"count\":1500},\"rank1\":1,\"rank2\":4,\"config\":{},"
+			+ "\"guildbosslist\":[{\"gid\":3,\"uid\":7,\"name\":\"Me\",\"count\":1500,\"rank\":1},{\"gid\":3,\"uid\":8,\"name\":\"B\",\"count\":900,\"rank\":2}]}");
+		GuildBossController boss = PanelHost.Panel<GuildBossController>("GuildBoss");
+		Assert.EndsWith("\n1500", TextOf(boss, "txtMyScore"));
+		Assert.EndsWith("\n1", TextOf(boss, "txtMyRank"));
+		Assert.Equal("0%", TextOf(boss, "txtGuildScience"));
+		Assert.Equal(2, boss.GetComponentsInChildren<GuildBossHurtCell>().Length);
+	}
 }

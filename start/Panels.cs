@@ -101,6 +101,25 @@ static class Panels
 				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
 		},
 
+		// job 61: guild (its main panel, and the list of guilds for a player in none)
+		new View("GuildMain", "GuildMain") { Before = { "GuildMain.onBefoEnter" } },
+		new View("GuildList", "Guild_List") { Cells = { ["prefabCell"] = new[] { "Guild_ListCell" } } },
+
+		// job 64: guild war
+		new View("GuildFightList", "GuildFightList")
+		{
+			Parts = { ["panelReady"] = new[] { "GuildFightUI.GuildFightPanelReady" } },
+			Cells = { ["panelReady.cellRes"] = new[] { "GuildFightUI.GuildFightMenberCell" } },
+		},
+
+		// job 65: the guild's dice game (its list of today's players)
+		new View("GameGuess", "GameGuessController")
+		{
+			Parts = { ["listController"] = new[] { "GameGuessListController" } },
+			Cells = { ["listController.prefabCell"] = new[] { "GameGuessListCell" } },
+			Fields = { ["txt_awards"] = 4 },
+		},
+
 		// job 63: guild boss (the damage ranking of the guild's members)
 		new View("GuildBoss", "GuildBossController")
 		{

@@ -186,4 +186,59 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("0%", TextOf(boss, "txtGuildScience"));
 		Assert.Equal(2, boss.GetComponentsInChildren<GuildBossHurtCell>().Length);
 	}
+
+	// The player's guild (3, level 2) with its sciences (all at level 0).
+	const string Guild = "\"user\":{\"uid\":7,\"gid\":3},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
+		+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}";
+
+	// Job 61: the guild button of a player in no guild asks for the guilds (Guild.open) and opens their list.
+	[Fact]
+	public void GuildButtonOfAPlayerInNoGuildListsTheGuilds()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 1, 20),
+			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 1, "member", "0,5"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":0}}");
+		MainController.OpenUI("GuildMain");
+		Assert.Equal(string.Empty, (string)host.Sent("Guild.open")["idstr"]);
+		Assert.Null(UIViewManager.FindPanel("GuildMain"));
+
+		host.Reply("{\"guildlist\":[{\"id\":3,\"name\":\"G\",\"lv\":1,\"num\":4,\"slv\":\"0\",\"sexp\":\"0\"},{\"id\":4,\"name\":\"H\",\"lv\":1,\"num\":2,\"slv\":\"0\",\"sexp\":\"0\"}]}");
+		Guild_List list = PanelHost.Panel<Guild_List>("GuildList");
+		Guild_ListCell[] cells = list.tbView.content.GetComponentsInChildren<Guild_ListCell>();
+		Assert.Equal(new[] { "G", "H" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_name")));
+		Assert.EndsWith("(4/20)", TextOf(cells[0], "txt_num"));
+	}
+
+	// Job 64: the guild war panel asks for the war on opening and shows the two guilds.
+	[Fact]
+	public void GuildWarShowsBothGuilds()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20"));
+		PanelHost.Before("{" + Guild + ",\"baseInit\":{\"addthumb\":\"gold:10\"}}");
+		host.Open("GuildFightList");
+		host.Sent("GuildFight.open");
+
+		host.Reply("{\"type\":1,\"enemyguild\":{\"id\":4,\"name\":\"Foe\",\"lv\":3},\"myteamlist\":[],\"enemyteamlist\":[]}");
+		GuildFightList war = PanelHost.Panel<GuildFightList>("GuildFightList");
+		Assert.Equal("Foe", TextOf(war, "topCellEnemy/txtName"));
+		Assert.Equal("G", TextOf(war, "topCellMy/txtName"));
+	}
+
+	// Job 65: the dice game asks for the guild's game once shown and lists today's players with the best one.
+	[Fact]
+	public void DiceGameListsTodaysPlayersAndTheBest()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
+			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
+		PanelHost.Before("{" + Guild + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
+		host.Texts("23145", "best {0}");
+		host.Open("GameGuess");
+		Assert.Equal(3, (int)host.Sent("Guild_craps.initCrops")["gid"]);
+
+		host.Reply("{\"rankMax\":{\"name\":\"B\",\"awardMax\":500},\"rankList\":[{\"name\":\"B\",\"awardToday\":500,\"num\":2},{\"name\":\"Me\",\"awardToday\":0,\"num\":0}]}");
+		GameGuessController dice = PanelHost.Panel<GameGuessController>("GameGuess");
+		Assert.Equal("best B", TextOf(dice, "txt_best"));
+		Assert.Equal("X100", TextOf(dice, "txt_awards0"));
+		Assert.Equal(2, dice.GetComponentsInChildren<GameGuessListCell>().Length);
+	}
 }

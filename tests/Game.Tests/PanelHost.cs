@@ -24,6 +24,7 @@ public sealed class PanelHost : IDisposable
 	static readonly System.Reflection.PropertyInfo updated = typeof(AssetBundles.AssetBundleUpdate).GetProperty("IsInitialize");
 	readonly object wasUpdated = updated.GetValue(null);
 	string sig;
+	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData();
 
 	/// <param name="rows">Rows of the database (TestDatabase.Row) beside base.sql.</param>
 	public PanelHost(params object[][] rows)
@@ -33,10 +34,10 @@ public sealed class PanelHost : IDisposable
 		Server.SocketServer.UnInit();
 		db = TestDatabase.Open(rows);
 		updated.SetValue(null, true);
+		// The UI bundle, loaded as the download leaves it (LoadManager holds it for GetBundleAsset).
 		Panels.Register();
-		// The UI bundle loaded, as the town has it, for the cells the panels make from it by name.
 		AssetBundles.AssetBundleManager.LoadedAssetBundles[UIViewName.BUNDLE_DIR] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(UIViewName.BUNDLE_DIR));
-		LoadManager.GetBundleAllAsset(UIViewName.BUNDLE_DIR, assets => { });
+		LoadManager.GetBundleAsset(UIViewName.BUNDLE_DIR, string.Empty, o => { });
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
 		// the busy overlay of calls, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
@@ -57,6 +58,7 @@ public sealed class PanelHost : IDisposable
 		// (DataPort.tip) on the tagged one, as a panel stays under the dialog it asks through.
 		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
 
+		I2.Loc.LocalizationManager.AddSource(texts);
 		EngineHost.RealTime = true;
 		zone.Start();
 		GameVO.IP = "127.0.0.1";
@@ -77,8 +79,9 @@ public sealed class PanelHost : IDisposable
 		SocketController.Reset();
 		GameVO.IP = ip;
 		GameVO.Port = port;
-		LoadManager.UnloadAllAssetBundle();
+		I2.Loc.LocalizationManager.Sources.Remove(texts);
 		TestDatabase.Close(db);
+		LoadManager.UnloadAssetBundle(UIViewName.BUNDLE_DIR, true);
 		updated.SetValue(null, wasUpdated);
 		OpenFunc.ClearData();
 		UICache.ClearCache();
@@ -91,6 +94,12 @@ public sealed class PanelHost : IDisposable
 	public static void Before(string json)
 	{
 		Assert.True(TestDatabase.Before(json).success);
+	}
+
+	/// <summary>Texts of the language source (I2 terms) that the panel formats: term and text in pairs.</summary>
+	public void Texts(params string[] termAndText)
+	{
+		for (int i = 0; i < termAndText.Length; i += 2) texts.SetTerm("zh-CN", termAndText[i], termAndText[i + 1]);
 	}
 
 	/// <summary>Opens the view by name as the town's button does; the view, shown.</summary>

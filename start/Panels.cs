@@ -174,6 +174,13 @@ static class Panels
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
 		new View("TipDialog", "TipDialog"),
+		// job 30: formation (the heroes to place, a cell each, and the models of the places)
+		new View("Formation", "Formation")
+		{
+			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" } },
+			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" } },
+			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
+		},
 	};
 
 	const int Blanks = 10;

@@ -108,4 +108,26 @@ public class PanelEquipTests : System.IDisposable
 		host.Reply("{\"addWards\":\"i_1001:3\",\"user_pet\":{\"pid\":2001,\"lv\":1,\"position\":0,\"god\":\"0,0,0,0\"}}");
 		Assert.Equal("X0", Show.Text(rebirth, "txtMoney"));
 	}
+
+	// Job 30: the formation panel lists the heroes out of the team, puts the chosen one in the next place and
+	// saves the team, then closes.
+	[Fact]
+	public void FormationPlacesTheChosenHeroAndSavesTheTeam()
+	{
+		Host(Heroes());
+		VersionInit.Instance.versionVo.formationNum = VersionEnum.FormationNumType.常规;
+		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":0,\"god\":\"0,0,0,0\"}]}");
+		host.Open("Formation", new ForamtionData { curFormationType = FormationType.NORMAL });
+		FormationHeroPet heroes = PanelHost.Panel<FormationHeroPet>("Formation");
+		Assert.Single(heroes.tbView.content.GetComponentsInChildren<FormationHeroPetCell>());
+
+		heroes.OnClickFormation(DataPort.pet.GetUserPetPID(2001), 0);
+		Assert.Empty(heroes.tbView.content.GetComponentsInChildren<FormationHeroPetCell>());
+		PanelHost.Panel<Formation>("Formation").OnClickSave();
+		JsonData sent = host.Sent("Formation.SetFormation");
+		Assert.Equal(2001, (int)sent["2"]["pid"]);
+		host.Reply("{\"user_pet\":{\"pid\":2001,\"lv\":10,\"position\":2,\"god\":\"0,0,0,0\"}}");
+		Assert.Null(UIViewManager.FindPanel("Formation"));
+		Assert.Same(DataPort.pet.GetUserPetPID(2001), DataPort.pet.GetUserPetInPosition(2));
+	}
 }

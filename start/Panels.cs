@@ -181,6 +181,8 @@ static class Panels
 			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" } },
 			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
 		},
+		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
+		new View("EquipList", "EquipListController") { Cells = { ["prefabCell"] = new[] { "EquipListCell" } }, Fields = { ["prefabCell.btns"] = 3 } },
 	};
 
 	const int Blanks = 10;

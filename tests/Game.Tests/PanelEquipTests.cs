@@ -130,4 +130,35 @@ public class PanelEquipTests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("Formation"));
 		Assert.Same(DataPort.pet.GetUserPetPID(2001), DataPort.pet.GetUserPetInPosition(2));
 	}
+
+	// One user_equip entry as the server sends it.
+	static string Equip(int id, int eid, int lv, int position)
+	{
+		return "{\"id\":" + id + ",\"uid\":7,\"eid\":" + eid + ",\"lv\":" + lv + ",\"riselv\":0,\"energy\":0,\"rank\":0,\"position\":" + position + ",\"gem\":\"0,0\",\"exp\":0,\"num\":1}";
+	}
+
+	// Job 31: the equipment list of a place shows the player's pieces that fit it, wears the chosen one and
+	// closes once the reply comes.
+	[Fact]
+	public void EquipmentListWearsTheChosenPieceAndCloses()
+	{
+		Host(Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?), (?, ?, ?, ?, ?)", 601, "sword", 1, 2, 3, 602, "helm", 1, 3, 3),
+			Row("INSERT INTO base_equip_rise (lv, max, gold, props) VALUES (?, ?, ?, ?)", 0, 20, 100, ""),
+			Row("INSERT INTO base_equip_lv (id, quality, slot) VALUES (?, ?, ?)", 1, 3, 2));
+		VersionInit.Instance.versionVo.equipType = VersionEnum.EquipType.Normal;
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}," +
+			"\"user_equip\":[" + Equip(11, 601, 20, 0) + "," + Equip(12, 602, 20, 0) + "]}");
+		host.Open("EquipList", new System.Collections.Generic.Dictionary<string, int> { { "position", 1 }, { "career", 1 }, { "type", 2 } });
+		EquipListController list = PanelHost.Panel<EquipListController>("EquipList");
+		EquipListCell sword = Assert.Single(list.tbView.content.GetComponentsInChildren<EquipListCell>());
+		Assert.Equal("sword", Show.Text(sword, "txtName"));
+
+		sword.OnEquipClick();
+		JsonData sent = host.Sent("Equip.equip");
+		Assert.Equal(1, (int)sent["position"]);
+		Assert.Equal(11, (int)sent["eids"]);
+		host.Reply("{\"updateEquips\":" + Equip(11, 601, 20, 1) + "}");
+		Assert.False(list != null && list.GetComponent<UIView>().IsShow);
+		Assert.Equal(11, Assert.Single(DataPort.equip.GetUserEquipList(1)).id);
+	}
 }

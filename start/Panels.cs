@@ -13,7 +13,8 @@
 //   After = { "Type.method" }       hooks that it calls once the view is shown (callAfterEnterState)
 //   Cells = { ["field"] = new[] { "CellType", ... } }   a cell prefab holding these components (its own fields
 //                                   filled as below), set into the panel's field (as GameObject or as component)
-//   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components
+//   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
+//                                   "UIView" among them, a sub-view named "field" that the panel switches by name
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array of parts makes that many children ("field0", "field1" ...)
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
@@ -183,6 +184,12 @@ static class Panels
 		},
 		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
 		new View("EquipList", "EquipListController") { Cells = { ["prefabCell"] = new[] { "EquipListCell" } }, Fields = { ["prefabCell.btns"] = 3 } },
+		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
+		new View("EquipMaster", "EquipMasterController")
+		{
+			Parts = { ["StrengeContent"] = new[] { "UIView", "EquipStrengthenController" } },
+			Cells = { ["StrengeContent.pref"] = new[] { "EquipStrengthenCell" } },
+		},
 	};
 
 	const int Blanks = 10;
@@ -217,7 +224,8 @@ static class Panels
 			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[parent], field) : Cell(field);
 			Add(holder, entry.Item1.Value);
 			holders[path] = holder;
-			Place(holders[parent], field, holder);
+			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field
+			if (!entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 		}
 		foreach (var field in v.Fields)
 			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)

@@ -142,10 +142,7 @@ public class PanelEquipTests : System.IDisposable
 	[Fact]
 	public void EquipmentListWearsTheChosenPieceAndCloses()
 	{
-		Host(Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?), (?, ?, ?, ?, ?)", 601, "sword", 1, 2, 3, 602, "helm", 1, 3, 3),
-			Row("INSERT INTO base_equip_rise (lv, max, gold, props) VALUES (?, ?, ?, ?)", 0, 20, 100, ""),
-			Row("INSERT INTO base_equip_lv (id, quality, slot) VALUES (?, ?, ?)", 1, 3, 2));
-		VersionInit.Instance.versionVo.equipType = VersionEnum.EquipType.Normal;
+		Equipment(Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?)", 602, "helm", 1, 3, 3));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}," +
 			"\"user_equip\":[" + Equip(11, 601, 20, 0) + "," + Equip(12, 602, 20, 0) + "]}");
 		host.Open("EquipList", new System.Collections.Generic.Dictionary<string, int> { { "position", 1 }, { "career", 1 }, { "type", 2 } });
@@ -160,5 +157,38 @@ public class PanelEquipTests : System.IDisposable
 		host.Reply("{\"updateEquips\":" + Equip(11, 601, 20, 1) + "}");
 		Assert.False(list != null && list.GetComponent<UIView>().IsShow);
 		Assert.Equal(11, Assert.Single(DataPort.equip.GetUserEquipList(1)).id);
+	}
+
+	// The host with the equipment rows (a sword, its first rise level and its quality's gem slots) and more.
+	void Equipment(params object[][] more)
+	{
+		var rows = new System.Collections.Generic.List<object[]>
+		{
+			Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?)", 601, "sword", 1, 2, 3),
+			Row("INSERT INTO base_equip_rise (lv, max, gold, props) VALUES (?, ?, ?, ?)", 0, 20, 100, ""),
+			Row("INSERT INTO base_equip_lv (id, quality, slot) VALUES (?, ?, ?)", 1, 3, 2),
+		};
+		rows.AddRange(more);
+		Host(rows.ToArray());
+		VersionInit.Instance.versionVo.equipType = VersionEnum.EquipType.Normal;
+	}
+
+	// Job 32: the equipment master shows the tier that the lowest of the six worn pieces reaches, the next one,
+	// and a cell a piece. It asks the server nothing.
+	[Fact]
+	public void EquipmentMasterShowsTheTierOfTheLowestWornPiece()
+	{
+		Equipment(Row("INSERT INTO base_game_data (name, data) VALUES (?, ?), (?, ?)", GameConfigName.EQUIP_MASTER_DATA, "4,10,10,2", GameConfigName.EQUIP_LV_MAX, "90"));
+		host.Texts("12070", "tier {0}");
+		var worn = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < 6; i++)
+			worn.Add(Equip(21 + i, 601, 17 + i, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_equip\":[" + string.Join(",", worn) + "]}");
+		host.Open("EquipMaster", DataPort.equip.GetUserEquipList(1));
+		EquipStrengthenController strengthen = PanelHost.Panel<EquipStrengthenController>("EquipMaster");
+		Assert.True(strengthen.GetComponent<UIView>().IsShow);
+		Assert.Equal("tier 1", Show.Text(strengthen, "txtCurrentEquipLv"));
+		Assert.Equal("tier 2", Show.Text(strengthen, "txtNextEquipLv"));
+		Assert.Equal(6, strengthen.transform.Find("viewContent").childCount);
 	}
 }

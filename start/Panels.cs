@@ -190,6 +190,13 @@ static class Panels
 			Parts = { ["StrengeContent"] = new[] { "UIView", "EquipStrengthenController" } },
 			Cells = { ["StrengeContent.pref"] = new[] { "EquipStrengthenCell" } },
 		},
+		// job 33: gems (the role's equipment, the four gem slots of the chosen piece, the bag of gems)
+		new View("EquipsStone", "EquipStoneController")
+		{
+			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
+			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
+			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
+		},
 	};
 
 	const int Blanks = 10;

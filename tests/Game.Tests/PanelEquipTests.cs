@@ -132,9 +132,9 @@ public class PanelEquipTests : System.IDisposable
 	}
 
 	// One user_equip entry as the server sends it.
-	static string Equip(int id, int eid, int lv, int position)
+	static string Equip(int id, int eid, int lv, int position, string gem = "0,0")
 	{
-		return "{\"id\":" + id + ",\"uid\":7,\"eid\":" + eid + ",\"lv\":" + lv + ",\"riselv\":0,\"energy\":0,\"rank\":0,\"position\":" + position + ",\"gem\":\"0,0\",\"exp\":0,\"num\":1}";
+		return "{\"id\":" + id + ",\"uid\":7,\"eid\":" + eid + ",\"lv\":" + lv + ",\"riselv\":0,\"energy\":0,\"rank\":0,\"position\":" + position + ",\"gem\":\"" + gem + "\",\"exp\":0,\"num\":1}";
 	}
 
 	// Job 31: the equipment list of a place shows the player's pieces that fit it, wears the chosen one and
@@ -190,5 +190,27 @@ public class PanelEquipTests : System.IDisposable
 		Assert.Equal("tier 1", Show.Text(strengthen, "txtCurrentEquipLv"));
 		Assert.Equal("tier 2", Show.Text(strengthen, "txtNextEquipLv"));
 		Assert.Equal(6, strengthen.transform.Find("viewContent").childCount);
+	}
+
+	// Job 33: the gem panel shows the gems inlaid in the chosen piece, takes them all off and puts them in the bag.
+	[Fact]
+	public void GemPanelTakesTheInlaidGemsOffIntoTheBag()
+	{
+		Equipment(Row("INSERT INTO base_gem (id, name, type, lv, nextStoneID, property) VALUES (?, ?, ?, ?, ?, ?)", 501, "ruby", 2, 1, 0, "{\"attack\":5}"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1},\"user_equip\":" + Equip(11, 601, 20, 1, "501,0") + "}");
+		host.Open("EquipsStone", new System.Collections.Generic.Dictionary<string, object> { { "position", 1 } });
+		EquipStoneController gems = PanelHost.Panel<EquipStoneController>("EquipsStone");
+		EquipStoneBagController bag = gems.GetComponentInChildren<EquipStoneBagController>();
+		Transform firstSlot = gems.transform.Find("equipStoneSlotCell0/imgStone");
+		Assert.True(firstSlot.gameObject.activeSelf);
+		Assert.Empty(bag.tbView.content.GetComponentsInChildren<EquipStoneBagCell>());
+
+		gems.OnClickOneUnEquipStone();
+		JsonData sent = host.Sent("Gem.TakeOff");
+		Assert.Equal(11, (int)sent["id"]);
+		Assert.Equal(1, (int)sent["type"]);
+		host.Reply("{\"updateEquips\":" + Equip(11, 601, 20, 1) + ",\"user_gem\":{\"id\":1,\"uid\":7,\"gid\":501,\"num\":1}}");
+		Assert.False(firstSlot.gameObject.activeSelf);
+		Assert.Single(bag.tbView.content.GetComponentsInChildren<EquipStoneBagCell>());
 	}
 }

@@ -13,12 +13,14 @@
 //   After = { "Type.method" }       hooks that it calls once the view is shown (callAfterEnterState)
 //   Cells = { ["field"] = new[] { "CellType", ... } }   a cell prefab holding these components (its own fields
 //                                   filled as below), set into the panel's field (as GameObject or as component)
-//   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components
+//   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
+//                                   "UIView" among them, a sub-view named "field" that the panel switches by name
 //   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
 //                                   hides) instead of the panel's; the other part comes first in Parts
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
-//                                   an int for an array of parts makes that many children
-// A key "part.field" (or "cell.field", deeper alike) names a field of a part's or a cell's components instead.
+//                                   an int for an array of parts makes that many children ("field0", "field1" ...)
+// A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
+// array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
@@ -79,6 +81,16 @@ static class Panels
 			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
 		},
 
+		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
+		new View("KingOfBattle", "KingOfBattleController")
+		{
+			Before = { "KingOfBattleController.OnBeforeShowC" },
+			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" } },
+		},
+
+		// job 21: monster cards
+		new View("MonsterCard", "MonsterCardMain") { Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } } },
+
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")
 		{
@@ -122,6 +134,101 @@ static class Panels
 				["farmPlant.gotoFrends.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" },
 				["farmPlant.farmTitle.prefabCell"] = new[] { "UnityEngine.UI.Text" } },
 		},
+
+		// job 61: guild (its main panel, and the list of guilds for a player in none)
+		new View("GuildMain", "GuildMain") { Before = { "GuildMain.onBefoEnter" } },
+		new View("GuildList", "Guild_List") { Cells = { ["prefabCell"] = new[] { "Guild_ListCell" } } },
+
+		// job 64: guild war
+		new View("GuildFightList", "GuildFightList")
+		{
+			Parts = { ["panelReady"] = new[] { "GuildFightUI.GuildFightPanelReady" } },
+			Cells = { ["panelReady.cellRes"] = new[] { "GuildFightUI.GuildFightMenberCell" } },
+		},
+
+		// job 65: the guild's dice game (its list of today's players)
+		new View("GameGuess", "GameGuessController")
+		{
+			Parts = { ["listController"] = new[] { "GameGuessListController" } },
+			Cells = { ["listController.prefabCell"] = new[] { "GameGuessListCell" } },
+			Fields = { ["txt_awards"] = 4 },
+		},
+
+		// job 63: guild boss (the damage ranking of the guild's members)
+		new View("GuildBoss", "GuildBossController")
+		{
+			Before = { "GuildBossController.BeforeShowEnter" },
+			Parts = { ["guildBossHurtRank"] = new[] { "GuildBossHurtRank" } },
+			Cells = { ["guildBossHurtRank.prefabCell"] = new[] { "GuildBossHurtCell" } },
+			Fields = { ["txtName"] = 3, ["objRole"] = 3, ["heroModel"] = 3 },
+		},
+
+		// jobs 26-49 (heroes' gear, shops, recharge, VIP)
+		// job 46: gold pointing
+		new View("GoldPointing", "GoldPointingController") { Before = { "GoldPointingController.HideBeforEnter" } },
+		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows)
+		new View("VIP", "VipController")
+		{
+			Before = { "VipController.OnBeforeCall" },
+			Parts = { ["_vipView"] = new[] { "VipView" }, ["_vipView.m_ReceiveButton"] = new[] { "UnityEngine.UI.Button" }, ["_vipDailyView"] = new[] { "VipDailyView" } },
+			Cells = { ["_vipView.prefabCell"] = new[] { "VipAwardCell" }, ["_vipDailyView.cell"] = new[] { "VipDailyCellView" } },
+		},
+		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
+		new View("LimitGift", "LimitGiftController")
+		{
+			Parts = { ["panel_limitGift"] = new[] { "LimitGiftPanelController", "UnityEngine.CanvasGroup" } },
+			Cells = { ["pref_btn"] = new[] { "LimitGiftPageCell" }, ["panel_limitGift.pref_cell"] = new[] { "LimitGiftCell" } },
+			Fields = { ["pref_btn.obj_btn"] = 2 },
+		},
+		// job 47: recharge (a cell a package; the month and extreme cards beside them)
+		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
+		// job 26: runes (the hero panel on its first tab, six rune cells); job 27: gods (its god tab, made when chosen)
+		new View("HeroPetProperty", "HeroPetProperty")
+		{
+			Before = { "HeroPetProperty.OnBeforeShowC" },
+			Parts =
+			{
+				["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" },
+			},
+			Cells = { ["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
+			Fields =
+			{
+				["preEff"] = 3, ["redMessage"] = 3, ["heroPetPropertyController.red"] = 7, ["heroPetPropertyController.buttonRise"] = 1,
+				["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.runePropertyCell1.index"] = 1,
+				["heroPetPropertyController.runePropertyCell2.index"] = 2, ["heroPetPropertyController.runePropertyCell3.index"] = 3,
+				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
+				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
+				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
+				["heroPetGodControllerObj.redGemArr"] = 3,
+			},
+		},
+		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
+		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
+		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
+		new View("TipDialog", "TipDialog"),
+		// job 30: formation (the heroes to place, a cell each, and the models of the places)
+		new View("Formation", "Formation")
+		{
+			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" } },
+			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" } },
+			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
+		},
+		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
+		new View("EquipList", "EquipListController") { Cells = { ["prefabCell"] = new[] { "EquipListCell" } }, Fields = { ["prefabCell.btns"] = 3 } },
+		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
+		new View("EquipMaster", "EquipMasterController")
+		{
+			Parts = { ["StrengeContent"] = new[] { "UIView", "EquipStrengthenController" } },
+			Cells = { ["StrengeContent.pref"] = new[] { "EquipStrengthenCell" } },
+		},
+		// job 33: gems (the role's equipment, the four gem slots of the chosen piece, the bag of gems)
+		new View("EquipsStone", "EquipStoneController")
+		{
+			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
+			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
+			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
+		},
 	};
 
 	const int Blanks = 10;
@@ -156,9 +263,12 @@ static class Panels
 			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[v.Under.TryGetValue(path, out string under) ? under : parent], field) : Cell(field);
 			Add(holder, entry.Item1.Value);
 			holders[path] = holder;
-			Place(holders[parent], field, holder);
+			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field
+			if (!entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 		}
-		foreach (var field in v.Fields) Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value);
+		foreach (var field in v.Fields)
+			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
+				for (int i = 0; i < many.Count; i++) holders[field.Key + i] = many[i] as GameObject ?? (many[i] as Component)?.gameObject;
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -187,8 +297,9 @@ static class Panels
 		return true;
 	}
 
-	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many.</summary>
-	static void Place(GameObject holder, string field, object value)
+	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many
+	/// (children "field0", "field1" ..., whose own fields the keys "field0.inner" ... name). The value set.</summary>
+	static object Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())
 		{
@@ -203,9 +314,10 @@ static class Panels
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
 			}
 			Kit.Set(c, field, value);
-			return;
+			return value;
 		}
 		Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
+		return null;
 	}
 
 	static FieldInfo Field(Type type, string name)

@@ -56,6 +56,32 @@ static class Panels
 		new View("CommonCell", "CommonCell") { Shared = true },
 		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
 
+		// job 8: the stage's ready-to-fight panel
+		new View("ReadyFight", "Panel_ReadyFight")
+		{
+			After = { "Panel_ReadyFight.AfterEnter" },
+			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
+			Fields = { ["missionBtn.stars"] = 3 },
+		},
+
+		// job 11: event stages (the ready-to-fight panel of an event stage)
+		new View("ReadyFightActiv", "Panel_ReadyFightAct") { Before = { "Panel_ReadyFightAct.BefofEnter" }, After = { "Panel_ReadyFightAct.AfterEnter" } },
+
+		// job 12: the wild boar stages, each a cell with its stars
+		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
+			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
+		},
+		new View("TipInBag", "TipInBag"),
+
+		// job 13: gem mine (its sixteen dig cells and the box of the boss)
+		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
+		{
+			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
+			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+		},
+
 		// job 14: tower
 		new View("TowerPanel", "TowerPanel")
 		{

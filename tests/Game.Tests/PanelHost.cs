@@ -83,6 +83,8 @@ public sealed class PanelHost : IDisposable
 		updated.SetValue(null, wasUpdated);
 		OpenFunc.ClearData();
 		UICache.ClearCache();
+		// a battle that a panel's reply started loading
+		GameInfo.isLoadFight = false;
 		DataPort.Reset();
 		EngineHost.RealTime = false;
 		EngineHost.Reset();

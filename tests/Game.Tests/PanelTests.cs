@@ -241,4 +241,112 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("X100", TextOf(dice, "txt_awards0"));
 		Assert.Equal(2, dice.GetComponentsInChildren<GameGuessListCell>().Length);
 	}
+
+	// Job 13: the gem mine asks for its mine on opening and lays out its sixteen cells with the bosses beaten.
+	[Fact]
+	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20),
+			Gem);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
+		host.Open("CopyActiv_dig");
+		host.Sent("CopyActivityDig.initCopyActivity");
+
+		string sixteen = string.Join(",", System.Linq.Enumerable.Repeat("0", 16));
+		host.Reply("{\"user_copyActivityDig\":{\"uid\":7,\"copyID\":1,\"type\":\"" + sixteen + "\",\"status\":\"" + sixteen + "\",\"num\":4,"
+			+ "\"award\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("i_3:1", 16)) + "\",\"fight\":\"" + sixteen + "\",\"isBox\":0,\"isPass\":0,\"isDouble\":0,\"refresh\":0,"
+			+ "\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}}");
+		Panel_CopyActiv_dig mine = PanelHost.Panel<Panel_CopyActiv_dig>("CopyActiv_dig");
+		Assert.Equal("Mine", TextOf(mine, "txt_title"));
+		Assert.Equal("4/15", TextOf(mine, "txt_times"));
+		Assert.Equal(16, mine.listCopy.Count);
+	}
+
+	// Stage 1011 of base.sql with its awards and advice, three plays left, and the player's main role.
+	static readonly object[] Gem = TestDatabase.Row("INSERT INTO base_item (id, name, quality) VALUES (?, ?, ?)", 3, "gem", 1);
+	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET awardShow = ?, info = ?, needAction = ? WHERE id = ?", "i_3:1", "power:900", 6, 1011);
+
+	static void Stage()
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
+	}
+
+	// Job 8: the stage's ready-to-fight panel shows the plays left and its fight button asks to fight the stage.
+	[Fact]
+	public void StagePanelShowsThePlaysLeftAndAsksToFightTheStage()
+	{
+		Host(Grow, StageRow, Gem);
+		Stage();
+		host.Texts("43021", "left ");
+		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
+		Panel_ReadyFight ready = PanelHost.Panel<Panel_ReadyFight>("ReadyFight");
+		Assert.Equal("left 3", TextOf(ready, "txt_sweep"));
+
+		ready.ClickGoFight();
+		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);
+	}
+
+	// Job 9: the reply to a stage's fight starts the battle: its awards are kept and the battle is loading.
+	[Fact]
+	public void FightReplyStartsTheBattle()
+	{
+		Host(Grow, StageRow, Gem);
+		Stage();
+		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
+		PanelHost.Panel<Panel_ReadyFight>("ReadyFight").ClickGoFight();
+		host.Sent("Copy.goFight");
+
+		host.Reply("{\"halfAward\":\"i_3:1&g_1:10\",\"FT\":0}");
+		Assert.Equal(new[] { "i_3:1", "g_1:10" }, GameInfo.listAwards);
+		Assert.True(GameInfo.isLoadFight);
+	}
+
+	// Job 11: an event stage's ready-to-fight panel shows the chapter's plays left and asks to fight the stage.
+	[Fact]
+	public void EventStagePanelShowsThePlaysLeftAndAsksToFightTheStage()
+	{
+		Host(Grow, TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction, info, awardShow) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 101, 1, 1, 0, 1, 6, "power:900", "i_3:1"),
+			Gem);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(101, 1) + ","
+			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":1,\"num\":2}}");
+		host.Texts("43021", "left ");
+		host.Open("ReadyFightActiv", new Vo_CellCopy(DataPort.copyAct.GetSection(101)));
+		Panel_ReadyFightAct ready = PanelHost.Panel<Panel_ReadyFightAct>("ReadyFightActiv");
+		Assert.Equal("left 2", TextOf(ready, "txt_sweep"));
+		Assert.Equal("6", TextOf(ready, "txt_action"));
+
+		ready.OnClickFight();
+		Assert.Equal(101, (int)host.Sent("CopyActivity.goFight")["cid"]);
+	}
+
+	static string CopyActivity(int copyID, int chapter)
+	{
+		return "{\"id\":1,\"uid\":7,\"copyID\":" + copyID + ",\"chapter\":" + chapter + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}";
+	}
+
+	// Job 12: the wild boar list shows the chapter's stages; a three-star stage's sweep sends the stage and shows its
+	// awards (but team exp) in the bag tip, and the plays left follow the reply.
+	[Fact]
+	public void BoarSweepSendsTheStageAndShowsItsAwardsButTeamExp()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction) VALUES (?, ?, ?, ?, ?, ?)", 401, 4, 1, 0, 10, 6),
+			TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":6},\"user_copyActivity\":" + CopyActivity(401, 4) + ","
+			+ "\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":2}}");
+		host.Texts("24001", "{0} left");
+		host.Open("CopyActivList_boar");
+		Panel_CopyActivList_boar list = PanelHost.Panel<Panel_CopyActivList_boar>("CopyActivList_boar");
+		Cell_CopyActivInfoItem_boar stage = Assert.Single(list.GetComponentsInChildren<Cell_CopyActivInfoItem_boar>());
+
+		stage.OnClickClean();
+		JsonData sent = host.Sent("CopyActivity.sweep_boar");
+		Assert.Equal(401, (int)sent["cid"]);
+		Assert.Equal(3, (int)sent["star"]);
+
+		host.Reply("{\"addWards\":\"pexp_1|50,i_3|2,g_1|100\",\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":1}}");
+		Assert.Equal("i_3|2,g_1|100", UIViewPipeline.Get("TipInBag", false));
+		Assert.True(UIViewManager.FindPanel("TipInBag").IsShow);
+		Assert.Equal("1 left", TextOf(list, "txt_num"));
+	}
 }

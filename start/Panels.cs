@@ -15,7 +15,8 @@
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
-//                                   an int for an array of parts makes that many children
+//                                   an int for an array (or list) of parts makes that many children, an array
+//                                   of names the children of these names
 // A key "part.field" (or "cell.field", deeper alike) names a field of a part's or a cell's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
@@ -62,6 +63,14 @@ static class Panels
 			After = { "Panel_ReadyFight.AfterEnter" },
 			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
 			Fields = { ["missionBtn.stars"] = 3 },
+		},
+
+		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
+		new View("Raids", "Raids")
+		{
+			Cells = { ["m_RaidsInfoPrefab"] = new[] { "RaidsInfoCell" } },
+			Fields = { ["m_ButtonList"] = new[] { "!LessButton", "!AddButton", "VipButton", "ReturnButton", "BtnRaids1", "BtnRaids5" }, ["m_ShinaSlider.m_SliderArr"] = 1 },
+			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
 		},
 
 		// job 11: event stages (the ready-to-fight panel of an event stage)
@@ -227,9 +236,10 @@ static class Panels
 			FieldInfo f = Field(c.GetType(), field);
 			if (f == null) continue;
 			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-			if (value is int n && element != null && !element.IsPrimitive)
+			string[] names = value is int n ? Enumerable.Range(0, n).Select(i => field + i).ToArray() : value as string[];
+			if (names != null && element != null && element != typeof(string) && !element.IsPrimitive)
 			{
-				var parts = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, element)).ToArray();
+				var parts = names.Select(name => Part(c.gameObject, name, element)).ToArray();
 				var list = (IList)Activator.CreateInstance(f.FieldType.IsArray ? typeof(List<>).MakeGenericType(element) : f.FieldType);
 				foreach (object part in parts) list.Add(part);
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;

@@ -349,4 +349,27 @@ public class PanelTests : System.IDisposable
 		Assert.True(UIViewManager.FindPanel("TipInBag").IsShow);
 		Assert.Equal("1 left", TextOf(list, "txt_num"));
 	}
+
+	// Job 10: the stage's sweep panel sweeps the stage once for its button and lists a row of awards a sweep.
+	[Fact]
+	public void SweepPanelSweepsTheStageAndListsItsAwards()
+	{
+		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 1, 0, 10, 1, 1),
+			TestDatabase.Row("INSERT INTO base_exp (id, lv, exp2, pexp2) VALUES (?, ?, ?, ?)", 1, 1, 0, 0));
+		Stage();
+		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
+		host.Open("Raids", DataPort.copy.GetSection(1011));
+		Raids raids = PanelHost.Panel<Raids>("Raids");
+		Assert.Equal("5", TextOf(raids, "m_ShinaSlider/m_SliderText"));
+
+		raids.transform.Find("BtnRaids1").GetComponent<Button>().onClick.Invoke();
+		JsonData sent = host.Sent("Raids.StartRaids");
+		Assert.Equal(1, (int)sent["modifiedNum"]);
+		Assert.Equal(1011, (int)sent["cid"]);
+
+		host.Reply("{\"raidsAwards\":[\"i_3:1\"],\"user_raids\":{\"raidsNum\":4}}");
+		Transform rows = raids.transform.Find("m_RaidsInfoParent");
+		Assert.True(EngineHost.RunUntil(() => rows.childCount == 1, 2f));
+		Assert.Equal("4", TextOf(raids, "m_ShinaSlider/m_SliderText"));
+	}
 }

@@ -98,6 +98,15 @@ static class Panels
 			Fields = { ["layerView.layerCells"] = 5 },
 		},
 
+		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
+		new View("TowerDespair", "TowerDespair")
+		{
+			Before = { "TowerDespair.BeforEnter" },
+			Parts = { ["layerView"] = new[] { "TowerD.TowerD_LayerView" }, ["passView"] = new[] { "TowerD.TowerD_PassView" } },
+			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
+			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
+		},
+
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
 		{

@@ -372,4 +372,28 @@ public class PanelTests : System.IDisposable
 		Assert.True(EngineHost.RunUntil(() => rows.childCount == 1, 2f));
 		Assert.Equal("4", TextOf(raids, "m_ShinaSlider/m_SliderText"));
 	}
+
+	static object[] DespairStage(int id, int part, int layer)
+	{
+		return TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, first_award_show, awardShow, cost) VALUES (?, ?, ?, ?, ?, ?, ?)", id, "stage" + id, part, layer, "i_3:1", "i_3:1", "");
+	}
+
+	// Job 16: the land of despair asks for the mercenaries on opening and shows the chapters, the reached one chosen
+	// with its stages.
+	[Fact]
+	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
+	{
+		Host(Grow, Gem, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + Role + ",\"user_copyactivity_despair\":["
+			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+
+		host.Reply("{}");
+		TowerDespair despair = PanelHost.Panel<TowerDespair>("TowerDespair");
+		Assert.True(despair.transform.Find("layerView/layerCell0/select").gameObject.activeSelf);
+		Assert.False(despair.transform.Find("layerView/layerCell1/openEff").gameObject.activeSelf);
+		TowerD.TowerD_PassCell[] stages = despair.GetComponentsInChildren<TowerD.TowerD_PassCell>();
+		Assert.Equal(new[] { "1-1", "1-2" }, System.Array.ConvertAll(stages, c => TextOf(c, "txtName")));
+	}
 }

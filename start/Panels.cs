@@ -107,6 +107,9 @@ static class Panels
 			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
 		},
 
+		// job 17: treasure bay (its score ranking)
+		new View("GulfTreasureRank", "GulfTreasureRank") { Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } } },
+
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
 		{

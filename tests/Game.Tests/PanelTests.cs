@@ -396,4 +396,23 @@ public class PanelTests : System.IDisposable
 		TowerD.TowerD_PassCell[] stages = despair.GetComponentsInChildren<TowerD.TowerD_PassCell>();
 		Assert.Equal(new[] { "1-1", "1-2" }, System.Array.ConvertAll(stages, c => TextOf(c, "txtName")));
 	}
+
+	// Job 17: the treasure bay's ranking asks for this round's scores and lists them with the player's own.
+	[Fact]
+	public void TreasureBayRankingListsThisRoundsScoresAndMine()
+	{
+		// The first one wears the bay's title (61).
+		Host(TestDatabase.Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\"},\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		host.Open("GulfTreasureRank");
+		host.Sent("Chest.CheckNowLog");
+
+		host.Reply("{\"players\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"integral\":90},{\"uid\":7,\"name\":\"Me\",\"lv\":12,\"fight\":900,\"integral\":50}],\"myRank\":2}");
+		GulfTreasureRank rank = PanelHost.Panel<GulfTreasureRank>("GulfTreasureRank");
+		GulfTreasureRankCell[] cells = rank.tbView.content.GetComponentsInChildren<GulfTreasureRankCell>();
+		Assert.Equal(new[] { "A", "Me" }, System.Array.ConvertAll(cells, c => TextOf(c, "txtName")));
+		Assert.Equal("90", TextOf(cells[0], "txtFight"));
+		Assert.Equal("2", TextOf(rank, "txtRank"));
+		Assert.Equal("50", TextOf(rank, "txtFight"));
+	}
 }

@@ -167,6 +167,13 @@ static class Panels
 			Fields = { ["txt_awards"] = 4 },
 		},
 
+		// job 22: maid (the chosen maid and her outing)
+		new View("MaidLive2D", "MaidMain")
+		{
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
+			Fields = { ["maid.property.txtLvs"] = 3 },
+		},
+
 		// job 63: guild boss (the damage ranking of the guild's members)
 		new View("GuildBoss", "GuildBossController")
 		{

@@ -268,7 +268,7 @@ public class PanelTests : System.IDisposable
 
 	static void Stage()
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
@@ -308,7 +308,7 @@ public class PanelTests : System.IDisposable
 	{
 		Host(Grow, TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction, info, awardShow) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 101, 1, 1, 0, 1, 6, "power:900", "i_3:1"),
 			Gem);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(101, 1) + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(101, 1) + ","
 			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":1,\"num\":2}}");
 		host.Texts("43021", "left ");
 		host.Open("ReadyFightActiv", new Vo_CellCopy(DataPort.copyAct.GetSection(101)));
@@ -414,5 +414,45 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("90", TextOf(cells[0], "txtFight"));
 		Assert.Equal("2", TextOf(rank, "txtRank"));
 		Assert.Equal("50", TextOf(rank, "txtFight"));
+	}
+
+	// Job 15: the rune tower is an event stage of part 5: its fight, once answered, is loaded as a tower defense.
+	[Fact]
+	public void RuneTowerStageFightLoadsATowerDefense()
+	{
+		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 501, 5, 1, 0, 1, 6, 1011, "1", "power:900", "i_3:1"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(501, 5) + ","
+			+ "\"user_copyActNum\":{\"id\":5,\"uid\":7,\"chapter\":5,\"num\":2}}");
+		host.Open("ReadyFightActiv", new Vo_CellCopy(DataPort.copyAct.GetSection(501)));
+		PanelHost.Panel<Panel_ReadyFightAct>("ReadyFightActiv").OnClickFight();
+		Assert.Equal(501, (int)host.Sent("CopyActivity.goFight")["cid"]);
+
+		host.Reply("{\"halfAward\":\"\"}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.True(GameInfo.fightSType.isTowerRune);
+		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
+	}
+
+	// Job 22: the maid panel refreshes the maids on opening and shows the chosen maid's level as the reply has it.
+	[Fact]
+	public void MaidPanelShowsTheMaidsLevelOfTheReply()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_maid (id, name, max, resName) VALUES (?, ?, ?, ?)", 101, "Anna", 10, "anna"),
+			TestDatabase.Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 1, 101, 3, 100, "{\"attack\":5}"),
+			TestDatabase.Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 2, 101, 4, 200, "{\"attack\":6}"),
+			TestDatabase.Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 3, 101, 5, 300, "{\"attack\":7}"),
+			TestDatabase.Row("INSERT INTO base_vip (id, lv) VALUES (?, ?)", 1, 0));
+		const string maid = "{{\"id\":1,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"user_maid\":[" + string.Format(maid, 3) + "]}");
+		host.Texts("47", "Lv");
+		host.Open("MaidLive2D");
+		Assert.Equal(1, (int)host.Sent("Maid.RefreshAll")["no_callback"]);
+		EngineHost.RunFrames(1);
+		PanelMaid panel = PanelHost.Panel<PanelMaid>("MaidLive2D");
+		Assert.Equal("Anna", TextOf(panel, "txt_name"));
+		Assert.Equal("Lv3/10", TextOf(panel, "txt_lv"));
+
+		host.Reply("{\"user_maid\":" + string.Format(maid, 4) + "}");
+		Assert.Equal("Lv4/10", TextOf(panel, "txt_lv"));
 	}
 }

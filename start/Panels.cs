@@ -65,6 +65,10 @@ static class Panels
 			Fields = { ["missionBtn.stars"] = 3 },
 		},
 
+		// the town's main menu, and the VIP panel that many buttons open
+		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
+		new View("VIP", "VipController") { Before = { "VipController.OnBeforeCall" } },
+
 		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
 		new View("Raids", "Raids")
 		{

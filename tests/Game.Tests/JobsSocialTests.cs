@@ -1,4 +1,4 @@
-// Jobs 54-67 (quests, achievements, announcements, mail, chat, friends, rankings, guild, options): the server's
+// Jobs 54-67 (quests, achievements, announcements, mail, chat, friends, guild, options): the server's
 // replies handed to the program's own SocketController.before, its pushes to SocketController.SendBoUser and
 // its api callbacks, then the port rules their screens use.
 using System;

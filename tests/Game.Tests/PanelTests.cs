@@ -209,6 +209,19 @@ public class PanelTests : System.IDisposable
 		Assert.EndsWith("(4/20)", TextOf(cells[0], "txt_num"));
 	}
 
+	// Job 61: the guild button of a member opens the guild, which opens the panel it was asked for (its boss here).
+	[Fact]
+	public void GuildButtonOfAMemberOpensTheGuildAtTheAskedPanel()
+	{
+		Host();
+		PanelHost.Before("{" + Guild + "}");
+		host.Open("GuildMain", new GuildJumpVo("GuildBoss"));
+		EngineHost.RunFrames(1);
+		Assert.Equal("G", TextOf(PanelHost.Panel<GuildMain>("GuildMain"), "txt_name"));
+		host.Sent("GuildBoss.config");
+		Assert.True(UIViewManager.FindPanel("GuildBoss").IsShow);
+	}
+
 	// Job 64: the guild war panel asks for the war on opening and shows the two guilds.
 	[Fact]
 	public void GuildWarShowsBothGuilds()

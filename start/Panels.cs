@@ -21,7 +21,8 @@
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
-// content; parts hold parts of their own down to a few levels. Rows of different jobs go in separate blocks; add a block for a new job.
+// content; parts hold parts of their own down to a few levels.
+// Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -251,7 +252,8 @@ static class Panels
 		return true;
 	}
 
-	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many.</summary>
+	/// <summary>Sets the value into the first component that has the field; an int (or names) into an array or list of parts
+	/// makes that many parts (of these names).</summary>
 	static void Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())

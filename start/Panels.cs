@@ -18,13 +18,15 @@
 //   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
 //                                   hides) instead of the panel's; the other part comes first in Parts
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
-//                                   an int for an array of parts makes that many children ("field0", "field1" ...)
+//                                   an int for an array (or list) of parts makes that many children ("field0",
+//                                   "field1" ...), an array of names the children of these names
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
-// content; parts hold parts of their own down to a few levels. Rows of different jobs go in separate blocks; add a block for a new job.
+// content; parts hold parts of their own down to a few levels.
+// Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,12 +67,61 @@ static class Panels
 		new View("Note", "Note") { Shared = true },
 		new View("NoticeAct", "NoticeAct_Controller"),
 
+		// job 8: the stage's ready-to-fight panel
+		new View("ReadyFight", "Panel_ReadyFight")
+		{
+			After = { "Panel_ReadyFight.AfterEnter" },
+			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
+			Fields = { ["missionBtn.stars"] = 3 },
+		},
+
+		// the town's main menu (the VIP panel that many buttons open is job 49's)
+		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
+
+		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
+		new View("Raids", "Raids")
+		{
+			Cells = { ["m_RaidsInfoPrefab"] = new[] { "RaidsInfoCell" } },
+			Fields = { ["m_ButtonList"] = new[] { "!LessButton", "!AddButton", "VipButton", "ReturnButton", "BtnRaids1", "BtnRaids5" }, ["m_ShinaSlider.m_SliderArr"] = 1 },
+			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
+		},
+
+		// job 11: event stages (the ready-to-fight panel of an event stage)
+		new View("ReadyFightActiv", "Panel_ReadyFightAct") { Before = { "Panel_ReadyFightAct.BefofEnter" }, After = { "Panel_ReadyFightAct.AfterEnter" } },
+
+		// job 12: the wild boar stages, each a cell with its stars
+		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
+			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
+		},
+		new View("TipInBag", "TipInBag"),
+
+		// job 13: gem mine (its sixteen dig cells and the box of the boss)
+		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
+		{
+			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
+			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+		},
+
 		// job 14: tower
 		new View("TowerPanel", "TowerPanel")
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
 			Fields = { ["layerView.layerCells"] = 5 },
 		},
+
+		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
+		new View("TowerDespair", "TowerDespair")
+		{
+			Before = { "TowerDespair.BeforEnter" },
+			Parts = { ["layerView"] = new[] { "TowerD.TowerD_LayerView" }, ["passView"] = new[] { "TowerD.TowerD_PassView" } },
+			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
+			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
+		},
+
+		// job 17: treasure bay (its score ranking)
+		new View("GulfTreasureRank", "GulfTreasureRank") { Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } } },
 
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
@@ -152,6 +203,13 @@ static class Panels
 			Parts = { ["listController"] = new[] { "GameGuessListController" } },
 			Cells = { ["listController.prefabCell"] = new[] { "GameGuessListCell" } },
 			Fields = { ["txt_awards"] = 4 },
+		},
+
+		// job 22: maid (the chosen maid and her outing)
+		new View("MaidLive2D", "MaidMain")
+		{
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
+			Fields = { ["maid.property.txtLvs"] = 3 },
 		},
 
 		// job 63: guild boss (the damage ranking of the guild's members)
@@ -297,8 +355,9 @@ static class Panels
 		return true;
 	}
 
-	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many
-	/// (children "field0", "field1" ..., whose own fields the keys "field0.inner" ... name). The value set.</summary>
+	/// <summary>Sets the value into the first component that has the field; an int (or names) into an array or list of parts
+	/// makes that many parts (children "field0", "field1" ..., or of these names, whose own fields the keys "field0.inner" ...
+	/// name). The value set.</summary>
 	static object Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())
@@ -306,9 +365,10 @@ static class Panels
 			FieldInfo f = Field(c.GetType(), field);
 			if (f == null) continue;
 			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-			if (value is int n && element != null && !element.IsPrimitive)
+			string[] names = value is int n ? Enumerable.Range(0, n).Select(i => field + i).ToArray() : value as string[];
+			if (names != null && element != null && element != typeof(string) && !element.IsPrimitive)
 			{
-				var parts = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, element)).ToArray();
+				var parts = names.Select(name => Part(c.gameObject, name, element)).ToArray();
 				var list = (IList)Activator.CreateInstance(f.FieldType.IsArray ? typeof(List<>).MakeGenericType(element) : f.FieldType);
 				foreach (object part in parts) list.Add(part);
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;

@@ -54,6 +54,7 @@ CREATE TABLE "base_explain" ("id" INTEGER, "zoneid" INTEGER, "eid" INTEGER, "nam
 CREATE TABLE "base_fetters" ("id" INTEGER PRIMARY KEY, "name" TEXT, "prop" TEXT, "prop_up" TEXT, "lvup" TEXT, "hero" TEXT);
 CREATE TABLE "base_fetters_restraint" ("id" INTEGER PRIMARY KEY, "name" TEXT, "type" INTEGER, "type2" INTEGER, "prop" TEXT, "pid" TEXT, "info" TEXT);
 CREATE TABLE "base_fight" ("id" INTEGER PRIMARY KEY, "data" TEXT);
+CREATE TABLE "base_flower_ranking" ("id" INTEGER PRIMARY KEY, "min" INTEGER, "max" INTEGER, "award" TEXT);
 CREATE TABLE "base_forgecompose_setting" ("id" INTEGER, "quality" INTEGER, "name" TEXT, "need" INTEGER, "cost" INTEGER);
 CREATE TABLE "base_game_data" ("id" INTEGER, "name" TEXT, "keyValue" TEXT, "data" TEXT, "dataFormat" TEXT, "info" TEXT);
 CREATE TABLE "base_gem" ("id" INTEGER, "name" TEXT, "quality" INTEGER, "property" TEXT, "type" INTEGER, "prevStoneID" INTEGER, "nextStoneID" INTEGER, "lv" INTEGER, "info" TEXT, "urlPic" TEXT);

@@ -26,9 +26,9 @@ public class ActivityCellAction : MonoBehaviour {
 
     public Action<JsonData> callBack;
 
-    private UserActivityAction userActivityAction;
+    private UserActionGet userActivityAction;
     private int index;
-    public void setData(UserActivityAction _userActivityAction,int _index)
+    public void setData(UserActionGet _userActivityAction,int _index)
     {
         userActivityAction = _userActivityAction;
         index = _index;

@@ -1,18 +1,18 @@
-using System;
 using System.Collections.Generic;
 using GM;
 using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// Activity tab of the free action points: one cell (UserBuyActionCell) for each time window of
-/// the day, as in the buy-action tip. Status 0 claims the points of a window, 1 claims them late
-/// for spar; after each claim the tab is drawn again from DataPort.actionGet.
+/// Activity tab of the free action points: one cell (ActivityCellAction) for each time window of
+/// the day, its state from the activity's own record (user_activity_action) and its points from
+/// the action table of baseInit. A cell claims its window (0) or claims it late for spar (1); the
+/// reply carries the record, and the tab is drawn again from it.
 /// </summary>
 public class ActivityPanelAction : MonoBehaviour
 {
 	[SerializeField]
-	UserBuyActionCell[] cells;
+	ActivityCellAction[] cells;
 
 	List<UserActionGet> listAction = new List<UserActionGet>();
 
@@ -21,7 +21,7 @@ public class ActivityPanelAction : MonoBehaviour
 		Base_actionGet baseAction = new Base_actionGet();
 		baseAction.property = DataPort.BaseInit.actionPro;
 		string[] cost = baseAction.propertyData["cost"].ToString().ToArray(':', true, true);
-		string[] status = DataPort.actionGet.userActivityAction.status;
+		string[] status = DataPort.activity.userActivityAction.status;
 		listAction.Clear();
 		for (int i = 0; i < status.Length; i++)
 		{
@@ -41,45 +41,17 @@ public class ActivityPanelAction : MonoBehaviour
 			cells[i].gameObject.SetActive(i < listAction.Count);
 			if (i < listAction.Count)
 			{
-				cells[i].SetData(listAction[i], i);
-				cells[i].OnClickCell = OnClickCell;
+				cells[i].setData(listAction[i], i);
+				cells[i].callBack = OnClaimed;
 			}
 		}
 	}
 
-	void OnClickCell(UserActionGet vo, int index)
+	void OnClaimed(JsonData reply)
 	{
-		JsonData js = new JsonData();
-		js["id"] = index;
-		if (vo.status == 0)
+		if (this != null)
 		{
-			SocketController.api("ActionGet.getActionAwards", js, (d) =>
-			{
-				DataPort.tip.ViewAwardList(vo.award);
-				Refresh();
-			}, false);
+			setData();
 		}
-		else if (vo.status == 1)
-		{
-			DataPort.tip.ViewAnswer(Language.Get(42003, new string[] { vo.repickSpar.ToString(), vo.actionNum.ToString() }), () =>
-			{
-				SocketController.api("ActionGet.repick", js, (d) =>
-				{
-					DataPort.tip.ViewAwardList(vo.award);
-					Refresh();
-				}, false);
-			});
-		}
-	}
-
-	void Refresh()
-	{
-		SocketController.api("ActionGet.getActionData", new JsonData(), (d) =>
-		{
-			if (this != null)
-			{
-				setData();
-			}
-		}, true);
 	}
 }

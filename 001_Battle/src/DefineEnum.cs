@@ -537,6 +537,7 @@ public enum GuideStrengthenType
 
 public enum GuideStrengthenWayToType
 {
+    strengthen,//强化大师
     //熔炉
     //角色
     roleStarUpgrade,//女武神 升星

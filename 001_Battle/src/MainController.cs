@@ -1024,6 +1024,7 @@ public class MainController : MonoBehaviour
                 break;
         }
         LimitGiftReNew.AddCompAction();
+        CheckForMailNew.AddCompAction();
         UpDatePower.AddCompAction(base.gameObject);
         CommonCell.CreatePool();
         // On the first city load after login, one panel is queued: the notice when it auto-opens

@@ -55,7 +55,7 @@ public class MissionListController : MissionList
         reset();
     }
 
-    public void changePaging(MissionList.pagingType type)
+    public override void changePaging(MissionList.pagingType type)
     {
         curPaging = type;
         reset();

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Message list of the chat panel: each message gets a copy of the cell template under content,
-/// "name: msg" in their colours, newest last. A message may take more than one line.
+/// "name: msg" in their colours, newest last. A message may take more than one line. Its send
+/// button sends the input's text as a world message of selfName (Chat.sendWorld).
 /// </summary>
 public class MsgSender : MonoBehaviour
 {
@@ -12,6 +13,8 @@ public class MsgSender : MonoBehaviour
 	public RectTransform content;
 	public float lineHeight = 30;
 	public int maxCount = 50;
+	public Chat chat;
+	public InputField input;
 	[HideInInspector]
 	public string selfName;
 
@@ -29,5 +32,24 @@ public class MsgSender : MonoBehaviour
 			+ ColorUtility.ToHtmlStringRGB(msgColor) + ">" + msg + "</color>";
 		RectTransform rt = text.rectTransform;
 		rt.sizeDelta = new Vector2(rt.sizeDelta.x, lineHeight * lines);
+	}
+
+	public void Clear()
+	{
+		for (int i = 0; i < cells.Count; i++)
+		{
+			Destroy(cells[i].gameObject);
+		}
+		cells.Clear();
+	}
+
+	public void OnClickSend()
+	{
+		if (input.text.Trim() == string.Empty)
+		{
+			return;
+		}
+		chat.sendWorld(selfName, input.text);
+		input.text = string.Empty;
 	}
 }

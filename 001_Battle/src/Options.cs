@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// The settings panel ("Options"). It keeps the password of the current session and logs the
-/// player out.
+/// player out. Its sound switches (OptionsSoundsSwitch) change DataPort.option (OptionBLL), which
+/// sounds the place at once; closing the panel unloads it, and the switches save (Options.Save).
 /// </summary>
 public class Options : UIViewController
 {
@@ -23,5 +24,15 @@ public class Options : UIViewController
 	{
 		pwInit = string.Empty;
 		VelvaRaSDK.Instance.logout(true);
+	}
+
+	public void OnClickLogOut()
+	{
+		LogOut();
+	}
+
+	public void OnClickClose()
+	{
+		MainController.CloseUI("Options");
 	}
 }

@@ -270,6 +270,7 @@ public class Port_chat : IPort {
 
 		SocketController.api("Chat.getPrivateChat", jd,
 			(_dd) => {
+				isInitPrivate = true;
 				if(!_dd["Chat"].Equals("none")) {
 					SetPrivateN(_dd["Chat"]);
 				}

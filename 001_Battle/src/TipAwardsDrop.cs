@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Award icons that fall from transSpawn to transGround, stay a moment and are collected; the
-/// panel hides itself once the last one is gone. awards is "type:num" entries joined by '&'.
+/// panel hides itself once the last one is gone. awards is "type:num" entries joined by ',' (addWards).
 /// </summary>
 public class TipAwardsDrop : UIViewController<TipAwardsDropVO>
 {
@@ -16,7 +16,7 @@ public class TipAwardsDrop : UIViewController<TipAwardsDropVO>
 
 	public override void UpdateUI()
 	{
-		string[] awards = StringExtensions.ToArray(data.awards, '&', true, true);
+		string[] awards = StringExtensions.ToArray(data.awards, ',', true, true);
 		for (int i = 0; i < awards.Length; i++)
 		{
 			Sprite icon = DataPort.func.AwardIcon(awards[i]);

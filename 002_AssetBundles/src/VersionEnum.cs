@@ -176,8 +176,16 @@ public class VersionEnum
         TabH,
         Guandan,
         TexasPoker,
-        Type1,
-        Type2,
+
+        /// <summary>
+        /// ActivityYYController's old screen (0): the plan list beside its fixed panels.
+        /// </summary>
+        Type1 = None,
+
+        /// <summary>
+        /// ActivityYYController's new screen, the tab page (1): a tab per plan, its panel made under ObjPanel.
+        /// </summary>
+        Type2 = TabH,
     }
 
     #endregion

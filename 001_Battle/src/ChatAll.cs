@@ -6,9 +6,8 @@ using UnityEngine.UI;
 /// Root of the "Chat" panel: its channel tabs, and the tab it was asked to open (a ChatJumpType
 /// from the guild screen or from a private-chat request). The world page (Chat) lists the world
 /// messages kept so far and those received while the panel lives. The private page lists the
-/// private channels, asked for once (Chat.getPrivateChat): a copy of privateCell each, "name Lv.n",
-/// its child "red" shown while the channel has unread messages; a click shows the channel's
-/// messages in privateSender and marks them read.
+/// private channels, asked for once (Chat.getPrivateChat): a copy of privateCell each, its Text
+/// "name Lv.n"; a click shows the channel's messages in privateSender and marks them read.
 /// </summary>
 public class ChatAll : MonoBehaviour
 {
@@ -110,7 +109,6 @@ public class ChatAll : MonoBehaviour
 			}
 			privateCells[i].gameObject.SetActive(true);
 			privateCells[i].GetComponentInChildren<Text>().text = list[i].name + " Lv." + list[i].lv;
-			privateCells[i].transform.Find("red").gameObject.SetActive(list[i].CheckShowRed());
 		}
 		for (int i = list.Count; i < privateCells.Count; i++)
 		{
@@ -129,6 +127,5 @@ public class ChatAll : MonoBehaviour
 			privateSender.SendMsg(data.msg, Color.white, isMe ? MsgType.Mine : MsgType.Other, data.name, Color.white);
 		}
 		channel.UpdateRead();
-		privateCells[index].transform.Find("red").gameObject.SetActive(false);
 	}
 }

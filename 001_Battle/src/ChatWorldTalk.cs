@@ -3,12 +3,11 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The world-talk (horn) box of the chat panel, opened from its button: its text goes out as a
-/// world talk (Chat.sendWorld with isWorldTalk, which the 10 second limit does not hold back), and
+/// world talk (sendWorld of the Chat above it, with isWorldTalk, which the 10 second limit does not hold back), and
 /// the box closes once the server has taken it.
 /// </summary>
 public class ChatWorldTalk : MonoBehaviour
 {
-	public Chat chat;
 	public InputField input;
 
 	public void Show()
@@ -22,6 +21,7 @@ public class ChatWorldTalk : MonoBehaviour
 		{
 			return;
 		}
+		Chat chat = GetComponentInParent<Chat>();
 		chat.sendWorld(chat.sender.selfName, input.text, true, (name, msg) =>
 		{
 			input.text = string.Empty;

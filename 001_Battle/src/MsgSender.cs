@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Message list of the chat panel: each message gets a copy of the cell template under content,
 /// "name: msg" in their colours, newest last. A message may take more than one line. Its send
-/// button sends the input's text as a world message of selfName (Chat.sendWorld).
+/// button sends the input's text as a world message of selfName (the Chat above it, sendWorld).
 /// </summary>
 public class MsgSender : MonoBehaviour
 {
@@ -13,7 +13,6 @@ public class MsgSender : MonoBehaviour
 	public RectTransform content;
 	public float lineHeight = 30;
 	public int maxCount = 50;
-	public Chat chat;
 	public InputField input;
 	[HideInInspector]
 	public string selfName;
@@ -49,7 +48,7 @@ public class MsgSender : MonoBehaviour
 		{
 			return;
 		}
-		chat.sendWorld(selfName, input.text);
+		GetComponentInParent<Chat>().sendWorld(selfName, input.text);
 		input.text = string.Empty;
 	}
 }

@@ -80,6 +80,58 @@ static class Panels
 			Fields = { ["buttonGroup"] = 2 },
 		},
 
+		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
+		// job 50: the activity panel (its tabs, the tab's panel made from the bundle: the free action points)
+		new View("Activity", "Activity")
+		{
+			Before = { "Activity.OnBeforeShow" },
+			After = { "Activity.OnAfterShow" },
+			Parts = { ["tabs"] = new[] { "TabController" } },
+			Fields = { ["tabs.btnTabs"] = 14 },
+		},
+		new View("ActivityPanelAction", "ActivityPanelAction") { Shared = true, Fields = { ["cells"] = 3 } },
+
+		// job 51: the operations plans (their list)
+		new View("ActivityYY", "ActivityYYController") { Before = { "ActivityYYController.OnBeforeShowT" }, Cells = { ["prefabCell"] = new[] { "ActivityYYCell" } } },
+
+		// job 54: quests (the page's table of mission cells, the buyback offers)
+		new View("Mission", "MissionListController")
+		{
+			Parts = { ["tbViewCtrl"] = new[] { "MissionTbViewCtrl" }, ["buyBackCell.awardCell.picCont"] = new[] { "UnityEngine.UI.Image" } },
+			Cells = { ["tbViewCtrl.prefabCell"] = new[] { "MissionCellViewPresenter" }, ["buyBackCell"] = new[] { "MissionCellBuyBack" },
+				["buyBackCell.awardCell"] = new[] { "MissionAwardCellViewPresenter" } },
+		},
+
+		// job 55: achievements (the activity panel's tab 7)
+		new View("ActivityPanelAchieve", "ActivityPanelAchieve") { Shared = true, Cells = { ["cellRes"] = new[] { "ActivCellAchieve" } } },
+
+		// job 56: activity notices (a notice: its picture, a click goes to its function)
+		new View("NoticeAct", "NoticeAct_Controller") { Cells = { ["prefabCell"] = new[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button" } } },
+
+		// job 57: mail (its rows and the detail of a mail)
+		new View("Mail", "Mail.Script.Mail")
+		{
+			Parts = { ["m_MailDetailPanel"] = new[] { "Mail.Script.MailDetail" } },
+			Cells = { ["m_Prefab_MailItem"] = new[] { "Mail.Script.MailItem" } },
+		},
+
+		// job 58: chat (the world page with its send box and horn box, the private channels)
+		new View("Chat", "ChatAll") { Before = { "ChatAll.OnBeforeShow" }, Cells = { ["privateCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" } } },
+
+		// job 59: friends (friends, suggestions, notices, blacklist) and the flower ranking
+		new View("Social", "Social_Main")
+		{
+			Parts = { ["myFriends"] = new[] { "Social_MyFriends" }, ["addMyFriends"] = new[] { "Social_AddMyFriends" }, ["notice"] = new[] { "Social_Notice" },
+				["black"] = new[] { "Social_Black" } },
+			Cells = { ["myFriends.prefabCell"] = new[] { "Social_AddMyFriends_Item" }, ["addMyFriends.prefabCell"] = new[] { "Social_AddMyFriends_Item" },
+				["notice.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" }, ["black.prefabCell"] = new[] { "Social_Black_Item" } },
+		},
+		new View("TipFlowerRanking", "TipFlowerRanking") { Cells = { ["prefabCell"] = new[] { "SocialUI.FlowerRankingCell" } } },
+
+		// job 66: options (the panel with its sound switches) and the naming dialog
+		new View("Options", "Options", "OptionsSoundsSwitch"),
+		new View("ResetName", "ResetName"),
+
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
 
@@ -231,9 +283,19 @@ static class Panels
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
 				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				// a reference to a component of the project that an enclosing object holds (a part's own panel) is that one
+				else if (ft.Assembly == game && Enclosing(c, ft) != null) f.SetValue(c, Enclosing(c, ft));
 				else if (depth < Depth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)))
 					f.SetValue(c, Part(c.gameObject, f.Name, ft, depth + 1));
 			}
+	}
+
+	/// <summary>The component of the type on an object that holds c's object (the prefab is asleep: inactive ones count).</summary>
+	static Component Enclosing(Component c, Type type)
+	{
+		for (Transform t = c.transform.parent; t != null; t = t.parent)
+			if (typeof(Component).IsAssignableFrom(type) && t.GetComponent(type) != null) return t.GetComponent(type);
+		return null;
 	}
 
 	/// <summary>Ties "Type.method" of the view's component to an event of its show states.</summary>

@@ -76,9 +76,9 @@ public class Activity:MonoBehaviour
         {
 
             object talent = p?[D.HEAD]["talent"];
-            // The talent field may arrive as double or float depending on how the JSON was parsed,
-            // so both are cast to int. This reads p before the null check below.
-            int index = p[D.HEAD]["talent"] is double ? (int)((double)p[D.HEAD]["talent"]) : (int)((float)p[D.HEAD]["talent"]);
+            // The talent field may arrive as a double or a whole number depending on how the JSON
+            // was parsed, so both are cast to int. This reads p before the null check below.
+            int index = p[D.HEAD]["talent"].IsDouble ? (int)((double)p[D.HEAD]["talent"]) : (int)p[D.HEAD]["talent"];
             DataPort.activity.talentIndex = index;
             if (p != null && p.Keys.Contains(D.BODY))
             {

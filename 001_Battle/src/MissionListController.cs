@@ -31,10 +31,11 @@ public class MissionListController : MissionList
     {
         // The action value is cached once when the panel wakes and is not refreshed here.
         _action = DataPort.user.data.action;
-        // Every user or mission data change rebuilds the visible list through reset. Both handlers
-        // are removed in OnDestroy.
+        // Every user, mission or daily mission data change rebuilds the visible list through reset.
+        // The handlers are removed in OnDestroy.
         DataPort.user.onValueChanged += OnUserValueChanged;
         DataPort.mission.onValueChanged += OnMainMissionValueChanged;
+        DataPort.missionDaily.onValueChanged += OnDailyMissionValueChanged;
 
         tbViewCtrl.tbView.vertical = true;
     }
@@ -43,6 +44,7 @@ public class MissionListController : MissionList
     {
         DataPort.user.onValueChanged -= OnUserValueChanged;
         DataPort.mission.onValueChanged -= OnMainMissionValueChanged;
+        DataPort.missionDaily.onValueChanged -= OnDailyMissionValueChanged;
     }
 
     void OnUserValueChanged(User obj)
@@ -51,6 +53,11 @@ public class MissionListController : MissionList
     }
 
     void OnMainMissionValueChanged(User_mission obj)
+    {
+        reset();
+    }
+
+    void OnDailyMissionValueChanged(User_mission_daily obj)
     {
         reset();
     }

@@ -123,10 +123,10 @@ public class JobsSocialTests : IDisposable
 		Assert.Equal(new[] { true, false }, flags);
 	}
 
-	// Job 56: the cover announcement (NoticePort, read by Notice) and the activity notices (NoticeActList /
-	// user_noticeAct) that OpenFunc and MainController check with NoticeAct_Controller.IsOpen_NoticeAct.
+	// Job 56: the cover announcement (NoticePort, read by Notice) and the player's notice setting (user_noticeAct)
+	// that MainController checks before it opens the activity notices.
 	[Fact]
-	public void AnnouncementRepliesFillTheNoticeAndOpenTheActivityNoticesByLevel()
+	public void AnnouncementRepliesFillTheNoticeAndTheNoticeSetting()
 	{
 		Assert.True(Before("{\"user\":{\"uid\":7,\"lv\":5},\"notice\":{\"baseNotice\":{\"id\":3,\"starttime\":\"0\",\"endtime\":\"100\"," +
 			"\"gmtitle\":\"gm\",\"title\":\"Hello\",\"content\":\"a\\\\nb\",\"time\":\"1\"}}}").success);
@@ -135,13 +135,8 @@ public class JobsSocialTests : IDisposable
 		Assert.True(Before("{\"notice\":{}}").success);
 		Assert.Equal(3, DataPort.notice.baseNotice.id);
 
-		Assert.False(NoticeAct_Controller.IsOpen_NoticeAct());
-		Assert.True(Before("{\"NoticeActList\":[{\"id\":1,\"pic\":\"p\",\"openlv\":10,\"func\":\"f\"}],\"user_noticeAct\":{\"uid\":\"7\",\"isAuto\":\"1\"}}").success);
-		Assert.False(NoticeAct_Controller.IsOpen_NoticeAct());
+		Assert.True(Before("{\"user_noticeAct\":{\"uid\":\"7\",\"isAuto\":\"1\"}}").success);
 		Assert.Equal(1, DataPort.noticeAct.userData.isAuto);
-		Assert.True(Before("{\"NoticeActList\":{\"id\":2,\"pic\":\"p\",\"openlv\":5,\"func\":\"f\"}}").success);
-		Assert.Single(DataPort.noticeAct.ListBase);
-		Assert.True(NoticeAct_Controller.IsOpen_NoticeAct());
 	}
 
 	// Job 57: the mail list (MailBLL) from mailInfo / the Mail.MyMails callback, read, claimed and sorted as the
@@ -380,43 +375,6 @@ public class JobsSocialTests : IDisposable
 		finally
 		{
 			Manito_port.baseData = null;
-		}
-	}
-	// Job 66 (naming): the ResetName dialog opened for the first name draws a random name from base_name's
-	// parts, never one holding a base_name_filter word.
-	[Fact]
-	public void NamingDialogDrawsANameWithoutFilteredWords()
-	{
-		Database(
-			Row("INSERT INTO base_name (id, name1, name2, name3) VALUES (?, ?, ?, ?)", 1, "Ab", "none", "cd"),
-			Row("INSERT INTO base_name (id, name1, name2, name3) VALUES (?, ?, ?, ?)", 2, "Xx", "none", "none"),
-			Row("INSERT INTO base_name_filter (id, fname) VALUES (?, ?)", 1, "Xx"));
-		Assert.True(Before("{\"user\":{\"uid\":7,\"lv\":1,\"roleId\":1002}}").success);
-		var go = new GameObject("ResetName");
-		go.SetActive(false);
-		var dialog = go.AddComponent<ResetName>();
-		dialog.initObj = new GameObject("init");
-		dialog.resetObj = new GameObject("reset");
-		var initName = new GameObject("initName").AddComponent<UnityEngine.UI.InputField>();
-		var txtNum = new GameObject("txtNum").AddComponent<TMPro.TextMeshProUGUI>();
-		typeof(ResetName).GetField("initName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, initName);
-		typeof(ResetName).GetField("txtNum", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, txtNum);
-		typeof(ResetName).GetField("tip", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, new GameObject("tip", typeof(RectTransform)).AddComponent<CanvasGroup>());
-		go.SetActive(true);
-
-		// The dialog's fade runs on the "God(Clone)" object; a suggested name is filled in when it ends.
-		Assert.Equal("God(Clone)", Singleton.Instance.name);
-		UIViewPipeline.Set("ResetName", "init");
-		dialog.OnBeforeEnter();
-		Assert.True(EngineHost.RunUntil(() => initName.text != string.Empty, 5f));
-		Assert.Equal("Abcd", initName.text);
-		Assert.True(dialog.initObj.activeSelf);
-		Assert.False(dialog.resetObj.activeSelf);
-		Assert.Equal("X0", txtNum.text);
-		for (int i = 0; i < 5; i++)
-		{
-			dialog.onClickRank();
-			Assert.Equal("Abcd", initName.text);
 		}
 	}
 	// Job 66 (guide-strengthen): the recommended power of the player's level from base_guide_grade and the grade

@@ -79,6 +79,8 @@ public class TableView : ScrollRect
 			pool.RemoveAt(pool.Count - 1);
 			if (cell != null)
 			{
+				// Handed out active, as the rows' makers read the components of its children.
+				cell.gameObject.SetActive(true);
 				return cell;
 			}
 		}

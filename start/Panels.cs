@@ -94,6 +94,17 @@ static class Panels
 		// job 51: the operations plans (their list)
 		new View("ActivityYY", "ActivityYYController") { Before = { "ActivityYYController.OnBeforeShowT" }, Cells = { ["prefabCell"] = new[] { "ActivityYYCell" } } },
 
+		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
+		new View("ActivityCrazy", "ActivityCrazyController")
+		{
+			Before = { "ActivityCrazyController.OnBeforeShowT" },
+			Parts = { ["activityCrazyPanelO"] = new[] { "ActivityCrazyPanelO" } },
+			Cells = { ["activityCrazyPanelO.prefabCell"] = new[] { "ActivityCrazyCell" } },
+		},
+
+		// job 53: the monthly sign-in (a cell a day of the month)
+		new View("SignMthPanel", "ActivityPanelSignMth") { Before = { "ActivityPanelSignMth.setData" }, Cells = { ["prefabCell"] = new[] { "ActivCellSignMth" } } },
+
 		// job 54: quests (the page's table of mission cells, the buyback offers)
 		new View("Mission", "MissionListController")
 		{

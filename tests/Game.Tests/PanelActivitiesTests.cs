@@ -349,4 +349,55 @@ public class PanelActivitiesTests : System.IDisposable
 	{
 		DataPort.guideStrengthen.WayToView(new Base_guide_node { wayTo = "strengthen" });
 	}
+
+	// Job 52: the seven-day carnival asks for the event (SevenAct.open) and lists the tasks of the open day's first
+	// tab; claiming a reached task sends it, and the task shows claimed.
+	[Fact]
+	public void CarnivalListsTheDaysTasksAndClaimsOne()
+	{
+		Host(Gold);
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":20,\"flock\":0,\"sevenGet\":\"0\"},\"baseInit\":{\"sevenAct\":\"10-gold:5\"}}");
+		host.Open("ActivityCrazy");
+		host.Sent("SevenAct.open");
+		string days = string.Join(",", Enumerable.Range(1, 4).Select(i => "{\"id\":" + i + ",\"days\":1,\"paging\":" + i + ",\"type\":2,\"name\":\"tab" + i
+			+ "\",\"info\":\"\",\"property\":\"3#gold:5#Win three#\\n5#gold:9#Win five#\"}"));
+		host.Reply("{\"base_seven\":[" + days + "],\"user_seven\":[{\"sid\":1,\"sum\":\"3\",\"gets\":\"0,1\"},{\"sid\":2,\"sum\":\"0\",\"gets\":\"0,0\"},"
+			+ "{\"sid\":3,\"sum\":\"0\",\"gets\":\"0,0\"},{\"sid\":4,\"sum\":\"0\",\"gets\":\"0,0\"}]}");
+		ActivityCrazyCell[] cells = Shown<ActivityCrazyCell>(PanelHost.Panel<ActivityCrazyController>("ActivityCrazy"));
+		Assert.Equal(new[] { "Win five", "Win three" }, cells.Select(c => TextOf(c, "txtTitle")));
+		Assert.True(cells[0].transform.Find("objGet").gameObject.activeSelf);
+
+		cells[0].OnClickBtn();
+		JsonData sent = host.Sent("SevenAct.getAward");
+		Assert.Equal(1, (int)sent["id"]);
+		Assert.Equal(1, (int)sent["index"]);
+		host.Reply("{\"user_seven\":{\"sid\":1,\"sum\":\"3\",\"gets\":\"0,2\"}}");
+		ActivityCrazyCell done = Shown<ActivityCrazyCell>(PanelHost.Panel<ActivityCrazyController>("ActivityCrazy")).Last();
+		Assert.Equal("Win five", TextOf(done, "txtTitle"));
+		Assert.True(done.transform.Find("objDone").gameObject.activeSelf);
+	}
+
+	// Job 53: the monthly sign-in panel asks for the player's sign-in (Sign.resetData) and lists a cell a day of the
+	// month; signing today sends it, and the reply's record marks the day signed.
+	[Fact]
+	public void SignInPanelListsTheMonthAndSignsToday()
+	{
+		object[][] rows = Enumerable.Range(1, 3).Select(d => Row("INSERT INTO base_sign (id, name, day, type, prize, property) VALUES (?, ?, ?, ?, ?, ?)", d, "d" + d, d, 2, "gold:5", " "))
+			.Concat(new[] { Row("INSERT INTO base_sign_price (id, num, spar) VALUES (?, ?, ?)", 1, 1, 10), Row("INSERT INTO base_vip (id, lv, signNum) VALUES (?, ?, ?)", 1, 0, 2), Gold }).ToArray();
+		Host(rows);
+		PanelHost.Before("{\"serverTime\":1000,\"inSignActivity\":1,\"user\":{\"uid\":7,\"lv\":20,\"vip\":0},\"user_sign\":{\"id\":1,\"uid\":7,\"mthSignNum\":0,\"mthStatus\":\"0,0,0\",\"daysTime\":0}}");
+		host.Open("SignMthPanel");
+		host.Sent("Sign.resetData");
+		host.Reply("{}");
+		ActivCellSignMth[] days = Shown<ActivCellSignMth>(PanelHost.Panel<ActivityPanelSignMth>("SignMthPanel"));
+		Assert.Equal(3, days.Length);
+		Assert.False(days[0].transform.Find("imgComplete").gameObject.activeSelf);
+
+		PanelHost.Panel<ActivityPanelSignMth>("SignMthPanel").onClickSign();
+		Assert.False((bool)host.Sent("Sign.signMonthDays")["addSign"]);
+		host.Reply("{\"user_sign\":{\"id\":1,\"uid\":7,\"mthSignNum\":1,\"mthStatus\":\"1,0,0\",\"daysTime\":99999999}}");
+		days = Shown<ActivCellSignMth>(PanelHost.Panel<ActivityPanelSignMth>("SignMthPanel"));
+		Assert.True(days[0].transform.Find("imgComplete").gameObject.activeSelf);
+		Assert.False(days[1].transform.Find("imgComplete").gameObject.activeSelf);
+	}
 }

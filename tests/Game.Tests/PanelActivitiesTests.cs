@@ -61,7 +61,7 @@ public class PanelActivitiesTests : System.IDisposable
 
 		cells[0].OnClick();
 		Assert.Equal(301, (int)host.Sent("Mission.GetMissionDailyAward")["mid"]);
-		host.Reply("{\"user_mission_daily\":{\"id\":5,\"uid\":7,\"mid\":301,\"progress\":2,\"status\":2},\"user\":{\"gold\":100}}");
+		host.Reply("{\"user_mission_daily\":{\"id\":5,\"uid\":7,\"mid\":301,\"progress\":2,\"status\":2}}");
 		Assert.Equal(new[] { "d2", "d1" }, Shown<MissionCellViewPresenter>(panel).Select(c => TextOf(c, "txtName")));
 
 		offer.OnClick();

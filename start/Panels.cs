@@ -15,7 +15,8 @@
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
-//                                   an int for an array of parts makes that many children
+//                                   an int for an array (or list) of parts makes that many children, an array
+//                                   of names the children of these names
 // A key "part.field" (or "cell.field", deeper alike) names a field of a part's or a cell's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
@@ -56,12 +57,62 @@ static class Panels
 		new View("CommonCell", "CommonCell") { Shared = true },
 		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
 
+		// job 8: the stage's ready-to-fight panel
+		new View("ReadyFight", "Panel_ReadyFight")
+		{
+			After = { "Panel_ReadyFight.AfterEnter" },
+			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
+			Fields = { ["missionBtn.stars"] = 3 },
+		},
+
+		// the town's main menu, and the VIP panel that many buttons open
+		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
+		new View("VIP", "VipController") { Before = { "VipController.OnBeforeCall" } },
+
+		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
+		new View("Raids", "Raids")
+		{
+			Cells = { ["m_RaidsInfoPrefab"] = new[] { "RaidsInfoCell" } },
+			Fields = { ["m_ButtonList"] = new[] { "!LessButton", "!AddButton", "VipButton", "ReturnButton", "BtnRaids1", "BtnRaids5" }, ["m_ShinaSlider.m_SliderArr"] = 1 },
+			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
+		},
+
+		// job 11: event stages (the ready-to-fight panel of an event stage)
+		new View("ReadyFightActiv", "Panel_ReadyFightAct") { Before = { "Panel_ReadyFightAct.BefofEnter" }, After = { "Panel_ReadyFightAct.AfterEnter" } },
+
+		// job 12: the wild boar stages, each a cell with its stars
+		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
+			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
+		},
+		new View("TipInBag", "TipInBag"),
+
+		// job 13: gem mine (its sixteen dig cells and the box of the boss)
+		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
+		{
+			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
+			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+		},
+
 		// job 14: tower
 		new View("TowerPanel", "TowerPanel")
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
 			Fields = { ["layerView.layerCells"] = 5 },
 		},
+
+		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
+		new View("TowerDespair", "TowerDespair")
+		{
+			Before = { "TowerDespair.BeforEnter" },
+			Parts = { ["layerView"] = new[] { "TowerD.TowerD_LayerView" }, ["passView"] = new[] { "TowerD.TowerD_PassView" } },
+			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
+			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
+		},
+
+		// job 17: treasure bay (its score ranking)
+		new View("GulfTreasureRank", "GulfTreasureRank") { Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } } },
 
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
@@ -71,6 +122,16 @@ static class Panels
 			Parts = { ["worldBossCell"] = new[] { "WorldBossCell" } },
 			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
 		},
+
+		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
+		new View("KingOfBattle", "KingOfBattleController")
+		{
+			Before = { "KingOfBattleController.OnBeforeShowC" },
+			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" } },
+		},
+
+		// job 21: monster cards
+		new View("MonsterCard", "MonsterCardMain") { Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } } },
 
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")
@@ -153,6 +214,41 @@ static class Panels
 			Cells = { ["prefScience"] = new[] { "GuildScienceListController" }, ["prefScience.prefabCell"] = new[] { "GuildScienceCell" },
 				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
 		},
+
+		// job 61: guild (its main panel, and the list of guilds for a player in none)
+		new View("GuildMain", "GuildMain") { Before = { "GuildMain.onBefoEnter" } },
+		new View("GuildList", "Guild_List") { Cells = { ["prefabCell"] = new[] { "Guild_ListCell" } } },
+
+		// job 64: guild war
+		new View("GuildFightList", "GuildFightList")
+		{
+			Parts = { ["panelReady"] = new[] { "GuildFightUI.GuildFightPanelReady" } },
+			Cells = { ["panelReady.cellRes"] = new[] { "GuildFightUI.GuildFightMenberCell" } },
+		},
+
+		// job 65: the guild's dice game (its list of today's players)
+		new View("GameGuess", "GameGuessController")
+		{
+			Parts = { ["listController"] = new[] { "GameGuessListController" } },
+			Cells = { ["listController.prefabCell"] = new[] { "GameGuessListCell" } },
+			Fields = { ["txt_awards"] = 4 },
+		},
+
+		// job 22: maid (the chosen maid and her outing)
+		new View("MaidLive2D", "MaidMain")
+		{
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
+			Fields = { ["maid.property.txtLvs"] = 3 },
+		},
+
+		// job 63: guild boss (the damage ranking of the guild's members)
+		new View("GuildBoss", "GuildBossController")
+		{
+			Before = { "GuildBossController.BeforeShowEnter" },
+			Parts = { ["guildBossHurtRank"] = new[] { "GuildBossHurtRank" } },
+			Cells = { ["guildBossHurtRank.prefabCell"] = new[] { "GuildBossHurtCell" } },
+			Fields = { ["txtName"] = 3, ["objRole"] = 3, ["heroModel"] = 3 },
+		},
 	};
 
 	const int Blanks = 10;
@@ -226,9 +322,10 @@ static class Panels
 			FieldInfo f = Field(c.GetType(), field);
 			if (f == null) continue;
 			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-			if (value is int n && element != null && !element.IsPrimitive)
+			string[] names = value is int n ? Enumerable.Range(0, n).Select(i => field + i).ToArray() : value as string[];
+			if (names != null && element != null && element != typeof(string) && !element.IsPrimitive)
 			{
-				var parts = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, element)).ToArray();
+				var parts = names.Select(name => Part(c.gameObject, name, element)).ToArray();
 				var list = (IList)Activator.CreateInstance(f.FieldType.IsArray ? typeof(List<>).MakeGenericType(element) : f.FieldType);
 				foreach (object part in parts) list.Add(part);
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;

@@ -43,6 +43,14 @@ public class CardAnimManager : MonoBehaviour
 		manager.heroList = list;
 		manager.gachaFlag = gachaFlag;
 		manager.isSaveList = isSaveList;
+		if (CardAnimHeroEff.instance != null)
+		{
+			CardAnimHeroEff.instance.chouAgain(list, cbFunc);
+		}
+		else
+		{
+			manager.LoadShow("CardAnimHero").GetComponent<CardAnimHeroEff>().setData(list, cbFunc);
+		}
 	}
 
 	/// <summary>Shows drawn equipment; an equipment show already open draws again in place.</summary>
@@ -50,10 +58,18 @@ public class CardAnimManager : MonoBehaviour
 	{
 		CardAnimManager manager = Open(cbFunc, null);
 		manager.equipList = list;
-		if (CardAnimEquipEff.instance != null && !CardAnimEquipEff.instance.chouAgain(list, cbFunc))
+		if (CardAnimEquipEff.instance == null || !CardAnimEquipEff.instance.chouAgain(list, cbFunc))
 		{
-			CardAnimEquipEff.instance.setData(list, cbFunc);
+			manager.LoadShow("CardAnimEquip").GetComponent<CardAnimEquipEff>().setData(list, cbFunc);
 		}
+	}
+
+	/// <summary>The show's prefab (UI bundle) under the manager, so Close ends it.</summary>
+	GameObject LoadShow(string showName)
+	{
+		GameObject show = Instantiate(UICache.GetPrefab(showName));
+		show.transform.SetParent(transform, false);
+		return show;
 	}
 
 	static CardAnimManager Open(Action cbFunc, Action callBackClose)

@@ -14,7 +14,7 @@ public class CardAnimManager_TW : MonoBehaviour
 
 	public List<CardPlayVO_TW> heroList;
 	public List<Base_equip> equipList;
-	/// <summary>A single draw: the show has one card.</summary>
+	/// <summary>Only one hero comes out of the show.</summary>
 	public bool isOnlyOne;
 	private Action cbFunc;
 	private readonly List<string> sounds = new List<string>();
@@ -29,6 +29,16 @@ public class CardAnimManager_TW : MonoBehaviour
 		CardAnimManager_TW manager = Open(cbFunc);
 		manager.heroList = list;
 		manager.isOnlyOne = isOnlyOne;
+		if (CardAnimHeroEff_TW.instance != null)
+		{
+			CardAnimHeroEff_TW.instance.chouAgain(list, cbFunc, isOnlyOne);
+		}
+		else
+		{
+			GameObject show = Instantiate(UICache.GetPrefab("CardAnimHero_TW"));
+			show.transform.SetParent(manager.transform, false);
+			show.GetComponent<CardAnimHeroEff_TW>().setData(list, cbFunc, isOnlyOne);
+		}
 	}
 
 	public static void onShowEquipEff(List<Base_equip> list, Action cbFunc = null)

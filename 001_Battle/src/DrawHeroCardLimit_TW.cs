@@ -276,7 +276,8 @@ public class DrawHeroCardLimit_TW : MonoBehaviour {
 			// onClickOneBtn goes in as the callback, so the reveal can start another single draw
 			// with the same checks.
 			showHeroEff(cardAwards, onClickOneBtn);
-            Teach.StepNext(TeachStep.Quicken_Heronew_End);
+            // The new-hero draw's teach step of this version (8), as DrawHeroCardV2 steps it.
+            Teach.StepNext(8);
         }
 
 		print("获得角色奖励: " + cardAwards);

@@ -202,7 +202,8 @@ public class DrawHeroCardNormal_TW : MonoBehaviour {
         {
             cardAwards = obj["awards"].ToString();
             showHeroEff(cardAwards, onClickOneBtn);
-            Teach.StepNext(TeachStep.Quicken_Heronew_End);
+            // The new-hero draw's teach step of this version (8), as DrawHeroCardV2 steps it.
+            Teach.StepNext(8);
         }
 
         print("获得角色奖励: " + cardAwards);

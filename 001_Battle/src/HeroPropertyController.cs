@@ -9,7 +9,7 @@ using Spine.Unity;
 
 /// <summary>
 /// Property panel for a non-main hero: stats, stars, level, experience, card and the reset
-/// (decompose) button, bound to a User_pet.
+/// (decompose) button, bound to a User_pet; the property page of the "HeroUpgrade" panel.
 /// </summary>
 public class HeroPropertyController : UIViewController<User_pet>
 {
@@ -28,9 +28,9 @@ public class HeroPropertyController : UIViewController<User_pet>
     [SerializeField]
     private HeroExpProg expProg;
     [SerializeField]
-    private StarImage star;
+    private StarImageV2 star;
     [SerializeField]
-    private StarImage starBg;
+    private StarImageV2 starBg;
     [SerializeField]
     private LanguageLabel txtInfo;
     [SerializeField]

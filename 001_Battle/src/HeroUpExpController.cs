@@ -206,7 +206,7 @@ public class HeroUpExpController : UIViewController<User_pet>
 
     protected override void OnBeforeShow()
     {
-        this.Data = (User_pet)UIViewPipeline.Get("HeroUpgrade", false);
+        this.Data = (User_pet)UIViewPipeline.Get("HeroUpExp", false);
         if (this.Data == null)
         {
             // Falls back to the hero passed to the property screen when no hero was passed

@@ -201,8 +201,28 @@ public class User_pet
 				HeroPetFetterData hd = new HeroPetFetterData ();
 				hd.baseFetters = bf;
 				hd.fetterId = bf.id;
+				hd.name = bf.name;
+				hd.heros = bf.hero;
+				hd.lvup = bf.lvup;
 				hd.lv = DataPort.fetter.GetUserFetterLv (bf.id);
-				hd.status = hd.lv > 0 ? 1 : 3;
+				// The bond at level lv gives prop + prop_up × (lv - 1), as Port_Fetter.GetFetterProperty adds it.
+				Property pro = new Property ();
+				pro.InitValueFromJson (bf.prop, "%", true);
+				Property proUp = new Property ();
+				proUp.InitValueFromJson (bf.prop_up, "%");
+				hd.property = hd.lv > 0 ? pro + proUp * (hd.lv - 1) : new Property ();
+				string[] lvup = bf.lvup.ToArray (',', true, true);
+				hd.propertyNext = hd.lv < lvup.Length ? pro + proUp * hd.lv : null;
+				// lvup[lv] is the star (grow) every hero of the bond needs for the next level: 1 in
+				// effect, 2 can be activated, 3 not activated.
+				if (hd.lv > 0) {
+					hd.status = 1;
+				} else {
+					hd.status = lvup.Length > 0 && System.Array.TrueForAll (bf.hero.ToArray (',', true, true), pid => {
+						User_pet up = DataPort.pet.GetUserPetPID (int.Parse (pid));
+						return up != null && up.lv > 0 && up.grow >= int.Parse (lvup [0]);
+					}) ? 2 : 3;
+				}
 				hd.sortId = hd.status;
 				list.Add (hd);
 			}
@@ -223,6 +243,7 @@ public class User_pet
 			hd.type = bfr.type;
 			hd.heros = bfr.pid;
 			hd.name = bfr.name;
+			hd.info = bfr.info;
 			hd.status = 1;
 			return hd;
 		}

@@ -73,7 +73,7 @@ public class UIViewController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The data given to this controller's view by UIViewSwitcher; it is taken out of the pipeline.
+	/// The data given to this controller's view by UIViewSwitcher.
 	/// </summary>
 	protected virtual object GetPinelineData()
 	{

@@ -9,7 +9,7 @@ public static class UIViewPipeline
 	private static readonly Dictionary<string, object> datas = new Dictionary<string, object>();
 
 	/// <summary>
-	/// Stores the data for the view; it replaces what the view had not read yet.
+	/// Stores the data for the view; it replaces what the view had before.
 	/// </summary>
 	public static void Set(string viewName, object data)
 	{
@@ -17,10 +17,10 @@ public static class UIViewPipeline
 	}
 
 	/// <summary>
-	/// Returns the data waiting for the view, or null. By default the data is taken out, so it is
-	/// read once; pass false to leave it for the view itself.
+	/// Returns the view's data, or null. The data stays until it is replaced, so the view and its
+	/// pages may read it again; pass true to take it out.
 	/// </summary>
-	public static object Get(string viewName, bool bClear = true)
+	public static object Get(string viewName, bool bClear = false)
 	{
 		object data;
 		if (!datas.TryGetValue(viewName, out data))

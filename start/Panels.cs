@@ -80,6 +80,21 @@ static class Panels
 			Fields = { ["buttonGroup"] = 2 },
 		},
 
+		// jobs 24, 25, 28: a hero's panel, its property page with the level-up and foster panels, its skill and
+		// fetter tabs
+		new View("HeroPetProperty", "HeroPetProperty")
+		{
+			Before = { "HeroPetProperty.OnBeforeShowC" },
+			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" } },
+			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
+				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" } },
+			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
+				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8 },
+		},
+		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 } },
+		new View("HeroPetFoster", "HeroFosterController") { Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } }, Fields = { ["models"] = 2, ["stars"] = 2 } },
+
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
 

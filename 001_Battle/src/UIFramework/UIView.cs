@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A panel or sub-panel that UIViewSwitcher switches by name (its GameObject name, e.g. "Bag" or
-/// "Farm.Menu"). Entering a state runs, in order: the controllers' OnBeforeShow (or OnBeforeHide),
-/// callBeforeEnterState of the new state, the (de)activation, callAfterLeaveState of the old
+/// "Farm.Menu"). Entering a state runs, in order: callBeforeEnterState of the new state, the
+/// controllers' OnBeforeShow (or OnBeforeHide), the (de)activation, callAfterLeaveState of the old
 /// state, the controllers' OnAfterShow (or OnAfterHide), callAfterEnterState of the new state.
 /// The panel's own scripts that are no view controllers get the messages OnBeforeEnter and
 /// OnAfterEnter around the showing. CacheVo says whether a hidden panel is kept (UICache).
@@ -53,6 +53,9 @@ public class UIView : MonoBehaviour, ICacheObj
 	{
 		ViewState oldState = state;
 		bool show = newState == ViewState.Show || newState == ViewState.ToggleIn;
+		// The prefab's before-enter hooks come first: a panel's OnBeforeShow reads the data that
+		// its hook takes from the pipeline (HeroPetProperty.OnBeforeShowC).
+		stateTransform[(int)newState].callBeforeEnterState.Invoke();
 		List<UIViewController> controllers = Controllers();
 		for (int i = 0; i < controllers.Count; i++)
 		{
@@ -69,7 +72,6 @@ public class UIView : MonoBehaviour, ICacheObj
 		{
 			gameObject.SendMessage("OnBeforeEnter", SendMessageOptions.DontRequireReceiver);
 		}
-		stateTransform[(int)newState].callBeforeEnterState.Invoke();
 		gameObject.SetActive(show);
 		state = newState;
 		if (oldState != newState)

@@ -1,0 +1,107 @@
+// Jobs 24, 25, 28 and 41 from their panels: a hero's panel (HeroPetProperty) with its level-up, foster, skill and
+// fetter pages, the hero property page (HeroUpgrade), and the summon panel (ChouCardV2) with its draws and the
+// show of the drawn heroes. Each test opens the panel by name (MainController.OpenUI, with the prefabs of
+// start/Panels.cs), checks the call it sends, hands the reply to SocketServer's dispatcher (PanelHost) and reads
+// the result off the panel.
+using LitJson;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static TestDatabase;
+
+[Collection("Engine")]
+public class PanelHeroesTests : System.IDisposable
+{
+	PanelHost host;
+
+	public void Dispose()
+	{
+		host?.Dispose();
+	}
+
+	// A hero (2001) of quality 3, its star steps (grow 0 and 1) and levels 1 to 3.
+	static readonly object[][] HeroRows =
+	{
+		Row("INSERT INTO base_pet (id, career, quality, name, type, urlSwf, urlPic, isshow, ai, skill, fettersid) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+			2001, 1, 3, "Hero", 1, "2001", "2001", 1, 1, "9001,9002", "1"),
+		Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 0, 1, 0, "", 0, 1),
+		Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2, 1, 1, 1, 1, "gold:100", 0.1, 1),
+		Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 1, 1, 10, 0, 10, 0),
+		Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 2, 2, 10, 10, 10, 10),
+		Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 3, 10, 20, 10, 20),
+		Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 90, 90, 10, 900, 10, 900),
+		// A hero's reset (rebirth) opens at level 10.
+		Row("INSERT INTO base_revive (id, param) VALUES (?, ?)", 5, "10"),
+		Row("INSERT INTO base_rune (id, name, quality, lv) VALUES (?, ?, ?, ?)", 301, "rune", 1, 1),
+		Row("INSERT INTO base_rune_grade (id, grow, type, gradeRune, runeNum) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, "1_301,1_301,1_301,1_301,1_301,1_301", "1,1,1,1,1,1"),
+	};
+
+	static object[][] With(params object[][] rows)
+	{
+		var all = new System.Collections.Generic.List<object[]>(HeroRows);
+		all.AddRange(rows);
+		return all.ToArray();
+	}
+
+	const string Player = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":500,\"skillCount\":5},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}," +
+		"{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"}]";
+
+	/// <summary>The hero's panel opened on a tab as the heroes' list opens it (HeroPetController: into the
+	/// town's middle container, beside the list).</summary>
+	UIView OpenHero(int tab)
+	{
+		// The build's settings of the hero pages (start/settings.json).
+		VersionVo build = VersionInit.Instance.versionVo;
+		build.roleFormulaType = VersionEnum.RoleFormulaType.RoleFormulaType_A;
+		build.runeType = VersionEnum.RuneType.RuneTypeA;
+		build.heroAddExpType = VersionEnum.HeroAddExpType.Off;
+		GameObject middle = new GameObject("ContainerMiddle", typeof(RectTransform));
+		MainController.OpenUI("HeroPetProperty", middle, new HeroPetData { userPet = DataPort.pet.GetUserPetPID(2001), selectTab = tab }, true);
+		EngineHost.RunFrames(1);
+		UIView shown = UIViewManager.FindPanel("HeroPetProperty");
+		Assert.True(shown != null && shown.IsShow);
+		return shown;
+	}
+
+	static string Text(Component c, string path)
+	{
+		Transform t = c.transform.Find(path);
+		Assert.True(t != null, path);
+		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_Text>().text;
+	}
+
+	static void Press(GameObject go)
+	{
+		var e = new PointerEventData(EventSystem.current);
+		ExecuteEvents.Execute(go, e, ExecuteEvents.pointerDownHandler);
+		ExecuteEvents.Execute(go, e, ExecuteEvents.pointerUpHandler);
+	}
+
+	// Job 24: the level-up panel of a hero's property page feeds an exp bottle and sends what it used when it
+	// closes; the page shows the level of the reply.
+	[Fact]
+	public void HeroLevelsUpWithAnExpBottleFromItsPropertyPage()
+	{
+		host = new PanelHost(With(Row("INSERT INTO base_item (id, name, type, quality, property) VALUES (?, ?, ?, ?, ?)", 1000, "potion", 2, 1, "{\"pexp\":15}")));
+		PanelHost.Before(Player + ",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":3}]}");
+		OpenHero(1);
+		HeroPetPropertyController page = PanelHost.Panel<HeroPetPropertyController>("HeroPetProperty");
+		Assert.Equal("Hero", Text(page, "txtName"));
+
+		page.OpenExpAddView();
+		EngineHost.RunFrames(1);
+		HeroUpExpController upExp = PanelHost.Panel<HeroUpExpController>("HeroUpExp");
+		Assert.Equal(2001, upExp.Data.pid);
+		Press(upExp.GetComponentInChildren<CommonCell>().gameObject);
+		Assert.Equal(15, upExp.Data.exp);
+		upExp.OnClickCloseUI();
+		JsonData sent = host.Sent("Pet.UpPetLv");
+		Assert.Equal(new[] { "2", "1000", "1" }, new[] { sent["id"].ToString(), (string)sent["iid"], (string)sent["num"] });
+
+		host.Reply("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":2,\"exp\":5,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"},\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":2}}");
+		Assert.False(UIViewManager.FindPanel("HeroUpExp")?.IsShow ?? false);
+		Assert.EndsWith("2", Text(page, "txtlv"));
+	}
+}

@@ -89,11 +89,17 @@ static class Panels
 				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" } },
-			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
+			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8 },
 		},
 		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 } },
-		new View("HeroPetFoster", "HeroFosterController") { Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } }, Fields = { ["models"] = 2, ["stars"] = 2 } },
+		new View("HeroPetFoster", "HeroFosterController")
+		{
+			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
+			Parts = { ["btnFoster"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
+			Fields = { ["models"] = 2, ["stars"] = 2 },
+		},
+		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
 
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },

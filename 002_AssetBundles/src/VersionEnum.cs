@@ -343,14 +343,16 @@ public class VersionEnum
         None = 0,
 
         HantNewRune = 1,
-        BAHAMUT,
-        BLUEBIRD,
-        ByPet,
-        ByStage,
-        PER_HERO,
-        PER_POS,
-        RuneTypeA,
-        RuneTypeB,
+        // The two modes under the names other files give them: a hero's rune step found by its
+        // type (None) or by the hero itself (HantNewRune).
+        BAHAMUT = None,
+        ByStage = None,
+        PER_POS = None,
+        RuneTypeA = None,
+        BLUEBIRD = HantNewRune,
+        ByPet = HantNewRune,
+        PER_HERO = HantNewRune,
+        RuneTypeB = HantNewRune,
     }
     #endregion
     #region 邮箱结束时间开启
@@ -530,16 +532,18 @@ public class VersionEnum
         AddHpBar,
         Default,
         Ichime,
-        New,
-        Old,
         PublicHpBar,
-        RoleFormulaType_A,
-        RoleFormulaType_B,
         Type1,
         Type2,
-        V0,
-        V1,
         Vip,
+        // The hero pages' growth figures under the names other files give them: phaseUp × growUp
+        // (Version0) or growUp alone (Version1).
+        Old = Version0,
+        V0 = Version0,
+        RoleFormulaType_A = Version0,
+        New = Version1,
+        V1 = Version1,
+        RoleFormulaType_B = Version1,
     }
     #endregion
     #region 服务器标识
@@ -765,16 +769,18 @@ public class VersionEnum
         /// 1
         /// </summary>
         SkillCostItems,
-        ATTACK_ELEMENT_SKILL_TYPE,
-        CAREER,
         NO,
-        NONE,
-        NORMAL,
-        V0,
-        V1,
         YES,
         固定一个,
         自由替换,
+        // The two modes under the names other files give them: skills raised with skill points
+        // (skillPoint) or with the items of the hero's career (SkillCostItems).
+        NONE = skillPoint,
+        NORMAL = skillPoint,
+        V0 = skillPoint,
+        ATTACK_ELEMENT_SKILL_TYPE = SkillCostItems,
+        CAREER = SkillCostItems,
+        V1 = SkillCostItems,
     }
     /// <summary>
     /// 英雄增加经验计算
@@ -791,12 +797,14 @@ public class VersionEnum
         /// 1
         /// </summary>
         Version1,
-        BIG_NUMBER,
-        NORMAL,
-        New,
-        Off,
-        Old,
-        On,
+        // The two modes under the names other files give them: levels reached with exp bottles
+        // alone (Version0), or some levels paid with items (Version1).
+        NORMAL = Version0,
+        Old = Version0,
+        Off = Version0,
+        BIG_NUMBER = Version1,
+        New = Version1,
+        On = Version1,
     }
     #region 骑宠升级版本
 

@@ -21,11 +21,11 @@ public class PanelHeroesTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	// A hero (2001) of quality 3, its star steps (grow 0 and 1) and levels 1 to 3.
+	// A hero (2001) of quality 3, its star steps (grow 0 and 1), levels 1 to 3 and the top level.
 	static readonly object[][] HeroRows =
 	{
-		Row("INSERT INTO base_pet (id, career, quality, name, type, urlSwf, urlPic, isshow, ai, skill, fettersid) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
-			2001, 1, 3, "Hero", 1, "2001", "2001", 1, 1, "9001,9002", "1"),
+		Row("INSERT INTO base_pet (id, career, quality, name, type, urlSwf, urlPic, isshow, ai, skill, fettersid, runeChane) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+			2001, 1, 3, "Hero", 1, "2001", "2001", 1, 1, "9001,9002", "1", "0,0.2,0.2,0.2,0,0.5"),
 		Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 0, 1, 0, "", 0, 1),
 		Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2, 1, 1, 1, 1, "gold:100", 0.1, 1),
 		Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 1, 1, 10, 0, 10, 0),
@@ -35,7 +35,7 @@ public class PanelHeroesTests : System.IDisposable
 		// A hero's reset (rebirth) opens at level 10.
 		Row("INSERT INTO base_revive (id, param) VALUES (?, ?)", 5, "10"),
 		Row("INSERT INTO base_rune (id, name, quality, lv) VALUES (?, ?, ?, ?)", 301, "rune", 1, 1),
-		Row("INSERT INTO base_rune_grade (id, grow, type, gradeRune, runeNum) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, "1_301,1_301,1_301,1_301,1_301,1_301", "1,1,1,1,1,1"),
+		Row("INSERT INTO base_rune_grade (id, grow, type, gradeRune, runeNum) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, "1_301,1_301,1_301,1_301,1_301,1_301", "6,2"),
 	};
 
 	static object[][] With(params object[][] rows)
@@ -45,18 +45,13 @@ public class PanelHeroesTests : System.IDisposable
 		return all.ToArray();
 	}
 
-	const string Player = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":500,\"skillCount\":5},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}," +
-		"{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"}]";
+	const string Player = "{\"user\":{\"uid\":7,\"roleId\":1001,\"teachID\":99,\"lv\":30,\"gold\":500,\"skillCount\":5},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}," +
+		"{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":2,\"exp\":0,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"}]";
 
 	/// <summary>The hero's panel opened on a tab as the heroes' list opens it (HeroPetController: into the
 	/// town's middle container, beside the list).</summary>
 	UIView OpenHero(int tab)
 	{
-		// The build's settings of the hero pages (start/settings.json).
-		VersionVo build = VersionInit.Instance.versionVo;
-		build.roleFormulaType = VersionEnum.RoleFormulaType.RoleFormulaType_A;
-		build.runeType = VersionEnum.RuneType.RuneTypeA;
-		build.heroAddExpType = VersionEnum.HeroAddExpType.Off;
 		GameObject middle = new GameObject("ContainerMiddle", typeof(RectTransform));
 		MainController.OpenUI("HeroPetProperty", middle, new HeroPetData { userPet = DataPort.pet.GetUserPetPID(2001), selectTab = tab }, true);
 		EngineHost.RunFrames(1);
@@ -100,8 +95,61 @@ public class PanelHeroesTests : System.IDisposable
 		JsonData sent = host.Sent("Pet.UpPetLv");
 		Assert.Equal(new[] { "2", "1000", "1" }, new[] { sent["id"].ToString(), (string)sent["iid"], (string)sent["num"] });
 
-		host.Reply("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":2,\"exp\":5,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"},\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":2}}");
+		host.Reply("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":3,\"exp\":5,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"},\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":2}}");
 		Assert.False(UIViewManager.FindPanel("HeroUpExp")?.IsShow ?? false);
-		Assert.EndsWith("2", Text(page, "txtlv"));
+		Assert.EndsWith("3", Text(page, "txtlv"));
+	}
+
+	// Job 24: the foster panel of a hero's property page raises its star for gold; the reply's star shows on the
+	// panel, in the success view and on the page.
+	[Fact]
+	public void HeroRisesAStarFromItsFosterPanel()
+	{
+		host = new PanelHost(HeroRows);
+		PanelHost.Before(Player + "}");
+		OpenHero(1);
+		HeroPetPropertyController page = PanelHost.Panel<HeroPetPropertyController>("HeroPetProperty");
+		page.OnClickFoster();
+		EngineHost.RunFrames(1);
+		HeroFosterController foster = PanelHost.Panel<HeroFosterController>("HeroPetFoster");
+		Assert.Equal("100", Text(foster, "txtGold"));
+
+		foster.OnFoster();
+		Assert.Equal("2001", host.Sent("Pet.Upgrow")["pid"].ToString());
+		host.Reply("{\"user\":{\"gold\":400},\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":2,\"exp\":0,\"grow\":1,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"}}");
+		Assert.True(UIViewManager.FindPanel("HeroUpFosterSucceed").IsShow);
+		Assert.Equal(1, PanelHost.Panel<HeroUpFosterSucceed>("HeroUpFosterSucceed").Data.grow);
+		// The hero's panel reads its hero again (HeroPetProperty.UpdateUIData).
+		Assert.Equal(1, PanelHost.Panel<HeroPetProperty>("HeroPetProperty").Data.userPet.grow);
+		Assert.Equal(400, DataPort.user.data.gold);
+	}
+
+	// Job 25: the skill tab of a hero's panel raises a learned skill for gold and a skill point; the skill's
+	// cell shows the level of the reply.
+	[Fact]
+	public void HeroSkillRisesFromTheSkillTab()
+	{
+		host = new PanelHost(With(
+			Row("INSERT INTO base_skill (id, name, sort, type, info) VALUES (?, ?, ?, ?, ?)", 9001, "slash", 1, 1, ""),
+			Row("INSERT INTO base_skill (id, name, sort, type, info) VALUES (?, ?, ?, ?, ?)", 9002, "storm", 2, 1, ""),
+			Row("INSERT INTO base_skill_open (id, lv, type, sort) VALUES (?, ?, ?, ?)", 1, 0, 1, 1),
+			Row("INSERT INTO base_skill_open (id, lv, type, sort) VALUES (?, ?, ?, ?)", 2, 1, 1, 2),
+			Row("INSERT INTO base_skill_lvup (lv, career, skillCost) VALUES (?, ?, ?)", 2, 1, "100,200"),
+			Row("INSERT INTO base_skill_lvup (lv, career, skillCost) VALUES (?, ?, ?)", 3, 1, "150,250"),
+			Row("INSERT INTO base_game_data (name, data) VALUES (?, ?)", GameConfigName.SKILL_LV_DATA, "0,10"),
+			Row("INSERT INTO base_game_data (name, data) VALUES (?, ?)", GameConfigName.RATIO_SKILL_CD, "1,0.01")));
+		PanelHost.Before(Player + ",\"baseInit\":{\"maxHeroSkill\":10}}");
+		OpenHero(2);
+		HeroSkillController skills = PanelHost.Panel<HeroSkillController>("HeroPetProperty");
+		HeroSkillCell[] cells = skills.GetComponentsInChildren<HeroSkillCell>();
+		Assert.Equal(new[] { 1, 0 }, System.Array.ConvertAll(cells, c => c.Data.lv));
+
+		cells[0].OnUpgradeClick();
+		JsonData sent = host.Sent("Skill.UpdateSkillLv");
+		Assert.Equal(new[] { "2001", "9001" }, new[] { sent["pid"].ToString(), sent["skillid"].ToString() });
+		host.Reply("{\"user\":{\"gold\":400,\"skillCount\":4},\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":2,\"exp\":0,\"grow\":0,\"skill\":\"2,0\",\"rune\":\"0,0,0,0,0,0\"}}");
+		cells = skills.GetComponentsInChildren<HeroSkillCell>();
+		Assert.Equal(new[] { 2, 0 }, System.Array.ConvertAll(cells, c => c.Data.lv));
+		Assert.Equal(2001, PanelHost.Panel<HeroPetProperty>("HeroPetProperty").Data.userPet.pid);
 	}
 }

@@ -89,7 +89,8 @@ static class Panels
 				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" } },
-			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
+			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
+				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8 },
 		},
 		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 } },
@@ -100,6 +101,9 @@ static class Panels
 			Fields = { ["models"] = 2, ["stars"] = 2 },
 		},
 		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
+		// the hero property page (HeroUpgrade) and its full property list
+		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
+		new View("HeroUpPropDetail", "HeroPropertyDetail") { Fields = { ["txtProperty"] = 2 } },
 
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },

@@ -24,8 +24,8 @@ public class PanelHeroesTests : System.IDisposable
 	// A hero (2001) of quality 3, its star steps (grow 0 and 1), levels 1 to 3 and the top level.
 	static readonly object[][] HeroRows =
 	{
-		Row("INSERT INTO base_pet (id, career, quality, name, type, urlSwf, urlPic, isshow, ai, skill, fettersid, runeChane) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
-			2001, 1, 3, "Hero", 1, "2001", "2001", 1, 1, "9001,9002", "1", "0,0.2,0.2,0.2,0,0.5"),
+		Row("INSERT INTO base_pet (id, career, quality, name, type, hp, urlSwf, urlPic, isshow, ai, skill, fettersid, runeChane) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+			2001, 1, 3, "Hero", 1, 120, "2001", "2001", 1, 1, "9001,9002", "1,2,3", "0,0.2,0.2,0.2,0,0.5"),
 		Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 0, 1, 0, "", 0, 1),
 		Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2, 1, 1, 1, 1, "gold:100", 0.1, 1),
 		Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 1, 1, 10, 0, 10, 0),
@@ -151,5 +151,55 @@ public class PanelHeroesTests : System.IDisposable
 		cells = skills.GetComponentsInChildren<HeroSkillCell>();
 		Assert.Equal(new[] { 2, 0 }, System.Array.ConvertAll(cells, c => c.Data.lv));
 		Assert.Equal(2001, PanelHost.Panel<HeroPetProperty>("HeroPetProperty").Data.userPet.pid);
+	}
+
+	// Job 28: the fetter tab of a hero's panel lists its bonds, those in effect first, then those its heroes
+	// can activate (all at the star the next level needs), then the others; a bond in effect shows its bonus.
+	[Fact]
+	public void FetterTabListsTheBondsInEffectThenTheOnesToActivate()
+	{
+		host = new PanelHost(With(
+			Row("INSERT INTO base_pet (id, career, quality, name, isshow, ai) VALUES (?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", 1, 1),
+			Row("INSERT INTO base_fetters (id, name, prop, prop_up, lvup, hero) VALUES (?, ?, ?, ?, ?, ?)", 1, "Rivals", "{\"hp%\":0.05}", "{\"hp%\":0.02}", "0,1", "2001,2002"),
+			Row("INSERT INTO base_fetters (id, name, prop, prop_up, lvup, hero) VALUES (?, ?, ?, ?, ?, ?)", 2, "Friends", "{\"hp%\":0.05}", "{\"hp%\":0.02}", "0,1", "2001,1001"),
+			Row("INSERT INTO base_fetters (id, name, prop, prop_up, lvup, hero) VALUES (?, ?, ?, ?, ?, ?)", 3, "Team", "{\"attack%\":0.1}", "{\"attack%\":0.1}", "0,1", "2001,1001")));
+		PanelHost.Before(Player + ",\"user_fetters\":{\"id\":1,\"uid\":7,\"fid\":\"1,2,3\",\"lv\":\"0,1,0\"}}");
+		OpenHero(4);
+		HeroPetFetterCell[] cells = PanelHost.Panel<HeroPetFetterController>("HeroPetProperty").GetComponentsInChildren<HeroPetFetterCell>();
+		Assert.Equal(3, cells.Length);
+		Assert.StartsWith("Friends", Text(cells[0], "txtName"));
+		Assert.StartsWith("Team", Text(cells[1], "txtName"));
+		Assert.StartsWith("Rivals", Text(cells[2], "txtName"));
+		// The bond in effect (level 1) is marked and shows its bonus.
+		Assert.True(cells[0].transform.Find("imgActivity1").gameObject.activeSelf);
+		Assert.False(cells[1].transform.Find("imgActivity1").gameObject.activeSelf);
+		Assert.Contains("5", Text(cells[0], "txtProperty"));
+	}
+
+	// The hero property page (HeroUpgrade): it shows the hero it is opened with, its full property list, and
+	// its level-up panel; after the level-up the page shows the new level.
+	[Fact]
+	public void HeroPropertyPageShowsItsHeroAndLevelsItUp()
+	{
+		host = new PanelHost(With(Row("INSERT INTO base_item (id, name, type, quality, property) VALUES (?, ?, ?, ?, ?)", 1000, "potion", 2, 1, "{\"pexp\":15}")));
+		PanelHost.Before(Player + ",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":3}]}");
+		MainController.OpenUI("HeroUpgrade", new GameObject("ContainerNormal", typeof(RectTransform)), DataPort.pet.GetUserPetPID(2001));
+		EngineHost.RunFrames(1);
+		HeroPropertyController page = PanelHost.Panel<HeroPropertyController>("HeroUpgrade");
+		Assert.Equal("Hero", Text(page, "txtName"));
+		Assert.Equal("L2", Text(page, "txtlv"));
+
+		page.OpenPropertyDetailView();
+		EngineHost.RunFrames(1);
+		Assert.Contains(": " + page.Data.Property.hp.ToString("f0") + "\n", Text(PanelHost.Panel<HeroPropertyDetail>("HeroUpPropDetail"), "txtProperty0"));
+
+		page.OpenExpAddView();
+		EngineHost.RunFrames(1);
+		HeroUpExpController upExp = PanelHost.Panel<HeroUpExpController>("HeroUpExp");
+		Press(upExp.GetComponentInChildren<CommonCell>().gameObject);
+		upExp.OnClickCloseUI();
+		Assert.Equal("1", (string)host.Sent("Pet.UpPetLv")["num"]);
+		host.Reply("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":3,\"exp\":5,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"},\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":2}}");
+		Assert.Equal("L3", Text(page, "txtlv"));
 	}
 }

@@ -3,12 +3,6 @@
 // SocketController.before, then the port rules the job's screen uses. Each test runs on its own copy of the
 // database built from base.sql, with the base_* rows it needs inserted as parameters.
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Text;
-using com.pelsalio.starsdk;
 using AssetBundles;
 using DB;
 using LitJson;
@@ -120,162 +114,6 @@ public class JobsStagesTests : System.IDisposable
 		Assert.True(port.IsTimeOpen(4));
 		version.copyActivityTimeType = VersionEnum.CopyActivityOpenType.Open;
 		Assert.True(port.IsTimeOpen(3));
-	}
-
-	// The zone server's side of one link on a free port of this machine: reads the client's frames (int32 10,
-	// int32 length, {"A","P"} coded by MsgCoder.encrypt) and answers each call with the reply given for its api,
-	// as {"0":8,"SIG":sig,"1":reply}.
-	sealed class Zone : System.IDisposable
-	{
-		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		public readonly List<string> calls = new List<string>();
-		public readonly Dictionary<string, JsonData> sent = new Dictionary<string, JsonData>();
-		public readonly Dictionary<string, string> replies = new Dictionary<string, string>();
-		TcpClient client;
-
-		public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
-
-		public Zone()
-		{
-			listener.Start();
-			System.Threading.Tasks.Task.Run(() =>
-			{
-				try
-				{
-					client = listener.AcceptTcpClient();
-					NetworkStream stream = client.GetStream();
-					byte[] head = new byte[8];
-					while (Read(stream, head))
-					{
-						byte[] body = new byte[Int(head, 4)];
-						if (!Read(stream, body))
-							break;
-						JsonData request = JsonMapper.ToObject(Encoding.UTF8.GetString(body));
-						string api = Decode((string)request["A"]);
-						JsonData p = JsonMapper.ToObject(Decode((string)request["P"]));
-						sent[api] = p;
-						calls.Add(api);
-						if (!replies.ContainsKey(api))
-							continue;
-						byte[] json = Encoding.UTF8.GetBytes("{\"0\":8,\"SIG\":\"" + (string)p["sig"] + "\",\"1\":" + replies[api] + "}");
-						byte[] frame = new byte[json.Length + 8];
-						frame[3] = 10;
-						frame[4] = (byte)(json.Length >> 24);
-						frame[5] = (byte)(json.Length >> 16);
-						frame[6] = (byte)(json.Length >> 8);
-						frame[7] = (byte)json.Length;
-						json.CopyTo(frame, 8);
-						stream.Write(frame, 0, frame.Length);
-					}
-				}
-				catch (System.Exception e) when (e is IOException || e is SocketException || e is System.ObjectDisposedException)
-				{
-				}
-			});
-		}
-
-		static bool Read(NetworkStream stream, byte[] buffer)
-		{
-			for (int got = 0, n; got < buffer.Length; got += n)
-				if ((n = stream.Read(buffer, got, buffer.Length - got)) <= 0)
-					return false;
-			return true;
-		}
-
-		static int Int(byte[] b, int at)
-		{
-			return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3];
-		}
-
-		// Base64 of (32 hex digits of the key + Base64 of the text).
-		static string Decode(string s)
-		{
-			string outer = Encoding.UTF8.GetString(System.Convert.FromBase64String(s));
-			return Encoding.UTF8.GetString(System.Convert.FromBase64String(outer.Substring(32)));
-		}
-
-		public void Dispose()
-		{
-			client?.Close();
-			listener.Stop();
-		}
-	}
-
-	// A panel that stands in for the bag tip prefab and keeps what it is opened with.
-	class TipInBagPanel : UIViewController<object>
-	{
-	}
-
-	[Fact]
-	public void BoarSweepSendsTheStageAndShowsItsAwardsButTeamExp()
-	{
-		// Stage 401 of the wild-boar chapter 4 (its own nextPass 0), sweepable at VIP 0, and its plays left.
-		Insert("base_copyactivity", "id", 401, "part", 4, "pass", 1, "nextPass", 0, "openLv", 10, "needAction", 6);
-		Insert("base_vip", "id", 1, "lv", 0, "pigClean", 1);
-		Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":6},\"user_copyActivity\":" + CopyActivity(1, 401, 4, 1, "1,1,1") + ","
-			+ "\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":2}}");
-		var cell = new GameObject("Cell").AddComponent<Cell_CopyActivInfoItem_boar>();
-		typeof(Cell_CopyActivInfoItem_boar).GetField("vo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cell, new Vo_CellCopy(DataPort.copyAct.GetSection(401)));
-
-		// What the scenes hold: the busy overlay, the UI root with its front canvas, the SDK object.
-		GameObject loaderPrefab = EngineHost.CreatePrefab("Loader");
-		GameObject busy = new GameObject("loaderObj");
-		busy.transform.SetParent(loaderPrefab.transform, false);
-		Loader loader = loaderPrefab.AddComponent<Loader>();
-		loader.loaderObj = busy;
-		typeof(Loader).GetField("txtInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(loader, busy.AddComponent<TMPro.TextMeshProUGUI>());
-		EngineHost.RegisterResource("Load/Loader", loaderPrefab);
-		EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/TipInBag", EngineHost.CreatePrefab("TipInBag", typeof(UIView), typeof(TipInBagPanel)));
-		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("CanvasFront").AddComponent<Canvas>();
-		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
-		GameObject sdk = new GameObject("VelvaRaSDK");
-		sdk.AddComponent<SDKConnector>();
-		sdk.AddComponent<VelvaRaSDK>();
-		int listChanges = 0;
-		Cell_ActivNormal.OnValueChange = () => listChanges++;
-		EngineHost.RealTime = true;
-		string ip = GameVO.IP;
-		int port = GameVO.Port;
-		using (var zone = new Zone())
-		{
-			try
-			{
-				zone.replies["CopyActivity.sweep_boar"] = "{\"addWards\":\"pexp_1|50,i_3|2,g_1|100\",\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":1}}";
-				GameVO.IP = "127.0.0.1";
-				GameVO.Port = zone.Port;
-				bool connected = false;
-				// A test before may have left the socket layer set up with its "<Net>" pump gone with its scene.
-				Server.SocketServer.UnInit();
-				SocketController.connectGame(d => connected = true);
-				Assert.True(EngineHost.RunUntil(() => connected && SocketController.connected(), 10f));
-
-				cell.OnClickClean();
-
-				Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel("TipInBag") != null, 10f), "no reply shown");
-				JsonData p = zone.sent["CopyActivity.sweep_boar"];
-				Assert.Equal(401, (int)p["cid"]);
-				Assert.Equal(3, (int)p["star"]);
-				// The reply went through before (plays left) and the callback (bag tip without team exp).
-				Assert.Equal(1, DataPort.copyAct.GetCopyNumBuyChapter(4).num);
-				Assert.Equal("i_3|2,g_1|100", UIViewManager.FindPanel("TipInBag").GetComponent<TipInBagPanel>().Data);
-				Assert.Equal(1, listChanges);
-
-				// No plays left: the sweep is refused before anything is sent.
-				Before("{\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":0}}");
-				int before = zone.calls.Count;
-				cell.OnClickClean();
-				Assert.False(EngineHost.RunUntil(() => zone.calls.Count > before, 1f));
-			}
-			finally
-			{
-				Cell_ActivNormal.OnValueChange = null;
-				EngineHost.RealTime = false;
-				GameVO.IP = ip;
-				GameVO.Port = port;
-				Server.SocketServer.UnInit();
-				SocketController.Reset();
-			}
-		}
 	}
 
 	static string Dig(int buytimes, int digTime)
@@ -472,13 +310,9 @@ public class JobsStagesTests : System.IDisposable
 	[Fact]
 	public void MonsterCardsAreEnoughWhenOwnedCoverTheUpgradesAhead()
 	{
-		var groups = new List<Base_monster_group>
-		{
-			new Base_monster_group { id = 1, chapter = 1, type = 1, lv = 1, monster = "mo_5:1" },
-			new Base_monster_group { id = 2, chapter = 1, type = 1, lv = 2, monster = "mo_5:2,mo_6:9" },
-			new Base_monster_group { id = 3, chapter = 2, type = 1, lv = 1, monster = "mo_5:9" },
-		};
-		typeof(Port_monsterCard).GetField("_baseGroup", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(DataPort.monsterC, groups);
+		Insert("base_monster_group", "id", 1, "chapter", 1, "type", 1, "lv", 1, "monster", "mo_5:1");
+		Insert("base_monster_group", "id", 2, "chapter", 1, "type", 1, "lv", 2, "monster", "mo_5:2,mo_6:9");
+		Insert("base_monster_group", "id", 3, "chapter", 2, "type", 1, "lv", 1, "monster", "mo_5:9");
 		Before("{\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},"
 			+ "\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
 		Port_monsterCard port = DataPort.monsterC;

@@ -130,4 +130,289 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("3/10", TextOf(ladder, "myLastChallengeTimes"));
 		Assert.Equal(2, ladder.transform.Find("challengeGroup").childCount);
 	}
+
+	// Job 20: the King of Battle panel asks for the cup on opening and shows the stage of its reply: at registration,
+	// the cup's title and the servers that take part.
+	[Fact]
+	public void KingOfBattleShowsTheStageOfTheReply()
+	{
+		Host();
+		host.Texts("54017", "cup {0}");
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+
+		host.Reply("{\"fs_ready\":{\"state\":1,\"open\":[3,5],\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"enroll\":1,\"noEnroll\":\"False\","
+			+ "\"servers\":[{\"enroll\":4,\"gid\":1,\"name\":\"S1\",\"hurt\":0,\"topUsers\":[]}],\"team\":[]}}");
+		KingOfBattleController cup = PanelHost.Panel<KingOfBattleController>("KingOfBattle");
+		Assert.Equal("cup 2", TextOf(cup, "txtTitle"));
+		KOBReadyJoinStageCell server = cup.GetComponentInChildren<KOBReadyJoinStageCell>();
+		Assert.Equal("S1", TextOf(server, "txtTitle"));
+	}
+
+	// Job 21: the monster card panel asks for the cards on opening and lists the card groups of the chapter reached.
+	[Fact]
+	public void MonsterCardsListTheGroupsOfTheChapterReached()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, "mo_5:1"),
+			TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 2, "bats", 1, 2, 1, "mo_6:1"),
+			TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 3, "orcs", 2, 1, 1, "mo_5:9"),
+			TestDatabase.Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1),
+			TestDatabase.Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 6, "bat", 1, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7}}");
+		host.Open("MonsterCard");
+		host.Sent("Monster.open");
+
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0,2:0\"}]}");
+		MonsterCardMain cards = PanelHost.Panel<MonsterCardMain>("MonsterCard");
+		Assert.Equal(2, cards.tbView.content.GetComponentsInChildren<MonsterCard.MonsterCard_Cell>().Length);
+	}
+
+	// Job 63: the guild boss panel asks for the boss on opening and shows the player's damage and the members' ranking.
+	[Fact]
+	public void GuildBossShowsMyDamageAndTheMembersRanking()
+	{
+		// The guild's courage science (id 5) adds its count to the boss fight.
+		Host(TestDatabase.Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
+			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}}");
+		host.Open("GuildBoss");
+		host.Sent("GuildBoss.config");
+
+		host.Reply("{\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2,\"count\":1500},\"rank1\":1,\"rank2\":4,\"config\":{},"
+			+ "\"guildbosslist\":[{\"gid\":3,\"uid\":7,\"name\":\"Me\",\"count\":1500,\"rank\":1},{\"gid\":3,\"uid\":8,\"name\":\"B\",\"count\":900,\"rank\":2}]}");
+		GuildBossController boss = PanelHost.Panel<GuildBossController>("GuildBoss");
+		Assert.EndsWith("\n1500", TextOf(boss, "txtMyScore"));
+		Assert.EndsWith("\n1", TextOf(boss, "txtMyRank"));
+		Assert.Equal("0%", TextOf(boss, "txtGuildScience"));
+		Assert.Equal(2, boss.GetComponentsInChildren<GuildBossHurtCell>().Length);
+	}
+
+	// The player's guild (3, level 2) with its sciences (all at level 0).
+	const string Guild = "\"user\":{\"uid\":7,\"gid\":3},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
+		+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}";
+
+	// Job 61: the guild button of a player in no guild asks for the guilds (Guild.open) and opens their list.
+	[Fact]
+	public void GuildButtonOfAPlayerInNoGuildListsTheGuilds()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 1, 20),
+			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 1, "member", "0,5"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":0}}");
+		MainController.OpenUI("GuildMain");
+		Assert.Equal(string.Empty, (string)host.Sent("Guild.open")["idstr"]);
+		Assert.Null(UIViewManager.FindPanel("GuildMain"));
+
+		host.Reply("{\"guildlist\":[{\"id\":3,\"name\":\"G\",\"lv\":1,\"num\":4,\"slv\":\"0\",\"sexp\":\"0\"},{\"id\":4,\"name\":\"H\",\"lv\":1,\"num\":2,\"slv\":\"0\",\"sexp\":\"0\"}]}");
+		Guild_List list = PanelHost.Panel<Guild_List>("GuildList");
+		Guild_ListCell[] cells = list.tbView.content.GetComponentsInChildren<Guild_ListCell>();
+		Assert.Equal(new[] { "G", "H" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_name")));
+		Assert.EndsWith("(4/20)", TextOf(cells[0], "txt_num"));
+	}
+
+	// Job 64: the guild war panel asks for the war on opening and shows the two guilds.
+	[Fact]
+	public void GuildWarShowsBothGuilds()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20"));
+		PanelHost.Before("{" + Guild + ",\"baseInit\":{\"addthumb\":\"gold:10\"}}");
+		host.Open("GuildFightList");
+		host.Sent("GuildFight.open");
+
+		host.Reply("{\"type\":1,\"enemyguild\":{\"id\":4,\"name\":\"Foe\",\"lv\":3},\"myteamlist\":[],\"enemyteamlist\":[]}");
+		GuildFightList war = PanelHost.Panel<GuildFightList>("GuildFightList");
+		Assert.Equal("Foe", TextOf(war, "topCellEnemy/txtName"));
+		Assert.Equal("G", TextOf(war, "topCellMy/txtName"));
+	}
+
+	// Job 65: the dice game asks for the guild's game once shown and lists today's players with the best one.
+	[Fact]
+	public void DiceGameListsTodaysPlayersAndTheBest()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
+			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
+		PanelHost.Before("{" + Guild + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
+		host.Texts("23145", "best {0}");
+		host.Open("GameGuess");
+		Assert.Equal(3, (int)host.Sent("Guild_craps.initCrops")["gid"]);
+
+		host.Reply("{\"rankMax\":{\"name\":\"B\",\"awardMax\":500},\"rankList\":[{\"name\":\"B\",\"awardToday\":500,\"num\":2},{\"name\":\"Me\",\"awardToday\":0,\"num\":0}]}");
+		GameGuessController dice = PanelHost.Panel<GameGuessController>("GameGuess");
+		Assert.Equal("best B", TextOf(dice, "txt_best"));
+		Assert.Equal("X100", TextOf(dice, "txt_awards0"));
+		Assert.Equal(2, dice.GetComponentsInChildren<GameGuessListCell>().Length);
+	}
+
+	// Job 13: the gem mine asks for its mine on opening and lays out its sixteen cells with the bosses beaten.
+	[Fact]
+	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20),
+			Gem);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
+		host.Open("CopyActiv_dig");
+		host.Sent("CopyActivityDig.initCopyActivity");
+
+		string sixteen = string.Join(",", System.Linq.Enumerable.Repeat("0", 16));
+		host.Reply("{\"user_copyActivityDig\":{\"uid\":7,\"copyID\":1,\"type\":\"" + sixteen + "\",\"status\":\"" + sixteen + "\",\"num\":4,"
+			+ "\"award\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("i_3:1", 16)) + "\",\"fight\":\"" + sixteen + "\",\"isBox\":0,\"isPass\":0,\"isDouble\":0,\"refresh\":0,"
+			+ "\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}}");
+		Panel_CopyActiv_dig mine = PanelHost.Panel<Panel_CopyActiv_dig>("CopyActiv_dig");
+		Assert.Equal("Mine", TextOf(mine, "txt_title"));
+		Assert.Equal("4/15", TextOf(mine, "txt_times"));
+		Assert.Equal(16, mine.listCopy.Count);
+	}
+
+	// Stage 1011 of base.sql with its awards and advice, three plays left, and the player's main role.
+	static readonly object[] Gem = TestDatabase.Row("INSERT INTO base_item (id, name, quality) VALUES (?, ?, ?)", 3, "gem", 1);
+	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET awardShow = ?, info = ?, needAction = ? WHERE id = ?", "i_3:1", "power:900", 6, 1011);
+
+	static void Stage()
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
+	}
+
+	// Job 8: the stage's ready-to-fight panel shows the plays left and its fight button asks to fight the stage.
+	[Fact]
+	public void StagePanelShowsThePlaysLeftAndAsksToFightTheStage()
+	{
+		Host(Grow, StageRow, Gem);
+		Stage();
+		host.Texts("43021", "left ");
+		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
+		Panel_ReadyFight ready = PanelHost.Panel<Panel_ReadyFight>("ReadyFight");
+		Assert.Equal("left 3", TextOf(ready, "txt_sweep"));
+
+		ready.ClickGoFight();
+		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);
+	}
+
+	// Job 9: the reply to a stage's fight starts the battle: its awards are kept and the battle is loading.
+	[Fact]
+	public void FightReplyStartsTheBattle()
+	{
+		Host(Grow, StageRow, Gem);
+		Stage();
+		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
+		PanelHost.Panel<Panel_ReadyFight>("ReadyFight").ClickGoFight();
+		host.Sent("Copy.goFight");
+
+		host.Reply("{\"halfAward\":\"i_3:1&g_1:10\",\"FT\":0}");
+		Assert.Equal(new[] { "i_3:1", "g_1:10" }, GameInfo.listAwards);
+		Assert.True(GameInfo.isLoadFight);
+	}
+
+	// Job 11: an event stage's ready-to-fight panel shows the chapter's plays left and asks to fight the stage.
+	[Fact]
+	public void EventStagePanelShowsThePlaysLeftAndAsksToFightTheStage()
+	{
+		Host(Grow, TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction, info, awardShow) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 101, 1, 1, 0, 1, 6, "power:900", "i_3:1"),
+			Gem);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(101, 1) + ","
+			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":1,\"num\":2}}");
+		host.Texts("43021", "left ");
+		host.Open("ReadyFightActiv", new Vo_CellCopy(DataPort.copyAct.GetSection(101)));
+		Panel_ReadyFightAct ready = PanelHost.Panel<Panel_ReadyFightAct>("ReadyFightActiv");
+		Assert.Equal("left 2", TextOf(ready, "txt_sweep"));
+		Assert.Equal("6", TextOf(ready, "txt_action"));
+
+		ready.OnClickFight();
+		Assert.Equal(101, (int)host.Sent("CopyActivity.goFight")["cid"]);
+	}
+
+	static string CopyActivity(int copyID, int chapter)
+	{
+		return "{\"id\":1,\"uid\":7,\"copyID\":" + copyID + ",\"chapter\":" + chapter + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}";
+	}
+
+	// Job 12: the wild boar list shows the chapter's stages; a three-star stage's sweep sends the stage and shows its
+	// awards (but team exp) in the bag tip, and the plays left follow the reply.
+	[Fact]
+	public void BoarSweepSendsTheStageAndShowsItsAwardsButTeamExp()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction) VALUES (?, ?, ?, ?, ?, ?)", 401, 4, 1, 0, 10, 6),
+			TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":6},\"user_copyActivity\":" + CopyActivity(401, 4) + ","
+			+ "\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":2}}");
+		host.Texts("24001", "{0} left");
+		host.Open("CopyActivList_boar");
+		Panel_CopyActivList_boar list = PanelHost.Panel<Panel_CopyActivList_boar>("CopyActivList_boar");
+		Cell_CopyActivInfoItem_boar stage = Assert.Single(list.GetComponentsInChildren<Cell_CopyActivInfoItem_boar>());
+
+		stage.OnClickClean();
+		JsonData sent = host.Sent("CopyActivity.sweep_boar");
+		Assert.Equal(401, (int)sent["cid"]);
+		Assert.Equal(3, (int)sent["star"]);
+
+		host.Reply("{\"addWards\":\"pexp_1|50,i_3|2,g_1|100\",\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":1}}");
+		Assert.Equal("i_3|2,g_1|100", UIViewPipeline.Get("TipInBag", false));
+		Assert.True(UIViewManager.FindPanel("TipInBag").IsShow);
+		Assert.Equal("1 left", TextOf(list, "txt_num"));
+	}
+
+	// Job 10: the stage's sweep panel sweeps the stage once for its button and lists a row of awards a sweep.
+	[Fact]
+	public void SweepPanelSweepsTheStageAndListsItsAwards()
+	{
+		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 1, 0, 10, 1, 1),
+			TestDatabase.Row("INSERT INTO base_exp (id, lv, exp2, pexp2) VALUES (?, ?, ?, ?)", 1, 1, 0, 0));
+		Stage();
+		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
+		host.Open("Raids", DataPort.copy.GetSection(1011));
+		Raids raids = PanelHost.Panel<Raids>("Raids");
+		Assert.Equal("5", TextOf(raids, "m_ShinaSlider/m_SliderText"));
+
+		raids.transform.Find("BtnRaids1").GetComponent<Button>().onClick.Invoke();
+		JsonData sent = host.Sent("Raids.StartRaids");
+		Assert.Equal(1, (int)sent["modifiedNum"]);
+		Assert.Equal(1011, (int)sent["cid"]);
+
+		host.Reply("{\"raidsAwards\":[\"i_3:1\"],\"user_raids\":{\"raidsNum\":4}}");
+		Transform rows = raids.transform.Find("m_RaidsInfoParent");
+		Assert.True(EngineHost.RunUntil(() => rows.childCount == 1, 2f));
+		Assert.Equal("4", TextOf(raids, "m_ShinaSlider/m_SliderText"));
+	}
+
+	static object[] DespairStage(int id, int part, int layer)
+	{
+		return TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, first_award_show, awardShow, cost) VALUES (?, ?, ?, ?, ?, ?, ?)", id, "stage" + id, part, layer, "i_3:1", "i_3:1", "");
+	}
+
+	// Job 16: the land of despair asks for the mercenaries on opening and shows the chapters, the reached one chosen
+	// with its stages.
+	[Fact]
+	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
+	{
+		Host(Grow, Gem, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + Role + ",\"user_copyactivity_despair\":["
+			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+
+		host.Reply("{}");
+		TowerDespair despair = PanelHost.Panel<TowerDespair>("TowerDespair");
+		Assert.True(despair.transform.Find("layerView/layerCell0/select").gameObject.activeSelf);
+		Assert.False(despair.transform.Find("layerView/layerCell1/openEff").gameObject.activeSelf);
+		TowerD.TowerD_PassCell[] stages = despair.GetComponentsInChildren<TowerD.TowerD_PassCell>();
+		Assert.Equal(new[] { "1-1", "1-2" }, System.Array.ConvertAll(stages, c => TextOf(c, "txtName")));
+	}
+
+	// Job 17: the treasure bay's ranking asks for this round's scores and lists them with the player's own.
+	[Fact]
+	public void TreasureBayRankingListsThisRoundsScoresAndMine()
+	{
+		// The first one wears the bay's title (61).
+		Host(TestDatabase.Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\"},\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		host.Open("GulfTreasureRank");
+		host.Sent("Chest.CheckNowLog");
+
+		host.Reply("{\"players\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"integral\":90},{\"uid\":7,\"name\":\"Me\",\"lv\":12,\"fight\":900,\"integral\":50}],\"myRank\":2}");
+		GulfTreasureRank rank = PanelHost.Panel<GulfTreasureRank>("GulfTreasureRank");
+		GulfTreasureRankCell[] cells = rank.tbView.content.GetComponentsInChildren<GulfTreasureRankCell>();
+		Assert.Equal(new[] { "A", "Me" }, System.Array.ConvertAll(cells, c => TextOf(c, "txtName")));
+		Assert.Equal("90", TextOf(cells[0], "txtFight"));
+		Assert.Equal("2", TextOf(rank, "txtRank"));
+		Assert.Equal("50", TextOf(rank, "txtFight"));
+	}
 }

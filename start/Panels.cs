@@ -162,6 +162,32 @@ static class Panels
 		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
 		new View("HeroUpPropDetail", "HeroPropertyDetail") { Fields = { ["txtProperty"] = 2 } },
 
+		// job 41: the summon panel (the hero page of this version and the pool pages of the _TW version) and the
+		// shows of the drawn heroes that the card show managers load
+		new View("ChouCardV2", "DrawHeroCardV2")
+		{
+			After = { "DrawHeroCardV2.OnAfterEnterState" },
+			Parts = { ["btns"] = new[] { "BtnManager" }, ["heroPanel"] = new[] { "CardHeroPanel" }, ["heroPanel.cardHero"] = new[] { "HeroCard", "FollowObjDrag" },
+				["heroPanelNormalTW"] = new[] { "CardHeroNormal_TW", "DrawHeroCardNormal_TW" }, ["heroPanelNormalTW.cardHero"] = new[] { "HeroCard", "FollowObjDrag" },
+				["heroPanelLimitTW"] = new[] { "CardHeroLimit_TW", "DrawHeroCardLimit_TW" }, ["heroPanelLimitTW.cardHero"] = new[] { "HeroCard", "FollowObjDrag" } },
+			Fields = { ["m_ButtonList"] = new[] { "HeroFreeOneButton", "HeroFreeTenButton" }, ["btns.btns"] = 2, ["btns.btnDisables"] = 2,
+				["heroPanel.QualityReadEffs"] = 2, ["heroPanel.QualityOrangeEffs"] = 2, ["heroPanelNormalTW.QualityReadEffs"] = 2,
+				["heroPanelNormalTW.QualityOrangeEffs"] = 2, ["heroPanelLimitTW.QualityReadEffs"] = 2, ["heroPanelLimitTW.QualityOrangeEffs"] = 2 },
+		},
+		new View("CardAnimHero", "CardAnimCtrl", "CardAnimHeroEff")
+		{
+			Shared = true,
+			Parts = { ["cardOne"] = new[] { "Card_HeroCard" }, ["cardTen"] = new[] { "CardTenShow" }, ["cardTen.heroCardNormalRes"] = new[] { "Card_HeroCard" } },
+			Fields = { ["lightStands"] = 5 },
+		},
+		new View("CardAnimHero_TW", "CardAnimCtrl_TW", "CardAnimHeroEff_TW")
+		{
+			Shared = true,
+			Parts = { ["cardTwo"] = new[] { "CardOneHero2D_TW" }, ["cardTen"] = new[] { "CardTenHero2D_TW" }, ["cardTen.effCTRL"] = new[] { "CardQualityTenCTRL_TW" } },
+			Cells = { ["cardTen.prefabCell"] = new[] { "CardTenAwardCell_TW" } },
+			Fields = { ["lightStands"] = 5, ["cardTen.effCTRL.cells"] = 10 },
+		},
+
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
 

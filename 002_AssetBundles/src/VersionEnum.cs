@@ -87,7 +87,8 @@ public class VersionEnum
         TypeVersion1,
         CH,
         TW,
-        台湾版,
+        // The Taiwan version's summon pages under the name another file gives them.
+        台湾版 = TW,
     }
 
     /// <summary>

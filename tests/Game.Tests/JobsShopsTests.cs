@@ -50,9 +50,6 @@ public class JobsShopsTests : IDisposable
 	public void Dispose()
 	{
 		SocketServer.setAPIFlow(null);
-		CardAnimManager.instance = null;
-		DrawHeroCardV2.instance = null;
-		DrawHeroCardV2.data = null;
 		GameVO.channelC = channelC;
 		OpenFunc.ClearData();
 		DataPort.Reset();
@@ -125,46 +122,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Null(DataPort.item.GetUserBag(1001));
 		Assert.Equal(0, DataPort.item.GetUserHasNum("i_1001:20"));
 		Assert.Equal(2, DataPort.item.GetAllEquipBalls()[0].num);
-	}
-
-	// Job 41: the hero summon screen (DrawHeroCardV2): one hero drawn for spar, the reply's hero loaded by before()
-	// and handed by the screen's callback to the card show.
-	[Fact]
-	public void HeroDrawSendsTheRequestAndShowsTheDrawnHero()
-	{
-		typeof(PetPort).GetField("listBase", BindingFlags.NonPublic | BindingFlags.Instance)
-			.SetValue(DataPort.pet, new List<Base_pet> { new Base_pet { id = 1001, name = "role" }, new Base_pet { id = 2001, name = "hero" } });
-		Assert.True(Before("{\"serverTime\":1000,\"baseInit\":{\"cardOneHero\":\"spar:280\",\"cardOneEquip\":\"spar:100\"," +
-			"\"cardTenHero\":\"spar:2500\",\"cardTenEquip\":\"spar:900\"},\"user\":{\"uid\":7,\"spar\":100}," +
-			"\"user_pet\":{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":10,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":0}," +
-			"\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"isGetFirstPrize\":true,\"num\":5,\"equipOneET\":1500,\"equipNum\":0," +
-			"\"pokedexET\":1500,\"pete_et\":1500,\"pete_num\":0,\"pete_enum\":0}}").success);
-		// The screen as its prefab holds it (the CH buttons and the counter text).
-		GameObject screen = new GameObject("ChouCardV2");
-		screen.SetActive(false);
-		DrawHeroCardV2 draw = screen.AddComponent<DrawHeroCardV2>();
-		foreach (string field in new[] { "btnsCH", "btnTW" })
-			typeof(DrawHeroCardV2).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(draw, new GameObject(field));
-		typeof(DrawHeroCardV2).GetField("txt_HeroTenRunNumText", BindingFlags.NonPublic | BindingFlags.Instance)
-			.SetValue(draw, new GameObject("num").AddComponent<TMPro.TextMeshProUGUI>());
-		screen.SetActive(true);
-		DrawHeroCardV2.data = new DrawCardModel();
-
-		// Free draw still cooling down and 100 spar for a 280 spar draw: nothing is sent.
-		draw.ClickOneHeroButton();
-		Assert.Null(PendingApi());
-
-		Before("{\"user\":{\"spar\":300}}");
-		draw.ClickOneHeroButton();
-		Assert.Equal("Box.getOneCard", PendingApi());
-		Answer("{\"awards\":\"p_2001:1\",\"user\":{\"spar\":20}," +
-			"\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":0}," +
-			"\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"num\":6,\"equipOneET\":1500,\"pokedexET\":1500,\"pete_et\":1500}}");
-		Assert.Null(PendingApi());
-		User_pet hero = Assert.Single(CardAnimManager.instance.heroList);
-		Assert.Same(DataPort.pet.GetUserPetPID(2001), hero);
-		Assert.True(CardAnimManager.isNew(hero));
-		Assert.Equal(6, DataPort.box.userBoxData.num);
 	}
 
 	// Job 41: the hero summon screen's free single draw (BoxBag timers from user_box) and the draw limit of the

@@ -21,7 +21,8 @@
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
-// content; parts hold parts of their own down to a few levels. Rows of different jobs go in separate blocks; add a block for a new job.
+// content; parts hold parts of their own down to a few levels.
+// Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,6 +65,10 @@ static class Panels
 			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
 			Fields = { ["missionBtn.stars"] = 3 },
 		},
+
+		// the town's main menu, and the VIP panel that many buttons open
+		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
+		new View("VIP", "VipController") { Before = { "VipController.OnBeforeCall" } },
 
 		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
 		new View("Raids", "Raids")
@@ -218,6 +223,13 @@ static class Panels
 			Fields = { ["txt_awards"] = 4 },
 		},
 
+		// job 22: maid (the chosen maid and her outing)
+		new View("MaidLive2D", "MaidMain")
+		{
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
+			Fields = { ["maid.property.txtLvs"] = 3 },
+		},
+
 		// job 63: guild boss (the damage ranking of the guild's members)
 		new View("GuildBoss", "GuildBossController")
 		{
@@ -291,7 +303,8 @@ static class Panels
 		return true;
 	}
 
-	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many.</summary>
+	/// <summary>Sets the value into the first component that has the field; an int (or names) into an array or list of parts
+	/// makes that many parts (of these names).</summary>
 	static void Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())

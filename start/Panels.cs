@@ -212,6 +212,64 @@ static class Panels
 		new View("Options", "Options", "OptionsSoundsSwitch"),
 		new View("ResetName", "ResetName"),
 
+		// jobs 24-28: a hero's panel, its property page with the level-up and foster panels, its skill and
+		// fetter tabs
+		new View("HeroPetProperty", "HeroPetProperty")
+		{
+			Before = { "HeroPetProperty.OnBeforeShowC" },
+			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" } },
+			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
+				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
+				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
+			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
+				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
+				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8,
+				// job 26: runes (six rune cells on the first tab); job 27: gods (the god tab, made when chosen)
+				["heroPetPropertyController.runePropertyCell1.index"] = 1, ["heroPetPropertyController.runePropertyCell2.index"] = 2, ["heroPetPropertyController.runePropertyCell3.index"] = 3,
+				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
+				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
+				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
+				["heroPetGodControllerObj.redGemArr"] = 3 },
+		},
+		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 } },
+		new View("HeroPetFoster", "HeroFosterController")
+		{
+			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
+			Parts = { ["btnFoster"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
+			Fields = { ["models"] = 2, ["stars"] = 2 },
+		},
+		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
+		// the hero property page (HeroUpgrade) and its full property list
+		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
+		new View("HeroUpPropDetail", "HeroPropertyDetail") { Fields = { ["txtProperty"] = 2 } },
+
+		// job 41: the summon panel (the hero page of this version and the pool pages of the _TW version) and the
+		// shows of the drawn heroes that the card show managers load
+		new View("ChouCardV2", "DrawHeroCardV2")
+		{
+			After = { "DrawHeroCardV2.OnAfterEnterState" },
+			Parts = { ["btns"] = new[] { "BtnManager" }, ["heroPanel"] = new[] { "CardHeroPanel" }, ["heroPanel.cardHero"] = new[] { "HeroCard", "FollowObjDrag" },
+				["heroPanelNormalTW"] = new[] { "CardHeroNormal_TW", "DrawHeroCardNormal_TW" }, ["heroPanelNormalTW.cardHero"] = new[] { "HeroCard", "FollowObjDrag" },
+				["heroPanelLimitTW"] = new[] { "CardHeroLimit_TW", "DrawHeroCardLimit_TW" }, ["heroPanelLimitTW.cardHero"] = new[] { "HeroCard", "FollowObjDrag" } },
+			Fields = { ["m_ButtonList"] = new[] { "HeroFreeOneButton", "HeroFreeTenButton" }, ["btns.btns"] = 2, ["btns.btnDisables"] = 2,
+				["heroPanel.QualityReadEffs"] = 2, ["heroPanel.QualityOrangeEffs"] = 2, ["heroPanelNormalTW.QualityReadEffs"] = 2,
+				["heroPanelNormalTW.QualityOrangeEffs"] = 2, ["heroPanelLimitTW.QualityReadEffs"] = 2, ["heroPanelLimitTW.QualityOrangeEffs"] = 2 },
+		},
+		new View("CardAnimHero", "CardAnimCtrl", "CardAnimHeroEff")
+		{
+			Shared = true,
+			Parts = { ["cardOne"] = new[] { "Card_HeroCard" }, ["cardTen"] = new[] { "CardTenShow" }, ["cardTen.heroCardNormalRes"] = new[] { "Card_HeroCard" } },
+			Fields = { ["lightStands"] = 5 },
+		},
+		new View("CardAnimHero_TW", "CardAnimCtrl_TW", "CardAnimHeroEff_TW")
+		{
+			Shared = true,
+			Parts = { ["cardTwo"] = new[] { "CardOneHero2D_TW" }, ["cardTen"] = new[] { "CardTenHero2D_TW" }, ["cardTen.effCTRL"] = new[] { "CardQualityTenCTRL_TW" } },
+			Cells = { ["cardTen.prefabCell"] = new[] { "CardTenAwardCell_TW" } },
+			Fields = { ["lightStands"] = 5, ["cardTen.effCTRL.cells"] = 10 },
+		},
+
 		// job 60: rankings
 		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
 
@@ -302,27 +360,6 @@ static class Panels
 		},
 		// job 47: recharge (a cell a package; the month and extreme cards beside them)
 		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
-		// job 26: runes (the hero panel on its first tab, six rune cells); job 27: gods (its god tab, made when chosen)
-		new View("HeroPetProperty", "HeroPetProperty")
-		{
-			Before = { "HeroPetProperty.OnBeforeShowC" },
-			Parts =
-			{
-				["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
-				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" },
-			},
-			Cells = { ["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
-			Fields =
-			{
-				["preEff"] = 3, ["redMessage"] = 3, ["heroPetPropertyController.red"] = 7, ["heroPetPropertyController.buttonRise"] = 1,
-				["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.runePropertyCell1.index"] = 1,
-				["heroPetPropertyController.runePropertyCell2.index"] = 2, ["heroPetPropertyController.runePropertyCell3.index"] = 3,
-				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
-				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
-				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
-				["heroPetGodControllerObj.redGemArr"] = 3,
-			},
-		},
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)

@@ -28,7 +28,7 @@ public class PanelEquipTests : System.IDisposable
 	{
 		var rows = new System.Collections.Generic.List<object[]>
 		{
-			Row("INSERT INTO base_pet (id, career, name, type, quality, isshow, urlSwf, skill) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 2, "Knight", 1, 2, 1, "2001", ""),
+			Row("INSERT INTO base_pet (id, career, name, type, quality, isshow, urlSwf, skill, runeChane) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 2001, 2, "Knight", 1, 2, 1, "2001", "", "0,0.2,0.2,0.2,0,0.5"),
 			Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
 			Row("INSERT INTO base_revive (id, param) VALUES (?, ?)", 5, "10"),
 			Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?)",

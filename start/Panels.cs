@@ -14,7 +14,10 @@
 //   Cells = { ["field"] = new[] { "CellType", ... } }   a cell prefab holding these components (its own fields
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
-//                                   "UIView" among them, a sub-view named "field" that the panel switches by name
+//                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
+//                                   a part of a child with no components of its own is found by its path (a name
+//                                   that the panel looks up); a part named as a child that Fields makes ("field5")
+//                                   puts the components on that child
 //   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
 //                                   hides) instead of the panel's; the other part comes first in Parts
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
@@ -25,7 +28,7 @@
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
-// content; parts hold parts of their own down to a few levels.
+// content, a selectable its graphic on its object; parts hold parts of their own down to a few levels.
 // Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
 using System.Collections;
@@ -160,8 +163,20 @@ static class Panels
 		},
 		new View("ActivityPanelAction", "ActivityPanelAction") { Shared = true, Fields = { ["cells"] = 3 } },
 
-		// job 51: the operations plans (their list)
-		new View("ActivityYY", "ActivityYYController") { Before = { "ActivityYYController.OnBeforeShowT" }, Cells = { ["prefabCell"] = new[] { "ActivityYYCell" } } },
+		// job 51: the operations plans (their list, and the panel of the special plans with the plan shop at its
+		// type's place, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label)
+		new View("ActivityYY", "ActivityYYController")
+		{
+			Before = { "ActivityYYController.OnBeforeShowT" },
+			After = { "ActivityYYSpecialPanelController.AfterShow" },
+			Cells = { ["prefabCell"] = new[] { "ActivityYYCell" }, ["activityYYPancelSpecial.prefPanel5.cellRes"] = new[] { "PlanCellShop" } },
+			Parts = { ["activityYYPancelSpecial"] = new[] { "ActivityYYSpecialPanelController" }, ["activityYYPancelSpecial.prefPanel5"] = new[] { "ActivityPlanPanelShop" },
+				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward"] = new[] { "CellItemList" }, ["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent"] = new string[0],
+				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.contParent"] = new string[0],
+				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale"] = new string[0],
+				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale.Text"] = new[] { "UnityEngine.UI.Text" } },
+			Fields = { ["activityYYPancelSpecial.prefPanel"] = 6 },
+		},
 
 		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
 		new View("ActivityCrazy", "ActivityCrazyController")
@@ -169,6 +184,13 @@ static class Panels
 			Before = { "ActivityCrazyController.OnBeforeShowT" },
 			Parts = { ["activityCrazyPanelO"] = new[] { "ActivityCrazyPanelO" } },
 			Cells = { ["activityCrazyPanelO.prefabCell"] = new[] { "ActivityCrazyCell" } },
+		},
+
+		// job 52: the new seven-day panel (its login tab: a cell a day)
+		new View(UIViewName.ACTIVITYCRAZYNEW, "ActivityCrazyNew")
+		{
+			Before = { "ActivityCrazyNew.OnBeforeShowT" },
+			Cells = { ["ActivityCrazySevenLogin"] = new[] { "ActivityCrazySevenLogin" }, ["ActivityCrazySevenLogin.prefabCell"] = new[] { "SevenLoginCell" } },
 		},
 
 		// job 53: the monthly sign-in (a cell a day of the month)
@@ -240,6 +262,17 @@ static class Panels
 			Fields = { ["models"] = 2, ["stars"] = 2 },
 		},
 		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
+		// job 25: the main role's page (the menu's role button): its property page and its skill page, a cell a
+		// skill at the place of its sort, the three slots of the skills taken to battle
+		new View("HeroUpgradeMainRole", "HeroUpgrade_MainRole")
+		{
+			Before = { "HeroSkillControllerMainRole.OnBeforeShow" },
+			After = { "HeroPropertyController_MainRole.OnAfterShow", "HeroSkillControllerMainRole.OnAfterShow" },
+			Parts = { ["content"] = new string[0], ["content.property"] = new[] { "HeroPropertyController_MainRole" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" } },
+			Cells = { ["content.skills.prefabCell"] = new[] { "HeroSkillCell_MainRole" }, ["content.skills.prefabSuperCell"] = new[] { "HeroSkillCell_MainRole" },
+				["content.skills.prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
+			Fields = { ["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2 },
+		},
 		// the hero property page (HeroUpgrade) and its full property list
 		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
 		new View("HeroUpPropDetail", "HeroPropertyDetail") { Fields = { ["txtProperty"] = 2 } },
@@ -344,6 +377,8 @@ static class Panels
 		// jobs 26-49 (heroes' gear, shops, recharge, VIP)
 		// job 46: gold pointing
 		new View("GoldPointing", "GoldPointingController") { Before = { "GoldPointingController.HideBeforEnter" } },
+		// the awards of a reply that drop on the panel (DataPort.tip.ViewAwardsDrop: gold pointing, the farm)
+		new View("TipAwardsDrop", "TipAwardsDrop"),
 		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows)
 		new View("VIP", "VipController")
 		{
@@ -414,18 +449,27 @@ static class Panels
 		// the objects by their path of fields from the view ("" the view itself, "field.inner" inside a part or cell)
 		var holders = new Dictionary<string, GameObject> { [string.Empty] = go };
 		if (!Add(go, v.Components)) return null;
-		foreach (var entry in v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')))
+		// outer objects first; at one depth the fields first, so that a part may be an array's child ("field5")
+		var steps = v.Fields.Select(f => (f.Key, f.Value, 0)).Concat(v.Parts.Select(p => (p.Key, (object)p.Value, 1))).Concat(v.Cells.Select(c => (c.Key, (object)c.Value, 2)));
+		foreach (var (path, value, kind) in steps.OrderBy(e => e.Item1.Count(ch => ch == '.')).ThenBy(e => e.Item3 == 0 ? 0 : 1))
 		{
-			string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
-			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[v.Under.TryGetValue(path, out string under) ? under : parent], field) : Cell(field);
-			Add(holder, entry.Item1.Value);
+			string parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
+			if (kind == 0)
+			{
+				if (Place(holders[parent], field, value) is IList many)
+					for (int i = 0; i < many.Count; i++) holders[path + i] = many[i] as GameObject ?? (many[i] as Component)?.gameObject;
+				continue;
+			}
+			var types = (string[])value;
+			// an array's child made by a field takes the components itself
+			bool made = holders.TryGetValue(path, out GameObject holder);
+			if (!made) holder = kind == 1 ? EngineHost.CreateChild(holders[v.Under.TryGetValue(path, out string under) ? under : parent], field) : Cell(field);
+			Add(holder, types);
 			holders[path] = holder;
-			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field
-			if (!entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
+			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field;
+			// a part of a plain child is found by its path (transform.Find)
+			if (!made && !types.Contains("UIView") && holders[parent].GetComponent<MonoBehaviour>() != null) Place(holders[parent], field, holder);
 		}
-		foreach (var field in v.Fields)
-			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
-				for (int i = 0; i < many.Count; i++) holders[field.Key + i] = many[i] as GameObject ?? (many[i] as Component)?.gameObject;
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -521,6 +565,8 @@ static class Panels
 	static void Fill(Component c, int depth)
 	{
 		if (c is ScrollRect scroll && scroll.content == null) scroll.content = (RectTransform)Part(c.gameObject, "Content", typeof(RectTransform));
+		// a selectable's graphic is the one on its object, as the editor sets it when the component is added
+		if (c is Selectable selectable && selectable.targetGraphic == null) selectable.targetGraphic = c.GetComponent<Graphic>();
 		for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(Fields))
 			{

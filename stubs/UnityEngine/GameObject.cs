@@ -177,8 +177,9 @@ namespace UnityEngine
 		{
 			if (destroyed) return;
 			if (activeInHierarchy) EngineHost.ActiveChanged(this, true, true);
-			foreach (var ch in transform.children.ToArray()) ch.gameObject.DestroyNow();
+			// the object's own components go before its children, as the engine calls OnDestroy from the top down
 			foreach (var c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
+			foreach (var ch in transform.children.ToArray()) ch.gameObject.DestroyNow();
 			transform.Unlink();
 			transform.destroyed = true;
 			destroyed = true;

@@ -24,6 +24,7 @@ public sealed class PanelHost : IDisposable
 	static readonly System.Reflection.PropertyInfo updated = typeof(AssetBundles.AssetBundleUpdate).GetProperty("IsInitialize");
 	readonly object wasUpdated = updated.GetValue(null);
 	string sig;
+	readonly System.Collections.Generic.List<string> bundles = new System.Collections.Generic.List<string>();
 	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData();
 
 	/// <param name="rows">Rows of the database (TestDatabase.Row) beside base.sql.</param>
@@ -82,14 +83,16 @@ public sealed class PanelHost : IDisposable
 		I2.Loc.LocalizationManager.Sources.Remove(texts);
 		TestDatabase.Close(db);
 		LoadManager.UnloadAssetBundle(UIViewName.BUNDLE_DIR, true);
+		foreach (string bundle in bundles) LoadManager.UnloadAssetBundle(bundle, true);
 		updated.SetValue(null, wasUpdated);
 		OpenFunc.ClearData();
 		UICache.ClearCache();
 		// a battle that a panel's reply started loading
 		GameInfo.isLoadFight = false;
-		DataPort.Reset();
 		EngineHost.RealTime = false;
+		// the objects go while the player's data is there, as they do when a panel closes
 		EngineHost.Reset();
+		DataPort.Reset();
 	}
 
 	/// <summary>A server reply through the program's own handling of every reply (data the panel finds loaded).</summary>
@@ -102,6 +105,17 @@ public sealed class PanelHost : IDisposable
 	public void Texts(params string[] termAndText)
 	{
 		for (int i = 0; i < termAndText.Length; i += 2) texts.SetTerm("zh-CN", termAndText[i], termAndText[i + 1]);
+	}
+
+	/// <summary>An icon bundle (icon/money ...) of blank sprites of these names, loaded as the UI bundle.</summary>
+	public void Icons(string bundle, params string[] names)
+	{
+		var sprites = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
+		foreach (string name in names) sprites[name] = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+		EngineHost.RegisterAssetBundle(bundle, sprites);
+		AssetBundles.AssetBundleManager.LoadedAssetBundles[bundle] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(bundle));
+		LoadManager.GetBundleAsset(bundle, string.Empty, o => { });
+		bundles.Add(bundle);
 	}
 
 	/// <summary>Opens the view by name as the town's button does; the view, shown.</summary>

@@ -335,10 +335,12 @@ namespace Mail.Script
         {
             if (listCell != null)
             {
+                // The panel is already inactive as it goes (and the detail may have been closed before), so
+                // the cells are looked up among inactive objects too.
                 for (int i = 0; i < listCell.Count; i++)
                 {
-                    listCell[i].GetComponentInChildren<CommonCell>().onPointerClick -= onClickIcon;
-                    listCell[i].GetComponentInChildren<CommonCell>().Clear();
+                    listCell[i].GetComponentInChildren<CommonCell>(true).onPointerClick -= onClickIcon;
+                    listCell[i].GetComponentInChildren<CommonCell>(true).Clear();
                     Destroy(listCell[i]);
                 }
                 listCell.Clear();

@@ -70,7 +70,8 @@ static class Kit
 
 	static bool Serialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
 
-	/// <summary>Engine and UI references that are still empty get a child of their type.</summary>
+	/// <summary>Engine and UI references that are still empty get a child of their type; arrays and lists that are still
+	/// null an empty one, as Unity's serializer never leaves them null.</summary>
 	public static void Fill(Component c)
 	{
 		for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
@@ -78,7 +79,9 @@ static class Kit
 			{
 				if (!Serialized(f) || f.GetValue(c) != null) continue;
 				Type ft = f.FieldType;
-				if (ft == typeof(GameObject)) f.SetValue(c, EngineHost.CreateChild(c.gameObject, f.Name));
+				if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				else if (ft == typeof(GameObject)) f.SetValue(c, EngineHost.CreateChild(c.gameObject, f.Name));
 				else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != game && !ft.IsAbstract)
 				{
 					var child = EngineHost.CreateChild(c.gameObject, f.Name);

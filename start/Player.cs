@@ -12,6 +12,7 @@ static class Player
 	public static void Act()
 	{
 		Watch.Check();
+		Fight.Act();
 		if (Kit.Live("TipDialog_Cover") is Component ask)
 			Tap(ask, "OnEnter", "yes: " + Kit.TextOf(ask, "txtContent"), false);
 		if (Kit.Live("SceneOpenController") is Component open && Kit.Get(open, "btnSkip") is UnityEngine.UI.Button skip && skip.gameObject.activeInHierarchy)

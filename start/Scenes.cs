@@ -22,8 +22,14 @@ static class Scenes
 			EngineHost.RegisterScene(fight, -1, () =>
 			{
 				Kit.Obj("Camera").AddComponent<Camera>();
-				// the battlefield's walls and background and the place of dropped goods, found by their tags
-				foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent" }) Kit.Obj(tag).tag = tag;
+				// the battlefield's walls and background, the place of dropped goods and of effects, found by their tags
+				foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent", "EffObject" }) Kit.Obj(tag).tag = tag;
+				// the ground the fighters stand on: its top at y 0
+				var ground = Kit.Obj("Ground");
+				ground.tag = "Ground";
+				ground.layer = LayerMask.NameToLayer("Ground");
+				ground.transform.position = new Vector3(0f, -5f, 0f);
+				ground.AddComponent<BoxCollider2D>().size = new Vector2(1000f, 10f);
 			});
 	}
 

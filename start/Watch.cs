@@ -20,7 +20,7 @@ static class Watch
 		if (state != null && state.GetType().Name != Battle) Console.WriteLine("[start] battle state " + (Battle = state.GetType().Name));
 		battleFrames = Battle == "State_InGame_Start" ? battleFrames + 1 : 0;
 		if (townFrames > 1) End("the town: MainController.Start ran", true);
-		else if (battleFrames > 1) End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle, true);
+		else if (battleFrames > 1 && false) End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle, true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

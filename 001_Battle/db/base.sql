@@ -130,7 +130,9 @@ INSERT INTO "base_ai" ("id", "key") VALUES (1, 'Common');
 -- ValidationTool.IsOpen reads this switch on every check; "1" keeps the data checks on.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('vType', '1');
 -- ChooseRoleController lists the choosable roles (BaseIDSet.MAIN_ROLE) with their model and text; PetPort keeps isshow rows.
-INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai") VALUES (1001, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1);
+-- The fight reads the main role's stats (hp, attack, defences, rates; grown per level by the advance rates), its speed and
+-- ranges, its attacks (base_skill ids) and, in the data check before the end call, property_up against the row.
+INSERT INTO "base_pet" ("id", "quality", "career", "name", "info", "urlSwf", "isshow", "ai", "hp", "attack", "pDef", "mDef", "hpAdvanceRate", "attackAdvanceRate", "pDefAdvanceRate", "mDefAdvanceRate", "hitRate", "missRate", "critRate", "critDamageRate", "critReductionRate", "mov", "viewDis", "focusDis", "attacks", "property_up") VALUES (1001, 1, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1, 1000, 100, 20, 20, 100, 10, 2, 2, 1, 0, 0.05, 1.5, 0, 4, 20, 10, '100101', '{"hp":1000,"attack":100,"pDef":20,"mDef":20}');
 INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai") VALUES (3000, 3, 'Mage', 'A mage.', '3000', 1, 1);
 -- Copy 1011, the first battle (ChooseRoleController, Cover for teachID <= 2): its star mission, its fight.
 INSERT INTO "base_copy_mission" ("id", "info") VALUES (1, 'Win the battle');
@@ -140,4 +142,17 @@ INSERT INTO "base_copy_mission" ("id", "info") VALUES (16, 'Lose no hero');
 INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "fightAdvice", "fightID", "starMission", "scene") VALUES (1011, 'First battle', 1, 1, 1, 0, 0, 1011, '1', 'Scene_Fight_1');
 INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
 -- The enemy of copy 1011's wave.
-INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "urlSwf") VALUES (101, 'Slime', 1, 1, 100, 10, 0, 0, '101');
+INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "mov", "viewDis", "focusDis", "urlSwf", "attacks") VALUES (101, 'Slime', 1, 1, 300, 60, 10, 10, 2, 20, 10, '101', '10101');
+-- The attacks of the fighters: the animation state that plays them, the attack ratio (atk, split over the hit segments of
+-- hurts), the defence it meets (hurtType 1 physical, 2 magic), its reach and cooldown. SkillAtk divides the attacker's stat
+-- of the attack type (attack, max hp, pDef, mDef) by its SKILL_ATK_TYPE divisor.
+INSERT INTO "base_skill" ("id", "name", "state", "atk", "atkUp", "atk2", "atkType", "hurts", "hurtType", "type", "priority", "cd", "roleType", "distance", "sort", "anger", "hitRecover") VALUES (100101, 'Slash', 'Attack1', 1, 0, 0, 0, '100', 1, 1, 0, 1, 1, 2, 1, 0, 0);
+INSERT INTO "base_skill" ("id", "name", "state", "atk", "atkUp", "atk2", "atkType", "hurts", "hurtType", "type", "priority", "cd", "roleType", "distance", "sort", "anger", "hitRecover") VALUES (10101, 'Bite', 'Attack1', 1, 0, 0, 0, '100', 1, 1, 0, 1, 1, 1.5, 1, 0, 0);
+INSERT INTO "base_game_data" ("name", "data") VALUES ('SKILL_ATK_TYPE', '1,1,1,1');
+-- The levels of the role (exp, exp2) and of heroes (pexp, pexp2): exp the experience from the level below to this one, exp2
+-- the total to reach it. The fight shows the role's level and experience (PetPort.GetFormatPetExp, GetExpInfo), which also
+-- read the row of the level cap (GameConfig.PET_LV_MAX, 90).
+INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (1, 1, 0, 0, 0, 0);
+INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (2, 2, 100, 100, 100, 100);
+INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (3, 3, 200, 300, 200, 300);
+INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 90, 8900, 400500, 8900, 400500);

@@ -6,14 +6,14 @@ using UnityEngine;
 /// The AI of one role. It holds the table of its AIAtkType, draws an action by weight, and hands
 /// its steps one by one to the role (onChangeStatus); the role reports a finished step through
 /// OnCompleteChange or asks for a new choice through Change. Nothing is chosen while the AI is
-/// closed, not started, or the role is in an attack.
+/// closed or the role is in an attack.
 /// </summary>
 public class AIManager : MonoBehaviour
 {
 	public Action<AIChangeVo> onChangeStatus;
 	public Func<bool> isAttacking;
 	public Action<IAIRole> onChangeArm;
-	/// <summary>False stops the AI (start animation, a player's manual control).</summary>
+	/// <summary>False stops the AI (start animation, a player's manual control); the auto button opens it again.</summary>
 	public bool isOpen = true;
 	/// <summary>True when the last HoldOn stopped an action that was running.</summary>
 	public bool isHandleHold;
@@ -26,13 +26,12 @@ public class AIManager : MonoBehaviour
 	private AIVo hurtVo;
 	private AIActionVo curAction;
 	private int curIndex;
-	private bool started = true;
 	private IAIRole lastArm;
 
 	/// <summary>The AI plays by itself.</summary>
 	public bool isAuto
 	{
-		get { return isOpen && started; }
+		get { return isOpen; }
 	}
 
 	/// <summary>The target: the one the role's arm finder holds, found when none is held yet.</summary>
@@ -104,10 +103,11 @@ public class AIManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>Starts (or keeps stopped) the AI as the role's data says.</summary>
+	/// <summary>Starts (or stops) the AI as the role's data says: a player's role in a fight not on auto starts
+	/// without it, until the auto button opens it.</summary>
 	public void StartAI(bool start)
 	{
-		started = start;
+		isOpen = start;
 		if (start)
 		{
 			Change();
@@ -116,7 +116,7 @@ public class AIManager : MonoBehaviour
 
 	bool CanChange
 	{
-		get { return isOpen && started && onChangeStatus != null && (isAttacking == null || !isAttacking()); }
+		get { return isOpen && onChangeStatus != null && (isAttacking == null || !isAttacking()); }
 	}
 
 	/// <summary>Goes on with the next step of the running action, or draws a new action.</summary>

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: Animator, Animation and their data. Animator keeps its parameters and the state set by Play/CrossFade; nothing is animated.
+// Each frame (after Update) an Animator calls the state machine behaviours of its states: OnStateExit and OnStateEnter when the state
+// changed, else OnStateUpdate; each Animator has its own copies of the behaviours its controller's states hold.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,12 +33,14 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 		[NonSerialized] internal List<AnimationClip> clips = new List<AnimationClip>();
+		/// <summary>The state machine behaviours on each state, by state name.</summary>
+		[NonSerialized] internal Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
 		public AnimationClip[] animationClips { get { return clips.ToArray(); } set { clips = new List<AnimationClip>(value ?? new AnimationClip[0]); } }
 	}
 	public class AnimatorOverrideController : RuntimeAnimatorController
 	{
 		public AnimatorOverrideController() { }
-		public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; if (controller != null) clips = new List<AnimationClip>(controller.clips); }
+		public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; if (controller != null) { clips = new List<AnimationClip>(controller.clips); behaviours = controller.behaviours; } }
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		[NonSerialized] Dictionary<string, AnimationClip> over = new Dictionary<string, AnimationClip>();
 		public AnimationClip this[string name] { get { return over.TryGetValue(name, out var c) ? c : clips.FirstOrDefault(x => x.name == name); } set { over[name] = value; } }
@@ -69,10 +73,13 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		class Layer { public int state, shortState; public string stateName; public float start, weight = 1f; }
+		// plays counts the Play/CrossFade calls; entered is the count whose state the behaviours were last told of
+		class Layer { public int state, shortState, plays, entered; public string stateName, enteredName; public float start, weight = 1f; public AnimatorStateInfo last; }
 		[NonSerialized] Dictionary<int, object> parameters = new Dictionary<int, object>();
 		[NonSerialized] Dictionary<int, Layer> layers = new Dictionary<int, Layer>();
 		[NonSerialized] List<StateMachineBehaviour> smbs = new List<StateMachineBehaviour>();
+		[NonSerialized] Dictionary<string, StateMachineBehaviour[]> stateSmbs = new Dictionary<string, StateMachineBehaviour[]>();
+		[NonSerialized] RuntimeAnimatorController smbsOf;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public Avatar avatar { get; set; }
 		public float speed { get; set; } = 1f;
@@ -107,6 +114,7 @@ namespace UnityEngine
 		{
 			if (layer < 0) layer = 0;
 			var l = L(layer);
+			l.plays++;
 			if (stateName != null)
 			{
 				int dot = stateName.LastIndexOf('.');
@@ -163,8 +171,48 @@ namespace UnityEngine
 		// a controller whose states the start did not list is taken to have every state
 		public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController != null && (runtimeAnimatorController.clips.Count == 0 || runtimeAnimatorController.clips.Any(c => Known(c, stateID, layerIndex)));
 		public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex;
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour => smbs.OfType<T>().ToArray();
+		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { Behaviours(); return smbs.OfType<T>().ToArray(); }
 		public void Rebind() { parameters.Clear(); layers.Clear(); }
+
+		// this Animator's own copies of its controller's behaviours, made when the controller is first used
+		void Behaviours()
+		{
+			if (smbsOf == runtimeAnimatorController) return;
+			smbsOf = runtimeAnimatorController;
+			smbs.Clear(); stateSmbs.Clear();
+			if (smbsOf == null) return;
+			foreach (var kv in smbsOf.behaviours)
+			{
+				var copies = kv.Value.Select(b => (StateMachineBehaviour)Instantiate(b)).ToArray();
+				stateSmbs[kv.Key] = copies;
+				smbs.AddRange(copies);
+			}
+		}
+		StateMachineBehaviour[] On(string stateName) => stateName != null && stateSmbs.TryGetValue(stateName, out var b) ? b : new StateMachineBehaviour[0];
+		/// <summary>One animator update (the engine loop calls it each frame): the behaviours of the states left, entered or playing.</summary>
+		internal void Tick()
+		{
+			if (!isActiveAndEnabled || runtimeAnimatorController == null) return;
+			Behaviours();
+			if (smbs.Count == 0) return;
+			foreach (var kv in layers.ToArray())
+			{
+				var l = kv.Value;
+				if (l.entered != l.plays)
+				{
+					string left = l.enteredName;
+					l.entered = l.plays; l.enteredName = l.stateName;
+					foreach (var b in On(left)) b.OnStateExit(this, l.last, kv.Key);
+					l.last = GetCurrentAnimatorStateInfo(kv.Key);
+					foreach (var b in On(l.enteredName)) b.OnStateEnter(this, l.last, kv.Key);
+				}
+				else
+				{
+					l.last = GetCurrentAnimatorStateInfo(kv.Key);
+					foreach (var b in On(l.enteredName)) b.OnStateUpdate(this, l.last, kv.Key);
+				}
+			}
+		}
 		public void Update(float deltaTime) { }
 	}
 	public class Avatar : Object { public bool isValid => true; }

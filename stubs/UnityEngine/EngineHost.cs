@@ -48,6 +48,12 @@ namespace UnityEngine
 			if (hashes != null) foreach (var kv in hashes) { m.hashes[kv.Key] = kv.Value; if (!m.deps.ContainsKey(kv.Key)) m.deps[kv.Key] = new string[0]; }
 			return m;
 		}
+		/// <summary>Puts a state machine behaviour on a state of an animator controller (as the controller asset holds it).</summary>
+		public static void AddStateBehaviour(RuntimeAnimatorController controller, string state, StateMachineBehaviour behaviour)
+		{
+			if (!controller.behaviours.TryGetValue(state, out var list)) controller.behaviours[state] = list = new List<StateMachineBehaviour>();
+			list.Add(behaviour);
+		}
 		static readonly int mainThread = Environment.CurrentManagedThreadId;
 		internal static bool IsMainThread => Environment.CurrentManagedThreadId == mainThread;
 		/// <summary>Creates a prefab asset: a GameObject that is never active, in no scene; parent children to it before adding components.</summary>
@@ -124,7 +130,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in GameObject.all.ToArray()) if (g.transform.parent == null) g.DestroyNow();
-			GameObject.all.Clear(); behaviours.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear();
+			GameObject.all.Clear(); behaviours.Clear(); animators.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear();
 			while (posted.TryDequeue(out _)) { }
 			SceneManager.ResetAll(); Resources.Reset(); AssetBundle.Reset(); Time.ResetAll(); Input.ResetAll();
 			fixedAccum = 0f; lastStep = clock.Elapsed.TotalSeconds; QuitCalled = false; ExitCode = 0;
@@ -132,6 +138,7 @@ namespace UnityEngine
 
 		// ---------- loop ----------
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		static readonly List<Animator> animators = new List<Animator>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		class Timer { public MonoBehaviour owner; public string method; public Action action; public float at, repeat; }
 		static readonly List<Timer> timers = new List<Timer>();
@@ -153,12 +160,15 @@ namespace UnityEngine
 			{
 				fixedAccum -= Time.fixedDeltaTime; Time.inFixedTimeStep = true;
 				foreach (var mb in list) if (mb.live && mb.started) Life(mb, "FixedUpdate");
+				Guard(() => Physics2D.Step(Time.fixedDeltaTime));
 				Time.inFixedTimeStep = false;
 				ResumeCoroutines(y => y is WaitForFixedUpdate);
 			}
 			foreach (var mb in list) if (mb.live && mb.started) Life(mb, "Update");
 			RunTimers();
 			ResumeCoroutines(Ready);
+			animators.RemoveAll(a => a.destroyed);
+			foreach (var an in animators.ToArray()) Guard(an.Tick);
 			foreach (var mb in list) if (mb.live && mb.started) Life(mb, "LateUpdate");
 			ResumeCoroutines(y => y is WaitForEndOfFrame);
 			FlushDestroys();
@@ -231,6 +241,7 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			if (c is ParticleSystem ps && c.go.activeInHierarchy) ps.AwakeFromHost();
+			if (c is Animator an) animators.Add(an);
 			if (!(c is MonoBehaviour mb)) return;
 			behaviours.Add(mb);
 			if (c.go.activeInHierarchy) Wake(mb);

@@ -1,6 +1,10 @@
-// Stand-in for the Unity engine: colliders, rigidbodies and the Physics/Physics2D queries. Values are kept; nothing is simulated, so queries hit nothing.
+// Stand-in for the Unity engine: colliders, rigidbodies and the Physics/Physics2D queries. Values are kept; 3D bodies are not
+// simulated and raycasts hit nothing. 2D: after each fixed step's FixedUpdate, dynamic Rigidbody2Ds take gravity (times their
+// gravityScale) and their forces into their velocity and move by it; their solid box colliders are pushed out of the solid
+// colliders that have no body (the ground), with OnCollisionEnter2D/Stay2D/Exit2D sent to both objects.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -65,7 +69,9 @@ namespace UnityEngine
 		public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0f, 0f, value); } }
 		public void MovePosition(Vector2 p) { position = p; }
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-		public void AddForce(Vector2 force, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += force / mass; }
+		public void AddForce(Vector2 force, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += force / mass; else pending += force; }
+		[NonSerialized] internal Vector2 pending;
+		[NonSerialized] internal HashSet<Collider2D> contacts = new HashSet<Collider2D>();
 		public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode) { AddForce((Vector2)(transform.rotation * relativeForce), mode); }
 		public void Sleep() { }
 		public void WakeUp() { }
@@ -145,5 +151,50 @@ namespace UnityEngine
 		}
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }
 		public static bool Simulate(float step) => false;
+
+		static bool Solid(Collider2D c) => c.enabled && !c.isTrigger && c.gameObject.activeInHierarchy;
+		/// <summary>One physics step of dt seconds (the engine loop runs it after each fixed step's FixedUpdate).</summary>
+		internal static void Step(float dt)
+		{
+			var ground = All(AllLayers).Where(c => Solid(c) && c.attachedRigidbody == null).ToList();
+			foreach (Rigidbody2D rb in Object.AllLive(typeof(Rigidbody2D), false).ToArray())
+			{
+				if (rb.bodyType != RigidbodyType2D.Dynamic) continue;
+				rb.velocity += (gravity * rb.gravityScale + rb.pending / rb.mass) * dt;
+				rb.pending = Vector2.zero;
+				rb.position += rb.velocity * dt;
+				var touching = new HashSet<Collider2D>();
+				foreach (var mine in rb.GetComponentsInChildren<Collider2D>().Where(c => Solid(c) && c.attachedRigidbody == rb))
+					foreach (var other in ground)
+					{
+						Bounds a = mine.bounds, b = other.bounds;
+						float dx = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x), dy = Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y);
+						if (dx <= 0f || dy <= 0f) continue;
+						touching.Add(other);
+						Vector2 v = rb.velocity;
+						if (dy <= dx)
+						{
+							float up = a.center.y >= b.center.y ? 1f : -1f;
+							rb.position += new Vector2(0f, dy * up);
+							if (v.y * up < 0f) v.y = 0f;
+						}
+						else
+						{
+							float right = a.center.x >= b.center.x ? 1f : -1f;
+							rb.position += new Vector2(dx * right, 0f);
+							if (v.x * right < 0f) v.x = 0f;
+						}
+						rb.velocity = v;
+					}
+				foreach (var other in touching) Contact(rb, other, rb.contacts.Contains(other) ? "OnCollisionStay2D" : "OnCollisionEnter2D");
+				foreach (var other in rb.contacts.Where(c => !touching.Contains(c)).ToArray()) Contact(rb, other, "OnCollisionExit2D");
+				rb.contacts = touching;
+			}
+		}
+		static void Contact(Rigidbody2D rb, Collider2D other, string message)
+		{
+			if (Object.IsAlive(other)) rb.gameObject.SendMessage(message, new Collision2D { collider = other }, SendMessageOptions.DontRequireReceiver);
+			if (Object.IsAlive(other) && Object.IsAlive(rb)) other.gameObject.SendMessage(message, new Collision2D { collider = rb.GetComponent<Collider2D>() }, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }

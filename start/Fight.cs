@@ -1,0 +1,145 @@
+// The fight's part of the start: the assets a battle loads by name that the chain's bundles do not hold yet, and
+// the player's taps in the fight and on its result screen.
+// The fight roles' animator controllers (as the role's prefab and fight/roleref hold them, "<urlSwf>_ac"): the
+// states the fight plays, each attack state carrying the state machine behaviour (StateTestHit) whose hit lands
+// on the role's locked target while the clip passes the hit's window; the hit's id is the attack's base_skill id.
+// The effects (fight/eff) and the result screen's parts (fight/ui) are blank placeholders with the components
+// the game takes from them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Battle;
+using Battle.Enum;
+using Battle.SMBehaviour.Common;
+using Battle.SObject;
+using UnityEngine;
+
+public static class Fight
+{
+	/// <summary>Each fight role (by its asset name): the class its prefab holds, and its attacks (state and base_skill id, as
+	/// base.sql gives them).</summary>
+	static readonly Dictionary<string, (string type, (string state, int skill)[] attacks)> roles = new Dictionary<string, (string, (string, int)[])>
+	{
+		{ "1001_1", ("MainRole", new[] { ("Attack1", 100101) }) },
+		{ "101", ("Enmey", new[] { ("Attack1", 10101) }) },
+	};
+
+	public static void Register()
+	{
+		// fight/role: each role's body gets its controller; fight/roleref holds the controllers of the player's roles
+		var roleref = new List<(string, UnityEngine.Object)>();
+		foreach (var role in Assets("fight/role").OfType<GameObject>().Where(g => g.GetComponent<RoleBase>() != null))
+		{
+			if (roles.TryGetValue(role.name, out var r) && role.GetComponent<RoleBase>().GetType().Name != r.type)
+			{
+				UnityEngine.Object.DestroyImmediate(role.GetComponent<RoleBase>());
+				Kit.Add(role, r.type);
+			}
+			// its body and hurt triggers take no part in the physics
+			foreach (var trigger in role.GetComponentsInChildren<BoxCollider2D>(true).Where(c => c.gameObject != role)) trigger.isTrigger = true;
+			var controller = Controller(role.name);
+			role.GetComponentInChildren<Animator>(true).runtimeAnimatorController = controller;
+			roleref.Add((controller.name, controller));
+		}
+		EngineHost.RegisterAssetBundle("fight/roleref", roleref.ToDictionary(r => r.Item1, r => r.Item2));
+		// fight/ui: the head bars' pictures (a career's icon by career - 1; the bar's three pictures by hp left)
+		foreach (var bar in Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponent<BloodTrack>()).Where(b => b != null))
+		{
+			Kit.Set(bar, "CareerArray", Pictures("career", 5));
+			Kit.Set(bar, "_sprite", Pictures("blood", 3));
+		}
+		// the hurt numbers' fonts by kind (0 the player's damage, 4 the enemy's, 5 a crit ...)
+		foreach (var number in Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponent<HurtNumber>()).Where(n => n != null))
+			Kit.Set(number, "_customfont", Enumerable.Range(0, 6).Select(i => new CustomFont { _font = new Font("hurt" + i), _material = new Material((Shader)null) }).ToArray());
+		EngineHost.RegisterAssetBundle("fight/eff", new Dictionary<string, UnityEngine.Object> { { "rush", Effect("rush", "EffEnd") },
+			{ "fx_died", Effect("fx_died", "M.Effect.EffectController") } });
+	}
+
+	/// <summary>The controller of a fight role: its states with their clips; its attacks with their hits.</summary>
+	public static RuntimeAnimatorController Controller(string role)
+	{
+		var c = new RuntimeAnimatorController { name = role.Split('_')[0] + "_ac" };
+		var roleAttacks = roles.TryGetValue(role, out var r) ? r.attacks : new (string state, int skill)[0];
+		c.animationClips = new[] { Clip("Idle", 1f, true), Clip("Run", 0.6f, true), Clip("Back", 0.6f, true), Clip("Rush", 0.5f, false),
+			Clip("Hit1", 0.4f, false), Clip("Died", 1f, false), Clip("Win", 1f, true), Clip("Lose", 1f, true) }
+			.Concat(roleAttacks.Select(x => Clip(x.state, 0.8f, false))).ToArray();
+		foreach (var (state, skill) in roleAttacks)
+		{
+			var data = ScriptableObject.CreateInstance<StateTestHit_SObject>();
+			data.hits = new[] { new Hit { id = skill.ToString(), activeTimeBegin = 0.3f, activeTimeEnd = 0.5f, hitType = HitType.Hit,
+				getTargetType = GetTargetType.Opponent | GetTargetType.NoSelf | GetTargetType.LockTarget,
+				hitTriggers = new[] { new HitTriggerInfo { duration = 0f } } } };
+			var behaviour = ScriptableObject.CreateInstance<StateTestHit>();
+			behaviour.id = skill.ToString();
+			behaviour.stateName = state;
+			behaviour.data = data;
+			EngineHost.AddStateBehaviour(c, state, behaviour);
+		}
+		return c;
+	}
+
+	static AnimationClip Clip(string name, float length, bool loop) => new AnimationClip { name = name, length = length, isLooping = loop };
+
+	static GameObject Effect(string name, string type)
+	{
+		var go = Kit.Prefab(name);
+		Kit.Add(go, type);
+		return go;
+	}
+
+	static Sprite[] Pictures(string name, int n) => Enumerable.Range(0, n).Select(i =>
+	{
+		var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+		sprite.name = name + i;
+		return sprite;
+	}).ToArray();
+
+	static UnityEngine.Object[] Assets(string bundle)
+	{
+		var b = AssetBundle.LoadFromFile(bundle);
+		var all = b == null ? new UnityEngine.Object[0] : b.LoadAllAssets();
+		b?.Unload(false);
+		return all;
+	}
+
+	/// <summary>Adds assets to a bundle of the chain (Assets.cs).</summary>
+	static void Add(string name, params (string asset, UnityEngine.Object value)[] assets)
+	{
+		var all = Assets(name).ToDictionary(o => o.name, o => o);
+		foreach (var (asset, value) in assets) all[asset] = value;
+		EngineHost.RegisterAssetBundle(name, all);
+	}
+
+	static readonly Dictionary<RoleBase, int> hp = new Dictionary<RoleBase, int>();
+	static bool ended;
+	static readonly Dictionary<RoleBase, string> dbg = new Dictionary<RoleBase, string>();
+
+	/// <summary>Each frame: the fighters' hp as it falls, the fight's end.</summary>
+	public static void Act()
+	{
+		if (Kit.Live("Battle.InGameManager") == null) return;
+		if (Time.frameCount % 60 == 0) Console.WriteLine("[dbg] all=" + string.Join(",", GameInfo.listAllRole.Select(r => r == null ? "null" : r.name + ":" + r.curretStuts + ":" + r.m_transform.position.x.ToString("0.0") + ":" + r.Data?.hp)) + " main=" + (FightEntrance.MainPlayer == null ? "-" : FightEntrance.MainPlayer.name + ":" + FightEntrance.MainPlayer.curretStuts + ":" + FightEntrance.MainPlayer.m_transform.position.x.ToString("0.0")));
+		foreach (var role in GameInfo.listAllRole.ToArray())
+		{
+			if (role == null || role.Data == null) continue;
+			int now = (int)role.Data.hp;
+			if (hp.TryGetValue(role, out int was) && was != now)
+				Console.WriteLine("[fight] " + role.Data.name + " (" + role.m_tag + ") hp " + was + " -> " + now);
+			hp[role] = now;
+			string st = role.curretStuts + " x=" + role.m_transform.position.x.ToString("0.0");
+			if (!dbg.TryGetValue(role, out var o) || o.Split(' ')[0] != st.Split(' ')[0]) { Console.WriteLine("[dbg] " + role.Data.name + " " + st + " ai=" + role.aiM?.isOpen + " arm=" + (role.pAarm != null)); }
+			dbg[role] = st;
+		}
+		// the fight's auto button: the player's role fights by its AI
+		if (GameInfo.isStartFight && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && Kit.Live("FightEntrance") is FightEntrance entrance)
+		{
+			Console.WriteLine("[player] the auto button");
+			entrance.OnClickAuto();
+		}
+		if (GameInfo.isFightEnd && !ended)
+		{
+			ended = true;
+			Console.WriteLine("[fight] the fight ended: " + (GameInfo.isWin ? "won" : "lost"));
+		}
+	}
+}

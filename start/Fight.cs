@@ -51,6 +51,15 @@ public static class Fight
 		// the hurt numbers' fonts by kind (0 the player's damage, 4 the enemy's, 5 a crit ...)
 		foreach (var number in Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponent<HurtNumber>()).Where(n => n != null))
 			Kit.Set(number, "_customfont", Enumerable.Range(0, 6).Select(i => new CustomFont { _font = new Font("hurt" + i), _material = new Material((Shader)null) }).ToArray());
+		// fight/ui: the fight UI's auto button; the result screen's parts (FightResultCommon): the win and loss banners, their
+		// contents, and the buttons, each with its label; the experience bar over a winner (exp)
+		var fightUI = Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponentInChildren<FightUI>(true)).First(u => u != null);
+		Kit.Add(EngineHost.CreateChild(fightUI.gameObject, "Auto", typeof(RectTransform)), "UIAutoButton");
+		Add("fight/ui", ("FRTipWin", Result("FRTipWin", go => new (string, object)[] { ("acWin", Sound("win")),
+				("starArr", Enumerable.Range(0, 3).Select(i => EngineHost.CreateChild(go, "Star" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray()) })),
+			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
+			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("exp", Result("WinLevelShow")),
+			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())));
 		EngineHost.RegisterAssetBundle("fight/eff", new Dictionary<string, UnityEngine.Object> { { "rush", Effect("rush", "EffEnd") },
 			{ "fx_died", Effect("fx_died", "M.Effect.EffectController") } });
 	}
@@ -79,6 +88,25 @@ public static class Fight
 	}
 
 	static AnimationClip Clip(string name, float length, bool loop) => new AnimationClip { name = name, length = length, isLooping = loop };
+
+	/// <summary>A part of the result screen: its component on a RectTransform, with the fields its children make.</summary>
+	static GameObject Result(string type, Func<GameObject, (string, object)[]> children = null)
+	{
+		var go = Kit.Prefab(type);
+		go.AddComponent<RectTransform>();
+		Kit.Add(go, type, children == null ? new (string, object)[0] : children(go));
+		return go;
+	}
+
+	/// <summary>A button with its label as a child.</summary>
+	static UnityEngine.UI.Button Labelled(GameObject parent, string name)
+	{
+		var go = EngineHost.CreateChild(parent, name, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+		EngineHost.CreateChild(go, "Label", typeof(TMPro.TextMeshProUGUI));
+		return go.GetComponent<UnityEngine.UI.Button>();
+	}
+
+	static AudioClip Sound(string name) => AudioClip.Create(name, 1, 1, 44100, false);
 
 	static GameObject Effect(string name, string type)
 	{
@@ -111,14 +139,27 @@ public static class Fight
 	}
 
 	static readonly Dictionary<RoleBase, int> hp = new Dictionary<RoleBase, int>();
-	static bool ended;
-	static readonly Dictionary<RoleBase, string> dbg = new Dictionary<RoleBase, string>();
+	static bool fought, ended;
+	/// <summary>The player has left the result screen for the town, once the end call's reply was in.</summary>
+	public static bool Left { get; private set; }
+	/// <summary>No battle was fought, or the player left its result screen.</summary>
+	public static bool Over => !fought || Left;
 
-	/// <summary>Each frame: the fighters' hp as it falls, the fight's end.</summary>
+	/// <summary>Each frame: the fighters' hp as it falls, the fight's end, the taps of the fight and of its result screen.</summary>
 	public static void Act()
 	{
-		if (Kit.Live("Battle.InGameManager") == null) return;
-		if (Time.frameCount % 60 == 0) Console.WriteLine("[dbg] all=" + string.Join(",", GameInfo.listAllRole.Select(r => r == null ? "null" : r.name + ":" + r.curretStuts + ":" + r.m_transform.position.x.ToString("0.0") + ":" + r.Data?.hp)) + " main=" + (FightEntrance.MainPlayer == null ? "-" : FightEntrance.MainPlayer.name + ":" + FightEntrance.MainPlayer.curretStuts + ":" + FightEntrance.MainPlayer.m_transform.position.x.ToString("0.0")));
+		// the result screen's buttons show the result once the end call's reply is in (FRBtnCommon.Reset); before it, only
+		// the grey hold button
+		if (!Left && Kit.Live("FRBtnCommon") is FRBtnCommon buttons && Kit.Get(buttons, "listBtnData") is List<BtnData> shown
+			&& shown.Find(b => b.state == ResultBtnState.ToTown && !b.grey) is BtnData toTown)
+		{
+			Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
+			Console.WriteLine("[player] the result screen's " + toTown.state + " button");
+			Left = true;
+			buttons.OnClick(toTown.btn);
+		}
+		if (Kit.Live("Battle.InGameManager") == null || GameInfo.listAllRole == null) return;
+		fought = true;
 		foreach (var role in GameInfo.listAllRole.ToArray())
 		{
 			if (role == null || role.Data == null) continue;
@@ -126,9 +167,6 @@ public static class Fight
 			if (hp.TryGetValue(role, out int was) && was != now)
 				Console.WriteLine("[fight] " + role.Data.name + " (" + role.m_tag + ") hp " + was + " -> " + now);
 			hp[role] = now;
-			string st = role.curretStuts + " x=" + role.m_transform.position.x.ToString("0.0");
-			if (!dbg.TryGetValue(role, out var o) || o.Split(' ')[0] != st.Split(' ')[0]) { Console.WriteLine("[dbg] " + role.Data.name + " " + st + " ai=" + role.aiM?.isOpen + " arm=" + (role.pAarm != null)); }
-			dbg[role] = st;
 		}
 		// the fight's auto button: the player's role fights by its AI
 		if (GameInfo.isStartFight && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && Kit.Live("FightEntrance") is FightEntrance entrance)

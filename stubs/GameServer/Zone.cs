@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public class Zone
+	public partial class Zone
 	{
 		readonly Settings settings;
 		readonly Store store;
@@ -155,12 +155,12 @@ namespace GameServer
 			return new JsonObject { ["ok"] = 1, ["FT"] = pl.fightToken, ["halfAward"] = string.Empty };
 		}
 
-		/// <summary>Ends the fight Copy.goFight opened (FT); a win counts a challenge, keeps the best stars and moves
-		/// the tutorial past its first fight.</summary>
+		/// <summary>Ends the fight Copy.goFight opened (FT), or the role's first fight (Fight.cs); a win counts a challenge,
+		/// keeps the best stars and moves the tutorial past its first fight.</summary>
 		JsonObject EndFight(Player pl, string cid, string ft, bool win, string star)
 		{
 			CopyState c = pl.copies.Find(x => x.copyID.ToString() == cid);
-			if (c == null || pl.fightToken == 0 || ft != pl.fightToken.ToString() || pl.fightCid != c.copyID)
+			if (c == null || !Fought(pl, c, ft))
 			{
 				return Err("no such fight");
 			}

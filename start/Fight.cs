@@ -1,5 +1,5 @@
-// The fight's part of the start: the assets a battle loads by name that the chain's bundles do not hold yet, and
-// the player's taps in the fight and on its result screen.
+// The fight's part of the start: the battle scenes, the assets a battle loads by name that the chain's bundles do
+// not hold yet, and the player's taps in the fight and on its result screen.
 // The fight roles' animator controllers (as the role's prefab and fight/roleref hold them, "<urlSwf>_ac"): the
 // states the fight plays, each attack state carrying the state machine behaviour (StateTestHit) whose hit lands
 // on the role's locked target while the clip passes the hit's window; the hit's id is the attack's base_skill id.
@@ -62,6 +62,20 @@ public static class Fight
 			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())));
 		EngineHost.RegisterAssetBundle("fight/eff", new Dictionary<string, UnityEngine.Object> { { "rush", Effect("rush", "EffEnd") },
 			{ "fx_died", Effect("fx_died", "M.Effect.EffectController") } });
+	}
+
+	/// <summary>A battle scene of the fight/scene bundle.</summary>
+	public static void Scene()
+	{
+		Kit.Obj("Camera").AddComponent<Camera>();
+		// the battlefield's walls and background, the place of dropped goods and of effects, found by their tags
+		foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent", "EffObject" }) Kit.Obj(tag).tag = tag;
+		// the ground the fighters stand on: its top at y 0
+		var ground = Kit.Obj("Ground");
+		ground.tag = "Ground";
+		ground.layer = LayerMask.NameToLayer("Ground");
+		ground.transform.position = new Vector3(0f, -5f, 0f);
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(1000f, 10f);
 	}
 
 	/// <summary>The controller of a fight role: its states with their clips; its attacks with their hits.</summary>
@@ -168,8 +182,9 @@ public static class Fight
 				Console.WriteLine("[fight] " + role.Data.name + " (" + role.m_tag + ") hp " + was + " -> " + now);
 			hp[role] = now;
 		}
-		// the fight's auto button: the player's role fights by its AI
-		if (GameInfo.isStartFight && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && Kit.Live("FightEntrance") is FightEntrance entrance)
+		// the fight's auto button (unless locked, as in a teaching fight): the player's role fights by its AI
+		if (GameInfo.isStartFight && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && UIAutoButton.IsValid() && !UIAutoButton.I._lock
+			&& Kit.Live("FightEntrance") is FightEntrance entrance)
 		{
 			Console.WriteLine("[player] the auto button");
 			entrance.OnClickAuto();

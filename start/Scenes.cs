@@ -16,21 +16,10 @@ static class Scenes
 		});
 		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
 		EngineHost.RegisterScene("Main", 3, TownUI);
-		// the towns (scene_<town>) and the battle scenes of the fight/scene bundle hold the places the game walks and fights in
+		// the towns (scene_<town>) and the battle scenes of the fight/scene bundle (Fight.cs) hold the places the game walks and fights in
 		for (int town = 1; town <= 10; town++) EngineHost.RegisterScene("scene_" + town, 3 + town, () => Kit.Obj("Camera").AddComponent<Camera>());
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
-			EngineHost.RegisterScene(fight, -1, () =>
-			{
-				Kit.Obj("Camera").AddComponent<Camera>();
-				// the battlefield's walls and background, the place of dropped goods and of effects, found by their tags
-				foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent", "EffObject" }) Kit.Obj(tag).tag = tag;
-				// the ground the fighters stand on: its top at y 0
-				var ground = Kit.Obj("Ground");
-				ground.tag = "Ground";
-				ground.layer = LayerMask.NameToLayer("Ground");
-				ground.transform.position = new Vector3(0f, -5f, 0f);
-				ground.AddComponent<BoxCollider2D>().size = new Vector2(1000f, 10f);
-			});
+			EngineHost.RegisterScene(fight, -1, Fight.Scene);
 	}
 
 	/// <summary>The cover scene: version settings, resource update, login and server choice.</summary>

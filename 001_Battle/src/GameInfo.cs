@@ -339,7 +339,7 @@ public partial class GameInfo
 	private static void HandleFightStart(FightStartTypeVo data)
     {
         if (!LayerM.LayerManager.valid)
-            new LayerManager();
+            new LayerM.LayerManager();
         var teachFight = teachFid;
         if (teachFight != FightTeachId.Null)
         {

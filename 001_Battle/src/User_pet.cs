@@ -175,14 +175,17 @@ public class User_pet
 		public List<User_skill> ListEquipPetPassiveSkill;
 	}
 
+	/// <summary>
+	/// The skills the card (UserEquipPet) has opened change a hero's attacks and skills and add
+	/// their own (EquipPetReplaceManage); the role and a hero without a card keep their own.
+	/// </summary>
 	public PetFightInfo FightInfo{
 		get {
+			EquipPetReplaceManage replace = new EquipPetReplaceManage (this);
 			PetFightInfo fi = new PetFightInfo ();
-			fi.ListAtk = BasePet.listAtks ?? new List<Base_skill> ();
-			fi.EquipedSkills = EquipedSkills;
-			// The card's opened skills are stat skills; they reach the pet through
-			// UserEquipPet.TotalProperty, so no fight skill is added for them.
-			fi.ListEquipPetPassiveSkill = new List<User_skill> ();
+			fi.ListAtk = replace.GetListAtk () ?? new List<Base_skill> ();
+			fi.EquipedSkills = replace.GetSkills ().FindAll (s => s.lv > 0 && s.BSkill.type != 5);
+			fi.ListEquipPetPassiveSkill = replace.GetEquipPetSkill ();
 			return fi;
 		}
 	}
@@ -337,10 +340,23 @@ public class User_pet
 	}
 
 	/// <summary>
-	/// Fight power with the fight-level bonus, which heroes get and the role does not.
+	/// Fight power with the fight-level bonus, which heroes get and the role does not. Another
+	/// player's hero has it handed in (FightLvProperty, part of Property); for the player's own
+	/// heroes it is the base_power_award of the player's fight level.
 	/// </summary>
 	public int FightPowerAtFightLv{
-		get { return FightPower; }
+		get {
+			if (IsRole () || FightLvProperty != null || !IsMine) {
+				return FightPower;
+			}
+			Base_power_award bpa = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_power_award> ("base_power_award", "lv = " + DataPort.user.data.fightlv);
+			if (bpa == null) {
+				return FightPower;
+			}
+			Property award = new Property ();
+			award.InitValueFromJson (bpa.award, string.Empty, false, false);
+			return (int)(Property + award).FightPower;
+		}
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
-// The battle through the program's own code on the engine stand-in's frames: the state machine that
-// InGameManager builds, and a buff that a role's BuffController takes, applies and ends after its time.
+// The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
+// InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
+// and a buff that a role's BuffController takes, applies and ends after its time.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -24,38 +25,8 @@ public class BattleTests : System.IDisposable
 
 	static readonly FieldInfo SingletonInstance = typeof(M.BaseISingleton<InGameManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
 
-	// What a field of a prefab holds when the builder sets none: engine and UI parts are children of
-	// their type, named after the field (as start/Kit.cs fills them).
-	static Component Add(GameObject go, System.Type type, params (string field, object value)[] fields)
-	{
-		Component c = go.GetComponent(type) ?? go.AddComponent(type);
-		foreach (var (name, value) in fields)
-			Field(type, name).SetValue(c, value);
-		for (System.Type t = type; t != null && t.Assembly == type.Assembly; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) != null) continue;
-				if (f.FieldType == typeof(GameObject)) f.SetValue(c, EngineHost.CreateChild(go, f.Name));
-				else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly != type.Assembly && !f.FieldType.IsAbstract)
-				{
-					GameObject child = EngineHost.CreateChild(go, f.Name);
-					f.SetValue(c, f.FieldType == typeof(Transform) || f.FieldType == typeof(RectTransform) ? child.transform : child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
-				}
-			}
-		return c;
-	}
-
-	static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component => (T)Add(go, typeof(T), fields);
-
-	static FieldInfo Field(System.Type type, string name)
-	{
-		for (System.Type t = type; t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new System.MissingFieldException(type.Name, name);
-	}
+	// A component of a prefab with its serialized fields, as the start builds them (start/Kit.cs).
+	static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component => (T)Kit.Add(go, typeof(T).FullName, fields);
 
 	static GameObject Ui(string name, params System.Type[] types) => EngineHost.CreatePrefab(name, new[] { typeof(RectTransform) }.Concat(types).ToArray());
 
@@ -114,18 +85,61 @@ public class BattleTests : System.IDisposable
 		return igm;
 	}
 
-	[Fact]
-	public void InGameManager_steps_from_Initialize_through_its_states()
+	// The call the socket layer waits on (kept for re-sending): its api and arguments; and a reply handed to
+	// SocketServer's own dispatcher as a frame off the socket is (before(), then the call's callback).
+	static object Pending() => typeof(Server.SocketServer).GetField("currentAPI", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	static string PendingApi() => Pending() == null ? null : (string)Pending().GetType().GetField("api").GetValue(Pending());
+	static LitJson.JsonData PendingArgs() => (LitJson.JsonData)Pending().GetType().GetField("args").GetValue(Pending());
+
+	static void Answer(string json)
 	{
-		// The game database with the main role and the first stage it fights (base.sql), and the cover's
-		// version settings and game version.
+		var msg = new LitJson.JsonData();
+		msg["SIG"] = (string)typeof(Server.SocketServer).GetField("currentSig", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		msg["1"] = LitJson.JsonMapper.ToObject(json);
+		typeof(Server.SocketServer).GetMethod("CmdDispatcher", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { msg });
+	}
+
+	// The first stage's battle as the role choice starts it (no Copy.goFight), until the battle's state manager has stepped from State_InGame_Initialize to its start.
+	static InGameManager Battle()
+	{
+		GameInfo.LoadBattleScene(DataPort.copy.GetSection(1011), 0);
+		var states = new List<InGameManager.State>();
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			if (InGameManager.IsValid() && InGameManager.I.m_StateManager != null && (states.Count == 0 || states[states.Count - 1] != InGameManager.I.m_StateManager.CurrentStateNo))
+				states.Add(InGameManager.I.m_StateManager.CurrentStateNo);
+			return states.Contains(InGameManager.State.START);
+		}, 30f), "stopped in " + string.Join(",", states));
+		Assert.Equal(new[] { InGameManager.State.INITIALIZE, InGameManager.State.NORMALBATTLE, InGameManager.State.START }, states);
+		return InGameManager.I;
+	}
+
+	[Fact]
+	public void Battle_is_fought_from_Initialize_to_its_end_call_and_result_and_the_next_battle_gets_its_layer_manager()
+	{
+		// The game database with the main role and the first stage it fights (base.sql), the cover's version
+		// settings and game version, the signed-in SDK, kept across the scene loads as the cover's objects are; and
+		// the socket layer without a connection (replies come by Answer).
 		var dbObject = TestDatabase.Open();
 		var version = new GameObject("VersionInit");
 		version.SetActive(false);
 		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
 		version.SetActive(true);
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
-		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
+		var config = new GameObject("GameStartConfig");
+		config.AddComponent<GameStartConfig>().GameVersion = "1.0.0";
+		var sdk = new GameObject("VelvaRaSDK");
+		sdk.AddComponent<com.pelsalio.starsdk.SDKConnector>();
+		sdk.AddComponent<VelvaRaSDK>();
+		foreach (var kept in new[] { dbObject, version, config, sdk })
+			Object.DontDestroyOnLoad(kept);
+		// The game's Singleton (made from "God" at the cover) with the effect manager it keeps across scenes.
+		Assert.NotNull(Singleton.Instance);
+		bool login = VelvaRaSDK.isLogin;
+		VelvaRaSDK.isLogin = true;
+		Server.SocketServer.UnInit();
+		SocketController.Reset();
+		Server.SocketServer.setAPIFlow(SocketController.getInstance());
 		// What the cover's update left (JobsStartTests runs it against the server): the cdn's manifest and
 		// bundle sizes read, every bundle of it in the cache, the bundle lists read (none for "FightAsset").
 		var deps = new Dictionary<string, string[]>();
@@ -146,12 +160,13 @@ public class BattleTests : System.IDisposable
 		PropertyInfo initialized = typeof(AssetBundles.AssetBundleUpdate).GetProperty("IsInitialize");
 		object wasInitialized = initialized.GetValue(null);
 		initialized.SetValue(null, true);
-		bool editorTest = InGameManager._EditorTest, demo = FightStartType.demo;
 		try
 		{
-			// The bundle assets the battle's loading takes: the fight roles of the main role (1001, phase 1) and
-			// of the stage's enemy (101), the object shown while they load, the dropped coin and the money
-			// icons, the hurt numbers and the head bars.
+			// The bundle assets the battle loads: the fight roles of the main role (1001, phase 1) and of the
+			// stage's enemy (101), the object shown while they load, the dropped coin and the money icons, the
+			// battle's manager with its UI, the hurt numbers and the head bars, the battle music, the battle
+			// scene; then what the start adds to them (Fight.Register: the roles' classes and animator states, the
+			// effects, the result screen's parts).
 			var coin = EngineHost.CreatePrefab("goodscontroller", typeof(Rigidbody2D));
 			Add<GoodsController>(coin);
 			EngineHost.RegisterAssetBundle("fight/role", new Dictionary<string, Object> { { "_Preparation", EngineHost.CreatePrefab("_Preparation") },
@@ -159,54 +174,74 @@ public class BattleTests : System.IDisposable
 			EngineHost.RegisterAssetBundle("icon/money", new[] { "gold", "badge", "spar" }.ToDictionary(n => n, n => (Object)Picture(n)));
 			var hurt = Ui("hurtnumber");
 			Add<HurtNumber>(hurt);
-			var bars = new[] { "enenyblood", "roleblood" }.ToDictionary(n => n, n => { var b = Ui(n); Add<BloodTrack>(b, ("CareerArray", new Sprite[0]), ("_sprite", new Sprite[0])); return (Object)b; });
-			bars["hurtnumber"] = hurt;
-			EngineHost.RegisterAssetBundle("fight/ui", bars);
-			// The battle music the cdn lists (audionolang/ui), each an AudioSource.
+			var ui = new[] { "enenyblood", "roleblood" }.ToDictionary(n => n, n => { var b = Ui(n); Add<BloodTrack>(b, ("CareerArray", new Sprite[0]), ("_sprite", new Sprite[0])); return (Object)b; });
+			ui["hurtnumber"] = hurt;
+			ui["InGameManager"] = ManagerPrefab();
+			EngineHost.RegisterAssetBundle("fight/ui", ui);
 			EngineHost.RegisterAssetBundle("audionolang/ui", System.Text.Json.JsonSerializer.Deserialize<string[]>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/audionolang/ui")))
 				.ToDictionary(n => n, n => (Object)EngineHost.CreatePrefab(n, typeof(AudioSource))));
-			// The battle scene's walls, background and the place of dropped goods, found by their tags.
-			foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent" })
-				new GameObject(tag).tag = tag;
-
-			// The fight: the first stage's waves with the main role, set up by the program's own demo start
-			// (DemoInit: GameInfo prepares the fight; a demo's first fight loads no manager itself), and the
-			// load screen.
-			InGameManager._EditorTest = false;
-			FightStartType.demo = true;
-			Add<DemoInit>(new GameObject("DemoInit"), ("scene", string.Empty), ("fightLastEnemys", string.Empty),
-				("fightWave", DB.DBManager.I.DBH.SelectFirstDB<Base_fight>("base_fight", "id=1011", string.Empty).data),
-				("role", new[] { new DemoInitVo { id = 1001, grow = 0 } }), ("enemy", new DemoInitVo[0])).Init();
-			var screen = EngineHost.CreatePrefab("LoadScene", typeof(UISliderController));
-			Add<LoadProgressUI>(screen, ("Progress", screen.GetComponent<UISliderController>()), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
-			InGameManager.loadProgressUI = Object.Instantiate(screen).GetComponent<LoadProgressUI>();
-			InGameManager.loadProgressUI.Begin();
-			InGameManager.loadProgressInfo = InGameManager.loadProgressUI.AddHandle(LoadingProgressInfo.ProgressType.LoadAssets, null, null, 100);
-
-			// The manager from its prefab, initialised as LoadInGameManager does; from there only frames pass.
-			Object.Instantiate(ManagerPrefab());
-			InGameManager manager = InGameManager.I;
-			manager.Initialize(null);
-			var states = new List<InGameManager.State> { manager.m_StateManager.CurrentStateNo };
-			Assert.True(EngineHost.RunUntil(() =>
+			EngineHost.RegisterAssetBundle("fight/scene", new Dictionary<string, Object>());
+			EngineHost.RegisterScene("Scene_Fight_1", -1, Fight.Scene);
+			// The town the result screen goes back to (its map and its UI scene), here bare.
+			EngineHost.RegisterScene("scene_1", 4, () => { });
+			EngineHost.RegisterScene("Main", 3, () => { });
+			Fight.Register();
+			// The load screens of LoadManager, made as the cover's update makes it (loadmanager/resources loaded).
+			var screens = new[] { "LoadScene", "LoadResources" }.ToDictionary(n => n, n =>
 			{
-				if (states[states.Count - 1] != manager.m_StateManager.CurrentStateNo)
-					states.Add(manager.m_StateManager.CurrentStateNo);
-				return manager.m_StateManager.CurrentStateNo == InGameManager.State.START;
-			}, 30f), "stopped in " + manager.m_StateManager.CurrentStateNo);
-			Assert.Equal(new[] { InGameManager.State.INITIALIZE, InGameManager.State.NORMALBATTLE, InGameManager.State.START }, states);
-			Assert.True(manager.GetComponent<State_InGame_Start>().enabled);
-			Assert.False(manager.GetComponent<State_InGame_Initialize>().enabled);
-			Assert.False(manager.GetComponent<State_InGame_NormalBattle>().enabled);
-			// The main role and the stage's enemy stand on their sides.
-			Assert.Equal("1001_1", FightEntrance.MainPlayer.Data.name);
-			Assert.Contains(GameInfo.OpponentStageObjects.RoleList, r => r.Data.name == "101");
-			Assert.True(GameInfo.isStartFight);
+				var screen = EngineHost.CreatePrefab(n, typeof(UISliderController));
+				Add<LoadProgressUI>(screen, ("Progress", screen.GetComponent<UISliderController>()), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
+				return (Object)screen;
+			});
+			EngineHost.RegisterAssetBundle("loadmanager/resources", screens);
+			AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
+			LoadManager.IsLoadLoadManagerAsset = true;
+			LoadManager.CreateInstance(false);
+			// A new role (the zone's Main.test reply) whose first stage is not passed yet.
+			TestDatabase.Before("{\"user\":{\"uid\":7,\"name\":\"r\",\"lv\":1,\"roleId\":1001,\"teachID\":3,\"town\":1},"
+				+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],"
+				+ "\"user_copy\":[{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":0,\"isFirst\":0,\"num\":99,\"resetNum\":0,\"starMissionStatus\":\"0,0,0\"}]}");
+
+			Battle();
+			Assert.True(LayerM.LayerManager.valid);
+			RoleBase player = FightEntrance.MainPlayer;
+			Assert.Equal("1001_1", player.Data.name);
+			RoleBase enemy = GameInfo.OpponentStageObjects.RoleList.Single();
+			Assert.Equal("101", enemy.Data.name);
+			// The player's role stands until the player taps the auto button; then both sides fight by their AI
+			// and their attacks' hits until one side is dead, and the battle sends its end calls.
+			Object.FindObjectOfType<FightEntrance>().OnClickAuto();
+			Assert.True(EngineHost.RunUntil(() => PendingApi() == "W.CL", 120f), "no end call");
+			Assert.True(GameInfo.isFightEnd);
+			Assert.True(player.Data.hp < player.Data.maxHp && enemy.Data.hp < enemy.Data.maxHp);
+			Assert.Equal(GameInfo.isWin, enemy.Data.hp <= 0);
+			Answer("{}");
+			Assert.Equal("Copy.endFight", PendingApi());
+			LitJson.JsonData end = PendingArgs();
+			Assert.Equal(1011, (int)end["cid"]);
+			Assert.Equal(0, (int)end["FT"]);
+			Assert.Equal(GameInfo.isWin ? 1 : 0, (int)end["win"]);
+			// The result screen shows its banner at once and its buttons once the reply is in.
+			var buttons = Object.FindObjectOfType<FRBtnCommon>();
+			Assert.NotNull(buttons);
+			Assert.NotNull(Object.FindObjectOfType(GameInfo.isWin ? typeof(FRTipWin) : typeof(FRTipLost)));
+			Answer("{\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":" + (GameInfo.isWin ? 1 : 0)
+				+ ",\"isFirst\":1,\"num\":98,\"resetNum\":0,\"starMissionStatus\":\"" + (string)end["star"] + "\"},\"updateUser\":{},\"addWards\":\"\"}");
+			EngineHost.RunFrames(2);
+			Assert.Equal(GameInfo.isWin ? 1 : 0, DataPort.copy.GetSection(1011).isPass);
+			var shown = (List<BtnData>)typeof(FRBtnCommon).GetField("listBtnData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(buttons);
+			Assert.Contains(shown, b => b.state == ResultBtnState.ToTown && !b.grey);
+
+			// Back to the town: the battle is closed with its layer manager; the next battle gets its own.
+			buttons.OnClick(ResultBtnState.ToTown);
+			Assert.False(LayerM.LayerManager.valid);
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Main").isLoaded, 10f));
+			Assert.False(InGameManager.IsValid());
+			Battle();
+			Assert.True(LayerM.LayerManager.valid);
 		}
 		finally
 		{
-			InGameManager._EditorTest = editorTest;
-			FightStartType.demo = demo;
 			InGameManager.loadProgressUI = null;
 			InGameManager.loadProgressInfo = null;
 			initialized.SetValue(null, wasInitialized);
@@ -215,6 +250,11 @@ public class BattleTests : System.IDisposable
 			AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
 			foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
 				((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			VelvaRaSDK.isLogin = login;
+			LoadManager.IsLoadLoadManagerAsset = false;
+			Server.SocketServer.setAPIFlow(null);
+			Server.SocketServer.UnInit();
+			SocketController.Reset();
 			TestDatabase.Close(dbObject);
 			DataPort.Reset();
 		}

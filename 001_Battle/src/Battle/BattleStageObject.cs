@@ -260,9 +260,16 @@ namespace Battle
 			return CheckBlocking(fromAttack, null);
 		}
 
+		/// <summary>
+		/// Whether this fighter blocks the attack of fromAttack (data: its hit): a living fighter
+		/// blocks an opponent's attack while a buff makes it invincible.
+		/// </summary>
 		public virtual bool CheckBlocking(UnityEngine.Object fromAttack, object data)
 		{
-			return false;
+			BattleStageObject attacker = fromAttack as BattleStageObject;
+			BuffController buffs = m_buffController;
+			return attacker != null && attacker != this && !IsDie && !IsInDie && (attacker.m_tag == "Enemy") != (m_tag == "Enemy")
+				&& buffs != null && buffs.isInvincible;
 		}
 
 		public virtual GetHitResult GetHit(UnityEngine.Object fromAttack, object data, Vector3 position, Quaternion rotation)

@@ -182,8 +182,9 @@ public static class Fight
 				Console.WriteLine("[fight] " + role.Data.name + " (" + role.m_tag + ") hp " + was + " -> " + now);
 			hp[role] = now;
 		}
-		// the fight's auto button (unless locked, as in a teaching fight): the player's role fights by its AI
-		if (GameInfo.isStartFight && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && UIAutoButton.IsValid() && !UIAutoButton.I._lock
+		// the fight's auto button (unless locked, as in a teaching fight), once the player's role has come in: it fights by its AI
+		if (GameInfo.isStartFight && !FightPause.isPause && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && FightEntrance.MainPlayer.isAfterStartSelet
+			&& UIAutoButton.IsValid() && !UIAutoButton.I._lock
 			&& Kit.Live("FightEntrance") is FightEntrance entrance)
 		{
 			Console.WriteLine("[player] the auto button");

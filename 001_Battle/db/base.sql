@@ -142,7 +142,7 @@ INSERT INTO "base_copy_mission" ("id", "info") VALUES (16, 'Lose no hero');
 INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "fightAdvice", "fightID", "starMission", "scene") VALUES (1011, 'First battle', 1, 1, 1, 0, 0, 1011, '1', 'Scene_Fight_1');
 INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
 -- The enemy of copy 1011's wave.
-INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "mov", "viewDis", "focusDis", "urlSwf", "attacks") VALUES (101, 'Slime', 1, 1, 300, 60, 10, 10, 2, 20, 10, '101', '10101');
+INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "mov", "viewDis", "focusDis", "urlSwf", "attacks") VALUES (101, 'Slime', 1, 1, 500, 60, 10, 10, 2, 20, 10, '101', '10101');
 -- The attacks of the fighters: the animation state that plays them, the attack ratio (atk, split over the hit segments of
 -- hurts), the defence it meets (hurtType 1 physical, 2 magic), its reach and cooldown. SkillAtk divides the attacker's stat
 -- of the attack type (attack, max hp, pDef, mDef) by its SKILL_ATK_TYPE divisor.

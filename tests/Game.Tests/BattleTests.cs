@@ -202,18 +202,24 @@ public class BattleTests : System.IDisposable
 				+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],"
 				+ "\"user_copy\":[{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":0,\"isFirst\":0,\"num\":99,\"resetNum\":0,\"starMissionStatus\":\"0,0,0\"}]}");
 
+			// a device where this role has not fought on auto yet (the auto button's state is kept per role)
+			GameInfo.isAuto = false;
+
 			Battle();
 			Assert.True(LayerM.LayerManager.valid);
 			RoleBase player = FightEntrance.MainPlayer;
 			Assert.Equal("1001_1", player.Data.name);
 			RoleBase enemy = GameInfo.OpponentStageObjects.RoleList.Single();
 			Assert.Equal("101", enemy.Data.name);
-			// The player's role stands until the player taps the auto button; then both sides fight by their AI
-			// and their attacks' hits until one side is dead, and the battle sends its end calls.
+			// The player's role, once it has come in, stands until the player taps the auto button (which works once
+			// the fight has started and is not paused); then both sides fight by their AI and their attacks' hits
+			// until one side is dead, and the battle sends its end calls.
+			Assert.True(EngineHost.RunUntil(() => player.isAfterStartSelet && GameInfo.isStartFight && !FightPause.isPause, 10f));
 			Object.FindObjectOfType<FightEntrance>().OnClickAuto();
+			Assert.True(GameInfo.isAuto && player.aiM.isAuto);
 			Assert.True(EngineHost.RunUntil(() => PendingApi() == "W.CL", 120f), "no end call");
 			Assert.True(GameInfo.isFightEnd);
-			Assert.True(player.Data.hp < player.Data.maxHp && enemy.Data.hp < enemy.Data.maxHp);
+			Assert.True(player.Data.hp < player.Data.maxHp && enemy.Data.hp < enemy.Data.maxHp, "hp " + player.Data.hp + ", " + enemy.Data.hp);
 			Assert.Equal(GameInfo.isWin, enemy.Data.hp <= 0);
 			Answer("{}");
 			Assert.Equal("Copy.endFight", PendingApi());

@@ -393,7 +393,7 @@ public class JobsStartTests : IDisposable
 		Assert.Equal(string.Empty, update.Error);
 		Assert.True(AssetBundleUpdate.IsInitialize);
 		Assert.Equal(File.ReadAllBytes(Path.Combine(cdn, "Android")), File.ReadAllBytes(Application.persistentDataPath + "/Android"));
-		Assert.Equal(new[] { "db", "loadmanager/resources", "shadervariant", "town/person", "audio/role", "audionolang/ui", "fight/ui", "fight/scene" }, AssetBundleUpdate.GetBundleList("0"));
+		Assert.Equal(new[] { "db", "loadmanager/resources", "shadervariant", "town/person", "audio/role", "audionolang/ui", "fight/ui", "fight/scene", "fight/roleref" }, AssetBundleUpdate.GetBundleList("0"));
 		Assert.Equal(new[] { "db", "loadmanager/resources", "shadervariant" }, AssetBundleUpdate.GetBundleList("InitAsset"));
 		UnityEngine.Object.DestroyImmediate(update.gameObject);
 	}

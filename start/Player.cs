@@ -1,6 +1,6 @@
 // The player's part, the fewest taps the chain asks for: yes to the download question, the visitor login
 // on a first start, the zone the server list offers, entering the game; for a new player skipping the
-// opening once the download is done, and the first role.
+// opening once the download is done, and the first role; in the battle and on its result screen, Fight.Act.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

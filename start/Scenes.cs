@@ -17,14 +17,9 @@ static class Scenes
 		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
 		// the towns (scene_<town>) and the town's UI scene "Main": Town.cs
 		Town.Register();
-		// the battle scenes of the fight/scene bundle hold the places the game fights in
+		// the battle scenes of the fight/scene bundle (Fight.cs) hold the places the game fights in
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
-			EngineHost.RegisterScene(fight, -1, () =>
-			{
-				Kit.Obj("Camera").AddComponent<Camera>();
-				// the battlefield's walls and background and the place of dropped goods, found by their tags
-				foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent" }) Kit.Obj(tag).tag = tag;
-			});
+			EngineHost.RegisterScene(fight, -1, Fight.Scene);
 	}
 
 	/// <summary>The cover scene: version settings, resource update, login and server choice.</summary>

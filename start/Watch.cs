@@ -1,6 +1,6 @@
-// What the start watches for while the loop runs: the town (its steps in Town.cs), the first battle
-// (Battle.InGameManager's state manager stepped on to its START state, and its teaching over or waiting at a step the
-// player did), or the connection error the game itself shows.
+// What the start watches for while the loop runs: the town (its steps in Town.cs; after a battle only once the player
+// left its result screen, Fight.cs), the first battle's teaching waiting at a step the player did, or the connection
+// error the game itself shows; and the battle's states as they step.
 // An exception out of the game's code once the town begins to load ends the run.
 using System;
 using UnityEngine;
@@ -9,7 +9,6 @@ static class Watch
 {
 	public static bool Done, Goal;
 	public static string Reached, Last, Battle;
-	static int battleFrames;
 
 	public static void OnLog(string message, string stack, LogType type)
 	{
@@ -20,17 +19,15 @@ static class Watch
 
 	public static void Check()
 	{
-		for (string step; !Done && (step = Town.Next()) != null;) Console.WriteLine("[start] " + step);
-		// the battle counts once its state manager, from State_InGame_Initialize on, has reached State_InGame_Start
+		if (Fight.Over)
+			for (string step; !Done && (step = Town.Next()) != null;) Console.WriteLine("[start] " + step);
 		var battle = Kit.Live("Battle.InGameManager");
 		var state = battle == null ? null : Kit.Get(Kit.Get(battle, "m_StateManager"), "<CurrentState>k__BackingField");
 		if (state != null && state.GetType().Name != Battle) Console.WriteLine("[start] battle state " + (Battle = state.GetType().Name));
-		battleFrames = Battle == "State_InGame_Start" ? battleFrames + 1 : 0;
 		if (Done) return;
-		if (Town.Reached) End("the town: " + Town.Steps, true);
-		else if (battleFrames > 1 && (!Tutorial.Running || Tutorial.Waiting != null))
-			End("the first battle: Battle.InGameManager stepped from State_InGame_Initialize to " + Battle
-				+ (Tutorial.Waiting != null ? "; its teaching waits at its step \"" + Tutorial.Waiting + "\"" : ""), true);
+		if (Town.Reached) End("the town: " + (Fight.Left ? "after the battle's result, " : "") + Town.Steps, true);
+		else if (battle != null && Tutorial.Running && Tutorial.Waiting != null)
+			End("the first battle: its teaching waits at its step \"" + Tutorial.Waiting + "\"", true);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

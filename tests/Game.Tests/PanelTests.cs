@@ -367,8 +367,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()
 	{
-		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1),
-			TestDatabase.Row("INSERT INTO base_exp (id, lv, exp2, pexp2) VALUES (?, ?, ?, ?)", 1, 1, 0, 0));
+		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
 		Stage();
 		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
 		host.Open("Raids", DataPort.copy.GetSection(1011));

@@ -262,16 +262,18 @@ static class Panels
 			Fields = { ["models"] = 2, ["stars"] = 2 },
 		},
 		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
-		// job 25: the main role's page (the menu's role button): its property page and its skill page, a cell a
-		// skill at the place of its sort, the three slots of the skills taken to battle
+		// job 25: the main role's page (the menu's role button): its property page, its equipment page (made when
+		// chosen) and its skill page, a cell a skill at the place of its sort, the three slots of the skills taken to battle
 		new View("HeroUpgradeMainRole", "HeroUpgrade_MainRole")
 		{
 			Before = { "HeroSkillControllerMainRole.OnBeforeShow" },
 			After = { "HeroPropertyController_MainRole.OnAfterShow", "HeroSkillControllerMainRole.OnAfterShow" },
-			Parts = { ["content"] = new string[0], ["content.property"] = new[] { "HeroPropertyController_MainRole" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" } },
-			Cells = { ["content.skills.prefabCell"] = new[] { "HeroSkillCell_MainRole" }, ["content.skills.prefabSuperCell"] = new[] { "HeroSkillCell_MainRole" },
+			Parts = { ["tabController"] = new[] { "TabController" }, ["content"] = new string[0], ["content.property"] = new[] { "HeroPropertyController_MainRole" },
+				["content.property.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" } },
+			Cells = { ["heroEquipControllerObj"] = new[] { "HeroEquipController" }, ["content.skills.prefabCell"] = new[] { "HeroSkillCell_MainRole" }, ["content.skills.prefabSuperCell"] = new[] { "HeroSkillCell_MainRole" },
 				["content.skills.prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
-			Fields = { ["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2 },
+			Fields = { ["tabController.btnTabs"] = 3, ["content.property.buttonRise"] = 1, ["content.property.heroPropertyInfoController.languageLabel"] = 8,
+				["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2 },
 		},
 		// the hero property page (HeroUpgrade) and its full property list
 		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },

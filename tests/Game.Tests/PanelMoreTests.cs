@@ -31,8 +31,9 @@ public class PanelMoreTests : System.IDisposable
 		return c.transform.Find(path).gameObject.activeSelf;
 	}
 
-	// Job 25: the main role's page (the menu's role button) lists the role's skills on its skill page; a skill
-	// not learned yet, at the role's level, is learned by its sort (Skill.UnlockRoleSkill) and shows learned.
+	// Job 25: the main role's page (the menu's role button) opens on the role's property page; asked for its
+	// skill page (HeroUpgradeOpenType.SKILL), it lists the role's skills there; a skill not learned yet, at the
+	// role's level, is learned by its sort (Skill.UnlockRoleSkill) and shows learned.
 	[Fact]
 	public void MainRoleLearnsASkillFromItsSkillPage()
 	{
@@ -40,9 +41,18 @@ public class PanelMoreTests : System.IDisposable
 			Row("INSERT INTO base_skill (id, name, sort, type, info) VALUES (?, ?, ?, ?, ?)", 9101, "slash", 1, 1, ""),
 			Row("INSERT INTO base_skill (id, name, sort, type, info) VALUES (?, ?, ?, ?, ?)", 9102, "storm", 2, 1, ""),
 			Row("INSERT INTO base_skill_open (id, lv, type, sort) VALUES (?, ?, ?, ?)", 2, 20, 1, 2),
-			Row("INSERT INTO base_game_data (name, data) VALUES (?, ?)", GameConfigName.SKILL_LV_DATA, "10"));
+			Row("INSERT INTO base_game_data (name, data) VALUES (?, ?)", GameConfigName.SKILL_LV_DATA, "10"),
+			Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
+			Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?)", 30, 30, 10, 290, 10, 290, 31, 31, 10, 300, 10, 300));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"teachID\":99,\"lv\":30,\"skillNum\":2},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30,\"skill\":\"1,0\"}]}");
 		host.Open("HeroUpgradeMainRole");
+		HeroPropertyController_MainRole property = PanelHost.Panel<HeroPropertyController_MainRole>("HeroUpgradeMainRole");
+		Assert.True(property.gameObject.activeInHierarchy);
+		Assert.Equal("Swordsman", property.transform.Find("txtName").GetComponent<Text>().text);
+		Assert.EndsWith("30", property.transform.Find("txtlv").GetComponent<TMPro.TextMeshProUGUI>().text);
+		MainController.CloseUI("HeroUpgradeMainRole");
+		host.Open("HeroUpgradeMainRole", HeroUpgradeOpenType.SKILL);
+		Assert.False(PanelHost.Panel<HeroPropertyController_MainRole>("HeroUpgradeMainRole").gameObject.activeInHierarchy);
 		HeroSkillCell_MainRole[] cells = PanelHost.Panel<HeroSkillControllerMainRole>("HeroUpgradeMainRole").GetComponentsInChildren<HeroSkillCell_MainRole>();
 		Assert.Equal(new[] { 1, 0 }, cells.Select(c => c.Data.lv));
 

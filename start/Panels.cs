@@ -14,7 +14,8 @@
 //   Cells = { ["field"] = new[] { "CellType", ... } }   a cell prefab holding these components (its own fields
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
-//                                   "UIView" among them, a sub-view named "field" that the panel switches by name
+//                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
+//                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label)
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array of parts makes that many children ("field0", "field1" ...)
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
@@ -197,6 +198,19 @@ static class Panels
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
 		},
+		// job 34: forge (its decompose page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
+		new View("Forge", "ForgeController")
+		{
+			Before = { "ForgeController.CallBeforeEnterState" },
+			After = { "ForgeController.CallAfterEnterState" },
+			Parts = { ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" }, ["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Cells = { ["ForgeDecompose.prefabCell"] = new[] { "TipMaterialCell" } },
+		},
+		new View("TipForgeDecomposeConfirm", "TipForgeDecomposeConfirmController")
+		{
+			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
+			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+		},
 	};
 
 	const int Blanks = 10;
@@ -228,7 +242,14 @@ static class Panels
 		foreach (var entry in v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')))
 		{
 			string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
-			GameObject holder = entry.Item2 ? EngineHost.CreateChild(holders[parent], field) : Cell(field);
+			// "inner/field": the part sits in a plain child "inner" of its holder
+			GameObject under = holders[parent];
+			if (field.Contains('/'))
+			{
+				under = EngineHost.CreateChild(under, field.Substring(0, field.IndexOf('/')));
+				field = field.Substring(field.IndexOf('/') + 1);
+			}
+			GameObject holder = entry.Item2 ? EngineHost.CreateChild(under, field) : Cell(field);
 			Add(holder, entry.Item1.Value);
 			holders[path] = holder;
 			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field

@@ -213,4 +213,27 @@ public class PanelEquipTests : System.IDisposable
 		Assert.False(firstSlot.gameObject.activeSelf);
 		Assert.Single(bag.tbView.content.GetComponentsInChildren<EquipStoneBagCell>());
 	}
+
+	// Job 34: the forge's decompose page lists the unworn pieces, picks the common ones with their price, and
+	// after the confirmation sends them to be broken down; the reply takes them off the list.
+	[Fact]
+	public void ForgeDecomposesTheCommonUnwornPieces()
+	{
+		Equipment(Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?)", 603, "dagger", 1, 2, 1),
+			Row("INSERT INTO base_equip_lv (id, quality, slot, coin, coe) VALUES (?, ?, ?, ?, ?)", 2, 1, 0, 100, 2),
+			Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1, "gold", 9, "crystal"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_equip\":[" + Equip(11, 601, 5, 0) + "," + Equip(13, 603, 3, 0, "") + "]}");
+		host.Open("Forge", ForgeOpen.DECOMPOSE);
+		ForgeDecomposeController decompose = PanelHost.Panel<ForgeDecomposeController>("Forge");
+		Assert.Equal(2, decompose.tbView.content.GetComponentsInChildren<TipMaterialCell>().Length);
+
+		decompose.OnClickOneAdd();
+		Assert.Equal("100", Show.Text(decompose, "txtCost"));
+		decompose.OnClickOpenConfirmUI();
+		PanelHost.Panel<TipForgeDecomposeConfirmController>("TipForgeDecomposeConfirm").OnClickBtnConfirm();
+		Assert.Equal("ue_13:1", (string)host.Sent("Composite.Decomposite")["sub"]);
+		host.Reply("{\"addWards\":\"gold:200\",\"updateEquips\":" + Equip(13, 603, 3, 0, "").TrimEnd('}') + ",\"remove\":1}}");
+		Assert.Single(decompose.tbView.content.GetComponentsInChildren<TipMaterialCell>());
+		Assert.Equal("0", Show.Text(decompose, "txtCost"));
+	}
 }

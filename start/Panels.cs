@@ -17,7 +17,8 @@
 //                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
 //                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label)
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
-//                                   an int for an array of parts makes that many children ("field0", "field1" ...)
+//                                   an int for an array (or list) of parts makes that many children ("field0",
+//                                   "field1" ...), an array of names the children of these names
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
@@ -59,12 +60,61 @@ static class Panels
 		new View("CommonCell", "CommonCell") { Shared = true },
 		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
 
+		// job 8: the stage's ready-to-fight panel
+		new View("ReadyFight", "Panel_ReadyFight")
+		{
+			After = { "Panel_ReadyFight.AfterEnter" },
+			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
+			Fields = { ["missionBtn.stars"] = 3 },
+		},
+
+		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
+		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
+
+		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
+		new View("Raids", "Raids")
+		{
+			Cells = { ["m_RaidsInfoPrefab"] = new[] { "RaidsInfoCell" } },
+			Fields = { ["m_ButtonList"] = new[] { "!LessButton", "!AddButton", "VipButton", "ReturnButton", "BtnRaids1", "BtnRaids5" }, ["m_ShinaSlider.m_SliderArr"] = 1 },
+			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
+		},
+
+		// job 11: event stages (the ready-to-fight panel of an event stage)
+		new View("ReadyFightActiv", "Panel_ReadyFightAct") { Before = { "Panel_ReadyFightAct.BefofEnter" }, After = { "Panel_ReadyFightAct.AfterEnter" } },
+
+		// job 12: the wild boar stages, each a cell with its stars
+		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
+			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
+		},
+		new View("TipInBag", "TipInBag"),
+
+		// job 13: gem mine (its sixteen dig cells and the box of the boss)
+		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
+		{
+			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
+			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+		},
+
 		// job 14: tower
 		new View("TowerPanel", "TowerPanel")
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
 			Fields = { ["layerView.layerCells"] = 5 },
 		},
+
+		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
+		new View("TowerDespair", "TowerDespair")
+		{
+			Before = { "TowerDespair.BeforEnter" },
+			Parts = { ["layerView"] = new[] { "TowerD.TowerD_LayerView" }, ["passView"] = new[] { "TowerD.TowerD_PassView" } },
+			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
+			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
+		},
+
+		// job 17: treasure bay (its score ranking)
+		new View("GulfTreasureRank", "GulfTreasureRank") { Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } } },
 
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
@@ -121,6 +171,13 @@ static class Panels
 			Parts = { ["listController"] = new[] { "GameGuessListController" } },
 			Cells = { ["listController.prefabCell"] = new[] { "GameGuessListCell" } },
 			Fields = { ["txt_awards"] = 4 },
+		},
+
+		// job 22: maid (the chosen maid and her outing)
+		new View("MaidLive2D", "MaidMain")
+		{
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
+			Fields = { ["maid.property.txtLvs"] = 3 },
 		},
 
 		// job 63: guild boss (the damage ranking of the guild's members)
@@ -257,7 +314,9 @@ static class Panels
 		}
 		foreach (var field in v.Fields)
 			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
-				for (int i = 0; i < many.Count; i++) holders[field.Key + i] = many[i] as GameObject ?? (many[i] as Component)?.gameObject;
+				foreach (object part in many)
+					if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
+						holders[(Parent(field.Key).Length == 0 ? string.Empty : Parent(field.Key) + ".") + child.name] = child;
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -295,9 +354,10 @@ static class Panels
 			FieldInfo f = Field(c.GetType(), field);
 			if (f == null) continue;
 			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-			if (value is int n && element != null && !element.IsPrimitive)
+			string[] names = value is int n ? Enumerable.Range(0, n).Select(i => field + i).ToArray() : value as string[];
+			if (names != null && element != null && element != typeof(string) && !element.IsPrimitive)
 			{
-				var parts = Enumerable.Range(0, n).Select(i => Part(c.gameObject, field + i, element)).ToArray();
+				var parts = names.Select(name => Part(c.gameObject, name, element)).ToArray();
 				var list = (IList)Activator.CreateInstance(f.FieldType.IsArray ? typeof(List<>).MakeGenericType(element) : f.FieldType);
 				foreach (object part in parts) list.Add(part);
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;

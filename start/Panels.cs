@@ -268,6 +268,12 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
 			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
 		},
+		// job 35: hero weapons (the weapons of a hero's career, a cell each, and the wear buttons)
+		new View("EquipPetWeapon", "EquipPetWeaponController")
+		{
+			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
+			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
+		},
 	};
 
 	const int Blanks = 10;

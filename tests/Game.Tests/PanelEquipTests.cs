@@ -3,6 +3,7 @@
 // (PanelHost), checks the call it sends, hands the reply to SocketServer's dispatcher and reads the result off
 // the panel.
 using LitJson;
+using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -235,5 +236,29 @@ public class PanelEquipTests : System.IDisposable
 		host.Reply("{\"addWards\":\"gold:200\",\"updateEquips\":" + Equip(13, 603, 3, 0, "").TrimEnd('}') + ",\"remove\":1}}");
 		Assert.Single(decompose.tbView.content.GetComponentsInChildren<TipMaterialCell>());
 		Assert.Equal("0", Show.Text(decompose, "txtCost"));
+	}
+
+	// Job 35: the hero weapon panel lists the weapons of the hero's career, and the one clicked is worn by the
+	// hero; the reply marks it worn and offers to take it off.
+	[Fact]
+	public void HeroWeaponPanelWearsTheClickedWeapon()
+	{
+		Host(Heroes(Row("INSERT INTO base_equippet (id, name, quality, career, gem_num, petid, lvmax) VALUES (?, ?, ?, ?, ?, ?, ?)", 801, "lance", 1, 2, 0, "2001", 10),
+			Row("INSERT INTO base_equippet_upgrade (eid, lv, property, cost) VALUES (?, ?, ?, ?)", 801, 1, "{\"attack\":10}", "")));
+		PanelHost.Before("{\"serverTime\":1000}");
+		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":2,\"god\":\"0,0,0,0\"}],\"user_equippet\":{\"id\":5,\"uid\":7,\"eid\":801,\"lv\":1,\"position\":0,\"gem\":\"\"}}");
+		host.Open("EquipPetWeapon", new EquipPetWeaponVo { curCareer = 2, petid = 2001, onlyPet = true });
+		EquipPetWeaponController weapons = PanelHost.Panel<EquipPetWeaponController>("EquipPetWeapon");
+		EquipPetWeaponCell lance = Assert.Single(weapons.GetComponentsInChildren<EquipPetWeaponCell>());
+		Assert.Equal("lance+1", Show.Text(lance, "txt_equip_name"));
+
+		ExecuteEvents.Execute(lance.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		weapons.OnClickEquip();
+		JsonData sent = host.Sent("EquipPet.equip");
+		Assert.Equal("5", (string)sent["eid"]);
+		Assert.Equal(2001, (int)sent["pid"]);
+		host.Reply("{\"user_equippet\":{\"id\":5,\"uid\":7,\"eid\":801,\"lv\":1,\"position\":2001,\"gem\":\"\"}}");
+		Assert.True(lance.transform.Find("obj_equip").gameObject.activeSelf);
+		Assert.True(weapons.transform.Find("btnUnEquip").gameObject.activeSelf);
 	}
 }

@@ -15,7 +15,8 @@
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
 //                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
-//                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label)
+//                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label);
+//                                   a key naming a child of an array of Fields ("field0") adds these components to it
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names
@@ -53,6 +54,8 @@ static class Panels
 			Components = components;
 		}
 	}
+
+	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" };
 
 	public static readonly List<View> Table = new List<View>
 	{
@@ -274,6 +277,28 @@ static class Panels
 			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
 			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
 		},
+		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
+		new View("SuperEquip", "SuperEquipController")
+		{
+			Cells = { ["superEquipActivityObj"] = new[] { "SuperEquipADController" }, ["superEquipActivityObj.pref_activity"] = new[] { "SuperEquipActivity" } },
+			Fields =
+			{
+				["rectSuperEquip"] = 5, ["superEquipRen"] = 4, ["superEquipAni"] = 4, ["redTab"] = 2, ["reds"] = 4,
+				["superEquipActivityObj.superEquipPoint"] = 4, ["superEquipActivityObj.superEquipPoint0.points"] = 8,
+				["superEquipActivityObj.superEquipPoint0.lines"] = 7,
+				["superEquipActivityObj.superEquipPoint0.points0.index"] = 0, ["superEquipActivityObj.superEquipPoint0.points1.index"] = 1,
+				["superEquipActivityObj.superEquipPoint0.points2.index"] = 2, ["superEquipActivityObj.superEquipPoint0.points3.index"] = 3,
+				["superEquipActivityObj.superEquipPoint0.points4.index"] = 4, ["superEquipActivityObj.superEquipPoint0.points5.index"] = 5,
+				["superEquipActivityObj.superEquipPoint0.points6.index"] = 6, ["superEquipActivityObj.superEquipPoint0.points7.index"] = 7,
+			},
+			Parts =
+			{
+				["superEquipActivityObj.superEquipPoint0.points0"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points1"] = Toggle,
+				["superEquipActivityObj.superEquipPoint0.points2"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points3"] = Toggle,
+				["superEquipActivityObj.superEquipPoint0.points4"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points5"] = Toggle,
+				["superEquipActivityObj.superEquipPoint0.points6"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points7"] = Toggle,
+			},
+		},
 	};
 
 	const int Blanks = 10;
@@ -305,6 +330,7 @@ static class Panels
 		foreach (var entry in v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')))
 		{
 			string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
+			if (!holders.ContainsKey(parent)) continue;
 			// "inner/field": the part sits in a plain child "inner" of its holder
 			GameObject under = holders[parent];
 			if (field.Contains('/'))
@@ -323,6 +349,9 @@ static class Panels
 				foreach (object part in many)
 					if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
 						holders[(Parent(field.Key).Length == 0 ? string.Empty : Parent(field.Key) + ".") + child.name] = child;
+		// a Parts key naming a child of an array ("field0") adds its components to that child
+		foreach (var part in v.Parts)
+			if (holders.TryGetValue(part.Key, out GameObject child)) Add(child, part.Value);
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);

@@ -261,4 +261,29 @@ public class PanelEquipTests : System.IDisposable
 		Assert.True(lance.transform.Find("obj_equip").gameObject.activeSelf);
 		Assert.True(weapons.transform.Find("btnUnEquip").gameObject.activeSelf);
 	}
+
+	// Job 36: the artifact panel asks for its data on opening, activates the next ready slot of the owned
+	// artifact, and ticks the first activation step once the reply makes two slots active.
+	[Fact]
+	public void ArtifactPanelActivatesTheReadySlot()
+	{
+		Host(Row("INSERT INTO base_artifact (id, name, spec, award, status, line) VALUES (?, ?, ?, ?, ?, ?)", 1, "sword", "1,2,3,4,5,6,7,8", "2,10|8,20", 1, "1_2,2_3"),
+			Row("INSERT INTO base_artifact_spec (id, open, param, spec_role) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)",
+				1, "", "0", "{\"attack\":5}", 2, "", "0", "{\"hp\":50}", 3, "", "0", "{\"pDef\":5}"),
+			Row("INSERT INTO base_vip (id, lv, soulMax) VALUES (?, ?, ?)", 1, 0, 400));
+		VersionInit.Instance.versionVo.superEquipType = VersionEnum.SuperEquipType.zh_hant_old;
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"2,1,0,0,0,0,0,0\",\"slv\":0}}");
+		host.Open("SuperEquip");
+		host.Sent("Artifact.init");
+		host.Reply("{}");
+		SuperEquipActivity activity = PanelHost.Panel<SuperEquipActivity>("SuperEquip");
+		Assert.False(activity.transform.Find("tick1").gameObject.activeSelf);
+
+		activity.OnClickActivity();
+		JsonData sent = host.Sent("Artifact.add_artifact_spec");
+		Assert.Equal(1, (int)sent["aid"]);
+		Assert.Equal(1, (int)sent["num"]);
+		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,2,0,0,0,0,0,0\"}}");
+		Assert.True(activity.transform.Find("tick1").gameObject.activeSelf);
+	}
 }

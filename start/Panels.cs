@@ -16,7 +16,8 @@
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
 //                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
 //                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label);
-//                                   a key naming a child of an array of Fields ("field0") adds these components to it
+//                                   a key naming a child of an array of Fields ("field0") adds these components to it;
+//                                   a key "field=Name" names the part Name (a sub-view that is also a field)
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names
@@ -299,6 +300,18 @@ static class Panels
 				["superEquipActivityObj.superEquipPoint0.points6"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points7"] = Toggle,
 			},
 		},
+		// job 38: dress-up (the dress page, a sub-view with a cell a dress) and the save dialog that wears them
+		new View("DressUp", "DressUpController")
+		{
+			Parts = { ["dressController=DressController"] = new[] { "UIView", "DressController" } },
+			Cells = { ["dressController.prefabCell"] = new[] { "DressSuitListCell" } },
+			Fields =
+			{
+				["txtProperty"] = 6, ["preEffRide"] = 1, ["dressController.currentPage"] = 1,
+				["dressController.prefabCell.dressComCells"] = 1, ["dressController.prefabCell._status"] = 6,
+			},
+		},
+		new View("DressUpSave", "DressUpSaveController") { Fields = { ["bgContainers"] = 2, ["conRow"] = 2, ["conComCell"] = 10, ["txtSpar"] = 5 } },
 	};
 
 	const int Blanks = 10;
@@ -338,11 +351,14 @@ static class Panels
 				under = EngineHost.CreateChild(under, field.Substring(0, field.IndexOf('/')));
 				field = field.Substring(field.IndexOf('/') + 1);
 			}
-			GameObject holder = entry.Item2 ? EngineHost.CreateChild(under, field) : Cell(field);
+			// "field=Name": the part of the field is the object Name (a sub-view's name)
+			string name = field.Contains('=') ? field.Substring(field.IndexOf('=') + 1) : field;
+			field = field.Contains('=') ? field.Substring(0, field.IndexOf('=')) : field;
+			GameObject holder = entry.Item2 ? EngineHost.CreateChild(under, name) : Cell(name);
 			Add(holder, entry.Item1.Value);
-			holders[path] = holder;
+			holders[(parent.Length == 0 ? string.Empty : parent + ".") + field] = holder;
 			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field
-			if (!entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
+			if (name != field || !entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 		}
 		foreach (var field in v.Fields)
 			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)

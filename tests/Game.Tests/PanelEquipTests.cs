@@ -286,4 +286,25 @@ public class PanelEquipTests : System.IDisposable
 		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,2,0,0,0,0,0,0\"}}");
 		Assert.True(activity.transform.Find("tick1").gameObject.activeSelf);
 	}
+
+	// Job 38: the dress-up panel lists the dresses of its page; a dress put on is saved on closing, which
+	// sends it to be worn and closes the panel with the reply.
+	[Fact]
+	public void DressUpSavesTheDressPutOnWhenClosing()
+	{
+		Host(Heroes(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 901, "wings", 5, 1, 1, 0, -1, 0, "{\"hp\":50}")));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1},\"user_dress\":{\"id\":1,\"uid\":7,\"did\":901,\"equip\":0}}");
+		host.Open("DressUp");
+		DressController dresses = PanelHost.Panel<DressController>("DressUp");
+		DressSuitListCell wings = Assert.Single(dresses.tbView.content.GetComponentsInChildren<DressSuitListCell>());
+		Assert.Equal("wings", Show.Text(wings, "txtName"));
+
+		DressUpController dressUp = PanelHost.Panel<DressUpController>("DressUp");
+		dressUp.OnClickDressComCell(wings.Data);
+		dressUp.OnClose();
+		Assert.Equal("901", (string)host.Sent("Dress.EquipDressAndRide")["did"]);
+		host.Reply("{\"user_dress\":{\"id\":1,\"uid\":7,\"did\":901,\"equip\":1}}");
+		Assert.Null(UIViewManager.FindPanel("DressUp"));
+		Assert.Equal(901, Assert.Single(DataPort.dress.GetEquipedUserDresses()).did);
+	}
 }

@@ -24,7 +24,8 @@
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
-// reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
+// reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
+// panel component that an object above it holds is that one), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
 // content; parts hold parts of their own down to a few levels. Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
@@ -312,6 +313,17 @@ static class Panels
 			},
 		},
 		new View("DressUpSave", "DressUpSaveController") { Fields = { ["bgContainers"] = 2, ["conRow"] = 2, ["conComCell"] = 10, ["txtSpar"] = 5 } },
+		// job 37: mounts (the mount page, a sub-view with a cell a mount group)
+		new View("RideDressUp", "RideUpController")
+		{
+			Cells = { ["rideController.prefabCell"] = new[] { "RideGroupListCell" } },
+			Parts =
+			{
+				["rideController=RideController"] = new[] { "UIView", "RideController" }, ["tipProperty"] = new[] { "TipProperty" },
+				["rideController.prefabCell.btnUpgrade"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Image" },
+			},
+			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1 },
+		},
 	};
 
 	const int Blanks = 10;
@@ -475,6 +487,9 @@ static class Panels
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
 				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				// a reference to a panel component above it (a back reference) is that component
+				else if (ft.Assembly == game && typeof(Component).IsAssignableFrom(ft) && c.GetComponentsInParent<Component>(true).FirstOrDefault(ft.IsInstanceOfType) is Component above && above != c)
+					f.SetValue(c, above);
 				else if (depth < Depth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)))
 					f.SetValue(c, Part(c.gameObject, f.Name, ft, depth + 1));
 			}

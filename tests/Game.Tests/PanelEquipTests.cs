@@ -307,4 +307,23 @@ public class PanelEquipTests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("DressUp"));
 		Assert.Equal(901, Assert.Single(DataPort.dress.GetEquipedUserDresses()).did);
 	}
+
+	// Job 37: the mount page lists the mount groups with the level of the player's mount, raises it a level,
+	// and shows the new level with the reply.
+	[Fact]
+	public void MountPageRaisesTheMountALevel()
+	{
+		Host(Heroes(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip) VALUES (?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1),
+			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1)));
+		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":0,\"god\":\"0,0,0,0\"}],\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
+		host.Open("RideDressUp");
+		RideController rides = PanelHost.Panel<RideController>("RideDressUp");
+		RideGroupListCell wolf = Assert.Single(rides.tbView.content.GetComponentsInChildren<RideGroupListCell>());
+		Assert.Equal("1/10", Show.Text(wolf, "txt_lv"));
+
+		wolf.OnClickBtnUpgrade();
+		Assert.Equal(701, (int)host.Sent("Ride.LvUp")["rid"]);
+		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":2,\"equip\":0}}");
+		Assert.Equal("2/10", Show.Text(rides.tbView.content.GetComponentInChildren<RideGroupListCell>(), "txt_lv"));
+	}
 }

@@ -324,6 +324,14 @@ static class Panels
 			},
 			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1 },
 		},
+		// job 39: titles (a cell a title of the chosen page)
+		new View("title", "TitleController")
+		{
+			After = { "TitleController.UIAfterEnterState" },
+			Parts = { ["panel_property"] = new[] { "TipProperty" } },
+			Cells = { ["cellRes"] = new[] { "TitleMessageCell" } },
+			Fields = { ["panel_property.txtProperty"] = 6, ["panel_property.txtPropertyName"] = 6 },
+		},
 	};
 
 	const int Blanks = 10;

@@ -326,4 +326,28 @@ public class PanelEquipTests : System.IDisposable
 		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":2,\"equip\":0}}");
 		Assert.Equal("2/10", Show.Text(rides.tbView.content.GetComponentInChildren<RideGroupListCell>(), "txt_lv"));
 	}
+
+	// Job 39: the title panel asks for the titles on opening, lists the special ones, and wears the gained one;
+	// the reply turns its button into the one that takes it off.
+	[Fact]
+	public void TitlePanelWearsTheGainedSpecialTitle()
+	{
+		Host(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1),
+			Row("INSERT INTO base_title (id, name, genre, type, sort, nextId, num, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 21, "hero", 1000, 1, 1, 0, 1, "{\"attack\":10}"));
+		VersionInit.Instance.versionVo.callForNewDataType = VersionEnum.CallForNewDataType.CallForSocket;
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0},\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
+		host.Open("title", TitleConst.PAGE_SPECIAL);
+		host.Sent("Title.init");
+		host.Reply("{}");
+		TitleMessageCell hero = Assert.Single(PanelHost.Panel<TitleController>("title").GetComponentsInChildren<TitleMessageCell>());
+		Assert.True(hero.transform.Find("dressUp").gameObject.activeSelf);
+
+		hero.OnClickDressUp();
+		JsonData sent = host.Sent("Title.EquipTitle");
+		Assert.Equal(21, (int)sent["tid"]);
+		Assert.Equal(1, (int)sent["equip"]);
+		host.Reply("{\"user\":{\"tid\":21}}");
+		Assert.True(hero.transform.Find("dressDown").gameObject.activeSelf);
+		Assert.False(hero.transform.Find("dressUp").gameObject.activeSelf);
+	}
 }

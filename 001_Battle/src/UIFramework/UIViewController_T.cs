@@ -1,6 +1,6 @@
 /// <summary>
 /// Panel script that holds its data: setting Data refreshes the view with UpdateUI, or with
-/// UpdateUINull when the data is null. When the view is shown, data given to it through
+/// UpdateUINull when the data is null. When the view is shown, data of type T given to it through
 /// UIViewSwitcher (the pipeline) becomes its Data.
 /// </summary>
 public class UIViewController<T> : UIViewController
@@ -35,10 +35,11 @@ public class UIViewController<T> : UIViewController
 	protected override void OnBeforeShow()
 	{
 		base.OnBeforeShow();
-		object pipelineData = GetPinelineData();
-		if (pipelineData is T)
+		// Only data of this controller's type is taken out; other data stays for the view's own
+		// scripts (a title page name for TitleController beside a TipProperty part).
+		if (FindView() != null && UIViewPipeline.Get(view.viewName, false) is T)
 		{
-			Data = (T)pipelineData;
+			Data = (T)GetPinelineData();
 		}
 	}
 }

@@ -16,8 +16,10 @@
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
 //                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
 //                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label);
-//                                   a key naming a child of an array of Fields ("field0") adds these components to it;
-//                                   a key "field=Name" names the part Name (a sub-view that is also a field)
+//                                   a key naming a child of an array of Fields ("field0") adds these components to it,
+//                                   and keys inside such a child ("field0.inner") are made after the Fields;
+//                                   a key "field=Name" names the part Name (a sub-view that is also a field); under an
+//                                   object with none of the project's components a part is a child found by its name
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names
@@ -57,7 +59,7 @@ static class Panels
 		}
 	}
 
-	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" };
+	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" }, Label = { "TMPro.TextMeshProUGUI" }, Plain = { };
 
 	public static readonly List<View> Table = new List<View>
 	{
@@ -332,9 +334,26 @@ static class Panels
 			Cells = { ["cellRes"] = new[] { "TitleMessageCell" } },
 			Fields = { ["panel_property.txtProperty"] = 6, ["panel_property.txtPropertyName"] = 6 },
 		},
+		// job 40: the bag (a row of four item slots a cell, each slot with its icon place and its button)
+		new View("Bag", "Panel_Bag")
+		{
+			Before = { "Panel_Bag.BeforEnterState" },
+			After = { "Panel_Bag.CallAfterEnterState" },
+			Cells = { ["cellResources"] = new[] { "Cell_BagCount" } },
+			Fields = { ["cellResources.conts"] = 4, ["cellResources.buttons"] = 4 },
+			Parts =
+			{
+				["cellResources.conts0.cont"] = Plain, ["cellResources.conts1.cont"] = Plain, ["cellResources.conts2.cont"] = Plain,
+				["cellResources.conts3.cont"] = Plain, ["cellResources.conts0.putOn"] = Plain, ["cellResources.conts1.putOn"] = Plain,
+				["cellResources.conts2.putOn"] = Plain, ["cellResources.conts3.putOn"] = Plain,
+				["cellResources.buttons0.txt"] = Label, ["cellResources.buttons1.txt"] = Label,
+				["cellResources.buttons2.txt"] = Label, ["cellResources.buttons3.txt"] = Label,
+			},
+		},
 	};
 
-	const int Blanks = 10;
+	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)
+	const int Blanks = 24;
 	// how deep parts hold parts of their own; below that, references stay empty (their arrays, lists and strings are set)
 	const int Depth = 4;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -360,34 +379,46 @@ static class Panels
 		// the objects by their path of fields from the view ("" the view itself, "field.inner" inside a part or cell)
 		var holders = new Dictionary<string, GameObject> { [string.Empty] = go };
 		if (!Add(go, v.Components)) return null;
-		foreach (var entry in v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')))
+		// parts and cells in order of depth; those inside a child of an array of Fields ("field0.inner") after the Fields
+		var entries = v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')).ToList();
+		void Make()
 		{
-			string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
-			if (!holders.ContainsKey(parent)) continue;
-			// "inner/field": the part sits in a plain child "inner" of its holder
-			GameObject under = holders[parent];
-			if (field.Contains('/'))
+			foreach (var entry in entries.ToArray())
 			{
-				under = EngineHost.CreateChild(under, field.Substring(0, field.IndexOf('/')));
-				field = field.Substring(field.IndexOf('/') + 1);
+				string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
+				if (!holders.ContainsKey(parent)) continue;
+				entries.Remove(entry);
+				// a key naming a child of an array of Fields ("field0") adds these components to it
+				if (holders.TryGetValue(path, out GameObject made))
+				{
+					Add(made, entry.Item1.Value);
+					continue;
+				}
+				// "inner/field": the part sits in a plain child "inner" of its holder
+				GameObject under = holders[parent];
+				if (field.Contains('/'))
+				{
+					under = EngineHost.CreateChild(under, field.Substring(0, field.IndexOf('/')));
+					field = field.Substring(field.IndexOf('/') + 1);
+				}
+				// "field=Name": the part of the field is the object Name (a sub-view's name)
+				string name = field.Contains('=') ? field.Substring(field.IndexOf('=') + 1) : field;
+				field = field.Contains('=') ? field.Substring(0, field.IndexOf('=')) : field;
+				GameObject holder = entry.Item2 ? EngineHost.CreateChild(under, name) : Cell(name);
+				Add(holder, entry.Item1.Value);
+				holders[(parent.Length == 0 ? string.Empty : parent + ".") + field] = holder;
+				// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a
+				// field; one under an object without the project's components is a child found by its name (Transform.Find)
+				if (name != field || !entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 			}
-			// "field=Name": the part of the field is the object Name (a sub-view's name)
-			string name = field.Contains('=') ? field.Substring(field.IndexOf('=') + 1) : field;
-			field = field.Contains('=') ? field.Substring(0, field.IndexOf('=')) : field;
-			GameObject holder = entry.Item2 ? EngineHost.CreateChild(under, name) : Cell(name);
-			Add(holder, entry.Item1.Value);
-			holders[(parent.Length == 0 ? string.Empty : parent + ".") + field] = holder;
-			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field
-			if (name != field || !entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 		}
+		Make();
 		foreach (var field in v.Fields)
 			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
 				foreach (object part in many)
 					if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
 						holders[(Parent(field.Key).Length == 0 ? string.Empty : Parent(field.Key) + ".") + child.name] = child;
-		// a Parts key naming a child of an array ("field0") adds its components to that child
-		foreach (var part in v.Parts)
-			if (holders.TryGetValue(part.Key, out GameObject child)) Add(child, part.Value);
+		Make();
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -436,7 +467,8 @@ static class Panels
 			Kit.Set(c, field, value);
 			return value;
 		}
-		Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
+		if (holder.GetComponents<MonoBehaviour>().Any(c => c.GetType().Assembly == game))
+			Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
 		return null;
 	}
 

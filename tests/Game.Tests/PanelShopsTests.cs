@@ -2,6 +2,7 @@
 // recharge, gift packs, VIP): each opens its panel by name as the town's button does (PanelHost), checks the call
 // it sends, hands the reply to SocketServer's dispatcher and reads the result off the panel.
 using LitJson;
+using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -122,6 +123,27 @@ public class PanelShopsTests : System.IDisposable
 		{
 			GameVO.channelC = channels;
 		}
+	}
+
+	// Job 40: the bag's material page shows a shard with its combine button once enough are held; the combine
+	// is sent for the shard, and the reply that uses them up takes it off the page.
+	[Fact]
+	public void BagCombinesTheShardsHeldIntoTheirEquipment()
+	{
+		Host(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?)", 1050, "sword shard", 3, "{\"num\":50,\"equipID\":\"601\",\"per\":1}"),
+			Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?)", 601, "sword", 1, 2, 3));
+		PanelHost.Before("{\"user\":{\"uid\":7},\"user_item\":{\"id\":1,\"uid\":7,\"iid\":1050,\"num\":50}}");
+		host.Open("Bag");
+		Panel_Bag bag = PanelHost.Panel<Panel_Bag>("Bag");
+		bag.OnClickMaterial();
+		Cell_BagCount row = Assert.Single(bag.tbView.content.GetComponentsInChildren<Cell_BagCount>());
+		Transform combine = row.transform.Find("buttons0");
+		Assert.True(combine.gameObject.activeSelf);
+
+		ExecuteEvents.Execute(combine.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		Assert.Equal(1050, (int)host.Sent("Composite.SynthesisEquip")["iid"]);
+		host.Reply("{\"addWards\":\"e_601:1\",\"user_item\":{\"id\":1,\"uid\":7,\"iid\":1050,\"num\":0}}");
+		Assert.Empty(bag.tbView.content.GetComponentsInChildren<Cell_BagCount>());
 	}
 }
 

@@ -29,7 +29,8 @@
 // reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
 // panel component that an object above it holds is that one), a Sprite a blank
 // sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
-// content; parts hold parts of their own down to a few levels. Rows of different jobs go in separate blocks; add a block for a new job.
+// content; parts hold parts of their own down to a few levels.
+// Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -447,8 +448,9 @@ static class Panels
 		return true;
 	}
 
-	/// <summary>Sets the value into the first component that has the field; an int into an array of parts makes that many
-	/// (children "field0", "field1" ..., whose own fields the keys "field0.inner" ... name). The value set.</summary>
+	/// <summary>Sets the value into the first component that has the field; an int (or names) into an array or list of parts
+	/// makes that many parts (of these names: "field0", "field1" ..., whose own fields the keys "field0.inner" ... name).
+	/// The value set.</summary>
 	static object Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())

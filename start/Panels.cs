@@ -351,6 +351,11 @@ static class Panels
 				["cellResources.buttons2.txt"] = Label, ["cellResources.buttons3.txt"] = Label,
 			},
 		},
+		// job 42: weapon summon (its draw buttons and free-draw timer, the box it opens and the awards shown after)
+		new View("CardEquipPet", "CardEquipPetController")
+		{
+			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" } },
+		},
 	};
 
 	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)

@@ -145,6 +145,25 @@ public class PanelShopsTests : System.IDisposable
 		host.Reply("{\"addWards\":\"e_601:1\",\"user_item\":{\"id\":1,\"uid\":7,\"iid\":1050,\"num\":0}}");
 		Assert.Empty(bag.tbView.content.GetComponentsInChildren<Cell_BagCount>());
 	}
+
+	// Job 42: the weapon summon panel shows its free single draw, sends it, and with the reply hides its
+	// buttons for the box the draw opens.
+	[Fact]
+	public void WeaponSummonDrawsTheFreeOneAndOpensTheBox()
+	{
+		Host();
+		PanelHost.Before("{\"serverTime\":1000,\"baseInit\":{\"pet_equip_one\":\"i_1060:1\",\"pet_equip_ten\":\"i_1060:10\"},\"user\":{\"uid\":7}," +
+			"\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"num\":0,\"equipOneET\":1500,\"pokedexET\":1500,\"pete_et\":1000,\"pete_num\":0}}");
+		host.Open("CardEquipPet");
+		CardEquipPetController summon = PanelHost.Panel<CardEquipPetController>("CardEquipPet");
+		Assert.True(EngineHost.RunUntil(() => summon.transform.Find("obj_time_one_free").gameObject.activeSelf, 2f));
+
+		summon.OnClickOneBtn();
+		Assert.Equal((int)CardEquipPetType.CARD_ONE, (int)host.Sent("Box.getPetEquip")["type"]);
+		host.Reply("{\"awards\":\"i_1060:1\",\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pokedexET\":1500,\"pete_et\":4600}}");
+		Assert.False(summon.transform.Find("obj_container").gameObject.activeSelf);
+		Assert.True(UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetSellOff>().gameObject.activeSelf);
+	}
 }
 
 /// <summary>What the tests of PanelShopsTests and PanelEquipTests read off a panel.</summary>

@@ -356,6 +356,8 @@ static class Panels
 		{
 			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" } },
 		},
+		// job 44: the fighter shop (its goods, an item cell each, and the paid refresh)
+		new View("ShopFighter", "FighterShopController") { Fields = { ["obj_cell"] = 1 }, Parts = { ["obj_cell0"] = new[] { "EItemCell" } } },
 	};
 
 	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)
@@ -392,7 +394,9 @@ static class Panels
 			foreach (var entry in entries.ToArray())
 			{
 				string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
-				if (!holders.ContainsKey(parent)) continue;
+				// inside or naming a child of an array of Fields not made yet: after the Fields
+				string array = path.TrimEnd("0123456789".ToCharArray());
+				if (!holders.ContainsKey(parent) || (array != path && !holders.ContainsKey(path) && v.Fields.ContainsKey(array))) continue;
 				entries.Remove(entry);
 				// a key naming a child of an array of Fields ("field0") adds these components to it
 				if (holders.TryGetValue(path, out GameObject made))

@@ -164,6 +164,33 @@ public class PanelShopsTests : System.IDisposable
 		Assert.False(summon.transform.Find("obj_container").gameObject.activeSelf);
 		Assert.True(UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetSellOff>().gameObject.activeSelf);
 	}
+
+	// Job 44: the fighter shop asks for its goods, shows an item cell each with the refresh price, and a paid
+	// refresh replaces the goods with the reply's.
+	[Fact]
+	public void FighterShopListsItsGoodsAndRefreshesThem()
+	{
+		Host(Row("INSERT INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 1, 0, 5),
+			Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
+		host.Open("ShopFighter", new FightShopVo());
+		JsonData first = host.Sent("Exchange.GetInitData");
+		Assert.Equal("ladder", (string)first["type"]);
+		Assert.Equal("0", (string)first["refresh"]);
+		string keys = "\"timeString\":\"21:00\",\"timeRefresh\":7200,\"LadderRefreshMoney\":15,";
+		host.Reply("{\"prices\":\"21,i_1001:1,badge,30,0,2\"," + keys + "\"ladderRefreshCount\":1}");
+		FighterShopController shop = PanelHost.Panel<FighterShopController>("ShopFighter");
+		Transform goodsList = shop.transform.Find("trans_container");
+		EItemCell goods = Assert.Single(goodsList.GetComponentsInChildren<EItemCell>());
+		Assert.Equal("potion", Show.Text(goods, "txtName"));
+		Assert.Equal("30", Show.Text(goods, "txtPrice"));
+		Assert.StartsWith("15", Show.Text(shop, "txt_refreshCost"));
+
+		shop.OnClickRefresh();
+		Assert.Equal("1", (string)host.Sent("Exchange.GetInitData")["refresh"]);
+		host.Reply("{\"prices\":\"22,i_1002:1,badge,40,0,2\"," + keys + "\"ladderRefreshCount\":2}");
+		Assert.Equal("ball", Show.Text(Assert.Single(goodsList.GetComponentsInChildren<EItemCell>()), "txtName"));
+	}
 }
 
 /// <summary>What the tests of PanelShopsTests and PanelEquipTests read off a panel.</summary>

@@ -28,7 +28,7 @@
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
 // panel component that an object above it holds is that one), a Sprite a blank
-// sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
+// sprite, a Sprite (or Font) array some blank ones, arrays and lists start empty, strings empty, a ScrollRect its
 // content; parts hold parts of their own down to a few levels.
 // Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
@@ -358,6 +358,13 @@ static class Panels
 		},
 		// job 44: the fighter shop (its goods, an item cell each, and the paid refresh)
 		new View("ShopFighter", "FighterShopController") { Fields = { ["obj_cell"] = 1 }, Parts = { ["obj_cell0"] = new[] { "EItemCell" } } },
+		// job 45: the GM shop (its tier tabs, a cell each, and the goods of the chosen tier)
+		new View("ShopGM", "GMShopController")
+		{
+			Parts = { ["shopCellList"] = new[] { "GMShopCellListController" }, ["obj_prefs0"] = new[] { "GMShopPageCell" } },
+			Cells = { ["shopCellList.prefabCell"] = new[] { "GMShopCell" } },
+			Fields = { ["obj_prefs"] = 1, ["obj_prefs0.obj_btn"] = 2 },
+		},
 	};
 
 	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)
@@ -422,13 +429,25 @@ static class Panels
 				if (name != field || !entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 			}
 		}
+		// fields in order, each once its holder is made and has its components
+		var fields = v.Fields.ToList();
+		void Set()
+		{
+			foreach (var field in fields.ToArray())
+			{
+				string parent = Parent(field.Key);
+				if (!holders.ContainsKey(parent) || entries.Any(e => e.Item1.Key == parent)) continue;
+				fields.Remove(field);
+				if (Place(holders[parent], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
+					foreach (object part in many)
+						if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
+							holders[(parent.Length == 0 ? string.Empty : parent + ".") + child.name] = child;
+			}
+		}
 		Make();
-		foreach (var field in v.Fields)
-			if (Place(holders[Parent(field.Key)], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
-				foreach (object part in many)
-					if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
-						holders[(Parent(field.Key).Length == 0 ? string.Empty : Parent(field.Key) + ".") + child.name] = child;
+		Set();
 		Make();
+		Set();
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -533,10 +552,12 @@ static class Panels
 				object value = f.GetValue(c);
 				if (ft == typeof(Sprite[]) && (value == null || ((Array)value).Length == 0))
 					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => Blank(f.Name + i)).ToArray());
+				if (ft == typeof(Font[]) && (value == null || ((Array)value).Length == 0))
+					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => new Font(f.Name + i)).ToArray());
 				if (value != null && !(value is UnityEngine.Object o && !o)) continue;
 				if (ft == typeof(string)) f.SetValue(c, string.Empty);
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
-				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray && ft != typeof(Sprite[]) && ft != typeof(Font[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 				// a reference to a panel component above it (a back reference) is that component
 				else if (ft.Assembly == game && typeof(Component).IsAssignableFrom(ft) && c.GetComponentsInParent<Component>(true).FirstOrDefault(ft.IsInstanceOfType) is Component above && above != c)

@@ -191,6 +191,27 @@ public class PanelShopsTests : System.IDisposable
 		host.Reply("{\"prices\":\"22,i_1002:1,badge,40,0,2\"," + keys + "\"ladderRefreshCount\":2}");
 		Assert.Equal("ball", Show.Text(Assert.Single(goodsList.GetComponentsInChildren<EItemCell>()), "txtName"));
 	}
+
+	// Job 45: the GM shop asks for the player's purchases and lists the goods of its first tier, the one bought
+	// up marked sold out.
+	[Fact]
+	public void GmShopListsTheTiersGoodsWithTheSoldOutOne()
+	{
+		Host(Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 1),
+			Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":1,\"spar\":100},\"user_pet\":{\"pid\":1001,\"lv\":10}}");
+		host.Open("ShopGM", new GMShopVo());
+		host.Sent("GMShop.gmUserData");
+		host.Reply("{\"base_shop_gm\":[{\"id\":1,\"type\":1,\"award\":\"i_1001:1\",\"price\":10,\"max\":5,\"info\":\"potion\",\"group_gm\":0}," +
+			"{\"id\":2,\"type\":1,\"award\":\"i_1002:1\",\"price\":20,\"max\":1,\"info\":\"ball\",\"group_gm\":0}," +
+			"{\"id\":3,\"type\":1,\"award\":\"i_1002:2\",\"price\":30,\"max\":1,\"info\":\"balls\",\"group_gm\":1}]," +
+			"\"user_shop_gm\":{\"id\":1,\"uid\":7,\"gmid\":2,\"surplus\":0}}");
+		GMShopCellListController goods = PanelHost.Panel<GMShopCellListController>("ShopGM");
+		GMShopCell[] cells = goods.tbView.content.GetComponentsInChildren<GMShopCell>();
+		Assert.Equal(new[] { "potion", "ball" }, System.Array.ConvertAll(cells, c => Show.Text(c, "txt_name")));
+		Assert.False(cells[0].transform.Find("obj_overBuy").gameObject.activeSelf);
+		Assert.True(cells[1].transform.Find("obj_overBuy").gameObject.activeSelf);
+	}
 }
 
 /// <summary>What the tests of PanelShopsTests and PanelEquipTests read off a panel.</summary>

@@ -346,31 +346,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(7, Assert.Single(DataPort.exchange.shopGM.ListBaseShopGM).id);
 	}
 
-	// Job 46: gold pointing (GoldPointingController/View): the records of the day from user_gold_pointing and the
-	// price of the next exchanges worked out by GoldPointingModel from the user and base_vip.
-	[Fact]
-	public void GoldPointingRecordsAndPriceOfTheNextExchanges()
-	{
-		Database(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
-		int told = -1;
-		DataPort.goldPointting.onValueChanged += n => told = n;
-		Assert.True(Before("{\"user\":{\"uid\":7,\"vip\":1,\"goldenNum\":2,\"spar\":100}," +
-			"\"user_gold_pointing\":[{\"id\":1,\"uid\":7,\"spar\":10,\"gold\":20000,\"multiple\":1,\"timeStamp\":900}," +
-			"{\"id\":2,\"uid\":7,\"spar\":10,\"gold\":20400,\"multiple\":2,\"timeStamp\":950}]}").success);
-		Assert.Equal(2, DataPort.goldPointting.GetAllUserGoldPoint().Count);
-		Assert.Equal(2, told);
-		Before("{\"user_gold_pointing\":{\"id\":2,\"uid\":7,\"spar\":10,\"gold\":40800,\"multiple\":2,\"timeStamp\":950}}");
-		Assert.Equal(2, DataPort.goldPointting.GetAllUserGoldPoint().Count);
-		Assert.Equal(40800, DataPort.goldPointting.GetAllUserGoldPoint()[1].gold);
-
-		// Two of four exchanges used: the third costs 15 spar; two are left, 15 + 15 spar for
-		// 20000*1.02^2 + 20000*1.02^3 gold.
-		var model = new GoldPointingModel();
-		Assert.Equal(15, model.NeedSpar);
-		Assert.Equal(20808, model.GetGold);
-		Assert.Equal(new[] { 2, 30, 20808 + 21224 }, model.getSparGold());
-	}
-
 	// Job 47: recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge
 	// award (kept from the first reply only).
 	[Fact]

@@ -15,9 +15,11 @@
 //                                   filled as below), set into the panel's field (as GameObject or as component)
 //   Parts = { ["field"] = new[] { "Type", ... } }       a child of the panel holding these components; with
 //                                   "UIView" among them, a sub-view named "field" that the panel switches by name;
-//                                   a part of a child with no components of its own is found by its path (a name
-//                                   that the panel looks up); a part named as a child that Fields makes ("field5")
-//                                   puts the components on that child
+//                                   a key "inner/field" puts the part in a plain child "inner" (a badge its label);
+//                                   a key naming a child of an array of Fields ("field0") adds these components to it,
+//                                   and keys inside such a child ("field0.inner") are made after the Fields;
+//                                   a key "field=Name" names the part Name (a sub-view that is also a field); under an
+//                                   object with none of the project's components a part is a child found by its name
 //   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
 //                                   hides) instead of the panel's; the other part comes first in Parts
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
@@ -26,8 +28,9 @@
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
-// reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
-// sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
+// reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
+// panel component that an object above it holds is that one), a Sprite a blank
+// sprite, a Sprite (or Font) array some blank ones, arrays and lists start empty, strings empty, a ScrollRect its
 // content, a selectable its graphic on its object; parts hold parts of their own down to a few levels.
 // Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
@@ -60,6 +63,8 @@ static class Panels
 		}
 	}
 
+	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" }, Label = { "TMPro.TextMeshProUGUI" }, Plain = { };
+
 	public static readonly List<View> Table = new List<View>
 	{
 		// the shared cells that the panels take from the bundle
@@ -77,7 +82,7 @@ static class Panels
 			Fields = { ["missionBtn.stars"] = 3 },
 		},
 
-		// the town's main menu (the VIP panel that many buttons open is job 49's)
+		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
 		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
 
 		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
@@ -423,9 +428,112 @@ static class Panels
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
 		},
+		// job 34: forge (its decompose page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
+		new View("Forge", "ForgeController")
+		{
+			Before = { "ForgeController.CallBeforeEnterState" },
+			After = { "ForgeController.CallAfterEnterState" },
+			Parts = { ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" }, ["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Cells = { ["ForgeDecompose.prefabCell"] = new[] { "TipMaterialCell" } },
+		},
+		new View("TipForgeDecomposeConfirm", "TipForgeDecomposeConfirmController")
+		{
+			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
+			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+		},
+		// job 35: hero weapons (the weapons of a hero's career, a cell each, and the wear buttons)
+		new View("EquipPetWeapon", "EquipPetWeaponController")
+		{
+			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
+			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
+		},
+		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
+		new View("SuperEquip", "SuperEquipController")
+		{
+			Cells = { ["superEquipActivityObj"] = new[] { "SuperEquipADController" }, ["superEquipActivityObj.pref_activity"] = new[] { "SuperEquipActivity" } },
+			Fields =
+			{
+				["rectSuperEquip"] = 5, ["superEquipRen"] = 4, ["superEquipAni"] = 4, ["redTab"] = 2, ["reds"] = 4,
+				["superEquipActivityObj.superEquipPoint"] = 4, ["superEquipActivityObj.superEquipPoint0.points"] = 8,
+				["superEquipActivityObj.superEquipPoint0.lines"] = 7,
+				["superEquipActivityObj.superEquipPoint0.points0.index"] = 0, ["superEquipActivityObj.superEquipPoint0.points1.index"] = 1,
+				["superEquipActivityObj.superEquipPoint0.points2.index"] = 2, ["superEquipActivityObj.superEquipPoint0.points3.index"] = 3,
+				["superEquipActivityObj.superEquipPoint0.points4.index"] = 4, ["superEquipActivityObj.superEquipPoint0.points5.index"] = 5,
+				["superEquipActivityObj.superEquipPoint0.points6.index"] = 6, ["superEquipActivityObj.superEquipPoint0.points7.index"] = 7,
+			},
+			Parts =
+			{
+				["superEquipActivityObj.superEquipPoint0.points0"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points1"] = Toggle,
+				["superEquipActivityObj.superEquipPoint0.points2"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points3"] = Toggle,
+				["superEquipActivityObj.superEquipPoint0.points4"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points5"] = Toggle,
+				["superEquipActivityObj.superEquipPoint0.points6"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points7"] = Toggle,
+			},
+		},
+		// job 38: dress-up (the dress page, a sub-view with a cell a dress) and the save dialog that wears them
+		new View("DressUp", "DressUpController")
+		{
+			Parts = { ["dressController=DressController"] = new[] { "UIView", "DressController" } },
+			Cells = { ["dressController.prefabCell"] = new[] { "DressSuitListCell" } },
+			Fields =
+			{
+				["txtProperty"] = 6, ["preEffRide"] = 1, ["dressController.currentPage"] = 1,
+				["dressController.prefabCell.dressComCells"] = 1, ["dressController.prefabCell._status"] = 6,
+			},
+		},
+		new View("DressUpSave", "DressUpSaveController") { Fields = { ["bgContainers"] = 2, ["conRow"] = 2, ["conComCell"] = 10, ["txtSpar"] = 5 } },
+		// job 37: mounts (the mount page, a sub-view with a cell a mount group)
+		new View("RideDressUp", "RideUpController")
+		{
+			Cells = { ["rideController.prefabCell"] = new[] { "RideGroupListCell" } },
+			Parts =
+			{
+				["rideController=RideController"] = new[] { "UIView", "RideController" }, ["tipProperty"] = new[] { "TipProperty" },
+				["rideController.prefabCell.btnUpgrade"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Image" },
+			},
+			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1 },
+		},
+		// job 39: titles (a cell a title of the chosen page)
+		new View("title", "TitleController")
+		{
+			After = { "TitleController.UIAfterEnterState" },
+			Parts = { ["panel_property"] = new[] { "TipProperty" } },
+			Cells = { ["cellRes"] = new[] { "TitleMessageCell" } },
+			Fields = { ["panel_property.txtProperty"] = 6, ["panel_property.txtPropertyName"] = 6 },
+		},
+		// job 40: the bag (a row of four item slots a cell, each slot with its icon place and its button)
+		new View("Bag", "Panel_Bag")
+		{
+			Before = { "Panel_Bag.BeforEnterState" },
+			After = { "Panel_Bag.CallAfterEnterState" },
+			Cells = { ["cellResources"] = new[] { "Cell_BagCount" } },
+			Fields = { ["cellResources.conts"] = 4, ["cellResources.buttons"] = 4 },
+			Parts =
+			{
+				["cellResources.conts0.cont"] = Plain, ["cellResources.conts1.cont"] = Plain, ["cellResources.conts2.cont"] = Plain,
+				["cellResources.conts3.cont"] = Plain, ["cellResources.conts0.putOn"] = Plain, ["cellResources.conts1.putOn"] = Plain,
+				["cellResources.conts2.putOn"] = Plain, ["cellResources.conts3.putOn"] = Plain,
+				["cellResources.buttons0.txt"] = Label, ["cellResources.buttons1.txt"] = Label,
+				["cellResources.buttons2.txt"] = Label, ["cellResources.buttons3.txt"] = Label,
+			},
+		},
+		// job 42: weapon summon (its draw buttons and free-draw timer, the box it opens and the awards shown after)
+		new View("CardEquipPet", "CardEquipPetController")
+		{
+			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" } },
+		},
+		// job 44: the fighter shop (its goods, an item cell each, and the paid refresh)
+		new View("ShopFighter", "FighterShopController") { Fields = { ["obj_cell"] = 1 }, Parts = { ["obj_cell0"] = new[] { "EItemCell" } } },
+		// job 45: the GM shop (its tier tabs, a cell each, and the goods of the chosen tier)
+		new View("ShopGM", "GMShopController")
+		{
+			Parts = { ["shopCellList"] = new[] { "GMShopCellListController" }, ["obj_prefs0"] = new[] { "GMShopPageCell" } },
+			Cells = { ["shopCellList.prefabCell"] = new[] { "GMShopCell" } },
+			Fields = { ["obj_prefs"] = 1, ["obj_prefs0.obj_btn"] = 2 },
+		},
 	};
 
-	const int Blanks = 10;
+	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)
+	const int Blanks = 24;
 	// how deep parts hold parts of their own; below that, references stay empty (their arrays, lists and strings are set)
 	const int Depth = 4;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -451,27 +559,60 @@ static class Panels
 		// the objects by their path of fields from the view ("" the view itself, "field.inner" inside a part or cell)
 		var holders = new Dictionary<string, GameObject> { [string.Empty] = go };
 		if (!Add(go, v.Components)) return null;
-		// outer objects first; at one depth the fields first, so that a part may be an array's child ("field5")
-		var steps = v.Fields.Select(f => (f.Key, f.Value, 0)).Concat(v.Parts.Select(p => (p.Key, (object)p.Value, 1))).Concat(v.Cells.Select(c => (c.Key, (object)c.Value, 2)));
-		foreach (var (path, value, kind) in steps.OrderBy(e => e.Item1.Count(ch => ch == '.')).ThenBy(e => e.Item3 == 0 ? 0 : 1))
+		// parts and cells in order of depth; those inside a child of an array of Fields ("field0.inner") after the Fields
+		var entries = v.Parts.Select(p => (p, true)).Concat(v.Cells.Select(c => (c, false))).OrderBy(e => e.Item1.Key.Count(ch => ch == '.')).ToList();
+		void Make()
 		{
-			string parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
-			if (kind == 0)
+			foreach (var entry in entries.ToArray())
 			{
-				if (Place(holders[parent], field, value) is IList many)
-					for (int i = 0; i < many.Count; i++) holders[path + i] = many[i] as GameObject ?? (many[i] as Component)?.gameObject;
-				continue;
+				string path = entry.Item1.Key, parent = Parent(path), field = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
+				// inside or naming a child of an array of Fields not made yet: after the Fields
+				string array = path.TrimEnd("0123456789".ToCharArray());
+				if (!holders.ContainsKey(parent) || (array != path && !holders.ContainsKey(path) && v.Fields.ContainsKey(array))) continue;
+				entries.Remove(entry);
+				// a key naming a child of an array of Fields ("field0") adds these components to it
+				if (holders.TryGetValue(path, out GameObject made))
+				{
+					Add(made, entry.Item1.Value);
+					continue;
+				}
+				// "inner/field": the part sits in a plain child "inner" of its holder
+				GameObject under = holders[v.Under.TryGetValue(path, out string other) ? other : parent];
+				if (field.Contains('/'))
+				{
+					under = EngineHost.CreateChild(under, field.Substring(0, field.IndexOf('/')));
+					field = field.Substring(field.IndexOf('/') + 1);
+				}
+				// "field=Name": the part of the field is the object Name (a sub-view's name)
+				string name = field.Contains('=') ? field.Substring(field.IndexOf('=') + 1) : field;
+				field = field.Contains('=') ? field.Substring(0, field.IndexOf('=')) : field;
+				GameObject holder = entry.Item2 ? EngineHost.CreateChild(under, name) : Cell(name);
+				Add(holder, entry.Item1.Value);
+				holders[(parent.Length == 0 ? string.Empty : parent + ".") + field] = holder;
+				// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a
+				// field; one under an object without the project's components is a child found by its name (Transform.Find)
+				if (name != field || !entry.Item1.Value.Contains("UIView")) Place(holders[parent], field, holder);
 			}
-			var types = (string[])value;
-			// an array's child made by a field takes the components itself
-			bool made = holders.TryGetValue(path, out GameObject holder);
-			if (!made) holder = kind == 1 ? EngineHost.CreateChild(holders[v.Under.TryGetValue(path, out string under) ? under : parent], field) : Cell(field);
-			Add(holder, types);
-			holders[path] = holder;
-			// a part holding a UIView is a sub-view, found by its name (UIViewSwitcher.SetState) rather than by a field;
-			// a part of a plain child is found by its path (transform.Find)
-			if (!made && !types.Contains("UIView") && holders[parent].GetComponent<MonoBehaviour>() != null) Place(holders[parent], field, holder);
 		}
+		// fields in order, each once its holder is made and has its components
+		var fields = v.Fields.ToList();
+		void Set()
+		{
+			foreach (var field in fields.ToArray())
+			{
+				string parent = Parent(field.Key);
+				if (!holders.ContainsKey(parent) || entries.Any(e => e.Item1.Key == parent)) continue;
+				fields.Remove(field);
+				if (Place(holders[parent], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
+					foreach (object part in many)
+						if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
+							holders[(parent.Length == 0 ? string.Empty : parent + ".") + child.name] = child;
+			}
+		}
+		Make();
+		Set();
+		Make();
+		Set();
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
@@ -501,8 +642,8 @@ static class Panels
 	}
 
 	/// <summary>Sets the value into the first component that has the field; an int (or names) into an array or list of parts
-	/// makes that many parts (children "field0", "field1" ..., or of these names, whose own fields the keys "field0.inner" ...
-	/// name). The value set.</summary>
+	/// makes that many parts (of these names: "field0", "field1" ..., whose own fields the keys "field0.inner" ... name).
+	/// The value set.</summary>
 	static object Place(GameObject holder, string field, object value)
 	{
 		foreach (Component c in holder.GetComponents<MonoBehaviour>())
@@ -521,7 +662,8 @@ static class Panels
 			Kit.Set(c, field, value);
 			return value;
 		}
-		Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
+		if (holder.GetComponents<MonoBehaviour>().Any(c => c.GetType().Assembly == game))
+			Console.WriteLine("[start] panel part " + holder.name + " has no field " + field);
 		return null;
 	}
 
@@ -577,25 +719,21 @@ static class Panels
 				object value = f.GetValue(c);
 				if (ft == typeof(Sprite[]) && (value == null || ((Array)value).Length == 0))
 					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => Blank(f.Name + i)).ToArray());
+				if (ft == typeof(Font[]) && (value == null || ((Array)value).Length == 0))
+					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => new Font(f.Name + i)).ToArray());
 				if (value != null && !(value is UnityEngine.Object o && !o)) continue;
 				if (ft == typeof(string)) f.SetValue(c, string.Empty);
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
-				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray && ft != typeof(Sprite[]) && ft != typeof(Font[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				// a reference to a component of the project that an enclosing object holds (a part's own panel) is that one
-				else if (ft.Assembly == game && Enclosing(c, ft) != null) f.SetValue(c, Enclosing(c, ft));
+				// a reference to a panel component above it (a back reference) is that component
+				else if (ft.Assembly == game && typeof(Component).IsAssignableFrom(ft) && c.GetComponentsInParent<Component>(true).FirstOrDefault(ft.IsInstanceOfType) is Component above && above != c)
+					f.SetValue(c, above);
 				else if (depth < Depth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)))
 					f.SetValue(c, Part(c.gameObject, f.Name, ft, depth + 1));
 			}
 	}
 
-	/// <summary>The component of the type on an object that holds c's object (the prefab is asleep: inactive ones count).</summary>
-	static Component Enclosing(Component c, Type type)
-	{
-		for (Transform t = c.transform.parent; t != null; t = t.parent)
-			if (typeof(Component).IsAssignableFrom(type) && t.GetComponent(type) != null) return t.GetComponent(type);
-		return null;
-	}
 
 	/// <summary>Ties "Type.method" of the view's component to an event of its show states.</summary>
 	static void Hook(GameObject go, string hook, Func<UIViewStateTransform, UnityEvent> pick)

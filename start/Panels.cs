@@ -24,7 +24,7 @@
 // array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn), a Sprite a blank
-// sprite, a Sprite array some blank sprites, arrays and lists start empty, strings empty, a ScrollRect its
+// sprite, a Sprite (or Font) array some blank ones, arrays and lists start empty, strings empty, a ScrollRect its
 // content; parts hold parts of their own down to a few levels.
 // Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
@@ -386,6 +386,14 @@ static class Panels
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
 		},
+
+		// jobs 45-38 (GM and point shops, the fighter shops, weapon summon, bag, titles)
+		// job 45: the GM shop, loaded into the shop screen's GM container (the goods of the chosen tier, the VIP info)
+		new View("ShopGM", "GMShopController")
+		{
+			Parts = { ["shopCellList"] = new[] { "GMShopCellListController" } },
+			Cells = { ["shopCellList.prefabCell"] = new[] { "GMShopCell" } },
+		},
 	};
 
 	const int Blanks = 10;
@@ -529,10 +537,12 @@ static class Panels
 				object value = f.GetValue(c);
 				if (ft == typeof(Sprite[]) && (value == null || ((Array)value).Length == 0))
 					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => Blank(f.Name + i)).ToArray());
+				if (ft == typeof(Font[]) && (value == null || ((Array)value).Length == 0))
+					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => new Font(f.Name + i)).ToArray());
 				if (value != null && !(value is UnityEngine.Object o && !o)) continue;
 				if (ft == typeof(string)) f.SetValue(c, string.Empty);
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
-				else if (ft.IsArray && ft != typeof(Sprite[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray && ft != typeof(Sprite[]) && ft != typeof(Font[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 				// a reference to a component of the project that an enclosing object holds (a part's own panel) is that one
 				else if (ft.Assembly == game && Enclosing(c, ft) != null) f.SetValue(c, Enclosing(c, ft));

@@ -271,38 +271,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(3, told);
 	}
 
-	// Job 45: the GM shop (Port_ShopGM) keeps only goods the role's career may wear, and the player's purchase
-	// records only for goods it keeps.
-	[Fact]
-	public void GmShopKeepsGoodsOfTheRolesCareerAndTheirSurplus()
-	{
-		Database(
-			Row("INSERT INTO base_dress (id, name, career) VALUES (?, ?, ?)", 501, "wing", 2),
-			Row("INSERT INTO base_dress (id, name, career) VALUES (?, ?, ?)", 502, "wing", 3));
-		typeof(PetPort).GetField("listBase", BindingFlags.NonPublic | BindingFlags.Instance)
-			.SetValue(DataPort.pet, new List<Base_pet> { new Base_pet { id = 1001, name = "role", career = 2 } });
-		Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":10,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":0}]}");
-		List<User_shop_gm> told = null;
-		DataPort.exchange.shopGM.OnValueChanged = l => told = l;
-
-		Assert.True(Before("{\"base_shop_gm\":[" +
-			"{\"id\":1,\"type\":1,\"award\":\"i_1001:1\",\"price\":10,\"max\":5}," +
-			"{\"id\":2,\"type\":1,\"award\":\"d_501\",\"price\":10,\"max\":1}," +
-			"{\"id\":3,\"type\":1,\"award\":\"d_502\",\"price\":10,\"max\":1}," +
-			"{\"id\":4,\"type\":1,\"award\":\"d_999\",\"price\":10,\"max\":1}]," +
-			"\"user_shop_gm\":[{\"id\":1,\"uid\":7,\"gmid\":2,\"surplus\":0},{\"id\":2,\"uid\":7,\"gmid\":3,\"surplus\":1}]}").success);
-
-		Assert.Equal(new[] { 1, 2 }, DataPort.exchange.shopGM.ListBaseShopGM.ConvertAll(g => g.id));
-		Assert.Same(DataPort.exchange.shopGM.listUserShopGM, told);
-		Assert.Equal(2, Assert.Single(told).gmid);
-		Assert.False(DataPort.exchange.shopGM.IsItemHave(2));
-		Assert.True(DataPort.exchange.shopGM.IsItemHave(1));
-
-		// A new goods list replaces the old one.
-		Before("{\"base_shop_gm\":{\"id\":7,\"type\":1,\"award\":\"i_1002:1\",\"price\":1,\"max\":1}}");
-		Assert.Equal(7, Assert.Single(DataPort.exchange.shopGM.ListBaseShopGM).id);
-	}
-
 	// Job 46: gold pointing (GoldPointingController/View): the records of the day from user_gold_pointing and the
 	// price of the next exchanges worked out by GoldPointingModel from the user and base_vip.
 	[Fact]

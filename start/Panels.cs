@@ -394,9 +394,13 @@ static class Panels
 			Parts = { ["shopCellList"] = new[] { "GMShopCellListController" } },
 			Cells = { ["shopCellList.prefabCell"] = new[] { "GMShopCell" } },
 		},
+		// job 44: the card-score shop, loaded into the shop screen's point shop container (a cell an offer)
+		new View("CardShop", "CardShopController") { Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } } },
 	};
 
-	const int Blanks = 10;
+	// blank sprites of a Sprite array: as many as the longest that the panels index (CommonCell's borders: seven qualities,
+	// again for the raised phases and for fragments)
+	const int Blanks = 21;
 	// how deep parts hold parts of their own; below that, references stay empty (their arrays, lists and strings are set)
 	const int Depth = 4;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -232,9 +232,9 @@ public class JobsShopsTests : IDisposable
 	}
 
 	// Job 44: the fighter shop (FightShopController) asks for the "ladder" list and reads the ladder refresh keys;
-	// the explorer shop its own; the card-score shop (CardShopController) is told of user_box_points(_shop).
+	// the explorer shop its own (the card-score shop is tested from its panel).
 	[Fact]
-	public void FighterExplorerAndCardScoreShopsLoadTheirOwnLists()
+	public void FighterAndExplorerShopsLoadTheirOwnLists()
 	{
 		Database();
 		Before("{\"user\":{\"uid\":7,\"spar\":100}}");
@@ -256,19 +256,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(1, Assert.Single(explorer).isBuy);
 		Assert.Equal(25, DataPort.exchange.GetShopData(ExchangeCellType.Explorer).RefreshMoney);
 		Assert.Same(fighter, DataPort.exchange.GetShopData(ExchangeCellType.Fighter).ListItems);
-
-		int told = 0;
-		DataPort.box.onValueChangedPointTW += p => told++;
-		DataPort.box.onValueChangedPointShopTW += p => told++;
-		Before("{\"user_box_points\":{\"id\":1,\"uid\":7,\"opid\":\"1:30\",\"rpid\":\"1:5\"}," +
-			"\"user_box_points_shop\":{\"id\":1,\"uid\":7,\"otime\":10,\"rtime\":20,\"opid\":\"3\",\"rpid\":\"\"}}");
-		Assert.Equal(2, told);
-		Assert.Equal("3", DataPort.box.boxPointsShopTW.opid);
-		User_box_points_shop shop = DataPort.box.boxPointsShopTW;
-		Before("{\"user_box_points_shop\":{\"id\":1,\"uid\":7,\"otime\":10,\"rtime\":20,\"opid\":\"3,4\",\"rpid\":\"\"}}");
-		Assert.Same(shop, DataPort.box.boxPointsShopTW);
-		Assert.Equal("3,4", shop.opid);
-		Assert.Equal(3, told);
 	}
 
 	// Job 46: gold pointing (GoldPointingController/View): the records of the day from user_gold_pointing and the

@@ -396,6 +396,14 @@ static class Panels
 		},
 		// job 44: the card-score shop, loaded into the shop screen's point shop container (a cell an offer)
 		new View("CardShop", "CardShopController") { Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } } },
+		// job 42: the weapon summon page that the summon panel loads on its tab 3 (the sell-off show of a draw, the
+		// awards shown after it)
+		new View("CardEquipPet", "CardEquipPetController")
+		{
+			Shared = true,
+			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" },
+				["pref_equipPetAwards.pref_cell"] = new[] { "CardEquipPetAwardsCell" } },
+		},
 	};
 
 	// blank sprites of a Sprite array: as many as the longest that the panels index (CommonCell's borders: seven qualities,

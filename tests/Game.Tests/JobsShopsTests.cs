@@ -156,32 +156,6 @@ public class JobsShopsTests : IDisposable
 		Assert.False(DataPort.box.IsHeroFree);
 	}
 
-	// Job 42: the weapon summon screen (CardEquipPetController) shows its free draw from pete_et, counted down by
-	// BoxBag's timer; a later user_box restarts the countdown.
-	[Fact]
-	public void WeaponDrawCountsDownAndTurnsFree()
-	{
-		Database();
-		Before("{\"serverTime\":1000,\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"isGetFirstPrize\":true,\"num\":0," +
-			"\"equipOneET\":1500,\"equipNum\":0,\"pokedexET\":1500,\"pete_et\":1003,\"pete_num\":0,\"pete_enum\":0}}");
-		Assert.False(DataPort.box.IsEquipPetFree);
-		Assert.Equal(3, DataPort.box.userBoxData.pete_et);
-
-		Seconds(1f);
-		Assert.Equal(2, DataPort.box.userBoxData.pete_et);
-		Seconds(1f);
-		Seconds(1f);
-		Assert.Equal(0, DataPort.box.userBoxData.pete_et);
-		Assert.True(DataPort.box.IsEquipPetFree);
-
-		// After a free draw the server sends the next end time.
-		Before("{\"serverTime\":1003,\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pokedexET\":1500," +
-			"\"pete_et\":1013}}");
-		Seconds(1f);
-		Assert.False(DataPort.box.IsEquipPetFree);
-		Assert.Equal(9, DataPort.box.userBoxData.pete_et);
-	}
-
 	// Job 43: a shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
 	// the cache; a paid refresh without the spar for it never reaches the server.
 	[Fact]

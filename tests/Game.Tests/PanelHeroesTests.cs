@@ -227,7 +227,7 @@ public class PanelHeroesTests : System.IDisposable
 
 	/// <summary>The town's UI as the Main scene holds it: MainController with its containers, which are shown;
 	/// MainController itself is not started. The build's summon pages are this version's (start/settings.json).</summary>
-	static void Town(VersionEnum.CardType pages = VersionEnum.CardType.CH)
+	internal static void Town(VersionEnum.CardType pages = VersionEnum.CardType.CH)
 	{
 		VersionInit.Instance.versionVo.cardType = pages;
 		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));

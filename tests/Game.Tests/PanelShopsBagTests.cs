@@ -14,6 +14,7 @@ public class PanelShopsBagTests : System.IDisposable
 
 	public void Dispose()
 	{
+		MainController.instance = null;
 		host?.Dispose();
 	}
 
@@ -58,5 +59,34 @@ public class PanelShopsBagTests : System.IDisposable
 		Assert.Equal(new[] { "40", "80" }, System.Array.ConvertAll(cells, c => Show.Text(c, "txt_cost")));
 		Assert.StartsWith("Knight", Show.Text(cells[1], "txt_name"));
 		Assert.Equal("120", Show.Text(shop, "txtScore"));
+	}
+
+	// Job 42: the summon panel opened on its weapon page (as a weapon's way to get it opens it) shows the free draw,
+	// sends it, shows the sell-off of the drawn item and, skipped, the item; the next free draw counts down.
+	[Fact]
+	public void WeaponSummonDrawsTheFreeOneAndShowsTheDrawnItem()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
+			Row("INSERT INTO base_grow (id, grow, star, phase) VALUES (?, ?, ?, ?)", 1, 0, 0, 1));
+		PanelHost.Before("{\"serverTime\":1000,\"baseInit\":{\"cardOneHero\":\"spar:280\",\"cardOneEquip\":\"spar:100\",\"cardTenHero\":\"spar:2500\"," +
+			"\"cardTenEquip\":\"spar:900\",\"pet_equip_one\":\"i_1300:1\",\"pet_equip_ten\":\"i_1300:10\"}," +
+			"\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pete_et\":1000}}");
+		PanelHeroesTests.Town();
+		host.Open("ChouCardV2", DrawHeroCardV2.Type_EquipPet);
+		CardEquipPetController page = PanelHost.Panel<CardEquipPetController>("ChouCardV2");
+		EngineHost.RunFrames(1);
+		Assert.True(page.transform.Find("obj_time_one_free").gameObject.activeSelf);
+
+		// a second on, when the free draw's timer (of no time left) has gone
+		EngineHost.RunUntil(() => false, 1.2f);
+		page.OnClickOneBtn();
+		Assert.Equal(0, (int)host.Sent("Box.getPetEquip")["type"]);
+		host.Reply("{\"awards\":\"i_1001:1\",\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pete_et\":4600}}");
+		CardEquipPetSellOff show = UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetSellOff>();
+		show.OnClickBtnSkip();
+		CardEquipPetAwardsController awards = UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetAwardsController>();
+		Assert.Equal("potion", awards.GetComponentInChildren<CommonCell>().Data.name);
+		Assert.True(EngineHost.RunUntil(() => Show.Text(page, "txt_time_one").StartsWith("00:59:"), 2f));
+		Assert.False(page.transform.Find("obj_time_one_free").gameObject.activeSelf);
 	}
 }

@@ -406,9 +406,8 @@ static class Panels
 		},
 	};
 
-	// blank sprites of a Sprite array: as many as the longest that the panels index (CommonCell's borders: seven qualities,
-	// again for the raised phases and for fragments)
-	const int Blanks = 21;
+	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)
+	const int Blanks = 24;
 	// how deep parts hold parts of their own; below that, references stay empty (their arrays, lists and strings are set)
 	const int Depth = 4;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -15,6 +15,8 @@ public class PanelShopsBagTests : System.IDisposable
 	public void Dispose()
 	{
 		MainController.instance = null;
+		// the summon panel's page asked for stays with the view's data until other data replaces it
+		UIViewPipeline.Remove("ChouCardV2");
 		host?.Dispose();
 	}
 

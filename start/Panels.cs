@@ -530,6 +530,8 @@ static class Panels
 			Cells = { ["shopCellList.prefabCell"] = new[] { "GMShopCell" } },
 			Fields = { ["obj_prefs"] = 1, ["obj_prefs0.obj_btn"] = 2 },
 		},
+		// job 44: the card-score shop, loaded into the shop screen's point shop container (a cell an offer)
+		new View("CardShop", "CardShopController") { Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } } },
 	};
 
 	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)

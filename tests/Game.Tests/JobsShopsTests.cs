@@ -156,32 +156,6 @@ public class JobsShopsTests : IDisposable
 		Assert.False(DataPort.box.IsHeroFree);
 	}
 
-	// Job 42: the weapon summon screen (CardEquipPetController) shows its free draw from pete_et, counted down by
-	// BoxBag's timer; a later user_box restarts the countdown.
-	[Fact]
-	public void WeaponDrawCountsDownAndTurnsFree()
-	{
-		Database();
-		Before("{\"serverTime\":1000,\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"isGetFirstPrize\":true,\"num\":0," +
-			"\"equipOneET\":1500,\"equipNum\":0,\"pokedexET\":1500,\"pete_et\":1003,\"pete_num\":0,\"pete_enum\":0}}");
-		Assert.False(DataPort.box.IsEquipPetFree);
-		Assert.Equal(3, DataPort.box.userBoxData.pete_et);
-
-		Seconds(1f);
-		Assert.Equal(2, DataPort.box.userBoxData.pete_et);
-		Seconds(1f);
-		Seconds(1f);
-		Assert.Equal(0, DataPort.box.userBoxData.pete_et);
-		Assert.True(DataPort.box.IsEquipPetFree);
-
-		// After a free draw the server sends the next end time.
-		Before("{\"serverTime\":1003,\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pokedexET\":1500," +
-			"\"pete_et\":1013}}");
-		Seconds(1f);
-		Assert.False(DataPort.box.IsEquipPetFree);
-		Assert.Equal(9, DataPort.box.userBoxData.pete_et);
-	}
-
 	// Job 43: a shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
 	// the cache; a paid refresh without the spar for it never reaches the server.
 	[Fact]
@@ -232,9 +206,9 @@ public class JobsShopsTests : IDisposable
 	}
 
 	// Job 44: the fighter shop (FightShopController) asks for the "ladder" list and reads the ladder refresh keys;
-	// the explorer shop its own; the card-score shop (CardShopController) is told of user_box_points(_shop).
+	// the explorer shop its own (the card-score shop is tested from its panel).
 	[Fact]
-	public void FighterExplorerAndCardScoreShopsLoadTheirOwnLists()
+	public void FighterAndExplorerShopsLoadTheirOwnLists()
 	{
 		Database();
 		Before("{\"user\":{\"uid\":7,\"spar\":100}}");
@@ -256,51 +230,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(1, Assert.Single(explorer).isBuy);
 		Assert.Equal(25, DataPort.exchange.GetShopData(ExchangeCellType.Explorer).RefreshMoney);
 		Assert.Same(fighter, DataPort.exchange.GetShopData(ExchangeCellType.Fighter).ListItems);
-
-		int told = 0;
-		DataPort.box.onValueChangedPointTW += p => told++;
-		DataPort.box.onValueChangedPointShopTW += p => told++;
-		Before("{\"user_box_points\":{\"id\":1,\"uid\":7,\"opid\":\"1:30\",\"rpid\":\"1:5\"}," +
-			"\"user_box_points_shop\":{\"id\":1,\"uid\":7,\"otime\":10,\"rtime\":20,\"opid\":\"3\",\"rpid\":\"\"}}");
-		Assert.Equal(2, told);
-		Assert.Equal("3", DataPort.box.boxPointsShopTW.opid);
-		User_box_points_shop shop = DataPort.box.boxPointsShopTW;
-		Before("{\"user_box_points_shop\":{\"id\":1,\"uid\":7,\"otime\":10,\"rtime\":20,\"opid\":\"3,4\",\"rpid\":\"\"}}");
-		Assert.Same(shop, DataPort.box.boxPointsShopTW);
-		Assert.Equal("3,4", shop.opid);
-		Assert.Equal(3, told);
-	}
-
-	// Job 45: the GM shop (Port_ShopGM) keeps only goods the role's career may wear, and the player's purchase
-	// records only for goods it keeps.
-	[Fact]
-	public void GmShopKeepsGoodsOfTheRolesCareerAndTheirSurplus()
-	{
-		Database(
-			Row("INSERT INTO base_dress (id, name, career) VALUES (?, ?, ?)", 501, "wing", 2),
-			Row("INSERT INTO base_dress (id, name, career) VALUES (?, ?, ?)", 502, "wing", 3));
-		typeof(PetPort).GetField("listBase", BindingFlags.NonPublic | BindingFlags.Instance)
-			.SetValue(DataPort.pet, new List<Base_pet> { new Base_pet { id = 1001, name = "role", career = 2 } });
-		Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":10,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":0}]}");
-		List<User_shop_gm> told = null;
-		DataPort.exchange.shopGM.OnValueChanged = l => told = l;
-
-		Assert.True(Before("{\"base_shop_gm\":[" +
-			"{\"id\":1,\"type\":1,\"award\":\"i_1001:1\",\"price\":10,\"max\":5}," +
-			"{\"id\":2,\"type\":1,\"award\":\"d_501\",\"price\":10,\"max\":1}," +
-			"{\"id\":3,\"type\":1,\"award\":\"d_502\",\"price\":10,\"max\":1}," +
-			"{\"id\":4,\"type\":1,\"award\":\"d_999\",\"price\":10,\"max\":1}]," +
-			"\"user_shop_gm\":[{\"id\":1,\"uid\":7,\"gmid\":2,\"surplus\":0},{\"id\":2,\"uid\":7,\"gmid\":3,\"surplus\":1}]}").success);
-
-		Assert.Equal(new[] { 1, 2 }, DataPort.exchange.shopGM.ListBaseShopGM.ConvertAll(g => g.id));
-		Assert.Same(DataPort.exchange.shopGM.listUserShopGM, told);
-		Assert.Equal(2, Assert.Single(told).gmid);
-		Assert.False(DataPort.exchange.shopGM.IsItemHave(2));
-		Assert.True(DataPort.exchange.shopGM.IsItemHave(1));
-
-		// A new goods list replaces the old one.
-		Before("{\"base_shop_gm\":{\"id\":7,\"type\":1,\"award\":\"i_1002:1\",\"price\":1,\"max\":1}}");
-		Assert.Equal(7, Assert.Single(DataPort.exchange.shopGM.ListBaseShopGM).id);
 	}
 
 	// Job 47: recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge

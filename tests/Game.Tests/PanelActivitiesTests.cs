@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TestDatabase;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelActivitiesTests : System.IDisposable
@@ -27,12 +28,6 @@ public class PanelActivitiesTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	static string TextOf(Component c, string path)
-	{
-		Transform t = c.transform.Find(path);
-		Assert.True(t != null, path);
-		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_Text>().text;
-	}
 
 	static T[] Shown<T>(Component list) where T : Component
 	{

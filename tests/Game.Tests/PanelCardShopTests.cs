@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TestDatabase;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelCardShopTests : System.IDisposable
@@ -32,8 +33,8 @@ public class PanelCardShopTests : System.IDisposable
 			"\"user_box_points_shop\":{\"id\":1,\"uid\":7,\"otime\":5000,\"rtime\":4000,\"opid\":\"2001\",\"rpid\":\"2002\"}}");
 		CardShopController shop = PanelHost.Panel<CardShopController>("Exchange");
 		CardShopItemCell[] cells = shop.tbView.content.GetComponentsInChildren<CardShopItemCell>();
-		Assert.Equal(new[] { "40", "80" }, System.Array.ConvertAll(cells, c => Show.Text(c, "txt_cost")));
-		Assert.StartsWith("Knight", Show.Text(cells[1], "txt_name"));
-		Assert.Equal("120", Show.Text(shop, "txtScore"));
+		Assert.Equal(new[] { "40", "80" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_cost")));
+		Assert.StartsWith("Knight", TextOf(cells[1], "txt_name"));
+		Assert.Equal("120", TextOf(shop, "txtScore"));
 	}
 }

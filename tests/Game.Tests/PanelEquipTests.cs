@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TestDatabase;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelEquipTests : System.IDisposable
@@ -77,14 +78,14 @@ public class PanelEquipTests : System.IDisposable
 		PanelHost.Before(Team + "{\"pid\":2001,\"lv\":10,\"position\":2," + god + "}]}");
 		host.Open("HeroPetProperty", new HeroPetData { userPet = DataPort.pet.GetUserPetPID(2001), selectTab = 3 });
 		HeroPetGodController gods = PanelHost.Panel<HeroPetGodController>("HeroPetProperty");
-		Assert.Equal("500", Show.Text(gods, "UpLvObjNeedGold"));
+		Assert.Equal("500", TextOf(gods, "UpLvObjNeedGold"));
 
 		gods.OnClickUpLvGrade();
 		JsonData sent = host.Sent("God.UpdateLv");
 		Assert.Equal(2001, (int)sent["pid"]);
 		Assert.Equal(0, (int)sent["index"]);
 		host.Reply("{\"user\":{\"gold\":500},\"user_pet\":{\"pid\":2001,\"lv\":10,\"position\":2," + god.Replace("0,0,0,0\",\"godGem", "1,0,0,0\",\"godGem") + "}}");
-		Assert.Equal("800", Show.Text(gods, "UpLvObjNeedGold"));
+		Assert.Equal("800", TextOf(gods, "UpLvObjNeedGold"));
 	}
 
 	// Job 29: the rebirth panel prices the refund of the hero's levels, asks before the rebirth, sends it, and
@@ -99,7 +100,7 @@ public class PanelEquipTests : System.IDisposable
 		host.Open("ResetHero", DataPort.pet.GetUserPetPID(2001));
 		ResetHero rebirth = PanelHost.Panel<ResetHero>("ResetHero");
 		// 1000 exp of level 10 at 30%: three potions at 5, times 2 and 1.
-		Assert.Equal("30", Show.Text(rebirth, "txtMoney"));
+		Assert.Equal("30", TextOf(rebirth, "txtMoney"));
 
 		rebirth.onClickReset();
 		PanelHost.Panel<TipDialog>("TipDialog").OnEnter();
@@ -107,7 +108,7 @@ public class PanelEquipTests : System.IDisposable
 		Assert.Equal(2001, (int)sent["pid"]);
 		Assert.Equal(0, (int)sent["type"]);
 		host.Reply("{\"addWards\":\"i_1001:3\",\"user_pet\":{\"pid\":2001,\"lv\":1,\"position\":0,\"god\":\"0,0,0,0\"}}");
-		Assert.Equal("X0", Show.Text(rebirth, "txtMoney"));
+		Assert.Equal("X0", TextOf(rebirth, "txtMoney"));
 	}
 
 	// Job 30: the formation panel lists the heroes out of the team, puts the chosen one in the next place and
@@ -149,7 +150,7 @@ public class PanelEquipTests : System.IDisposable
 		host.Open("EquipList", new System.Collections.Generic.Dictionary<string, int> { { "position", 1 }, { "career", 1 }, { "type", 2 } });
 		EquipListController list = PanelHost.Panel<EquipListController>("EquipList");
 		EquipListCell sword = Assert.Single(list.tbView.content.GetComponentsInChildren<EquipListCell>());
-		Assert.Equal("sword", Show.Text(sword, "txtName"));
+		Assert.Equal("sword", TextOf(sword, "txtName"));
 
 		sword.OnEquipClick();
 		JsonData sent = host.Sent("Equip.equip");
@@ -188,8 +189,8 @@ public class PanelEquipTests : System.IDisposable
 		host.Open("EquipMaster", DataPort.equip.GetUserEquipList(1));
 		EquipStrengthenController strengthen = PanelHost.Panel<EquipStrengthenController>("EquipMaster");
 		Assert.True(strengthen.GetComponent<UIView>().IsShow);
-		Assert.Equal("tier 1", Show.Text(strengthen, "txtCurrentEquipLv"));
-		Assert.Equal("tier 2", Show.Text(strengthen, "txtNextEquipLv"));
+		Assert.Equal("tier 1", TextOf(strengthen, "txtCurrentEquipLv"));
+		Assert.Equal("tier 2", TextOf(strengthen, "txtNextEquipLv"));
 		Assert.Equal(6, strengthen.transform.Find("viewContent").childCount);
 	}
 
@@ -229,13 +230,13 @@ public class PanelEquipTests : System.IDisposable
 		Assert.Equal(2, decompose.tbView.content.GetComponentsInChildren<TipMaterialCell>().Length);
 
 		decompose.OnClickOneAdd();
-		Assert.Equal("100", Show.Text(decompose, "txtCost"));
+		Assert.Equal("100", TextOf(decompose, "txtCost"));
 		decompose.OnClickOpenConfirmUI();
 		PanelHost.Panel<TipForgeDecomposeConfirmController>("TipForgeDecomposeConfirm").OnClickBtnConfirm();
 		Assert.Equal("ue_13:1", (string)host.Sent("Composite.Decomposite")["sub"]);
 		host.Reply("{\"addWards\":\"gold:200\",\"updateEquips\":" + Equip(13, 603, 3, 0, "").TrimEnd('}') + ",\"remove\":1}}");
 		Assert.Single(decompose.tbView.content.GetComponentsInChildren<TipMaterialCell>());
-		Assert.Equal("0", Show.Text(decompose, "txtCost"));
+		Assert.Equal("0", TextOf(decompose, "txtCost"));
 	}
 
 	// Job 35: the hero weapon panel lists the weapons of the hero's career, and the one clicked is worn by the
@@ -250,7 +251,7 @@ public class PanelEquipTests : System.IDisposable
 		host.Open("EquipPetWeapon", new EquipPetWeaponVo { curCareer = 2, petid = 2001, onlyPet = true });
 		EquipPetWeaponController weapons = PanelHost.Panel<EquipPetWeaponController>("EquipPetWeapon");
 		EquipPetWeaponCell lance = Assert.Single(weapons.GetComponentsInChildren<EquipPetWeaponCell>());
-		Assert.Equal("lance+1", Show.Text(lance, "txt_equip_name"));
+		Assert.Equal("lance+1", TextOf(lance, "txt_equip_name"));
 
 		ExecuteEvents.Execute(lance.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 		weapons.OnClickEquip();
@@ -297,7 +298,7 @@ public class PanelEquipTests : System.IDisposable
 		host.Open("DressUp");
 		DressController dresses = PanelHost.Panel<DressController>("DressUp");
 		DressSuitListCell wings = Assert.Single(dresses.tbView.content.GetComponentsInChildren<DressSuitListCell>());
-		Assert.Equal("wings", Show.Text(wings, "txtName"));
+		Assert.Equal("wings", TextOf(wings, "txtName"));
 
 		DressUpController dressUp = PanelHost.Panel<DressUpController>("DressUp");
 		dressUp.OnClickDressComCell(wings.Data);
@@ -319,12 +320,12 @@ public class PanelEquipTests : System.IDisposable
 		host.Open("RideDressUp");
 		RideController rides = PanelHost.Panel<RideController>("RideDressUp");
 		RideGroupListCell wolf = Assert.Single(rides.tbView.content.GetComponentsInChildren<RideGroupListCell>());
-		Assert.Equal("1/10", Show.Text(wolf, "txt_lv"));
+		Assert.Equal("1/10", TextOf(wolf, "txt_lv"));
 
 		wolf.OnClickBtnUpgrade();
 		Assert.Equal(701, (int)host.Sent("Ride.LvUp")["rid"]);
 		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":2,\"equip\":0}}");
-		Assert.Equal("2/10", Show.Text(rides.tbView.content.GetComponentInChildren<RideGroupListCell>(), "txt_lv"));
+		Assert.Equal("2/10", TextOf(rides.tbView.content.GetComponentInChildren<RideGroupListCell>(), "txt_lv"));
 	}
 
 	// Job 39: the title panel asks for the titles on opening, lists the special ones, and wears the gained one;

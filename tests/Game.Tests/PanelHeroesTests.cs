@@ -10,6 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static TestDatabase;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelHeroesTests : System.IDisposable
@@ -61,12 +62,6 @@ public class PanelHeroesTests : System.IDisposable
 		return shown;
 	}
 
-	static string Text(Component c, string path)
-	{
-		Transform t = c.transform.Find(path);
-		Assert.True(t != null, path);
-		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_Text>().text;
-	}
 
 	static void Press(GameObject go)
 	{
@@ -84,7 +79,7 @@ public class PanelHeroesTests : System.IDisposable
 		PanelHost.Before(Player + ",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":3}]}");
 		OpenHero(1);
 		HeroPetPropertyController page = PanelHost.Panel<HeroPetPropertyController>("HeroPetProperty");
-		Assert.Equal("Hero", Text(page, "txtName"));
+		Assert.Equal("Hero", TextOf(page, "txtName"));
 
 		page.OpenExpAddView();
 		EngineHost.RunFrames(1);
@@ -98,7 +93,7 @@ public class PanelHeroesTests : System.IDisposable
 
 		host.Reply("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":3,\"exp\":5,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"},\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":2}}");
 		Assert.False(UIViewManager.FindPanel("HeroUpExp")?.IsShow ?? false);
-		Assert.EndsWith("3", Text(page, "txtlv"));
+		Assert.EndsWith("3", TextOf(page, "txtlv"));
 	}
 
 	// Job 24: the foster panel of a hero's property page raises its star for gold; the reply's star shows on the
@@ -113,7 +108,7 @@ public class PanelHeroesTests : System.IDisposable
 		page.OnClickFoster();
 		EngineHost.RunFrames(1);
 		HeroFosterController foster = PanelHost.Panel<HeroFosterController>("HeroPetFoster");
-		Assert.Equal("100", Text(foster, "txtGold"));
+		Assert.Equal("100", TextOf(foster, "txtGold"));
 
 		foster.OnFoster();
 		Assert.Equal("2001", host.Sent("Pet.Upgrow")["pid"].ToString());
@@ -168,13 +163,13 @@ public class PanelHeroesTests : System.IDisposable
 		OpenHero(4);
 		HeroPetFetterCell[] cells = PanelHost.Panel<HeroPetFetterController>("HeroPetProperty").GetComponentsInChildren<HeroPetFetterCell>();
 		Assert.Equal(3, cells.Length);
-		Assert.StartsWith("Friends", Text(cells[0], "txtName"));
-		Assert.StartsWith("Team", Text(cells[1], "txtName"));
-		Assert.StartsWith("Rivals", Text(cells[2], "txtName"));
+		Assert.StartsWith("Friends", TextOf(cells[0], "txtName"));
+		Assert.StartsWith("Team", TextOf(cells[1], "txtName"));
+		Assert.StartsWith("Rivals", TextOf(cells[2], "txtName"));
 		// The bond in effect (level 1) is marked and shows its bonus.
 		Assert.True(cells[0].transform.Find("imgActivity1").gameObject.activeSelf);
 		Assert.False(cells[1].transform.Find("imgActivity1").gameObject.activeSelf);
-		Assert.Contains("5", Text(cells[0], "txtProperty"));
+		Assert.Contains("5", TextOf(cells[0], "txtProperty"));
 	}
 
 	// The hero property page (HeroUpgrade): it shows the hero it is opened with, its full property list, and
@@ -187,12 +182,12 @@ public class PanelHeroesTests : System.IDisposable
 		MainController.OpenUI("HeroUpgrade", new GameObject("ContainerNormal", typeof(RectTransform)), DataPort.pet.GetUserPetPID(2001));
 		EngineHost.RunFrames(1);
 		HeroPropertyController page = PanelHost.Panel<HeroPropertyController>("HeroUpgrade");
-		Assert.Equal("Hero", Text(page, "txtName"));
-		Assert.Equal("L2", Text(page, "txtlv"));
+		Assert.Equal("Hero", TextOf(page, "txtName"));
+		Assert.Equal("L2", TextOf(page, "txtlv"));
 
 		page.OpenPropertyDetailView();
 		EngineHost.RunFrames(1);
-		Assert.Contains(": " + page.Data.Property.hp.ToString("f0") + "\n", Text(PanelHost.Panel<HeroPropertyDetail>("HeroUpPropDetail"), "txtProperty0"));
+		Assert.Contains(": " + page.Data.Property.hp.ToString("f0") + "\n", TextOf(PanelHost.Panel<HeroPropertyDetail>("HeroUpPropDetail"), "txtProperty0"));
 
 		page.OpenExpAddView();
 		EngineHost.RunFrames(1);
@@ -201,7 +196,7 @@ public class PanelHeroesTests : System.IDisposable
 		upExp.OnClickCloseUI();
 		Assert.Equal("1", (string)host.Sent("Pet.UpPetLv")["num"]);
 		host.Reply("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":3,\"exp\":5,\"grow\":0,\"skill\":\"1,0\",\"rune\":\"0,0,0,0,0,0\"},\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":2}}");
-		Assert.Equal("L3", Text(page, "txtlv"));
+		Assert.Equal("L3", TextOf(page, "txtlv"));
 	}
 
 	// The summon panel's rows: two heroes to draw and VIP 0 (the pool pages' VIP tip).
@@ -296,7 +291,7 @@ public class PanelHeroesTests : System.IDisposable
 		Assert.Equal("Other", ten.transform.Find("heroCardTop").GetComponentInChildren<HeroCard>().BasePet.name);
 
 		// A draw goes out a second after the last one's reply at the earliest.
-		Before("{\"user\":{\"spar\":2600}}");
+		PanelHost.Before("{\"user\":{\"spar\":2600}}");
 		int now = Singleton.Instance.curServerTime;
 		Assert.True(EngineHost.RunUntil(() => Singleton.Instance.curServerTime > now, 2f));
 		show.onClickAgain();
@@ -324,8 +319,8 @@ public class PanelHeroesTests : System.IDisposable
 		CardAnimHeroEff_TW show = CardAnimManager_TW.instance.GetComponentInChildren<CardAnimHeroEff_TW>();
 		show.onClickSkip();
 		CardOneHero2D_TW two = show.GetComponentInChildren<CardOneHero2D_TW>();
-		Assert.Contains("Hero", Text(two, "txtNameL"));
-		Assert.Contains("ticket", Text(two, "txtNameR"));
+		Assert.Contains("Hero", TextOf(two, "txtNameL"));
+		Assert.Contains("ticket", TextOf(two, "txtNameR"));
 
 		show.onClickBack();
 		Assert.Null(CardAnimManager_TW.instance);

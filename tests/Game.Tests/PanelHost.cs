@@ -14,6 +14,14 @@ using Xunit;
 
 public sealed class PanelHost : IDisposable
 {
+	/// <summary>The text of the label at path under the component (a field's child is named as the field).</summary>
+	public static string TextOf(Component c, string path)
+	{
+		Transform t = c.transform.Find(path);
+		Assert.True(t != null, path);
+		return t.GetComponent<UnityEngine.UI.Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>().text;
+	}
+
 	readonly GameObject db;
 	readonly TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
 	readonly TcpClient client;

@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TestDatabase;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelShopsFarmTests : IDisposable
@@ -35,12 +36,6 @@ public class PanelShopsFarmTests : IDisposable
 		return screen;
 	}
 
-	static string TextOf(Component c, string path)
-	{
-		Transform t = c.transform.Find(path);
-		Assert.True(t != null, path);
-		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_Text>().text;
-	}
 
 	/// <summary>The offer of 2 potions (base_item 1001) for 3 coins (2001), exchanged that many times of 4.</summary>
 	static string Offer(int exchanged)

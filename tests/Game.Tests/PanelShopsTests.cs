@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TestDatabase;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelShopsTests : System.IDisposable
@@ -34,14 +35,14 @@ public class PanelShopsTests : System.IDisposable
 		host.Sent("GoldPointing.GetTodayGoldPointingList");
 		host.Reply("{\"user_gold_pointing\":[{\"id\":1,\"uid\":7,\"spar\":10,\"gold\":20000,\"multiple\":1,\"timeStamp\":900}]}");
 		GoldPointingView view = PanelHost.Panel<GoldPointingView>("GoldPointing");
-		Assert.EndsWith("2/4", Show.Text(view, "_sparExchangeText"));
-		Assert.Equal("15", Show.Text(view, "_sparText"));
+		Assert.EndsWith("2/4", TextOf(view, "_sparExchangeText"));
+		Assert.Equal("15", TextOf(view, "_sparText"));
 
 		view.UseGoldenNum();
 		Assert.Equal(1, (int)host.Sent("GoldPointing.SparExchangeGold")["num"]);
 		host.Reply("{\"user\":{\"goldenNum\":3,\"spar\":85}}");
-		Assert.EndsWith("1/4", Show.Text(view, "_sparExchangeText"));
-		Assert.Equal("21224", Show.Text(view, "_goldText"));
+		Assert.EndsWith("1/4", TextOf(view, "_sparExchangeText"));
+		Assert.Equal("21224", TextOf(view, "_goldText"));
 	}
 
 	// Job 49: the VIP panel opens on the first reached level whose reward is not claimed, claims it, and shows
@@ -80,8 +81,8 @@ public class PanelShopsTests : System.IDisposable
 			"{\"ggid\":5,\"gid\":15,\"type\":1,\"title\":\"A\",\"name\":\"a\",\"sort\":1," + pack + "}]}");
 		LimitGiftController gift = PanelHost.Panel<LimitGiftController>("LimitGift");
 		LimitGiftPanelController open = gift.GetComponentInChildren<LimitGiftPanelController>();
-		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(gift.GetComponentsInChildren<LimitGiftPageCell>(), c => Show.Text(c, "txt_title")));
-		Assert.Equal("a", Show.Text(open, "txt_name"));
+		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(gift.GetComponentsInChildren<LimitGiftPageCell>(), c => TextOf(c, "txt_title")));
+		Assert.Equal("a", TextOf(open, "txt_name"));
 
 		open.OnClickBuy();
 		JsonData buy = host.Sent("RechargeGift.TestBuy");
@@ -117,7 +118,7 @@ public class PanelShopsTests : System.IDisposable
 			second.getSpar();
 			Assert.Equal(4, (int)host.Sent("Recharge.RechargeRMB")["id"]);
 			host.Reply("{\"err\":\"unpaid\"}");
-			Assert.Equal("0", Show.Text(charge, "_vipLvView/_vipLvText"));
+			Assert.Equal("0", TextOf(charge, "_vipLvView/_vipLvText"));
 		}
 		finally
 		{
@@ -182,14 +183,14 @@ public class PanelShopsTests : System.IDisposable
 		FighterShopController shop = PanelHost.Panel<FighterShopController>("ShopFighter");
 		Transform goodsList = shop.transform.Find("trans_container");
 		EItemCell goods = Assert.Single(goodsList.GetComponentsInChildren<EItemCell>());
-		Assert.Equal("potion", Show.Text(goods, "txtName"));
-		Assert.Equal("30", Show.Text(goods, "txtPrice"));
-		Assert.StartsWith("15", Show.Text(shop, "txt_refreshCost"));
+		Assert.Equal("potion", TextOf(goods, "txtName"));
+		Assert.Equal("30", TextOf(goods, "txtPrice"));
+		Assert.StartsWith("15", TextOf(shop, "txt_refreshCost"));
 
 		shop.OnClickRefresh();
 		Assert.Equal("1", (string)host.Sent("Exchange.GetInitData")["refresh"]);
 		host.Reply("{\"prices\":\"22,i_1002:1,badge,40,0,2\"," + keys + "\"ladderRefreshCount\":2}");
-		Assert.Equal("ball", Show.Text(Assert.Single(goodsList.GetComponentsInChildren<EItemCell>()), "txtName"));
+		Assert.Equal("ball", TextOf(Assert.Single(goodsList.GetComponentsInChildren<EItemCell>()), "txtName"));
 	}
 
 	// Job 45: the GM shop asks for the player's purchases and lists the goods of its first tier, the one bought
@@ -208,20 +209,8 @@ public class PanelShopsTests : System.IDisposable
 			"\"user_shop_gm\":{\"id\":1,\"uid\":7,\"gmid\":2,\"surplus\":0}}");
 		GMShopCellListController goods = PanelHost.Panel<GMShopCellListController>("ShopGM");
 		GMShopCell[] cells = goods.tbView.content.GetComponentsInChildren<GMShopCell>();
-		Assert.Equal(new[] { "potion", "ball" }, System.Array.ConvertAll(cells, c => Show.Text(c, "txt_name")));
+		Assert.Equal(new[] { "potion", "ball" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_name")));
 		Assert.False(cells[0].transform.Find("obj_overBuy").gameObject.activeSelf);
 		Assert.True(cells[1].transform.Find("obj_overBuy").gameObject.activeSelf);
-	}
-}
-
-/// <summary>What the tests of PanelShopsTests and PanelEquipTests read off a panel.</summary>
-static class Show
-{
-	/// <summary>The text of the label at path under the component (a field's child is named as the field).</summary>
-	public static string Text(Component c, string path)
-	{
-		Transform t = c.transform.Find(path);
-		Assert.True(t != null, path);
-		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>().text;
 	}
 }

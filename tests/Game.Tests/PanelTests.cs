@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PanelHost;
 
 [Collection("Engine")]
 public class PanelTests : System.IDisposable
@@ -26,12 +27,6 @@ public class PanelTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	static string TextOf(Component c, string path)
-	{
-		Transform t = c.transform.Find(path);
-		Assert.True(t != null, path);
-		return t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_Text>().text;
-	}
 
 	// Job 60: the ranking panel asks for the tab it is opened on and lists the rows with the player's own line.
 	[Fact]

@@ -16,11 +16,11 @@ using UnityEngine;
 
 public static class Fight
 {
-	/// <summary>Each fight role (by its asset name): the class its prefab holds, and its attacks (state and base_skill id, as
+	/// <summary>Each fight role (by its asset name): the class its prefab holds, and its attacks and skills (state and base_skill id, as
 	/// base.sql gives them).</summary>
 	static readonly Dictionary<string, (string type, (string state, int skill)[] attacks)> roles = new Dictionary<string, (string, (string, int)[])>
 	{
-		{ "1001_1", ("MainRole", new[] { ("Attack1", 100101) }) },
+		{ "1001_1", ("MainRole", new[] { ("Attack1", 100101), ("Skill1", 100102), ("Skill2", 100103) }) },
 		{ "101", ("Enmey", new[] { ("Attack1", 10101) }) },
 	};
 
@@ -70,6 +70,9 @@ public static class Fight
 		Kit.Obj("Camera").AddComponent<Camera>();
 		// the battlefield's walls and background, the place of dropped goods and of effects, found by their tags
 		foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent", "EffObject" }) Kit.Obj(tag).tag = tag;
+		// the walls at the battlefield's ends (the fighters stay between them)
+		GameObject.FindWithTag("WallL").transform.position = new Vector3(-40f, 0f, 0f);
+		GameObject.FindWithTag("WallR").transform.position = new Vector3(40f, 0f, 0f);
 		// the ground the fighters stand on: its top at y 0
 		var ground = Kit.Obj("Ground");
 		ground.tag = "Ground";

@@ -3,6 +3,7 @@
 // area): a tap on the button lying there, else on the fight's screen a drag the way the step's arrow points
 // (held while the next step still shows an arrow) or a tap. At a step with no target that lets touches
 // through, the player walks on the way the last arrow pointed. A step that does not move on is tried again.
+// Between the steps the player taps the fight's screen, which attacks.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -57,6 +58,12 @@ static class Tutorial
 		{
 			Hold(step);
 			return;
+		}
+		// between the teaching's steps the player fights: a tap on the fight's screen attacks
+		if (step == null && Running && FightTeachManager.I.curStep > 2 && GameInfo.isStartFight && !GameInfo.isFightEnd && ++waited >= 30)
+		{
+			waited = 0;
+			Touch(new Vector2(0, -390), false);
 		}
 		if (step == null || (step == done && ++waited < 120)) return;
 		done = step;

@@ -132,8 +132,8 @@ INSERT INTO "base_ai" ("id", "key") VALUES (1, 'Common');
 INSERT INTO "base_game_data" ("name", "data") VALUES ('vType', '1');
 -- ChooseRoleController lists the choosable roles (BaseIDSet.MAIN_ROLE) with their model and text; PetPort keeps isshow rows.
 -- The fight reads the main role's stats (hp, attack, defences, rates; grown per level by the advance rates), its speed and
--- ranges, its attacks (base_skill ids) and, in the data check before the end call, property_up against the row.
-INSERT INTO "base_pet" ("id", "quality", "career", "name", "info", "urlSwf", "isshow", "ai", "hp", "attack", "pDef", "mDef", "hpAdvanceRate", "attackAdvanceRate", "pDefAdvanceRate", "mDefAdvanceRate", "hitRate", "missRate", "critRate", "critDamageRate", "critReductionRate", "mov", "viewDis", "focusDis", "attacks", "property_up") VALUES (1001, 1, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1, 1000, 100, 20, 20, 100, 10, 2, 2, 1, 0, 0.05, 1.5, 0, 4, 20, 10, '100101', '{"hp":1000,"attack":100,"pDef":20,"mDef":20}');
+-- ranges, its attacks and its skills (base_skill ids; the role's levels of them come with user_pet) and, in the data check before the end call, property_up against the row.
+INSERT INTO "base_pet" ("id", "quality", "career", "name", "info", "urlSwf", "isshow", "ai", "hp", "attack", "pDef", "mDef", "hpAdvanceRate", "attackAdvanceRate", "pDefAdvanceRate", "mDefAdvanceRate", "hitRate", "missRate", "critRate", "critDamageRate", "critReductionRate", "mov", "viewDis", "focusDis", "attacks", "skill", "property_up") VALUES (1001, 1, 1, 'Swordsman', 'A swordsman.', '1001', 1, 1, 1000, 100, 20, 20, 100, 10, 2, 2, 1, 0, 0.05, 1.5, 0, 4, 20, 10, '100101', '100102,100103', '{"hp":1000,"attack":100,"pDef":20,"mDef":20}');
 INSERT INTO "base_pet" ("id", "career", "name", "info", "urlSwf", "isshow", "ai", "property_up") VALUES (3000, 3, 'Mage', 'A mage.', '3000', 1, 1, '{}');
 -- Copy 1011, the first battle (ChooseRoleController, Cover for teachID <= 2): its star mission, its fight.
 INSERT INTO "base_copy_mission" ("id", "info") VALUES (1, 'Win the battle');
@@ -141,15 +141,23 @@ INSERT INTO "base_copy_mission" ("id", "info") VALUES (1, 'Win the battle');
 INSERT INTO "base_copy_mission" ("id", "info") VALUES (4, 'Win within {0} seconds');
 INSERT INTO "base_copy_mission" ("id", "info") VALUES (16, 'Lose no hero');
 INSERT INTO "base_copy" ("id", "name", "type", "part", "pass", "nextPass", "fightAdvice", "fightID", "starMission", "scene") VALUES (1011, 'First battle', 1, 1, 1, 0, 0, 1011, '1', 'Scene_Fight_1');
-INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":1}]}]}');
--- The enemy of copy 1011's wave.
+INSERT INTO "base_fight" ("id", "data") VALUES (1011, '{"wave":[{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":2}]},{"enemys":[{"eid":101,"isEnemy":1,"num":1,"delay":0,"pos":2}]}]}');
+-- The enemy of copy 1011's two waves, coming in on the right.
 INSERT INTO "base_enemy" ("id", "name", "carrer", "quality", "hp", "attack", "pDef", "mDef", "mov", "viewDis", "focusDis", "urlSwf", "attacks") VALUES (101, 'Slime', 1, 1, 500, 60, 10, 10, 2, 20, 10, '101', '10101');
 -- The attacks of the fighters: the animation state that plays them, the attack ratio (atk, split over the hit segments of
 -- hurts), the defence it meets (hurtType 1 physical, 2 magic), its reach and cooldown. SkillAtk divides the attacker's stat
 -- of the attack type (attack, max hp, pDef, mDef) by its SKILL_ATK_TYPE divisor.
 INSERT INTO "base_skill" ("id", "name", "state", "atk", "atkUp", "atk2", "atkType", "hurts", "hurtType", "type", "priority", "cd", "roleType", "distance", "sort", "anger", "hitRecover") VALUES (100101, 'Slash', 'Attack1', 1, 0, 0, 0, '100', 1, 1, 0, 1, 1, 2, 1, 0, 0);
+INSERT INTO "base_skill" ("id", "name", "state", "atk", "atkUp", "atk2", "atkType", "hurts", "hurtType", "type", "priority", "cd", "roleType", "distance", "sort", "anger", "hitRecover") VALUES (100102, 'Cleave', 'Skill1', 2, 0, 0, 0, '100', 1, 2, 0, 5, 0, 2, 2, 0, 0);
+INSERT INTO "base_skill" ("id", "name", "state", "atk", "atkUp", "atk2", "atkType", "hurts", "hurtType", "type", "priority", "cd", "roleType", "distance", "sort", "anger", "hitRecover") VALUES (100103, 'Dash strike', 'Skill2', 3, 0, 0, 0, '100', 1, 2, 0, 8, 0, 3, 3, 0, 0);
 INSERT INTO "base_skill" ("id", "name", "state", "atk", "atkUp", "atk2", "atkType", "hurts", "hurtType", "type", "priority", "cd", "roleType", "distance", "sort", "anger", "hitRecover") VALUES (10101, 'Bite', 'Attack1', 1, 0, 0, 0, '100', 1, 1, 0, 1, 1, 1.5, 1, 0, 0);
 INSERT INTO "base_game_data" ("name", "data") VALUES ('SKILL_ATK_TYPE', '1,1,1,1');
+-- A learned skill's cooldown (Formula_CD): its base_skill cd divided by the first value, less the second per percent of level.
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_SKILL_CD', '1,0.001');
+-- Its second attack value (Formula_ATK2): atk2 times the ratio at level 1, growing to atk2 at the skills' top level
+-- (SKILL_LV_DATA: the levels' caps, the role's at 2, a hero's at 3).
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK2', '1');
+INSERT INTO "base_game_data" ("name", "data") VALUES ('SKILL_LV_DATA', '10,10,10,10');
 -- The levels of the role (exp, exp2) and of heroes (pexp, pexp2): exp the experience from the level below to this one, exp2
 -- the total to reach it. The fight shows the role's level and experience (PetPort.GetFormatPetExp, GetExpInfo), which also
 -- read the row of the level cap (GameConfig.PET_LV_MAX, 90).

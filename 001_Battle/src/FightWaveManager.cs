@@ -219,7 +219,7 @@ public class FightWaveManager : BaseISingleton<FightWaveManager>
     {
         for (int i = 0; i < list.fightRoleVo.Count; i++)
         {
-            BaseISingleton<InGameManager>.I.AddEnemy(list.fightRoleVo[i], i);
+            BaseISingleton<InGameManager>.I.AddEnemy(list.fightRoleVo[i], i, true);
         }
         BaseISingleton<InGameManager>.instance.fightEntrance.EnemyAppearEndInWave();
     }

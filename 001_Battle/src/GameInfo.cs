@@ -272,7 +272,7 @@ public partial class GameInfo
 				return false;
 			if(fightSType.isPvp)
 				return false;
-			if(curProcessType == FightProcessType.Other)
+			if(curProcessType == FightProcessType.Result)
 				return false;
 			if(fightSType.isChangePlay && ChangePlay.FightChangePlay.I.isChanging)
 				return false;

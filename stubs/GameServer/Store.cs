@@ -38,6 +38,8 @@ namespace GameServer
 		/// <summary>The main role's pet id; 0 while the player has no role.</summary>
 		public int roleId;
 		public int lv;
+		/// <summary>The main role's skill levels, in the order of its base_pet skills ("1,1").</summary>
+		public string skill = string.Empty;
 		public int teachID;
 		public int town;
 		public int action;

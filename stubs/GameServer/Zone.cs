@@ -101,6 +101,7 @@ namespace GameServer
 			pl.roleId = role;
 			pl.name = name;
 			pl.lv = Initial("lv");
+			pl.skill = (string)settings.NewPlayer["skill"];
 			pl.teachID = Initial("teachID");
 			pl.town = Initial("town");
 			pl.action = Initial("action");
@@ -128,7 +129,7 @@ namespace GameServer
 					["town"] = pl.town, ["action"] = pl.action, ["actionDay"] = Initial("action"), ["gold"] = pl.gold,
 					["spar"] = pl.spar, ["vip"] = pl.vip, ["createtime"] = (int)pl.createtime, ["timeLogin"] = (int)pl.timeLogin
 				},
-				["user_pet"] = new JsonArray(new JsonObject { ["id"] = 1, ["uid"] = pl.uid, ["pid"] = pl.roleId, ["lv"] = pl.lv, ["position"] = 1 }),
+				["user_pet"] = new JsonArray(new JsonObject { ["id"] = 1, ["uid"] = pl.uid, ["pid"] = pl.roleId, ["lv"] = pl.lv, ["skill"] = pl.skill, ["position"] = 1 }),
 				["user_copy"] = copies,
 				["timezone"] = (int)TimeZoneInfo.Local.BaseUtcOffset.TotalHours
 			};

@@ -125,7 +125,8 @@ static class Assets
 	static Component Tip(GameObject parent, string name, bool left)
 	{
 		var go = EngineHost.CreateChild(parent, name, typeof(RectTransform));
-		EngineHost.CreateChild(go, "Image", typeof(Image));
+		// a sign over the fight, not a button: touches go through it
+		EngineHost.CreateChild(go, "Image", typeof(Image)).GetComponent<Image>().raycastTarget = false;
 		return Kit.Add(go, "OutsideTip", ("left", left), ("sprite", new[] { Icon("tip"), Icon("boom") }));
 	}
 

@@ -60,6 +60,11 @@ public static class Fight
 			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
 			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("exp", Result("WinLevelShow")),
 			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())));
+		// the town button (btnR1) at the bottom, where the first fight's teaching points at it in its last step; it takes taps
+		var town = (RectTransform)Assets("fight/ui").OfType<GameObject>().First(g => g.GetComponent<FRBtnCommon>() != null).transform.Find("btnR1");
+		town.anchoredPosition = new Vector2(0f, -575f);
+		town.sizeDelta = new Vector2(173f, 70f);
+		town.gameObject.AddComponent<UnityEngine.UI.Image>();
 		EngineHost.RegisterAssetBundle("fight/eff", new Dictionary<string, UnityEngine.Object> { { "rush", Effect("rush", "EffEnd") },
 			{ "fx_died", Effect("fx_died", "M.Effect.EffectController") } });
 	}
@@ -157,6 +162,7 @@ public static class Fight
 
 	static readonly Dictionary<RoleBase, int> hp = new Dictionary<RoleBase, int>();
 	static bool fought, ended;
+	static FRBtnCommon wired;
 	/// <summary>The player has left the result screen for the town, once the end call's reply was in.</summary>
 	public static bool Left { get; private set; }
 	/// <summary>No battle was fought, or the player left its result screen.</summary>
@@ -166,14 +172,22 @@ public static class Fight
 	public static void Act()
 	{
 		// the result screen's buttons show the result once the end call's reply is in (FRBtnCommon.Reset); before it, only
-		// the grey hold button
+		// the grey hold button. Each button clicks FRBtnCommon.OnClick with itself, as the prefab's buttons do. The player taps
+		// the town button; in the first fight's teaching, the teaching's last step points at it and the player taps it there.
 		if (!Left && Kit.Live("FRBtnCommon") is FRBtnCommon buttons && Kit.Get(buttons, "listBtnData") is List<BtnData> shown
 			&& shown.Find(b => b.state == ResultBtnState.ToTown && !b.grey) is BtnData toTown)
 		{
-			Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
-			Console.WriteLine("[player] the result screen's " + toTown.state + " button");
-			Left = true;
-			buttons.OnClick(toTown.btn);
+			if (wired != buttons)
+			{
+				wired = buttons;
+				Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
+				foreach (var b in shown) b.btn.onClick.AddListener(() => { Left |= b.state == ResultBtnState.ToTown; buttons.OnClick(b.btn); });
+			}
+			if (!Tutorial.Running)
+			{
+				Console.WriteLine("[player] the result screen's " + toTown.state + " button");
+				toTown.btn.onClick.Invoke();
+			}
 		}
 		if (Kit.Live("Battle.InGameManager") == null || GameInfo.listAllRole == null) return;
 		fought = true;

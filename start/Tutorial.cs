@@ -23,7 +23,7 @@ static class Tutorial
 	public static string Waiting => shown != null && shown == seen && Time.unscaledTime - shownAt > 15f ? shown.name : null;
 
 	/// <summary>The fight UI prefab's first two skill buttons where the first fight's teaching points at them
-	/// (its touch areas), each a Button that calls FightUI's click of its slot; the UI takes raycasts.</summary>
+	/// (its touch areas), each a Button that calls FightUI's click of its slot; the UI takes raycasts. The FightUI is on the prefab.</summary>
 	public static void FightUI(GameObject fightUI)
 	{
 		fightUI.AddComponent<GraphicRaycaster>();
@@ -33,7 +33,9 @@ static class Tutorial
 			button.anchoredPosition = at;
 			button.sizeDelta = new Vector2(100, 100);
 			button.gameObject.AddComponent<Image>();
-			button.gameObject.AddComponent<Button>().onClick.AddListener(() => Kit.Type("FightUI").GetMethod("OnClickSkill" + slot).Invoke(Kit.Live("FightUI"), null));
+			// a listener the prefab holds (kept by its copies): the click of the copy's FightUI
+			UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<Button>().onClick,
+				(UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), fightUI.GetComponent(Kit.Type("FightUI")), "OnClickSkill" + slot));
 		}
 	}
 

@@ -104,12 +104,13 @@ public class AIManager : MonoBehaviour
 	}
 
 	/// <summary>Starts (or stops) the AI as the role's data says: a player's role in a fight not on auto starts
-	/// without it, until the auto button opens it.</summary>
+	/// without it, until the auto button opens it. A start draws a new action (not the next step of one drawn before).</summary>
 	public void StartAI(bool start)
 	{
 		isOpen = start;
 		if (start)
 		{
+			curAction = null;
 			Change();
 		}
 	}

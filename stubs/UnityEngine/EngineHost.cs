@@ -119,11 +119,12 @@ namespace UnityEngine
 		}
 		/// <summary>Runs n frames.</summary>
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
-		/// <summary>Runs frames until done() is true (checked before each frame) or maxSeconds of unscaled time passed; returns done().</summary>
+		/// <summary>Runs frames until done() is true (checked before each frame) or maxSeconds of unscaled time passed; returns done().
+		/// What done() destroys is gone before the next frame, as what a frame destroys is.</summary>
 		public static bool RunUntil(Func<bool> done, float maxSeconds)
 		{
 			float end = Time.unscaledTime + maxSeconds;
-			while (!done()) { if (Time.unscaledTime >= end) return false; Step(); }
+			while (!done()) { FlushDestroys(); if (Time.unscaledTime >= end) return false; Step(); }
 			return true;
 		}
 		/// <summary>Destroys every object and forgets all registrations and time (for tests).</summary>

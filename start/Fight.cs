@@ -183,7 +183,7 @@ public static class Fight
 				Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
 				foreach (var b in shown) b.btn.onClick.AddListener(() => { Left |= b.state == ResultBtnState.ToTown; buttons.OnClick(b.btn); });
 			}
-			if (!Tutorial.Running)
+			if (!(FightTeachManager.isTeach && Teach.instance != null))
 			{
 				Console.WriteLine("[player] the result screen's " + toTown.state + " button");
 				toTown.btn.onClick.Invoke();

@@ -215,6 +215,8 @@ public class BattleTests : System.IDisposable
 			// the fight has started and is not paused); then both sides fight by their AI and their attacks' hits
 			// until one side is dead, and the battle sends its end calls.
 			Assert.True(EngineHost.RunUntil(() => player.isAfterStartSelet && GameInfo.isStartFight && !FightPause.isPause, 10f));
+			// the fight's controls (skill buttons, the role's touches) work until its result
+			Assert.True(GameInfo.canUIControl);
 			Object.FindObjectOfType<FightEntrance>().OnClickAuto();
 			Assert.True(GameInfo.isAuto && player.aiM.isAuto);
 			Assert.True(EngineHost.RunUntil(() => PendingApi() == "W.CL", 120f), "no end call");
@@ -237,6 +239,7 @@ public class BattleTests : System.IDisposable
 			Assert.Equal(GameInfo.isWin ? 1 : 0, DataPort.copy.GetSection(1011).isPass);
 			var shown = (List<BtnData>)typeof(FRBtnCommon).GetField("listBtnData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(buttons);
 			Assert.Contains(shown, b => b.state == ResultBtnState.ToTown && !b.grey);
+			Assert.False(GameInfo.canUIControl);
 
 			// Back to the town: the battle is closed with its layer manager; the next battle gets its own.
 			buttons.OnClick(ResultBtnState.ToTown);

@@ -16,11 +16,11 @@ using UnityEngine;
 
 public static class Fight
 {
-	/// <summary>Each fight role (by its asset name): the class its prefab holds, and its attacks (state and base_skill id, as
+	/// <summary>Each fight role (by its asset name): the class its prefab holds, and its attacks and skills (state and base_skill id, as
 	/// base.sql gives them).</summary>
 	static readonly Dictionary<string, (string type, (string state, int skill)[] attacks)> roles = new Dictionary<string, (string, (string, int)[])>
 	{
-		{ "1001_1", ("MainRole", new[] { ("Attack1", 100101) }) },
+		{ "1001_1", ("MainRole", new[] { ("Attack1", 100101), ("Skill1", 100102), ("Skill2", 100103) }) },
 		{ "101", ("Enmey", new[] { ("Attack1", 10101) }) },
 	};
 
@@ -60,6 +60,11 @@ public static class Fight
 			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
 			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("exp", Result("WinLevelShow")),
 			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())));
+		// the town button (btnR1) at the bottom, where the first fight's teaching points at it in its last step; it takes taps
+		var town = (RectTransform)Assets("fight/ui").OfType<GameObject>().First(g => g.GetComponent<FRBtnCommon>() != null).transform.Find("btnR1");
+		town.anchoredPosition = new Vector2(0f, -575f);
+		town.sizeDelta = new Vector2(173f, 70f);
+		town.gameObject.AddComponent<UnityEngine.UI.Image>();
 		EngineHost.RegisterAssetBundle("fight/eff", new Dictionary<string, UnityEngine.Object> { { "rush", Effect("rush", "EffEnd") },
 			{ "fx_died", Effect("fx_died", "M.Effect.EffectController") } });
 	}
@@ -70,6 +75,9 @@ public static class Fight
 		Kit.Obj("Camera").AddComponent<Camera>();
 		// the battlefield's walls and background, the place of dropped goods and of effects, found by their tags
 		foreach (string tag in new[] { "WallL", "WallR", "FightBg", "GoodsContent", "EffObject" }) Kit.Obj(tag).tag = tag;
+		// the walls at the battlefield's ends (the fighters stay between them)
+		GameObject.FindWithTag("WallL").transform.position = new Vector3(-40f, 0f, 0f);
+		GameObject.FindWithTag("WallR").transform.position = new Vector3(40f, 0f, 0f);
 		// the ground the fighters stand on: its top at y 0
 		var ground = Kit.Obj("Ground");
 		ground.tag = "Ground";
@@ -154,6 +162,7 @@ public static class Fight
 
 	static readonly Dictionary<RoleBase, int> hp = new Dictionary<RoleBase, int>();
 	static bool fought, ended;
+	static FRBtnCommon wired;
 	/// <summary>The player has left the result screen for the town, once the end call's reply was in.</summary>
 	public static bool Left { get; private set; }
 	/// <summary>No battle was fought, or the player left its result screen.</summary>
@@ -163,14 +172,22 @@ public static class Fight
 	public static void Act()
 	{
 		// the result screen's buttons show the result once the end call's reply is in (FRBtnCommon.Reset); before it, only
-		// the grey hold button
+		// the grey hold button. Each button clicks FRBtnCommon.OnClick with itself, as the prefab's buttons do. The player taps
+		// the town button; in the first fight's teaching, the teaching's last step points at it and the player taps it there.
 		if (!Left && Kit.Live("FRBtnCommon") is FRBtnCommon buttons && Kit.Get(buttons, "listBtnData") is List<BtnData> shown
 			&& shown.Find(b => b.state == ResultBtnState.ToTown && !b.grey) is BtnData toTown)
 		{
-			Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
-			Console.WriteLine("[player] the result screen's " + toTown.state + " button");
-			Left = true;
-			buttons.OnClick(toTown.btn);
+			if (wired != buttons)
+			{
+				wired = buttons;
+				Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
+				foreach (var b in shown) b.btn.onClick.AddListener(() => { Left |= b.state == ResultBtnState.ToTown; buttons.OnClick(b.btn); });
+			}
+			if (!(FightTeachManager.isTeach && Teach.instance != null))
+			{
+				Console.WriteLine("[player] the result screen's " + toTown.state + " button");
+				toTown.btn.onClick.Invoke();
+			}
 		}
 		if (Kit.Live("Battle.InGameManager") == null || GameInfo.listAllRole == null) return;
 		fought = true;

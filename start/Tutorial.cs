@@ -3,6 +3,7 @@
 // area): a tap on the button lying there, else on the fight's screen a drag the way the step's arrow points
 // (held while the next step still shows an arrow) or a tap. At a step with no target that lets touches
 // through, the player walks on the way the last arrow pointed. A step that does not move on is tried again.
+// Between the steps the player taps the fight's screen, which attacks.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -22,7 +23,7 @@ static class Tutorial
 	public static string Waiting => shown != null && shown == seen && Time.unscaledTime - shownAt > 15f ? shown.name : null;
 
 	/// <summary>The fight UI prefab's first two skill buttons where the first fight's teaching points at them
-	/// (its touch areas), each a Button that calls FightUI's click of its slot; the UI takes raycasts.</summary>
+	/// (its touch areas), each a Button that calls FightUI's click of its slot; the UI takes raycasts. The FightUI is on the prefab.</summary>
 	public static void FightUI(GameObject fightUI)
 	{
 		fightUI.AddComponent<GraphicRaycaster>();
@@ -32,7 +33,9 @@ static class Tutorial
 			button.anchoredPosition = at;
 			button.sizeDelta = new Vector2(100, 100);
 			button.gameObject.AddComponent<Image>();
-			button.gameObject.AddComponent<Button>().onClick.AddListener(() => Kit.Type("FightUI").GetMethod("OnClickSkill" + slot).Invoke(Kit.Live("FightUI"), null));
+			// a listener the prefab holds (kept by its copies): the click of the copy's FightUI
+			UnityEditor.Events.UnityEventTools.AddPersistentListener(button.gameObject.AddComponent<Button>().onClick,
+				(UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), fightUI.GetComponent(Kit.Type("FightUI")), "OnClickSkill" + slot));
 		}
 	}
 
@@ -57,6 +60,12 @@ static class Tutorial
 		{
 			Hold(step);
 			return;
+		}
+		// between the teaching's steps the player fights: a tap on the fight's screen attacks
+		if (step == null && Running && FightTeachManager.I.curStep > 2 && GameInfo.isStartFight && !GameInfo.isFightEnd && ++waited >= 30)
+		{
+			waited = 0;
+			Touch(new Vector2(0, -390), false);
 		}
 		if (step == null || (step == done && ++waited < 120)) return;
 		done = step;

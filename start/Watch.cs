@@ -27,7 +27,7 @@ static class Watch
 		if (Done) return;
 		if (Town.Reached) End("the town: " + (Fight.Left ? "after the battle's result, " : "") + Town.Steps, true);
 		else if (battle != null && Tutorial.Running && Tutorial.Waiting != null)
-			End("the first battle: its teaching waits at its step \"" + Tutorial.Waiting + "\"", true);
+			End("the first battle: its teaching waits at its step \"" + Tutorial.Waiting + "\"", false);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

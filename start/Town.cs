@@ -1,9 +1,9 @@
 // The town as the start registers it: the town scenes (scene_<n>: ControllerScene, which tells the server the
 // town and its room, and LocalRoleCreater, which places the player's walking role at its born place under the
 // town's camera), the town's UI scene "Main" (UIController with its canvases, MainController with its
-// containers and floor buttons) and the town's bundle assets: town/ui (the item cell CommonCell, the auto-walk
-// mark fx_Auto, the scrolling news line Note and the notice panel NoticeAct, which the town opens by itself on
-// its first load after login) and town/personwalk (the walking role models by their urlSwf). Art is blank.
+// containers and floor buttons) and the town's bundle assets: town/ui (Panels' table, with the item cell CommonCell,
+// the auto-walk mark fx_Auto, the scrolling news line Note and the notice panel NoticeAct, which the town opens by
+// itself on its first load after login) and town/personwalk (the walking role models by their urlSwf). Art is blank.
 // What the town has come to as it loads is told step by step (Next), for the start's Watch.
 using System.Collections.Generic;
 using System.Linq;

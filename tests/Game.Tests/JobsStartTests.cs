@@ -263,7 +263,7 @@ public class JobsStartTests : IDisposable
 	}
 
 	/// <summary>The next call of this api the client sends (others are passed over): its params.</summary>
-	static JsonData ReadCall(NetworkStream s, string api)
+	internal static JsonData ReadCall(NetworkStream s, string api)
 	{
 		string sent;
 		JsonData p;
@@ -299,7 +299,7 @@ public class JobsStartTests : IDisposable
 
 	/// <summary>The text inside MsgCoder.encrypt's coding: Base64 of 32 hex digits of the key and the Base64 of the text.
 	/// Calls sent by api2 (the walk's W.*) are plain.</summary>
-	static string Unwrap(string coded)
+	internal static string Unwrap(string coded)
 	{
 		try
 		{
@@ -313,7 +313,7 @@ public class JobsStartTests : IDisposable
 	}
 
 	/// <summary>A frame to the client: a reply to a call's sig, or a push (any other SIG).</summary>
-	static void Send(NetworkStream s, string sig, string json)
+	internal static void Send(NetworkStream s, string sig, string json)
 	{
 		byte[] body = System.Text.Encoding.UTF8.GetBytes("{\"0\":8,\"SIG\":\"" + sig + "\",\"1\":" + json + "}");
 		byte[] frame = new byte[body.Length + 8];

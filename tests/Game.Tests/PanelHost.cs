@@ -150,8 +150,8 @@ public sealed class PanelHost : IDisposable
 			Assert.True(EngineHost.RunUntil(() => link.DataAvailable, 10f), api + " not sent");
 			byte[] head = Read(8);
 			JsonData frame = JsonMapper.ToObject(Encoding.UTF8.GetString(Read((head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7])));
-			JsonData p = JsonMapper.ToObject(Unwrap((string)frame["P"]));
-			if (Unwrap((string)frame["A"]) != api)
+			JsonData p = JsonMapper.ToObject(JobsStartTests.Unwrap((string)frame["P"]));
+			if (JobsStartTests.Unwrap((string)frame["A"]) != api)
 				continue;
 			sig = p.ContainsKey("sig") ? (string)p["sig"] : null;
 			return p;
@@ -175,12 +175,5 @@ public sealed class PanelHost : IDisposable
 			got += r;
 		}
 		return buf;
-	}
-
-	/// <summary>The text inside MsgCoder.encrypt's coding: Base64 of 32 hex digits of the key and the Base64 of the text.</summary>
-	static string Unwrap(string coded)
-	{
-		string outer = Encoding.UTF8.GetString(Convert.FromBase64String(coded));
-		return Encoding.UTF8.GetString(Convert.FromBase64String(outer.Substring(32)));
 	}
 }

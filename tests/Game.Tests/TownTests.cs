@@ -113,50 +113,6 @@ public class TownTests : IDisposable
 		return client.GetStream();
 	}
 
-	/// <summary>The next call of this api the client sends (others are passed over): its params.</summary>
-	static JsonData ReadCall(NetworkStream s, string api)
-	{
-		while (true)
-		{
-			Assert.True(EngineHost.RunUntil(() => s.DataAvailable, 10f), "no " + api + " sent");
-			byte[] head = Read(s, 8);
-			JsonData frame = JsonMapper.ToObject(System.Text.Encoding.UTF8.GetString(Read(s, (head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7])));
-			if (Unwrap((string)frame["A"]) == api) return JsonMapper.ToObject(Unwrap((string)frame["P"]));
-		}
-	}
-
-	static byte[] Read(NetworkStream s, int n)
-	{
-		byte[] buf = new byte[n];
-		for (int got = 0; got < n; got += s.Read(buf, got, n - got)) { }
-		return buf;
-	}
-
-	/// <summary>The text inside MsgCoder.encrypt's coding (the Base64 of 32 hex digits of the key and the Base64 of the
-	/// text); calls sent by api2 (the walk's W.*) are plain.</summary>
-	static string Unwrap(string coded)
-	{
-		try
-		{
-			string outer = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(coded));
-			return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(outer.Substring(32)));
-		}
-		catch (FormatException)
-		{
-			return coded;
-		}
-	}
-
-	static void Send(NetworkStream s, string sig, string json)
-	{
-		byte[] body = System.Text.Encoding.UTF8.GetBytes("{\"0\":8,\"SIG\":\"" + sig + "\",\"1\":" + json + "}");
-		byte[] frame = new byte[body.Length + 8];
-		frame[3] = 10;
-		for (int i = 0; i < 4; i++) frame[4 + i] = (byte)(body.Length >> (24 - 8 * i));
-		body.CopyTo(frame, 8);
-		s.Write(frame, 0, frame.Length);
-	}
-
 	static string Root(string file)
 	{
 		for (var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
@@ -210,17 +166,17 @@ public class TownTests : IDisposable
 		Assert.Equal("1001", role.name.Replace("(Clone)", string.Empty));
 		Assert.Same(creater.transform, role.transform.parent);
 		Assert.Equal(creater.defaultPos.transform.position, role.transform.position);
-		Assert.Equal("1", ReadCall(link, "W.L")["1"].ToString());
+		Assert.Equal("1", JobsStartTests.ReadCall(link, "W.L")["1"].ToString());
 
 		// The heartbeat goes out when the server's time reaches a hundred.
 		TimerGlobal.SEVER_TIME = 1750000099;
-		Assert.Equal("1750000100", ReadCall(link, "Main.socket_hold_link")["RSize"].ToString());
+		Assert.Equal("1750000100", JobsStartTests.ReadCall(link, "Main.socket_hold_link")["RSize"].ToString());
 
 		// Town 2's scene: the player is moved there and its NPC stage follows the reply.
 		SceneManager.LoadScene("scene_2");
-		JsonData go = ReadCall(link, "Main.GotoTown");
+		JsonData go = JobsStartTests.ReadCall(link, "Main.GotoTown");
 		Assert.Equal("2", go["town"].ToString());
-		Send(link, (string)go["sig"], "{\"updateUser\":{\"town\":2}}");
+		JobsStartTests.Send(link, (string)go["sig"], "{\"updateUser\":{\"town\":2}}");
 		Assert.True(EngineHost.RunUntil(() => DORVILIO.Walk.LocalRoleCreater.npcCopy == "200", 10f));
 		Assert.Equal(2, ControllerMap.curSence);
 		Assert.Equal(2, DataPort.user.data.town);
@@ -233,12 +189,12 @@ public class TownTests : IDisposable
 			foreach (string sig in new[] { "SE", "SL", "SN", "SR" }) Server.SocketServer.RemoveAll(sig);
 		});
 		DORVILIO.Walk.Net.WalkServerAPI.BroadcastMoveData(new DORVILIO.Walk.Net.WalkData { uid = "7", town = 2, name = "me" });
-		Send(link, "SR", "{\"d\":\"E@1234\"}");
+		JobsStartTests.Send(link, "SR", "{\"d\":\"E@1234\"}");
 		Assert.True(EngineHost.RunUntil(() => DataPort.chest.chestET == 1234, 10f));
-		Send(link, "SR", "{\"d\":\"C@\"}");
-		JsonData again = ReadCall(link, "Main.GotoTown");
+		JobsStartTests.Send(link, "SR", "{\"d\":\"C@\"}");
+		JsonData again = JobsStartTests.ReadCall(link, "Main.GotoTown");
 		Assert.Equal("2", again["town"].ToString());
-		Send(link, (string)again["sig"], "{\"updateUser\":{\"town\":2}}");
+		JobsStartTests.Send(link, (string)again["sig"], "{\"updateUser\":{\"town\":2}}");
 		Assert.True(EngineHost.RunUntil(() => Server.SocketServer.getCurrentAPI() == string.Empty, 10f));
 	}
 }

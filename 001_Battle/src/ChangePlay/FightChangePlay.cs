@@ -488,7 +488,7 @@ namespace ChangePlay
 
         private bool canChangePlay
         {
-            get { return GameInfo.isStartFight && !GameInfo.isFightEnd && GameInfo.fightSType.isChangePlay; }
+            get { return GameInfo.fightSType.isChangePlay && !GameInfo.isFightEnd && GameInfo.isStartFight; }
         }
 
         public void AddRole(RoleBase r)

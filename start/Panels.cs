@@ -22,6 +22,14 @@
 //                                   object with none of the project's components a part is a child found by its name
 //   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
 //                                   hides) instead of the panel's; the other part comes first in Parts
+//   Taps = { ["field"] = "Type.method" }   what a tap on the part at this path calls, as the inspector's OnClick list
+//                                   ties it (a persistent listener that Instantiate copies): a Button's onClick, a
+//                                   Toggle's onValueChanged where the object holds a Toggle or the method takes the bool;
+//                                   "Type.method(3)" (or ("name"), (true)) with its own argument, a method taking an engine
+//                                   object gets the tapped object; the handler is the Type's component on or above the
+//                                   tapped object, else in the view. The path names a part or cell, a field of a part's
+//                                   components, else a child of that name (made where there is none); it gets a Button
+//                                   where it holds neither
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names
@@ -55,6 +63,7 @@ static class Panels
 		public Dictionary<string, string[]> Parts { get; } = new Dictionary<string, string[]>();
 		public Dictionary<string, string> Under { get; } = new Dictionary<string, string>();
 		public Dictionary<string, object> Fields { get; } = new Dictionary<string, object>();
+		public Dictionary<string, string> Taps { get; } = new Dictionary<string, string>();
 
 		public View(string name, params string[] components)
 		{
@@ -80,6 +89,7 @@ static class Panels
 			After = { "Panel_ReadyFight.AfterEnter" },
 			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
 			Fields = { ["missionBtn.stars"] = 3 },
+			Taps = { ["btnFight"] = "Panel_ReadyFight.ClickGoFight" },
 		},
 
 		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
@@ -619,6 +629,7 @@ static class Panels
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
 		foreach (string hook in v.After) Hook(go, hook, s => s.callAfterEnterState);
+		foreach (var tap in v.Taps) Tie(go, Tapped(holders, tap.Key), tap.Value);
 		return go;
 	}
 
@@ -753,5 +764,59 @@ static class Panels
 		UIView view = go.GetComponent<UIView>();
 		foreach (ViewState state in new[] { ViewState.Show, ViewState.ToggleIn })
 			UnityEditor.Events.UnityEventTools.AddPersistentListener(pick(view.stateTransform[(int)state]), call);
+	}
+
+	/// <summary>The object at a tap's path: a part or cell made by that path, a field's object of its holder's components,
+	/// else its holder's child of that name (made where there is none).</summary>
+	static GameObject Tapped(Dictionary<string, GameObject> holders, string path)
+	{
+		if (holders.TryGetValue(path, out GameObject made)) return made;
+		string parent = Parent(path), name = path.Substring(parent.Length == 0 ? 0 : parent.Length + 1);
+		GameObject holder = Tapped(holders, parent);
+		foreach (Component c in holder.GetComponents<MonoBehaviour>())
+		{
+			FieldInfo f = Field(c.GetType(), name);
+			if (f == null || !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
+			object value = f.GetValue(c);
+			if (value is UnityEngine.Object o && o) return value as GameObject ?? ((Component)value).gameObject;
+			object part = Part(holder, name, f.FieldType);
+			f.SetValue(c, part);
+			return part as GameObject ?? ((Component)part).gameObject;
+		}
+		Transform child = holder.transform.Find(name);
+		return child != null ? child.gameObject : EngineHost.CreateChild(holder, name);
+	}
+
+	/// <summary>Ties "Type.method" (or "Type.method(argument)") to the tapped object's Button or Toggle, as a persistent listener.</summary>
+	static void Tie(GameObject go, GameObject tapped, string call)
+	{
+		int paren = call.IndexOf('(');
+		string head = paren < 0 ? call : call.Substring(0, paren), arg = paren < 0 ? null : call.Substring(paren + 1, call.Length - paren - 2).Trim('"');
+		int dot = head.LastIndexOf('.');
+		Type t = Kit.Type(head.Substring(0, dot));
+		Component target = t == null ? null : tapped.GetComponentsInParent<Component>(true).FirstOrDefault(t.IsInstanceOfType) ?? go.GetComponentInChildren(t, true);
+		MethodInfo m = target?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(x => x.Name == head.Substring(dot + 1) && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length == (arg == null ? 0 : 1) ? 0 : 1).FirstOrDefault();
+		if (m == null)
+		{
+			Console.WriteLine("[start] panel " + go.name + " has no handler " + call);
+			return;
+		}
+		Type p = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType;
+		Toggle toggle = tapped.GetComponent<Toggle>() ?? (p == typeof(bool) && arg == null ? tapped.AddComponent<Toggle>() : null);
+		UnityEventBase e = toggle != null ? toggle.onValueChanged : (UnityEventBase)(tapped.GetComponent<Button>() ?? tapped.AddComponent<Button>()).onClick;
+		Delegate d = Delegate.CreateDelegate(p == null ? typeof(UnityAction) : typeof(UnityAction<>).MakeGenericType(p), target, m);
+		if (p == null) UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(e, (UnityAction)d);
+		else if (p == typeof(bool) && arg == null) UnityEditor.Events.UnityEventTools.AddPersistentListener(toggle.onValueChanged, (UnityAction<bool>)d);
+		else if (p == typeof(int)) UnityEditor.Events.UnityEventTools.AddIntPersistentListener(e, (UnityAction<int>)d, int.Parse(arg));
+		else if (p == typeof(float)) UnityEditor.Events.UnityEventTools.AddFloatPersistentListener(e, (UnityAction<float>)d, float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+		else if (p == typeof(bool)) UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(e, (UnityAction<bool>)d, bool.Parse(arg));
+		else if (p == typeof(string)) UnityEditor.Events.UnityEventTools.AddStringPersistentListener(e, (UnityAction<string>)d, arg);
+		else
+		{
+			// an engine object: the tapped object itself, or its component of that type
+			object self = p == typeof(GameObject) ? tapped : tapped.GetComponent(p);
+			typeof(UnityEditor.Events.UnityEventTools).GetMethod("AddObjectPersistentListener").MakeGenericMethod(p).Invoke(null, new[] { e, d, self });
+		}
 	}
 }

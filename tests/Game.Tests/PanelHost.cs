@@ -158,11 +158,46 @@ public sealed class PanelHost : IDisposable
 		}
 	}
 
-	/// <summary>The reply to the call Sent read last, as the socket's decoder hands it on; the frame after it ran.</summary>
+	/// <summary>The reply to the call Sent read last, as the socket's decoder hands it on; the frame after it ran.
+	/// An exception out of the reply's handler (which SocketServer reports and swallows) fails the test with its own message.</summary>
 	public void Reply(string json)
 	{
-		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"" + sig + "\",\"1\":" + json + "}"));
-		EngineHost.RunFrames(2);
+		Exception thrown = null, failed = null;
+		int thread = Environment.CurrentManagedThreadId;
+		EventHandler<System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs> watch = (s, e) =>
+		{
+			if (Environment.CurrentManagedThreadId != thread) return;
+			string stack = Environment.StackTrace;
+			if (stack.Contains("Server.SocketServer.ReportErr")) failed = failed ?? thrown;
+			else if (stack.Contains("Server.SocketServer.")) thrown = e.Exception;
+		};
+		AppDomain.CurrentDomain.FirstChanceException += watch;
+		try
+		{
+			Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"" + sig + "\",\"1\":" + json + "}"));
+			EngineHost.RunFrames(2);
+		}
+		finally { AppDomain.CurrentDomain.FirstChanceException -= watch; }
+		Assert.True(failed == null, "the reply's handler threw: " + failed);
+	}
+
+	/// <summary>A player's tap on the Button (or Toggle) at path under the component, as a click reaches it; the frame after
+	/// it ran. An exception out of the handler fails the test.</summary>
+	public static void Tap(Component c, string path = null)
+	{
+		Transform t = path == null ? c.transform : c.transform.Find(path);
+		Assert.True(t != null && t.gameObject.activeInHierarchy, path + " is not shown");
+		string thrown = null;
+		Application.LogCallback watch = (m, s, type) => { if (type == LogType.Exception) thrown = thrown ?? s; };
+		Application.logMessageReceived += watch;
+		try
+		{
+			var click = new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+			Assert.True(UnityEngine.EventSystems.ExecuteEvents.Execute(t.gameObject, click, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler), path + " takes no tap");
+			EngineHost.RunFrames(1);
+		}
+		finally { Application.logMessageReceived -= watch; }
+		Assert.True(thrown == null, "the tap's handler threw: " + thrown);
 	}
 
 	byte[] Read(int n)

@@ -291,7 +291,7 @@ public class PanelTests : System.IDisposable
 		Panel_ReadyFight ready = PanelHost.Panel<Panel_ReadyFight>("ReadyFight");
 		Assert.Equal("left 3", TextOf(ready, "txt_sweep"));
 
-		ready.ClickGoFight();
+		PanelHost.Tap(ready, "btnFight");
 		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);
 	}
 

@@ -38,7 +38,7 @@
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
 // panel component that an object above it holds is that one), a Sprite a blank
-// sprite, a Sprite (or Font) array some blank ones, arrays and lists start empty, strings empty, a ScrollRect its
+// sprite, a Sprite (Font, AudioClip) array some blank ones, arrays and lists start empty, strings empty, a ScrollRect its
 // content, a selectable its graphic on its object; parts hold parts of their own down to a few levels.
 // Rows of different jobs go in separate blocks; add a block for a new job.
 using System;
@@ -544,7 +544,7 @@ static class Panels
 		new View("CardShop", "CardShopController") { Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } } },
 	};
 
-	// blank sprites of a Sprite array: enough for CommonCell's quality frames (plain, phased and shard, 7 each)
+	// blank sprites of a Sprite array (fonts, clips alike): enough for CommonCell's quality frames (plain, phased and shard, 7 each)
 	const int Blanks = 24;
 	// how deep parts hold parts of their own; below that, references stay empty (their arrays, lists and strings are set)
 	const int Depth = 4;
@@ -734,10 +734,12 @@ static class Panels
 					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => Blank(f.Name + i)).ToArray());
 				if (ft == typeof(Font[]) && (value == null || ((Array)value).Length == 0))
 					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => new Font(f.Name + i)).ToArray());
+				if (ft == typeof(AudioClip[]) && (value == null || ((Array)value).Length == 0))
+					f.SetValue(c, Enumerable.Range(0, Blanks).Select(i => AudioClip.Create(f.Name + i, 1, 1, 44100, false)).ToArray());
 				if (value != null && !(value is UnityEngine.Object o && !o)) continue;
 				if (ft == typeof(string)) f.SetValue(c, string.Empty);
 				else if (ft == typeof(Sprite)) f.SetValue(c, Blank(f.Name));
-				else if (ft.IsArray && ft != typeof(Sprite[]) && ft != typeof(Font[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray && ft != typeof(Sprite[]) && ft != typeof(Font[]) && ft != typeof(AudioClip[])) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 				// a reference to a panel component above it (a back reference) is that component
 				else if (ft.Assembly == game && typeof(Component).IsAssignableFrom(ft) && c.GetComponentsInParent<Component>(true).FirstOrDefault(ft.IsInstanceOfType) is Component above && above != c)

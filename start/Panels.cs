@@ -176,7 +176,13 @@ static class Panels
 			Parts = { ["tabs"] = new[] { "TabController" } },
 			Fields = { ["tabs.btnTabs"] = 14 },
 		},
-		new View("ActivityPanelAction", "ActivityPanelAction") { Shared = true, Fields = { ["cells"] = 3 } },
+		new View("ActivityPanelAction", "ActivityPanelAction")
+		{
+			Shared = true,
+			Fields = { ["cells"] = 3 },
+			Taps = { ["cells0.BtnGetPrize"] = "ActivityCellAction.getAction", ["cells1.BtnGetPrize"] = "ActivityCellAction.getAction", ["cells2.BtnGetPrize"] = "ActivityCellAction.getAction",
+				["cells0.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction", ["cells1.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction", ["cells2.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction" },
+		},
 
 		// job 51: the operations plans (their list, and the panel of the special plans with the plan shop at its
 		// type's place, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label)
@@ -191,6 +197,7 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale.Text"] = new[] { "UnityEngine.UI.Text" } },
 			Fields = { ["activityYYPancelSpecial.prefPanel"] = 6 },
+			Taps = { ["prefabCell"] = "ActivityYYCell.OnClickPanel", ["activityYYPancelSpecial.prefPanel5.cellRes.btnEnter"] = "PlanCellShop.OnClickBuy" },
 		},
 
 		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
@@ -199,6 +206,7 @@ static class Panels
 			Before = { "ActivityCrazyController.OnBeforeShowT" },
 			Parts = { ["activityCrazyPanelO"] = new[] { "ActivityCrazyPanelO" } },
 			Cells = { ["activityCrazyPanelO.prefabCell"] = new[] { "ActivityCrazyCell" } },
+			Taps = { ["activityCrazyPanelO.prefabCell.btn"] = "ActivityCrazyCell.OnClickBtn" },
 		},
 
 		// job 52: the new seven-day panel (its login tab: a cell a day)
@@ -206,10 +214,16 @@ static class Panels
 		{
 			Before = { "ActivityCrazyNew.OnBeforeShowT" },
 			Cells = { ["ActivityCrazySevenLogin"] = new[] { "ActivityCrazySevenLogin" }, ["ActivityCrazySevenLogin.prefabCell"] = new[] { "SevenLoginCell" } },
+			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize" },
 		},
 
 		// job 53: the monthly sign-in (a cell a day of the month)
-		new View("SignMthPanel", "ActivityPanelSignMth") { Before = { "ActivityPanelSignMth.setData" }, Cells = { ["prefabCell"] = new[] { "ActivCellSignMth" } } },
+		new View("SignMthPanel", "ActivityPanelSignMth")
+		{
+			Before = { "ActivityPanelSignMth.setData" },
+			Cells = { ["prefabCell"] = new[] { "ActivCellSignMth" } },
+			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar" },
+		},
 
 		// job 54: quests (the page's table of mission cells, the buyback offers)
 		new View("Mission", "MissionListController")
@@ -217,10 +231,16 @@ static class Panels
 			Parts = { ["tbViewCtrl"] = new[] { "MissionTbViewCtrl" }, ["buyBackCell.awardCell.picCont"] = new[] { "UnityEngine.UI.Image" } },
 			Cells = { ["tbViewCtrl.prefabCell"] = new[] { "MissionCellViewPresenter" }, ["buyBackCell"] = new[] { "MissionCellBuyBack" },
 				["buyBackCell.awardCell"] = new[] { "MissionAwardCellViewPresenter" } },
+			Taps = { ["tbViewCtrl.prefabCell"] = "MissionCellViewPresenter.OnClick", ["buyBackCell.btnGet"] = "MissionCellBuyBack.OnClick" },
 		},
 
 		// job 55: achievements (the activity panel's tab 7)
-		new View("ActivityPanelAchieve", "ActivityPanelAchieve") { Shared = true, Cells = { ["cellRes"] = new[] { "ActivCellAchieve" } } },
+		new View("ActivityPanelAchieve", "ActivityPanelAchieve")
+		{
+			Shared = true,
+			Cells = { ["cellRes"] = new[] { "ActivCellAchieve" } },
+			Taps = { ["cellRes.btnEnter"] = "ActivCellAchieve.OnClickBtn" },
+		},
 
 		// job 56: activity notices (a notice: its picture, a click goes to its function)
 		new View("NoticeAct", "NoticeAct_Controller") { Cells = { ["prefabCell"] = new[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button" } } },
@@ -402,6 +422,7 @@ static class Panels
 			Before = { "VipController.OnBeforeCall" },
 			Parts = { ["_vipView"] = new[] { "VipView" }, ["_vipView.m_ReceiveButton"] = new[] { "UnityEngine.UI.Button" }, ["_vipDailyView"] = new[] { "VipDailyView" } },
 			Cells = { ["_vipView.prefabCell"] = new[] { "VipAwardCell" }, ["_vipDailyView.cell"] = new[] { "VipDailyCellView" } },
+			Taps = { ["_vipView.m_ReceiveButton"] = "VipView.ReceiveButton" },
 		},
 		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
 		new View("LimitGift", "LimitGiftController")
@@ -409,6 +430,7 @@ static class Panels
 			Parts = { ["panel_limitGift"] = new[] { "LimitGiftPanelController", "UnityEngine.CanvasGroup" } },
 			Cells = { ["pref_btn"] = new[] { "LimitGiftPageCell" }, ["panel_limitGift.pref_cell"] = new[] { "LimitGiftCell" } },
 			Fields = { ["pref_btn.obj_btn"] = 2 },
+			Taps = { ["pref_btn.obj_btn1"] = "LimitGiftPageCell.OnClickSelect", ["panel_limitGift.OnClickBuy"] = "LimitGiftPanelController.OnClickBuy" },
 		},
 		// job 47: recharge (a cell a package; the month and extreme cards beside them)
 		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },

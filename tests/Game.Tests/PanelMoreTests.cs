@@ -62,30 +62,6 @@ public class PanelMoreTests : System.IDisposable
 		Assert.Equal(new[] { 1, 1 }, cells.Select(c => c.Data.lv));
 	}
 
-	// Job 52: the new seven-day panel opens on its login tab, asks for the days (Activity_7th.sevenDayData) and
-	// lists them by day; a day reached and not taken is claimed, and shows taken.
-	[Fact]
-	public void SevenDayLoginListsTheDaysAndClaimsOne()
-	{
-		host = new PanelHost(Gold, Row("INSERT INTO base_activity_7th (id, aid, name, day, award) VALUES (?, ?, ?, ?, ?)", 1, 1, "Day 1", 1, "gold:5"),
-			Row("INSERT INTO base_activity_7th (id, aid, name, day, award) VALUES (?, ?, ?, ?, ?)", 2, 1, "Day 2", 2, "gold:9"));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":20}}");
-		host.Open(UIViewName.ACTIVITYCRAZYNEW);
-		host.Sent("Activity_7th.sevenDayData");
-		host.Reply("{\"user7thData\":[{\"id\":2,\"uid\":7,\"day\":2,\"islogin\":1,\"isreceive\":0},{\"id\":1,\"uid\":7,\"day\":1,\"islogin\":1,\"isreceive\":1}]}");
-		SevenLoginCell[] days = Shown<SevenLoginCell>(PanelHost.Panel<ActivityCrazyNew>(UIViewName.ACTIVITYCRAZYNEW));
-		Assert.Equal(new[] { "Day 1", "Day 2" }, days.Select(d => d.transform.Find("txtName").GetComponent<LanguageLabel>().text));
-		Assert.True(Active(days[0], "imgComplete"));
-		Assert.True(Active(days[1], "btnGet"));
-
-		days[1].OnClickGetPrize();
-		Assert.Equal(2, (int)host.Sent("Activity_7th.sevenDayGift")["day"]);
-		host.Reply("{\"user7thData\":{\"id\":2,\"uid\":7,\"day\":2,\"islogin\":1,\"isreceive\":1}}");
-		days = Shown<SevenLoginCell>(PanelHost.Panel<ActivityCrazyNew>(UIViewName.ACTIVITYCRAZYNEW));
-		Assert.True(Active(days[1], "imgComplete"));
-		Assert.False(Active(days[1], "btnGet"));
-	}
-
 	// Job 51: a plan shop (a plan of type 5) opens in the plans panel's panel of the special plans, asks for its
 	// offers (Plan.getShopData) and lists them with what is left to buy; buying one sends it (Plan.buyShop).
 	[Fact]

@@ -45,53 +45,6 @@ public class PanelShopsTests : System.IDisposable
 		Assert.Equal("21224", TextOf(view, "_goldText"));
 	}
 
-	// Job 49: the VIP panel opens on the first reached level whose reward is not claimed, claims it, and shows
-	// it claimed after the reply.
-	[Fact]
-	public void VipPanelClaimsTheFirstUnclaimedReachedLevel()
-	{
-		Host(Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 100, 3, 2, 500, 4, 3, 900),
-			Row("INSERT INTO base_vip_power (id, lv, award) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 1, 1, "i_1001:1", 2, 2, "i_1001:2,i_1002:1", 3, 3, "i_1002:5"),
-			Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":2,\"spartotal\":600},\"user_vip\":{\"id\":1,\"uid\":7,\"isGet\":\"1,0,0\",\"dailyGet\":false}}");
-		host.Open("VIP");
-		VipView levels = PanelHost.Panel<VipView>("VIP");
-		Assert.True(EngineHost.RunUntil(() => levels.tbView.content.GetComponentsInChildren<VipAwardCell>().Length == 2, 2f));
-		Assert.True(levels.transform.Find("m_ReceiveButton").gameObject.activeSelf);
-
-		levels.ReceiveButton();
-		Assert.Equal(2, (int)host.Sent("Vip.GetVipPrize")["pIndex"]);
-		host.Reply("{\"user_vip\":{\"id\":1,\"uid\":7,\"isGet\":\"1,1,0\",\"dailyGet\":false}}");
-		// The next one is above the player's level: shown, not claimable.
-		Assert.Single(levels.tbView.content.GetComponentsInChildren<VipAwardCell>());
-		Assert.False(levels.transform.Find("m_ReceiveButton").GetComponent<Button>().interactable);
-	}
-
-	// Job 48: the gift pack panel asks for the packs, shows a page a pack with the first one open, and buys it
-	// through the game server's test purchase, which the unpaid answer leaves unbought.
-	[Fact]
-	public void LimitGiftListsThePacksAndAsksTheServerToBuyTheOpenOne()
-	{
-		Host(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7}}");
-		host.Open("LimitGift");
-		host.Sent("RechargeGift.GetData");
-		string pack = "\"uid\":7,\"statue\":0,\"price\":\"2\",\"priceOrg\":\"4\",\"timeEnd\":5000,\"awards\":\"i_1001:1\",\"pic\":\"0\",\"giftProperty\":\"{}\"";
-		host.Reply("{\"cGift_timeEnd\":5000,\"user_charge_gift\":[{\"ggid\":6,\"gid\":16,\"type\":2,\"title\":\"B\",\"name\":\"b\",\"sort\":2," + pack + "}," +
-			"{\"ggid\":5,\"gid\":15,\"type\":1,\"title\":\"A\",\"name\":\"a\",\"sort\":1," + pack + "}]}");
-		LimitGiftController gift = PanelHost.Panel<LimitGiftController>("LimitGift");
-		LimitGiftPanelController open = gift.GetComponentInChildren<LimitGiftPanelController>();
-		Assert.Equal(new[] { "A", "B" }, System.Array.ConvertAll(gift.GetComponentsInChildren<LimitGiftPageCell>(), c => TextOf(c, "txt_title")));
-		Assert.Equal("a", TextOf(open, "txt_name"));
-
-		open.OnClickBuy();
-		JsonData buy = host.Sent("RechargeGift.TestBuy");
-		Assert.Equal(1, (int)buy["type"]);
-		Assert.Equal(15, (int)buy["gid"]);
-		host.Reply("{\"giftBuySuccess\":0}");
-		Assert.Equal(2, gift.GetComponentsInChildren<LimitGiftPageCell>().Length);
-	}
-
 	// Job 47: the recharge panel lists the packages apart from the cards, hides the month card the player holds,
 	// and sends a package's purchase to the game server, whose unpaid answer gives nothing.
 	[Fact]

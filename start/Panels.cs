@@ -174,8 +174,48 @@ static class Panels
 			Before = { "Activity.OnBeforeShow" },
 			After = { "Activity.OnAfterShow" },
 			Parts = { ["tabs"] = new[] { "TabController" } },
-			Fields = { ["tabs.btnTabs"] = 14 },
+			Fields = { ["tabs.btnTabs"] = 14, ["btnRank"] = 2, ["txtRankName"] = 2 },
 		},
+		// job 50: the tabs' pages: the recharge and spending sums (a cell a step), the bank (a cell a day, its
+		// deposit buttons), the daily sign and the month sign, the snatch, the shop, the puzzle, the new-server rank
+		new View("ActivityPanelSum", "ActivityPanelSum") { Shared = true, Cells = { ["cellRes"] = new[] { "ActivCellSum" } }, Taps = { ["cellRes.btnEnter"] = "ActivCellSum.OnClickBtn" } },
+		new View("ActivityPanelBank", "ActivityPanelBank")
+		{
+			Shared = true,
+			Cells = { ["prefabCell"] = new[] { "ActivityCellBank" } },
+			Taps = { ["prefabCell.BtnGetPrize"] = "ActivityCellBank.getSpar", ["firstContDay7.deposit"] = "ActivityPanelBank.deposit(1)", ["sevenCont.deposit"] = "ActivityPanelBank.deposit(0)",
+				["btnSaveOnce"] = "ActivityPanelBank.depositOnce", ["btnGetOnce"] = "ActivityPanelBank.OnClickGet" },
+		},
+		new View("ActivityPanelSign", "ActivityPanelSign")
+		{
+			Shared = true,
+			Cells = { ["cellRes"] = new[] { "ActivCellSign" } },
+			Parts = { ["cellRes.viewAward"] = new[] { "CellItemList" }, ["cellRes.viewAward.cellParent"] = Plain, ["cellRes.viewAward.cellParent.contParent"] = Plain,
+				["cellRes.viewAward.cellParent.contTxt"] = Plain, ["cellRes.viewAward.cellParent.contTxt.Text"] = new[] { "UnityEngine.UI.Text" } },
+			Taps = { ["cellRes.btnEnter"] = "ActivCellSign.OnClickBtn" },
+		},
+		new View("ActivityPanelSignMth", "ActivityPanelSignMth")
+		{
+			Shared = true,
+			Cells = { ["prefabCell"] = new[] { "ActivCellSignMth" } },
+			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar" },
+		},
+		new View("ActivityPanelSnatch", "ActivityPanelSnatch")
+		{
+			Shared = true,
+			Cells = { ["cellRes"] = new[] { "ActivCellSnatch" } },
+			Taps = { ["cellRes.OnClickBuy"] = "ActivCellSnatch.OnClickBuy", ["btnAll"] = "ActivityPanelSnatch.OnClickAll", ["btnMy"] = "ActivityPanelSnatch.OnClickMy" },
+		},
+		new View("ActivityPanelShop", "ActivityPanelShop")
+		{
+			Shared = true,
+			Cells = { ["cellRes"] = new[] { "ActivCellShop" } },
+			Parts = { ["cellRes.viewAward"] = new[] { "CellItemList" }, ["cellRes.viewAward.cellParent"] = Plain, ["cellRes.viewAward.cellParent.contParent"] = Plain,
+				["cellRes.viewAward.cellParent.sale"] = Plain, ["cellRes.viewAward.cellParent.sale.Text"] = new[] { "UnityEngine.UI.Text" } },
+			Taps = { ["cellRes.btnEnter"] = "ActivCellShop.OnClickBuy" },
+		},
+		new View("ActivityPanelPicture", "ActivityPanelPicture") { Shared = true, Fields = { ["btns"] = 3, ["imgTips"] = 3, ["txtInfos"] = 3 }, Taps = { ["btnCall"] = "ActivityPanelPicture.OnClickCall" } },
+		new View("NewServerRank", "NewServerRank") { Shared = true },
 		new View("ActivityPanelAction", "ActivityPanelAction")
 		{
 			Shared = true,

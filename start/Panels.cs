@@ -30,6 +30,7 @@
 //                                   tapped object, else in the view. The path names a part or cell, a field of a part's
 //                                   components, else a child of that name (made where there is none); it gets a Button
 //                                   where it holds neither
+//   Hidden = { "field" }            parts (paths as for Taps) that the prefab holds switched off until the panel shows them
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names
@@ -64,6 +65,7 @@ static class Panels
 		public Dictionary<string, string> Under { get; } = new Dictionary<string, string>();
 		public Dictionary<string, object> Fields { get; } = new Dictionary<string, object>();
 		public Dictionary<string, string> Taps { get; } = new Dictionary<string, string>();
+		public List<string> Hidden { get; } = new List<string>();
 
 		public View(string name, params string[] components)
 		{
@@ -224,20 +226,40 @@ static class Panels
 				["cells0.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction", ["cells1.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction", ["cells2.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction" },
 		},
 
-		// job 51: the operations plans (their list, and the panel of the special plans with the plan shop at its
-		// type's place, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label)
+		// job 51: the operations plans (their list, and the panel of the special plans with a panel at each type's place:
+		// the plan shop, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label; the wheel, 6:
+		// its eight prizes, its draw buttons; the sum panel that a plan of another type shows, switched off till then)
 		new View("ActivityYY", "ActivityYYController")
 		{
 			Before = { "ActivityYYController.OnBeforeShowT" },
 			After = { "ActivityYYSpecialPanelController.AfterShow" },
 			Cells = { ["prefabCell"] = new[] { "ActivityYYCell" }, ["activityYYPancelSpecial.prefPanel5.cellRes"] = new[] { "PlanCellShop" } },
 			Parts = { ["activityYYPancelSpecial"] = new[] { "ActivityYYSpecialPanelController" }, ["activityYYPancelSpecial.prefPanel5"] = new[] { "ActivityPlanPanelShop" },
+				["activityYYPancelSpecial.prefPanel3"] = new[] { "ActivityPanelSignMth" }, ["activityYYPancelSpecial.prefPanel4"] = new[] { "ActivityPlanPanelSnatch" },
+				["activityYYPancelSpecial.prefPanel6"] = new[] { "LuckyGameController" }, ["activityYYPancelSpecial.prefPanel6.awardsController"] = new[] { "LuckyGameAwardsController" },
+				["activityYYPancelSpecial.prefPanel8"] = new[] { "ActivityPlanPanelTreasure" },
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward"] = new[] { "CellItemList" }, ["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.contParent"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale.Text"] = new[] { "UnityEngine.UI.Text" } },
-			Fields = { ["activityYYPancelSpecial.prefPanel"] = 6 },
-			Taps = { ["prefabCell"] = "ActivityYYCell.OnClickPanel", ["activityYYPancelSpecial.prefPanel5.cellRes.btnEnter"] = "PlanCellShop.OnClickBuy" },
+			Fields = { ["activityYYPancelSpecial.prefPanel"] = 12, ["activityYYPancelSpecial.prefPanel6.awardsController.listAwards"] = 8 },
+			Hidden = { "activityYYPanelSum" },
+			Taps = { ["prefabCell"] = "ActivityYYCell.OnClickPanel", ["activityYYPancelSpecial.prefPanel5.cellRes.btnEnter"] = "PlanCellShop.OnClickBuy",
+				["activityYYPancelSpecial.prefPanel6.button_free"] = "LuckyGameController.OnClickBtnOneTime", ["activityYYPancelSpecial.prefPanel6.button_play"] = "LuckyGameController.OnClickBtnOneTime",
+				["activityYYPancelSpecial.prefPanel6.OnClickBtnTenTime"] = "LuckyGameController.OnClickBtnTenTime",
+				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff" },
+		},
+		// job 51: the turntable of a plan of type 13 (eight places to bet on, the spin's buttons, its dialog's buttons)
+		new View("ActivTurnDisc", "ActivTurnDisc")
+		{
+			Parts = { ["lightManage"] = new[] { "DiscLightManage" } },
+			Fields = { ["listDiscCell"] = 8, ["faces"] = 4, ["lightManage.lights"] = 8 },
+			Taps = { ["listDiscCell0"] = "ActivCellTurnDisc.OnClickCell", ["listDiscCell1"] = "ActivCellTurnDisc.OnClickCell", ["listDiscCell2"] = "ActivCellTurnDisc.OnClickCell",
+				["listDiscCell3"] = "ActivCellTurnDisc.OnClickCell", ["listDiscCell4"] = "ActivCellTurnDisc.OnClickCell", ["listDiscCell5"] = "ActivCellTurnDisc.OnClickCell",
+				["listDiscCell6"] = "ActivCellTurnDisc.OnClickCell", ["listDiscCell7"] = "ActivCellTurnDisc.OnClickCell",
+				["btnFree"] = "ActivTurnDisc.onClickAction", ["btnSpar"] = "ActivTurnDisc.onClickAction", ["onClickRefResh"] = "ActivTurnDisc.onClickRefResh",
+				["toggle"] = "ActivTurnDisc.onClickisTip", ["tipDialog.onClickTipEnter"] = "ActivTurnDisc.onClickTipEnter", ["tipDialog.onClickTipClose"] = "ActivTurnDisc.onClickTipClose",
+				["LoseTip"] = "ActivTurnDisc.onClickLoseTip", ["onClickClose"] = "ActivTurnDisc.onClickClose" },
 		},
 
 		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
@@ -249,12 +271,13 @@ static class Panels
 			Taps = { ["activityCrazyPanelO.prefabCell.btn"] = "ActivityCrazyCell.OnClickBtn" },
 		},
 
-		// job 52: the new seven-day panel (its login tab: a cell a day)
+		// job 52: the new seven-day panel (its login tab: a cell a day; its peak rank tab: a row a player)
 		new View(UIViewName.ACTIVITYCRAZYNEW, "ActivityCrazyNew")
 		{
 			Before = { "ActivityCrazyNew.OnBeforeShowT" },
-			Cells = { ["ActivityCrazySevenLogin"] = new[] { "ActivityCrazySevenLogin" }, ["ActivityCrazySevenLogin.prefabCell"] = new[] { "SevenLoginCell" } },
-			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize" },
+			Cells = { ["ActivityCrazySevenLogin"] = new[] { "ActivityCrazySevenLogin" }, ["ActivityCrazySevenLogin.prefabCell"] = new[] { "SevenLoginCell" },
+				["ActivityCrazyRank"] = new[] { "ActivityCrazyRank" }, ["ActivityCrazyRank.prefabCell"] = new[] { "ActivityCrazyRankCell" } },
+			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize", ["OnSelectTab0"] = "ActivityCrazyNew.OnSelectTab(0)", ["OnSelectTab1"] = "ActivityCrazyNew.OnSelectTab(1)" },
 		},
 
 		// job 53: the monthly sign-in (a cell a day of the month)
@@ -692,6 +715,7 @@ static class Panels
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
 		foreach (string hook in v.After) Hook(go, hook, s => s.callAfterEnterState);
 		foreach (var tap in v.Taps) Tie(go, Tapped(holders, tap.Key), tap.Value);
+		foreach (string part in v.Hidden) Tapped(holders, part).SetActive(false);
 		return go;
 	}
 

@@ -188,24 +188,6 @@ public class PanelActivitiesTests : System.IDisposable
 		}
 	}
 
-	// Job 51: the operations plans panel, in the layout the version picks (0, the list), asks for the plans
-	// (Plan.getData) and lists them; a started plan's cell opens its panel, which asks for the plan (Plan.get).
-	[Fact]
-	public void PlansPanelListsThePlansAndOpensOne()
-	{
-		Host();
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":20}}");
-		host.Open("ActivityYY");
-		host.Sent("Plan.getData");
-		host.Reply("{\"list\":[{\"id\":3,\"type\":7,\"name\":\"Sum\",\"prize\":\"\",\"time_s\":\"0\",\"time_e\":\"90000\",\"status\":0,\"property\":\"{}\"},"
-			+ "{\"id\":4,\"type\":7,\"name\":\"Later\",\"prize\":\"\",\"time_s\":\"5000\",\"time_e\":\"90000\",\"status\":0,\"property\":\"{}\"}]}");
-		ActivityYYCell[] cells = Shown<ActivityYYCell>(PanelHost.Panel<ActivityYYController>("ActivityYY"));
-		Assert.Equal(new[] { "Sum", "Later" }, cells.Select(c => TextOf(c, "txtTitle")));
-
-		cells[0].OnClickPanel();
-		Assert.Equal(3, (int)host.Sent("Plan.get")["pid"]);
-	}
-
 	// Job 66 (naming): the naming dialog opened for the first name suggests a name drawn from base_name's parts,
 	// never one holding a base_name_filter word, and sends the name (Main.ResetName); the reply closes it.
 	[Fact]

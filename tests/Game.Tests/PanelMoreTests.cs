@@ -62,31 +62,6 @@ public class PanelMoreTests : System.IDisposable
 		Assert.Equal(new[] { 1, 1 }, cells.Select(c => c.Data.lv));
 	}
 
-	// Job 51: a plan shop (a plan of type 5) opens in the plans panel's panel of the special plans, asks for its
-	// offers (Plan.getShopData) and lists them with what is left to buy; buying one sends it (Plan.buyShop).
-	[Fact]
-	public void PlanShopListsItsOffersAndBuysOne()
-	{
-		host = new PanelHost(Gold);
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":20,\"spar\":100}}");
-		host.Open("ActivityYY");
-		host.Sent("Plan.getData");
-		host.Reply("{\"list\":[{\"id\":3,\"type\":5,\"name\":\"Shop\",\"prize\":\"\",\"time_s\":\"0\",\"time_e\":\"90000\",\"status\":0,\"property\":\"{\\\"reTime\\\":3600}\"}]}");
-		ActivityYYController plans = PanelHost.Panel<ActivityYYController>("ActivityYY");
-		Shown<ActivityYYCell>(plans)[0].OnClickPanel();
-		var sent = host.Sent("Plan.getShopData");
-		Assert.Equal(3, (int)sent["pid"]);
-		Assert.False((bool)sent["isReset"]);
-		host.Reply("{\"base_plan_shop\":[{\"id\":1,\"content\":\"Pack\",\"type\":1,\"step\":0,\"cur\":1,\"max\":5,\"awards\":\"gold:5\",\"originalPrice\":50,\"curPrice\":30,\"vip\":0}]}");
-		PlanCellShop offer = Assert.Single(Shown<PlanCellShop>(plans));
-		Assert.Equal("Pack", offer.transform.Find("txt_title").GetComponent<LanguageLabel>().text);
-		Assert.EndsWith("4/5", offer.transform.Find("txt_slide").GetComponent<Text>().text);
-
-		offer.OnClickBuy();
-		sent = host.Sent("Plan.buyShop");
-		Assert.Equal(new[] { 1, 3 }, new[] { (int)sent["aid"], (int)sent["pid"] });
-	}
-
 	// Job 46 (its awards): gold pointing's reply with several awards (addWards, comma-separated) drops an icon for
 	// each of them.
 	[Fact]

@@ -249,6 +249,19 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel6.OnClickBtnTenTime"] = "LuckyGameController.OnClickBtnTenTime",
 				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff" },
 		},
+		// job 51: the egg game of a plan of type 12 (three eggs, each with its buttons and two rows of prizes; the
+		// exchange's award cells, a count a kind of hammer)
+		new View("ActivityYYEggGame", "EggGameController")
+		{
+			Parts = { ["listCells"] = new[] { "CellItemList" }, ["listCells.cellParent"] = Plain, ["listCells.cellParent.contTxt"] = Plain,
+				["eggs0.listMayGets0.cellParent"] = Plain, ["eggs0.listMayGets0.cellParent.contTxt"] = Plain, ["eggs0.listMayGets1.cellParent"] = Plain, ["eggs0.listMayGets1.cellParent.contTxt"] = Plain,
+				["eggs1.listMayGets0.cellParent"] = Plain, ["eggs1.listMayGets0.cellParent.contTxt"] = Plain, ["eggs1.listMayGets1.cellParent"] = Plain, ["eggs1.listMayGets1.cellParent.contTxt"] = Plain,
+				["eggs2.listMayGets0.cellParent"] = Plain, ["eggs2.listMayGets0.cellParent.contTxt"] = Plain, ["eggs2.listMayGets1.cellParent"] = Plain, ["eggs2.listMayGets1.cellParent.contTxt"] = Plain },
+			Fields = { ["eggs"] = 3, ["eggs0.listMayGets"] = 2, ["eggs1.listMayGets"] = 2, ["eggs2.listMayGets"] = 2, ["txt_foot"] = 2, ["red"] = 1 },
+			Taps = { ["eggs0.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs1.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs2.btn_free"] = "EggGameCell.OnClickFreeBtnFunc",
+				["eggs0.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs1.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs2.btn_cost"] = "EggGameCell.OnClickCostBtnFunc",
+				["OnClickExChange"] = "EggGameController.OnClickExChange", ["OnClickClose"] = "EggGameController.OnClickClose" },
+		},
 		// job 51: the turntable of a plan of type 13 (eight places to bet on, the spin's buttons, its dialog's buttons)
 		new View("ActivTurnDisc", "ActivTurnDisc")
 		{

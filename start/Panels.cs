@@ -228,7 +228,8 @@ static class Panels
 
 		// job 51: the operations plans (their list, and the panel of the special plans with a panel at each type's place:
 		// the plan shop, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label; the wheel, 6:
-		// its eight prizes, its draw buttons; the sum panel that a plan of another type shows, switched off till then)
+		// its eight prizes, its draw buttons; the egg game, 11; these panels switched off as the templates they are, and
+		// the sum panel that a plan of another type shows, switched off till then)
 		new View("ActivityYY", "ActivityYYController")
 		{
 			Before = { "ActivityYYController.OnBeforeShowT" },
@@ -237,13 +238,14 @@ static class Panels
 			Parts = { ["activityYYPancelSpecial"] = new[] { "ActivityYYSpecialPanelController" }, ["activityYYPancelSpecial.prefPanel5"] = new[] { "ActivityPlanPanelShop" },
 				["activityYYPancelSpecial.prefPanel3"] = new[] { "ActivityPanelSignMth" }, ["activityYYPancelSpecial.prefPanel4"] = new[] { "ActivityPlanPanelSnatch" },
 				["activityYYPancelSpecial.prefPanel6"] = new[] { "LuckyGameController" }, ["activityYYPancelSpecial.prefPanel6.awardsController"] = new[] { "LuckyGameAwardsController" },
-				["activityYYPancelSpecial.prefPanel8"] = new[] { "ActivityPlanPanelTreasure" },
+				["activityYYPancelSpecial.prefPanel8"] = new[] { "ActivityPlanPanelTreasure" }, ["activityYYPancelSpecial.prefPanel11"] = new[] { "EggGameController" },
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward"] = new[] { "CellItemList" }, ["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.contParent"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale.Text"] = new[] { "UnityEngine.UI.Text" } },
 			Fields = { ["activityYYPancelSpecial.prefPanel"] = 12, ["activityYYPancelSpecial.prefPanel6.awardsController.listAwards"] = 8 },
-			Hidden = { "activityYYPanelSum" },
+			Hidden = { "activityYYPanelSum", "activityYYPancelSpecial.prefPanel3", "activityYYPancelSpecial.prefPanel4", "activityYYPancelSpecial.prefPanel5", "activityYYPancelSpecial.prefPanel6",
+				"activityYYPancelSpecial.prefPanel8", "activityYYPancelSpecial.prefPanel11" },
 			Taps = { ["prefabCell"] = "ActivityYYCell.OnClickPanel", ["activityYYPancelSpecial.prefPanel5.cellRes.btnEnter"] = "PlanCellShop.OnClickBuy",
 				["activityYYPancelSpecial.prefPanel6.button_free"] = "LuckyGameController.OnClickBtnOneTime", ["activityYYPancelSpecial.prefPanel6.button_play"] = "LuckyGameController.OnClickBtnOneTime",
 				["activityYYPancelSpecial.prefPanel6.OnClickBtnTenTime"] = "LuckyGameController.OnClickBtnTenTime",

@@ -218,6 +218,15 @@ static class Panels
 		},
 		new View("ActivityPanelPicture", "ActivityPanelPicture") { Shared = true, Fields = { ["btns"] = 3, ["imgTips"] = 3, ["txtInfos"] = 3 }, Taps = { ["btnCall"] = "ActivityPanelPicture.OnClickCall" } },
 		new View("NewServerRank", "NewServerRank") { Shared = true },
+		// job 50: the ranking event's page (tab 11: three rankings, each with its go-to and its reward button)
+		new View("ActivityPanelRankList", "ActivityPanelRankList")
+		{
+			Shared = true,
+			Fields = { ["cells"] = 3 },
+			Taps = { ["cells0.btnGood"] = "ActivityRankListCell.OnClickGood", ["cells1.btnGood"] = "ActivityRankListCell.OnClickGood", ["cells2.btnGood"] = "ActivityRankListCell.OnClickGood",
+				["cells0.OnClickGoTo"] = "ActivityRankListCell.OnClickGoTo", ["cells1.OnClickGoTo"] = "ActivityRankListCell.OnClickGoTo", ["cells2.OnClickGoTo"] = "ActivityRankListCell.OnClickGoTo",
+				["OnClickOpenAwards"] = "ActivityPanelRankList.OnClickOpenAwards" },
+		},
 		new View("ActivityPanelAction", "ActivityPanelAction")
 		{
 			Shared = true,

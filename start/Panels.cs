@@ -180,7 +180,7 @@ static class Panels
 		},
 		// job 50: the tabs' pages: the recharge and spending sums (a cell a step), the bank (a cell a day, its
 		// deposit buttons), the daily sign and the month sign, the snatch, the shop, the puzzle, the new-server rank
-		new View("ActivityPanelSum", "ActivityPanelSum") { Shared = true, Cells = { ["cellRes"] = new[] { "ActivCellSum" } }, Taps = { ["cellRes.btnEnter"] = "ActivCellSum.OnClickBtn" } },
+		new View("ActivityPanelSum", "ActivityPanelSum") { Shared = true, Cells = { ["cellRes"] = new[] { "ActivCellSum" } }, Taps = { ["cellRes.btnEnter"] = "ActivCellSum.OnClickBtn", ["onClickRecharge"] = "ActivityPanelSum.onClickRecharge" } },
 		new View("ActivityPanelBank", "ActivityPanelBank")
 		{
 			Shared = true,
@@ -200,7 +200,7 @@ static class Panels
 		{
 			Shared = true,
 			Cells = { ["prefabCell"] = new[] { "ActivCellSignMth" } },
-			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar" },
+			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar", ["OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp" },
 		},
 		new View("ActivityPanelSnatch", "ActivityPanelSnatch")
 		{
@@ -258,7 +258,8 @@ static class Panels
 			Taps = { ["prefabCell"] = "ActivityYYCell.OnClickPanel", ["activityYYPancelSpecial.prefPanel5.cellRes.btnEnter"] = "PlanCellShop.OnClickBuy",
 				["activityYYPancelSpecial.prefPanel6.button_free"] = "LuckyGameController.OnClickBtnOneTime", ["activityYYPancelSpecial.prefPanel6.button_play"] = "LuckyGameController.OnClickBtnOneTime",
 				["activityYYPancelSpecial.prefPanel6.OnClickBtnTenTime"] = "LuckyGameController.OnClickBtnTenTime",
-				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff" },
+				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff",
+				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo" },
 		},
 		// job 51: the egg game of a plan of type 12 (three eggs, each with its buttons and two rows of prizes; the
 		// exchange's award cells, a count a kind of hammer)
@@ -271,7 +272,8 @@ static class Panels
 			Fields = { ["eggs"] = 3, ["eggs0.listMayGets"] = 2, ["eggs1.listMayGets"] = 2, ["eggs2.listMayGets"] = 2, ["txt_foot"] = 2, ["red"] = 1 },
 			Taps = { ["eggs0.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs1.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs2.btn_free"] = "EggGameCell.OnClickFreeBtnFunc",
 				["eggs0.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs1.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs2.btn_cost"] = "EggGameCell.OnClickCostBtnFunc",
-				["OnClickExChange"] = "EggGameController.OnClickExChange", ["OnClickClose"] = "EggGameController.OnClickClose" },
+				["OnClickExChange"] = "EggGameController.OnClickExChange", ["OnClickClose"] = "EggGameController.OnClickClose",
+				["OnClickOpenQuesition"] = "EggGameController.OnClickOpenQuesition", ["question.OnClickCloseQuestion"] = "EggGameController.OnClickCloseQuestion" },
 		},
 		// job 51: the turntable of a plan of type 13 (eight places to bet on, the spin's buttons, its dialog's buttons)
 		new View("ActivTurnDisc", "ActivTurnDisc")
@@ -283,7 +285,7 @@ static class Panels
 				["listDiscCell6"] = "ActivCellTurnDisc.OnClickCell", ["listDiscCell7"] = "ActivCellTurnDisc.OnClickCell",
 				["btnFree"] = "ActivTurnDisc.onClickAction", ["btnSpar"] = "ActivTurnDisc.onClickAction", ["onClickRefResh"] = "ActivTurnDisc.onClickRefResh",
 				["toggle"] = "ActivTurnDisc.onClickisTip", ["tipDialog.onClickTipEnter"] = "ActivTurnDisc.onClickTipEnter", ["tipDialog.onClickTipClose"] = "ActivTurnDisc.onClickTipClose",
-				["LoseTip"] = "ActivTurnDisc.onClickLoseTip", ["onClickClose"] = "ActivTurnDisc.onClickClose" },
+				["LoseTip"] = "ActivTurnDisc.onClickLoseTip", ["onClickClose"] = "ActivTurnDisc.onClickClose", ["onClickHelp"] = "ActivTurnDisc.onClickHelp", ["onClickAwardList"] = "ActivTurnDisc.onClickAwardList" },
 		},
 
 		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
@@ -301,7 +303,8 @@ static class Panels
 			Before = { "ActivityCrazyNew.OnBeforeShowT" },
 			Cells = { ["ActivityCrazySevenLogin"] = new[] { "ActivityCrazySevenLogin" }, ["ActivityCrazySevenLogin.prefabCell"] = new[] { "SevenLoginCell" },
 				["ActivityCrazyRank"] = new[] { "ActivityCrazyRank" }, ["ActivityCrazyRank.prefabCell"] = new[] { "ActivityCrazyRankCell" } },
-			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize", ["OnSelectTab0"] = "ActivityCrazyNew.OnSelectTab(0)", ["OnSelectTab1"] = "ActivityCrazyNew.OnSelectTab(1)" },
+			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize", ["OnSelectTab0"] = "ActivityCrazyNew.OnSelectTab(0)", ["OnSelectTab1"] = "ActivityCrazyNew.OnSelectTab(1)",
+				["ActivityCrazyRank.OnClickPrize"] = "ActivityCrazyRank.OnClickPrize" },
 		},
 
 		// job 53: the monthly sign-in (a cell a day of the month)
@@ -309,7 +312,7 @@ static class Panels
 		{
 			Before = { "ActivityPanelSignMth.setData" },
 			Cells = { ["prefabCell"] = new[] { "ActivCellSignMth" } },
-			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar" },
+			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar", ["OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp" },
 		},
 
 		// job 54: quests (the page's table of mission cells, the buyback offers)
@@ -509,7 +512,7 @@ static class Panels
 			Before = { "VipController.OnBeforeCall" },
 			Parts = { ["_vipView"] = new[] { "VipView" }, ["_vipView.m_ReceiveButton"] = new[] { "UnityEngine.UI.Button" }, ["_vipDailyView"] = new[] { "VipDailyView" } },
 			Cells = { ["_vipView.prefabCell"] = new[] { "VipAwardCell" }, ["_vipDailyView.cell"] = new[] { "VipDailyCellView" } },
-			Taps = { ["_vipView.m_ReceiveButton"] = "VipView.ReceiveButton" },
+			Taps = { ["_vipView.m_ReceiveButton"] = "VipView.ReceiveButton", ["ClickCharge"] = "VipController.ClickCharge" },
 		},
 		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
 		new View("LimitGift", "LimitGiftController")

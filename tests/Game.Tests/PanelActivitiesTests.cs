@@ -1,7 +1,7 @@
-// Jobs 50-59 and 66 (activities, plans, carnival, sign-in, quests, achievements, notices, mail, chat, friends,
-// options) from their panels: each test opens the job's panel by name through MainController.OpenUI with the
-// prefab of start/Panels.cs, checks the call the panel sends, hands the reply to SocketServer's dispatcher as the
-// socket does (PanelHost) and reads the result off the panel.
+// Jobs 57-59 and 66 (mail, chat, friends, options; jobs 50-56 are TapsActivities') from their panels: each test
+// opens the job's panel by name through MainController.OpenUI with the prefab of start/Panels.cs, checks the call
+// the panel sends, hands the reply to SocketServer's dispatcher as the socket does (PanelHost) and reads the result
+// off the panel.
 using System.Linq;
 using LitJson;
 using TMPro;

@@ -1,8 +1,7 @@
-// Jobs 25, 51, 52 and 57 where their panels take a path of their own (the main role's skill page, the plan shop
-// in the special plans' panel, the new seven-day panel, the town's mail poll), and the award drop of a reply
-// with several awards: each opens its panel by name through MainController.OpenUI with the prefabs of
-// start/Panels.cs (the mail poll: the town's "Main" scene), checks the call sent, hands the reply to
-// SocketServer's dispatcher (PanelHost) and reads the result off the panel.
+// Jobs 25 and 57 where their panels take a path of their own (the main role's skill page, the town's mail
+// poll), and the award drop of a reply with several awards: each opens its panel by name through
+// MainController.OpenUI with the prefabs of start/Panels.cs (the mail poll: the town's "Main" scene), checks the
+// call sent, hands the reply to SocketServer's dispatcher (PanelHost) and reads the result off the panel.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,21 +13,10 @@ using static TestDatabase;
 public class PanelMoreTests : System.IDisposable
 {
 	PanelHost host;
-	static readonly object[] Gold = Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1, "gold", 0);
 
 	public void Dispose()
 	{
 		host?.Dispose();
-	}
-
-	static T[] Shown<T>(Component list) where T : Component
-	{
-		return list.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
-	}
-
-	static bool Active(Component c, string path)
-	{
-		return c.transform.Find(path).gameObject.activeSelf;
 	}
 
 	// Job 25: the main role's page (the menu's role button) opens on the role's property page; asked for its

@@ -1,5 +1,5 @@
-// Jobs 40-49 from their panels (bag, weapon summon, fighter/challenger shops, GM and point shops, gold pointing,
-// recharge, gift packs, VIP): each opens its panel by name as the town's button does (PanelHost), checks the call
+// Jobs 40-47 from their panels (bag, weapon summon, fighter/challenger shops, GM and point shops, gold pointing,
+// recharge; gift packs and VIP are TapsActivities'): each opens its panel by name as the town's button does (PanelHost), checks the call
 // it sends, hands the reply to SocketServer's dispatcher and reads the result off the panel.
 using LitJson;
 using UnityEngine.EventSystems;

@@ -333,15 +333,32 @@ static class Panels
 
 		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
 		// currencies over it) into the point store's container
+		// job 43: the shop screen's list of shops (an entry a shop, each opening its shop), the common and arena shops
+		// (the goods' template cell beside its copies) and the buy dialog with its count buttons
 		new View("Exchange", "Exchange")
 		{
-			Parts = { ["commonShop"] = new string[0], ["commonCell"] = new[] { "EItemCell" } },
-			Under = { ["commonCell"] = "commonShop" },
+			Parts = { ["commonShop"] = new string[0], ["commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
+				["ladderShop"] = Plain, ["ladderCell"] = new[] { "EItemCell" }, ["Objs0"] = new[] { "IExchange_Cell" }, ["Objs1"] = new[] { "IExchange_Cell" },
+				["Objs2"] = new[] { "IExchange_Cell" }, ["Objs3"] = new[] { "IExchange_Cell" }, ["Objs4"] = new[] { "IExchange_Cell" },
+				["Objs5"] = new[] { "IExchange_Cell" }, ["Objs6"] = new[] { "IExchange_Cell" }, ["Objs7"] = new[] { "IExchange_Cell" } },
+			Under = { ["commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop" },
+			Fields = { ["Objs"] = 8 },
+			Taps =
+			{
+				["Objs0"] = "Exchange.ListChoose(\"common\")", ["Objs1"] = "Exchange.ListChoose(\"ladder\")", ["Objs2"] = "Exchange.ListChoose(\"fighter\")",
+				["Objs3"] = "Exchange.ListChoose(\"challenger\")", ["Objs4"] = "Exchange.ListChoose(\"explorer\")", ["Objs5"] = "Exchange.ListChoose(\"point\")",
+				["Objs6"] = "Exchange.ListChoose(\"gm\")", ["Objs7"] = "Exchange.ListChoose(\"exchangeItem\")", ["btnList.ShopBack"] = "Exchange.ShopBack",
+				["OnBack"] = "Exchange.OnBack", ["commonCell"] = "EItemCell.OnClick", ["commonNewCell"] = "EItemCell.OnClick", ["ladderCell"] = "EItemCell.OnClick",
+				["commonNewShop.Refresh"] = "Exchange.Refresh(\"CommonNew\")", ["ladderShop.Refresh"] = "Exchange.Refresh(\"ladder\")",
+				["buyCell.btn_buy"] = "EBuyCell.OnBuy", ["buyCell.btn_add"] = "EBuyCell.OnClickAddOrSub(true)", ["buyCell.btn_sub"] = "EBuyCell.OnClickAddOrSub(false)",
+				["buyCell.btn_max"] = "EBuyCell.OnClickMaxMin(true)", ["buyCell.btn_min"] = "EBuyCell.OnClickMaxMin(false)", ["buyCell.OnCancel"] = "EBuyCell.OnCancel",
+			},
 		},
 		new View("ExchangeItem", "ExchangeItem")
 		{
 			Cells = { ["prefabCell"] = new[] { "ExchangeItemCell" }, ["exchangeItemTitle.prefabCell"] = new[] { "ExchangeItemTitleCell" } },
 			Parts = { ["exchangeItemTitle"] = new[] { "ExchangeItemTitle" } },
+			Taps = { ["prefabCell"] = "ExchangeItemCell.OnBtnClickCell" },
 		},
 
 		// the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
@@ -393,7 +410,12 @@ static class Panels
 
 		// jobs 26-49 (heroes' gear, shops, recharge, VIP)
 		// job 46: gold pointing
-		new View("GoldPointing", "GoldPointingController") { Before = { "GoldPointingController.HideBeforEnter" } },
+		new View("GoldPointing", "GoldPointingController")
+		{
+			Before = { "GoldPointingController.HideBeforEnter" },
+			Taps = { ["goldPointingView._sparExchange.UseGoldenNum"] = "GoldPointingView.UseGoldenNum", ["goldPointingView._sparExchange.UseGoldenNumMax"] = "GoldPointingView.UseGoldenNumMax",
+				["ViewVipPrivilege"] = "GoldPointingController.ViewVipPrivilege", ["ClosePanel"] = "GoldPointingController.ClosePanel" },
+		},
 		// the awards of a reply that drop on the panel (DataPort.tip.ViewAwardsDrop: gold pointing, the farm)
 		new View("TipAwardsDrop", "TipAwardsDrop"),
 		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows)
@@ -410,8 +432,20 @@ static class Panels
 			Cells = { ["pref_btn"] = new[] { "LimitGiftPageCell" }, ["panel_limitGift.pref_cell"] = new[] { "LimitGiftCell" } },
 			Fields = { ["pref_btn.obj_btn"] = 2 },
 		},
-		// job 47: recharge (a cell a package; the month and extreme cards beside them)
-		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
+		// job 47: recharge (a cell a package; the month and extreme cards beside them) and the first charge's panel (its
+		// awards, its button and the cards it offers)
+		new View("Charge", "Charge")
+		{
+			Cells = { ["prefab"] = new[] { "ChargeCell" } },
+			Taps = { ["prefab"] = "ChargeCell.getSpar", ["cardMonth.RechargeMonthCard"] = "Charge.RechargeMonthCard", ["cardExtreme.RechargeExtremeCard"] = "Charge.RechargeExtremeCard",
+				["btnFirstCharge"] = "Charge.OnClickFirstCharge", ["GMShop"] = "Charge.OnClickGotoGMShop", ["OnClickVIP"] = "Charge.OnClickVIP", ["CloseUI"] = "Charge.CloseUI" },
+		},
+		new View("FirstRecharge", "FirstRecharge")
+		{
+			Taps = { ["btn_get"] = "FirstRecharge.OnClickRecharge", ["obj_charge.RechargeMonthCard"] = "FirstRecharge.RechargeMonthCard",
+				["obj_charge.RechargeExtremeCard"] = "FirstRecharge.RechargeExtremeCard", ["obj_charge.RechargeSixCard"] = "FirstRecharge.RechargeSixCard",
+				["OnClickClose"] = "FirstRecharge.OnClickClose" },
+		},
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
@@ -516,9 +550,12 @@ static class Panels
 			Before = { "Panel_Bag.BeforEnterState" },
 			After = { "Panel_Bag.CallAfterEnterState" },
 			Cells = { ["cellResources"] = new[] { "Cell_BagCount" } },
-			Fields = { ["cellResources.conts"] = 4, ["cellResources.buttons"] = 4 },
+			Fields = { ["cellResources.conts"] = 4, ["cellResources.buttons"] = 4, ["tabCont.btnTabs"] = 4 },
+			Taps = { ["tabCont.btnTabs0"] = "Panel_Bag.OnClickEquip", ["tabCont.btnTabs1"] = "Panel_Bag.OnClickItem", ["tabCont.btnTabs2"] = "Panel_Bag.OnClickStone",
+				["tabCont.btnTabs3"] = "Panel_Bag.OnClickMaterial", ["OnClickClose"] = "Panel_Bag.OnClickClose" },
 			Parts =
 			{
+				["tabCont"] = new[] { "TabController" },
 				["cellResources.conts0.cont"] = Plain, ["cellResources.conts1.cont"] = Plain, ["cellResources.conts2.cont"] = Plain,
 				["cellResources.conts3.cont"] = Plain, ["cellResources.conts0.putOn"] = Plain, ["cellResources.conts1.putOn"] = Plain,
 				["cellResources.conts2.putOn"] = Plain, ["cellResources.conts3.putOn"] = Plain,
@@ -526,22 +563,67 @@ static class Panels
 				["cellResources.buttons2.txt"] = Label, ["cellResources.buttons3.txt"] = Label,
 			},
 		},
+		// job 40: an item's tip (use it once or all at once, or where to get it), the tip of an item to use and the
+		// buy dialog with its count buttons
+		new View("TipUseGet", "TipUseGet")
+		{
+			Taps = { ["btn_Use"] = "TipUseGet.ClickUse", ["btn_OneKeyUse"] = "TipUseGet.ClickOneKeyUse", ["btn_Get"] = "TipUseGet.ClickGet", ["ClickClose"] = "TipUseGet.ClickClose" },
+		},
+		new View("TipItemUse", "TipItemUse") { Taps = { ["btnEnter"] = "TipItemUse.OnEnter", ["OnClickClose"] = "TipItemUse.OnClickClose" } },
+		new View("TipBuy", "TipBuy")
+		{
+			Taps = { ["btnEnter"] = "TipBuy.OnEnter", ["btnCancel"] = "TipBuy.OnCancel", ["btnAdd"] = "TipBuy.OnUpdataNum(true)", ["btnSub"] = "TipBuy.OnUpdataNum(false)",
+				["btn_max"] = "TipBuy.OnClickMaxMin(true)", ["btn_min"] = "TipBuy.OnClickMaxMin(false)" },
+		},
 		// job 42: weapon summon (its draw buttons and free-draw timer, the box it opens and the awards shown after)
 		new View("CardEquipPet", "CardEquipPetController")
 		{
 			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" } },
+			Taps = { ["obj_container.OnClickOneBtn"] = "CardEquipPetController.OnClickOneBtn", ["obj_container.OnClickTenBtn"] = "CardEquipPetController.OnClickTenBtn",
+				["pref_equipPetAnim.btn_get"] = "CardEquipPetSellOff.OnClick2GetAward", ["pref_equipPetAnim.btn_skip"] = "CardEquipPetSellOff.OnClickBtnSkip",
+				["pref_equipPetAwards.OnCliCkBtnAgain"] = "CardEquipPetAwardsController.OnCliCkBtnAgain", ["pref_equipPetAwards.OnClickBtnBack"] = "CardEquipPetAwardsController.OnClickBtnBack" },
 		},
 		// job 44: the fighter shop (its goods, an item cell each, and the paid refresh)
-		new View("ShopFighter", "FighterShopController") { Fields = { ["obj_cell"] = 1 }, Parts = { ["obj_cell0"] = new[] { "EItemCell" } } },
+		new View("ShopFighter", "FighterShopController")
+		{
+			Fields = { ["obj_cell"] = 1 },
+			Parts = { ["obj_cell0"] = new[] { "EItemCell" } },
+			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "FighterShopController.OnClickRefresh" },
+		},
+		// job 44: the challenger and explorer shops, alike
+		new View("ShopChallenger", "ChallengerShopController")
+		{
+			Fields = { ["obj_cell"] = 1 },
+			Parts = { ["obj_cell0"] = new[] { "EItemCell" } },
+			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "ChallengerShopController.OnClickRefresh" },
+		},
+		new View("ShopExplorer", "ExplorerShopController")
+		{
+			Fields = { ["obj_cell"] = 1 },
+			Parts = { ["obj_cell0"] = new[] { "EItemCell" } },
+			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "ExplorerShopController.OnClickRefresh" },
+		},
 		// job 45: the GM shop (its tier tabs, a cell each, and the goods of the chosen tier)
 		new View("ShopGM", "GMShopController")
 		{
 			Parts = { ["shopCellList"] = new[] { "GMShopCellListController" }, ["obj_prefs0"] = new[] { "GMShopPageCell" } },
 			Cells = { ["shopCellList.prefabCell"] = new[] { "GMShopCell" } },
 			Fields = { ["obj_prefs"] = 1, ["obj_prefs0.obj_btn"] = 2 },
+			Taps = { ["shopCellList.prefabCell"] = "GMShopCell.OnClickBtnCell", ["obj_prefs0"] = "GMShopPageCell.OnClickSelect", ["OnClickVIP"] = "GMShopController.OnClickVIP",
+				["OnClickCharge"] = "GMShopController.OnClickCharge" },
+		},
+		// job 45: the point shop, loaded into the shop screen's point shop container (a cell an offer)
+		new View("PointShop", "PointShopController")
+		{
+			Cells = { ["prefabCell"] = new[] { "PointShopItemCell" } },
+			Taps = { ["prefabCell"] = "PointShopItemCell.OnBtnClickCell", ["btn_point"] = "PointShopController.OnClickGoToSnatch" },
 		},
 		// job 44: the card-score shop, loaded into the shop screen's point shop container (a cell an offer)
-		new View("CardShop", "CardShopController") { Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } } },
+		new View("CardShop", "CardShopController")
+		{
+			Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } },
+			Taps = { ["prefabCell"] = "CardShopItemCell.OnBtnClickCell", ["OnClickGoToCard"] = "CardShopController.OnClickGoToCard" },
+		},
 	};
 
 	// blank sprites of a Sprite array (fonts, clips alike): enough for CommonCell's quality frames (plain, phased and shard, 7 each)

@@ -52,7 +52,11 @@ public sealed class PanelHost : IDisposable
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
-		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		var vo = ScriptableObject.CreateInstance<VersionVo>();
+		// the build's shop switches (start/settings.json)
+		vo.shopType = VersionEnum.ShopType.OUT;
+		vo.shopGmOpenType = VersionEnum.ShopGMOpenType.OPEN;
+		version.AddComponent<VersionInit>().versionVo = vo;
 		version.SetActive(true);
 		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
 		GameObject sdk = new GameObject("VelvaRaSDK");

@@ -305,12 +305,17 @@ static class Panels
 			Fields = { ["m_ButtonList"] = new[] { "HeroFreeOneButton", "HeroFreeTenButton" }, ["btns.btns"] = 2, ["btns.btnDisables"] = 2,
 				["heroPanel.QualityReadEffs"] = 2, ["heroPanel.QualityOrangeEffs"] = 2, ["heroPanelNormalTW.QualityReadEffs"] = 2,
 				["heroPanelNormalTW.QualityOrangeEffs"] = 2, ["heroPanelLimitTW.QualityReadEffs"] = 2, ["heroPanelLimitTW.QualityOrangeEffs"] = 2 },
+			// the pages' tabs (the weapon summon's among them), the card-score shop and the pool page's draws
+			Taps = { ["onClickHero"] = "DrawHeroCardV2.onClickHero", ["onClickLimit"] = "DrawHeroCardV2.onClickLimit", ["OnClickCardDraw"] = "DrawHeroCardV2.OnClickCardDraw",
+				["OnClickEquipPet"] = "DrawHeroCardV2.OnClickEquipPet", ["onClickJumpShop"] = "DrawHeroCardV2.onClickJumpShop", ["onChickClose"] = "DrawHeroCardV2.onChickClose",
+				["heroPanelNormalTW.onClickOneBtn"] = "DrawHeroCardNormal_TW.onClickOneBtn", ["heroPanelNormalTW.onClickTenBtn"] = "DrawHeroCardNormal_TW.onClickTenBtn" },
 		},
 		new View("CardAnimHero", "CardAnimCtrl", "CardAnimHeroEff")
 		{
 			Shared = true,
 			Parts = { ["cardOne"] = new[] { "Card_HeroCard" }, ["cardTen"] = new[] { "CardTenShow" }, ["cardTen.heroCardNormalRes"] = new[] { "Card_HeroCard" } },
 			Fields = { ["lightStands"] = 5 },
+			Taps = { ["btn_skip"] = "CardAnimHeroEff.onClickSkip", ["btn_again"] = "CardAnimHeroEff.onClickAgain", ["btns.onClickBack"] = "CardAnimHeroEff.onClickBack" },
 		},
 		new View("CardAnimHero_TW", "CardAnimCtrl_TW", "CardAnimHeroEff_TW")
 		{
@@ -318,6 +323,7 @@ static class Panels
 			Parts = { ["cardTwo"] = new[] { "CardOneHero2D_TW" }, ["cardTen"] = new[] { "CardTenHero2D_TW" }, ["cardTen.effCTRL"] = new[] { "CardQualityTenCTRL_TW" } },
 			Cells = { ["cardTen.prefabCell"] = new[] { "CardTenAwardCell_TW" } },
 			Fields = { ["lightStands"] = 5, ["cardTen.effCTRL.cells"] = 10 },
+			Taps = { ["btn_skip"] = "CardAnimHeroEff_TW.onClickSkip", ["btn_again"] = "CardAnimHeroEff_TW.onClickAgain", ["btns.onClickBack"] = "CardAnimHeroEff_TW.onClickBack" },
 		},
 
 		// job 60: rankings
@@ -348,6 +354,7 @@ static class Panels
 				["Objs0"] = "Exchange.ListChoose(\"common\")", ["Objs1"] = "Exchange.ListChoose(\"ladder\")", ["Objs2"] = "Exchange.ListChoose(\"fighter\")",
 				["Objs3"] = "Exchange.ListChoose(\"challenger\")", ["Objs4"] = "Exchange.ListChoose(\"explorer\")", ["Objs5"] = "Exchange.ListChoose(\"point\")",
 				["Objs6"] = "Exchange.ListChoose(\"gm\")", ["Objs7"] = "Exchange.ListChoose(\"exchangeItem\")", ["btnList.ShopBack"] = "Exchange.ShopBack",
+				["callHeroShopBtn"] = "Exchange.ListChoose(\"callHero\")",
 				["OnBack"] = "Exchange.OnBack", ["commonCell"] = "EItemCell.OnClick", ["commonNewCell"] = "EItemCell.OnClick", ["ladderCell"] = "EItemCell.OnClick",
 				["commonNewShop.Refresh"] = "Exchange.Refresh(\"CommonNew\")", ["ladderShop.Refresh"] = "Exchange.Refresh(\"ladder\")",
 				["buyCell.btn_buy"] = "EBuyCell.OnBuy", ["buyCell.btn_add"] = "EBuyCell.OnClickAddOrSub(true)", ["buyCell.btn_sub"] = "EBuyCell.OnClickAddOrSub(false)",
@@ -449,7 +456,10 @@ static class Panels
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
-		new View("TipDialog", "TipDialog"),
+		new View("TipDialog", "TipDialog")
+		{
+			Taps = { ["btnEnter"] = "TipDialog.OnEnter", ["btnRichEnter"] = "TipDialog.OnEnter", ["btnCancel"] = "TipDialog.OnCancel", ["OnClickBg"] = "TipDialog.OnClickBg", ["OnClickBack"] = "TipDialog.OnClickBack" },
+		},
 		// job 30: formation (the heroes to place, a cell each, and the models of the places)
 		new View("Formation", "Formation")
 		{

@@ -1,0 +1,184 @@
+// Jobs 40-47 through the player's taps (bag, summons, shops, gold pointing, recharge): each opens its panel by name as
+// the town's button does (PanelHost), presses the panel's tied Buttons (PanelHost.Tap), checks the call it sends,
+// hands the reply as the server would and reads the result off the panel. Purchases for money go to the server,
+// which refuses them: nothing is credited.
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static TestDatabase;
+using static PanelHost;
+
+[Collection("Engine")]
+public class TapsShops : System.IDisposable
+{
+	PanelHost host;
+
+	public void Dispose()
+	{
+		Port_sign.isLand = true;
+		host?.Dispose();
+	}
+
+	/// <summary>The town as the start builds it (start/Town.cs: the UI scene "Main", whose MainController puts the panels
+	/// in its containers and the popups on its front canvas), for the player of the json (user, the data of the town's
+	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays).</summary>
+	static void InTown(string player = "")
+	{
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
+			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"},"
+			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0\",\"lastTime\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
+			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
+			+ "\"user_copyActNum\":[" + string.Join(",", Enumerable.Range(1, 4).Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
+		if (player != string.Empty) PanelHost.Before(player);
+		Town.Register();
+		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
+		EngineHost.RunFrames(2);
+	}
+
+	/// <summary>The shown cells of type T under the component whose label at path reads text.</summary>
+	static T Shown<T>(Component under, string path, string text) where T : Component
+	{
+		return under.GetComponentsInChildren<T>().First(c => c.transform.Find(path) != null && TextOf(c, path) == text);
+	}
+
+	static string Goods(string shop, string money, int count, string prices)
+	{
+		return "{\"prices\":\"" + prices + "\",\"timeString\":\"21:00\",\"timeRefresh\":7200,\"" + money + "RefreshMoney\":15,\"" + shop + "RefreshCount\":" + count + "}";
+	}
+
+	// Job 40: a chest in the bag: its tip uses one, the reply's awards fill the bag; then all at once, and the chest is gone.
+	[Fact]
+	public void BagChestIsUsedOnceThenAllAtOnceFromItsTip()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1100, "chest", 1, "{\"open\":\"i_1001:1\"}", 1001, "potion", 0, ""));
+		InTown("{\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":3}}");
+		Panel_Bag bag = host.Open("Bag").GetComponent<Panel_Bag>();
+		System.Func<string, CommonCell> item = name => bag.tbView.content.GetComponentsInChildren<CommonCell>().FirstOrDefault(c => c.Data.name == name);
+
+		Tap(item("chest"));
+		Tap(Panel<TipUseGet>("TipUseGet"), "btn_Use");
+		Assert.Equal(5, (int)host.Sent("Item.UseOne")["id"]);
+		host.Reply("{\"addWards\":\"i_1001:1\",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":2},{\"id\":6,\"uid\":7,\"iid\":1001,\"num\":1}]}");
+		Assert.NotEqual(true, UIViewManager.FindPanel("TipUseGet")?.IsShow);
+		Assert.Equal(2, item("chest").Data.num);
+		Assert.Equal(1, item("potion").Data.num);
+
+		Tap(item("chest"));
+		Tap(Panel<TipUseGet>("TipUseGet"), "btn_OneKeyUse");
+		Assert.Equal(5, (int)host.Sent("Item.UseMax")["id"]);
+		host.Reply("{\"addWards\":\"i_1001:2\",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":0},{\"id\":6,\"uid\":7,\"iid\":1001,\"num\":3}]}");
+		Assert.Null(item("chest"));
+		Assert.Equal(3, item("potion").Data.num);
+	}
+
+	// Job 43: the shop list's common shop asks for its goods; a good's buy dialog buys it and the cell shows it bought.
+	[Fact]
+	public void CommonShopSellsAGoodThroughItsBuyDialog()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
+			Row("INSERT INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 1, 0, 3));
+		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
+		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+
+		Tap(shop, "Objs0");
+		Assert.Equal("ord", (string)host.Sent("Exchange.GetInitData")["type"]);
+		host.Reply(Goods("ord", "Ord", 0, "11,i_1001:2,gold,500,0,0"));
+		EItemCell good = Shown<EItemCell>(shop, "txtName", "potion");
+		Tap(good);
+		Tap(shop, "buyCell/btn_buy");
+		JsonData buy = host.Sent("Exchange.Buy");
+		Assert.Equal(11, (int)buy["id"]);
+		host.Reply("{\"user\":{\"gold\":500}}");
+		Assert.False(shop.transform.Find("buyCell").gameObject.activeSelf);
+		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
+	}
+
+	// Job 43: the arena shop's good costs badges; the server refuses a buy without them and the dialog stays open.
+	[Fact]
+	public void ArenaShopBuyIsRefusedWithoutTheBadges()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
+			Row("INSERT INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 1, 0, 3));
+		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"badge\":40}}");
+		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+
+		Tap(shop, "Objs1");
+		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
+		host.Reply(Goods("ladder", "Ladder", 0, "21,i_1001:1,badge,30,0,2"));
+		EItemCell good = Shown<EItemCell>(shop.transform.Find("ladderShop"), "txtName", "potion");
+		Tap(good);
+		Tap(shop, "buyCell/btn_buy");
+		Assert.Equal(21, (int)host.Sent("Exchange.Buy")["id"]);
+		host.Reply("{\"noMoney\":1}");
+		Assert.True(shop.transform.Find("buyCell").gameObject.activeSelf);
+		Assert.False(good.transform.Find("bought").gameObject.activeSelf);
+	}
+
+	// Job 44: the fighter shop from the shop list: its goods, and a paid refresh that replaces them.
+	[Fact]
+	public void FighterShopRefreshesItsGoods()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"),
+			Row("INSERT INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 1, 0, 5));
+		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
+		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+
+		Tap(shop, "Objs2");
+		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
+		host.Reply(Goods("ladder", "Ladder", 1, "21,i_1001:1,badge,30,0,2"));
+		FighterShopController fighter = shop.GetComponentInChildren<FighterShopController>();
+		Assert.Equal("potion", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
+
+		Tap(fighter, "OnClickRefresh");
+		Assert.Equal("1", (string)host.Sent("Exchange.GetInitData")["refresh"]);
+		host.Reply(Goods("ladder", "Ladder", 2, "22,i_1002:1,badge,40,0,2"));
+		Assert.Equal("ball", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
+	}
+
+	// Job 44: the challenger and explorer shops sell their goods through the shop screen's buy dialog.
+	[Theory]
+	[InlineData("Objs3", "challenger", "Challenger")]
+	[InlineData("Objs4", "explorer", "Explorer")]
+	public void ChallengerAndExplorerShopsSellThroughTheBuyDialog(string entry, string type, string money)
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
+			Row("INSERT INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 1, 0, 5, 5));
+		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":100}}");
+		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+
+		Tap(shop, entry);
+		Assert.Equal(type, (string)host.Sent("Exchange.GetInitData")["type"]);
+		host.Reply(Goods(type, money, 0, "31,i_1001:1,gold,10,0,0"));
+		EItemCell good = Shown<EItemCell>(shop, "txtName", "potion");
+		Tap(good);
+		Tap(shop, "buyCell/btn_buy");
+		Assert.Equal(31, (int)host.Sent("Exchange.Buy")["id"]);
+		host.Reply("{\"user\":{\"gold\":90}}");
+		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
+	}
+
+	// Job 46: gold pointing exchanges spar for gold once, then as many times as are left.
+	[Fact]
+	public void GoldPointingExchangesOnceThenAtItsMaximum()
+	{
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		InTown("{\"user\":{\"vip\":1,\"goldenNum\":1,\"spar\":500}}");
+		GoldPointingView view = host.Open("GoldPointing").GetComponentInChildren<GoldPointingView>(true);
+		host.Sent("GoldPointing.GetTodayGoldPointingList");
+		host.Reply("{\"user_gold_pointing\":[]}");
+		Assert.EndsWith("3/4", TextOf(view, "_sparExchangeText"));
+
+		Tap(view, "_sparExchange/UseGoldenNum");
+		Assert.Equal(1, (int)host.Sent("GoldPointing.SparExchangeGold")["num"]);
+		host.Reply("{\"user\":{\"goldenNum\":2,\"spar\":490}}");
+		Assert.EndsWith("2/4", TextOf(view, "_sparExchangeText"));
+
+		Tap(view, "_sparExchange/UseGoldenNumMax");
+		Tap(Panel<TipDialog>("TipDialog"), "btnEnter");
+		Assert.Equal(2, (int)host.Sent("GoldPointing.SparExchangeGold")["num"]);
+		host.Reply("{\"user\":{\"goldenNum\":4,\"spar\":460}}");
+		Assert.True(view.transform.Find("_sparNumRunOut").gameObject.activeSelf);
+	}
+}

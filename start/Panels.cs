@@ -588,7 +588,9 @@ static class Panels
 		// job 42: weapon summon (its draw buttons and free-draw timer, the box it opens and the awards shown after)
 		new View("CardEquipPet", "CardEquipPetController")
 		{
-			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" } },
+			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" },
+				["pref_equipPetAwards.pref_cell"] = new[] { "CardEquipPetAwardsCell" } },
+			Fields = { ["pref_equipPetAwards.trans_cell_ten"] = 10 },
 			Taps = { ["obj_container.OnClickOneBtn"] = "CardEquipPetController.OnClickOneBtn", ["obj_container.OnClickTenBtn"] = "CardEquipPetController.OnClickTenBtn",
 				["pref_equipPetAnim.btn_get"] = "CardEquipPetSellOff.OnClick2GetAward", ["pref_equipPetAnim.btn_skip"] = "CardEquipPetSellOff.OnClickBtnSkip",
 				["pref_equipPetAwards.OnCliCkBtnAgain"] = "CardEquipPetAwardsController.OnCliCkBtnAgain", ["pref_equipPetAwards.OnClickBtnBack"] = "CardEquipPetAwardsController.OnClickBtnBack" },

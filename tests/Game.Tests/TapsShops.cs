@@ -24,10 +24,10 @@ public class TapsShops : System.IDisposable
 	/// <summary>The town as the start builds it (start/Town.cs: the UI scene "Main", whose MainController puts the panels
 	/// in its containers and the popups on its front canvas), for the player of the json (user, the data of the town's
 	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays).</summary>
-	static void InTown(string player = "")
+	static void InTown(string player = "", string prices = "")
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"},"
+			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"" + prices + "},"
 			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0\",\"lastTime\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
 			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
 			+ "\"user_copyActNum\":[" + string.Join(",", Enumerable.Range(1, 4).Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
@@ -71,6 +71,143 @@ public class TapsShops : System.IDisposable
 		host.Reply("{\"addWards\":\"i_1001:2\",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":0},{\"id\":6,\"uid\":7,\"iid\":1001,\"num\":3}]}");
 		Assert.Null(item("chest"));
 		Assert.Equal(3, item("potion").Data.num);
+	}
+
+	// The summon panel's rows: two heroes to draw and VIP 0 (the pool pages' VIP tip).
+	static readonly object[][] DrawRows =
+	{
+		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
+		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
+		Row("INSERT INTO base_grow (id, grow, star, phase) VALUES (?, ?, ?, ?)", 1, 0, 0, 1),
+		Row("INSERT INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1, 0, 0, 50, 2, 5, 1, 50),
+		Row("INSERT INTO base_item (id, name, type, quality) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1218, "ticket", 1, 2, 1060, "hammer", 1, 2),
+	};
+
+	// The prices of the draws (baseInit, read once) and the player's summon timers (user_box, user_box_pump).
+	const string Prices = ",\"cardOneHero\":\"spar:280\",\"cardOneEquip\":\"spar:100\",\"cardTenHero\":\"spar:2500\",\"cardTenEquip\":\"spar:900\"," +
+		"\"pumpcost\":\"i_1218:1,i_1218:10|i_1219:1,i_1219:10\",\"pet_equip_one\":\"i_1060:1\",\"pet_equip_ten\":\"i_1060:10\"";
+	const string Summoner = "{\"user\":{\"teachID\":99,\"vip\":0,\"spar\":3000,\"pumpScore\":120},\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"num\":5,\"equipOneET\":1500,\"pete_et\":0}," +
+		"\"user_box_pump\":{\"id\":1,\"uid\":7,\"oneET\":0,\"num\":3,\"limitnum\":0,\"boxnum\":0}}";
+
+	static string NewHero(int id, int pid)
+	{
+		return "{\"id\":" + id + ",\"uid\":7,\"pid\":" + pid + ",\"lv\":1,\"grow\":0}";
+	}
+
+	// Job 41: a single draw on the summon panel; the show, skipped, brings out the drawn hero, new to the player, and closes.
+	[Fact]
+	public void SummonDrawsOneHeroAndShowsIt()
+	{
+		host = new PanelHost(DrawRows);
+		InTown(Summoner, Prices);
+		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
+
+		Tap(draw, "HeroFreeOneButton");
+		host.Sent("Box.getOneCard");
+		host.Reply("{\"awards\":\"p_2001:1\",\"user\":{\"spar\":2720},\"user_pet\":" + NewHero(2, 2001) + "}");
+		CardAnimHeroEff show = CardAnimManager.instance.GetComponentInChildren<CardAnimHeroEff>();
+		Tap(show, "btn_skip");
+		Card_HeroCard card = show.GetComponentInChildren<Card_HeroCard>();
+		Assert.Equal("Hero", card.GetComponentInChildren<HeroCard>().BasePet.name);
+		Assert.True(card.transform.Find("img_new").gameObject.activeSelf);
+
+		Tap(show, "btns/onClickBack");
+		Assert.Null(CardAnimManager.instance);
+	}
+
+	// Job 41: a ten draw lists the ten cards, the best on top, and draws again from the show.
+	[Fact]
+	public void SummonDrawsTenAndAgainFromTheShow()
+	{
+		host = new PanelHost(DrawRows);
+		InTown(Summoner, Prices);
+		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
+		string awards = "p_2002:1" + string.Concat(Enumerable.Repeat(",p_2001:1", 9));
+
+		Tap(draw, "HeroFreeTenButton");
+		host.Sent("Box.getTenCards");
+		host.Reply("{\"awards\":\"" + awards + "\",\"user\":{\"spar\":500},\"user_pet\":[" + NewHero(2, 2001) + "," + NewHero(3, 2002) + "]}");
+		CardAnimHeroEff show = CardAnimManager.instance.GetComponentInChildren<CardAnimHeroEff>();
+		Tap(show, "btn_skip");
+		CardTenShow ten = show.GetComponentInChildren<CardTenShow>();
+		Assert.Equal(10, ten.GetComponentsInChildren<Card_HeroCard>().Length);
+		Assert.Equal("Other", ten.transform.Find("heroCardTop").GetComponentInChildren<HeroCard>().BasePet.name);
+
+		// A draw goes out a second after the last one's reply at the earliest.
+		PanelHost.Before("{\"user\":{\"spar\":2600}}");
+		int now = Singleton.Instance.curServerTime;
+		Assert.True(EngineHost.RunUntil(() => Singleton.Instance.curServerTime > now, 2f));
+		Tap(show, "btn_again");
+		host.Sent("Box.getTenCards");
+		host.Reply("{\"awards\":\"" + awards + "\",\"user\":{\"spar\":100}}");
+		Assert.Same(show, CardAnimManager.instance.GetComponentInChildren<CardAnimHeroEff>());
+	}
+
+	// Job 41: a draw of the _TW pool page (BoxPump.normalBox) shows its two rewards, the drawn hero among them.
+	[Fact]
+	public void SummonPoolPageDrawShowsItsTwoRewards()
+	{
+		host = new PanelHost(DrawRows);
+		InTown(Summoner, Prices);
+		VersionInit.Instance.versionVo.cardType = VersionEnum.CardType.TW;
+		DrawHeroCardNormal_TW pool = host.Open("ChouCardV2").GetComponentInChildren<DrawHeroCardNormal_TW>();
+
+		Tap(pool, "onClickOneBtn");
+		Assert.Equal("0", host.Sent("BoxPump.normalBox")["type"].ToString());
+		host.Reply("{\"awards\":\"p_2001:1,i_1218:1\",\"user_pet\":" + NewHero(2, 2001) + ",\"user_item\":{\"id\":4,\"uid\":7,\"iid\":1218,\"num\":1}," +
+			"\"user_box_pump\":{\"id\":1,\"uid\":7,\"oneET\":3600,\"num\":4}}");
+		CardAnimHeroEff_TW show = CardAnimManager_TW.instance.GetComponentInChildren<CardAnimHeroEff_TW>();
+		Tap(show, "btn_skip");
+		CardOneHero2D_TW two = show.GetComponentInChildren<CardOneHero2D_TW>();
+		Assert.Contains("Hero", TextOf(two, "txtNameL"));
+		Assert.Contains("ticket", TextOf(two, "txtNameR"));
+
+		Tap(show, "btns/onClickBack");
+		Assert.Null(CardAnimManager_TW.instance);
+	}
+
+	// Job 42: the summon panel's weapon tab draws one for free: the box opens, its awards show, and back returns to the draws.
+	[Fact]
+	public void WeaponSummonDrawsOneAndShowsTheBoxAndItsAwards()
+	{
+		host = new PanelHost(DrawRows);
+		InTown(Summoner, Prices);
+		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
+		Tap(draw, "OnClickEquipPet");
+		CardEquipPetController summon = null;
+		Assert.True(EngineHost.RunUntil(() => (summon = draw.GetComponentInChildren<CardEquipPetController>()) != null, 2f));
+
+		Tap(summon, "obj_container/OnClickOneBtn");
+		Assert.Equal((int)CardEquipPetType.CARD_ONE, (int)host.Sent("Box.getPetEquip")["type"]);
+		host.Reply("{\"awards\":\"i_1060:1\",\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pete_et\":3600}}");
+		Assert.False(summon.transform.Find("obj_container").gameObject.activeSelf);
+		CardEquipPetSellOff box = UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetSellOff>();
+		Tap(box, "btn_get");
+		Tap(box, "btn_skip");
+		CardEquipPetAwardsController awards = UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetAwardsController>();
+		Assert.Equal("i_1060:1", awards.Data.Awards);
+
+		Tap(awards, "OnClickBtnBack");
+		Assert.True(summon.transform.Find("obj_container").gameObject.activeSelf);
+	}
+
+	// Job 44: the summon panel's shop button opens the card-score shop; an offer's buy dialog spends the score on it.
+	[Fact]
+	public void CardScoreShopSellsAnOfferThroughTheBuyDialog()
+	{
+		host = new PanelHost(DrawRows.Append(Row("INSERT INTO base_box_score_shop (id, name, award, quality, info) VALUES (?, ?, ?, ?, ?)", 1, "knight", "pf_2001", 3, "1|1|80")).ToArray());
+		InTown(Summoner, Prices);
+		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
+
+		Tap(draw, "onClickJumpShop");
+		host.Sent("BoxPump.openShop");
+		host.Reply("{\"user_box_points\":{\"id\":1,\"uid\":7,\"opid\":\"1:0\",\"rpid\":\"\"},\"user_box_points_shop\":{\"id\":1,\"uid\":7,\"otime\":5000,\"rtime\":4000,\"opid\":\"2001\",\"rpid\":\"\"}}");
+		CardShopController shop = Panel<CardShopController>("Exchange");
+		Tap(shop.tbView.content.GetComponentInChildren<CardShopItemCell>());
+		Tap(Panel<TipBuy>("TipBuy"), "btnEnter");
+		Assert.Equal(1, (int)host.Sent("BoxPump.exchange")["id"]);
+		host.Reply("{\"addWards\":\"pf_2001:1\",\"user\":{\"pumpScore\":40}}");
+		Assert.NotEqual(true, UIViewManager.FindPanel("TipBuy")?.IsShow);
 	}
 
 	// Job 43: the shop list's common shop asks for its goods; a good's buy dialog buys it and the cell shows it bought.

@@ -79,7 +79,7 @@ public class TapsShops : System.IDisposable
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
 		Row("INSERT INTO base_grow (id, grow, star, phase) VALUES (?, ?, ?, ?)", 1, 0, 0, 1),
-		Row("INSERT INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1, 0, 0, 50, 2, 5, 1, 50),
+		Row("INSERT OR REPLACE INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 100, 0, 0, 50, 2, 1, 1, 50),
 		Row("INSERT INTO base_item (id, name, type, quality) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1218, "ticket", 1, 2, 1060, "hammer", 1, 2),
 	};
 
@@ -215,7 +215,7 @@ public class TapsShops : System.IDisposable
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 1, 0, 3));
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -237,7 +237,7 @@ public class TapsShops : System.IDisposable
 	public void ArenaShopBuyIsRefusedWithoutTheBadges()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 1, 0, 3));
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"badge\":40}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -258,7 +258,7 @@ public class TapsShops : System.IDisposable
 	public void FighterShopRefreshesItsGoods()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"),
-			Row("INSERT INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 1, 0, 5));
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 5));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -281,7 +281,7 @@ public class TapsShops : System.IDisposable
 	public void ChallengerAndExplorerShopsSellThroughTheBuyDialog(string entry, string type, string money)
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 1, 0, 5, 5));
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 100, 0, 5, 5));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -317,5 +317,109 @@ public class TapsShops : System.IDisposable
 		Assert.Equal(2, (int)host.Sent("GoldPointing.SparExchangeGold")["num"]);
 		host.Reply("{\"user\":{\"goldenNum\":4,\"spar\":460}}");
 		Assert.True(view.transform.Find("_sparNumRunOut").gameObject.activeSelf);
+	}
+
+	// Job 45: the shop list's GM shop lists the goods of the player's tier; a good's buy dialog buys it.
+	[Fact]
+	public void GmShopSellsAGoodOfThePlayersTier()
+	{
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 1, 3, 2, 1),
+			Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"));
+		InTown("{\"user\":{\"vip\":1,\"spar\":100}}");
+		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+
+		Tap(shop, "Objs6");
+		host.Sent("GMShop.gmUserData");
+		host.Reply("{\"base_shop_gm\":[{\"id\":1,\"type\":1,\"award\":\"i_1001:1\",\"price\":10,\"payType\":\"spar\",\"max\":5,\"info\":\"potion\",\"group_gm\":0}],\"user_shop_gm\":[]}");
+		Tap(Shown<GMShopCell>(shop, "txt_name", "potion"));
+		Tap(shop, "buyCell/btn_buy");
+		JsonData buy = host.Sent("GMShop.buy");
+		Assert.Equal("1", (string)buy["gmid"]);
+		host.Reply("{\"gm_state\":200,\"addWards\":\"i_1001:1\",\"user\":{\"spar\":90},\"user_shop_gm\":{\"id\":1,\"uid\":7,\"gmid\":1,\"surplus\":4}}");
+		Assert.False(shop.transform.Find("buyCell").gameObject.activeSelf);
+	}
+
+	// Job 45: the point shop lists the table's offers; an offer's buy dialog spends the points and the balance follows.
+	[Fact]
+	public void PointShopSellsAnOfferForPoints()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
+			Row("INSERT INTO base_point_shop (id, award, payType, price, hot, isShow) VALUES (?, ?, ?, ?, ?, ?)", 3, "i_1001", 1, 30, 0, 1));
+		InTown("{\"user\":{\"point\":100}}");
+		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+
+		Tap(shop, "Objs5");
+		PointShopController points = Panel<PointShopController>("Exchange");
+		Assert.Equal("100", TextOf(points, "txt_point"));
+		Tap(points.tbView.content.GetComponentInChildren<PointShopItemCell>());
+		Tap(Panel<TipBuy>("TipBuy"), "btnEnter");
+		JsonData buy = host.Sent("Point.BuyGoods");
+		Assert.Equal(3, (int)buy["gid"]);
+		host.Reply("{\"addWards\":\"i_1001:1\",\"user\":{\"point\":70}}");
+		Assert.Equal("70", TextOf(points, "txt_point"));
+	}
+
+	// The recharge offers: the month card (type 0), the extreme card (type 4) and two packages.
+	const string Offers = "{\"user\":{\"vip\":0,\"chargenum\":\"0,1\"},\"base_charge\":[{\"id\":1,\"type\":0,\"fpid\":\"month\"," + Offer + "},{\"id\":2,\"type\":4,\"fpid\":\"extreme\"," + Offer + "}," +
+		"{\"id\":3,\"type\":1,\"fpid\":\"p300\"," + Offer + "},{\"id\":4,\"type\":1,\"fpid\":\"p980\"," + Offer + "}]," +
+		"\"user_charge_card\":{\"id\":1,\"uid\":7,\"isBuy\":false,\"buyTime\":0,\"isGet\":false,\"daysNum\":0,\"isBuyExtreme\":false,\"isGetExtreme\":false,\"buyExtremeTime\":0,\"todayLogin\":0,\"viewMonth\":2,\"viewExtreme\":2}}";
+	const string Offer = "\"price\":\"4.99\",\"spar\":300,\"prize\":30,\"firtPrize\":\"60\",\"picid\":\"spar\",\"isShow\":1,\"showPos\":\"False\",\"currency\":\"USD\",\"property\":\"{}\"";
+
+	/// <summary>Runs the test with charging allowed on the player's channel (GameConfig.canCharge).</summary>
+	static void Charging(System.Action test)
+	{
+		var channels = GameVO.channelC;
+		GameVO.channelC = new System.Collections.Generic.Dictionary<string, int> { { "1", 1 } };
+		try { test(); }
+		finally { GameVO.channelC = channels; }
+	}
+
+	// Job 47: a package and the month card, each bought on the recharge panel, go to the game server, which refuses
+	// them unpaid: no spar, no VIP, the card still on offer.
+	[Fact]
+	public void RechargePackageAndMonthCardAreRefusedUnpaid()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"),
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
+		InTown(Offers);
+		Charging(() =>
+		{
+			Charge charge = host.Open("Charge").GetComponent<Charge>();
+			Assert.True(EngineHost.RunUntil(() => charge.tbView.content.GetComponentsInChildren<ChargeCell>().Length == 2, 2f));
+
+			Tap(charge.tbView.content.GetComponentsInChildren<ChargeCell>()[1]);
+			Assert.Equal(4, (int)host.Sent("Recharge.RechargeRMB")["id"]);
+			host.Reply("{\"err\":\"unpaid\"}");
+			Tap(charge, "cardMonth/RechargeMonthCard");
+			Assert.Equal(1, (int)host.Sent("Recharge.RechargeMonthCard")["id"]);
+			host.Reply("{\"err\":\"unpaid\"}");
+			Assert.Equal(0, DataPort.user.data.spar);
+			Assert.Equal("0", TextOf(charge, "_vipLvView/_vipLvText"));
+			Assert.Equal(0, DataPort.chargeCard.userChargeCard.daysNum);
+			Assert.True(charge.transform.Find("cardMonth").gameObject.activeSelf);
+		});
+	}
+
+	// Job 47: the first charge's panel offers the cards to a player who never paid; the extreme card's purchase is
+	// refused unpaid and the offer stays.
+	[Fact]
+	public void FirstChargeExtremeCardIsRefusedUnpaid()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 2, "spar", 1001, "potion"),
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
+		InTown(Offers);
+		// the first charge's awards, kept from the first reply that holds them (and not reset with the player's data)
+		var award = DataPort.firstCharge;
+		DataPort.firstCharge = new PortFirstChargeAward("i_1001:1");
+		Charging(() =>
+		{
+			FirstRecharge first = host.Open("FirstRecharge").GetComponent<FirstRecharge>();
+			Tap(first, "obj_charge/RechargeExtremeCard");
+			Assert.Equal(2, (int)host.Sent("Recharge.RechargeExtremeCard")["id"]);
+			host.Reply("{\"err\":\"unpaid\"}");
+			Assert.False(DataPort.chargeCard.userChargeCard.isBuyExtreme);
+			Assert.True(first.transform.Find("obj_charge").gameObject.activeSelf);
+		});
+		DataPort.firstCharge = award;
 	}
 }

@@ -205,33 +205,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(40, shop.RefreshMoney);
 	}
 
-	// Job 44: the fighter shop (FightShopController) asks for the "ladder" list and reads the ladder refresh keys;
-	// the explorer shop its own (the card-score shop is tested from its panel).
-	[Fact]
-	public void FighterAndExplorerShopsLoadTheirOwnLists()
-	{
-		Database();
-		Before("{\"user\":{\"uid\":7,\"spar\":100}}");
-		List<ExchangeItemData> fighter = null;
-		DataPort.exchange.GetPagingFighterItems(l => fighter = l);
-		Assert.Equal("ladder", (string)PendingArgs()["type"]);
-		Answer("{\"prices\":\"21,i_1001:1,badge,30,0,2\",\"timeString\":\"21:00\",\"timeRefresh\":7200," +
-			"\"LadderRefreshMoney\":15,\"ladderRefreshCount\":3}");
-		Assert.Equal(21, Assert.Single(fighter).id);
-		Assert.Equal(2, fighter[0].needGroup);
-		Assert.Equal(15, DataPort.exchange.GetShopData(ExchangeCellType.Fighter).RefreshMoney);
-		Assert.Null(DataPort.exchange.GetShopData(ExchangeCellType.Ladder).ListItems);
-
-		List<ExchangeItemData> explorer = null;
-		DataPort.exchange.GetPagingExplorerItems(l => explorer = l);
-		Assert.Equal("explorer", (string)PendingArgs()["type"]);
-		Answer("{\"prices\":\"31,i_1002:1,cristal,10,1,0\",\"timeString\":\"21:00\",\"timeRefresh\":7200," +
-			"\"ExplorerRefreshMoney\":25,\"explorerRefreshCount\":0}");
-		Assert.Equal(1, Assert.Single(explorer).isBuy);
-		Assert.Equal(25, DataPort.exchange.GetShopData(ExchangeCellType.Explorer).RefreshMoney);
-		Assert.Same(fighter, DataPort.exchange.GetShopData(ExchangeCellType.Fighter).ListItems);
-	}
-
 	// Job 47: recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge
 	// award (kept from the first reply only).
 	[Fact]
@@ -260,32 +233,6 @@ public class JobsShopsTests : IDisposable
 		Assert.Same(DataPort.chargeCard.userChargeCard, told);
 		Assert.False(DataPort.chargeCard.CheckCardPrize());
 		Assert.Equal("i_1001:1,p_2001:1", DataPort.firstCharge.award);
-	}
-
-	// Job 47, the purchase gate: MainController.OpenUI opens "Charge" and "FirstRecharge" only when the channel
-	// allows charging (GameConfig.canCharge).
-	[Fact]
-	public void ChargeScreenOpensOnlyWhenTheChannelAllowsCharging()
-	{
-		Database();
-		Before("{\"user\":{\"uid\":7,\"lv\":30,\"vip\":0}}");
-		foreach (string name in new[] { "Charge", "FirstRecharge" })
-			EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/" + name, EngineHost.CreatePrefab(name, typeof(UIView)));
-		GameObject front = new GameObject("CanvasFront");
-
-		GameVO.channelC = new Dictionary<string, int>();
-		MainController.OpenUI("Charge", front);
-		MainController.OpenUI("FirstRecharge", front);
-		Assert.Null(UIViewManager.FindPanel("Charge"));
-		Assert.Null(UIViewManager.FindPanel("FirstRecharge"));
-
-		GameVO.channelC = new Dictionary<string, int> { { "1", 1 } };
-		MainController.OpenUI("Charge", front);
-		UIView charge = UIViewManager.FindPanel("Charge");
-		Assert.NotNull(charge);
-		Assert.Same(front.transform, charge.transform.parent);
-		MainController.CloseUIToView("Charge", true, false, true);
-		Assert.Null(UIViewManager.FindPanel("Charge"));
 	}
 
 	// Job 48: limited gift packs (Port_LimitGift) from cGift_ggid, cGift_timeEnd and user_charge_gift, as

@@ -122,7 +122,7 @@ public class PanelMoreTests : System.IDisposable
 		host.Open("GoldPointing");
 		host.Sent("GoldPointing.GetTodayGoldPointingList");
 		host.Reply("{\"user_gold_pointing\":[]}");
-		PanelHost.Panel<GoldPointingView>("GoldPointing").UseGoldenNum();
+		PanelHost.Tap(PanelHost.Panel<GoldPointingView>("GoldPointing"), "_sparExchange/UseGoldenNum");
 		host.Sent("GoldPointing.SparExchangeGold");
 		host.Reply("{\"user\":{\"goldenNum\":3,\"spar\":85},\"addWards\":\"gold:20000,spar:5\"}");
 		Assert.Equal(2, UIViewManager.FindPanel("TipAwardsDrop").GetComponentsInChildren<Image>().Count(i => i.name == "award"));

@@ -73,12 +73,12 @@ public class PanelShopsFarmTests : IDisposable
 	public void ExchangeItemBuyStopsAtWhatIsLeftAndSendsTheExchange()
 	{
 		ExchangeItemCell cell = OpenExchangeItemTab();
-		cell.OnBtnClickCell();
+		Tap(cell);
 		EBuyCell buy = Exchange.instance.BuyCell();
 		Assert.True(buy.gameObject.activeSelf);
 		for (int i = 0; i < 5; i++)
-			buy.OnClickAddOrSub(true);
-		buy.OnBuy();
+			Tap(buy, "btn_add");
+		Tap(buy, "btn_buy");
 		JsonData sent = host.Sent("ShopExcharge.excharge");
 		Assert.Equal(5, (int)sent["exid"]);
 		Assert.Equal(3, (int)sent["num"]);

@@ -422,4 +422,24 @@ public class TapsShops : System.IDisposable
 		});
 		DataPort.firstCharge = award;
 	}
+
+	// Job 47, the gate: the recharge and first charge panels open only where the player's channel allows charging.
+	[Fact]
+	public void RechargeOpensOnlyWhereTheChannelAllowsCharging()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"));
+		InTown(Offers);
+		var channels = GameVO.channelC;
+		GameVO.channelC = new System.Collections.Generic.Dictionary<string, int>();
+		try
+		{
+			MainController.OpenUI("Charge");
+			MainController.OpenUI("FirstRecharge");
+			EngineHost.RunFrames(1);
+			Assert.Null(UIViewManager.FindPanel("Charge"));
+			Assert.Null(UIViewManager.FindPanel("FirstRecharge"));
+		}
+		finally { GameVO.channelC = channels; }
+		Charging(() => host.Open("Charge"));
+	}
 }

@@ -354,7 +354,7 @@ static class Panels
 				["Objs0"] = "Exchange.ListChoose(\"common\")", ["Objs1"] = "Exchange.ListChoose(\"ladder\")", ["Objs2"] = "Exchange.ListChoose(\"fighter\")",
 				["Objs3"] = "Exchange.ListChoose(\"challenger\")", ["Objs4"] = "Exchange.ListChoose(\"explorer\")", ["Objs5"] = "Exchange.ListChoose(\"point\")",
 				["Objs6"] = "Exchange.ListChoose(\"gm\")", ["Objs7"] = "Exchange.ListChoose(\"exchangeItem\")", ["btnList.ShopBack"] = "Exchange.ShopBack",
-				["callHeroShopBtn"] = "Exchange.ListChoose(\"callHero\")",
+				["callHeroShopBtn"] = "Exchange.ListChoose(\"callHero\")", ["callPointShopBtn"] = "Exchange.ListChoose(\"point\")",
 				["OnBack"] = "Exchange.OnBack", ["commonCell"] = "EItemCell.OnClick", ["commonNewCell"] = "EItemCell.OnClick", ["ladderCell"] = "EItemCell.OnClick",
 				["commonNewShop.Refresh"] = "Exchange.Refresh(\"CommonNew\")", ["ladderShop.Refresh"] = "Exchange.Refresh(\"ladder\")",
 				["buyCell.btn_buy"] = "EBuyCell.OnBuy", ["buyCell.btn_add"] = "EBuyCell.OnClickAddOrSub(true)", ["buyCell.btn_sub"] = "EBuyCell.OnClickAddOrSub(false)",

@@ -319,6 +319,25 @@ public class TapsShops : System.IDisposable
 		Assert.True(view.transform.Find("_sparNumRunOut").gameObject.activeSelf);
 	}
 
+	// Job 46: without the spar for the next exchange, gold pointing sends nothing and offers the recharge panel instead.
+	[Fact]
+	public void GoldPointingWithoutTheSparOffersTheRecharge()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"), Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		InTown(Offers);
+		PanelHost.Before("{\"user\":{\"vip\":1,\"goldenNum\":1,\"spar\":5}}");
+		Charging(() =>
+		{
+			GoldPointingView view = host.Open("GoldPointing").GetComponentInChildren<GoldPointingView>(true);
+			host.Sent("GoldPointing.GetTodayGoldPointingList");
+			host.Reply("{\"user_gold_pointing\":[]}");
+
+			Tap(view, "_sparExchange/UseGoldenNum");
+			Tap(Panel<TipDialog>("TipDialog"), "btnEnter");
+			Assert.True(UIViewManager.FindPanel("Charge").IsShow);
+		});
+	}
+
 	// Job 45: the shop list's GM shop lists the goods of the player's tier; a good's buy dialog buys it.
 	[Fact]
 	public void GmShopSellsAGoodOfThePlayersTier()

@@ -30,6 +30,8 @@
 //                                   tapped object, else in the view. The path names a part or cell, a field of a part's
 //                                   components, else a child of that name (made where there is none); it gets a Button
 //                                   where it holds neither
+//   Hidden = { "part" }             parts that the prefab holds inactive (a page or a popup that its panel shows
+//                                   when asked, waking it then)
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names
@@ -64,6 +66,7 @@ static class Panels
 		public Dictionary<string, string> Under { get; } = new Dictionary<string, string>();
 		public Dictionary<string, object> Fields { get; } = new Dictionary<string, object>();
 		public Dictionary<string, string> Taps { get; } = new Dictionary<string, string>();
+		public List<string> Hidden { get; } = new List<string>();
 
 		public View(string name, params string[] components)
 		{
@@ -230,24 +233,51 @@ static class Panels
 		{
 			Parts = { ["m_MailDetailPanel"] = new[] { "Mail.Script.MailDetail" } },
 			Cells = { ["m_Prefab_MailItem"] = new[] { "Mail.Script.MailItem" } },
+			Taps = { ["Btn_Back"] = "Mail.Script.Mail.OnClickBack", ["m_MailDetailPanel.btnUrl"] = "Mail.Script.MailDetail.OnClickUrl" },
 		},
 
-		// job 58: chat (the world page with its send box and horn box, the private channels)
-		new View("Chat", "ChatAll") { Before = { "ChatAll.OnBeforeShow" }, Cells = { ["privateCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" } } },
+		// job 58: chat (the world page with its send box and horn box, the private channels with their box under the
+		// world page's Chat, which sends for it; a tab button a channel) and the menu of another player (private chat,
+		// friend, flower, blacklist)
+		new View("Chat", "ChatAll")
+		{
+			Before = { "ChatAll.OnBeforeShow" },
+			Cells = { ["privateCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" } },
+			Parts = { ["world"] = new[] { "Chat" }, ["privateSender"] = new[] { "MsgSender" }, ["tabController"] = new[] { "TabController" } },
+			Under = { ["privateSender"] = "world" },
+			Fields = { ["tabController.btnTabs"] = 4 },
+			Taps = { ["world.sender.OnClickSend"] = "MsgSender.OnClickSend", ["privateSender.OnClickSend"] = "MsgSender.OnClickSend",
+				["world.onClickWorldTalk"] = "Chat.onClickWorldTalk", ["world.KeyChatFly"] = "Chat.updateKeyChatFly",
+				["world.worldTalk.OnClickSend"] = "ChatWorldTalk.OnClickSend", ["world.worldTalk.OnClickClose"] = "ChatWorldTalk.OnClickClose" },
+		},
+		new View("TipMenu", "TipMenuController")
+		{
+			Before = { "TipMenuController.OnBeforeEnter" },
+			Taps = { ["BtnUserInfo"] = "TipMenuController.OnClickUserInfo", ["BtnPrivateChat"] = "TipMenuController.OnClickPrivateChat",
+				["BtnAddFriend"] = "TipMenuController.OnClickAddFriend", ["BtnSendFlower"] = "TipMenuController.OnClickSendFlower",
+				["BtnBlack"] = "TipMenuController.OnClickBlack", ["OnClickClose"] = "TipMenuController.OnClickClose" },
+		},
 
 		// job 59: friends (friends, suggestions, notices, blacklist) and the flower ranking
 		new View("Social", "Social_Main")
 		{
 			Parts = { ["myFriends"] = new[] { "Social_MyFriends" }, ["addMyFriends"] = new[] { "Social_AddMyFriends" }, ["notice"] = new[] { "Social_Notice" },
-				["black"] = new[] { "Social_Black" } },
+				["black"] = new[] { "Social_Black" }, ["tabController"] = new[] { "TabController" } },
 			Cells = { ["myFriends.prefabCell"] = new[] { "Social_AddMyFriends_Item" }, ["addMyFriends.prefabCell"] = new[] { "Social_AddMyFriends_Item" },
 				["notice.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" }, ["black.prefabCell"] = new[] { "Social_Black_Item" } },
+			// the four tabs' buttons (friends, adding, notices, blacklist)
+			Fields = { ["tabController.btnTabs"] = 4 },
+			Taps = { ["black.prefabCell.OnClickRemove"] = "Social_Black_Item.OnClickRemove", ["addMyFriends.prefabCell.makeFriendAskFor"] = "Social_AddMyFriends_Item.makeFriendAskFor",
+				["addMyFriends.search"] = "Social_AddMyFriends.search", ["notice.OnClickGiveAll"] = "Social_Notice.OnClickGiveAll", ["OnClickClose"] = "Social_Main.OnClickClose" },
 		},
 		new View("TipFlowerRanking", "TipFlowerRanking") { Cells = { ["prefabCell"] = new[] { "SocialUI.FlowerRankingCell" } } },
 
 		// job 66: options (the panel with its sound switches) and the naming dialog
-		new View("Options", "Options", "OptionsSoundsSwitch"),
-		new View("ResetName", "ResetName"),
+		new View("Options", "Options", "OptionsSoundsSwitch") { Taps = { ["OnClickClose"] = "Options.OnClickClose", ["OnClickLogOut"] = "Options.OnClickLogOut" } },
+		new View("ResetName", "ResetName")
+		{
+			Taps = { ["initBtn"] = "ResetName.onClickSure", ["resetBtn"] = "ResetName.onClickSure", ["onClickRank"] = "ResetName.onClickRank", ["onClickCancel"] = "ResetName.onClickCancel" },
+		},
 
 		// jobs 24-28: a hero's panel, its property page with the level-up and foster panels, its skill and
 		// fetter tabs
@@ -321,7 +351,13 @@ static class Panels
 		},
 
 		// job 60: rankings
-		new View("Ranking", "Rank.Ranking") { Before = { "Rank.Ranking.beforeEnter" }, Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } } },
+		new View("Ranking", "Rank.Ranking")
+		{
+			Before = { "Rank.Ranking.beforeEnter" },
+			Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } },
+			Taps = { ["togFight"] = "Rank.Ranking.selectTab(1)", ["togPk"] = "Rank.Ranking.selectTab(2)", ["togLv"] = "Rank.Ranking.selectTab(3)",
+				["OnClickClose"] = "Rank.Ranking.OnClickClose" },
+		},
 
 		// job 62: guild science (the guild's page and the personal page, each a list of its cells)
 		new View("GuildScienceList", "GuildScienceLibraryController")
@@ -329,6 +365,11 @@ static class Panels
 			Before = { "GuildScienceLibraryController.OnBeforeShow" },
 			Cells = { ["prefScience"] = new[] { "GuildScienceListController" }, ["prefScience.prefabCell"] = new[] { "GuildScienceCell" },
 				["prefPerson"] = new[] { "GuildSciencePersonalController" }, ["prefPerson.prefabCell"] = new[] { "GuildSciencePersonalCell" } },
+			// the effects of a donation (a level gained, progress only)
+			Fields = { ["prefScience.preEffSkill"] = 2 },
+			Taps = { ["prefScience.prefabCell.objButton"] = "GuildScienceCell.OnClickBtnAddContribute", ["prefPerson.prefabCell.button_confirm"] = "GuildSciencePersonalCell.OnClickBtn",
+				["prefScience.OnClickBtnOpenLog"] = "GuildScienceListController.OnClickBtnOpenLog", ["tabGuild"] = "GuildScienceLibraryController.SwitchPage(0)",
+				["tabPersonal"] = "GuildScienceLibraryController.SwitchPage(1)", ["OnClickClose"] = "GuildScienceLibraryController.OnClickClose" },
 		},
 
 		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
@@ -356,15 +397,95 @@ static class Panels
 				["farmPlant.farmTitle.prefabCell"] = new[] { "UnityEngine.UI.Text" } },
 		},
 
-		// job 61: guild (its main panel, and the list of guilds for a player in none)
-		new View("GuildMain", "GuildMain") { Before = { "GuildMain.onBefoEnter" } },
-		new View("GuildList", "Guild_List") { Cells = { ["prefabCell"] = new[] { "Guild_ListCell" } } },
+		// job 61: guild (its main panel with its floor buttons, and the list of guilds for a player in none with the
+		// creation dialog and a guild's card, both made from the bundle by name; the members, the guild's information
+		// with its sign-in and its mercenaries' tab, the log; the activity menu, an entry a game)
+		new View("GuildMain", "GuildMain")
+		{
+			Before = { "GuildMain.onBefoEnter" },
+			Taps = { ["btnGuildMember"] = "GuildMain.OnClickFloorBtn(GuildMember)", ["btnGuildPlay"] = "GuildMain.OnClickFloorBtn(GuildPlay)",
+				["btnGuildInformation"] = "GuildMain.OnClickFloorBtn(GuildInformation)", ["btnGuildScienceList"] = "GuildMain.OnClickFloorBtn(GuildScienceList)",
+				["btnExchange"] = "GuildMain.OnClickFloorBtn(Exchange)", ["btnChat"] = "GuildMain.OnClickFloorBtn(Chat)",
+				["OnClickHelp"] = "GuildMain.OnClickHelp", ["OnClickClose"] = "GuildMain.OnClickClose" },
+		},
+		new View("GuildList", "Guild_List")
+		{
+			Cells = { ["prefabCell"] = new[] { "Guild_ListCell" } },
+			Taps = { ["prefabCell.btn_Apply"] = "Guild_ListCell.OnClickApply", ["prefabCell.OnClickThis"] = "Guild_ListCell.OnClickThis",
+				["OnClickCreate"] = "Guild_List.OnClickCreate", ["OnClickSearch"] = "Guild_List.OnClickSearch", ["OnClickClose"] = "Guild_List.OnClickClose" },
+		},
+		new View("GuildCreate", "Guild_Create")
+		{
+			Shared = true,
+			Parts = { ["GuildIconRes"] = new[] { "Guild_IconCell" } },
+			Taps = { ["OnClickCreate"] = "Guild_Create.OnClickCreate", ["OnClickChangeIco"] = "Guild_Create.OnClickChangeIco", ["OnClickClose"] = "Guild_Create.OnClickClose" },
+		},
+		new View("GuildApplyInfo", "Guild_ApplyInfo")
+		{
+			Shared = true,
+			Parts = { ["GuildIconRes"] = new[] { "Guild_IconCell" } },
+			Taps = { ["btnApply"] = "Guild_ApplyInfo.OnClickApply", ["OnClickClose"] = "Guild_ApplyInfo.OnClickClose" },
+		},
+		new View("GuildMember", "Guild_Member")
+		{
+			Before = { "Guild_Member.OnBeforeEnter" },
+			Cells = { ["cellRes"] = new[] { "Guild_MemberCell" } },
+			Taps = { ["OnClickManage"] = "Guild_Member.OnClickManage", ["OnClickActiv"] = "Guild_Member.OnClickActiv", ["btnApply"] = "Guild_Member.OnClickApply",
+				["OnClickSetting"] = "Guild_Member.OnClickSetting", ["OnClickOneKeyYes"] = "Guild_Member.OnClickOneKeyYes", ["OnClickOneKeyNo"] = "Guild_Member.OnClickOneKeyNo",
+				["OnClickClose"] = "Guild_Member.OnClickClose" },
+		},
+		new View("GuildInformation", "GuildInformation")
+		{
+			Before = { "GuildInformation.BeforeShowEnter" },
+			Parts = { ["GuildIconRes"] = new[] { "Guild_IconCell" }, ["panelSoldiers"] = new[] { "GuildPanelSoldiers" } },
+			Hidden = { "panelSoldiers" },
+			Cells = { ["panelSoldiers.prefabCell"] = new[] { "GuildSoldiersCell" } },
+			Taps = { ["btnSign"] = "GuildInformation.OnClickGuildSign", ["OnClickGuildLog"] = "GuildInformation.OnClickGuildLog", ["btnTabSoldiers"] = "GuildInformation.onClickFormat",
+				["onClickInfo"] = "GuildInformation.onClickInfo", ["btnChangeNote"] = "GuildInformation.OnClickGuildChangeNote", ["btnSaveNote"] = "GuildInformation.OnClickGuildSaveNote",
+				["btnChangeHead"] = "GuildInformation.OnClickGuildChangeHead", ["OnClickGuildChat"] = "GuildInformation.OnClickGuildChat", ["OnClickCloseUI"] = "GuildInformation.OnClickCloseUI",
+				["panelSoldiers.onClickChange"] = "GuildPanelSoldiers.onClickChange" },
+		},
+		new View("GuildLog", "GuildLog")
+		{
+			Before = { "GuildLog.BeforeShowEnter" },
+			Cells = { ["prefabCell"] = new[] { "GuildLogCell" } },
+			Taps = { ["OnClickCloseUI"] = "GuildLog.OnClickCloseUI" },
+		},
+		new View("GuildPlay", "GuildPlay")
+		{
+			After = { "GuildPlay.OnAfterEnter" },
+			// its entries: the dice game, the boss, worship, the war
+			Parts = { ["Objs0"] = new[] { "GuildPlay_Cell" }, ["Objs1"] = new[] { "GuildPlay_Cell" }, ["Objs2"] = new[] { "GuildPlay_Cell" }, ["Objs3"] = new[] { "GuildPlay_Cell" } },
+			Fields = { ["Objs"] = 4, ["Objs0.type"] = GuildPlayType.Guess, ["Objs1.type"] = GuildPlayType.Boss, ["Objs2.type"] = GuildPlayType.Worship,
+				["Objs3.type"] = GuildPlayType.Fight },
+			Taps = { ["Objs0"] = "GuildPlay_Cell.onClick", ["Objs1"] = "GuildPlay_Cell.onClick", ["Objs2"] = "GuildPlay_Cell.onClick", ["Objs3"] = "GuildPlay_Cell.onClick",
+				["OnClickClose"] = "GuildPlay.OnClickClose" },
+		},
 
-		// job 64: guild war
+		// job 64: guild war (the two guilds and their teams; the player's own teams, three slots; the teams to send
+		// against an enemy team)
 		new View("GuildFightList", "GuildFightList")
 		{
 			Parts = { ["panelReady"] = new[] { "GuildFightUI.GuildFightPanelReady" } },
 			Cells = { ["panelReady.cellRes"] = new[] { "GuildFightUI.GuildFightMenberCell" } },
+			Fields = { ["panelReady.cellRes.petcells"] = 3 },
+			Taps = { ["panelReady.onClickMyTeam"] = "GuildFightUI.GuildFightPanelReady.onClickMyTeam", ["panelReady.onClickTalk"] = "GuildFightUI.GuildFightPanelReady.onClickTalk",
+				["panelReady.cellRes"] = "GuildFightUI.GuildFightMenberCell.onClick", ["fightTip"] = "GuildFightList.OnClickFightTip",
+				["onClickHelp"] = "GuildFightList.onClickHelp", ["onClickClose"] = "GuildFightList.onClickClose" },
+		},
+		new View("GuildFightMyTeam", "GuildFightMyTeam")
+		{
+			Fields = { ["cells"] = 3, ["cells0.iconS"] = 3, ["cells1.iconS"] = 3, ["cells2.iconS"] = 3 },
+			Taps = { ["cells0.btnFormat"] = "GuildFightUI.GuildFightTeamCell.onClickFormat", ["cells1.btnFormat"] = "GuildFightUI.GuildFightTeamCell.onClickFormat",
+				["cells2.btnFormat"] = "GuildFightUI.GuildFightTeamCell.onClickFormat", ["onClickClose"] = "GuildFightMyTeam.onClickClose" },
+		},
+		new View("GuildFightToFight", "GuildFightToFight")
+		{
+			Before = { "GuildFightToFight.onBeforEnter" },
+			Parts = { ["cellEnemy"] = new[] { "GuildFightUI.GuildFightToFightCell" } },
+			Fields = { ["cells"] = 3, ["cells0.iconS"] = 3, ["cells1.iconS"] = 3, ["cells2.iconS"] = 3, ["cellEnemy.iconS"] = 3 },
+			Taps = { ["cells0.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight", ["cells1.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight",
+				["cells2.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight", ["OnClickClose"] = "GuildFightToFight.OnClickClose" },
 		},
 
 		// job 65: the guild's dice game (its list of today's players)
@@ -372,7 +493,29 @@ static class Panels
 		{
 			Parts = { ["listController"] = new[] { "GameGuessListController" } },
 			Cells = { ["listController.prefabCell"] = new[] { "GameGuessListCell" } },
-			Fields = { ["txt_awards"] = 4 },
+			Fields = { ["txt_awards"] = 4, ["dice"] = 3 },
+			Taps = { ["btnBig"] = "GameGuessController.OnClickResult(1)", ["btnSmall"] = "GameGuessController.OnClickResult(-1)", ["toggle_skipAnimation"] = "GameGuessController.OnFilterToggle",
+				["OnClickAddNum"] = "GameGuessController.OnClickAddNum", ["OnClickBtnOpenHelp"] = "GameGuessController.OnClickBtnOpenHelp", ["OnClickBtnClose"] = "GameGuessController.OnClickBtnClose" },
+		},
+		// the bet's result (won: the awards, a row more for the extra ones)
+		new View("GameGuessSucceed", "GameGuessSucceedController")
+		{
+			Parts = { ["listItem0"] = new[] { "CellItemList" }, ["listItem1"] = new[] { "CellItemList" }, ["listItem0.cellParent"] = new string[0], ["listItem1.cellParent"] = new string[0],
+				["listItem1.cellParent.contParent"] = new string[0], ["listItem1.cellParent.contTxt"] = new[] { "UnityEngine.UI.Text" } },
+			Fields = { ["listItem"] = 2 },
+		},
+		// job 65: worship (a statue a player of the guild's first three, the statue's card with its two ways to worship)
+		new View("Manito", "Manito_controller")
+		{
+			Before = { "Manito_controller.OnBeforeEnter" },
+			Parts = { ["info"] = new[] { "ManitoInfo_controller" } },
+			Hidden = { "info" },
+			Fields = { ["role"] = 3, ["statusShow"] = 3, ["info.Txt_sparAward"] = 3, ["info.Txt_goldAward"] = 3, ["info.Img_sparAward"] = 3, ["info.Img_goldAward"] = 3 },
+			Taps = { ["role0"] = "ManitoRole_controller.OnClickInfo", ["role1"] = "ManitoRole_controller.OnClickInfo", ["role2"] = "ManitoRole_controller.OnClickInfo",
+				["info.OnClickSpar"] = "ManitoInfo_controller.OnClickSpar", ["info.OnClickGold"] = "ManitoInfo_controller.OnClickGold", ["info.OnClickAdd"] = "ManitoInfo_controller.OnClickAdd",
+				["info.OnClickGive"] = "ManitoInfo_controller.OnClickGive", ["info.OnClickClose"] = "ManitoInfo_controller.OnClickClose", ["btnName"] = "Manito_controller.OnClickName",
+				["OnClickAdd"] = "Manito_controller.OnClickAdd", ["OnClickShow"] = "Manito_controller.OnClickShow", ["OnClickHelp"] = "Manito_controller.OnClickHelp",
+				["OnClickClose"] = "Manito_controller.OnClickClose" },
 		},
 
 		// job 22: maid (the chosen maid and her outing)
@@ -389,6 +532,19 @@ static class Panels
 			Parts = { ["guildBossHurtRank"] = new[] { "GuildBossHurtRank" } },
 			Cells = { ["guildBossHurtRank.prefabCell"] = new[] { "GuildBossHurtCell" } },
 			Fields = { ["txtName"] = 3, ["objRole"] = 3, ["heroModel"] = 3 },
+			Taps = { ["OnClickOpenInspire"] = "GuildBossController.OnClickOpenInspire", ["btnInspire"] = "GuildBossController.OnClickInspire",
+				["objTipe.OnClickCloseInspire"] = "GuildBossController.OnClickCloseInspire", ["OnClickFight"] = "GuildBossController.OnClickFight",
+				["tabMember"] = "GuildBossController.OnClickSelectTab(0)", ["tabGuild"] = "GuildBossController.OnClickSelectTab(1)", ["OnClickPrize"] = "GuildBossController.OnClickPrize",
+				["OnClickExplain"] = "GuildBossController.OnClickExplain", ["OnClickCloseUI"] = "GuildBossController.OnClickCloseUI" },
+		},
+		// the boss fight's ready panel (the boss's awards, the featured heroes, the formation's heroes)
+		new View("GuildBossReadyFight", "GuildBossReadyFight")
+		{
+			Before = { "GuildBossReadyFight.BefofEnter" },
+			Parts = { ["cellItemList"] = new[] { "CellItemList" }, ["cellHeroList"] = new[] { "CellItemList" }, ["cellItemList.cellParent"] = new string[0],
+				["cellHeroList.cellParent"] = new string[0], ["cellHeroList.cellParent.contParent"] = new string[0], ["cellHeroList.cellParent.Text"] = Label },
+			Taps = { ["OnClickFight"] = "GuildBossReadyFight.OnClickFight", ["OnClickRefresh"] = "GuildBossReadyFight.OnClickRefresh",
+				["OnClickFormation"] = "GuildBossReadyFight.OnClickFormation", ["ClickClose"] = "GuildBossReadyFight.ClickClose" },
 		},
 
 		// jobs 26-49 (heroes' gear, shops, recharge, VIP)
@@ -630,6 +786,7 @@ static class Panels
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);
 		foreach (string hook in v.After) Hook(go, hook, s => s.callAfterEnterState);
 		foreach (var tap in v.Taps) Tie(go, Tapped(holders, tap.Key), tap.Value);
+		foreach (string part in v.Hidden) holders[part].SetActive(false);
 		return go;
 	}
 

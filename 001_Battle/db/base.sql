@@ -171,3 +171,6 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 
 INSERT INTO "base_vip" ("id", "lv") VALUES (100, 0);
 INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
 INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);
+-- h31: a player of VIP level 0 may keep friends (SocialBLL.chkFriendMax refuses every friend request without friendLimit)
+-- and worship three times a day (Manito_controller.playNum).
+UPDATE "base_vip" SET "friendLimit" = 50, "manitoNum" = 3 WHERE "lv" = 0;

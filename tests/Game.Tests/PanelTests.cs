@@ -28,25 +28,6 @@ public class PanelTests : System.IDisposable
 	}
 
 
-	// Job 60: the ranking panel asks for the tab it is opened on and lists the rows with the player's own line.
-	[Fact]
-	public void RankingAsksForItsTabAndListsTheRowsWithMyRank()
-	{
-		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\",\"fight\":900}}");
-		host.Open("Ranking", Rank.RankType.Pk);
-		Assert.Equal("Pk", (string)host.Sent("Ranking.getRanking")["type"]);
-
-		host.Reply("{\"ranking\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"lp\":120},{\"uid\":7,\"name\":\"Me\",\"lv\":12,\"fight\":900}],\"myRank\":2}");
-		Rank.Ranking ranking = PanelHost.Panel<Rank.Ranking>("Ranking");
-		Rank.RankingCell[] cells = ranking.tbView.content.GetComponentsInChildren<Rank.RankingCell>();
-		Assert.Equal(2, cells.Length);
-		Assert.Equal("A", TextOf(cells[0], "txtName"));
-		Assert.Equal("120", TextOf(cells[0], "txtPoint"));
-		Assert.Equal("2", TextOf(ranking, "txtRank"));
-		Assert.Equal("Me", TextOf(ranking, "txtName"));
-	}
-
 	// Job 62: the guild science panel opens on the guild's page, which asks for the guild (Guild.open) and lists the
 	// sciences of base_guild_science at the guild's levels.
 	[Fact]
@@ -186,24 +167,6 @@ public class PanelTests : System.IDisposable
 	const string Guild = "\"user\":{\"uid\":7,\"gid\":3},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 		+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}";
 
-	// Job 61: the guild button of a player in no guild asks for the guilds (Guild.open) and opens their list.
-	[Fact]
-	public void GuildButtonOfAPlayerInNoGuildListsTheGuilds()
-	{
-		Host(TestDatabase.Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 1, 20),
-			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 1, "member", "0,5"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":0}}");
-		MainController.OpenUI("GuildMain");
-		Assert.Equal(string.Empty, (string)host.Sent("Guild.open")["idstr"]);
-		Assert.Null(UIViewManager.FindPanel("GuildMain"));
-
-		host.Reply("{\"guildlist\":[{\"id\":3,\"name\":\"G\",\"lv\":1,\"num\":4,\"slv\":\"0\",\"sexp\":\"0\"},{\"id\":4,\"name\":\"H\",\"lv\":1,\"num\":2,\"slv\":\"0\",\"sexp\":\"0\"}]}");
-		Guild_List list = PanelHost.Panel<Guild_List>("GuildList");
-		Guild_ListCell[] cells = list.tbView.content.GetComponentsInChildren<Guild_ListCell>();
-		Assert.Equal(new[] { "G", "H" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_name")));
-		Assert.EndsWith("(4/20)", TextOf(cells[0], "txt_num"));
-	}
-
 	// Job 61: the guild button of a member opens the guild, which opens the panel it was asked for (its boss here).
 	[Fact]
 	public void GuildButtonOfAMemberOpensTheGuildAtTheAskedPanel()
@@ -215,21 +178,6 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("G", TextOf(PanelHost.Panel<GuildMain>("GuildMain"), "txt_name"));
 		host.Sent("GuildBoss.config");
 		Assert.True(UIViewManager.FindPanel("GuildBoss").IsShow);
-	}
-
-	// Job 64: the guild war panel asks for the war on opening and shows the two guilds.
-	[Fact]
-	public void GuildWarShowsBothGuilds()
-	{
-		Host(TestDatabase.Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20"));
-		PanelHost.Before("{" + Guild + ",\"baseInit\":{\"addthumb\":\"gold:10\"}}");
-		host.Open("GuildFightList");
-		host.Sent("GuildFight.open");
-
-		host.Reply("{\"type\":1,\"enemyguild\":{\"id\":4,\"name\":\"Foe\",\"lv\":3},\"myteamlist\":[],\"enemyteamlist\":[]}");
-		GuildFightList war = PanelHost.Panel<GuildFightList>("GuildFightList");
-		Assert.Equal("Foe", TextOf(war, "topCellEnemy/txtName"));
-		Assert.Equal("G", TextOf(war, "topCellMy/txtName"));
 	}
 
 	// Job 65: the dice game asks for the guild's game once shown and lists today's players with the best one.

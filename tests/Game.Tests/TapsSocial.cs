@@ -40,7 +40,7 @@ public class TapsSocial : System.IDisposable
 	}
 
 	/// <summary>The town's UI scene (MainController with its containers, where the guild's pages open) with what it
-	/// reads as it starts; the player of uid 7 is in guild 3 (level 2) when inGuild.</summary>
+	/// reads as it starts (the player of uid 7, level 30) and more of the player's data.</summary>
 	void Town(string more)
 	{
 		PanelHost.Before("{\"serverTime\":1000000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1,\"gid\":3,\"name\":\"Me\",\"spar\":500,\"gold\":500},"
@@ -89,15 +89,20 @@ public class TapsSocial : System.IDisposable
 		Assert.True(unread.transform.Find("img_finish").gameObject.activeSelf);
 	}
 
-	// Job 58: the world page's send button sends the typed message (Chat.worldChat), the horn box's its own as a world
-	// talk; the private tab lists the channels (Chat.getPrivateChat), a channel's button shows its messages.
+	// Job 58: the world page lists the messages kept so far; its send button sends the typed message
+	// (Chat.worldChat), the horn box's its own as a world talk; the private tab lists the channels (Chat.getPrivateChat), a channel's button shows its messages.
 	[Fact]
 	public void ChatSendsWorldMessagesAndShowsAPrivateChannel()
 	{
 		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0}}");
+		// a world message pushed before the panel opens ("sig_boUser", as the socket hands it)
+		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"sig_boUser\",\"1\":"
+			+ "{\"sigType\":\"Chat\",\"ChatType\":\"worldChat\",\"name\":\"Ann,3,44\",\"msg\":\"hi\"}}"));
+		EngineHost.RunFrames(2);
 		host.Open("Chat");
 		ChatAll chat = PanelHost.Panel<ChatAll>("Chat");
+		Assert.Contains("hi", Assert.Single(Shown<Text>(chat.world.sender.content)).text);
 		chat.world.sender.input.text = "hello";
 		Tap(chat, "world/sender/OnClickSend");
 		JsonData sent = host.Sent("Chat.worldChat");
@@ -254,15 +259,19 @@ public class TapsSocial : System.IDisposable
 		}
 	}
 
-	// Job 66 (rename): the naming dialog in rename mode sends the typed name (Main.ResetName); the reply closes it.
+	// Job 66 (rename): the naming dialog in rename mode refuses a name too short (nothing is sent) and sends the next
+	// (Main.ResetName); the reply closes it.
 	[Fact]
-	public void RenameSendsTheNewName()
+	public void RenameRefusesATooShortNameAndSendsTheNext()
 	{
 		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"name\":\"Old\"}}");
 		host.Open("ResetName", "reset");
 		ResetName dialog = PanelHost.Panel<ResetName>("ResetName");
-		dialog.transform.Find("resetName").GetComponent<InputField>().text = "Newname";
+		InputField name = dialog.transform.Find("resetName").GetComponent<InputField>();
+		name.text = "ab";
+		Tap(dialog, "resetBtn");
+		name.text = "Newname";
 		Tap(dialog, "resetBtn");
 		JsonData sent = host.Sent("Main.ResetName");
 		Assert.Equal(0, (int)sent["isInit"]);
@@ -320,12 +329,13 @@ public class TapsSocial : System.IDisposable
 
 	// Jobs 61, 65 (a member): the guild's floor buttons open the members (Guild.guildMember) and the guild's
 	// information, which asks for the sign-in (Guild.openSign); its sign button signs (Guild.sign), its mercenaries' tab
-	// lists the guild's mercenaries (GuildMercenary.getMercList), its log button the log (Guild.guildLog).
+	// lists the guild's mercenaries (GuildMercenary.getMercList), its log button the log (Guild.guildLog); the activity
+	// menu's worship entry opens worship (Guild_manito.init).
 	[Fact]
-	public void MemberOpensTheMembersSignsSeesTheMercenariesAndReadsTheLog()
+	public void MemberOpensTheGuildsPagesSignsAndGoesToWorship()
 	{
 		Host(GuildRows);
-		Town(",\"user_guild_member\":{\"uid\":7,\"gid\":3,\"duty\":2,\"signAward\":\"0,0\",\"signTime\":0},"
+		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3,\"duty\":2,\"signAward\":\"0,0\",\"signTime\":0},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"num\":2,\"signNum\":1,\"slv\":\"0,0\",\"sexp\":\"0,0\"}");
 		GuildMain main = host.Open("GuildMain").GetComponent<GuildMain>();
 
@@ -354,6 +364,10 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal(3, (int)host.Sent("Guild.guildLog")["gid"]);
 		host.Reply("{\"user_guild_log\":[{\"id\":1,\"gid\":3,\"type\":1,\"info\":\"B joined\",\"time\":900}]}");
 		Assert.Equal("B joined", TextOf(Assert.Single(PanelHost.Panel<GuildLog>("GuildLog").GetComponentsInChildren<GuildLogCell>()), "txtName"));
+
+		Tap(main, "btnGuildPlay");
+		Tap(PanelHost.Panel<GuildPlay>("GuildPlay"), "Objs2");
+		Assert.Equal(3, (int)host.Sent("Guild_manito.init")["gid"]);
 	}
 
 	// The player's guild (3, level 2) with its sciences at level 0.
@@ -492,5 +506,27 @@ public class TapsSocial : System.IDisposable
 		{
 			Manito_port.baseData = null;
 		}
+	}
+
+	// Refusals with their tips (TipSys): a name too short; the guild war of a guild below its level, from the guild's
+	// activity menu.
+	[Fact(Skip = "needs the TipSys row of the panel table (developer h25's branch)")]
+	public void RefusalsShowTheirTips()
+	{
+		Host(Row("INSERT INTO base_openfunc (id, typeID, enterType, beforState) VALUES (?, ?, ?, ?)", 1, 30029, 1, 2),
+			Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20,30"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"gid\":3},\"user_guild_member\":{\"uid\":7,\"gid\":3},\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},"
+			+ "\"baseInit\":{\"addthumb\":\"gold:10\"},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":1,\"slv\":\"0\",\"sexp\":\"0\"}}");
+		host.Texts("38091", "4 to 12 letters", "23219", "from guild level {0}");
+		host.Open("ResetName", "reset");
+		ResetName dialog = PanelHost.Panel<ResetName>("ResetName");
+		dialog.transform.Find("resetName").GetComponent<InputField>().text = "ab";
+		Tap(dialog, "resetBtn");
+		Assert.Equal("4 to 12 letters", Tip());
+
+		host.Open("GuildPlay");
+		Tap(PanelHost.Panel<GuildPlay>("GuildPlay"), "Objs3");
+		Assert.Equal("from guild level 2", Tip());
+		Assert.Null(UIViewManager.FindPanel("GuildFightList"));
 	}
 }

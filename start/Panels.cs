@@ -248,7 +248,9 @@ static class Panels
 			Fields = { ["tabController.btnTabs"] = 4 },
 			Taps = { ["world.sender.OnClickSend"] = "MsgSender.OnClickSend", ["privateSender.OnClickSend"] = "MsgSender.OnClickSend",
 				["world.onClickWorldTalk"] = "Chat.onClickWorldTalk", ["world.KeyChatFly"] = "Chat.updateKeyChatFly",
-				["world.worldTalk.OnClickSend"] = "ChatWorldTalk.OnClickSend", ["world.worldTalk.OnClickClose"] = "ChatWorldTalk.OnClickClose" },
+				["world.worldTalk.OnClickSend"] = "ChatWorldTalk.OnClickSend", ["world.worldTalk.OnClickClose"] = "ChatWorldTalk.OnClickClose",
+				["world.tip.onClickSend"] = "ChatNameTip.onClickSend", ["world.tip.onClickData"] = "ChatNameTip.onClickData", ["world.tip.onClickFriend"] = "ChatNameTip.onClickFriend",
+				["world.tip.Close"] = "ChatNameTip.Close" },
 		},
 		new View("TipMenu", "TipMenuController")
 		{
@@ -422,7 +424,7 @@ static class Panels
 		},
 		new View("GuildApplyInfo", "Guild_ApplyInfo")
 		{
-			Shared = true,
+			Before = { "Guild_ApplyInfo.OnEnterBrfor" },
 			Parts = { ["GuildIconRes"] = new[] { "Guild_IconCell" } },
 			Taps = { ["btnApply"] = "Guild_ApplyInfo.OnClickApply", ["OnClickClose"] = "Guild_ApplyInfo.OnClickClose" },
 		},
@@ -432,7 +434,8 @@ static class Panels
 			Cells = { ["cellRes"] = new[] { "Guild_MemberCell" } },
 			Taps = { ["OnClickManage"] = "Guild_Member.OnClickManage", ["OnClickActiv"] = "Guild_Member.OnClickActiv", ["btnApply"] = "Guild_Member.OnClickApply",
 				["OnClickSetting"] = "Guild_Member.OnClickSetting", ["OnClickOneKeyYes"] = "Guild_Member.OnClickOneKeyYes", ["OnClickOneKeyNo"] = "Guild_Member.OnClickOneKeyNo",
-				["OnClickClose"] = "Guild_Member.OnClickClose" },
+				["OnClickClose"] = "Guild_Member.OnClickClose", ["cellRes.btnLeft"] = "Guild_MemberCell.OnClickLeft", ["cellRes.btnRight"] = "Guild_MemberCell.OnClickRight",
+				["cellRes.btnNo"] = "Guild_MemberCell.OnClickNo", ["cellRes.btnYes"] = "Guild_MemberCell.OnClickYes", ["cellRes.OnClickFriend"] = "Guild_MemberCell.OnClickFriend" },
 		},
 		new View("GuildInformation", "GuildInformation")
 		{

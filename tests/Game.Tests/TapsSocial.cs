@@ -26,6 +26,8 @@ public class TapsSocial : System.IDisposable
 	{
 		host?.Dispose();
 		Port_sign.isLand = true;
+		// the worship table, which worship keeps once read
+		Manito_port.baseData = null;
 	}
 
 	static T[] Shown<T>(Component list) where T : Component
@@ -481,31 +483,24 @@ public class TapsSocial : System.IDisposable
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "LUCKY_SPAR_AWARD", "spar:500"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "GOLD_COST", "100"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"));
-		try
-		{
-			PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
-				+ "\"manitoList\":[{\"uid\":8,\"name\":\"B\",\"fight\":100}]}");
-			host.Texts("23004", "{0}/{1}");
-			host.Open("Manito");
-			Assert.Equal(3, (int)host.Sent("Guild_manito.init")["gid"]);
-			host.Reply("{}");
-			Manito_controller manito = PanelHost.Panel<Manito_controller>("Manito");
-			Assert.Equal("3/3", TextOf(manito, "txt_times"));
-			Assert.Equal("B", TextOf(manito, "role0/txt_name"));
+		PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
+			+ "\"manitoList\":[{\"uid\":8,\"name\":\"B\",\"fight\":100}]}");
+		host.Texts("23004", "{0}/{1}");
+		host.Open("Manito");
+		Assert.Equal(3, (int)host.Sent("Guild_manito.init")["gid"]);
+		host.Reply("{}");
+		Manito_controller manito = PanelHost.Panel<Manito_controller>("Manito");
+		Assert.Equal("3/3", TextOf(manito, "txt_times"));
+		Assert.Equal("B", TextOf(manito, "role0/txt_name"));
 
-			Tap(manito, "role0");
-			Tap(manito, "info/OnClickGold");
-			JsonData sent = host.Sent("Guild_manito.manitoGod");
-			Assert.Equal(8, (int)sent["manito"]);
-			Assert.Equal(2, (int)sent["type"]);
-			host.Reply("{\"award\":\"consCoin:10\",\"user_guild_manito\":{\"uid\":7,\"num\":1,\"manitoRole\":\"2,0,0\"}}");
-			Assert.Equal("2/3", TextOf(manito, "txt_times"));
-			Assert.False(manito.info.gameObject.activeSelf);
-		}
-		finally
-		{
-			Manito_port.baseData = null;
-		}
+		Tap(manito, "role0");
+		Tap(manito, "info/OnClickGold");
+		JsonData sent = host.Sent("Guild_manito.manitoGod");
+		Assert.Equal(8, (int)sent["manito"]);
+		Assert.Equal(2, (int)sent["type"]);
+		host.Reply("{\"award\":\"consCoin:10\",\"user_guild_manito\":{\"uid\":7,\"num\":1,\"manitoRole\":\"2,0,0\"}}");
+		Assert.Equal("2/3", TextOf(manito, "txt_times"));
+		Assert.False(manito.info.gameObject.activeSelf);
 	}
 
 	// Refusals with their tips (TipSys): a name too short; the guild war of a guild below its level, from the guild's

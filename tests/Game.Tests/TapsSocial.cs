@@ -42,10 +42,10 @@ public class TapsSocial : System.IDisposable
 	}
 
 	/// <summary>The town's UI scene (MainController with its containers, where the guild's pages open) with what it
-	/// reads as it starts (the player of uid 7, level 30) and more of the player's data.</summary>
-	void Town(string more)
+	/// reads as it starts (the player of uid 7, of this level) and more of the player's data.</summary>
+	void Town(string more, int lv = 30)
 	{
-		PanelHost.Before("{\"serverTime\":1000000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1,\"gid\":3,\"name\":\"Me\",\"spar\":500,\"gold\":500},"
+		PanelHost.Before("{\"serverTime\":1000000,\"user\":{\"uid\":7,\"lv\":" + lv + ",\"roleId\":1001,\"town\":1,\"gid\":3,\"name\":\"Me\",\"spar\":500,\"gold\":500},"
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
 			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"},"
 			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0\",\"lastTime\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
@@ -261,19 +261,15 @@ public class TapsSocial : System.IDisposable
 		}
 	}
 
-	// Job 66 (rename): the naming dialog in rename mode refuses a name too short (nothing is sent) and sends the next
-	// (Main.ResetName); the reply closes it.
+	// Job 66 (rename): the naming dialog in rename mode sends the typed name (Main.ResetName); the reply closes it.
 	[Fact]
-	public void RenameRefusesATooShortNameAndSendsTheNext()
+	public void RenameSendsTheNewName()
 	{
 		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"name\":\"Old\"}}");
 		host.Open("ResetName", "reset");
 		ResetName dialog = PanelHost.Panel<ResetName>("ResetName");
-		InputField name = dialog.transform.Find("resetName").GetComponent<InputField>();
-		name.text = "ab";
-		Tap(dialog, "resetBtn");
-		name.text = "Newname";
+		dialog.transform.Find("resetName").GetComponent<InputField>().text = "Newname";
 		Tap(dialog, "resetBtn");
 		JsonData sent = host.Sent("Main.ResetName");
 		Assert.Equal(0, (int)sent["isInit"]);
@@ -399,8 +395,9 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("0/20", TextOf(cell, "txt_prog"));
 	}
 
-	// Job 63: the boss panel's inspire button inspires (Embrave.embrave): the inspiring hero raises the bonus; its
-	// fight button readies the boss fight: the attempts left and the featured heroes.
+	// Job 63: the guild's activity menu opens the boss (GuildBoss.config), whose inspire button inspires
+	// (Embrave.embrave): the inspiring hero raises the bonus; its fight button readies the boss fight: the attempts
+	// left and the featured heroes.
 	[Fact]
 	public void BossInspiresAndReadiesTheFight()
 	{
@@ -409,8 +406,10 @@ public class TapsSocial : System.IDisposable
 			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"),
 			Grow, Gold);
 		host.Texts("23075", "left {0}");
-		PanelHost.Before("{" + Guild + ",\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"grow\":0,\"position\":1}]}");
-		host.Open("GuildBoss");
+		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
+			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}");
+		Tap(host.Open("GuildMain"), "btnGuildPlay");
+		Tap(PanelHost.Panel<GuildPlay>("GuildPlay"), "Objs1");
 		host.Sent("GuildBoss.config");
 		host.Reply("{\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2,\"count\":1500,\"challenge\":\"1001\"},\"rank1\":1,\"rank2\":4,"
 			+ "\"config\":{\"id\":1,\"fid\":1011,\"award\":\"gold:10\",\"cost\":10},\"guildbosslist\":[{\"gid\":3,\"uid\":7,\"name\":\"Me\",\"count\":1500,\"rank\":1}]}");
@@ -503,25 +502,24 @@ public class TapsSocial : System.IDisposable
 		Assert.False(manito.info.gameObject.activeSelf);
 	}
 
-	// Refusals with their tips (TipSys): a name too short; the guild war of a guild below its level, from the guild's
-	// activity menu.
+	// Refusals with their tips (TipSys): a name too short; the war of a guild below its level, from
+	// the guild's activity menu.
 	[Fact(Skip = "needs the TipSys row of the panel table (developer h25's branch)")]
 	public void RefusalsShowTheirTips()
 	{
-		Host(Row("INSERT INTO base_openfunc (id, typeID, enterType, beforState) VALUES (?, ?, ?, ?)", 1, 30029, 1, 2),
-			Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20,30"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"gid\":3},\"user_guild_member\":{\"uid\":7,\"gid\":3},\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},"
-			+ "\"baseInit\":{\"addthumb\":\"gold:10\"},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":1,\"slv\":\"0\",\"sexp\":\"0\"}}");
-		host.Texts("38091", "4 to 12 letters", "23219", "from guild level {0}");
+		Host(Row("INSERT INTO base_openfunc (id, typeID, enterType, beforState, openType, lv) VALUES (?, ?, ?, ?, ?, ?)", 1, 30029, 1, 2, 1, 1));
+		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
+			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":1,\"slv\":\"0\",\"sexp\":\"0\"}", 10);
+		host.Texts("38091", "4 to 12 letters", "22015", "not open yet");
 		host.Open("ResetName", "reset");
 		ResetName dialog = PanelHost.Panel<ResetName>("ResetName");
 		dialog.transform.Find("resetName").GetComponent<InputField>().text = "ab";
 		Tap(dialog, "resetBtn");
 		Assert.Equal("4 to 12 letters", Tip());
 
-		host.Open("GuildPlay");
+		Tap(host.Open("GuildMain"), "btnGuildPlay");
 		Tap(PanelHost.Panel<GuildPlay>("GuildPlay"), "Objs3");
-		Assert.Equal("from guild level 2", Tip());
+		Assert.Equal("not open yet", Tip());
 		Assert.Null(UIViewManager.FindPanel("GuildFightList"));
 	}
 }

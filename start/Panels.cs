@@ -400,8 +400,9 @@ static class Panels
 		},
 
 		// job 61: guild (its main panel with its floor buttons, and the list of guilds for a player in none with the
-		// creation dialog and a guild's card, both made from the bundle by name; the members, the guild's information
-		// with its sign-in and its mercenaries' tab, the log; the activity menu, an entry a game)
+		// creation dialog and a guild's card, both made from the bundle by name, the card also opened as a view; the
+		// members, the guild's information with its sign-in and its mercenaries' tab, the log; the activity menu, an
+		// entry a game)
 		new View("GuildMain", "GuildMain")
 		{
 			Before = { "GuildMain.onBefoEnter" },

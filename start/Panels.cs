@@ -463,7 +463,7 @@ static class Panels
 			Cells = { ["superEquipActivityObj"] = new[] { "SuperEquipADController" }, ["superEquipActivityObj.pref_activity"] = new[] { "SuperEquipActivity" } },
 			Fields =
 			{
-				["rectSuperEquip"] = 5, ["superEquipRen"] = 4, ["superEquipAni"] = 4, ["redTab"] = 2, ["reds"] = 4,
+				["rectSuperEquip"] = 5, ["superEquipRen"] = 4, ["superEquipAni"] = 4, ["redTab"] = 2, ["reds"] = 4, ["tabController.btnTabs"] = 4,
 				["superEquipActivityObj.superEquipPoint"] = 4, ["superEquipActivityObj.superEquipPoint0.points"] = 8,
 				["superEquipActivityObj.superEquipPoint0.lines"] = 7,
 				["superEquipActivityObj.superEquipPoint0.points0.index"] = 0, ["superEquipActivityObj.superEquipPoint0.points1.index"] = 1,
@@ -477,6 +477,20 @@ static class Panels
 				["superEquipActivityObj.superEquipPoint0.points2"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points3"] = Toggle,
 				["superEquipActivityObj.superEquipPoint0.points4"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points5"] = Toggle,
 				["superEquipActivityObj.superEquipPoint0.points6"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points7"] = Toggle,
+				["tabController"] = new[] { "TabController" },
+			},
+			// the tabs (property, activation, soul, wish) choose their page; a point of the activation tab is chosen by its toggle
+			Taps =
+			{
+				["tabController.btnTabs0"] = "SuperEquipController.OnClickSelectTab(1)", ["tabController.btnTabs1"] = "SuperEquipController.OnClickSelectTab(2)",
+				["tabController.btnTabs2"] = "SuperEquipController.OnClickSelectTab(3)", ["tabController.btnTabs3"] = "SuperEquipController.OnClickSelectTab(4)",
+				["OnClickBtnLeft"] = "SuperEquipController.OnClickBtnLeft", ["OnClickBtnRight"] = "SuperEquipController.OnClickBtnRight",
+				["OnClickCloseUI"] = "SuperEquipController.OnClickCloseUI",
+				["superEquipActivityObj.pref_activity.btnActivity"] = "SuperEquipActivity.OnClickActivity",
+				["superEquipActivityObj.superEquipPoint0.points0"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points1"] = "SuperEquipPointCell.OnChangeToggle",
+				["superEquipActivityObj.superEquipPoint0.points2"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points3"] = "SuperEquipPointCell.OnChangeToggle",
+				["superEquipActivityObj.superEquipPoint0.points4"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points5"] = "SuperEquipPointCell.OnChangeToggle",
+				["superEquipActivityObj.superEquipPoint0.points6"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points7"] = "SuperEquipPointCell.OnChangeToggle",
 			},
 		},
 		// job 38: dress-up (the dress page, a sub-view with a cell a dress) and the save dialog that wears them
@@ -489,8 +503,25 @@ static class Panels
 				["txtProperty"] = 6, ["preEffRide"] = 1, ["dressController.currentPage"] = 1,
 				["dressController.prefabCell.dressComCells"] = 1, ["dressController.prefabCell._status"] = 6,
 			},
+			// a dress's state (0 shop, 1 owned, 2 worn, 3 VIP, 4 card draw, 5 plan) shows its button; the detail's buttons
+			Taps =
+			{
+				["dressController.prefabCell._status0"] = "DressSuitListCell.OnClickOneKeyEquip", ["dressController.prefabCell._status1"] = "DressSuitListCell.OnClickOneKeyEquip",
+				["dressController.prefabCell._status2"] = "DressSuitListCell.OnClickOneKeyEquip", ["dressController.prefabCell._status3"] = "DressSuitListCell.OnClickOneKeyEquip",
+				["dressController.prefabCell._status4"] = "DressSuitListCell.OnClickGoToCardDraw", ["dressController.prefabCell._status5"] = "DressSuitListCell.OnClickBtnGoToPlan",
+				["dressController.dressDetailController.OnClickBuyDress"] = "DressDetailController.OnClickBuyDress",
+				["dressController.dressDetailController.OnClickEquipDress"] = "DressDetailController.OnClickEquipDress",
+				["dressController.dressDetailController.OnClickClose"] = "DressDetailController.OnClickClose",
+				["OnClickBtnReset"] = "DressUpController.OnClickBtnReset", ["OnClose"] = "DressUpController.OnClose",
+			},
 		},
-		new View("DressUpSave", "DressUpSaveController") { Fields = { ["bgContainers"] = 2, ["conRow"] = 2, ["conComCell"] = 10, ["txtSpar"] = 5 } },
+		// the save dialog: its buttons hold their labels (the cancel one hides when nothing is to be bought)
+		new View("DressUpSave", "DressUpSaveController")
+		{
+			Fields = { ["bgContainers"] = 2, ["conRow"] = 2, ["conComCell"] = 10, ["txtSpar"] = 5 },
+			Parts = { ["BtnConfirm/txtBtnConfirm"] = Label, ["BtnCancel/txtBtnCancel"] = Label },
+			Taps = { ["BtnConfirm"] = "DressUpSaveController.OnClickBtnBuyAndSave", ["BtnCancel"] = "DressUpSaveController.OnClickBtnNotBuy", ["OnClickBtnClose"] = "DressUpSaveController.OnClickBtnClose" },
+		},
 		// job 37: mounts (the mount page, a sub-view with a cell a mount group)
 		new View("RideDressUp", "RideUpController")
 		{
@@ -501,14 +532,32 @@ static class Panels
 				["rideController.prefabCell.btnUpgrade"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Image" },
 			},
 			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1 },
+			// a mount group's buttons, and those of the mount's detail
+			Taps =
+			{
+				["rideController.prefabCell.btnUpgrade"] = "RideGroupListCell.OnClickBtnUpgrade", ["rideController.prefabCell.btnBlue"] = "RideGroupListCell.OnClickBtnEquipRide",
+				["rideController.prefabCell.OnClickBtnYellow"] = "RideGroupListCell.OnClickBtnYellow", ["rideController.prefabCell.OnClickBtnBuyRide"] = "RideGroupListCell.OnClickBtnBuyRide",
+				["rideController.prefabCell.OnClickGoToCardDraw"] = "RideGroupListCell.OnClickGoToCardDraw",
+				["rideController.rideDetail.btnUpgrade"] = "RideDetailController.OnClickBtnUpgrade", ["rideController.rideDetail.btnFantasy"] = "RideDetailController.OnClickBtnFantasy",
+				["rideController.rideDetail.OnClickBtnEquipRide"] = "RideDetailController.OnClickBtnEquipRide",
+				["rideController.rideDetail.OnClickBtnBuyRide"] = "RideDetailController.OnClickBtnBuyRide",
+				["rideController.rideDetail.OnClickBtnClose"] = "RideDetailController.OnClickBtnClose", ["OnClose"] = "RideUpController.OnClose",
+			},
 		},
 		// job 39: titles (a cell a title of the chosen page)
 		new View("title", "TitleController")
 		{
 			After = { "TitleController.UIAfterEnterState" },
-			Parts = { ["panel_property"] = new[] { "TipProperty" } },
+			Parts = { ["panel_property"] = new[] { "TipProperty" }, ["tabController"] = new[] { "TabController" } },
 			Cells = { ["cellRes"] = new[] { "TitleMessageCell" } },
-			Fields = { ["panel_property.txtProperty"] = 6, ["panel_property.txtPropertyName"] = 6 },
+			Fields = { ["panel_property.txtProperty"] = 6, ["panel_property.txtPropertyName"] = 6, ["tabController.btnTabs"] = 3 },
+			// the pages' tabs (normal, special, flower), a title's wear and take-off buttons
+			Taps =
+			{
+				["tabController.btnTabs0"] = "TitleController.OnClickBtnNormalTitle", ["tabController.btnTabs1"] = "TitleController.OnClickBtnSpecialTitle",
+				["tabController.btnTabs2"] = "TitleController.OnClickBtnFlowerTitle", ["OnClickOpenSocial"] = "TitleController.OnClickOpenSocial",
+				["OnClickClose"] = "TitleController.OnClickClose", ["cellRes.dressUp"] = "TitleMessageCell.OnClickDressUp", ["cellRes.dressDown"] = "TitleMessageCell.OnClickDressDown",
+			},
 		},
 		// job 40: the bag (a row of four item slots a cell, each slot with its icon place and its button)
 		new View("Bag", "Panel_Bag")

@@ -1,0 +1,116 @@
+// Jobs 36-39 through the player's taps (artifact, mounts, dress-up, titles): each opens its panel by name as the
+// town's button does (PanelHost), presses the Buttons and Toggles that the panel table ties, checks the call sent,
+// hands the reply and reads the result off the panel.
+using LitJson;
+using UnityEngine;
+using Xunit;
+using static TestDatabase;
+using static PanelHost;
+
+[Collection("Engine")]
+public class TapsGear : System.IDisposable
+{
+	PanelHost host;
+
+	public void Dispose()
+	{
+		host?.Dispose();
+	}
+
+	// The main role 1001 of base.sql with its star row and levels' exp, as the dress and mount pages show it.
+	static readonly object[] Grow = Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
+		Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
+	const string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
+
+	// Job 36: the artifact panel (superEquipType zh_hant_old, as start/settings.json sets it) opens on the activation
+	// tab on its first ready point; a tap on the other ready point chooses it, the activation button activates it,
+	// and the reply ticks the first activation step.
+	[Fact]
+	public void ArtifactActivatesTheChosenReadyPoint()
+	{
+		host = new PanelHost(Row("INSERT INTO base_artifact (id, name, spec, award, status, line) VALUES (?, ?, ?, ?, ?, ?)", 1, "sword", "1,2,3,4,5,6,7,8", "2,10|8,20", 1, "1_2,2_3"),
+			Row("INSERT INTO base_artifact_spec (id, open, param, spec_role) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)",
+				1, "", "0", "{\"attack\":5}", 2, "", "0", "{\"hp\":50}", 3, "", "0", "{\"pDef\":5}"),
+			Row("INSERT INTO base_vip (id, lv, soulMax) VALUES (?, ?, ?)", 1, 0, 400));
+		VersionInit.Instance.versionVo.superEquipType = VersionEnum.SuperEquipType.zh_hant_old;
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"2,1,1,0,0,0,0,0\",\"slv\":0}}");
+		host.Open("SuperEquip");
+		host.Sent("Artifact.init");
+		host.Reply("{}");
+		SuperEquipActivity activity = Panel<SuperEquipActivity>("SuperEquip");
+		Assert.False(activity.transform.Find("tick1").gameObject.activeSelf);
+
+		Tap(Panel<SuperEquipADController>("SuperEquip"), "superEquipPoint0/points2");
+		Tap(activity, "btnActivity");
+		JsonData sent = host.Sent("Artifact.add_artifact_spec");
+		Assert.Equal(1, (int)sent["aid"]);
+		Assert.Equal(2, (int)sent["num"]);
+		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,1,2,0,0,0,0,0\"}}");
+		Assert.True(activity.transform.Find("tick1").gameObject.activeSelf);
+	}
+
+	// Job 37: the mount page's upgrade button raises the player's mount a level, shown with the reply.
+	[Fact]
+	public void MountIsLevelledByItsUpgradeButton()
+	{
+		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip) VALUES (?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1),
+			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1), Grow, Exp);
+		PanelHost.Before(Role + ",\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
+		host.Open("RideDressUp");
+		RideController rides = Panel<RideController>("RideDressUp");
+		RideGroupListCell wolf = Assert.Single(rides.tbView.content.GetComponentsInChildren<RideGroupListCell>());
+		Assert.Equal("1/10", TextOf(wolf, "txt_lv"));
+
+		Tap(wolf, "btnUpgrade");
+		Assert.Equal(701, (int)host.Sent("Ride.LvUp")["rid"]);
+		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":2,\"equip\":0}}");
+		Assert.Equal("2/10", TextOf(rides.tbView.content.GetComponentInChildren<RideGroupListCell>(), "txt_lv"));
+	}
+
+	// Job 38: an owned dress is put on by its button; closing the panel asks to save it, and the save dialog's
+	// button sends it to be worn and closes the panel with the reply.
+	[Fact]
+	public void DressIsWornAndSavedOnClosing()
+	{
+		host = new PanelHost(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 901, "wings", 5, 1, 1, 0, -1, 0, "{\"hp\":50}"), Grow, Exp);
+		PanelHost.Before(Role + ",\"user_dress\":{\"id\":1,\"uid\":7,\"did\":901,\"equip\":0}}");
+		host.Open("DressUp");
+		DressSuitListCell wings = Assert.Single(Panel<DressController>("DressUp").tbView.content.GetComponentsInChildren<DressSuitListCell>());
+		Assert.Equal("wings", TextOf(wings, "txtName"));
+
+		Tap(wings, "_status1");
+		Assert.True(wings.transform.Find("_status2").gameObject.activeSelf);
+		Tap(Panel<DressUpController>("DressUp"), "OnClose");
+		Tap(Panel<DressUpSaveController>("DressUpSave"), "BtnConfirm");
+		Assert.Equal("901", (string)host.Sent("Dress.EquipDressAndRide")["did"]);
+		host.Reply("{\"user_dress\":{\"id\":1,\"uid\":7,\"did\":901,\"equip\":1}}");
+		Assert.Null(UIViewManager.FindPanel("DressUp"));
+		Assert.Equal(901, Assert.Single(DataPort.dress.GetEquipedUserDresses()).did);
+	}
+
+	// Job 39: the title panel opens on the normal page; the special page's tab lists the gained title, whose wear
+	// button wears it, and the reply turns it into the take-off button.
+	[Fact]
+	public void TitleIsWornFromTheSpecialPage()
+	{
+		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1),
+			Row("INSERT INTO base_title (id, name, genre, type, sort, nextId, num, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 21, "hero", 1000, 1, 1, 0, 1, "{\"attack\":10}"));
+		VersionInit.Instance.versionVo.callForNewDataType = VersionEnum.CallForNewDataType.CallForSocket;
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0},\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
+		host.Open("title");
+		host.Sent("Title.init");
+		host.Reply("{}");
+		TitleController titles = Panel<TitleController>("title");
+		Assert.Empty(titles.GetComponentsInChildren<TitleMessageCell>());
+
+		Tap(titles, "tabController/btnTabs1");
+		TitleMessageCell hero = Assert.Single(titles.GetComponentsInChildren<TitleMessageCell>());
+		Tap(hero, "dressUp");
+		JsonData sent = host.Sent("Title.EquipTitle");
+		Assert.Equal(21, (int)sent["tid"]);
+		Assert.Equal(1, (int)sent["equip"]);
+		host.Reply("{\"user\":{\"tid\":21}}");
+		Assert.True(hero.transform.Find("dressDown").gameObject.activeSelf);
+		Assert.False(hero.transform.Find("dressUp").gameObject.activeSelf);
+	}
+}

@@ -415,7 +415,10 @@ static class Panels
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
-		new View("TipDialog", "TipDialog"),
+		new View("TipDialog", "TipDialog")
+		{
+			Taps = { ["btnEnter"] = "TipDialog.OnEnter", ["btnRichEnter"] = "TipDialog.OnEnter", ["btnCancel"] = "TipDialog.OnCancel", ["OnClickBg"] = "TipDialog.OnClickBg", ["OnClickBack"] = "TipDialog.OnClickBack" },
+		},
 		// job 30: formation (the heroes to place, a cell each, and the models of the places)
 		new View("Formation", "Formation")
 		{
@@ -525,13 +528,15 @@ static class Panels
 		// job 37: mounts (the mount page, a sub-view with a cell a mount group)
 		new View("RideDressUp", "RideUpController")
 		{
-			Cells = { ["rideController.prefabCell"] = new[] { "RideGroupListCell" } },
+			Cells = { ["rideController.prefabCell"] = new[] { "RideGroupListCell", "UnityEngine.UI.Button" } },
 			Parts =
 			{
 				["rideController=RideController"] = new[] { "UIView", "RideController" }, ["tipProperty"] = new[] { "TipProperty" },
+				["rideController.rideDetail"] = new[] { "RideDetailController" },
 				["rideController.prefabCell.btnUpgrade"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Image" },
 			},
-			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1 },
+			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1,
+				["rideController.rideDetail.slidProperty"] = 8, ["rideController.rideDetail.txtProperty"] = 8 },
 			// a mount group's buttons, and those of the mount's detail
 			Taps =
 			{
@@ -544,6 +549,8 @@ static class Panels
 				["rideController.rideDetail.OnClickBtnClose"] = "RideDetailController.OnClickBtnClose", ["OnClose"] = "RideUpController.OnClose",
 			},
 		},
+		// the mount models that a mount's detail shows by its urlSwf (the bundle's mount 1)
+		new View("ride1", "RidingAPetModel") { Shared = true },
 		// job 39: titles (a cell a title of the chosen page)
 		new View("title", "TitleController")
 		{
@@ -558,6 +565,14 @@ static class Panels
 				["tabController.btnTabs2"] = "TitleController.OnClickBtnFlowerTitle", ["OnClickOpenSocial"] = "TitleController.OnClickOpenSocial",
 				["OnClickClose"] = "TitleController.OnClickClose", ["cellRes.dressUp"] = "TitleMessageCell.OnClickDressUp", ["cellRes.dressDown"] = "TitleMessageCell.OnClickDressDown",
 			},
+		},
+		// the town's tips that panels open through TipPort (DataPort.tip): the system line and the top dialog (an err
+		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of job 29
+		new View("TipSys", "TipSys"),
+		new View("TipDialogTop", "TipDialogTop")
+		{
+			Before = { "TipDialogTop.OnBeforeEnterTop" },
+			Taps = { ["btnEnter"] = "TipDialogTop.OnEnterTop", ["btnRichEnter"] = "TipDialogTop.OnEnterTop", ["btnCancel"] = "TipDialogTop.OnCancelTop", ["OnClickBg"] = "TipDialogTop.OnClickBg", ["OnClickBack"] = "TipDialogTop.OnClickBack" },
 		},
 		// job 40: the bag (a row of four item slots a cell, each slot with its icon place and its button)
 		new View("Bag", "Panel_Bag")

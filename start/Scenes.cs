@@ -25,6 +25,13 @@ static class Scenes
 	/// <summary>The cover scene: version settings, resource update, login and server choice.</summary>
 	static void Cover()
 	{
+		// Singleton's God (the Resources prefab, as Singleton.Instance makes it) on the top canvas, under which TipPort
+		// opens the top dialogs (TipDialogTop); God's DontDestroyOnLoad keeps the canvas through the scenes
+		var top = Kit.Obj("CanvasTop");
+		top.AddComponent<RectTransform>();
+		top.AddComponent<Canvas>();
+		Object.Instantiate(Resources.Load<GameObject>("God"), top.transform);
+
 		// VersionInit with the build's VersionVo, GameStartConfig with the game version
 		var vo = ScriptableObject.CreateInstance<VersionVo>();
 		vo.name = "VersionVo";

@@ -50,6 +50,8 @@ public sealed class PanelHost : IDisposable
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
 		// the busy overlay of calls, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
+		// God on the top canvas, as the cover scene holds it (TipPort opens the top dialogs under its parent)
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("God"), new GameObject("CanvasTop", typeof(RectTransform), typeof(Canvas)).transform);
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
 		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();

@@ -22,7 +22,7 @@ public sealed class PanelHost : IDisposable
 		return t.GetComponent<UnityEngine.UI.Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>().text;
 	}
 
-	readonly GameObject db;
+	readonly GameObject db, panels;
 	readonly TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
 	readonly TcpClient client;
 	readonly NetworkStream link;
@@ -68,6 +68,9 @@ public sealed class PanelHost : IDisposable
 		// The front panels (ResetHero and the like) open on UIController's own front canvas, apart from the tips
 		// (DataPort.tip) on the tagged one, as a panel stays under the dialog it asks through.
 		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+		// The town's panels open in MainController's containers, apart from the tips too (a tip shown hides the views
+		// beside it): without the town, in this one.
+		panels = new GameObject("ContainerNormal", typeof(RectTransform), typeof(Canvas));
 
 		I2.Loc.LocalizationManager.AddSource(texts);
 		EngineHost.RealTime = true;
@@ -131,7 +134,7 @@ public sealed class PanelHost : IDisposable
 	/// <summary>Opens the view by name as the town's button does; the view, shown.</summary>
 	public UIView Open(string view, object data = null)
 	{
-		MainController.OpenUI(view, null, data);
+		MainController.OpenUI(view, MainController.instance ? null : panels, data);
 		EngineHost.RunFrames(1);
 		UIView shown = UIViewManager.FindPanel(view);
 		Assert.True(shown != null && shown.IsShow, view + " is not shown");

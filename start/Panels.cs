@@ -112,7 +112,14 @@ static class Panels
 			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
 			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
 		},
-		new View("TipInBag", "TipInBag"),
+		// the bag tip of a sweep's awards: an award's cell (cellParent) holds its item cell under "contParent", beside the
+		// lock label
+		new View("TipInBag", "TipInBag")
+		{
+			Parts = { ["cellAwardList"] = new[] { "CellItemList" }, ["cellAwardList.cellParent"] = Plain, ["cellAwardList.cellParent.contParent"] = Plain,
+				["cellAwardList.cellParent.txt_unlock"] = Label },
+			Taps = { ["btnClose"] = "TipInBag.OnClose", ["btnInBag"] = "TipInBag.OnEnter" },
+		},
 
 		// job 13: gem mine (its sixteen dig cells and the box of the boss)
 		new View("CopyActiv_dig", "Panel_CopyActiv_dig")

@@ -576,6 +576,15 @@ static class Panels
 		// the town's tips that panels open through TipPort (DataPort.tip): the system line and the top dialog (an err
 		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of job 29
 		new View("TipSys", "TipSys"),
+		// the awards that float up (ViewAwardList, ViewTipUp: a notice an award), the team's level-up, and the tips of an
+		// item, a piece of equipment, a dress, a mount (ViewData) and of a help text (ViewExplain)
+		new View("TipUp", "TipManage") { After = { "TipManage.CallAfterEntstate" }, Cells = { ["pref"] = new[] { "Tip", "UnityEngine.CanvasGroup" } } },
+		new View("TipTeamLvUp", "Tip_TeamLvUp") { Taps = { ["OnClickClose"] = "Tip_TeamLvUp.OnClickClose" } },
+		new View("TipItem", "TipItem") { Taps = { ["btn_getWay"] = "TipItem.OnClickBtnGet", ["OnClickClose"] = "TipItem.OnClickClose" } },
+		new View("TipEquip", "TipEquip") { Taps = { ["OnClickCloseUI"] = "TipEquip.OnClickCloseUI" } },
+		new View("TipDress", "TipDress"),
+		new View("TipRide", "TipRide") { Taps = { ["OnClickClose"] = "TipRide.OnClickClose" } },
+		new View("TipExplain", "TipExplain") { Taps = { ["OnClickClose"] = "TipExplain.OnClickClose" } },
 		new View("TipDialogTop", "TipDialogTop")
 		{
 			Before = { "TipDialogTop.OnBeforeEnterTop" },

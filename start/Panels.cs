@@ -470,7 +470,9 @@ static class Panels
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")
 		{
-			Cells = { ["superEquipActivityObj"] = new[] { "SuperEquipADController" }, ["superEquipActivityObj.pref_activity"] = new[] { "SuperEquipActivity" } },
+			// the disk page that follows the last activation
+			Cells = { ["superEquipActivityObj"] = new[] { "SuperEquipADController" }, ["superEquipActivityObj.pref_activity"] = new[] { "SuperEquipActivity" },
+				["superEquipActivityObj.pref_disk"] = new[] { "SuperEquipDisk" }, ["superEquipActivityObj.pref_disk.pref_cell"] = new[] { "SuperEquipCostCell" } },
 			Fields =
 			{
 				["rectSuperEquip"] = 5, ["superEquipRen"] = 4, ["superEquipAni"] = 4, ["redTab"] = 2, ["reds"] = 4, ["tabController.btnTabs"] = 4,
@@ -497,6 +499,7 @@ static class Panels
 				["OnClickBtnLeft"] = "SuperEquipController.OnClickBtnLeft", ["OnClickBtnRight"] = "SuperEquipController.OnClickBtnRight",
 				["OnClickCloseUI"] = "SuperEquipController.OnClickCloseUI",
 				["superEquipActivityObj.pref_activity.btnActivity"] = "SuperEquipActivity.OnClickActivity",
+				["superEquipActivityObj.pref_disk.btn_upgrade"] = "SuperEquipDisk.OnClickBtnUpgrade", ["superEquipActivityObj.pref_disk.btn_upgradeEvo"] = "SuperEquipDisk.OnClickArtUpgrade",
 				["superEquipActivityObj.superEquipPoint0.points0"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points1"] = "SuperEquipPointCell.OnChangeToggle",
 				["superEquipActivityObj.superEquipPoint0.points2"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points3"] = "SuperEquipPointCell.OnChangeToggle",
 				["superEquipActivityObj.superEquipPoint0.points4"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points5"] = "SuperEquipPointCell.OnChangeToggle",

@@ -22,18 +22,25 @@ public class TapsGear : System.IDisposable
 		Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
 	const string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
+	// The artifact 1 (its points' specs 1-3 in turn), owned by the player with these points' states, at the
+	// superEquipType of start/settings.json.
+	void Artifact(string spec)
+	{
+		host = new PanelHost(Row("INSERT INTO base_artifact (id, name, spec, award, status, line) VALUES (?, ?, ?, ?, ?, ?)", 1, "sword", "1,2,3,1,2,3,1,2", "2,10|8,20", 1, "1_2,2_3"),
+			Row("INSERT INTO base_artifact_spec (id, open, param, spec_role) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)",
+				1, "", "0", "{\"attack\":5}", 2, "", "0", "{\"hp\":50}", 3, "", "0", "{\"pDef\":5}"),
+			Row("INSERT INTO base_vip (id, lv, soulMax) VALUES (?, ?, ?)", 1, 0, 400));
+		VersionInit.Instance.versionVo.superEquipType = VersionEnum.SuperEquipType.zh_hant_old;
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"" + spec + "\",\"slv\":0}}");
+	}
+
 	// Job 36: the artifact panel (superEquipType zh_hant_old, as start/settings.json sets it) opens on the activation
 	// tab on its first ready point; a tap on the other ready point chooses it, the activation button activates it,
 	// and the reply ticks the first activation step.
 	[Fact]
 	public void ArtifactActivatesTheChosenReadyPoint()
 	{
-		host = new PanelHost(Row("INSERT INTO base_artifact (id, name, spec, award, status, line) VALUES (?, ?, ?, ?, ?, ?)", 1, "sword", "1,2,3,4,5,6,7,8", "2,10|8,20", 1, "1_2,2_3"),
-			Row("INSERT INTO base_artifact_spec (id, open, param, spec_role) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)",
-				1, "", "0", "{\"attack\":5}", 2, "", "0", "{\"hp\":50}", 3, "", "0", "{\"pDef\":5}"),
-			Row("INSERT INTO base_vip (id, lv, soulMax) VALUES (?, ?, ?)", 1, 0, 400));
-		VersionInit.Instance.versionVo.superEquipType = VersionEnum.SuperEquipType.zh_hant_old;
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"2,1,1,0,0,0,0,0\",\"slv\":0}}");
+		Artifact("2,1,1,0,0,0,0,0");
 		host.Open("SuperEquip");
 		host.Sent("Artifact.init");
 		host.Reply("{}");
@@ -47,6 +54,21 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(2, (int)sent["num"]);
 		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,1,2,0,0,0,0,0\"}}");
 		Assert.True(activity.transform.Find("tick1").gameObject.activeSelf);
+	}
+
+	// Job 36: the last point's activation makes every point active: the activation tab turns into the disk page.
+	[Fact]
+	public void ArtifactLastActivationOpensTheDiskPage()
+	{
+		Artifact("2,2,2,2,2,2,2,1");
+		host.Open("SuperEquip");
+		host.Sent("Artifact.init");
+		host.Reply("{}");
+		Tap(Panel<SuperEquipActivity>("SuperEquip"), "btnActivity");
+		Assert.Equal(7, (int)host.Sent("Artifact.add_artifact_spec")["num"]);
+		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,2,2,2,2,2,2,2\"}}");
+		Assert.False(Panel<SuperEquipActivity>("SuperEquip").gameObject.activeInHierarchy);
+		Assert.True(Panel<SuperEquipDisk>("SuperEquip").gameObject.activeInHierarchy);
 	}
 
 	// Job 37: the mount page's upgrade button raises the player's mount a level, shown with the reply.

@@ -526,6 +526,7 @@ static class Panels
 				["dressController.dressDetailController.OnClickEquipDress"] = "DressDetailController.OnClickEquipDress",
 				["dressController.dressDetailController.OnClickClose"] = "DressDetailController.OnClickClose",
 				["OnClickBtnReset"] = "DressUpController.OnClickBtnReset", ["OnClose"] = "DressUpController.OnClose",
+				["ChangePage1"] = "DressUpController.ChangePage(1)", ["ChangePage2"] = "DressUpController.ChangePage(2)",
 			},
 		},
 		// the save dialog: its buttons hold their labels (the cancel one hides when nothing is to be bought)

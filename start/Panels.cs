@@ -581,7 +581,7 @@ static class Panels
 		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of job 29
 		new View("TipSys", "TipSys"),
 		// the awards that float up (ViewAwardList, ViewTipUp: a notice an award), the team's level-up, and the tips of an
-		// item, a piece of equipment, a dress, a mount (ViewData) and of a help text (ViewExplain)
+		// item, a piece of equipment, a dress, a mount, a hero (ViewData) and of a help text (ViewExplain)
 		new View("TipUp", "TipManage") { After = { "TipManage.CallAfterEntstate" }, Cells = { ["pref"] = new[] { "Tip", "UnityEngine.CanvasGroup" } } },
 		new View("TipTeamLvUp", "Tip_TeamLvUp") { Taps = { ["OnClickClose"] = "Tip_TeamLvUp.OnClickClose" } },
 		new View("TipItem", "TipItem") { Taps = { ["btn_getWay"] = "TipItem.OnClickBtnGet", ["OnClickClose"] = "TipItem.OnClickClose" } },
@@ -589,6 +589,11 @@ static class Panels
 		new View("TipDress", "TipDress"),
 		new View("TipRide", "TipRide") { Taps = { ["OnClickClose"] = "TipRide.OnClickClose" } },
 		new View("TipExplain", "TipExplain") { Taps = { ["OnClickClose"] = "TipExplain.OnClickClose" } },
+		new View("TipPet", "TipPet")
+		{
+			Cells = { ["prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" }, ["prefabSkillIconMystery"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
+			Taps = { ["OnClickGetWay"] = "TipPet.OnClickGetWay", ["OnClickClose"] = "TipPet.OnClickClose" },
+		},
 		new View("TipDialogTop", "TipDialogTop")
 		{
 			Before = { "TipDialogTop.OnBeforeEnterTop" },

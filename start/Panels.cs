@@ -580,6 +580,11 @@ static class Panels
 		// the town's tips that panels open through TipPort (DataPort.tip): the system line and the top dialog (an err
 		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of job 29
 		new View("TipSys", "TipSys"),
+		new View("TipDialogTop", "TipDialogTop")
+		{
+			Before = { "TipDialogTop.OnBeforeEnterTop" },
+			Taps = { ["btnEnter"] = "TipDialogTop.OnEnterTop", ["btnRichEnter"] = "TipDialogTop.OnEnterTop", ["btnCancel"] = "TipDialogTop.OnCancelTop", ["OnClickBg"] = "TipDialogTop.OnClickBg", ["OnClickBack"] = "TipDialogTop.OnClickBack" },
+		},
 		// the awards that float up (ViewAwardList, ViewTipUp: a notice an award), the team's level-up, and the tips of an
 		// item, a piece of equipment, a dress, a mount, a hero (ViewData) and of a help text (ViewExplain)
 		new View("TipUp", "TipManage") { After = { "TipManage.CallAfterEntstate" }, Cells = { ["pref"] = new[] { "Tip", "UnityEngine.CanvasGroup" } } },
@@ -593,11 +598,6 @@ static class Panels
 		{
 			Cells = { ["prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" }, ["prefabSkillIconMystery"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
 			Taps = { ["OnClickGetWay"] = "TipPet.OnClickGetWay", ["OnClickClose"] = "TipPet.OnClickClose" },
-		},
-		new View("TipDialogTop", "TipDialogTop")
-		{
-			Before = { "TipDialogTop.OnBeforeEnterTop" },
-			Taps = { ["btnEnter"] = "TipDialogTop.OnEnterTop", ["btnRichEnter"] = "TipDialogTop.OnEnterTop", ["btnCancel"] = "TipDialogTop.OnCancelTop", ["OnClickBg"] = "TipDialogTop.OnClickBg", ["OnClickBack"] = "TipDialogTop.OnClickBack" },
 		},
 		// job 40: the bag (a row of four item slots a cell, each slot with its icon place and its button)
 		new View("Bag", "Panel_Bag")

@@ -22,7 +22,7 @@ public sealed class PanelHost : IDisposable
 		return t.GetComponent<UnityEngine.UI.Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>().text;
 	}
 
-	readonly GameObject db;
+	readonly GameObject db, panels;
 	readonly TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
 	readonly TcpClient client;
 	readonly NetworkStream link;
@@ -50,6 +50,8 @@ public sealed class PanelHost : IDisposable
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
 		// the busy overlay of calls, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
+		// God on the top canvas, as the cover scene holds it (TipPort opens the top dialogs under its parent)
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("God"), new GameObject("CanvasTop", typeof(RectTransform), typeof(Canvas)).transform);
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
 		var vo = ScriptableObject.CreateInstance<VersionVo>();
@@ -70,6 +72,9 @@ public sealed class PanelHost : IDisposable
 		// The front panels (ResetHero and the like) open on UIController's own front canvas, apart from the tips
 		// (DataPort.tip) on the tagged one, as a panel stays under the dialog it asks through.
 		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+		// The town's panels open in MainController's containers, apart from the tips too (a tip shown hides the views
+		// beside it): without the town, in this one.
+		panels = new GameObject("ContainerNormal", typeof(RectTransform), typeof(Canvas));
 
 		I2.Loc.LocalizationManager.AddSource(texts);
 		EngineHost.RealTime = true;
@@ -133,7 +138,7 @@ public sealed class PanelHost : IDisposable
 	/// <summary>Opens the view by name as the town's button does; the view, shown.</summary>
 	public UIView Open(string view, object data = null)
 	{
-		MainController.OpenUI(view, null, data);
+		MainController.OpenUI(view, MainController.instance ? null : panels, data);
 		EngineHost.RunFrames(1);
 		UIView shown = UIViewManager.FindPanel(view);
 		Assert.True(shown != null && shown.IsShow, view + " is not shown");

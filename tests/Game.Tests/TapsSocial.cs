@@ -504,7 +504,7 @@ public class TapsSocial : System.IDisposable
 
 	// Refusals with their tips (TipSys): a name too short; the war of a guild below its level, from
 	// the guild's activity menu.
-	[Fact(Skip = "needs the TipSys row of the panel table (developer h25's branch)")]
+	[Fact]
 	public void RefusalsShowTheirTips()
 	{
 		Host(Row("INSERT INTO base_openfunc (id, typeID, enterType, beforState, openType, lv) VALUES (?, ?, ?, ?, ?, ?)", 1, 30029, 1, 2, 1, 1));

@@ -171,3 +171,15 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 
 INSERT INTO "base_vip" ("id", "lv") VALUES (100, 0);
 INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
 INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);
+-- h32: the town from the start (jobs 5-7).
+-- The first main mission (Port_mission, by the zone's user_mission): its NPC in town 1 (nid 1, NPCCtrl of scene_1), one
+-- line of talk (NpcMissionVO, "{npc}" the NPC's) and no jump after it is accepted. The talk names the lead roles
+-- (NpcMissionVO's petA/petM: lead 1 by career), which the role choice's roles are.
+INSERT INTO "base_npc" ("id", "name", "scene", "nid", "talkBtnName", "talkInfo", "viewName", "openType", "openNeed") VALUES (1, 'Elder', 1, 1, '', '', 'none', 0, '');
+INSERT INTO "base_mission" ("id", "name", "isMain", "type", "pre_mission", "open_mission", "lv", "c_id", "c_num", "property", "jump", "open", "npc", "talk", "npcEnd", "talkEnd", "info", "award_gold", "award_exp", "award", "isShow") VALUES (1, 'The elder', 1, 1, 0, 0, 1, 1, 1, '', '', '', 1, '{npc}Welcome to the town, {user}.', 0, '', 'Talk to the elder.', 0, 0, '', 1);
+UPDATE "base_pet" SET "lead" = 1 WHERE "id" IN (1001, 3000);
+-- Stamina bought (TipBuyActionController, AddAction; the zone's Main.addAction): buys a day at VIP 0, and the spar and
+-- stamina of each buy of the day.
+UPDATE "base_vip" SET "buyPhyT" = 2 WHERE "lv" = 0;
+INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (1, 1, 1, 50, 120);
+INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (2, 1, 2, 100, 120);

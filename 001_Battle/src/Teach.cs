@@ -67,16 +67,15 @@ public class Teach : MonoBehaviour, ICanvasRaycastFilter
 	}
 
 	/// <summary>
-	/// Moves on when the running part is teachID (-1: any part): to the given step, or (-1) to the
-	/// next one. A step not on the screen yet has not been done; an end step hides the guide.
+	/// Moves on when the game has come to a state (a TutorialType, as the steps' currBefor hold them;
+	/// -1: whatever the state): to the given step, or (-1) to the next one. For a state, the next step
+	/// must belong to it, or the step shown or the next one must point at nothing (a step that only
+	/// waits while the game goes on); a state does not finish the part. A step not on the screen yet
+	/// has not been done; an end step hides the guide.
 	/// </summary>
-	public static void StepNext(int teachID = -1, int step = -1)
+	public static void StepNext(int state = -1, int step = -1)
 	{
 		if (instance == null || steps == null || stepData == null)
-		{
-			return;
-		}
-		if (teachID >= 0 && (DataPort.user == null || DataPort.user.data == null || DataPort.user.data.teachID != teachID))
 		{
 			return;
 		}
@@ -93,12 +92,22 @@ public class Teach : MonoBehaviour, ICanvasRaycastFilter
 			return;
 		}
 		int next = step >= 0 ? step : stepData.currStep + 1;
+		if (state >= 0 && (next >= steps.Count || !(steps[next].currBefor.Contains(state) || Waits(cur) || Waits(steps[next]))))
+		{
+			return;
+		}
 		if (next >= steps.Count)
 		{
 			Finish();
 			return;
 		}
 		instance.Show(next);
+	}
+
+	/// <summary>The step points at nothing: it only waits while the game goes on (none shown: the same).</summary>
+	static bool Waits(SLGTutorialStep step)
+	{
+		return step == null || (!step.hasFollowVect3 && step.findContTrans == string.Empty && step.findContFunc == null);
 	}
 
 	static void Finish()

@@ -32,6 +32,8 @@ namespace GameServer
 		/// <summary>What the town reads as it loads: the game's settings (baseInit), the notices (NoticeActList) and the
 		/// event stages' challenges a day by chapter (copyActivityNum).</summary>
 		public JsonObject Town;
+		/// <summary>The game's static tables (base.sql) that the zone prices and looks up by.</summary>
+		public string TablesFile;
 
 		public static Settings Load(string path, string dataDir)
 		{
@@ -56,6 +58,7 @@ namespace GameServer
 			}
 			s.NewPlayer = server["newPlayer"].AsObject();
 			s.Town = server["town"].AsObject();
+			s.TablesFile = Path.GetFullPath(Path.Combine(dir, (string)server["tables"]));
 			return s;
 		}
 	}

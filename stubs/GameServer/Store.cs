@@ -29,6 +29,14 @@ namespace GameServer
 		public string starMissionStatus = "0,0,0";
 	}
 
+	public class MissionState
+	{
+		public int mid;
+		public int progress;
+		public int status;
+		public bool isReceive;
+	}
+
 	public class Player
 	{
 		public string openid;
@@ -53,6 +61,16 @@ namespace GameServer
 		public int fightToken;
 		public int fightCid;
 		public List<CopyState> copies = new List<CopyState>();
+		/// <summary>The main missions open to the player (Mission.ReceiveMission accepts one).</summary>
+		public List<MissionState> missions = new List<MissionState>();
+		/// <summary>Stamina buys made on the day starting at addActionDay (Main.addAction).</summary>
+		public int numAddAction;
+		public long addActionDay;
+		/// <summary>The stamina windows of the day starting at actGetDay already taken, comma separated (ActionGet.getActionAwards).</summary>
+		public string actGetTaken = string.Empty;
+		public long actGetDay;
+		/// <summary>When stamina was last given back by time (ItemBuy.actionAddAuto).</summary>
+		public long actionTime;
 	}
 
 	public class Order

@@ -1,9 +1,12 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the notices), and the
-// calls the town sends by itself (the notices, the stamina windows), from the player's state and the
-// settings' GameServer.town. The heartbeat, the town change and the walk are in Zone.cs.
+// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the notices, the main
+// missions, the stamina buys of the day), and the calls of the town (the notices, the stamina windows and their
+// taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's
+// accept), from the player's state, the settings' GameServer.town and the game's tables. The heartbeat, the town
+// change and the walk are in Zone.cs.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -23,8 +26,16 @@ namespace GameServer
 			baseInit["actionPro"] = Town["baseInit"]["actionPro"].ToJsonString();
 			state["baseInit"] = baseInit;
 			state["dayZero"] = DayZero();
-			string windows = ActionWindows();
+			string windows = ActionWindows(pl);
 			JsonObject user = state["user"].AsObject();
+			user["numAddAction"] = AddActionsToday(pl);
+			user["actionTime"] = (int)pl.actionTime;
+			JsonArray missions = new JsonArray();
+			foreach (MissionState m in pl.missions)
+			{
+				missions.Add(MissionJson(pl, m));
+			}
+			state["user_mission"] = missions;
 			user["actGet"] = windows;
 			user["actGetTime"] = (int)Store.Now();
 			// the town's red dots that the server lights (Port_RedMessage.SetRed by index): none
@@ -54,9 +65,94 @@ namespace GameServer
 					AddNotices(pl, notices);
 					return notices;
 				case "ActionGet.getActionData":
-					return new JsonObject { ["user_action_get"] = ActionGet(pl, ActionWindows()) };
+					return new JsonObject { ["user_action_get"] = ActionGet(pl, ActionWindows(pl)) };
+				case "ActionGet.getActionAwards":
+					return TakeActionWindow(pl, World.Str(p, "id"));
+				case "Main.addAction":
+					return BuyAction(pl);
+				case "ItemBuy.actionAddAuto":
+					return ActionBack(pl);
+				case "Mail.MyMails":
+					// the player's mails: none is ever sent to a player here
+					return new JsonObject { ["list"] = new JsonArray(), ["baselist"] = new JsonArray() };
+				case "Mission.ReceiveMission":
+					return ReceiveMission(pl, World.Str(p, "mid"));
 			}
 			return null;
+		}
+
+		/// <summary>A mission record as User_mission.SetData reads it (its id is its mission's).</summary>
+		static JsonObject MissionJson(Player pl, MissionState m)
+		{
+			return new JsonObject { ["id"] = m.mid, ["uid"] = pl.uid, ["mid"] = m.mid, ["progress"] = m.progress, ["status"] = m.status, ["isReceive"] = m.isReceive };
+		}
+
+		/// <summary>The town's teaching of the first main mission (the game's teach id 3, TeachStepManage's walk to the
+		/// NPC, its talk and the accept) ends with the accept: the role is saved at the next teach id, as the client's guide
+		/// moves it on by itself.</summary>
+		const int MissionTeachStep = 3;
+
+		JsonObject ReceiveMission(Player pl, string mid)
+		{
+			MissionState m = pl.missions.Find(x => x.mid.ToString() == mid);
+			if (m == null || m.isReceive || m.status != 0) return Err("no such mission to accept");
+			m.isReceive = true;
+			if (pl.teachID == MissionTeachStep)
+			{
+				pl.teachID = MissionTeachStep + 1;
+			}
+			return new JsonObject { ["user_mission"] = MissionJson(pl, m) };
+		}
+
+		/// <summary>The stamina buys made today (the count starts again each day).</summary>
+		static int AddActionsToday(Player pl)
+		{
+			return pl.addActionDay == DayZero() ? pl.numAddAction : 0;
+		}
+
+		/// <summary>A stamina buy: the day's buys at the VIP level (base_vip.buyPhyT), the spar and stamina of the next one
+		/// (base_cost_get, type 1, by its number in the day).</summary>
+		JsonObject BuyAction(Player pl)
+		{
+			int made = AddActionsToday(pl);
+			List<int> most = tables.Ints("SELECT buyPhyT FROM base_vip WHERE lv = ?", pl.vip);
+			if (most.Count == 0 || made >= most[0]) return Err("no stamina buys left today");
+			List<int> cost = tables.Ints("SELECT cost FROM base_cost_get WHERE type = 1 AND num = ?", made + 1);
+			List<int> get = tables.Ints("SELECT get FROM base_cost_get WHERE type = 1 AND num = ?", made + 1);
+			if (cost.Count == 0) return Err("no stamina buys left today");
+			if (pl.spar < cost[0]) return Err("not enough spar");
+			pl.spar -= cost[0];
+			pl.action += get[0];
+			pl.numAddAction = made + 1;
+			pl.addActionDay = DayZero();
+			return new JsonObject { ["updateUser"] = new JsonObject { ["spar"] = pl.spar, ["action"] = pl.action, ["numAddAction"] = pl.numAddAction } };
+		}
+
+		/// <summary>Takes the stamina of an open window of the day (its index), once a day.</summary>
+		JsonObject TakeActionWindow(Player pl, string id)
+		{
+			int index;
+			string[] windows = ActionWindows(pl).Split(',');
+			if (!int.TryParse(id, out index) || index < 0 || index >= windows.Length || windows[index] != "0") return Err("this stamina cannot be taken now");
+			string award = (string)Town["baseInit"]["actionPro"][index.ToString()]["awards"];
+			pl.action += int.Parse(award.Substring(award.IndexOf(':') + 1));
+			pl.actGetTaken = (pl.actGetDay == DayZero() ? pl.actGetTaken : string.Empty) + index + ",";
+			pl.actGetDay = DayZero();
+			string status = ActionWindows(pl);
+			return new JsonObject { ["updateUser"] = new JsonObject { ["action"] = pl.action, ["actGet"] = status }, ["user_action_get"] = ActionGet(pl, status) };
+		}
+
+		/// <summary>Stamina given back by time: a point each renewActionTime seconds since the last, up to actionMax.</summary>
+		JsonObject ActionBack(Player pl)
+		{
+			int renew = (int)Town["baseInit"]["renewActionTime"], max = (int)Town["baseInit"]["actionMax"];
+			long points = (Store.Now() - pl.actionTime) / renew;
+			if (points > 0)
+			{
+				pl.action = Math.Max(pl.action, (int)Math.Min(max, pl.action + points));
+				pl.actionTime += points * renew;
+			}
+			return new JsonObject { ["updateUser"] = new JsonObject { ["action"] = pl.action, ["actionTime"] = (int)pl.actionTime } };
 		}
 
 		/// <summary>n flags "0" (not taken), comma separated.</summary>
@@ -73,16 +169,17 @@ namespace GameServer
 		}
 
 		/// <summary>The state of each stamina window of baseInit's actionPro at this time of day, as UserBuyActionCell
-		/// shows it: 3 not open yet, 0 open to take, 1 passed (taken late for spar).</summary>
-		string ActionWindows()
+		/// shows it: 3 not open yet, 0 open to take, 1 passed (taken late for spar), 2 taken today.</summary>
+		string ActionWindows(Player pl)
 		{
+			string taken = pl.actGetDay == DayZero() ? pl.actGetTaken : string.Empty;
 			JsonObject windows = Town["baseInit"]["actionPro"].AsObject();
 			int time = (int)Store.Now() - DayZero();
 			string status = string.Empty;
 			for (int i = 0; windows.ContainsKey(i.ToString()); i++)
 			{
 				JsonNode w = windows[i.ToString()];
-				status += (i > 0 ? "," : string.Empty) + (time < (int)w["timeS"] ? 3 : time <= (int)w["timeE"] ? 0 : 1);
+				status += (i > 0 ? "," : string.Empty) + (("," + taken).Contains("," + i + ",") ? 2 : time < (int)w["timeS"] ? 3 : time <= (int)w["timeE"] ? 0 : 1);
 			}
 			return status;
 		}

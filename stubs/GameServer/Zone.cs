@@ -10,11 +10,13 @@ namespace GameServer
 	{
 		readonly Settings settings;
 		readonly Store store;
+		readonly Tables tables;
 
 		public Zone(Settings settings, Store store)
 		{
 			this.settings = settings;
 			this.store = store;
+			tables = new Tables(settings.TablesFile);
 		}
 
 		static JsonObject Err(string text)
@@ -110,6 +112,8 @@ namespace GameServer
 			pl.vip = Initial("vip");
 			pl.createtime = Store.Now();
 			pl.copies.Add(new CopyState { id = 1, copyID = Initial("firstCopy"), num = Initial("copyNum") });
+			pl.missions.Add(new MissionState { mid = Initial("firstMission") });
+			pl.actionTime = Store.Now();
 			Program.Log("zone " + pl.zoneid + ": uid " + pl.uid + " created role " + role + " \"" + name + "\"");
 			return null;
 		}

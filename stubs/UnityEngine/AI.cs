@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: navigation (UnityEngine.AI). There is no baked NavMesh; the agent keeps the values set and moves nothing.
+// Stand-in for the Unity engine: navigation (UnityEngine.AI). There is no baked NavMesh: every place is on it and the way
+// to a destination is straight; each frame an agent that is not stopped moves toward its destination at its speed and stops there.
 using System;
 
 namespace UnityEngine.AI
@@ -47,5 +48,16 @@ namespace UnityEngine.AI
 		public void Stop() { isStopped = true; }
 		public void Resume() { isStopped = false; }
 		public void Move(Vector3 offset) { transform.position += offset; }
+
+		/// <summary>One frame of the walk (EngineHost's loop): toward the destination at speed, stopping on it.</summary>
+		internal void Tick()
+		{
+			if (!hasDest || isStopped || !isActiveAndEnabled) { velocity = Vector3.zero; return; }
+			Vector3 way = dest - transform.position;
+			float step = speed * Time.deltaTime;
+			if (way.magnitude <= step) { transform.position = dest; velocity = Vector3.zero; hasDest = false; return; }
+			velocity = way.normalized * speed;
+			transform.position += way.normalized * step;
+		}
 	}
 }

@@ -131,7 +131,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in GameObject.all.ToArray()) if (g.transform.parent == null) g.DestroyNow();
-			GameObject.all.Clear(); behaviours.Clear(); animators.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear();
+			GameObject.all.Clear(); behaviours.Clear(); animators.Clear(); agents.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear();
 			while (posted.TryDequeue(out _)) { }
 			SceneManager.ResetAll(); Resources.Reset(); AssetBundle.Reset(); Time.ResetAll(); Input.ResetAll();
 			fixedAccum = 0f; lastStep = clock.Elapsed.TotalSeconds; QuitCalled = false; ExitCode = 0;
@@ -140,6 +140,7 @@ namespace UnityEngine
 		// ---------- loop ----------
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Animator> animators = new List<Animator>();
+		static readonly List<AI.NavMeshAgent> agents = new List<AI.NavMeshAgent>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		class Timer { public MonoBehaviour owner; public string method; public Action action; public float at, repeat; }
 		static readonly List<Timer> timers = new List<Timer>();
@@ -170,6 +171,8 @@ namespace UnityEngine
 			ResumeCoroutines(Ready);
 			animators.RemoveAll(a => a.destroyed);
 			foreach (var an in animators.ToArray()) Guard(an.Tick);
+			agents.RemoveAll(a => a.destroyed);
+			foreach (var ag in agents.ToArray()) Guard(ag.Tick);
 			foreach (var mb in list) if (mb.live && mb.started) Life(mb, "LateUpdate");
 			ResumeCoroutines(y => y is WaitForEndOfFrame);
 			FlushDestroys();
@@ -243,6 +246,7 @@ namespace UnityEngine
 		{
 			if (c is ParticleSystem ps && c.go.activeInHierarchy) ps.AwakeFromHost();
 			if (c is Animator an) animators.Add(an);
+			if (c is AI.NavMeshAgent ag) agents.Add(ag);
 			if (!(c is MonoBehaviour mb)) return;
 			behaviours.Add(mb);
 			if (c.go.activeInHierarchy) Wake(mb);

@@ -83,6 +83,26 @@ static class Panels
 		new View("fx_Auto") { Shared = true },
 		new View("Note", "Note") { Shared = true },
 
+		// jobs 5-6: the NPC's talk of a main mission (a tap on the talk shows its next line; at its end, the mission's
+		// panel with its button: accept, claim ...)
+		new View("NpcTalkV2", "NpcTalkV2")
+		{
+			Before = { "NpcTalkV2.OnBeforeEnter" },
+			After = { "NpcTalkV2.OnAfterEnter" },
+			Parts = { ["talkPopo"] = new[] { "TalkPoPoV2" } },
+			Cells = { ["talkPopo.cellRes"] = new[] { "TalkPoPoCellV2", "RunTalkDialog", "UnityEngine.CanvasGroup" } },
+			Taps = { ["talkObj"] = "NpcTalkV2.onClickNextTalk", ["talkEndCell.btn_Go"] = "NpcTalkEndCell.onClickBtn" },
+		},
+		// job 7: stamina (the day's windows, a cell each, taken or taken late; the buy while buys are left, else the VIP panel)
+		new View("TipBuyAction", "TipBuyActionController")
+		{
+			Fields = { ["cells"] = 2 },
+			Taps = { ["objCan.OnClickBuyAction"] = "TipBuyActionController.OnClickBuyAction", ["objNon.OnClickOpenVIPUI"] = "TipBuyActionController.OnClickOpenVIPUI",
+				["OnClickCloseUI"] = "TipBuyActionController.OnClickCloseUI", ["cells0.GetAct"] = "UserBuyActionCell.OnClickGetAction",
+				["cells0.ActResign"] = "UserBuyActionCell.OnClickReSign", ["cells1.GetAct"] = "UserBuyActionCell.OnClickGetAction",
+				["cells1.ActResign"] = "UserBuyActionCell.OnClickReSign" },
+		},
+
 		// job 8: the stage's ready-to-fight panel
 		new View("ReadyFight", "Panel_ReadyFight")
 		{

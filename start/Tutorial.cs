@@ -2,8 +2,10 @@
 // game's guide (Teach) puts on the screen, the player does at the step's target (the middle of its touch
 // area): a tap on the button lying there, else on the fight's screen a drag the way the step's arrow points
 // (held while the next step still shows an arrow) or a tap. At a step with no target that lets touches
-// through, the player walks on the way the last arrow pointed. A step that does not move on is tried again.
-// Between the steps the player taps the fight's screen, which attacks.
+// through, the player walks on the way the last arrow pointed; in the town it taps the NPC's talk to read on.
+// A step that does not move on is tried again. Between the steps the player taps the fight's screen, which attacks.
+// In the town the player does the teaching of the first main mission (teach id 3: the mission button, the
+// walk to its NPC, the talk, the accept), not the ones after it.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -18,6 +20,9 @@ static class Tutorial
 
 	/// <summary>The first fight's teaching has begun and is not over.</summary>
 	public static bool Running => FightTeachManager.isTeach && (Teach.instance != null || FightTeachManager.I.curStep < 1);
+
+	/// <summary>The town's teaching that the player does (the first main mission's) is running.</summary>
+	public static bool InTown => MainController.instance != null && DataPort.user?.data != null && DataPort.user.data.teachID == Town.Teaching;
 
 	/// <summary>The step that has stayed on the screen for 15 s though the player did it, or null.</summary>
 	public static string Waiting => shown != null && shown == seen && Time.unscaledTime - shownAt > 15f ? shown.name : null;
@@ -42,7 +47,7 @@ static class Tutorial
 	public static void Act()
 	{
 		var teach = Teach.instance;
-		var step = teach != null && teach.isShow ? teach.curStep : null;
+		var step = teach != null && teach.isShow && (MainController.instance == null || InTown) ? teach.curStep : null;
 		// a step's highlight lies over its target from the end of its first frame on
 		if (step != seen)
 		{
@@ -55,6 +60,7 @@ static class Tutorial
 			Console.WriteLine("[tutorial] step \"" + (shown = step).name + "\" shown" + (FightTeachManager.isTeach ? " (fight teaching at " + FightTeachManager.I.curStep + ")" : "")
 				+ ": mask " + step.mask + ", message " + step.message + ", touch area " + step.touchSize + " at " + (Vector2)teach.transform.Find("Rect").position
 				+ (step.showJianTou ? ", arrow turned " + step.jianTouRotation.z : ""));
+			if (InTown) Town.TeachingSteps += (Town.TeachingSteps.Length > 0 ? ", " : "") + step.name;
 		}
 		if (finger >= 0)
 		{
@@ -73,7 +79,8 @@ static class Tutorial
 		Vector2 at = teach.transform.Find("Rect").position;
 		if (!step.hasFollowVect3 && step.findContTrans == string.Empty)
 		{
-			if (step.touchPierced) Touch(at, true);
+			if (step.touchPierced && MainController.instance != null) TapTalk();
+			else if (step.touchPierced) Touch(at, true);
 			return;
 		}
 		if (EventSystem.current == null) new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -90,6 +97,14 @@ static class Tutorial
 			way = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
 		}
 		Touch(at, step.showJianTou);
+	}
+
+	/// <summary>A tap on the NPC's talk shown (its talk area), which shows its next line.</summary>
+	static void TapTalk()
+	{
+		if (!(Kit.Live("NpcTalkV2") is Component talk) || !(Kit.Get(talk, "talkObj") is GameObject area) || !area.activeInHierarchy) return;
+		Console.WriteLine("[player] tap the talk");
+		ExecuteEvents.Execute(area, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 	}
 
 	/// <summary>A finger down on the fight's screen at, to drag the way set or to tap.</summary>

@@ -1,5 +1,5 @@
 // What the start watches for while the loop runs: the town (its steps in Town.cs; after a battle only once the player
-// left its result screen, Fight.cs), the first battle's teaching waiting at a step the player did, or the connection
+// left its result screen, Fight.cs), the first battle's or the town's teaching waiting at a step the player did, or the connection
 // error the game itself shows; and the battle's states as they step.
 // An exception out of the game's code once the town begins to load ends the run.
 using System;
@@ -28,6 +28,8 @@ static class Watch
 		if (Town.Reached) End("the town: " + (Fight.Left ? "after the battle's result, " : "") + Town.Steps, true);
 		else if (battle != null && Tutorial.Running && Tutorial.Waiting != null)
 			End("the first battle: its teaching waits at its step \"" + Tutorial.Waiting + "\"", false);
+		else if (Tutorial.InTown && Tutorial.Waiting != null)
+			End("the town: its teaching waits at its step \"" + Tutorial.Waiting + "\"", false);
 		else if (Kit.Live("TipDialogTop_Cover") is Component tip)
 			End("the game's own error: its retry dialog (TipDialogTop_Cover) \"" + Kit.TextOf(tip, "txtContent") + "\"", false);
 	}

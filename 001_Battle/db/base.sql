@@ -183,3 +183,5 @@ UPDATE "base_pet" SET "lead" = 1 WHERE "id" IN (1001, 3000);
 UPDATE "base_vip" SET "buyPhyT" = 2 WHERE "lv" = 0;
 INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (1, 1, 1, 50, 120);
 INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (2, 1, 2, 100, 120);
+-- The town's top bar (MainTop) shows the role's experience against the levels at the cap and below it.
+INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (89, 89, 8800, 391600, 8800, 391600);

@@ -184,11 +184,11 @@ namespace GameServer
 					if (got[i] == "1") have[i] = "1";
 				}
 				c.starMissionStatus = string.Join(",", have);
-				// the tutorial's first fight is its step 2 (the game's TeachStepManage.ID_Fight1); winning it moves the role to step 3
+				// the tutorial's first fight is its step 2 (the game's TeachStepManage.ID_Fight1); winning it saves the role at
+				// step 3, which the client's guide moves on to by itself at the fight's end (Teach: its part done)
 				if (pl.teachID <= FirstFightStep)
 				{
 					pl.teachID = FirstFightStep + 1;
-					update["teachID"] = pl.teachID;
 				}
 			}
 			return new JsonObject { ["user_copy"] = CopyJson(pl, c), ["updateUser"] = update, ["addWards"] = string.Empty };

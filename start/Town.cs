@@ -156,11 +156,12 @@ static class Town
 		var town = Kit.Obj("Main", canvas);
 		var tabs = Enumerable.Range(0, 4).Select(i => Spot(town, "Tab" + i, new Vector2(i < 2 ? -270 + 120 * i : 150 + 120 * (i - 2), -590f), new Vector2(100f, 100f))).ToArray();
 		var mission = Spot(town, "btnMission", new Vector2(-2.8f, -565f), new Vector2(144f, 128f));
-		var bar = Kit.Obj("TopBar", town);
-		var controller = Kit.Add(town, "MainController", ("tabBtns", tabs), ("btnMission", mission.gameObject), ("m_TopBarPanel", bar),
+		var controller = Kit.Add(town, "MainController", ("tabBtns", tabs), ("btnMission", mission.gameObject),
 			("iconArr", new[] { Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero) }));
 		foreach (var tab in tabs) Tie(tab, controller, "OnClickFloorBtn");
 		Tie(mission, controller, "OnClickMainMission");
+		// the town's top bar (the farm's own, m_TopBarPanel, is another)
+		var bar = Kit.Obj("MainTop", town);
 		var top = Kit.Add(bar, "MainTop", ("img_exp", Kit.Add(Kit.Obj("img_exp", bar), "UISliderController")), ("redNode", Kit.Add(Kit.Obj("redNode", bar), "RedNode")));
 		Tie(Spot(bar, "ClickAddAction", new Vector2(-200f, 600f), new Vector2(60f, 60f)), top, "ClickAddAction");
 	}

@@ -110,6 +110,7 @@ public class JobsStartTests : IDisposable
 			config[key] = new UriBuilder((string)config[key]) { Port = httpPort }.Uri.ToString();
 		config["WORLD_PORT"] = worldPort;
 		settings["GameServer"]["cdn"] = Path.Combine(project, "cdn");
+		settings["GameServer"]["tables"] = Path.Combine(root, "001_Battle", "db", "base.sql");
 		settings["GameServer"]["updateURL"] = new UriBuilder((string)settings["GameServer"]["updateURL"]) { Port = httpPort }.Uri.ToString();
 		settings["GameServer"]["data"] = string.Empty;
 		settings["GameServer"]["zones"][0]["port"] = zonePort;
@@ -513,40 +514,6 @@ public class JobsStartTests : IDisposable
 		Assert.False(OpenFunc.IsOpen(BtnFuncCellType.c充值));
 		sc.before(Reply("{\"updateUser\":{\"mid\":\"0|501\"}}"));
 		Assert.True(OpenFunc.IsOpen(BtnFuncCellType.c充值));
-	}
-
-	// Job 7: buying stamina: the price and the stamina of the next buy come from base_cost_get by the buys made
-	// today, up to the VIP level's daily number (base_vip.buyPhyT); too little spar refuses the buy before any
-	// call; the reply's updateUser moves the count on to the next price, and at the cap the VIP screen is offered.
-	[Fact]
-	public void StaminaBuyPricedByBuysMadeAndCappedByVip()
-	{
-		Database(
-			Row("INSERT INTO base_vip (id, lv, buyPhyT) VALUES (?, ?, ?)", 1, 0, 2),
-			Row("INSERT INTO base_cost_get (id, type, num, cost, get) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 50, 120),
-			Row("INSERT INTO base_cost_get (id, type, num, cost, get) VALUES (?, ?, ?, ?, ?)", 2, 1, 2, 100, 120),
-			Row("INSERT INTO base_cost_get (id, type, num, cost, get) VALUES (?, ?, ?, ?, ?)", 3, 2, 1, 7, 7));
-		Tips();
-		Texts("42010", "{0}|{1}|{2}|{3}", "42004", "cap", "14", "no spar");
-		SocketController sc = SocketController.getInstance();
-		sc.before(Reply("{\"user\":{\"lv\":5,\"vip\":0,\"spar\":40,\"action\":10,\"numAddAction\":0}}"));
-
-		new AddAction();
-		TipDialogVo offer = Assert.IsType<TipDialogVo>(Shown.All[Shown.All.Count - 1]);
-		Assert.Equal("50|120|0|2", offer.content);
-		offer.onEnter();
-		Assert.Equal("no spar", Shown.All[Shown.All.Count - 1]);
-
-		sc.before(Reply("{\"updateUser\":{\"spar\":500,\"action\":130,\"numAddAction\":1}}"));
-		Assert.Equal(130, DataPort.user.data.action);
-		new AddAction();
-		Assert.Equal("100|120|0|1", ((TipDialogVo)Shown.All[Shown.All.Count - 1]).content);
-
-		sc.before(Reply("{\"updateUser\":{\"numAddAction\":2}}"));
-		new AddAction();
-		TipDialogVo cap = (TipDialogVo)Shown.All[Shown.All.Count - 1];
-		Assert.Equal("cap", cap.content);
-		Assert.NotNull(cap.onEnter);
 	}
 
 	// Job 8: the stages the server sends (user_copy) are kept by stage id with their stars; stages unknown to

@@ -35,8 +35,8 @@ public class TownTests : IDisposable
 
 	/// <summary>What the cover leaves for the town: the database, the version settings, the persistent root (Singleton
 	/// with the heartbeat's TimerGlobal), the busy overlay, the SDK, and the bundles of the download's list "0" loaded
-	/// by LoadManager as LogoScript loads them (the others come on demand).</summary>
-	void Cover()
+	/// by LoadManager as LogoScript loads them (the others come on demand). What to undo goes to undo.</summary>
+	internal static void Cover(List<Action> undo)
 	{
 		// kept over scene loads as DB.DBManager.CreateDBManager keeps it
 		GameObject db = TestDatabase.Open();
@@ -85,7 +85,7 @@ public class TownTests : IDisposable
 
 	/// <summary>A zone server of the test's own, linked by SocketController.connectGame: the test reads the client's
 	/// calls and answers them.</summary>
-	NetworkStream Zone()
+	internal static NetworkStream Zone(List<Action> undo)
 	{
 		EngineHost.RealTime = true;
 		TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
@@ -130,8 +130,8 @@ public class TownTests : IDisposable
 	[Fact]
 	public void TownLoadsWithTheRoleTheFirstPanelAndTheHeartbeat()
 	{
-		Cover();
-		NetworkStream link = Zone();
+		Cover(undo);
+		NetworkStream link = Zone(undo);
 		int curSence = ControllerMap.curSence;
 		string npcCopy = DORVILIO.Walk.LocalRoleCreater.npcCopy;
 		undo.Add(() =>

@@ -32,18 +32,20 @@ public class TapsTown : IDisposable
 		EngineHost.Reset();
 	}
 
-	/// <summary>The town after the login reply of a player past the tutorial with this much stamina and spar (the day's
-	/// first stamina window open); its top bar.</summary>
-	MainTop Town(int action, int spar)
+	/// <summary>The town after the login reply of a player at this teach step with this much stamina and spar (the day's
+	/// first stamina window open, the first main mission not accepted yet); its top bar.</summary>
+	MainTop Town(int teachID, int action, int spar)
 	{
 		TownTests.Cover(undo);
 		link = TownTests.Zone(undo);
 		string actionPro = "{\\\"cost\\\":\\\"spar:20\\\",\\\"0\\\":{\\\"timeS\\\":0,\\\"timeE\\\":86400,\\\"awards\\\":\\\"action:60\\\"},\\\"1\\\":{\\\"timeS\\\":86400,\\\"timeE\\\":86400,\\\"awards\\\":\\\"action:60\\\"}}";
-		Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":99,\"town\":1,\"vip\":0,\"action\":" + action + ",\"spar\":" + spar
-			+ ",\"numAddAction\":0,\"actGet\":\"0,3\",\"reds\":\"\"},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,"
+		Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":" + teachID + ",\"town\":1,\"vip\":0,\"action\":" + action + ",\"spar\":" + spar
+			+ ",\"numAddAction\":0,\"actGet\":\"0,3\",\"reds\":\"\"},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000100,"
 			+ "\"baseInit\":{\"fb\":\"\",\"actionMax\":120,\"actionPro\":\"" + actionPro + "\"},\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0},"
 			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
-			+ "\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
+			+ "\"user_mission\":[{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":false}],\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
+		// the teach steps of this build's table (the start's settings)
+		VersionInit.Instance.versionVo.teachType = VersionEnum.TeachType.One;
 		global::Town.Register();
 		SceneManager.LoadScene("scene_1");
 		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
@@ -65,7 +67,7 @@ public class TapsTown : IDisposable
 	[Fact]
 	public void StaminaPlusOfTheTownsTopBarBuysStaminaForSpar()
 	{
-		MainTop top = Town(60, 200);
+		MainTop top = Town(99, 60, 200);
 		Assert.Equal("60/120", TextOf(top, "txt_actionS"));
 
 		// the panel asks for the day's windows as it wakes and once it is shown
@@ -81,5 +83,39 @@ public class TapsTown : IDisposable
 		Assert.Equal("180/120", TextOf(top, "txt_actionS"));
 		Assert.Equal(150, DataPort.user.data.spar);
 		Assert.Equal("100", TextOf(buy, "txt_cost"));
+	}
+
+	// Jobs 5-6: the town's teaching of the first main mission (teach step 3) points at the main mission's button; its tap
+	// walks the role to the mission's NPC (base_npc 1 in scene_1), whose talk opens; a tap on the talk ends its lines and
+	// shows the mission with its accept, whose tap sends Mission.ReceiveMission; the reply ends the teaching (teach step 4).
+	[Fact]
+	public void MissionButtonWalksToTheNpcWhoseTalkAcceptsTheMissionAndEndsTheTeaching()
+	{
+		Town(3, 60, 0);
+		Assert.True(EngineHost.RunUntil(() => Teach.instance != null && Teach.instance.isShow, 10f));
+		Assert.Equal("点击中间按钮", Teach.instance.curStep.name);
+
+		Tap(MainController.instance, "btnMission");
+		Assert.Equal("前往过程", Teach.instance.curStep.name);
+		Assert.True(EngineHost.RunUntil(() => NpcTalkV2.isOpenIng && UIViewManager.FindPanel("NpcTalkV2").IsShow, 10f));
+		var npc = UnityEngine.Object.FindObjectOfType<DORVILIO.Walk.NPCCtrl>();
+		Assert.True(Vector3.Distance(npc.talkTarget.position, UnityEngine.Object.FindObjectOfType<PersonModel>().transform.position) < 0.5f);
+		EngineHost.RunFrames(1);
+		Assert.Equal("打开任务对话框", Teach.instance.curStep.name);
+
+		NpcTalkV2 talk = NpcTalkV2.instance;
+		Assert.True(EngineHost.RunUntil(() => ((TalkPoPoV2)Kit.Get(talk, "talkPopo")).isCandNext(), 10f));
+		Tap(talk, "talkObj");
+		EngineHost.RunFrames(1);
+		Assert.Equal("接受任务", Teach.instance.curStep.name);
+		Assert.Equal("{npc}Welcome to the town, {user}.".Substring(5).Replace("{user}", "me"), talk.GetComponentInChildren<RunTalkDialog>(true).txt_talk.text);
+
+		Tap(talk, "talkEndCell/btn_Go");
+		LitJson.JsonData accept = JobsStartTests.ReadCall(link, "Mission.ReceiveMission");
+		Assert.Equal("1", accept["mid"].ToString());
+		JobsStartTests.Send(link, (string)accept["sig"], "{\"user_mission\":{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":true}}");
+		Assert.True(EngineHost.RunUntil(() => Teach.instance == null, 10f));
+		Assert.Equal(4, DataPort.user.data.teachID);
+		Assert.False(NpcTalkV2.isOpenIng);
 	}
 }

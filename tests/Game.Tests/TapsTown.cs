@@ -63,7 +63,8 @@ public class TapsTown : IDisposable
 
 	// Job 7: the stamina "+" of the town's top bar opens the stamina panel, which asks for the day's windows; with spar
 	// for the day's first buy it shows its price and stamina (base_cost_get); its buy sends Main.addAction, and the
-	// reply's stamina shows on the top bar, the spar taken, the next buy's price on the panel.
+	// reply's stamina shows on the top bar, the spar taken, the next buy's price on the panel; after the day's last buy
+	// the panel offers the VIP panel instead.
 	[Fact]
 	public void StaminaPlusOfTheTownsTopBarBuysStaminaForSpar()
 	{
@@ -83,6 +84,13 @@ public class TapsTown : IDisposable
 		Assert.Equal("180/120", TextOf(top, "txt_actionS"));
 		Assert.Equal(150, DataPort.user.data.spar);
 		Assert.Equal("100", TextOf(buy, "txt_cost"));
+
+		// the second buy is VIP 0's last of the day (base_vip.buyPhyT): the buy gives way to the VIP panel's offer
+		Tap(buy, "objCan/OnClickBuyAction");
+		Answer("Main.addAction", "{\"updateUser\":{\"spar\":50,\"action\":300,\"numAddAction\":2}}");
+		Assert.Equal("300/120", TextOf(top, "txt_actionS"));
+		Assert.False(buy.transform.Find("objCan").gameObject.activeSelf);
+		Assert.True(buy.transform.Find("objNon/OnClickOpenVIPUI").gameObject.activeInHierarchy);
 	}
 
 	// Jobs 5-6: the town's teaching of the first main mission (teach step 3) points at the main mission's button; its tap

@@ -93,6 +93,23 @@ public class TapsTown : IDisposable
 		Assert.True(buy.transform.Find("objNon/OnClickOpenVIPUI").gameObject.activeInHierarchy);
 	}
 
+	// Job 7: with less spar than the buy's price the buy is refused before any call: the dialog that offers the recharge
+	// shows instead.
+	[Fact]
+	public void StaminaBuyWithTooLittleSparOffersTheRecharge()
+	{
+		MainTop top = Town(99, 60, 20);
+		Tap(top, "ClickAddAction");
+		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0}}");
+		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0}}");
+
+		Tap(Panel<TipBuyActionController>("TipBuyAction"), "objCan/OnClickBuyAction");
+		Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel("TipDialog")?.IsShow == true, 10f));
+		Assert.DoesNotContain("Main.addAction", Server.SocketServer.getCurrentAPI());
+		Assert.Equal(20, DataPort.user.data.spar);
+		Assert.Equal("60/120", TextOf(top, "txt_actionS"));
+	}
+
 	// Jobs 5-6: the town's teaching of the first main mission (teach step 3) points at the main mission's button; its tap
 	// walks the role to the mission's NPC (base_npc 1 in scene_1), whose talk opens; a tap on the talk ends its lines and
 	// shows the mission with its accept, whose tap sends Mission.ReceiveMission; the reply ends the teaching (teach step 4).

@@ -10,11 +10,13 @@ namespace GameServer
 	{
 		readonly Settings settings;
 		readonly Store store;
+		readonly Tables tables;
 
 		public Zone(Settings settings, Store store)
 		{
 			this.settings = settings;
 			this.store = store;
+			tables = new Tables(settings.TablesFile);
 		}
 
 		static JsonObject Err(string text)
@@ -110,6 +112,8 @@ namespace GameServer
 			pl.vip = Initial("vip");
 			pl.createtime = Store.Now();
 			pl.copies.Add(new CopyState { id = 1, copyID = Initial("firstCopy"), num = Initial("copyNum") });
+			pl.missions.Add(new MissionState { mid = Initial("firstMission") });
+			pl.actionTime = Store.Now();
 			Program.Log("zone " + pl.zoneid + ": uid " + pl.uid + " created role " + role + " \"" + name + "\"");
 			return null;
 		}
@@ -180,11 +184,11 @@ namespace GameServer
 					if (got[i] == "1") have[i] = "1";
 				}
 				c.starMissionStatus = string.Join(",", have);
-				// the tutorial's first fight is its step 2 (the game's TeachStepManage.ID_Fight1); winning it moves the role to step 3
+				// the tutorial's first fight is its step 2 (the game's TeachStepManage.ID_Fight1); winning it saves the role at
+				// step 3, which the client's guide moves on to by itself at the fight's end (Teach: its part done)
 				if (pl.teachID <= FirstFightStep)
 				{
 					pl.teachID = FirstFightStep + 1;
-					update["teachID"] = pl.teachID;
 				}
 			}
 			return new JsonObject { ["user_copy"] = CopyJson(pl, c), ["updateUser"] = update, ["addWards"] = string.Empty };

@@ -140,7 +140,7 @@ static class Town
 			("remoteCreater", Kit.Add(Kit.Obj("Remotes"), "DORVILIO.Walk.RemoteRoleCreater")), ("npcCtrl", npcs.ToArray()));
 	}
 
-	/// <summary>The town's UI scene: UIController with the main and front canvases (the main one taking taps) and the UI
+	/// <summary>The town's UI scene: UIController with the main and front canvases (the main one taking taps), the tips' canvas, the UI
 	/// camera, MainController with its containers, the main mission's button in the middle at the bottom (where the
 	/// town's teaching points) and the four floor buttons beside it, and the top bar (MainTop) with the stamina "+".</summary>
 	static void UI()
@@ -149,8 +149,13 @@ static class Town
 		canvas.AddComponent<RectTransform>();
 		var main = canvas.AddComponent<Canvas>();
 		canvas.AddComponent<GraphicRaycaster>();
-		var front = Kit.Obj("CanvasFront");
-		front.tag = "CanvasFront";
+		// the tips' canvas (DataPort.tip finds it by its tag), apart from UIController's front canvas of the popups
+		// (TipBuyAction, VIP ...), which a tip shown beside them would hide
+		var tips = Kit.Obj("CanvasFront");
+		tips.tag = "CanvasFront";
+		tips.AddComponent<RectTransform>();
+		tips.AddComponent<Canvas>();
+		var front = Kit.Obj("Front");
 		front.AddComponent<RectTransform>();
 		Kit.Add(canvas, "UIController", ("canvasMain", main), ("canvasFront", front.AddComponent<Canvas>()));
 		var town = Kit.Obj("Main", canvas);

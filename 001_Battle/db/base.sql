@@ -188,3 +188,5 @@ INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (1, 1, 1
 INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (2, 1, 2, 100, 120);
 -- The town's top bar (MainTop) shows the role's experience against the levels at the cap and below it.
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (89, 89, 8800, 391600, 8800, 391600);
+-- The stamina that a buy or a window gives shows as an award (DataPort.tip.ViewAwardList "action:n" -> TipUp's cell of item 5).
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (5, 'action', 0, 1, 'action');

@@ -84,6 +84,8 @@ static class Panels
 		// the town's own: the auto-walk mark, the scrolling news line (the notice panel it opens by itself is job 56's)
 		new View("fx_Auto") { Shared = true },
 		new View("Note", "Note") { Shared = true },
+		// the red dot that a RedNode (the top bar's, a button's) shows when its note is new
+		new View("red", "UnityEngine.UI.Image") { Shared = true },
 
 		// jobs 5-6: the NPC's talk of a main mission (a tap on the talk shows its next line; at its end, the mission's
 		// panel with its button: accept, claim ...)

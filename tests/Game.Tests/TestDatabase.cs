@@ -46,6 +46,8 @@ public static class TestDatabase
 				File.Delete(file);
 			}
 		}
+		// a manager that a town object's OnDestroy made in the last test's teardown (DBManager.I) would keep its place
+		if (DBManager.IsValid()) Object.DestroyImmediate(DBManager.I.gameObject);
 		EngineHost.RegisterAssetBundle("db", new Dictionary<string, Object> { { "_db", new TextAsset(bytes) { name = "_db" } } });
 		AssetBundleManager.LoadedAssetBundles["db"] = new AssetBundleRef(AssetBundle.LoadFromFile("db"));
 		var go = new GameObject("DBManager");

@@ -83,13 +83,28 @@ static class Panels
 		new View("fx_Auto") { Shared = true },
 		new View("Note", "Note") { Shared = true },
 
-		// job 8: the stage's ready-to-fight panel
+		// job 8: the chapter map (a cell a chapter on the map, the chapter's list of stages with its star boxes as a
+		// sub-view) and the stage's ready-to-fight panel
+		new View("CopySelect", "Copy")
+		{
+			Cells = { ["mapRes"] = new[] { "UnityEngine.UI.ScrollRect", "CopySelectMapV2" }, ["copyList.cellRes"] = new[] { "Cell_CopyInfoItem" } },
+			Parts = { ["btnManage"] = new[] { "BtnManager" }, ["mapRes.tipRes"] = Plain, ["mapRes.tipRes.UIP"] = new[] { "UnityEngine.UI.Image" },
+				["copyList=Panel_CopyList"] = new[] { "UIView", "Panel_CopyList" }, ["copyList.cellRes.infoCont"] = new[] { "Cell_CopyInfo" },
+				["copyList.copyBox"] = new[] { "CopyBox" }, ["copyList.copyBox.btn"] = new[] { "UnityEngine.UI.Button" }, ["copyList.copyBox.btn.Label"] = Label },
+			Fields = { ["btnManage.btns"] = 3, ["btnManage.btnDisables"] = 3, ["mapRes.cellMapObjs"] = 1, ["copyList.cellRes.infoCont.stars"] = 3,
+				["copyList.cellRes.infoCont.starBGs"] = 3, ["copyList.copyBox.boxs"] = 3, ["copyList.copyBox.txtNums"] = 3, ["copyList.copyBox.stars"] = 3,
+				["copyList.copyBox.fxOpens"] = 3 },
+			Taps = { ["mapRes.cellMapObjs0"] = "Cell_CopyMap2D.OnClickBtn", ["copyList.cellRes"] = "Cell_CopyInfoItem.OnClickOpen",
+				["copyList.copyBox.boxs0"] = "CopyBox.OnClickBox(0)", ["copyList.copyBox.boxs1"] = "CopyBox.OnClickBox(1)", ["copyList.copyBox.boxs2"] = "CopyBox.OnClickBox(2)",
+				["copyList.copyBox.btn"] = "CopyBox.OnClickGetPrize", ["OnClickActiv"] = "Copy.OnClickActiv", ["OnClickClose"] = "Copy.OnClickClose" },
+		},
 		new View("ReadyFight", "Panel_ReadyFight")
 		{
 			After = { "Panel_ReadyFight.AfterEnter" },
 			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
 			Fields = { ["missionBtn.stars"] = 3 },
-			Taps = { ["btnFight"] = "Panel_ReadyFight.ClickGoFight" },
+			Taps = { ["btnFight"] = "Panel_ReadyFight.ClickGoFight", ["btnAddNum"] = "Panel_ReadyFight.ClickAddChallenge", ["btnSweep"] = "Panel_ReadyFight.ClickSweep",
+				["ClickFormat"] = "Panel_ReadyFight.ClickFormat", ["ClickClose"] = "Panel_ReadyFight.ClickClose" },
 		},
 
 		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
@@ -103,22 +118,52 @@ static class Panels
 			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
 		},
 
-		// job 11: event stages (the ready-to-fight panel of an event stage)
-		new View("ReadyFightActiv", "Panel_ReadyFightAct") { Before = { "Panel_ReadyFightAct.BefofEnter" }, After = { "Panel_ReadyFightAct.AfterEnter" } },
+		// job 11: event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
+		// panel of an event stage)
+		new View("CopyActivPanel", "Panel_CopyActiv")
+		{
+			Parts = { ["Objs0"] = new[] { "Cell_ActivNormal" }, ["Objs1"] = new[] { "Cell_ActivNormal" }, ["Objs2"] = new[] { "Cell_ActivNormal" },
+				["Objs3"] = new[] { "Cell_ActivNormal" }, ["Objs4"] = new[] { "Cell_ActivNormal" } },
+			Fields = { ["Objs"] = 5, ["Objs0.type"] = ActivNormalType.Magic, ["Objs1.type"] = ActivNormalType.Kill, ["Objs2.type"] = ActivNormalType.Trap,
+				["Objs3.type"] = ActivNormalType.Pig, ["Objs4.type"] = ActivNormalType.Rune },
+			Taps = { ["Objs0"] = "Cell_ActivNormal.onClick", ["Objs1"] = "Cell_ActivNormal.onClick", ["Objs2"] = "Cell_ActivNormal.onClick",
+				["Objs3"] = "Cell_ActivNormal.onClick", ["Objs4"] = "Cell_ActivNormal.onClick", ["OnClickClose"] = "Panel_CopyActiv.OnClickClose" },
+		},
+		new View("CopyActivList", "Panel_CopyActivList")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem" } },
+			Parts = { ["cellRes.infoCont"] = new[] { "Cell_CopyInfo" } },
+			Fields = { ["cellRes.infoCont.stars"] = 3, ["cellRes.infoCont.starBGs"] = 3 },
+			Taps = { ["cellRes"] = "Cell_CopyActivInfoItem.OnClickOpen", ["OnClickClose"] = "Panel_CopyActivList.OnClickClose" },
+		},
+		new View("ReadyFightActiv", "Panel_ReadyFightAct")
+		{
+			Before = { "Panel_ReadyFightAct.BefofEnter" },
+			After = { "Panel_ReadyFightAct.AfterEnter" },
+			Taps = { ["btnFight"] = "Panel_ReadyFightAct.OnClickFight", ["ClickSweep"] = "Panel_ReadyFightAct.ClickSweep", ["ClickFormat"] = "Panel_ReadyFightAct.ClickFormat",
+				["ClickClose"] = "Panel_ReadyFightAct.ClickClose" },
+		},
 
 		// job 12: the wild boar stages, each a cell with its stars
 		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
 		{
 			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
 			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
+			Taps = { ["cellRes.btn_clean"] = "Cell_CopyActivInfoItem_boar.OnClickClean", ["cellRes"] = "Cell_CopyActivInfoItem_boar.OnClickOpen",
+				["OnClickClose"] = "Panel_CopyActivList_boar.OnClickClose" },
 		},
-		new View("TipInBag", "TipInBag"),
+		// the awards' tip (its award cells: the award's icon goes under the cell's "contParent")
+		new View("TipInBag", "TipInBag")
+		{
+			Parts = { ["cellAwardList"] = new[] { "CellItemList" }, ["cellAwardList.cellParent"] = Plain, ["cellAwardList.cellParent.contParent"] = Plain },
+		},
 
 		// job 13: gem mine (its sixteen dig cells and the box of the boss)
 		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
 		{
 			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
 			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+			Taps = { ["pref"] = "Cell_CopyActiv_dig.onClickDig" },
 		},
 
 		// job 14: tower
@@ -126,6 +171,16 @@ static class Panels
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
 			Fields = { ["layerView.layerCells"] = 5 },
+			Taps = { ["btnRaid"] = "TowerPanel.OnClickSaoDang", ["OnClickFight"] = "TowerPanel.OnClickFight", ["OnClickClose"] = "TowerPanel.OnClickClose" },
+		},
+		// the boxes that a tower sweep opens, and the tower's formation with its fight button
+		new View("TipTowerOpenBox", "TowerUI.TipTowerOpenBox")
+		{
+			Taps = { ["btnClose"] = "TowerUI.TipTowerOpenBox.OnClickClose", ["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose" },
+		},
+		new View("TowerFormation", "TowerUI.TowerFormation")
+		{
+			Taps = { ["btnFight"] = "TowerUI.TowerFormation.onClickFight", ["onClickClose"] = "TowerUI.TowerFormation.onClickClose" },
 		},
 
 		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
@@ -135,6 +190,8 @@ static class Panels
 			Parts = { ["layerView"] = new[] { "TowerD.TowerD_LayerView" }, ["passView"] = new[] { "TowerD.TowerD_PassView" } },
 			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
 			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
+			Taps = { ["infoView.btnFight"] = "TowerD.TowerD_InfoView.onClickFight", ["passView.prefabCell"] = "TowerD.TowerD_PassCell.onClick",
+				["onClickClose"] = "TowerDespair.onClickClose" },
 		},
 
 		// job 17: treasure bay (its score ranking)

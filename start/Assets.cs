@@ -185,8 +185,6 @@ static class Assets
 
 		// the database the db bundle holds as "_db", made from the project's SQL
 		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(StartSettings.Project("001_Battle/db/base.sql"))) { name = "_db" }));
-		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads
-		Bundle("loadmanager/resources", ("LoadScene", Progress("LoadScene")), ("LoadResources", Progress("LoadResources")));
 		Bundle("shadervariant");
 
 		// town/person: the role models (PersonModel with its Animator and body parts) by their urlSwf; audio/role: their sounds
@@ -194,6 +192,14 @@ static class Assets
 		// town/ui (the panel table, Panels.cs) and town/personwalk: Town.cs
 		Town.Bundles(BasePets());
 		Bundle("audio/role");
+		Battle();
+	}
+
+	/// <summary>What a battle loads: the load screens, the battle music, the battle's manager and UI, its scenes, fight roles and money icons.</summary>
+	public static void Battle()
+	{
+		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads
+		Bundle("loadmanager/resources", ("LoadScene", Progress("LoadScene")), ("LoadResources", Progress("LoadResources")));
 		// audionolang/ui: the battle music (FightSoundManager: "Bgm" and the stage's part), each an AudioSource
 		Bundle("audionolang/ui", Json("audionolang/ui").EnumerateArray().Select(e => (e.GetString(), (UnityEngine.Object)Sound(e.GetString()))).ToArray());
 

@@ -1,6 +1,9 @@
 // Jobs 8, 11-16 (stages from the town to the fight) through the player's taps: each test opens the job's panel by
 // name as the town button does (PanelHost), presses the Buttons that the panel table (start/Panels.cs) ties, reads the
 // call sent, hands the reply, and reads the result off the panel or the battle it loads.
+using System.Collections.Generic;
+using System.Reflection;
+using Battle;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -19,6 +22,80 @@ public class TapsStages : System.IDisposable
 	public void Dispose()
 	{
 		host?.Dispose();
+		if (!battles) return;
+		// the battle's loads and the manager's singleton go with the test
+		InGameManager.loadProgressUI = null;
+		InGameManager.loadProgressInfo = null;
+		SingletonInstance.SetValue(null, null);
+		AssetBundles.AssetBundleUpdate.BundleRequestList = null;
+		Sizes.SetValue(null, null);
+		AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
+		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
+			((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		LoadManager.IsLoadLoadManagerAsset = false;
+		VelvaRaSDK.isLogin = login;
+		EngineHost.Reset();
+	}
+
+	bool battles, login;
+	static readonly FieldInfo SingletonInstance = typeof(M.BaseISingleton<InGameManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+	static readonly FieldInfo Sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", BindingFlags.NonPublic | BindingFlags.Static);
+
+	static string Root(string file)
+	{
+		for (var dir = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			if (System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, file)))
+				return System.IO.Path.Combine(dir.FullName, file);
+		throw new System.IO.FileNotFoundException(file);
+	}
+
+	/// <summary>What the start registers for a battle (Assets.Battle, Fight.Register, the fight scenes of Scenes) and what the
+	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens);
+	/// the cover's objects are kept across the battle's scene load, as the cover keeps them.</summary>
+	void Battles()
+	{
+		battles = true;
+		// the player signed in, as in the town
+		login = VelvaRaSDK.isLogin;
+		VelvaRaSDK.isLogin = true;
+		StartSettings.Load(Root("start/settings.json"));
+		Assets.Battle();
+		Fight.Register();
+		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
+			EngineHost.RegisterScene(fight, -1, Fight.Scene);
+		var deps = new Dictionary<string, string[]>();
+		var hashes = new Dictionary<string, Hash128>();
+		foreach (var b in System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/Android"))).AsObject())
+		{
+			deps[b.Key] = new string[0];
+			hashes[b.Key] = Hash128.Parse((string)b.Value["hash"]);
+		}
+		AssetBundles.AssetBundleManager.AssetBundleManifestObject = EngineHost.CreateManifest(deps, hashes);
+		var bundles = AssetBundles.AssetBundleManager.CreateInstance();
+		foreach (string name in hashes.Keys)
+			bundles.SetAssetCaching(name);
+		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/assetbundleinfo"))));
+		AssetBundles.AssetBundleUpdate.BundleRequestList = new AssetBundles.BundleRequestListScriptableObject[0];
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
+		LoadManager.IsLoadLoadManagerAsset = true;
+		LoadManager.CreateInstance(false);
+		foreach (var kept in new Component[] { Object.FindObjectOfType<VersionInit>(), Object.FindObjectOfType<GameStartConfig>(), Object.FindObjectOfType<VelvaRaSDK>(),
+			Object.FindObjectOfType<DB.DBManager>() })
+			Object.DontDestroyOnLoad(kept.gameObject);
+	}
+
+	/// <summary>The battle that the fight reply started, loaded to its start: its manager made, its states stepped from
+	/// Initialize to Start.</summary>
+	static void Loaded()
+	{
+		Assert.True(GameInfo.isLoadFight);
+		string log = string.Empty;
+		Application.LogCallback watch = (m, st, type) => { if (type == LogType.Exception || type == LogType.Error) log += m + "\n" + st + "\n"; };
+		Application.logMessageReceived += watch;
+		bool loaded = EngineHost.RunUntil(() => InGameManager.IsValid() && InGameManager.I.m_StateManager != null
+			&& InGameManager.I.m_StateManager.CurrentStateNo == InGameManager.State.START, 30f);
+		Application.logMessageReceived -= watch;
+		Assert.True(loaded, "the battle did not load: " + (InGameManager.IsValid() ? InGameManager.I.m_StateManager?.CurrentStateNo.ToString() : "no manager") + "\n" + log);
 	}
 
 	// A main role (base_pet 1001 of base.sql) as the replies list a player's heroes, and the grow step its icon shows.
@@ -36,9 +113,9 @@ public class TapsStages : System.IDisposable
 	}
 
 	// Job 8: the town's stage button opens the chapter map; its chapter shows the chapter's stages, a stage the ready
-	// panel, and its fight button asks to fight the stage.
+	// panel, and its fight button asks to fight the stage; the reply loads the stage's battle.
 	[Fact]
-	public void MapStageOpensTheReadyPanelWhoseFightAsksForTheStage()
+	public void MapStageOpensTheReadyPanelWhoseFightLoadsTheStagesBattle()
 	{
 		Host(Grow, StageRow, Gem);
 		Stage(3);
@@ -53,5 +130,12 @@ public class TapsStages : System.IDisposable
 
 		Tap(ready, "btnFight");
 		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"i_3:1&g_1:10\",\"FT\":0}");
+		Loaded();
+		Assert.Equal(new[] { "i_3:1", "g_1:10" }, GameInfo.listAwards);
+		Assert.Equal(FightStartTypeEnum.Common, GameInfo.fightSType.type);
+		Assert.Equal(1011, GameInfo.fightSType.fightStartCommon.id);
 	}
 }

@@ -90,7 +90,8 @@ static class Panels
 			Cells = { ["mapRes"] = new[] { "UnityEngine.UI.ScrollRect", "CopySelectMapV2" }, ["copyList.cellRes"] = new[] { "Cell_CopyInfoItem" } },
 			Parts = { ["btnManage"] = new[] { "BtnManager" }, ["mapRes.tipRes"] = Plain, ["mapRes.tipRes.UIP"] = new[] { "UnityEngine.UI.Image" },
 				["copyList=Panel_CopyList"] = new[] { "UIView", "Panel_CopyList" }, ["copyList.cellRes.infoCont"] = new[] { "Cell_CopyInfo" },
-				["copyList.copyBox"] = new[] { "CopyBox" }, ["copyList.copyBox.btn"] = new[] { "UnityEngine.UI.Button" }, ["copyList.copyBox.btn.Label"] = Label },
+				["copyList.copyBox"] = new[] { "CopyBox" }, ["copyList.copyBox.btn"] = new[] { "UnityEngine.UI.Button" }, ["copyList.copyBox.btn.Label"] = Label,
+				["copyList.copyBox.boxs0"] = new[] { "UnityEngine.Animator" }, ["copyList.copyBox.boxs1"] = new[] { "UnityEngine.Animator" }, ["copyList.copyBox.boxs2"] = new[] { "UnityEngine.Animator" } },
 			Fields = { ["btnManage.btns"] = 3, ["btnManage.btnDisables"] = 3, ["mapRes.cellMapObjs"] = 1, ["copyList.cellRes.infoCont.stars"] = 3,
 				["copyList.cellRes.infoCont.starBGs"] = 3, ["copyList.copyBox.boxs"] = 3, ["copyList.copyBox.txtNums"] = 3, ["copyList.copyBox.stars"] = 3,
 				["copyList.copyBox.fxOpens"] = 3 },
@@ -472,7 +473,7 @@ static class Panels
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
-		new View("TipDialog", "TipDialog"),
+		new View("TipDialog", "TipDialog") { Taps = { ["btnEnter"] = "TipDialog.OnEnter" } },
 		// job 30: formation (the heroes to place, a cell each, and the models of the places)
 		new View("Formation", "Formation")
 		{

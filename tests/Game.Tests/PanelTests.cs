@@ -280,36 +280,6 @@ public class PanelTests : System.IDisposable
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
-	// Job 8: the stage's ready-to-fight panel shows the plays left and its fight button asks to fight the stage.
-	[Fact]
-	public void StagePanelShowsThePlaysLeftAndAsksToFightTheStage()
-	{
-		Host(Grow, StageRow, Gem);
-		Stage();
-		host.Texts("43021", "left ");
-		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
-		Panel_ReadyFight ready = PanelHost.Panel<Panel_ReadyFight>("ReadyFight");
-		Assert.Equal("left 3", TextOf(ready, "txt_sweep"));
-
-		PanelHost.Tap(ready, "btnFight");
-		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);
-	}
-
-	// Job 9: the reply to a stage's fight starts the battle: its awards are kept and the battle is loading.
-	[Fact]
-	public void FightReplyStartsTheBattle()
-	{
-		Host(Grow, StageRow, Gem);
-		Stage();
-		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
-		PanelHost.Panel<Panel_ReadyFight>("ReadyFight").ClickGoFight();
-		host.Sent("Copy.goFight");
-
-		host.Reply("{\"halfAward\":\"i_3:1&g_1:10\",\"FT\":0}");
-		Assert.Equal(new[] { "i_3:1", "g_1:10" }, GameInfo.listAwards);
-		Assert.True(GameInfo.isLoadFight);
-	}
-
 	// Job 11: an event stage's ready-to-fight panel shows the chapter's plays left and asks to fight the stage.
 	[Fact]
 	public void EventStagePanelShowsThePlaysLeftAndAsksToFightTheStage()

@@ -138,4 +138,51 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Common, GameInfo.fightSType.type);
 		Assert.Equal(1011, GameInfo.fightSType.fightStartCommon.id);
 	}
+
+	// Job 8: with no plays left the ready panel offers more (AddChallenge): its price and the buys left asked in the
+	// dialog, the buy sent, the plays of the reply kept. (Here the panels and the tips share the front canvas, so the
+	// dialog takes the ready panel's place.)
+	[Fact]
+	public void NoPlaysLeftOffersMoreAndBuysThem()
+	{
+		Host(Grow, StageRow, Gem, TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
+		Stage(0);
+		host.Texts("43021", "left ", "171", "{0} spar, {1} left");
+		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
+		Panel_ReadyFight ready = Panel<Panel_ReadyFight>("ReadyFight");
+
+		Tap(ready, "btnAddNum");
+		TipDialog dialog = Panel<TipDialog>("TipDialog");
+		Assert.Equal("20 spar, 2 left", TextOf(dialog, "txtContent"));
+		Tap(dialog, "btnEnter");
+		Assert.Equal(1011, (int)host.Sent("Copy.AddChallengeNum")["cid"]);
+
+		host.Reply("{\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":5,\"resetNum\":1,\"starMissionStatus\":\"1,1,0\"}}");
+		Assert.Equal(5, DataPort.copy.GetSection(1011).num);
+	}
+
+	// Job 8: a chapter's star box that its stars reach gives its prize: the box chosen, its prize asked for, the box opened.
+	[Fact]
+	public void ChaptersStarBoxGivesItsPrize()
+	{
+		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 2, "i_3:1"),
+			TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 2, 1, 1, 3, "i_3:2"));
+		Stage(3);
+		host.Open("CopySelect");
+		Copy map = Panel<Copy>("CopySelect");
+		Tap(map.GetComponentInChildren<Cell_CopyMap2D>());
+		CopyBox boxes = map.GetComponentInChildren<CopyBox>();
+		Assert.True(boxes.transform.Find("fxOpens0").gameObject.activeSelf);
+		Assert.False(boxes.transform.Find("fxOpens1").gameObject.activeSelf);
+
+		Tap(boxes, "boxs0");
+		Tap(boxes, "btn");
+		JsonData sent = host.Sent("Copy.GetBoxPrize");
+		Assert.Equal(1, (int)sent["index"]);
+		Assert.Equal(1, (int)sent["chapter"]);
+
+		host.Reply("{\"ok\":1,\"award\":\"i_3:1\",\"user_star_box\":{\"id\":1,\"uid\":7,\"chapter\":1,\"copyType\":1,\"openBox\":\"1,0\"}}");
+		Assert.False(boxes.transform.Find("fxOpens0").gameObject.activeSelf);
+		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
+	}
 }

@@ -280,24 +280,6 @@ public class PanelTests : System.IDisposable
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
-	// Job 11: an event stage's ready-to-fight panel shows the chapter's plays left and asks to fight the stage.
-	[Fact]
-	public void EventStagePanelShowsThePlaysLeftAndAsksToFightTheStage()
-	{
-		Host(Grow, TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction, info, awardShow) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 101, 1, 1, 0, 1, 6, "power:900", "i_3:1"),
-			Gem);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(101, 1) + ","
-			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":1,\"num\":2}}");
-		host.Texts("43021", "left ");
-		host.Open("ReadyFightActiv", new Vo_CellCopy(DataPort.copyAct.GetSection(101)));
-		Panel_ReadyFightAct ready = PanelHost.Panel<Panel_ReadyFightAct>("ReadyFightActiv");
-		Assert.Equal("left 2", TextOf(ready, "txt_sweep"));
-		Assert.Equal("6", TextOf(ready, "txt_action"));
-
-		ready.OnClickFight();
-		Assert.Equal(101, (int)host.Sent("CopyActivity.goFight")["cid"]);
-	}
-
 	static string CopyActivity(int copyID, int chapter)
 	{
 		return "{\"id\":1,\"uid\":7,\"copyID\":" + copyID + ",\"chapter\":" + chapter + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}";
@@ -391,23 +373,6 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("90", TextOf(cells[0], "txtFight"));
 		Assert.Equal("2", TextOf(rank, "txtRank"));
 		Assert.Equal("50", TextOf(rank, "txtFight"));
-	}
-
-	// Job 15: the rune tower is an event stage of part 5: its fight, once answered, is loaded as a tower defense.
-	[Fact]
-	public void RuneTowerStageFightLoadsATowerDefense()
-	{
-		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 501, 5, 1, 0, 1, 6, 1011, "1", "power:900", "i_3:1"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ",\"user_copyActivity\":" + CopyActivity(501, 5) + ","
-			+ "\"user_copyActNum\":{\"id\":5,\"uid\":7,\"chapter\":5,\"num\":2}}");
-		host.Open("ReadyFightActiv", new Vo_CellCopy(DataPort.copyAct.GetSection(501)));
-		PanelHost.Panel<Panel_ReadyFightAct>("ReadyFightActiv").OnClickFight();
-		Assert.Equal(501, (int)host.Sent("CopyActivity.goFight")["cid"]);
-
-		host.Reply("{\"halfAward\":\"\"}");
-		Assert.True(GameInfo.isLoadFight);
-		Assert.True(GameInfo.fightSType.isTowerRune);
-		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
 	}
 
 	// Job 22: the maid panel refreshes the maids on opening and shows the chosen maid's level as the reply has it.

@@ -185,4 +185,66 @@ public class TapsStages : System.IDisposable
 		Assert.False(boxes.transform.Find("fxOpens0").gameObject.activeSelf);
 		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
 	}
+
+	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql, and the player with its record and plays.
+	static object[] EventStageRow(int id, int part)
+	{
+		return TestDatabase.Row("INSERT INTO base_copyactivity (id, name, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+			id, "stage" + id, part, 1, 0, 1, 6, 1011, "1", "power:900", "i_3:1", "Scene_Fight_1");
+	}
+
+	static void EventStage(int id, int part)
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+			+ "\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"},"
+			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":" + part + ",\"num\":2}}");
+	}
+
+	/// <summary>From the event panel: the kind's entry, its list's stage, the ready panel's fight button; the fight asked for.</summary>
+	void FightEventStage(int id, int entry)
+	{
+		host.Open("CopyActivPanel");
+		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs" + entry);
+		Tap(Assert.Single(Panel<Panel_CopyActivList>("CopyActivList").GetComponentsInChildren<Cell_CopyActivInfoItem>()));
+		Panel_ReadyFightAct ready = Panel<Panel_ReadyFightAct>("ReadyFightActiv");
+		Assert.Equal("6", TextOf(ready, "txt_action"));
+		Tap(ready, "btnFight");
+		Assert.Equal(id, (int)host.Sent("CopyActivity.goFight")["cid"]);
+	}
+
+	// Job 11: an event stage chosen from the event panel and its kind's list is fought from its ready panel: the reply
+	// loads the stage's battle as an event stage.
+	[Fact]
+	public void EventStageFromTheEventPanelLoadsItsBattle()
+	{
+		Host(Grow, Gem, EventStageRow(101, 1));
+		EventStage(101, 1);
+		FightEventStage(101, 0);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"i_3:1\"}");
+		Loaded();
+		Assert.Equal(FightStartTypeEnum.Common, GameInfo.fightSType.type);
+		Assert.True(GameInfo.fightSType.fightStartCommon.isAct);
+		Assert.Equal(101, GameInfo.fightSType.fightStartCommon.id);
+	}
+
+	// Job 15: the rune tower is the event stages' fifth kind: its stage's fight loads as a tower defense.
+	[Fact]
+	public void RuneTowerStageLoadsATowerDefense()
+	{
+		// its fight: the waves, and the energy ball that comes at the times of its special
+		Host(Grow, Gem, EventStageRow(501, 5), TestDatabase.Row("UPDATE base_copyactivity SET fightID = ? WHERE id = ?", 5011, 501),
+			TestDatabase.Row("INSERT INTO base_fight (id, data) VALUES (?, ?)", 5011, "{\"wave\":[{\"enemys\":[{\"eid\":101,\"isEnemy\":1,\"num\":1,\"delay\":0}]}],"
+				+ "\"special\":[{\"eid\":101,\"isEnemy\":1,\"num\":1,\"delay\":0,\"timeAppear\":\"5,5,5\"}]}"));
+		EventStage(501, 5);
+		FightEventStage(501, 4);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"\"}");
+		Loaded();
+		Assert.True(GameInfo.fightSType.isTowerRune);
+		Assert.Equal(501, ((FightStartTowerRune)GameInfo.fightSType.fightStartType).id);
+		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
+	}
 }

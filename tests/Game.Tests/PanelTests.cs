@@ -280,36 +280,6 @@ public class PanelTests : System.IDisposable
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
-	static string CopyActivity(int copyID, int chapter)
-	{
-		return "{\"id\":1,\"uid\":7,\"copyID\":" + copyID + ",\"chapter\":" + chapter + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}";
-	}
-
-	// Job 12: the wild boar list shows the chapter's stages; a three-star stage's sweep sends the stage and shows its
-	// awards (but team exp) in the bag tip, and the plays left follow the reply.
-	[Fact]
-	public void BoarSweepSendsTheStageAndShowsItsAwardsButTeamExp()
-	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivity (id, part, pass, nextPass, openLv, needAction) VALUES (?, ?, ?, ?, ?, ?)", 401, 4, 1, 0, 10, 6),
-			TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"vip\":0,\"action\":6},\"user_copyActivity\":" + CopyActivity(401, 4) + ","
-			+ "\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":2}}");
-		host.Texts("24001", "{0} left");
-		host.Open("CopyActivList_boar");
-		Panel_CopyActivList_boar list = PanelHost.Panel<Panel_CopyActivList_boar>("CopyActivList_boar");
-		Cell_CopyActivInfoItem_boar stage = Assert.Single(list.GetComponentsInChildren<Cell_CopyActivInfoItem_boar>());
-
-		stage.OnClickClean();
-		JsonData sent = host.Sent("CopyActivity.sweep_boar");
-		Assert.Equal(401, (int)sent["cid"]);
-		Assert.Equal(3, (int)sent["star"]);
-
-		host.Reply("{\"addWards\":\"pexp_1|50,i_3|2,g_1|100\",\"user_copyActNum\":{\"id\":4,\"uid\":7,\"chapter\":4,\"num\":1}}");
-		Assert.Equal("i_3|2,g_1|100", UIViewPipeline.Get("TipInBag", false));
-		Assert.True(UIViewManager.FindPanel("TipInBag").IsShow);
-		Assert.Equal("1 left", TextOf(list, "txt_num"));
-	}
-
 	// Job 10: the stage's sweep panel sweeps the stage once for its button and lists a row of awards a sweep.
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()

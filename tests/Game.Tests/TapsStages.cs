@@ -247,4 +247,27 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(501, ((FightStartTowerRune)GameInfo.fightSType.fightStartType).id);
 		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
 	}
+
+	// Job 12: a three-star wild boar stage, reached from the event panel's boar entry, is swept with its cell's button:
+	// the stage sent, its awards but the team's exp shown in the bag tip's award cells, the plays left of the reply shown.
+	[Fact]
+	public void BoarSweepShowsItsAwardsInTheBagTip()
+	{
+		Host(Grow, Gem, EventStageRow(401, 4), TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
+		EventStage(401, 4);
+		VersionInit.Instance.versionVo.boarSweepType = VersionEnum.BoarSweepType.open;
+		host.Texts("24001", "{0} left");
+		host.Open("CopyActivPanel");
+		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs3");
+		Panel_CopyActivList_boar list = Panel<Panel_CopyActivList_boar>("CopyActivList_boar");
+
+		Tap(Assert.Single(list.GetComponentsInChildren<Cell_CopyActivInfoItem_boar>()), "btn_clean");
+		JsonData sent = host.Sent("CopyActivity.sweep_boar");
+		Assert.Equal(401, (int)sent["cid"]);
+		Assert.Equal(3, (int)sent["star"]);
+
+		host.Reply("{\"addWards\":\"pexp_1|50,i_3|2,g_1|100\",\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":4,\"num\":1}}");
+		Assert.Equal(2, Panel<TipInBag>("TipInBag").GetComponentsInChildren<CommonCell>().Length);
+		Assert.Equal("1 left", TextOf(list, "txt_num"));
+	}
 }

@@ -177,7 +177,10 @@ static class Panels
 		// the boxes that a tower sweep opens, and the tower's formation with its fight button
 		new View("TipTowerOpenBox", "TowerUI.TipTowerOpenBox")
 		{
-			Taps = { ["btnClose"] = "TowerUI.TipTowerOpenBox.OnClickClose", ["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose" },
+			Parts = { ["boxCell"] = new[] { "TowerUI.BoxViewCell" } },
+			Cells = { ["boxCell.prefabCell"] = new[] { "TowerUI.TowerCell_BoxRes" } },
+			Taps = { ["btnOpen"] = "TowerUI.TipTowerOpenBox.OnClickOpenAll", ["btnClose"] = "TowerUI.TipTowerOpenBox.OnClickClose",
+				["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose" },
 		},
 		new View("TowerFormation", "TowerUI.TowerFormation")
 		{

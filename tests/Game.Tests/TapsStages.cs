@@ -304,4 +304,42 @@ public class TapsStages : System.IDisposable
 		Assert.False(cell.transform.Find("noDigBG").gameObject.activeSelf);
 		Assert.Equal("2", DataPort.copyDig.userVo.statusArr[0]);
 	}
+
+	// The tower's five layers of part 1, and the player past layer 5 with a sweep left.
+	static object[][] Tower()
+	{
+		var rows = new System.Collections.Generic.List<object[]> { Grow, Gem };
+		for (int i = 1; i <= 7; i++)
+			rows.Add(TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, fightID, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?)", i, (i - 1) / 5 + 1, i, 1011, "g_1|10", "Scene_Fight_1"));
+		return rows.ToArray();
+	}
+
+	void OpenTower()
+	{
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":" + Role + ","
+			+ "\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"},"
+			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":6,\"rank\":9,\"num\":1,\"part\":1,\"oldpart\":1}}");
+		host.Open("TowerPanel");
+		host.Sent("Tower.Open");
+		host.Reply("{\"friendlist\":[]}");
+	}
+
+	// Job 14: the tower's sweep button sweeps the parts passed; the reply's boxes show in their tip, which opens them.
+	[Fact]
+	public void TowerSweepShowsItsBoxesThatOpen()
+	{
+		Host(Tower());
+		host.Texts("27038", "close");
+		OpenTower();
+		TowerPanel tower = Panel<TowerPanel>("TowerPanel");
+
+		Tap(tower, "btnRaid");
+		host.Sent("Tower.Raids");
+		host.Reply("{\"boxaward\":\"g_1|10,i_3|1\"}");
+		TowerUI.TipTowerOpenBox boxes = Panel<TowerUI.TipTowerOpenBox>("TipTowerOpenBox");
+		Assert.Equal(2, boxes.GetComponentsInChildren<TowerUI.TowerCell_BoxRes>().Length);
+
+		Tap(boxes, "btnOpen");
+		Assert.Equal("close", TextOf(boxes, "txt_btnOpen"));
+	}
 }

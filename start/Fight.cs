@@ -59,7 +59,8 @@ public static class Fight
 				("starArr", Enumerable.Range(0, 3).Select(i => EngineHost.CreateChild(go, "Star" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray()) })),
 			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
 			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("exp", Result("WinLevelShow")),
-			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())));
+			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())),
+			("fx_boshu", WaveTip("fx_boshu")));
 		// the town button (btnR1) at the bottom, where the first fight's teaching points at it in its last step; it takes taps
 		var town = (RectTransform)Assets("fight/ui").OfType<GameObject>().First(g => g.GetComponent<FRBtnCommon>() != null).transform.Find("btnR1");
 		town.anchoredPosition = new Vector2(0f, -575f);
@@ -110,6 +111,17 @@ public static class Fight
 	}
 
 	static AnimationClip Clip(string name, float length, bool loop) => new AnimationClip { name = name, length = length, isLooping = loop };
+
+	/// <summary>The tip of the next wave or of the tower's layer (FightWaveTip_next): its two labels, its animation played once.</summary>
+	static GameObject WaveTip(string name)
+	{
+		var go = Kit.Prefab(name);
+		EngineHost.CreateChild(go, "Anim", typeof(Animator)).GetComponent<Animator>().runtimeAnimatorController =
+			new RuntimeAnimatorController { name = name, animationClips = new[] { Clip("Appear", 1f, false) } };
+		Kit.Add(go, "FightWaveTip_next", ("txt", EngineHost.CreateChild(go, "txt", typeof(TextMesh)).GetComponent<TextMesh>()),
+			("txtInfo", EngineHost.CreateChild(go, "txtInfo", typeof(TextMesh)).GetComponent<TextMesh>()));
+		return go;
+	}
 
 	/// <summary>A part of the result screen: its component on a RectTransform, with the fields its children make.</summary>
 	static GameObject Result(string type, Func<GameObject, (string, object)[]> children = null)

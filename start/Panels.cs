@@ -184,6 +184,11 @@ static class Panels
 		},
 		new View("TowerFormation", "TowerUI.TowerFormation")
 		{
+			Parts = { ["loadHeroCH"] = new[] { "TowerUI.TowerLoadHeroCH" }, ["loadHeroTW"] = new[] { "TowerUI.TowerLoadHeroTW" },
+				["viewPet"] = new[] { "TowerUI.TowerViewPets" }, ["viewRide"] = new[] { "TowerUI.TowerViewRide" } },
+			Cells = { ["viewPet.prefabCell"] = new[] { "TowerUI.TowerCellPet" }, ["viewRide.prefabCell"] = new[] { "TowerUI.TowerCellRide" } },
+			Fields = { ["standS"] = 3, ["standSlide"] = 3, ["petAdds"] = 3, ["loadHeroCH.standS"] = 3, ["loadHeroCH.standSlide"] = 3, ["loadHeroCH.petAdds"] = 3,
+				["loadHeroTW.standS"] = 5, ["loadHeroTW.standSlide"] = 5, ["loadHeroTW.petAdds"] = 5 },
 			Taps = { ["btnFight"] = "TowerUI.TowerFormation.onClickFight", ["onClickClose"] = "TowerUI.TowerFormation.onClickClose" },
 		},
 

@@ -2,6 +2,7 @@
 // name as the town button does (PanelHost), presses the Buttons that the panel table (start/Panels.cs) ties, reads the
 // call sent, hands the reply, and reads the result off the panel or the battle it loads.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Battle;
 using LitJson;
@@ -95,7 +96,7 @@ public class TapsStages : System.IDisposable
 		bool loaded = EngineHost.RunUntil(() => InGameManager.IsValid() && InGameManager.I.m_StateManager != null
 			&& InGameManager.I.m_StateManager.CurrentStateNo == InGameManager.State.START, 30f);
 		Application.logMessageReceived -= watch;
-		Assert.True(loaded, "the battle did not load: " + (InGameManager.IsValid() ? InGameManager.I.m_StateManager?.CurrentStateNo.ToString() : "no manager") + "\n" + log);
+		Assert.True(loaded, "the battle did not load: " + string.Join(",", GameInfo.listRoleStartData.Values.Select(v => v.assetBundle + "/" + v.abKey)) + " " + (InGameManager.IsValid() ? InGameManager.I.m_StateManager?.CurrentStateNo.ToString() : "no manager") + "\n" + log);
 	}
 
 	// A main role (base_pet 1001 of base.sql) as the replies list a player's heroes, and the grow step its icon shows.
@@ -314,9 +315,9 @@ public class TapsStages : System.IDisposable
 		return rows.ToArray();
 	}
 
-	void OpenTower()
+	void OpenTower(string pets = Role)
 	{
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":" + Role + ","
+		PanelHost.Before("{\"serverTime\":1000,\"baseInit\":{},\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":" + pets + ","
 			+ "\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"},"
 			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":6,\"rank\":9,\"num\":1,\"part\":1,\"oldpart\":1}}");
 		host.Open("TowerPanel");
@@ -341,5 +342,35 @@ public class TapsStages : System.IDisposable
 
 		Tap(boxes, "btnOpen");
 		Assert.Equal("close", TextOf(boxes, "txt_btnOpen"));
+	}
+
+	// Job 14: climbing the tower opens its formation, whose fight button asks to fight the player's layer with the heroes
+	// placed; the reply loads the tower's battle.
+	[Fact]
+	public void TowerClimbOpensTheFormationWhoseFightLoadsTheLayersBattle()
+	{
+		// two heroes as the swordsman (base_pet 1001 of base.sql) fights, placed in the tower's team with the main role
+		var rows = Tower().ToList();
+		foreach (int hero in new[] { 2001, 2002 })
+			rows.Add(TestDatabase.Row("INSERT INTO base_pet (id, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up) "
+				+ "SELECT ?, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up FROM base_pet WHERE id = 1001", hero));
+		Host(rows.ToArray());
+		// a version whose heroes fight in the art of their phase (1, the swordsman's "1001_1")
+		VersionInit.Instance.versionVo.petPhaseType = VersionEnum.PetPhaseType.MAX5;
+		OpenTower("[" + string.Join(",", new[] { 1001, 2001, 2002 }.Select((pid, i) =>
+			"{\"id\":" + (i + 1) + ",\"uid\":7,\"pid\":" + pid + ",\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":" + (i == 0 ? 1 : 0) + ",\"positionTower\":" + (i + 1) + "}")) + "]");
+		Tap(Panel<TowerPanel>("TowerPanel"), "OnClickFight");
+		TowerUI.TowerFormation formation = Panel<TowerUI.TowerFormation>("TowerFormation");
+
+		Tap(formation, "btnFight");
+		JsonData sent = host.Sent("Tower.StartFight");
+		Assert.Equal(1, (int)sent["towerid"]);
+		Assert.Equal(new[] { 1001, 2001, 2002 }, new[] { "1", "2", "3" }.Select(p => (int)sent[p]["pid"]).OrderBy(p => p));
+
+		Battles();
+		host.Reply("{\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"}}");
+		Loaded();
+		Assert.Equal(FightStartTypeEnum.Tower, GameInfo.fightSType.type);
+		Assert.Equal(1, GameInfo.fightSType.fightStartTower.towerid);
 	}
 }

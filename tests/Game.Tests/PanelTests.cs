@@ -291,7 +291,7 @@ public class PanelTests : System.IDisposable
 		Raids raids = PanelHost.Panel<Raids>("Raids");
 		Assert.Equal("5", TextOf(raids, "m_ShinaSlider/m_SliderText"));
 
-		raids.transform.Find("BtnRaids1").GetComponent<Button>().onClick.Invoke();
+		PanelHost.Tap(raids, "BtnRaids1");
 		JsonData sent = host.Sent("Raids.StartRaids");
 		Assert.Equal(1, (int)sent["modifiedNum"]);
 		Assert.Equal(1011, (int)sent["cid"]);

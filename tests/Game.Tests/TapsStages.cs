@@ -373,4 +373,28 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Tower, GameInfo.fightSType.type);
 		Assert.Equal(1, GameInfo.fightSType.fightStartTower.towerid);
 	}
+
+	// Job 16: the land of despair's reached stage is fought with its info's fight button: the stage asked for with the
+	// team placed for despair, and the reply loads the despair battle.
+	[Fact]
+	public void DespairStageFightLoadsItsBattle()
+	{
+		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
+			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 3, 3, "i_3:1", "i_3:1", "", "", "Scene_Fight_1"));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
+			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
+			+ "\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":3}]}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+		host.Reply("{}");
+
+		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFight");
+		Assert.Equal(11, (int)host.Sent("Despair.startFight")["cid"]);
+
+		Battles();
+		host.Reply("{}");
+		Loaded();
+		Assert.True(GameInfo.fightSType.isDespair);
+		Assert.Equal(11, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
+	}
 }

@@ -96,7 +96,8 @@ public class TapsStages : System.IDisposable
 		bool loaded = EngineHost.RunUntil(() => InGameManager.IsValid() && InGameManager.I.m_StateManager != null
 			&& InGameManager.I.m_StateManager.CurrentStateNo == InGameManager.State.START, 30f);
 		Application.logMessageReceived -= watch;
-		Assert.True(loaded, "the battle did not load: " + string.Join(",", GameInfo.listRoleStartData.Values.Select(v => v.assetBundle + "/" + v.abKey)) + " " + (InGameManager.IsValid() ? InGameManager.I.m_StateManager?.CurrentStateNo.ToString() : "no manager") + "\n" + log);
+		Assert.True(loaded, "the battle did not load (" + (InGameManager.IsValid() ? InGameManager.I.m_StateManager?.CurrentStateNo.ToString() : "no manager")
+			+ "; roles " + string.Join(",", GameInfo.listRoleStartData.Values.Select(v => v.abKey)) + ")\n" + log);
 	}
 
 	// A main role (base_pet 1001 of base.sql) as the replies list a player's heroes, and the grow step its icon shows.
@@ -120,6 +121,7 @@ public class TapsStages : System.IDisposable
 	{
 		Host(Grow, StageRow, Gem);
 		Stage(3);
+		host.Texts("43021", "left ");
 		host.Open("CopySelect");
 		Copy map = Panel<Copy>("CopySelect");
 
@@ -127,7 +129,7 @@ public class TapsStages : System.IDisposable
 		Cell_CopyInfoItem stage = Assert.Single(map.GetComponentsInChildren<Cell_CopyInfoItem>());
 		Tap(stage);
 		Panel_ReadyFight ready = Panel<Panel_ReadyFight>("ReadyFight");
-		Assert.Equal("3", TextOf(ready, "txt_sweep").Substring(TextOf(ready, "txt_sweep").Length - 1));
+		Assert.Equal("left 3", TextOf(ready, "txt_sweep"));
 
 		Tap(ready, "btnFight");
 		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);

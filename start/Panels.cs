@@ -145,13 +145,20 @@ static class Panels
 				["ClickClose"] = "Panel_ReadyFightAct.ClickClose" },
 		},
 
-		// job 12: the wild boar stages, each a cell with its stars
+		// job 12: the wild boar stages, each a cell with its stars and its sweep button, and a stage's ready-to-fight panel
 		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
 		{
 			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
 			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
 			Taps = { ["cellRes.btn_clean"] = "Cell_CopyActivInfoItem_boar.OnClickClean", ["cellRes"] = "Cell_CopyActivInfoItem_boar.OnClickOpen",
 				["OnClickClose"] = "Panel_CopyActivList_boar.OnClickClose" },
+		},
+		new View("ReadyFightActivBoar", "Panel_ReadyFightAct_boar")
+		{
+			Before = { "Panel_ReadyFightAct_boar.BefofEnter" },
+			After = { "Panel_ReadyFightAct_boar.AfterEnter" },
+			Taps = { ["btnFight"] = "Panel_ReadyFightAct_boar.OnClickFight", ["ClickSweep"] = "Panel_ReadyFightAct_boar.ClickSweep",
+				["ClickFormat"] = "Panel_ReadyFightAct_boar.ClickFormat", ["ClickClose"] = "Panel_ReadyFightAct_boar.ClickClose" },
 		},
 		// the awards' tip (its award cells: the award's icon goes under the cell's "contParent")
 		new View("TipInBag", "TipInBag")

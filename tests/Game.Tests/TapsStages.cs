@@ -399,4 +399,26 @@ public class TapsStages : System.IDisposable
 		Assert.True(GameInfo.fightSType.isDespair);
 		Assert.Equal(11, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
 	}
+
+	// Job 12: a wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;
+	// the reply loads the stage's battle.
+	[Fact]
+	public void BoarStageFightLoadsItsBattle()
+	{
+		// the heroes it recommends: the swordsman
+		Host(Grow, Gem, EventStageRow(401, 4), TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
+		EventStage(401, 4);
+		PanelHost.Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionPig\":1}]}");
+		host.Open("CopyActivList_boar", DataPort.copyAct.GetCopyNumBuyChapter(4));
+		Tap(Assert.Single(Panel<Panel_CopyActivList_boar>("CopyActivList_boar").GetComponentsInChildren<Cell_CopyActivInfoItem_boar>()));
+
+		Tap(Panel<Panel_ReadyFightAct_boar>("ReadyFightActivBoar"), "btnFight");
+		Assert.Equal(401, (int)host.Sent("CopyActivity.goFight")["cid"]);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"\"}");
+		Loaded();
+		Assert.Equal(401, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
+		Assert.Equal(4, ((FightStartCommon)GameInfo.fightSType.fightStartType).part);
+	}
 }

@@ -59,6 +59,8 @@ public class TapsStages : System.IDisposable
 		// the player signed in, as in the town
 		login = VelvaRaSDK.isLogin;
 		VelvaRaSDK.isLogin = true;
+		// the load screen's progress text (a term of the cover's language, start/Terms.cs)
+		host.Texts("Cover/168", "{0}");
 		StartSettings.Load(Root("start/settings.json"));
 		Assets.Battle();
 		Fight.Register();
@@ -420,5 +422,22 @@ public class TapsStages : System.IDisposable
 		Loaded();
 		Assert.Equal(401, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
 		Assert.Equal(4, ((FightStartCommon)GameInfo.fightSType.fightStartType).part);
+	}
+
+	// Job 13: a boss cell of the gem mine, once dug open, is fought with a tap: the cell's fight loads as a mine's battle.
+	[Fact]
+	public void GemMineBossCellLoadsItsBattle()
+	{
+		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100},\"user_pet\":" + Role + "}");
+		host.Open("CopyActiv_dig");
+		host.Sent("CopyActivityDig.initCopyActivity");
+		host.Reply("{\"user_copyActivityDig\":" + Mine("3", "1", 4) + "}");
+
+		Battles();
+		Tap(Panel<Panel_CopyActiv_dig>("CopyActiv_dig").listCopy[0]);
+		Loaded();
+		Assert.Equal(FightStartTypeEnum.Mine, GameInfo.fightSType.type);
+		Assert.Equal(0, GameInfo.fightSType.fightStartMine.index);
 	}
 }

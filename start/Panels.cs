@@ -97,7 +97,11 @@ static class Panels
 				["copyList.copyBox.fxOpens"] = 3 },
 			Taps = { ["mapRes.cellMapObjs0"] = "Cell_CopyMap2D.OnClickBtn", ["copyList.cellRes"] = "Cell_CopyInfoItem.OnClickOpen",
 				["copyList.copyBox.boxs0"] = "CopyBox.OnClickBox(0)", ["copyList.copyBox.boxs1"] = "CopyBox.OnClickBox(1)", ["copyList.copyBox.boxs2"] = "CopyBox.OnClickBox(2)",
-				["copyList.copyBox.btn"] = "CopyBox.OnClickGetPrize", ["OnClickActiv"] = "Copy.OnClickActiv", ["OnClickClose"] = "Copy.OnClickClose" },
+				["copyList.copyBox.btn"] = "CopyBox.OnClickGetPrize", ["copyList.copyBox.OnClickClose"] = "CopyBox.OnClickClose",
+				["btnManage.btns0"] = "Copy.OnClickNormal", ["btnManage.btns1"] = "Copy.OnClickElit", ["btnManage.btns2"] = "Copy.OnClickHard",
+				["copyList.OnClickInfo"] = "Panel_CopyList.OnClickInfo", ["copyList.OnClickMission"] = "Panel_CopyList.OnClickMission",
+				["copyList.OnClickAward"] = "Panel_CopyList.OnClickAward", ["copyList.OnClickClose"] = "Panel_CopyList.OnClickClose",
+				["mapRes.OnClickActiv"] = "CopySelectMapV2.OnClickActiv", ["OnClickActiv"] = "Copy.OnClickActiv", ["OnClickClose"] = "Copy.OnClickClose" },
 		},
 		new View("ReadyFight", "Panel_ReadyFight")
 		{

@@ -152,7 +152,7 @@ public class TapsStages : System.IDisposable
 	{
 		Host(Grow, StageRow, Gem, TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
 		Stage(0);
-		host.Texts("43021", "left ", "171", "{0} spar, {1} left");
+		host.Texts("171", "{0} spar, {1} left");
 		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
 		Panel_ReadyFight ready = Panel<Panel_ReadyFight>("ReadyFight");
 

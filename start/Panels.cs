@@ -107,13 +107,33 @@ static class Panels
 				["cells1.ActResign"] = "UserBuyActionCell.OnClickReSign" },
 		},
 
-		// job 8: the stage's ready-to-fight panel
+		// job 8: the chapter map (a cell a chapter on the map, the chapter's list of stages with its star boxes as a
+		// sub-view) and the stage's ready-to-fight panel
+		new View("CopySelect", "Copy")
+		{
+			Cells = { ["mapRes"] = new[] { "UnityEngine.UI.ScrollRect", "CopySelectMapV2" }, ["copyList.cellRes"] = new[] { "Cell_CopyInfoItem" } },
+			Parts = { ["btnManage"] = new[] { "BtnManager" }, ["mapRes.tipRes"] = Plain, ["mapRes.tipRes.UIP"] = new[] { "UnityEngine.UI.Image" },
+				["copyList=Panel_CopyList"] = new[] { "UIView", "Panel_CopyList" }, ["copyList.cellRes.infoCont"] = new[] { "Cell_CopyInfo" },
+				["copyList.copyBox"] = new[] { "CopyBox" }, ["copyList.copyBox.btn"] = new[] { "UnityEngine.UI.Button" }, ["copyList.copyBox.btn.Label"] = Label,
+				["copyList.copyBox.boxs0"] = new[] { "UnityEngine.Animator" }, ["copyList.copyBox.boxs1"] = new[] { "UnityEngine.Animator" }, ["copyList.copyBox.boxs2"] = new[] { "UnityEngine.Animator" } },
+			Fields = { ["btnManage.btns"] = 3, ["btnManage.btnDisables"] = 3, ["mapRes.cellMapObjs"] = 1, ["copyList.cellRes.infoCont.stars"] = 3,
+				["copyList.cellRes.infoCont.starBGs"] = 3, ["copyList.copyBox.boxs"] = 3, ["copyList.copyBox.txtNums"] = 3, ["copyList.copyBox.stars"] = 3,
+				["copyList.copyBox.fxOpens"] = 3 },
+			Taps = { ["mapRes.cellMapObjs0"] = "Cell_CopyMap2D.OnClickBtn", ["copyList.cellRes"] = "Cell_CopyInfoItem.OnClickOpen",
+				["copyList.copyBox.boxs0"] = "CopyBox.OnClickBox(0)", ["copyList.copyBox.boxs1"] = "CopyBox.OnClickBox(1)", ["copyList.copyBox.boxs2"] = "CopyBox.OnClickBox(2)",
+				["copyList.copyBox.btn"] = "CopyBox.OnClickGetPrize", ["copyList.copyBox.OnClickClose"] = "CopyBox.OnClickClose",
+				["btnManage.btns0"] = "Copy.OnClickNormal", ["btnManage.btns1"] = "Copy.OnClickElit", ["btnManage.btns2"] = "Copy.OnClickHard",
+				["copyList.OnClickInfo"] = "Panel_CopyList.OnClickInfo", ["copyList.OnClickMission"] = "Panel_CopyList.OnClickMission",
+				["copyList.OnClickAward"] = "Panel_CopyList.OnClickAward", ["copyList.OnClickClose"] = "Panel_CopyList.OnClickClose",
+				["mapRes.OnClickActiv"] = "CopySelectMapV2.OnClickActiv", ["OnClickActiv"] = "Copy.OnClickActiv", ["OnClickClose"] = "Copy.OnClickClose" },
+		},
 		new View("ReadyFight", "Panel_ReadyFight")
 		{
 			After = { "Panel_ReadyFight.AfterEnter" },
 			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
 			Fields = { ["missionBtn.stars"] = 3 },
-			Taps = { ["btnFight"] = "Panel_ReadyFight.ClickGoFight" },
+			Taps = { ["btnFight"] = "Panel_ReadyFight.ClickGoFight", ["btnAddNum"] = "Panel_ReadyFight.ClickAddChallenge", ["btnSweep"] = "Panel_ReadyFight.ClickSweep",
+				["ClickFormat"] = "Panel_ReadyFight.ClickFormat", ["ClickClose"] = "Panel_ReadyFight.ClickClose" },
 		},
 
 		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
@@ -127,14 +147,46 @@ static class Panels
 			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
 		},
 
-		// job 11: event stages (the ready-to-fight panel of an event stage)
-		new View("ReadyFightActiv", "Panel_ReadyFightAct") { Before = { "Panel_ReadyFightAct.BefofEnter" }, After = { "Panel_ReadyFightAct.AfterEnter" } },
+		// job 11: event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
+		// panel of an event stage)
+		new View("CopyActivPanel", "Panel_CopyActiv")
+		{
+			Parts = { ["Objs0"] = new[] { "Cell_ActivNormal" }, ["Objs1"] = new[] { "Cell_ActivNormal" }, ["Objs2"] = new[] { "Cell_ActivNormal" },
+				["Objs3"] = new[] { "Cell_ActivNormal" }, ["Objs4"] = new[] { "Cell_ActivNormal" } },
+			Fields = { ["Objs"] = 5, ["Objs0.type"] = ActivNormalType.Magic, ["Objs1.type"] = ActivNormalType.Kill, ["Objs2.type"] = ActivNormalType.Trap,
+				["Objs3.type"] = ActivNormalType.Pig, ["Objs4.type"] = ActivNormalType.Rune },
+			Taps = { ["Objs0"] = "Cell_ActivNormal.onClick", ["Objs1"] = "Cell_ActivNormal.onClick", ["Objs2"] = "Cell_ActivNormal.onClick",
+				["Objs3"] = "Cell_ActivNormal.onClick", ["Objs4"] = "Cell_ActivNormal.onClick", ["OnClickClose"] = "Panel_CopyActiv.OnClickClose" },
+		},
+		new View("CopyActivList", "Panel_CopyActivList")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem" } },
+			Parts = { ["cellRes.infoCont"] = new[] { "Cell_CopyInfo" } },
+			Fields = { ["cellRes.infoCont.stars"] = 3, ["cellRes.infoCont.starBGs"] = 3 },
+			Taps = { ["cellRes"] = "Cell_CopyActivInfoItem.OnClickOpen", ["OnClickClose"] = "Panel_CopyActivList.OnClickClose" },
+		},
+		new View("ReadyFightActiv", "Panel_ReadyFightAct")
+		{
+			Before = { "Panel_ReadyFightAct.BefofEnter" },
+			After = { "Panel_ReadyFightAct.AfterEnter" },
+			Taps = { ["btnFight"] = "Panel_ReadyFightAct.OnClickFight", ["ClickSweep"] = "Panel_ReadyFightAct.ClickSweep", ["ClickFormat"] = "Panel_ReadyFightAct.ClickFormat",
+				["ClickClose"] = "Panel_ReadyFightAct.ClickClose" },
+		},
 
-		// job 12: the wild boar stages, each a cell with its stars
+		// job 12: the wild boar stages, each a cell with its stars and its sweep button, and a stage's ready-to-fight panel
 		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
 		{
 			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
 			Fields = { ["cellRes.stars"] = 3, ["cellRes.starsBar"] = 3 },
+			Taps = { ["cellRes.btn_clean"] = "Cell_CopyActivInfoItem_boar.OnClickClean", ["cellRes"] = "Cell_CopyActivInfoItem_boar.OnClickOpen",
+				["OnClickClose"] = "Panel_CopyActivList_boar.OnClickClose" },
+		},
+		new View("ReadyFightActivBoar", "Panel_ReadyFightAct_boar")
+		{
+			Before = { "Panel_ReadyFightAct_boar.BefofEnter" },
+			After = { "Panel_ReadyFightAct_boar.AfterEnter" },
+			Taps = { ["btnFight"] = "Panel_ReadyFightAct_boar.OnClickFight", ["ClickSweep"] = "Panel_ReadyFightAct_boar.ClickSweep",
+				["ClickFormat"] = "Panel_ReadyFightAct_boar.ClickFormat", ["ClickClose"] = "Panel_ReadyFightAct_boar.ClickClose" },
 		},
 		// the bag tip of a sweep's awards: an award's cell (cellParent) holds its item cell under "contParent", beside the
 		// lock label
@@ -150,6 +202,7 @@ static class Panels
 		{
 			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
 			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+			Taps = { ["pref"] = "Cell_CopyActiv_dig.onClickDig" },
 		},
 
 		// job 14: tower
@@ -157,6 +210,24 @@ static class Panels
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
 			Fields = { ["layerView.layerCells"] = 5 },
+			Taps = { ["btnRaid"] = "TowerPanel.OnClickSaoDang", ["OnClickFight"] = "TowerPanel.OnClickFight", ["OnClickClose"] = "TowerPanel.OnClickClose" },
+		},
+		// the boxes that a tower sweep opens, and the tower's formation with its fight button
+		new View("TipTowerOpenBox", "TowerUI.TipTowerOpenBox")
+		{
+			Parts = { ["boxCell"] = new[] { "TowerUI.BoxViewCell" } },
+			Cells = { ["boxCell.prefabCell"] = new[] { "TowerUI.TowerCell_BoxRes" } },
+			Taps = { ["btnOpen"] = "TowerUI.TipTowerOpenBox.OnClickOpenAll", ["btnClose"] = "TowerUI.TipTowerOpenBox.OnClickClose",
+				["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose" },
+		},
+		new View("TowerFormation", "TowerUI.TowerFormation")
+		{
+			Parts = { ["loadHeroCH"] = new[] { "TowerUI.TowerLoadHeroCH" }, ["loadHeroTW"] = new[] { "TowerUI.TowerLoadHeroTW" },
+				["viewPet"] = new[] { "TowerUI.TowerViewPets" }, ["viewRide"] = new[] { "TowerUI.TowerViewRide" } },
+			Cells = { ["viewPet.prefabCell"] = new[] { "TowerUI.TowerCellPet" }, ["viewRide.prefabCell"] = new[] { "TowerUI.TowerCellRide" } },
+			Fields = { ["standS"] = 3, ["standSlide"] = 3, ["petAdds"] = 3, ["loadHeroCH.standS"] = 3, ["loadHeroCH.standSlide"] = 3, ["loadHeroCH.petAdds"] = 3,
+				["loadHeroTW.standS"] = 5, ["loadHeroTW.standSlide"] = 5, ["loadHeroTW.petAdds"] = 5 },
+			Taps = { ["btnFight"] = "TowerUI.TowerFormation.onClickFight", ["onClickClose"] = "TowerUI.TowerFormation.onClickClose" },
 		},
 
 		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
@@ -166,6 +237,8 @@ static class Panels
 			Parts = { ["layerView"] = new[] { "TowerD.TowerD_LayerView" }, ["passView"] = new[] { "TowerD.TowerD_PassView" } },
 			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
 			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
+			Taps = { ["infoView.btnFight"] = "TowerD.TowerD_InfoView.onClickFight", ["passView.prefabCell"] = "TowerD.TowerD_PassCell.onClick",
+				["onClickClose"] = "TowerDespair.onClickClose" },
 		},
 
 		// job 17: treasure bay (its score ranking)

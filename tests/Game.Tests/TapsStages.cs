@@ -1,0 +1,443 @@
+// Jobs 8, 11-16 (stages from the town to the fight) through the player's taps: each test opens the job's panel by
+// name as the town button does (PanelHost), presses the Buttons that the panel table (start/Panels.cs) ties, reads the
+// call sent, hands the reply, and reads the result off the panel or the battle it loads.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Battle;
+using LitJson;
+using UnityEngine;
+using Xunit;
+using static PanelHost;
+
+[Collection("Engine")]
+public class TapsStages : System.IDisposable
+{
+	PanelHost host;
+
+	void Host(params object[][] rows)
+	{
+		host = new PanelHost(rows);
+	}
+
+	public void Dispose()
+	{
+		host?.Dispose();
+		if (!battles) return;
+		// the battle's loads and the manager's singleton go with the test
+		InGameManager.loadProgressUI = null;
+		InGameManager.loadProgressInfo = null;
+		SingletonInstance.SetValue(null, null);
+		AssetBundles.AssetBundleUpdate.BundleRequestList = null;
+		Sizes.SetValue(null, null);
+		AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
+		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
+			((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		LoadManager.IsLoadLoadManagerAsset = false;
+		VelvaRaSDK.isLogin = login;
+		EngineHost.Reset();
+	}
+
+	bool battles, login;
+	static readonly FieldInfo SingletonInstance = typeof(M.BaseISingleton<InGameManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+	static readonly FieldInfo Sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", BindingFlags.NonPublic | BindingFlags.Static);
+
+	static string Root(string file)
+	{
+		for (var dir = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			if (System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, file)))
+				return System.IO.Path.Combine(dir.FullName, file);
+		throw new System.IO.FileNotFoundException(file);
+	}
+
+	/// <summary>What the start registers for a battle (Assets.Battle, Fight.Register, the fight scenes of Scenes) and what the
+	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens);
+	/// the cover's objects are kept across the battle's scene load, as the cover keeps them.</summary>
+	void Battles()
+	{
+		battles = true;
+		// the player signed in, as in the town
+		login = VelvaRaSDK.isLogin;
+		VelvaRaSDK.isLogin = true;
+		// the load screen's progress text (a term of the cover's language, start/Terms.cs)
+		host.Texts("Cover/168", "{0}");
+		StartSettings.Load(Root("start/settings.json"));
+		Assets.Battle();
+		Fight.Register();
+		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
+			EngineHost.RegisterScene(fight, -1, Fight.Scene);
+		var deps = new Dictionary<string, string[]>();
+		var hashes = new Dictionary<string, Hash128>();
+		foreach (var b in System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/Android"))).AsObject())
+		{
+			deps[b.Key] = new string[0];
+			hashes[b.Key] = Hash128.Parse((string)b.Value["hash"]);
+		}
+		AssetBundles.AssetBundleManager.AssetBundleManifestObject = EngineHost.CreateManifest(deps, hashes);
+		var bundles = AssetBundles.AssetBundleManager.CreateInstance();
+		foreach (string name in hashes.Keys)
+			bundles.SetAssetCaching(name);
+		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/assetbundleinfo"))));
+		AssetBundles.AssetBundleUpdate.BundleRequestList = new AssetBundles.BundleRequestListScriptableObject[0];
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
+		LoadManager.IsLoadLoadManagerAsset = true;
+		LoadManager.CreateInstance(false);
+		foreach (var kept in new Component[] { Object.FindObjectOfType<VersionInit>(), Object.FindObjectOfType<GameStartConfig>(), Object.FindObjectOfType<VelvaRaSDK>(),
+			Object.FindObjectOfType<DB.DBManager>() })
+			Object.DontDestroyOnLoad(kept.gameObject);
+	}
+
+	/// <summary>The battle that the fight reply started, loaded to its start: its manager made, its states stepped from
+	/// Initialize to Start.</summary>
+	static void Loaded()
+	{
+		Assert.True(GameInfo.isLoadFight);
+		string log = string.Empty;
+		Application.LogCallback watch = (m, st, type) => { if (type == LogType.Exception || type == LogType.Error) log += m + "\n" + st + "\n"; };
+		Application.logMessageReceived += watch;
+		bool loaded = EngineHost.RunUntil(() => InGameManager.IsValid() && InGameManager.I.m_StateManager != null
+			&& InGameManager.I.m_StateManager.CurrentStateNo == InGameManager.State.START, 30f);
+		Application.logMessageReceived -= watch;
+		Assert.True(loaded, "the battle did not load (" + (InGameManager.IsValid() ? InGameManager.I.m_StateManager?.CurrentStateNo.ToString() : "no manager")
+			+ "; roles " + string.Join(",", GameInfo.listRoleStartData.Values.Select(v => v.abKey)) + ")\n" + log);
+	}
+
+	// A main role (base_pet 1001 of base.sql) as the replies list a player's heroes, and the grow step its icon shows.
+	const string Role = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
+	static readonly object[] Grow = TestDatabase.Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
+	static readonly object[] Gem = TestDatabase.Row("INSERT INTO base_item (id, name, quality) VALUES (?, ?, ?)", 3, "gem", 1);
+	// Stage 1011 of base.sql (chapter 1, the last of its chapter) with its awards, advice and stamina.
+	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET chapterName = ?, awardShow = ?, info = ?, needAction = ? WHERE id = ?", "Forest", "i_3:1", "power:900", 6, 1011);
+
+	// The player with stage 1011 reached, plays left as given.
+	static void Stage(int plays)
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20,\"spar\":100},\"user_pet\":" + Role + ","
+			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":" + plays + ",\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
+	}
+
+	// Job 8: the town's stage button opens the chapter map; its chapter shows the chapter's stages, a stage the ready
+	// panel, and its fight button asks to fight the stage; the reply loads the stage's battle.
+	[Fact]
+	public void MapStageOpensTheReadyPanelWhoseFightLoadsTheStagesBattle()
+	{
+		Host(Grow, StageRow, Gem);
+		Stage(3);
+		host.Texts("43021", "left ");
+		host.Open("CopySelect");
+		Copy map = Panel<Copy>("CopySelect");
+
+		Tap(map.GetComponentInChildren<Cell_CopyMap2D>());
+		Cell_CopyInfoItem stage = Assert.Single(map.GetComponentsInChildren<Cell_CopyInfoItem>());
+		Tap(stage);
+		Panel_ReadyFight ready = Panel<Panel_ReadyFight>("ReadyFight");
+		Assert.Equal("left 3", TextOf(ready, "txt_sweep"));
+
+		Tap(ready, "btnFight");
+		Assert.Equal(1011, (int)host.Sent("Copy.goFight")["cid"]);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"i_3:1&g_1:10\",\"FT\":0}");
+		Loaded();
+		Assert.Equal(new[] { "i_3:1", "g_1:10" }, GameInfo.listAwards);
+		Assert.Equal(FightStartTypeEnum.Common, GameInfo.fightSType.type);
+		Assert.Equal(1011, GameInfo.fightSType.fightStartCommon.id);
+	}
+
+	// Job 8: with no plays left the ready panel offers more (AddChallenge): its price and the buys left asked in the
+	// dialog, the buy sent, the plays of the reply kept. (Here the panels and the tips share the front canvas, so the
+	// dialog takes the ready panel's place.)
+	[Fact]
+	public void NoPlaysLeftOffersMoreAndBuysThem()
+	{
+		Host(Grow, StageRow, Gem, TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
+		Stage(0);
+		host.Texts("171", "{0} spar, {1} left");
+		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
+		Panel_ReadyFight ready = Panel<Panel_ReadyFight>("ReadyFight");
+
+		Tap(ready, "btnAddNum");
+		TipDialog dialog = Panel<TipDialog>("TipDialog");
+		Assert.Equal("20 spar, 2 left", TextOf(dialog, "txtContent"));
+		Tap(dialog, "btnEnter");
+		Assert.Equal(1011, (int)host.Sent("Copy.AddChallengeNum")["cid"]);
+
+		host.Reply("{\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":5,\"resetNum\":1,\"starMissionStatus\":\"1,1,0\"}}");
+		Assert.Equal(5, DataPort.copy.GetSection(1011).num);
+	}
+
+	// Job 8: a chapter's star box that its stars reach gives its prize: the box chosen, its prize asked for, the box opened.
+	[Fact]
+	public void ChaptersStarBoxGivesItsPrize()
+	{
+		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 2, "i_3:1"),
+			TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 2, 1, 1, 3, "i_3:2"));
+		Stage(3);
+		host.Open("CopySelect");
+		Copy map = Panel<Copy>("CopySelect");
+		Tap(map.GetComponentInChildren<Cell_CopyMap2D>());
+		CopyBox boxes = map.GetComponentInChildren<CopyBox>();
+		Assert.True(boxes.transform.Find("fxOpens0").gameObject.activeSelf);
+		Assert.False(boxes.transform.Find("fxOpens1").gameObject.activeSelf);
+
+		Tap(boxes, "boxs0");
+		Tap(boxes, "btn");
+		JsonData sent = host.Sent("Copy.GetBoxPrize");
+		Assert.Equal(1, (int)sent["index"]);
+		Assert.Equal(1, (int)sent["chapter"]);
+
+		host.Reply("{\"ok\":1,\"award\":\"i_3:1\",\"user_star_box\":{\"id\":1,\"uid\":7,\"chapter\":1,\"copyType\":1,\"openBox\":\"1,0\"}}");
+		Assert.False(boxes.transform.Find("fxOpens0").gameObject.activeSelf);
+		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
+	}
+
+	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql, and the player with its record and plays.
+	static object[] EventStageRow(int id, int part)
+	{
+		return TestDatabase.Row("INSERT INTO base_copyactivity (id, name, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+			id, "stage" + id, part, 1, 0, 1, 6, 1011, "1", "power:900", "i_3:1", "Scene_Fight_1");
+	}
+
+	static void EventStage(int id, int part)
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+			+ "\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"},"
+			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":" + part + ",\"num\":2}}");
+	}
+
+	/// <summary>From the event panel: the kind's entry, its list's stage, the ready panel's fight button; the fight asked for.</summary>
+	void FightEventStage(int id, int entry)
+	{
+		host.Open("CopyActivPanel");
+		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs" + entry);
+		Tap(Assert.Single(Panel<Panel_CopyActivList>("CopyActivList").GetComponentsInChildren<Cell_CopyActivInfoItem>()));
+		Panel_ReadyFightAct ready = Panel<Panel_ReadyFightAct>("ReadyFightActiv");
+		Assert.Equal("6", TextOf(ready, "txt_action"));
+		Tap(ready, "btnFight");
+		Assert.Equal(id, (int)host.Sent("CopyActivity.goFight")["cid"]);
+	}
+
+	// Job 11: an event stage chosen from the event panel and its kind's list is fought from its ready panel: the reply
+	// loads the stage's battle as an event stage.
+	[Fact]
+	public void EventStageFromTheEventPanelLoadsItsBattle()
+	{
+		Host(Grow, Gem, EventStageRow(101, 1));
+		EventStage(101, 1);
+		FightEventStage(101, 0);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"i_3:1\"}");
+		Loaded();
+		Assert.Equal(FightStartTypeEnum.Common, GameInfo.fightSType.type);
+		Assert.True(GameInfo.fightSType.fightStartCommon.isAct);
+		Assert.Equal(101, GameInfo.fightSType.fightStartCommon.id);
+	}
+
+	// Job 15: the rune tower is the event stages' fifth kind: its stage's fight loads as a tower defense.
+	[Fact]
+	public void RuneTowerStageLoadsATowerDefense()
+	{
+		// its fight: the waves, and the energy ball that comes at the times of its special
+		Host(Grow, Gem, EventStageRow(501, 5), TestDatabase.Row("UPDATE base_copyactivity SET fightID = ? WHERE id = ?", 5011, 501),
+			TestDatabase.Row("INSERT INTO base_fight (id, data) VALUES (?, ?)", 5011, "{\"wave\":[{\"enemys\":[{\"eid\":101,\"isEnemy\":1,\"num\":1,\"delay\":0}]}],"
+				+ "\"special\":[{\"eid\":101,\"isEnemy\":1,\"num\":1,\"delay\":0,\"timeAppear\":\"5,5,5\"}]}"));
+		EventStage(501, 5);
+		FightEventStage(501, 4);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"\"}");
+		Loaded();
+		Assert.True(GameInfo.fightSType.isTowerRune);
+		Assert.Equal(501, ((FightStartTowerRune)GameInfo.fightSType.fightStartType).id);
+		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
+	}
+
+	// Job 12: a three-star wild boar stage, reached from the event panel's boar entry, is swept with its cell's button:
+	// the stage sent, its awards but the team's exp shown in the bag tip's award cells, the plays left of the reply shown.
+	[Fact]
+	public void BoarSweepShowsItsAwardsInTheBagTip()
+	{
+		Host(Grow, Gem, EventStageRow(401, 4), TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
+		EventStage(401, 4);
+		VersionInit.Instance.versionVo.boarSweepType = VersionEnum.BoarSweepType.open;
+		host.Texts("24001", "{0} left");
+		host.Open("CopyActivPanel");
+		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs3");
+		Panel_CopyActivList_boar list = Panel<Panel_CopyActivList_boar>("CopyActivList_boar");
+
+		Tap(Assert.Single(list.GetComponentsInChildren<Cell_CopyActivInfoItem_boar>()), "btn_clean");
+		JsonData sent = host.Sent("CopyActivity.sweep_boar");
+		Assert.Equal(401, (int)sent["cid"]);
+		Assert.Equal(3, (int)sent["star"]);
+
+		host.Reply("{\"addWards\":\"pexp_1|50,i_3|2,g_1|100\",\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":4,\"num\":1}}");
+		Assert.Equal(2, Panel<TipInBag>("TipInBag").GetComponentsInChildren<CommonCell>().Length);
+		Assert.Equal("1 left", TextOf(list, "txt_num"));
+	}
+
+	// The gem mine's record: sixteen cells of the types and states given (first cell first, the rest plain items not dug).
+	static string Mine(string firstType, string firstStatus, int num)
+	{
+		string rest = string.Concat(System.Linq.Enumerable.Repeat(",0", 15));
+		return "{\"uid\":7,\"copyID\":1,\"type\":\"" + firstType + rest.Replace("0", "1") + "\",\"status\":\"" + firstStatus + rest + "\",\"num\":" + num + ","
+			+ "\"award\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("i_3:1", 16)) + "\",\"fight\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("1011:101", 16)) + "\","
+			+ "\"isBox\":0,\"isPass\":0,\"isDouble\":0,\"refresh\":0,\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}";
+	}
+
+	// Job 13: a tap on a cell of the gem mine digs it: the cell sent, and once the reply is in and the dig has played
+	// the cell shows its award.
+	[Fact]
+	public void GemMineCellIsDugWithATap()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20), Gem);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
+		host.Open("CopyActiv_dig");
+		host.Sent("CopyActivityDig.initCopyActivity");
+		host.Reply("{\"user_copyActivityDig\":" + Mine("1", "0", 4) + "}");
+		Panel_CopyActiv_dig mine = Panel<Panel_CopyActiv_dig>("CopyActiv_dig");
+		Cell_CopyActiv_dig cell = mine.listCopy[0];
+		Assert.True(cell.transform.Find("noDigBG").gameObject.activeSelf);
+
+		Tap(cell);
+		JsonData sent = host.Sent("CopyActivityDig.goFight");
+		Assert.Equal(1, (int)sent["copyID"]);
+		Assert.Equal(0, (int)sent["index"]);
+
+		host.Reply("{\"ok\":1,\"index\":0,\"user_copyActivityDig\":" + Mine("1", "2", 5) + "}");
+		Assert.True(EngineHost.RunUntil(() => !cell.isPlay && cell.transform.Find("status").gameObject.activeSelf, 3f));
+		Assert.False(cell.transform.Find("noDigBG").gameObject.activeSelf);
+		Assert.Equal("2", DataPort.copyDig.userVo.statusArr[0]);
+	}
+
+	// The tower's five layers of part 1, and the player past layer 5 with a sweep left.
+	static object[][] Tower()
+	{
+		var rows = new System.Collections.Generic.List<object[]> { Grow, Gem };
+		for (int i = 1; i <= 7; i++)
+			rows.Add(TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, fightID, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?)", i, (i - 1) / 5 + 1, i, 1011, "g_1|10", "Scene_Fight_1"));
+		return rows.ToArray();
+	}
+
+	void OpenTower(string pets = Role)
+	{
+		PanelHost.Before("{\"serverTime\":1000,\"baseInit\":{},\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":" + pets + ","
+			+ "\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"},"
+			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":6,\"rank\":9,\"num\":1,\"part\":1,\"oldpart\":1}}");
+		host.Open("TowerPanel");
+		host.Sent("Tower.Open");
+		host.Reply("{\"friendlist\":[]}");
+	}
+
+	// Job 14: the tower's sweep button sweeps the parts passed; the reply's boxes show in their tip, which opens them.
+	[Fact]
+	public void TowerSweepShowsItsBoxesThatOpen()
+	{
+		Host(Tower());
+		host.Texts("27038", "close");
+		OpenTower();
+		TowerPanel tower = Panel<TowerPanel>("TowerPanel");
+
+		Tap(tower, "btnRaid");
+		host.Sent("Tower.Raids");
+		host.Reply("{\"boxaward\":\"g_1|10,i_3|1\"}");
+		TowerUI.TipTowerOpenBox boxes = Panel<TowerUI.TipTowerOpenBox>("TipTowerOpenBox");
+		Assert.Equal(2, boxes.GetComponentsInChildren<TowerUI.TowerCell_BoxRes>().Length);
+
+		Tap(boxes, "btnOpen");
+		Assert.Equal("close", TextOf(boxes, "txt_btnOpen"));
+	}
+
+	// Job 14: climbing the tower opens its formation, whose fight button asks to fight the player's layer with the heroes
+	// placed; the reply loads the tower's battle.
+	[Fact]
+	public void TowerClimbOpensTheFormationWhoseFightLoadsTheLayersBattle()
+	{
+		// two heroes as the swordsman (base_pet 1001 of base.sql) fights, placed in the tower's team with the main role
+		var rows = Tower().ToList();
+		foreach (int hero in new[] { 2001, 2002 })
+			rows.Add(TestDatabase.Row("INSERT INTO base_pet (id, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up) "
+				+ "SELECT ?, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up FROM base_pet WHERE id = 1001", hero));
+		Host(rows.ToArray());
+		// a version whose heroes fight in the art of their phase (1, the swordsman's "1001_1")
+		VersionInit.Instance.versionVo.petPhaseType = VersionEnum.PetPhaseType.MAX5;
+		OpenTower("[" + string.Join(",", new[] { 1001, 2001, 2002 }.Select((pid, i) =>
+			"{\"id\":" + (i + 1) + ",\"uid\":7,\"pid\":" + pid + ",\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":" + (i == 0 ? 1 : 0) + ",\"positionTower\":" + (i + 1) + "}")) + "]");
+		Tap(Panel<TowerPanel>("TowerPanel"), "OnClickFight");
+		TowerUI.TowerFormation formation = Panel<TowerUI.TowerFormation>("TowerFormation");
+
+		Tap(formation, "btnFight");
+		JsonData sent = host.Sent("Tower.StartFight");
+		Assert.Equal(1, (int)sent["towerid"]);
+		Assert.Equal(new[] { 1001, 2001, 2002 }, new[] { "1", "2", "3" }.Select(p => (int)sent[p]["pid"]).OrderBy(p => p));
+
+		Battles();
+		host.Reply("{\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"}}");
+		Loaded();
+		Assert.Equal(FightStartTypeEnum.Tower, GameInfo.fightSType.type);
+		Assert.Equal(1, GameInfo.fightSType.fightStartTower.towerid);
+	}
+
+	// Job 16: the land of despair's reached stage is fought with its info's fight button: the stage asked for with the
+	// team placed for despair, and the reply loads the despair battle.
+	[Fact]
+	public void DespairStageFightLoadsItsBattle()
+	{
+		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
+			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 3, 3, "i_3:1", "i_3:1", "", "", "Scene_Fight_1"));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
+			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
+			+ "\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":3}]}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+		host.Reply("{}");
+
+		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFight");
+		Assert.Equal(11, (int)host.Sent("Despair.startFight")["cid"]);
+
+		Battles();
+		host.Reply("{}");
+		Loaded();
+		Assert.True(GameInfo.fightSType.isDespair);
+		Assert.Equal(11, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
+	}
+
+	// Job 12: a wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;
+	// the reply loads the stage's battle.
+	[Fact]
+	public void BoarStageFightLoadsItsBattle()
+	{
+		// the heroes it recommends: the swordsman
+		Host(Grow, Gem, EventStageRow(401, 4), TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
+		EventStage(401, 4);
+		PanelHost.Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionPig\":1}]}");
+		host.Open("CopyActivList_boar", DataPort.copyAct.GetCopyNumBuyChapter(4));
+		Tap(Assert.Single(Panel<Panel_CopyActivList_boar>("CopyActivList_boar").GetComponentsInChildren<Cell_CopyActivInfoItem_boar>()));
+
+		Tap(Panel<Panel_ReadyFightAct_boar>("ReadyFightActivBoar"), "btnFight");
+		Assert.Equal(401, (int)host.Sent("CopyActivity.goFight")["cid"]);
+
+		Battles();
+		host.Reply("{\"halfAward\":\"\"}");
+		Loaded();
+		Assert.Equal(401, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
+		Assert.Equal(4, ((FightStartCommon)GameInfo.fightSType.fightStartType).part);
+	}
+
+	// Job 13: a boss cell of the gem mine, once dug open, is fought with a tap: the cell's fight loads as a mine's battle.
+	[Fact]
+	public void GemMineBossCellLoadsItsBattle()
+	{
+		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100},\"user_pet\":" + Role + "}");
+		host.Open("CopyActiv_dig");
+		host.Sent("CopyActivityDig.initCopyActivity");
+		host.Reply("{\"user_copyActivityDig\":" + Mine("3", "1", 4) + "}");
+
+		Battles();
+		Tap(Panel<Panel_CopyActiv_dig>("CopyActiv_dig").listCopy[0]);
+		Loaded();
+		Assert.Equal(FightStartTypeEnum.Mine, GameInfo.fightSType.type);
+		Assert.Equal(0, GameInfo.fightSType.fightStartMine.index);
+	}
+}

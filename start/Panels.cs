@@ -147,6 +147,24 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "WorldBossCell" } },
 			Parts = { ["worldBossCell"] = new[] { "WorldBossCell" } },
 			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
+			Taps = { ["btnFight"] = "WorldBossController.OnClickFight", ["btnHelp"] = "WorldBossController.OnClickHelp" },
+		},
+		// job 18: the boss fight's ready panel (a remind label a boss type) and the help panel (its tabs: friends to
+		// invite, the invitations, the record)
+		new View("WorldBossReadyFight", "WorldBossReadyFight")
+		{
+			Before = { "WorldBossReadyFight.BefofEnter" },
+			Fields = { ["txt_imgRemind"] = 2 },
+			Taps = { ["btnFight"] = "WorldBossReadyFight.OnClickFight" },
+		},
+		new View("WorldBossHelp", "WorldBossHelp")
+		{
+			Parts = { ["worldBossMyFriends"] = new[] { "WorldBossMyFriends" }, ["worldBossInvite"] = new[] { "WorldBossInvite" }, ["worldBossHelpRecord"] = new[] { "WorldBossHelpRecord" } },
+			Cells = { ["worldBossMyFriends.prefabCell"] = new[] { "WorldBossMyFriendsCell" }, ["worldBossInvite.prefabCell"] = new[] { "WorldBossInviteCell" },
+				["worldBossHelpRecord.prefabCell"] = new[] { "WorldBossHelpRecordCell" } },
+			Taps = { ["worldBossMyFriends.prefabCell.btnInvite"] = "WorldBossMyFriendsCell.OnClickInvite", ["worldBossMyFriends.btnInviteAll"] = "WorldBossMyFriends.OnClickInviteAll",
+				["worldBossMyFriends.btnGuildInvite"] = "WorldBossMyFriends.OnClickGuildInvite", ["worldBossInvite.prefabCell.btnGoto"] = "WorldBossInviteCell.OnClickGoto",
+				["tab1"] = "WorldBossHelp.OnClickTab(1)", ["tab2"] = "WorldBossHelp.OnClickTab(2)", ["tab3"] = "WorldBossHelp.OnClickTab(3)", ["btnClose"] = "WorldBossHelp.OnClickCloseUI" },
 		},
 
 		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)

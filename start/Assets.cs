@@ -144,14 +144,6 @@ static class Assets
 		return go;
 	}
 
-	static GameObject Progress(string name)
-	{
-		var go = Kit.Prefab(name);
-		Kit.Add(go, "UISliderController");
-		Kit.Add(go, "LoadProgressUI", ("Progress", go), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
-		return go;
-	}
-
 	static string Cdn(string file) => Path.Combine(StartSettings.Dir, StartSettings.Get("GameServer").GetProperty("cdn").GetString(), file);
 	static JsonElement Json(string file) => JsonDocument.Parse(File.ReadAllText(Cdn(file))).RootElement;
 	static void Bundle(string name, params (string asset, UnityEngine.Object value)[] assets)
@@ -185,8 +177,8 @@ static class Assets
 
 		// the database the db bundle holds as "_db", made from the project's SQL
 		Bundle("db", ("_db", new TextAsset(GameDatabase.Build(StartSettings.Project("001_Battle/db/base.sql"))) { name = "_db" }));
-		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads
-		Bundle("loadmanager/resources", ("LoadScene", Progress("LoadScene")), ("LoadResources", Progress("LoadResources")));
+		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads (Places.cs)
+		Places.LoadScreens();
 		Bundle("shadervariant");
 
 		// town/person: the role models (PersonModel with its Animator and body parts) by their urlSwf; audio/role: their sounds

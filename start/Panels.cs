@@ -182,7 +182,12 @@ static class Panels
 		{
 			Cells = { ["challengePlayer"] = new[] { "LadderPlayerChallenge" }, ["formationPosAdd.prefabCell"] = new[] { "FormationPosAddCell" } },
 			Parts = { ["formationPosAdd"] = new[] { "FormationPosAdd" } },
-			Fields = { ["buttonGroup"] = 2 },
+			// the stands of the team, laid out for the largest formation (eight)
+			Fields = { ["buttonGroup"] = 2, ["standS"] = 8 },
+			Taps = { ["challengePlayer.buttonChallenge"] = "LadderPlayerChallenge.challenge", ["challengePlayer.buttonSweep"] = "LadderPlayerChallenge.sweep",
+				["btnChange"] = "LadderController.OnClickChangeChallenge", ["btnAddChallenge"] = "LadderController.OnClickBtnAddChangeChallenge",
+				["buttonShop"] = "LadderController.OnClickBtnShop", ["btnFormation"] = "LadderController.OnClickSetFormation", ["btnRule"] = "LadderController.OnClickBtnRule",
+				["btnRankList"] = "LadderController.OnClickBtnRankList", ["btnBattleRecord"] = "LadderController.OnClickBtnBattleRecord", ["btnBack"] = "LadderController.OnClickBtnBackToMain" },
 		},
 
 		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
@@ -362,7 +367,7 @@ static class Panels
 			Parts = { ["exchangeItemTitle"] = new[] { "ExchangeItemTitle" } },
 		},
 
-		// the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
+		// job 23, the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
 		// to visit (a name to click) and the visitors under the farm's title
 		new View("Farm", "Farm")
 		{
@@ -372,6 +377,9 @@ static class Panels
 			Cells = { ["farmPlant.warehouseAndSeeds.prefabCell"] = new[] { "CommonCell" }, ["farmPlant.farmSeedsShop.prefabCell"] = new[] { "CommonCell" },
 				["farmPlant.gotoFrends.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" },
 				["farmPlant.farmTitle.prefabCell"] = new[] { "UnityEngine.UI.Text" } },
+			// job 23: the plant page's tabs (warehouse, friends, seed shop) and its one-tap harvest
+			Taps = { ["farmPlant.warehouse"] = "FarmPlant.selectTab(1)", ["farmPlant.gotoFriend"] = "FarmPlant.selectTab(2)", ["farmPlant.buySeeds"] = "FarmPlant.selectTab(3)",
+				["farmPlant.btnAllGather"] = "FarmPlant.allGather" },
 		},
 
 		// job 61: guild (its main panel, and the list of guilds for a player in none)

@@ -17,6 +17,8 @@ static class Scenes
 		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
 		// the towns (scene_<town>) and the town's UI scene "Main": Town.cs
 		Town.Register();
+		// the farm and the treasure bay: Places.cs
+		Places.Register();
 		// the battle scenes of the fight/scene bundle (Fight.cs) hold the places the game fights in
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
 			EngineHost.RegisterScene(fight, -1, Fight.Scene);

@@ -119,7 +119,9 @@ static class Town
 		front.AddComponent<RectTransform>();
 		Kit.Add(canvas, "UIController", ("canvasMain", main), ("canvasFront", front.AddComponent<Canvas>()));
 		var town = Kit.Obj("Main", canvas);
-		Kit.Add(town, "MainController", ("tabBtns", Enumerable.Range(0, 4).Select(i => Kit.Obj("Tab" + i, town).AddComponent<Button>()).ToArray()),
+		var controller = Kit.Add(town, "MainController", ("tabBtns", Enumerable.Range(0, 4).Select(i => Kit.Obj("Tab" + i, town).AddComponent<Button>()).ToArray()),
 			("iconArr", new[] { Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero) }));
+		// the farm's button and menu (Places.cs)
+		Places.TownUI(controller);
 	}
 }

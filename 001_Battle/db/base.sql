@@ -171,3 +171,9 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 
 INSERT INTO "base_vip" ("id", "lv") VALUES (100, 0);
 INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
 INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);
+-- h27: the team's size (placed heroes, with the two added places), which the arena reads (LadderController,
+-- GameConfigName.FORMATION_NUM); the strength ratio of a fight between players (GameInfo.RatioFightForAtk: teams
+-- of equal strength keep their attack).
+INSERT INTO "base_game_data" ("name", "data") VALUES ('FORMATION_NUM', '3,5');
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO2_ATK_FIGHT', '2');
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');

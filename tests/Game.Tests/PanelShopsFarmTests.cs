@@ -28,15 +28,6 @@ public class PanelShopsFarmTests : IDisposable
 		host?.Dispose();
 	}
 
-	/// <summary>A progress screen of LoadManager's bundle (loadmanager/resources).</summary>
-	static GameObject Progress(string name)
-	{
-		GameObject screen = EngineHost.CreatePrefab(name, typeof(UISliderController));
-		Kit.Add(screen, "LoadProgressUI", ("Progress", screen), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
-		return screen;
-	}
-
-
 	/// <summary>The offer of 2 potions (base_item 1001) for 3 coins (2001), exchanged that many times of 4.</summary>
 	static string Offer(int exchanged)
 	{
@@ -88,40 +79,28 @@ public class PanelShopsFarmTests : IDisposable
 		Assert.Equal("0/4", TextOf(cell, "txtCondition"));
 	}
 
-	// The farm button takes the player to the farm scene, whose plots show what grows in them; the farm menu's seed
-	// button opens the plant page, which asks for the visits and lists the visitors beside the seeds in the bag.
+	// The town's farm button takes the player to the farm scene, whose plots show what grows in them; the farm menu's
+	// seed button opens the plant page, which asks for the visits and lists the visitors beside the seeds in the bag;
+	// its friends tab lists the friends, and a friend's name shows that friend's farm in the farm scene.
 	[Fact]
-	public void FarmOpensOnItsSeedsPageAndListsTheVisitorsAndSeeds()
+	public void FarmOpensOnItsSeedsPageAndVisitsAFriendsFarm()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 3001, "wheat", 4),
 			Row("INSERT INTO base_corner (id, name, max) VALUES (?, ?, ?)", 1, "water", 10),
 			Row("INSERT INTO base_corner (id, name, max) VALUES (?, ?, ?)", 2, "visit", 5));
 		host.Texts("Cover/168", "{0}");
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":3001,\"num\":2}],"
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},"
+			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":3001,\"num\":2}],"
 			+ "\"user_farm\":[{\"id\":1,\"uid\":7,\"farmid\":2,\"seedid\":3001,\"matureET\":2000000000}]}");
-		// LoadManager's progress screens, loaded as the download leaves them; the farm scene with its two plots and the
-		// town's UI scene, as the build holds them.
-		EngineHost.RegisterAssetBundle("loadmanager/resources", new Dictionary<string, UnityEngine.Object> { ["LoadScene"] = Progress("LoadScene"), ["LoadResources"] = Progress("LoadResources") });
-		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
-		LoadManager.IsLoadLoadManagerAsset = true;
-		EngineHost.RegisterScene("scene_farm", -1, () =>
-		{
-			GameObject scene = Kit.Obj("FarmScene");
-			Kit.Add(scene, "FarmScene", ("lands", new[] { Kit.Obj("Land0", scene).transform, Kit.Obj("Land1", scene).transform }),
-				("plants", new[] { Kit.Obj("Plant0", scene), Kit.Obj("Plant1", scene) }));
-		});
-		Town.Register();
-
-		// The database is kept across scenes, as the program keeps it before its first scene.
-		DB.DBManager.CreateDBManager();
-		MainController.enterFarm();
+		TapsContests.Town();
+		Tap(MainController.instance, "BtnFarm");
 		Assert.True(EngineHost.RunUntil(() => FarmScene.instance != null && MainController.instance != null, 10f), "no farm");
 		Assert.Equal(MainController.FARM, MainController.curScene);
 		Transform plots = FarmScene.instance.transform;
 		Assert.False(plots.Find("Plant0").gameObject.activeSelf);
 		Assert.True(plots.Find("Plant1").gameObject.activeSelf);
 
-		MainController.instance.OnClickGotoFarmSeeds();
+		Tap(MainController.instance, "m_ContainerNormal/m_TopBarPanel/Farm.Menu/BtnSeed");
 		host.Sent("Farm.GetAllVisitInfo");
 		host.Reply("{\"user_social_visit\":[{\"id\":1,\"uid\":9,\"fid\":7,\"visitime\":100,\"type\":1,\"name\":\"Ann\"}]}");
 		FarmPlant plant = PanelHost.Panel<Farm>("Farm").farmPlant;
@@ -130,5 +109,15 @@ public class PanelShopsFarmTests : IDisposable
 		CommonCell seed = plant.transform.Find("warehouseAndSeeds").GetComponent<WarehouseAndSeeds>().tbView.content.GetComponentInChildren<CommonCell>();
 		Assert.Equal("wheat", seed.Data.name);
 		Assert.Equal(2, seed.Data.num);
+
+		Tap(plant, "gotoFriend");
+		host.Sent("Farm.VisitFriendFarm");
+		host.Reply("{\"friend\":[{\"uid\":9,\"name\":\"Ann\",\"lv\":20}]}");
+		Tap(plant.transform.Find("gotoFrends").GetComponent<GotoFriends>().tbView.content.GetComponentInChildren<Button>());
+		Assert.Equal(9, (int)host.Sent("Farm.VisitOneFriend")["fid"]);
+		host.Reply("{\"friend_farm\":[{\"id\":5,\"uid\":9,\"farmid\":3,\"seedid\":3001,\"matureET\":2000000000}]}");
+		Assert.Equal("Ann", plant.curGotoFriendId.name);
+		Assert.False(plots.Find("Plant1").gameObject.activeSelf);
+		Assert.True(plots.Find("Plant2").gameObject.activeSelf);
 	}
 }

@@ -18,29 +18,58 @@ public class TapsContests : System.IDisposable
 
 	public void Dispose()
 	{
+		Leave();
 		host?.Dispose();
 	}
 
-	/// <summary>The town's UI scene as the start registers it (start/Town.cs): MainController with its containers.</summary>
-	static void TownUI()
+	/// <summary>The town's UI scene (start/Town.cs: MainController with its containers, the farm's button and menu) and
+	/// the places (start/Places.cs) as the start registers them, LoadManager's progress screens loaded as the download
+	/// leaves them and the database kept across scenes, as the program keeps it; the town's UI loaded.</summary>
+	internal static void Town()
 	{
-		Town.Register();
+		// what the town's first load reads beyond the player (the login reply's day windows, liveness chests, monster
+		// book and VIP rewards)
+		PanelHost.Before("{\"dayZero\":1750000000,\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3\",\"lastTime\":0},\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},"
+			+ "\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
+			+ "\"user_copyActNum\":[" + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(1, 4), c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
+		Loading();
+		global::Town.Register();
+		Places.Register();
+		DB.DBManager.CreateDBManager();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Main", UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		Assert.True(EngineHost.RunUntil(() => MainController.instance != null, 10f), "no town");
+	}
+
+	/// <summary>LoadManager's progress screens (start/Places.cs), loaded as the download leaves them.</summary>
+	static void Loading()
+	{
+		Places.LoadScreens();
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
+		LoadManager.IsLoadLoadManagerAsset = true;
+	}
+
+	/// <summary>Back in the town with LoadManager's bundle unloaded.</summary>
+	internal static void Leave()
+	{
+		MainController.curScene = MainController.CITY;
+		MainController.isOpenFarmUI = false;
+		Farm.curView = string.Empty;
+		AssetBundles.AssetBundleManager.LoadedAssetBundles.Remove("loadmanager/resources");
+		LoadManager.IsLoadLoadManagerAsset = false;
 	}
 
 	/// <summary>The text of the last system tip shown (TipPort.ViewSys).</summary>
 	static string Tip() => (string)Kit.Get(DataPort.tip, "_lastContent");
 
 	// Job 18: the world boss's help button lists the friends, one is invited; its fight button readies the fight,
-	// whose own fight button asks to fight the boss.
+	// whose own fight button asks to fight the boss and loads the battle.
 	[Fact]
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
 		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
 		host.Texts("Activity282", "invited");
-		TownUI();
+		Town();
 		host.Open("WorldBoss");
 		host.Sent("WorldBoss.init");
 		host.Reply("{\"user_worldboss_boss\":1,\"user_worldboss_ranking_list\":[],"
@@ -62,5 +91,31 @@ public class TapsContests : System.IDisposable
 		WorldBossReadyFight ready = Panel<WorldBossReadyFight>("WorldBossReadyFight");
 		Tap(ready, "btnFight");
 		host.Sent("WorldBoss.accept_self");
+		host.Reply("{}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.BossWorld, GameInfo.fightSType.type);
+	}
+
+	// Job 19: an opponent's challenge button in the arena asks to fight that player; the reply starts the fight with the
+	// player's team.
+	[Fact]
+	public void ArenaChallengeLoadsTheFight()
+	{
+		host = new PanelHost(Grow);
+		const string team = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionLadder\":1}]";
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
+		Loading();
+		host.Open("Ladder");
+		host.Sent("Ladder.InitLadder");
+		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + Role + "},"
+			+ "{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + Role + "}]}}");
+		LadderController ladder = Panel<LadderController>("Ladder");
+		Assert.NotNull(ladder.transform.Find("standS0/" + ladder.GetComponentInChildren<HeroModel>(true)?.name));
+
+		Tap(System.Array.Find(ladder.GetComponentsInChildren<LadderPlayerChallenge>(), c => c.Vo.name == "two"), "buttonChallenge");
+		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
+		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":100,\"pets\":" + Role + "}],\"halfAward\":\"\"}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
 	}
 }

@@ -1,0 +1,84 @@
+// The side places the town takes the player to, as the start registers them beside the towns (Town.cs): the farm
+// (scene_farm: FarmScene with its plots, each with the plant shown while a seed grows in it) and the treasure bay
+// (scene_gulftreasure: GulfTreasureChestContorller with the chest it copies for each chest of the bay, and the ground
+// the chests stand on); both load with the town's UI scene "Main", whose farm button and farm menu ("Farm.Menu", a
+// view of the town's containers shown over the farm with the top bar) are made here too; and the progress screens
+// LoadManager shows while a place or a battle loads. Art is blank.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Places
+{
+	/// <summary>The farm's plots (farmid 1 to Plots).</summary>
+	const int Plots = 6;
+
+	public static void Register()
+	{
+		EngineHost.RegisterScene("scene_farm", 14, Farm);
+		EngineHost.RegisterScene("scene_gulftreasure", 15, Bay);
+	}
+
+	/// <summary>The bundle loadmanager/resources: the progress screens LoadManager shows while a scene (a place, a
+	/// battle) loads and while resources load.</summary>
+	public static void LoadScreens()
+	{
+		EngineHost.RegisterAssetBundle("loadmanager/resources", new[] { "LoadScene", "LoadResources" }.ToDictionary(name => name, name => (Object)Progress(name)));
+	}
+
+	static GameObject Progress(string name)
+	{
+		var go = Kit.Prefab(name);
+		Kit.Add(go, "UISliderController");
+		Kit.Add(go, "LoadProgressUI", ("Progress", go), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
+		return go;
+	}
+
+	/// <summary>The farm: FarmScene with its plots and their plants.</summary>
+	static void Farm()
+	{
+		var scene = Kit.Obj("FarmScene");
+		Kit.Add(scene, "FarmScene", ("lands", Enumerable.Range(0, Plots).Select(i => Kit.Obj("Land" + i, scene).transform).ToArray()),
+			("plants", Enumerable.Range(0, Plots).Select(i => Kit.Obj("Plant" + i, scene)).ToArray()));
+	}
+
+	/// <summary>The treasure bay: its camera and the chest controller with the chest it copies (a model for each of the
+	/// four kinds of chest, the mark of a chest being fought over, its nav agent), the progress bar over the role as a
+	/// chest opens, and the ground of the bay.</summary>
+	static void Bay()
+	{
+		var camera = Kit.Obj("Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		var bay = Kit.Obj("GulfTreasureChestContorller");
+		var chest = Kit.Obj("Chest", bay, false);
+		Kit.Add(chest, "GulfTreasureChest", ("navMeshAgent", chest.AddComponent<UnityEngine.AI.NavMeshAgent>()),
+			("chests", Enumerable.Range(1, 4).Select(i => Kit.Obj("Chest" + i, chest)).ToArray()));
+		var progress = Kit.Obj("RoleTopProgress", bay);
+		Kit.Add(bay, "GulfTreasureChestContorller", ("gulfTreasureChest", chest), ("roleTopProgress", progress),
+			("uisliderController", Kit.Add(progress, "UISliderController")), ("mer", Kit.Obj("walk", bay).AddComponent<MeshRenderer>()));
+	}
+
+	/// <summary>The farm's part of the town's UI: the farm button, and the farm menu (its seed, wish and leave buttons)
+	/// in the top bar that the town shows over the farm, among the town's views (the normal container's).</summary>
+	public static void TownUI(Component town)
+	{
+		var main = (MonoBehaviour)town;
+		Tie(Kit.Obj("BtnFarm", town.gameObject), main, "OnClickEnterFarm");
+		var top = (GameObject)Kit.Get(town, "m_TopBarPanel");
+		top.transform.SetParent(((GameObject)Kit.Get(town, "m_ContainerNormal")).transform, false);
+		var menu = Kit.Obj("Farm.Menu", top);
+		menu.AddComponent<RectTransform>();
+		menu.AddComponent<UIView>();
+		Tie(Kit.Obj("BtnSeed", menu), main, "OnClickGotoFarmSeeds");
+		Tie(Kit.Obj("BtnWish", menu), main, "OnClickGotoFarmWish");
+		Tie(Kit.Obj("BtnLeave", menu), main, "OnClickLeaveFarm");
+	}
+
+	/// <summary>A button whose click calls the component's method, as the inspector's OnClick list ties it.</summary>
+	static void Tie(GameObject go, MonoBehaviour target, string method)
+	{
+		var call = (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
+		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(go.AddComponent<Button>().onClick, call);
+	}
+}

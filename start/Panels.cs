@@ -137,8 +137,19 @@ static class Panels
 			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
 		},
 
-		// job 17: treasure bay (its score ranking)
-		new View("GulfTreasureRank", "GulfTreasureRank") { Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } } },
+		// job 17: treasure bay (its score ranking: this round's and the last round's tabs)
+		new View("GulfTreasureRank", "GulfTreasureRank")
+		{
+			Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } },
+			Taps = { ["btnScore"] = "GulfTreasureRank.selectTab(0)", ["btnScoreAgo"] = "GulfTreasureRank.selectTab(1)", ["btnClose"] = "GulfTreasureRank.OnClickClose" },
+		},
+		// job 17: the bay's screen over scene_gulftreasure (its counts and buttons, the big chest's buy tip)
+		new View("GulfTreasure", "GulfTreasure")
+		{
+			Taps = { ["btnRank"] = "GulfTreasure.OnClickRank", ["btnShowHidePlayer"] = "GulfTreasure.OnClickShowHidePlayer", ["btnFormation"] = "GulfTreasure.OnClickFormation",
+				["btnBack"] = "GulfTreasure.OnClickUI", ["btnExplain"] = "GulfTreasure.OnClickExplain", ["btnChat"] = "GulfTreasure.OnClickChat",
+				["btnBigChest"] = "GulfTreasure.OnClickBigChest", ["TipBuyChest.btnBuy"] = "GulfTreasure.OnClickBuyBigChest", ["TipBuyChest.btnClose"] = "GulfTreasure.OnClickCloseTip" },
+		},
 
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")

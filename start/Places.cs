@@ -42,14 +42,14 @@ static class Places
 			("plants", Enumerable.Range(0, Plots).Select(i => Kit.Obj("Plant" + i, scene)).ToArray()));
 	}
 
-	/// <summary>The treasure bay: its camera and the chest controller with the chest it copies (a model for each of the
+	/// <summary>The treasure bay: its camera, ControllerScene (the bay's room) and the chest controller with the chest it copies (a model for each of the
 	/// four kinds of chest, the mark of a chest being fought over, its nav agent), the progress bar over the role as a
 	/// chest opens, and the ground of the bay.</summary>
 	static void Bay()
 	{
 		var camera = Kit.Obj("Camera");
 		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		Kit.Add(Kit.Obj("ControllerScene"), "ControllerScene", ("curScene", "gulftreasure"), ("camera", camera.AddComponent<Camera>()));
 		var bay = Kit.Obj("GulfTreasureChestContorller");
 		var chest = Kit.Obj("Chest", bay, false);
 		Kit.Add(chest, "GulfTreasureChest", ("navMeshAgent", chest.AddComponent<UnityEngine.AI.NavMeshAgent>()),

@@ -118,4 +118,38 @@ public class TapsContests : System.IDisposable
 		Assert.True(GameInfo.isLoadFight);
 		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
 	}
+
+	// Job 17: back from a chest's fight the player is in the bay (scene_gulftreasure with its chest controller, the bay's
+	// screen over it); its big chest button shows the buy tip, whose buy button asks for the chest rain and closes the
+	// tip; the ranking's last-round tab asks for the last round's scores.
+	[Fact]
+	public void TreasureBayBuysTheChestRainAndShowsTheLastRound()
+	{
+		// the big chest from VIP 0 on, and the next VIP level; the bay's title (61), which the first of a round wears
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldBoxOpen) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0),
+			Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
+		host.Texts("Cover/168", "{0}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
+			+ "\"user_pet\":" + Role + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		Town();
+		MainController.loadMainSceneF(UIViewName.GULFTREASUREBACK);
+		Assert.True(EngineHost.RunUntil(() => GulfTreasure.instance != null && GulfTreasureChestContorller.instance != null, 10f), "no bay");
+		GulfTreasure bay = Panel<GulfTreasure>("GulfTreasure");
+		Assert.Equal("50", TextOf(bay, "txtTipNeedSpar"));
+
+		Tap(bay, "btnBigChest");
+		Tap(bay, "TipBuyChest/btnBuy");
+		host.Sent("Chest.Rain");
+		host.Reply("{}");
+		Assert.False(bay.transform.Find("TipBuyChest").gameObject.activeSelf);
+
+		Tap(bay, "btnRank");
+		host.Sent("Chest.CheckNowLog");
+		host.Reply("{\"players\":[],\"myRank\":0}");
+		GulfTreasureRank rank = Panel<GulfTreasureRank>("GulfTreasureRank");
+		Tap(rank, "btnScoreAgo");
+		host.Sent("Chest.CheckLastLog");
+		host.Reply("{\"players\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"integral\":90}],\"myRank\":0}");
+		Assert.Equal("A", TextOf(rank.tbView.content.GetComponentInChildren<GulfTreasureRankCell>(), "txtName"));
+	}
 }

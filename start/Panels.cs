@@ -182,7 +182,36 @@ static class Panels
 		new View("KingOfBattle", "KingOfBattleController")
 		{
 			Before = { "KingOfBattleController.OnBeforeShowC" },
-			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" } },
+			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" },
+				["kobPreliminaries"] = new[] { "KOBPreliminaries" }, ["kobPreliminaries.prefabCell"] = new[] { "KOBPreliminariesCell" },
+				["kobPreliminariesEnd"] = new[] { "KOBPreliminariesEnd" }, ["kobPreliminariesEnd.prefabCell"] = new[] { "KOBPreliminariesEndCell" },
+				["kobSixteenBattle"] = new[] { "KOBSixteenBattle" }, ["kobResultRank"] = new[] { "KOBResultRank" }, ["kobResultRank.prefabCell"] = new[] { "KOBResultRankCell" } },
+			// the qualifying's three teams, the servers' places after it (four), the sixteen's fifteen matches, the three first
+			Fields = { ["kobPreliminaries.txtTeam"] = 3, ["kobPreliminaries.txtFight"] = 3, ["kobPreliminariesEnd.txtName"] = 4, ["kobPreliminariesEnd.txtAllHurt"] = 4,
+				["kobPreliminariesEnd.objServers"] = 4, ["kobPreliminariesEnd.objTipSprite"] = 4, ["kobSixteenBattle.kobSixteenBattleRole"] = 15,
+				["kobResultRank.heroModel"] = 3, ["kobResultRank.txtName"] = 3, ["kobResultRank.btnManito"] = 3 },
+			Taps = { ["kobReadyJoinStage.btnComfirm"] = "KOBReadyJoinStage.OnClickComfirm", ["kobPreliminaries.btnFight"] = "KOBPreliminaries.OnClickFight",
+				["kobSixteenBattle.btnRank"] = "KOBSixteenBattle.OnClickGuess", ["kobSixteenBattle.btnFight"] = "KOBSixteenBattle.OnClickMyBattle",
+				["kobResultRank.btnManito0"] = "KOBResultRank.OnClickManito(0)", ["kobResultRank.btnManito1"] = "KOBResultRank.OnClickManito(1)",
+				["kobResultRank.btnManito2"] = "KOBResultRank.OnClickManito(2)", ["kobResultRank.btnShop"] = "KOBResultRank.OnClickShop",
+				["kobResultRank.btnGuessResult"] = "KOBResultRank.OnClickGuessResult", ["btnSixteenBattle"] = "KingOfBattleController.OnClickSixteenBattle",
+				["btnRank"] = "KingOfBattleController.OnClickRank", ["btnExplain"] = "KingOfBattleController.OnClickExplain", ["btnClose"] = "KingOfBattleController.OnClickCloseUI" },
+		},
+		// job 20: the teams of an enrolment (a cell a team with its heroes and its formation button) and the bet on the sixteen
+		// (a cell a player to pick, the three picked, the stake's buttons)
+		new View("KOBFormationInfo", "KOBFormationInfo")
+		{
+			Before = { "KOBFormationInfo.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBFormationInfoCell" } },
+			Taps = { ["prefabCell.btnForamtion"] = "KOBFormationInfoCell.OnClickFormation" },
+		},
+		new View("KOBGuessRank", "KOBGuessRank")
+		{
+			Before = { "KOBGuessRank.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBGuessRankCell" } },
+			Fields = { ["roles"] = 3 },
+			Taps = { ["prefabCell"] = "KOBGuessRankCell.OnClickCell", ["btnComfirm"] = "KOBGuessRank.OnClickComfirm", ["btnAdd"] = "KOBGuessRank.OnClickAdd",
+				["btnReduction"] = "KOBGuessRank.OnClickReduction", ["btnExplain"] = "KOBGuessRank.OnClickExplain" },
 		},
 
 		// job 21: monster cards

@@ -152,4 +152,68 @@ public class TapsContests : System.IDisposable
 		host.Reply("{\"players\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"integral\":90}],\"myRank\":0}");
 		Assert.Equal("A", TextOf(rank.tbView.content.GetComponentInChildren<GulfTreasureRankCell>(), "txtName"));
 	}
+
+	/// <summary>A team of the cup (FSTeamVo): open, not fought yet, with these heroes.</summary>
+	static string Team(string pets) => "{\"hurt\":-1,\"fight\":100,\"open\":1,\"openNum\":0,\"tidE\":0,\"win\":0,\"record\":0,\"pets\":[" + pets + "]}";
+
+	// Job 20: at the cup's registration the enrol button lists the player's teams; a team's formation button opens the
+	// formation of that team of the cup with the heroes not in another team.
+	[Fact]
+	public void KingOfBattleEnrolmentOpensATeamsFormation()
+	{
+		host = new PanelHost(Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		Town();
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+		host.Reply("{\"fs_ready\":{\"state\":1,\"open\":[3,5],\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"enroll\":0,\"noEnroll\":\"False\","
+			+ "\"servers\":[],\"team\":[" + Team("1001") + "," + Team("") + "]}}");
+
+		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBReadyJoinStage>(), "btnComfirm");
+		KOBFormationInfoCell[] teams = Panel<KOBFormationInfo>("KOBFormationInfo").tbView.content.GetComponentsInChildren<KOBFormationInfoCell>();
+		Assert.Equal(2, teams.Length);
+		Tap(teams[1], "btnForamtion");
+		ForamtionData formation = (ForamtionData)UIViewPipeline.Get("Formation", false);
+		Assert.Equal(FormationType.KINGOFBATTLE, formation.curFormationType);
+		Assert.Equal(2, formation.kobFormationData.curTeam);
+		Assert.Empty(formation.kobFormationData.listUserPetG);
+		Assert.True(UIViewManager.FindPanel("Formation").IsShow);
+	}
+
+	/// <summary>A match of the sixteen (UserFsGroup) between two players.</summary>
+	static string Match(int id, int uid1, int uid2) => "{\"id\":" + id + ",\"fid\":1,\"round\":16,\"gp\":1,\"record1\":\"\",\"record2\":\"\",\"win\":0,"
+		+ "\"uid1\":\"" + uid1 + "\",\"uid2\":\"" + uid2 + "\",\"rid1\":\"1001\",\"rid2\":\"1001\"}";
+
+	/// <summary>A player of the sixteen to bet on (FSUserVo).</summary>
+	static string Player(int uid) => "{\"uid\":" + uid + ",\"name\":\"p" + uid + "\",\"serverName\":\"S1\",\"award\":\"\",\"numWin\":0,\"record\":0,\"rid\":\"1001\",\"pets\":[],\"fight\":100,\"ratio\":2}";
+
+	// Job 20: before the sixteen fight, the bet button of the sixteen lists its players; three picked and the stake
+	// raised once, the confirm button bets on them and the bet is locked.
+	[Fact]
+	public void KingOfBattleBetsOnThreeOfTheSixteen()
+	{
+		host = new PanelHost(Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"fsCoin\":100}}");
+		host.Texts("54011", "bet", "54030", "betted");
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+		host.Reply("{\"fs_16\":{\"state\":4,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"curR\":16,\"r16\":[" + Match(1, 11, 12) + "," + Match(2, 13, 14) + "]}}");
+
+		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBSixteenBattle>(), "btnRank");
+		host.Sent("FightServers.GetBettingData");
+		host.Reply("{\"users\":[" + Player(11) + "," + Player(12) + "," + Player(13) + "," + Player(14) + "],\"usersB\":[],\"numBet\":0,\"flagBet\":0,\"betMin\":10,\"betMax\":50,\"betEach\":10}");
+		KOBGuessRank guess = Panel<KOBGuessRank>("KOBGuessRank");
+		KOBGuessRankCell[] players = guess.tbView.content.GetComponentsInChildren<KOBGuessRankCell>();
+		Tap(players[0]);
+		Tap(players[2]);
+		Tap(players[3]);
+		Tap(guess, "btnAdd");
+		Tap(guess, "btnComfirm");
+		JsonData bet = host.Sent("FightServers.Betting");
+		Assert.Equal(new[] { 11, 13, 14 }, new[] { (int)bet["uid1"], (int)bet["uid2"], (int)bet["uid3"] });
+		Assert.Equal(20, (int)bet["betting"]);
+		host.Reply("{}");
+		Assert.Equal("betted", TextOf(guess, "txtBtnComfirm"));
+		Assert.False(guess.transform.Find("btnAdd").gameObject.activeSelf);
+	}
 }

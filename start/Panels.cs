@@ -215,7 +215,17 @@ static class Panels
 		},
 
 		// job 21: monster cards
-		new View("MonsterCard", "MonsterCardMain") { Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } } },
+		// (a cell a group: its monsters' list, each monster's icon under "contParent" beside its count "txt_numMy"; its
+		// activate button)
+		new View("MonsterCard", "MonsterCardMain")
+		{
+			Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } },
+			Parts = { ["prefabCell.listCell"] = new[] { "CellItemList" }, ["prefabCell.listCell.cellParent"] = new string[0], ["prefabCell.listCell.cellParent.contParent"] = new string[0],
+				["prefabCell.listCell.cellParent.txt_numMy"] = new[] { "UnityEngine.UI.Text" } },
+			Taps = { ["prefabCell.btn_activ"] = "MonsterCard.MonsterCard_Cell.onClickLvUp", ["btnLeft"] = "MonsterCardMain.onClickLeft", ["btnRight"] = "MonsterCardMain.onClickRight",
+				["btnProperty"] = "MonsterCardMain.onClickProperty", ["btnCard"] = "MonsterCardMain.onClickCard", ["btnChange"] = "MonsterCardMain.onClickChange",
+				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose" },
+		},
 
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")

@@ -216,4 +216,27 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("betted", TextOf(guess, "txtBtnComfirm"));
 		Assert.False(guess.transform.Find("btnAdd").gameObject.activeSelf);
 	}
+
+	// Job 21: a card group of the monster book whose monsters the player holds is activated by its button: the group goes
+	// out, the reply's book is kept, the tip names what was done and the group shows as finished.
+	[Fact]
+	public void MonsterGroupIsActivatedWithItsTip()
+	{
+		// the wolves' group, its top level
+		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
+			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		host.Texts("26009", "activate", "26018", "{0} done");
+		Town();
+		host.Open("MonsterCard");
+		host.Sent("Monster.open");
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
+		MonsterCard.MonsterCard_Cell wolves = Panel<MonsterCardMain>("MonsterCard").tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
+
+		Tap(wolves, "btn_activ");
+		Assert.Equal(1, (int)host.Sent("Monster.upGroup")["groupid"]);
+		host.Reply("{\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:1\"}]}");
+		Assert.Equal("activate done", Tip());
+		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(1));
+	}
 }

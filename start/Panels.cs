@@ -454,8 +454,33 @@ static class Panels
 		// job 22: maid (the chosen maid and her outing)
 		new View("MaidLive2D", "MaidMain")
 		{
-			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
-			Fields = { ["maid.property.txtLvs"] = 3 },
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" },
+				["tipManage"] = new[] { "Maid.MaidTipManage" } },
+			// the outing's map: the other players' maids (a model each, a tap to snatch it) in three places
+			Cells = { ["maidOut.moduleRes"] = new[] { "MaidOutModel" } },
+			Fields = { ["maid.property.txtLvs"] = 3, ["maidOut.contSpines"] = 3 },
+			Taps = { ["btnMaidOut"] = "MaidMain.OnClickMaidOut", ["btnMaid"] = "MaidMain.OnClickMaid", ["btnClose"] = "MaidMain.OnClickClose",
+				["maidOut.moduleRes"] = "MaidOutModel.onClickModule", ["maidOut.btnOneKey"] = "PanelMaidOut.onClickOneKeyOut", ["maidOut.btnGet"] = "PanelMaidOut.onClickGet",
+				["maidOut.btnLog"] = "PanelMaidOut.onClickLog", ["maidOut.btnGetSpeed"] = "PanelMaidOut.onClickGetSpeed", ["maidOut.btnRefresh"] = "PanelMaidOut.onClickRefresh",
+				["maidOut.btnAdd"] = "PanelMaidOut.onClickAdd", ["maidOut.btnFormat"] = "PanelMaidOut.onClickFormat", ["maidOut.btnRule"] = "PanelMaidOut.onClickRule" },
+		},
+		// job 22: the outing's tips on the front canvas: the travel of the chosen maid, the snatch of another's (the
+		// player's team's places), the snatch record (a row each, a tap to snatch back)
+		new View("MaidTipOut", "Maid.MaidTipOut")
+		{
+			Before = { "Maid.MaidTipOut.OnBeforEnter" },
+			Taps = { ["btnOut"] = "Maid.MaidTipOut.onClickOut", ["btnClose"] = "Maid.MaidTipOut.OnClickClose" },
+		},
+		new View("MaidTipKill", "Maid.MaidTipKill")
+		{
+			Before = { "Maid.MaidTipKill.OnBeforEnter" },
+			Fields = { ["contPets"] = 5 },
+			Taps = { ["btnFight"] = "Maid.MaidTipKill.onClickFight", ["btnClose"] = "Maid.MaidTipKill.OnClickClose" },
+		},
+		new View("MaidTipLog", "Maid.MaidTipLog")
+		{
+			Cells = { ["prefabCell"] = new[] { "Maid.CellMaidLogRes" } },
+			Taps = { ["prefabCell.btnKill"] = "Maid.CellMaidLogRes.OnClickKill", ["btnClose"] = "Maid.MaidTipLog.OnClickClose" },
 		},
 
 		// job 63: guild boss (the damage ranking of the guild's members)

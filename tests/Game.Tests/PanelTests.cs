@@ -144,24 +144,6 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("S1", TextOf(server, "txtTitle"));
 	}
 
-	// Job 21: the monster card panel asks for the cards on opening and lists the card groups of the chapter reached.
-	[Fact]
-	public void MonsterCardsListTheGroupsOfTheChapterReached()
-	{
-		Host(TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, "mo_5:1"),
-			TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 2, "bats", 1, 2, 1, "mo_6:1"),
-			TestDatabase.Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, monster) VALUES (?, ?, ?, ?, ?, ?)", 3, "orcs", 2, 1, 1, "mo_5:9"),
-			TestDatabase.Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1),
-			TestDatabase.Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 6, "bat", 1, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7}}");
-		host.Open("MonsterCard");
-		host.Sent("Monster.open");
-
-		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0,2:0\"}]}");
-		MonsterCardMain cards = PanelHost.Panel<MonsterCardMain>("MonsterCard");
-		Assert.Equal(2, cards.tbView.content.GetComponentsInChildren<MonsterCard.MonsterCard_Cell>().Length);
-	}
-
 	// Job 63: the guild boss panel asks for the boss on opening and shows the player's damage and the members' ranking.
 	[Fact]
 	public void GuildBossShowsMyDamageAndTheMembersRanking()

@@ -239,4 +239,50 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("activate done", Tip());
 		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(1));
 	}
+
+	/// <summary>A maid of a player (User_maid): Anna (base_maid 101) at level 3, at home (the player's chosen one: train).</summary>
+	static string Maid(int id, int uid) => "{\"id\":" + id + ",\"uid\":" + uid + ",\"mid\":101,\"lv\":3,\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":" + (uid == 7 ? "true" : "false") + ",\"ET\":0,\"status\":0,"
+		+ "\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}";
+
+	// Job 22: the maid panel's outing shows the other players' maids; its one-key button shows the travel tip, whose
+	// button sends the chosen maid out and asks for the map again; a tap on another's maid asks to snatch it and shows
+	// the snatch tip, whose fight button fights its owner.
+	[Fact]
+	public void MaidTravelsAndSnatchesAnothersMaid()
+	{
+		host = new PanelHost(Grow, Row("INSERT INTO base_maid (id, name, max, resName) VALUES (?, ?, ?, ?)", 101, "Anna", 10, "anna"),
+			Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 1, 101, 3, 100, "{\"attack\":5}"),
+			Row("INSERT INTO base_maid_talent (id, lv, gold, gift, box) VALUES (?, ?, ?, ?, ?)", 1, 0, 10, 1, 1),
+			Row("INSERT INTO base_maid_other (id, speedup) VALUES (?, ?)", 1, 1),
+			Row("INSERT INTO base_vip (id, lv, headoff) VALUES (?, ?, ?)", 1, 0, 3));
+		// this build's outings: as many a day as the server's settings allow (maid_max)
+		VersionInit.Instance.versionVo.maidOpenType = VersionEnum.MaidOpenType.WU;
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + Role.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
+		Loading();
+		host.Open("MaidLive2D");
+		MaidMain main = Panel<MaidMain>("MaidLive2D");
+		Tap(main, "btnMaidOut");
+		Assert.Equal(1, (int)host.Sent("Maid.RefreshMaid")["type"]);
+		host.Reply("{\"other_info\":[{\"uid\":9,\"name\":\"Bob\"}],\"other_maid\":[" + Maid(5, 9) + "]}");
+		PanelMaidOut outing = Panel<PanelMaidOut>("MaidLive2D");
+
+		Tap(outing, "btnOneKey");
+		Maid.MaidTipOut travel = Panel<Maid.MaidTipOut>("MaidTipOut");
+		Tap(travel, "btnOut");
+		Assert.Equal(101, (int)host.Sent("Maid.MaidTravle")["mid"]);
+		host.Reply("{}");
+		Assert.NotEqual(true, UIViewManager.FindPanel("MaidTipOut")?.IsShow);
+		Assert.Equal(0, (int)host.Sent("Maid.RefreshMaid")["type"]);
+		host.Reply("{\"other_info\":[{\"uid\":9,\"name\":\"Bob\"}],\"other_maid\":[" + Maid(5, 9) + "]}");
+
+		MaidOutModel bob = outing.transform.Find("contSpines0").GetComponentInChildren<MaidOutModel>();
+		Tap(bob);
+		Assert.Equal(9, (int)host.Sent("Maid.SnatchMaid")["ouid"]);
+		host.Reply("{\"otherUser\":{\"uid\":9,\"name\":\"Bob\",\"lv\":20,\"fight\":500},\"award\":\"10,1,1\"}");
+		Tap(Panel<Maid.MaidTipKill>("MaidTipKill"), "btnFight");
+		Assert.Equal(9, (int)host.Sent("Maid.MaidFightStart")["ouid"]);
+		host.Reply("{\"outnum\":1,\"players\":[{\"uid\":9,\"name\":\"Bob\",\"fight\":500,\"pets\":" + Role + "}]}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);
+	}
 }

@@ -451,11 +451,10 @@ static class Panels
 			Fields = { ["txt_awards"] = 4 },
 		},
 
-		// job 22: maid (the chosen maid and her outing)
-		new View("MaidLive2D", "MaidMain")
+		// job 22: maid (the chosen maid and her outing, the manager of the outing's tips)
+		new View("MaidLive2D", "MaidMain", "Maid.MaidTipManage")
 		{
-			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" },
-				["tipManage"] = new[] { "Maid.MaidTipManage" } },
+			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
 			// the outing's map: the other players' maids (a model each, a tap to snatch it) in three places
 			Cells = { ["maidOut.moduleRes"] = new[] { "MaidOutModel" } },
 			Fields = { ["maid.property.txtLvs"] = 3, ["maidOut.contSpines"] = 3 },

@@ -48,10 +48,13 @@ public class TapsContests : System.IDisposable
 		LoadManager.IsLoadLoadManagerAsset = true;
 	}
 
-	/// <summary>Back in the town with LoadManager's bundle unloaded, and no battle a reply started loading (its progress
-	/// screen and its bundle loads) left for the next test.</summary>
+	/// <summary>Back in the town with LoadManager's bundle unloaded, and nothing of a battle a reply started loading (its
+	/// progress screen, its bundle loads, the bonds of its teams, which a battle keeps for the next, and
+	/// a boss fight's own part, which the battle's close ends) left for the next test.</summary>
 	internal static void Leave()
 	{
+		GameInfo.RestranitData = null;
+		if (FightTypeBoss.isValid) FightTypeBoss.I.Destroy();
 		Battle.InGameManager.loadProgressUI = null;
 		Battle.InGameManager.loadProgressInfo = null;
 		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
@@ -67,7 +70,7 @@ public class TapsContests : System.IDisposable
 	static string Tip() => (string)Kit.Get(DataPort.tip, "_lastContent");
 
 	// Job 18: the world boss's help button lists the friends, one is invited; its fight button readies the fight,
-	// whose own fight button asks to fight the boss.
+	// whose own fight button asks to fight the boss and loads the battle.
 	[Fact]
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
@@ -96,15 +99,20 @@ public class TapsContests : System.IDisposable
 		WorldBossReadyFight ready = Panel<WorldBossReadyFight>("WorldBossReadyFight");
 		Tap(ready, "btnFight");
 		host.Sent("WorldBoss.accept_self");
+		host.Reply("{}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.BossWorld, GameInfo.fightSType.type);
 	}
 
-	// Job 19: the arena stands the player's team on its stands; an opponent's challenge button asks to fight that player.
+	// Job 19: the arena stands the player's team on its stands; an opponent's challenge button asks to fight that player,
+	// and the reply loads the fight.
 	[Fact]
-	public void ArenaStandsTheTeamAndChallengesAnOpponent()
+	public void ArenaChallengeLoadsTheFight()
 	{
 		host = new PanelHost(Grow);
 		const string team = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionLadder\":1}]";
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
+		Loading();
 		host.Open("Ladder");
 		host.Sent("Ladder.InitLadder");
 		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + Role + "},"
@@ -114,6 +122,9 @@ public class TapsContests : System.IDisposable
 
 		Tap(System.Array.Find(ladder.GetComponentsInChildren<LadderPlayerChallenge>(), c => c.Vo.name == "two"), "buttonChallenge");
 		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
+		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":100,\"pets\":" + Role + "}],\"halfAward\":\"\"}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
 	}
 
 	// Job 17: back from a chest's fight the player is in the bay (scene_gulftreasure with its chest controller, the bay's

@@ -104,6 +104,22 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.BossWorld, GameInfo.fightSType.type);
 	}
 
+	// Job 18: with the day's fights used up the boss's fight button only tells so and readies no fight.
+	[Fact]
+	public void WorldBossWithNoFightsLeftRefusesTheFight()
+	{
+		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}}");
+		host.Texts("Activity277", "no fights left");
+		host.Open("WorldBoss");
+		host.Sent("WorldBoss.init");
+		host.Reply("{\"user_worldboss_boss\":1,\"user_worldboss_ranking_list\":[],"
+			+ "\"user_worldboss_ranking\":{\"id\":3,\"uid\":7,\"fid\":\"\",\"total\":\"0\",\"hurt\":\"0\",\"times\":3,\"invite\":0,\"friend\":[{\"uid\":7,\"name\":\"me\",\"lv\":5,\"roleId\":1001}]}}");
+		Tap(Panel<WorldBossController>("WorldBoss"), "btnFight");
+		Assert.Equal("no fights left", Tip());
+		Assert.Null(UIViewManager.FindPanel("WorldBossReadyFight"));
+	}
+
 	// Job 19: the arena stands the player's team on its stands; an opponent's challenge button asks to fight that player,
 	// and the reply loads the fight.
 	[Fact]

@@ -144,14 +144,6 @@ static class Assets
 		return go;
 	}
 
-	static GameObject Progress(string name)
-	{
-		var go = Kit.Prefab(name);
-		Kit.Add(go, "UISliderController");
-		Kit.Add(go, "LoadProgressUI", ("Progress", go), ("loadingObj", new Sprite[0]), ("defaultImgUrl", new string[0]));
-		return go;
-	}
-
 	static string Cdn(string file) => Path.Combine(StartSettings.Dir, StartSettings.Get("GameServer").GetProperty("cdn").GetString(), file);
 	static JsonElement Json(string file) => JsonDocument.Parse(File.ReadAllText(Cdn(file))).RootElement;
 	static void Bundle(string name, params (string asset, UnityEngine.Object value)[] assets)
@@ -198,8 +190,8 @@ static class Assets
 	/// <summary>What a battle loads: the load screens, the battle music, the battle's manager and UI, its scenes, fight roles and money icons.</summary>
 	public static void Battle()
 	{
-		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads
-		Bundle("loadmanager/resources", ("LoadScene", Progress("LoadScene")), ("LoadResources", Progress("LoadResources")));
+		// loadmanager/resources: the progress screens LoadManager shows for scene loads and for resource loads (Places.cs)
+		Places.LoadScreens();
 		// audionolang/ui: the battle music (FightSoundManager: "Bgm" and the stage's part), each an AudioSource
 		Bundle("audionolang/ui", Json("audionolang/ui").EnumerateArray().Select(e => (e.GetString(), (UnityEngine.Object)Sound(e.GetString()))).ToArray());
 

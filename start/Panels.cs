@@ -241,8 +241,19 @@ static class Panels
 				["onClickClose"] = "TowerDespair.onClickClose" },
 		},
 
-		// job 17: treasure bay (its score ranking)
-		new View("GulfTreasureRank", "GulfTreasureRank") { Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } } },
+		// job 17: treasure bay (its score ranking: this round's and the last round's tabs)
+		new View("GulfTreasureRank", "GulfTreasureRank")
+		{
+			Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } },
+			Taps = { ["btnScore"] = "GulfTreasureRank.selectTab(0)", ["btnScoreAgo"] = "GulfTreasureRank.selectTab(1)", ["btnClose"] = "GulfTreasureRank.OnClickClose" },
+		},
+		// job 17: the bay's screen over scene_gulftreasure (its counts and buttons, the big chest's buy tip)
+		new View("GulfTreasure", "GulfTreasure")
+		{
+			Taps = { ["btnRank"] = "GulfTreasure.OnClickRank", ["btnShowHidePlayer"] = "GulfTreasure.OnClickShowHidePlayer", ["btnFormation"] = "GulfTreasure.OnClickFormation",
+				["btnBack"] = "GulfTreasure.OnClickUI", ["btnExplain"] = "GulfTreasure.OnClickExplain", ["btnChat"] = "GulfTreasure.OnClickChat",
+				["btnBigChest"] = "GulfTreasure.OnClickBigChest", ["TipBuyChest.btnBuy"] = "GulfTreasure.OnClickBuyBigChest", ["TipBuyChest.btnClose"] = "GulfTreasure.OnClickCloseTip" },
+		},
 
 		// job 18: world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
@@ -251,24 +262,86 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "WorldBossCell" } },
 			Parts = { ["worldBossCell"] = new[] { "WorldBossCell" } },
 			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
+			Taps = { ["btnFight"] = "WorldBossController.OnClickFight", ["btnHelp"] = "WorldBossController.OnClickHelp" },
+		},
+		// job 18: the boss fight's ready panel (a remind label a boss type) and the help panel (its tabs: friends to
+		// invite, the invitations, the record)
+		new View("WorldBossReadyFight", "WorldBossReadyFight")
+		{
+			Before = { "WorldBossReadyFight.BefofEnter" },
+			Fields = { ["txt_imgRemind"] = 2 },
+			Taps = { ["btnFight"] = "WorldBossReadyFight.OnClickFight" },
+		},
+		new View("WorldBossHelp", "WorldBossHelp")
+		{
+			Parts = { ["worldBossMyFriends"] = new[] { "WorldBossMyFriends" }, ["worldBossInvite"] = new[] { "WorldBossInvite" }, ["worldBossHelpRecord"] = new[] { "WorldBossHelpRecord" } },
+			Cells = { ["worldBossMyFriends.prefabCell"] = new[] { "WorldBossMyFriendsCell" }, ["worldBossInvite.prefabCell"] = new[] { "WorldBossInviteCell" },
+				["worldBossHelpRecord.prefabCell"] = new[] { "WorldBossHelpRecordCell" } },
+			Taps = { ["worldBossMyFriends.prefabCell.btnInvite"] = "WorldBossMyFriendsCell.OnClickInvite", ["worldBossMyFriends.btnInviteAll"] = "WorldBossMyFriends.OnClickInviteAll",
+				["worldBossMyFriends.btnGuildInvite"] = "WorldBossMyFriends.OnClickGuildInvite", ["worldBossInvite.prefabCell.btnGoto"] = "WorldBossInviteCell.OnClickGoto",
+				["tab1"] = "WorldBossHelp.OnClickTab(1)", ["tab2"] = "WorldBossHelp.OnClickTab(2)", ["tab3"] = "WorldBossHelp.OnClickTab(3)", ["btnClose"] = "WorldBossHelp.OnClickCloseUI" },
 		},
 
 		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
 		new View("KingOfBattle", "KingOfBattleController")
 		{
 			Before = { "KingOfBattleController.OnBeforeShowC" },
-			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" } },
+			Cells = { ["kobReadyJoinStage"] = new[] { "KOBReadyJoinStage" }, ["kobReadyJoinStage.prefabCell"] = new[] { "KOBReadyJoinStageCell" },
+				["kobPreliminaries"] = new[] { "KOBPreliminaries" }, ["kobPreliminaries.prefabCell"] = new[] { "KOBPreliminariesCell" },
+				["kobPreliminariesEnd"] = new[] { "KOBPreliminariesEnd" }, ["kobPreliminariesEnd.prefabCell"] = new[] { "KOBPreliminariesEndCell" },
+				["kobSixteenBattle"] = new[] { "KOBSixteenBattle" }, ["kobResultRank"] = new[] { "KOBResultRank" }, ["kobResultRank.prefabCell"] = new[] { "KOBResultRankCell" } },
+			// the qualifying's three teams, the servers' places after it (four), the sixteen's fifteen matches, the three first
+			Fields = { ["kobPreliminaries.txtTeam"] = 3, ["kobPreliminaries.txtFight"] = 3, ["kobPreliminariesEnd.txtName"] = 4, ["kobPreliminariesEnd.txtAllHurt"] = 4,
+				["kobPreliminariesEnd.objServers"] = 4, ["kobPreliminariesEnd.objTipSprite"] = 4, ["kobSixteenBattle.kobSixteenBattleRole"] = 15,
+				["kobResultRank.heroModel"] = 3, ["kobResultRank.txtName"] = 3, ["kobResultRank.btnManito"] = 3 },
+			Taps = { ["kobReadyJoinStage.btnComfirm"] = "KOBReadyJoinStage.OnClickComfirm", ["kobPreliminaries.btnFight"] = "KOBPreliminaries.OnClickFight",
+				["kobSixteenBattle.btnRank"] = "KOBSixteenBattle.OnClickGuess", ["kobSixteenBattle.btnFight"] = "KOBSixteenBattle.OnClickMyBattle",
+				["kobResultRank.btnManito0"] = "KOBResultRank.OnClickManito(0)", ["kobResultRank.btnManito1"] = "KOBResultRank.OnClickManito(1)",
+				["kobResultRank.btnManito2"] = "KOBResultRank.OnClickManito(2)", ["kobResultRank.btnShop"] = "KOBResultRank.OnClickShop",
+				["kobResultRank.btnGuessResult"] = "KOBResultRank.OnClickGuessResult", ["btnSixteenBattle"] = "KingOfBattleController.OnClickSixteenBattle",
+				["btnRank"] = "KingOfBattleController.OnClickRank", ["btnExplain"] = "KingOfBattleController.OnClickExplain", ["btnClose"] = "KingOfBattleController.OnClickCloseUI" },
+		},
+		// job 20: the teams of an enrolment (a cell a team with its heroes and its formation button) and the bet on the sixteen
+		// (a cell a player to pick, the three picked, the stake's buttons)
+		new View("KOBFormationInfo", "KOBFormationInfo")
+		{
+			Before = { "KOBFormationInfo.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBFormationInfoCell" } },
+			Taps = { ["prefabCell.btnForamtion"] = "KOBFormationInfoCell.OnClickFormation" },
+		},
+		new View("KOBGuessRank", "KOBGuessRank")
+		{
+			Before = { "KOBGuessRank.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBGuessRankCell" } },
+			Fields = { ["roles"] = 3 },
+			Taps = { ["prefabCell"] = "KOBGuessRankCell.OnClickCell", ["btnComfirm"] = "KOBGuessRank.OnClickComfirm", ["btnAdd"] = "KOBGuessRank.OnClickAdd",
+				["btnReduction"] = "KOBGuessRank.OnClickReduction", ["btnExplain"] = "KOBGuessRank.OnClickExplain" },
 		},
 
 		// job 21: monster cards
-		new View("MonsterCard", "MonsterCardMain") { Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } } },
+		// (a cell a group: its monsters' list, each monster's icon under "contParent" beside its count "txt_numMy"; its
+		// activate button)
+		new View("MonsterCard", "MonsterCardMain")
+		{
+			Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } },
+			Parts = { ["prefabCell.listCell"] = new[] { "CellItemList" }, ["prefabCell.listCell.cellParent"] = new string[0], ["prefabCell.listCell.cellParent.contParent"] = new string[0],
+				["prefabCell.listCell.cellParent.txt_numMy"] = new[] { "UnityEngine.UI.Text" } },
+			Taps = { ["prefabCell.btn_activ"] = "MonsterCard.MonsterCard_Cell.onClickLvUp", ["btnLeft"] = "MonsterCardMain.onClickLeft", ["btnRight"] = "MonsterCardMain.onClickRight",
+				["btnProperty"] = "MonsterCardMain.onClickProperty", ["btnCard"] = "MonsterCardMain.onClickCard", ["btnChange"] = "MonsterCardMain.onClickChange",
+				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose" },
+		},
 
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")
 		{
 			Cells = { ["challengePlayer"] = new[] { "LadderPlayerChallenge" }, ["formationPosAdd.prefabCell"] = new[] { "FormationPosAddCell" } },
 			Parts = { ["formationPosAdd"] = new[] { "FormationPosAdd" } },
-			Fields = { ["buttonGroup"] = 2 },
+			// the stands of the team, laid out for the largest formation (eight)
+			Fields = { ["buttonGroup"] = 2, ["standS"] = 8 },
+			Taps = { ["challengePlayer.buttonChallenge"] = "LadderPlayerChallenge.challenge", ["challengePlayer.buttonSweep"] = "LadderPlayerChallenge.sweep",
+				["btnChange"] = "LadderController.OnClickChangeChallenge", ["btnAddChallenge"] = "LadderController.OnClickBtnAddChangeChallenge",
+				["buttonShop"] = "LadderController.OnClickBtnShop", ["btnFormation"] = "LadderController.OnClickSetFormation", ["btnRule"] = "LadderController.OnClickBtnRule",
+				["btnRankList"] = "LadderController.OnClickBtnRankList", ["btnBattleRecord"] = "LadderController.OnClickBtnBattleRecord", ["btnBack"] = "LadderController.OnClickBtnBackToMain" },
 		},
 
 		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
@@ -620,7 +693,7 @@ static class Panels
 			Taps = { ["prefabCell"] = "ExchangeItemCell.OnBtnClickCell" },
 		},
 
-		// the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
+		// job 23, the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
 		// to visit (a name to click) and the visitors under the farm's title
 		new View("Farm", "Farm")
 		{
@@ -630,6 +703,9 @@ static class Panels
 			Cells = { ["farmPlant.warehouseAndSeeds.prefabCell"] = new[] { "CommonCell" }, ["farmPlant.farmSeedsShop.prefabCell"] = new[] { "CommonCell" },
 				["farmPlant.gotoFrends.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" },
 				["farmPlant.farmTitle.prefabCell"] = new[] { "UnityEngine.UI.Text" } },
+			// job 23: the plant page's tabs (warehouse, friends, seed shop) and its one-tap harvest
+			Taps = { ["farmPlant.warehouse"] = "FarmPlant.selectTab(1)", ["farmPlant.gotoFriend"] = "FarmPlant.selectTab(2)", ["farmPlant.buySeeds"] = "FarmPlant.selectTab(3)",
+				["farmPlant.btnAllGather"] = "FarmPlant.allGather" },
 		},
 
 		// job 61: guild (its main panel with its floor buttons, and the list of guilds for a player in none with the
@@ -755,11 +831,35 @@ static class Panels
 				["OnClickClose"] = "Manito_controller.OnClickClose" },
 		},
 
-		// job 22: maid (the chosen maid and her outing)
-		new View("MaidLive2D", "MaidMain")
+		// job 22: maid (the chosen maid and her outing, the manager of the outing's tips)
+		new View("MaidLive2D", "MaidMain", "Maid.MaidTipManage")
 		{
 			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
-			Fields = { ["maid.property.txtLvs"] = 3 },
+			// the outing's map: the other players' maids (a model each, a tap to snatch it) in three places
+			Cells = { ["maidOut.moduleRes"] = new[] { "MaidOutModel" } },
+			Fields = { ["maid.property.txtLvs"] = 3, ["maidOut.contSpines"] = 3 },
+			Taps = { ["btnMaidOut"] = "MaidMain.OnClickMaidOut", ["btnMaid"] = "MaidMain.OnClickMaid", ["btnClose"] = "MaidMain.OnClickClose",
+				["maidOut.moduleRes"] = "MaidOutModel.onClickModule", ["maidOut.btnOneKey"] = "PanelMaidOut.onClickOneKeyOut", ["maidOut.btnGet"] = "PanelMaidOut.onClickGet",
+				["maidOut.btnLog"] = "PanelMaidOut.onClickLog", ["maidOut.btnGetSpeed"] = "PanelMaidOut.onClickGetSpeed", ["maidOut.btnRefresh"] = "PanelMaidOut.onClickRefresh",
+				["maidOut.btnAdd"] = "PanelMaidOut.onClickAdd", ["maidOut.btnFormat"] = "PanelMaidOut.onClickFormat", ["maidOut.btnRule"] = "PanelMaidOut.onClickRule" },
+		},
+		// job 22: the outing's tips on the front canvas: the travel of the chosen maid, the snatch of another's (the
+		// player's team's places), the snatch record (a row each, a tap to snatch back)
+		new View("MaidTipOut", "Maid.MaidTipOut")
+		{
+			Before = { "Maid.MaidTipOut.OnBeforEnter" },
+			Taps = { ["btnOut"] = "Maid.MaidTipOut.onClickOut", ["btnClose"] = "Maid.MaidTipOut.OnClickClose" },
+		},
+		new View("MaidTipKill", "Maid.MaidTipKill")
+		{
+			Before = { "Maid.MaidTipKill.OnBeforEnter" },
+			Fields = { ["contPets"] = 5 },
+			Taps = { ["btnFight"] = "Maid.MaidTipKill.onClickFight", ["btnClose"] = "Maid.MaidTipKill.OnClickClose" },
+		},
+		new View("MaidTipLog", "Maid.MaidTipLog")
+		{
+			Cells = { ["prefabCell"] = new[] { "Maid.CellMaidLogRes" } },
+			Taps = { ["prefabCell.btnKill"] = "Maid.CellMaidLogRes.OnClickKill", ["btnClose"] = "Maid.MaidTipLog.OnClickClose" },
 		},
 
 		// job 63: guild boss (the damage ranking of the guild's members)

@@ -169,6 +169,8 @@ static class Town
 		var bar = Kit.Obj("MainTop", town);
 		var top = Kit.Add(bar, "MainTop", ("img_exp", Kit.Add(Kit.Obj("img_exp", bar), "UISliderController")), ("redNode", Kit.Add(Kit.Obj("redNode", bar), "RedNode")));
 		Tie(Spot(bar, "ClickAddAction", new Vector2(-200f, 600f), new Vector2(60f, 60f)), top, "ClickAddAction");
+		// the farm's button and menu (Places.cs)
+		Places.TownUI(controller);
 	}
 
 	/// <summary>A button of the town's UI at its place (anchored to the middle of the screen), of its size.</summary>

@@ -190,3 +190,9 @@ INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (2, 1, 2
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (89, 89, 8800, 391600, 8800, 391600);
 -- The stamina that a buy or a window gives shows as an award (DataPort.tip.ViewAwardList "action:n" -> TipUp's cell of item 5).
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (5, 'action', 0, 1, 'action');
+-- h27: the team's size (placed heroes, with the two added places), which the arena reads (LadderController,
+-- GameConfigName.FORMATION_NUM); the strength ratio of a fight between players (GameInfo.RatioFightForAtk: teams
+-- of equal strength keep their attack).
+INSERT INTO "base_game_data" ("name", "data") VALUES ('FORMATION_NUM', '3,5');
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO2_ATK_FIGHT', '2');
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');

@@ -1,0 +1,312 @@
+// Contests and side places (jobs 17-23) through the player's taps: each test opens the job's panel (or place) as the
+// town does, presses its tied Buttons (PanelHost.Tap), hands the server's replies (PanelHost) and reads the result off
+// the panel, the call sent or the state the program changed.
+using LitJson;
+using UnityEngine;
+using Xunit;
+using static PanelHost;
+using static TestDatabase;
+
+[Collection("Engine")]
+public class TapsContests : System.IDisposable
+{
+	PanelHost host;
+	// The player's main role (base_pet 1001 of base.sql) in the team, as the replies list a player's heroes.
+	const string Role = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
+	// The grow step of a new hero, which a hero's icon (CommonCell) shows.
+	static readonly object[] Grow = Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
+
+	public void Dispose()
+	{
+		Leave();
+		host?.Dispose();
+	}
+
+	/// <summary>The town's UI scene (start/Town.cs: MainController with its containers, the farm's button and menu) and
+	/// the places (start/Places.cs) as the start registers them, LoadManager's progress screens loaded as the download
+	/// leaves them and the database kept across scenes, as the program keeps it; the town's UI loaded.</summary>
+	internal static void Town()
+	{
+		// what the town's first load reads beyond the player (the login reply's day windows, liveness chests, monster
+		// book and VIP rewards)
+		PanelHost.Before("{\"dayZero\":1750000000,\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3\",\"lastTime\":0},\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},"
+			+ "\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
+			+ "\"user_copyActNum\":[" + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(1, 4), c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
+		Loading();
+		global::Town.Register();
+		Places.Register();
+		DB.DBManager.CreateDBManager();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Main", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		Assert.True(EngineHost.RunUntil(() => MainController.instance != null, 10f), "no town");
+	}
+
+	/// <summary>LoadManager's progress screens (start/Places.cs), loaded as the download leaves them.</summary>
+	static void Loading()
+	{
+		Places.LoadScreens();
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
+		LoadManager.IsLoadLoadManagerAsset = true;
+	}
+
+	/// <summary>Back in the town with LoadManager's bundle unloaded, and nothing of a battle a reply started loading (its
+	/// progress screen, its bundle loads, the bonds of its teams, which a battle keeps for the next, and
+	/// a boss fight's own part, which the battle's close ends) left for the next test.</summary>
+	internal static void Leave()
+	{
+		GameInfo.RestranitData = null;
+		if (FightTypeBoss.isValid) FightTypeBoss.I.Destroy();
+		Battle.InGameManager.loadProgressUI = null;
+		Battle.InGameManager.loadProgressInfo = null;
+		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
+			((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		MainController.curScene = MainController.CITY;
+		MainController.isOpenFarmUI = false;
+		Farm.curView = string.Empty;
+		AssetBundles.AssetBundleManager.LoadedAssetBundles.Remove("loadmanager/resources");
+		LoadManager.IsLoadLoadManagerAsset = false;
+	}
+
+	/// <summary>The text of the last system tip shown (TipPort.ViewSys).</summary>
+	static string Tip() => (string)Kit.Get(DataPort.tip, "_lastContent");
+
+	// Job 18: the world boss's help button lists the friends, one is invited; its fight button readies the fight,
+	// whose own fight button asks to fight the boss and loads the battle.
+	[Fact]
+	public void WorldBossInvitesAFriendAndFightsTheBoss()
+	{
+		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		host.Texts("Activity282", "invited");
+		Town();
+		host.Open("WorldBoss");
+		host.Sent("WorldBoss.init");
+		host.Reply("{\"user_worldboss_boss\":1,\"user_worldboss_ranking_list\":[],"
+			+ "\"user_worldboss_ranking\":{\"id\":3,\"uid\":7,\"fid\":\"\",\"total\":\"0\",\"hurt\":\"0\",\"times\":1,\"invite\":0,"
+			+ "\"friend\":[{\"uid\":7,\"name\":\"me\",\"lv\":5,\"roleId\":1001}]}}");
+		WorldBossController boss = Panel<WorldBossController>("WorldBoss");
+
+		Tap(boss, "btnHelp");
+		host.Sent("Social.Get");
+		host.Reply("{\"friends\":{\"socialFriends\":[{\"uid\":2,\"name\":\"b\",\"fight\":100,\"lv\":9,\"roleId\":1001}]}}");
+		WorldBossMyFriendsCell friend = Panel<WorldBossHelp>("WorldBossHelp").GetComponentInChildren<WorldBossMyFriendsCell>();
+		Assert.Equal("b", TextOf(friend, "txt_name"));
+		Tap(friend, "btnInvite");
+		Assert.Equal("2", (string)host.Sent("WorldBoss.invite")["fid"]);
+		host.Reply("{}");
+		Assert.Equal("invited", Tip());
+
+		Tap(boss, "btnFight");
+		WorldBossReadyFight ready = Panel<WorldBossReadyFight>("WorldBossReadyFight");
+		Tap(ready, "btnFight");
+		host.Sent("WorldBoss.accept_self");
+		host.Reply("{}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.BossWorld, GameInfo.fightSType.type);
+	}
+
+	// Job 18: with the day's fights used up the boss's fight button only tells so and readies no fight.
+	[Fact]
+	public void WorldBossWithNoFightsLeftRefusesTheFight()
+	{
+		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}}");
+		host.Texts("Activity277", "no fights left");
+		host.Open("WorldBoss");
+		host.Sent("WorldBoss.init");
+		host.Reply("{\"user_worldboss_boss\":1,\"user_worldboss_ranking_list\":[],"
+			+ "\"user_worldboss_ranking\":{\"id\":3,\"uid\":7,\"fid\":\"\",\"total\":\"0\",\"hurt\":\"0\",\"times\":3,\"invite\":0,\"friend\":[{\"uid\":7,\"name\":\"me\",\"lv\":5,\"roleId\":1001}]}}");
+		Tap(Panel<WorldBossController>("WorldBoss"), "btnFight");
+		Assert.Equal("no fights left", Tip());
+		Assert.Null(UIViewManager.FindPanel("WorldBossReadyFight"));
+	}
+
+	// Job 19: the arena stands the player's team on its stands; an opponent's challenge button asks to fight that player,
+	// and the reply loads the fight.
+	[Fact]
+	public void ArenaChallengeLoadsTheFight()
+	{
+		host = new PanelHost(Grow);
+		const string team = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionLadder\":1}]";
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
+		Loading();
+		host.Open("Ladder");
+		host.Sent("Ladder.InitLadder");
+		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + Role + "},"
+			+ "{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + Role + "}]}}");
+		LadderController ladder = Panel<LadderController>("Ladder");
+		Assert.NotNull(ladder.transform.Find("standS0/" + ladder.GetComponentInChildren<HeroModel>(true)?.name));
+
+		Tap(System.Array.Find(ladder.GetComponentsInChildren<LadderPlayerChallenge>(), c => c.Vo.name == "two"), "buttonChallenge");
+		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
+		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":100,\"pets\":" + Role + "}],\"halfAward\":\"\"}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
+	}
+
+	// Job 17: back from a chest's fight the player is in the bay (scene_gulftreasure with its chest controller, the bay's
+	// screen over it); its big chest button shows the buy tip, whose buy button asks for the chest rain and closes the
+	// tip; the ranking's last-round tab asks for the last round's scores.
+	[Fact]
+	public void TreasureBayBuysTheChestRainAndShowsTheLastRound()
+	{
+		// the big chest from VIP 0 on, and the next VIP level; the bay's title (61), which the first of a round wears
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldBoxOpen) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0),
+			Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
+		host.Texts("Cover/168", "{0}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
+			+ "\"user_pet\":" + Role + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		Town();
+		MainController.loadMainSceneF(UIViewName.GULFTREASUREBACK);
+		Assert.True(EngineHost.RunUntil(() => GulfTreasure.instance != null && GulfTreasureChestContorller.instance != null, 10f), "no bay");
+		GulfTreasure bay = Panel<GulfTreasure>("GulfTreasure");
+		Assert.Equal("50", TextOf(bay, "txtTipNeedSpar"));
+
+		Tap(bay, "btnBigChest");
+		Tap(bay, "TipBuyChest/btnBuy");
+		host.Sent("Chest.Rain");
+		host.Reply("{}");
+		Assert.False(bay.transform.Find("TipBuyChest").gameObject.activeSelf);
+
+		Tap(bay, "btnRank");
+		host.Sent("Chest.CheckNowLog");
+		host.Reply("{\"players\":[],\"myRank\":0}");
+		GulfTreasureRank rank = Panel<GulfTreasureRank>("GulfTreasureRank");
+		Tap(rank, "btnScoreAgo");
+		host.Sent("Chest.CheckLastLog");
+		host.Reply("{\"players\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"integral\":90}],\"myRank\":0}");
+		Assert.Equal("A", TextOf(rank.tbView.content.GetComponentInChildren<GulfTreasureRankCell>(), "txtName"));
+	}
+
+	/// <summary>A team of the cup (FSTeamVo): open, not fought yet, with these heroes.</summary>
+	static string Team(string pets) => "{\"hurt\":-1,\"fight\":100,\"open\":1,\"openNum\":0,\"tidE\":0,\"win\":0,\"record\":0,\"pets\":[" + pets + "]}";
+
+	// Job 20: at the cup's registration the enrol button lists the player's teams; a team's formation button opens the
+	// formation of that team of the cup with the heroes not in another team.
+	[Fact]
+	public void KingOfBattleEnrolmentOpensATeamsFormation()
+	{
+		host = new PanelHost(Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		Town();
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+		host.Reply("{\"fs_ready\":{\"state\":1,\"open\":[3,5],\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"enroll\":0,\"noEnroll\":\"False\","
+			+ "\"servers\":[],\"team\":[" + Team("1001") + "," + Team("") + "]}}");
+
+		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBReadyJoinStage>(), "btnComfirm");
+		KOBFormationInfoCell[] teams = Panel<KOBFormationInfo>("KOBFormationInfo").tbView.content.GetComponentsInChildren<KOBFormationInfoCell>();
+		Assert.Equal(2, teams.Length);
+		Tap(teams[1], "btnForamtion");
+		ForamtionData formation = (ForamtionData)UIViewPipeline.Get("Formation", false);
+		Assert.Equal(FormationType.KINGOFBATTLE, formation.curFormationType);
+		Assert.Equal(2, formation.kobFormationData.curTeam);
+		Assert.Empty(formation.kobFormationData.listUserPetG);
+		Assert.True(UIViewManager.FindPanel("Formation").IsShow);
+	}
+
+	/// <summary>A match of the sixteen (UserFsGroup) between two players.</summary>
+	static string Match(int id, int uid1, int uid2) => "{\"id\":" + id + ",\"fid\":1,\"round\":16,\"gp\":1,\"record1\":\"\",\"record2\":\"\",\"win\":0,"
+		+ "\"uid1\":\"" + uid1 + "\",\"uid2\":\"" + uid2 + "\",\"rid1\":\"1001\",\"rid2\":\"1001\"}";
+
+	/// <summary>A player of the sixteen to bet on (FSUserVo).</summary>
+	static string Player(int uid) => "{\"uid\":" + uid + ",\"name\":\"p" + uid + "\",\"serverName\":\"S1\",\"award\":\"\",\"numWin\":0,\"record\":0,\"rid\":\"1001\",\"pets\":[],\"fight\":100,\"ratio\":2}";
+
+	// Job 20: before the sixteen fight, the bet button of the sixteen lists its players; three picked and the stake
+	// raised once, the confirm button bets on them and the bet is locked.
+	[Fact]
+	public void KingOfBattleBetsOnThreeOfTheSixteen()
+	{
+		host = new PanelHost(Grow);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"fsCoin\":100}}");
+		host.Texts("54011", "bet", "54030", "betted");
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+		host.Reply("{\"fs_16\":{\"state\":4,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"curR\":16,\"r16\":[" + Match(1, 11, 12) + "," + Match(2, 13, 14) + "]}}");
+
+		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBSixteenBattle>(), "btnRank");
+		host.Sent("FightServers.GetBettingData");
+		host.Reply("{\"users\":[" + Player(11) + "," + Player(12) + "," + Player(13) + "," + Player(14) + "],\"usersB\":[],\"numBet\":0,\"flagBet\":0,\"betMin\":10,\"betMax\":50,\"betEach\":10}");
+		KOBGuessRank guess = Panel<KOBGuessRank>("KOBGuessRank");
+		KOBGuessRankCell[] players = guess.tbView.content.GetComponentsInChildren<KOBGuessRankCell>();
+		Tap(players[0]);
+		Tap(players[2]);
+		Tap(players[3]);
+		Tap(guess, "btnAdd");
+		Tap(guess, "btnComfirm");
+		JsonData bet = host.Sent("FightServers.Betting");
+		Assert.Equal(new[] { 11, 13, 14 }, new[] { (int)bet["uid1"], (int)bet["uid2"], (int)bet["uid3"] });
+		Assert.Equal(20, (int)bet["betting"]);
+		host.Reply("{}");
+		Assert.Equal("betted", TextOf(guess, "txtBtnComfirm"));
+		Assert.False(guess.transform.Find("btnAdd").gameObject.activeSelf);
+	}
+
+	// Job 21: a card group of the monster book whose monsters the player holds is activated by its button: the group goes
+	// out, the reply's book is kept, the tip names what was done and the group shows as finished.
+	[Fact]
+	public void MonsterGroupIsActivatedWithItsTip()
+	{
+		// the wolves' group, its top level
+		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
+			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		host.Texts("26009", "activate", "26018", "{0} done");
+		Town();
+		host.Open("MonsterCard");
+		host.Sent("Monster.open");
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
+		MonsterCard.MonsterCard_Cell wolves = Panel<MonsterCardMain>("MonsterCard").tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
+
+		Tap(wolves, "btn_activ");
+		Assert.Equal(1, (int)host.Sent("Monster.upGroup")["groupid"]);
+		host.Reply("{\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:1\"}]}");
+		Assert.Equal("activate done", Tip());
+		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(1));
+	}
+
+	/// <summary>A maid of a player (User_maid): Anna (base_maid 101) at level 3, at home (the player's chosen one: train).</summary>
+	static string Maid(int id, int uid) => "{\"id\":" + id + ",\"uid\":" + uid + ",\"mid\":101,\"lv\":3,\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":" + (uid == 7 ? "true" : "false") + ",\"ET\":0,\"status\":0,"
+		+ "\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}";
+
+	// Job 22: the maid panel's outing shows the other players' maids; its one-key button shows the travel tip, whose
+	// button sends the chosen maid out and asks for the map again; a tap on another's maid asks to snatch it and shows
+	// the snatch tip, whose fight button fights its owner.
+	[Fact]
+	public void MaidTravelsAndSnatchesAnothersMaid()
+	{
+		host = new PanelHost(Grow, Row("INSERT INTO base_maid (id, name, max, resName) VALUES (?, ?, ?, ?)", 101, "Anna", 10, "anna"),
+			Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 1, 101, 3, 100, "{\"attack\":5}"),
+			Row("INSERT INTO base_maid_talent (id, lv, gold, gift, box) VALUES (?, ?, ?, ?, ?)", 1, 0, 10, 1, 1),
+			Row("INSERT INTO base_maid_other (id, speedup) VALUES (?, ?)", 1, 1),
+			Row("INSERT INTO base_vip (id, lv, headoff) VALUES (?, ?, ?)", 1, 0, 3));
+		// this build's outings: as many a day as the server's settings allow (maid_max)
+		VersionInit.Instance.versionVo.maidOpenType = VersionEnum.MaidOpenType.WU;
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + Role.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
+		Loading();
+		host.Open("MaidLive2D");
+		MaidMain main = Panel<MaidMain>("MaidLive2D");
+		Tap(main, "btnMaidOut");
+		Assert.Equal(1, (int)host.Sent("Maid.RefreshMaid")["type"]);
+		host.Reply("{\"other_info\":[{\"uid\":9,\"name\":\"Bob\"}],\"other_maid\":[" + Maid(5, 9) + "]}");
+		PanelMaidOut outing = Panel<PanelMaidOut>("MaidLive2D");
+
+		Tap(outing, "btnOneKey");
+		Maid.MaidTipOut travel = Panel<Maid.MaidTipOut>("MaidTipOut");
+		Tap(travel, "btnOut");
+		Assert.Equal(101, (int)host.Sent("Maid.MaidTravle")["mid"]);
+		host.Reply("{}");
+		Assert.NotEqual(true, UIViewManager.FindPanel("MaidTipOut")?.IsShow);
+		Assert.Equal(0, (int)host.Sent("Maid.RefreshMaid")["type"]);
+		host.Reply("{\"other_info\":[{\"uid\":9,\"name\":\"Bob\"}],\"other_maid\":[" + Maid(5, 9) + "]}");
+
+		MaidOutModel bob = outing.transform.Find("contSpines0").GetComponentInChildren<MaidOutModel>();
+		Tap(bob);
+		Assert.Equal(9, (int)host.Sent("Maid.SnatchMaid")["ouid"]);
+		host.Reply("{\"otherUser\":{\"uid\":9,\"name\":\"Bob\",\"lv\":20,\"fight\":500},\"award\":\"10,1,1\"}");
+		Tap(Panel<Maid.MaidTipKill>("MaidTipKill"), "btnFight");
+		Assert.Equal(9, (int)host.Sent("Maid.MaidFightStart")["ouid"]);
+		host.Reply("{\"outnum\":1,\"players\":[{\"uid\":9,\"name\":\"Bob\",\"fight\":500,\"pets\":" + Role + "}]}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);
+	}
+}

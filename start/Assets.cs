@@ -36,6 +36,9 @@ static class Assets
 		Kit.Add(god, "TimerGlobal");
 		Res("God", god);
 
+		// the grey material of the images shown grey (GrayImage.defaultGray: a hero card not owned ...)
+		Res("Materials/DefaultGray", new Material((Shader)null) { name = "DefaultGray" });
+
 		var loader = Kit.Prefab("LoaderUI");
 		Kit.Add(loader, "LoaderUI");
 		Res("Load/LoaderUI", loader);

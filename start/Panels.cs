@@ -249,13 +249,22 @@ static class Panels
 		new View("Options", "Options", "OptionsSoundsSwitch"),
 		new View("ResetName", "ResetName"),
 
-		// jobs 24-28: a hero's panel, its property page with the level-up and foster panels, its skill and
-		// fetter tabs
+		// job 24: the heroes' list (the town's heroes button), a card a hero, four to a row; a tap on an owned hero's
+		// card opens its panel
+		new View("HeroPet", "HeroPetController")
+		{
+			Before = { "HeroPetController.OnBeforeShowN" },
+			Cells = { ["prefabCell"] = new[] { "HeroPetCard" } },
+			Fields = { ["prefabCell.runeCells"] = 6 },
+			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard" },
+		},
+		// jobs 24-28: a hero's panel (its tabs: property, skills, gods, fetters), its property page with the level-up
+		// and foster panels, its skill and fetter tabs
 		new View("HeroPetProperty", "HeroPetProperty")
 		{
 			Before = { "HeroPetProperty.OnBeforeShowC" },
 			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
-				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" } },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
 				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
@@ -267,14 +276,21 @@ static class Panels
 				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
 				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
 				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
-				["heroPetGodControllerObj.redGemArr"] = 3 },
+				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 4 },
+			Taps = { ["tabController.btnTabs0"] = "HeroPetProperty.SelectTab(1)", ["tabController.btnTabs1"] = "HeroPetProperty.SelectTab(2)",
+				["tabController.btnTabs2"] = "HeroPetProperty.SelectTab(3)", ["tabController.btnTabs3"] = "HeroPetProperty.SelectTab(4)",
+				["heroPetPropertyController.btnUpgrade"] = "HeroPetPropertyController.OpenExpAddView", ["heroPetPropertyController.OnClickFoster"] = "HeroPetPropertyController.OnClickFoster",
+				["heroPetPropertyController.btnWearRune"] = "HeroPetPropertyController.OnClickWearRune", ["heroPetPropertyController.btnRiseRune"] = "HeroPetPropertyController.OnClickRiseRune",
+				["heroPetPropertyController.btnRiseRuneComplete"] = "HeroPetPropertyController.OnClickWearRuneComplete",
+				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset" },
 		},
-		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 } },
+		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 }, Taps = { ["OnClickCloseUI"] = "HeroUpExpController.OnClickCloseUI" } },
 		new View("HeroPetFoster", "HeroFosterController")
 		{
 			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
 			Parts = { ["btnFoster"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
 			Fields = { ["models"] = 2, ["stars"] = 2 },
+			Taps = { ["btnFoster"] = "HeroFosterController.OnFoster", ["OnClickClose"] = "HeroFosterController.OnClickClose" },
 		},
 		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
 		// job 25: the main role's page (the menu's role button): its property page, its equipment page (made when

@@ -13,6 +13,8 @@ namespace UnityEngine
 			if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<Object, Object>();
+			// a material copies through its copy constructor (its properties are not serialized fields)
+			if (original is Material material) return new Material(material) { name = original.name + "(Clone)" };
 			if (src == null)
 			{
 				Object copy;

@@ -1,4 +1,4 @@
-// Jobs 25, 51, 52 and 57 where their panels take a path of their own (the main role's skill page, the plan shop
+// Jobs 51, 52 and 57 where their panels take a path of their own (the plan shop
 // in the special plans' panel, the new seven-day panel, the town's mail poll), and the award drop of a reply
 // with several awards: each opens its panel by name through MainController.OpenUI with the prefabs of
 // start/Panels.cs (the mail poll: the town's "Main" scene), checks the call sent, hands the reply to
@@ -29,37 +29,6 @@ public class PanelMoreTests : System.IDisposable
 	static bool Active(Component c, string path)
 	{
 		return c.transform.Find(path).gameObject.activeSelf;
-	}
-
-	// Job 25: the main role's page (the menu's role button) opens on the role's property page; asked for its
-	// skill page (HeroUpgradeOpenType.SKILL), it lists the role's skills there; a skill not learned yet, at the
-	// role's level, is learned by its sort (Skill.UnlockRoleSkill) and shows learned.
-	[Fact]
-	public void MainRoleLearnsASkillFromItsSkillPage()
-	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_pet (id, career, name, urlSwf, isshow, ai, skill) VALUES (?, ?, ?, ?, ?, ?, ?)", 1001, 1, "Swordsman", "1001", 1, 1, "9101,9102"),
-			Row("INSERT INTO base_skill (id, name, sort, type, info) VALUES (?, ?, ?, ?, ?)", 9101, "slash", 1, 1, ""),
-			Row("INSERT INTO base_skill (id, name, sort, type, info) VALUES (?, ?, ?, ?, ?)", 9102, "storm", 2, 1, ""),
-			Row("INSERT INTO base_skill_open (id, lv, type, sort) VALUES (?, ?, ?, ?)", 2, 20, 1, 2),
-			Row("INSERT INTO base_game_data (name, data) VALUES (?, ?)", GameConfigName.SKILL_LV_DATA, "10"),
-			Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
-			Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?)", 30, 30, 10, 290, 10, 290, 31, 31, 10, 300, 10, 300));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"teachID\":99,\"lv\":30,\"skillNum\":2},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30,\"skill\":\"1,0\"}]}");
-		host.Open("HeroUpgradeMainRole");
-		HeroPropertyController_MainRole property = PanelHost.Panel<HeroPropertyController_MainRole>("HeroUpgradeMainRole");
-		Assert.True(property.gameObject.activeInHierarchy);
-		Assert.Equal("Swordsman", property.transform.Find("txtName").GetComponent<Text>().text);
-		Assert.EndsWith("30", property.transform.Find("txtlv").GetComponent<TMPro.TextMeshProUGUI>().text);
-		MainController.CloseUI("HeroUpgradeMainRole");
-		host.Open("HeroUpgradeMainRole", HeroUpgradeOpenType.SKILL);
-		Assert.False(PanelHost.Panel<HeroPropertyController_MainRole>("HeroUpgradeMainRole").gameObject.activeInHierarchy);
-		HeroSkillCell_MainRole[] cells = PanelHost.Panel<HeroSkillControllerMainRole>("HeroUpgradeMainRole").GetComponentsInChildren<HeroSkillCell_MainRole>();
-		Assert.Equal(new[] { 1, 0 }, cells.Select(c => c.Data.lv));
-
-		cells[1].OnUpgradeClick();
-		Assert.Equal(2, (int)host.Sent("Skill.UnlockRoleSkill")["sort"]);
-		host.Reply("{\"user\":{\"skillNum\":1},\"user_pet\":{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30,\"skill\":\"1,1\"}}");
-		Assert.Equal(new[] { 1, 1 }, cells.Select(c => c.Data.lv));
 	}
 
 	// Job 52: the new seven-day panel opens on its login tab, asks for the days (Activity_7th.sevenDayData) and

@@ -264,7 +264,8 @@ static class Panels
 		{
 			Before = { "HeroPetProperty.OnBeforeShowC" },
 			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
-				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" } },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" },
+				["heroPetPropertyController.heroPetRuneAni"] = new[] { "HeroPetRuneAni" }, ["heroPetPropertyController.heroPetRuneTextAni"] = new[] { "HeroPetRuneTextAni" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
 				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
@@ -276,14 +277,19 @@ static class Panels
 				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
 				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
 				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
-				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 4 },
+				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 4,
+				// job 26: the rise's animations, a rune each
+				["heroPetPropertyController.heroPetRuneAni.runeObjs"] = 6, ["heroPetPropertyController.heroPetRuneTextAni.runeText"] = 6 },
 			Taps = { ["tabController.btnTabs0"] = "HeroPetProperty.SelectTab(1)", ["tabController.btnTabs1"] = "HeroPetProperty.SelectTab(2)",
 				["tabController.btnTabs2"] = "HeroPetProperty.SelectTab(3)", ["tabController.btnTabs3"] = "HeroPetProperty.SelectTab(4)",
 				["heroPetPropertyController.btnUpgrade"] = "HeroPetPropertyController.OpenExpAddView", ["heroPetPropertyController.OnClickFoster"] = "HeroPetPropertyController.OnClickFoster",
 				["heroPetPropertyController.btnWearRune"] = "HeroPetPropertyController.OnClickWearRune", ["heroPetPropertyController.btnRiseRune"] = "HeroPetPropertyController.OnClickRiseRune",
 				["heroPetPropertyController.btnRiseRuneComplete"] = "HeroPetPropertyController.OnClickWearRuneComplete",
-				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset" },
+				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset",
+				["heroPetGodControllerObj.UpLvObj.OnClickUpLvGrade"] = "HeroPetGodController.OnClickUpLvGrade" },
 		},
+		// job 26: the view of a rune rise's success
+		new View("HeroPetRuneUpSucceed", "HeroPetRuneUpSucceed") { Fields = { ["txt_Property"] = 2 } },
 		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 }, Taps = { ["OnClickCloseUI"] = "HeroUpExpController.OnClickCloseUI" } },
 		new View("HeroPetFoster", "HeroFosterController")
 		{
@@ -429,18 +435,25 @@ static class Panels
 		// job 47: recharge (a cell a package; the month and extreme cards beside them)
 		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
-		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
+		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset" } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
-		new View("TipDialog", "TipDialog"),
+		new View("TipDialog", "TipDialog") { Taps = { ["btnEnter"] = "TipDialog.OnEnter" } },
 		// job 30: formation (the heroes to place, a cell each, and the models of the places)
 		new View("Formation", "Formation")
 		{
-			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" } },
-			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" } },
+			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" }, ["formationRide"] = new[] { "FormationRide" } },
+			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" }, ["formationRide.prefabCell"] = new[] { "FormationRideCell" } },
 			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
+			Taps = { ["btnComplete"] = "Formation.OnClickSave", ["rideAddBtn"] = "Formation.OnClickRide", ["formationRide.prefabCell.btnUpRide"] = "FormationRideCell.OnClickUpRide",
+				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide" },
 		},
 		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
-		new View("EquipList", "EquipListController") { Cells = { ["prefabCell"] = new[] { "EquipListCell" } }, Fields = { ["prefabCell.btns"] = 3 } },
+		new View("EquipList", "EquipListController")
+		{
+			Cells = { ["prefabCell"] = new[] { "EquipListCell" } },
+			Fields = { ["prefabCell.btns"] = 3 },
+			Taps = { ["prefabCell.btns0"] = "EquipListCell.OnEquipClick" },
+		},
 		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")
 		{
@@ -453,6 +466,7 @@ static class Panels
 			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
+			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone" },
 		},
 		// job 34: forge (its decompose page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
 		new View("Forge", "ForgeController")
@@ -461,17 +475,20 @@ static class Panels
 			After = { "ForgeController.CallAfterEnterState" },
 			Parts = { ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" }, ["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
 			Cells = { ["ForgeDecompose.prefabCell"] = new[] { "TipMaterialCell" } },
+			Taps = { ["ForgeDecompose.btnOneAdd"] = "ForgeDecomposeController.OnClickOneAdd", ["ForgeDecompose.OnClickOpenConfirmUI"] = "ForgeDecomposeController.OnClickOpenConfirmUI" },
 		},
 		new View("TipForgeDecomposeConfirm", "TipForgeDecomposeConfirmController")
 		{
 			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
 			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Taps = { ["OnClickBtnConfirm"] = "TipForgeDecomposeConfirmController.OnClickBtnConfirm" },
 		},
 		// job 35: hero weapons (the weapons of a hero's career, a cell each, and the wear buttons)
 		new View("EquipPetWeapon", "EquipPetWeaponController")
 		{
 			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
 			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
+			Taps = { ["btnEquip"] = "EquipPetWeaponController.OnClickEquip" },
 		},
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")

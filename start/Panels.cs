@@ -265,10 +265,11 @@ static class Panels
 			Before = { "HeroPetProperty.OnBeforeShowC" },
 			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
 				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" },
-				["heroPetPropertyController.heroPetRuneAni"] = new[] { "HeroPetRuneAni" }, ["heroPetPropertyController.heroPetRuneTextAni"] = new[] { "HeroPetRuneTextAni" } },
+				["heroPetPropertyController.heroPetRuneAni"] = new[] { "HeroPetRuneAni" }, ["heroPetPropertyController.heroPetRuneTextAni"] = new[] { "HeroPetRuneTextAni" },
+				["heroPetGodControllerObj.heroPetGodWearGem"] = new[] { "HeroPetGodWearGem" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
-				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
+				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" }, ["heroPetGodControllerObj.heroPetGodWearGem.prefabCell"] = new[] { "GodStoneBagCell" } },
 			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
 				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8,
@@ -286,7 +287,9 @@ static class Panels
 				["heroPetPropertyController.btnWearRune"] = "HeroPetPropertyController.OnClickWearRune", ["heroPetPropertyController.btnRiseRune"] = "HeroPetPropertyController.OnClickRiseRune",
 				["heroPetPropertyController.btnRiseRuneComplete"] = "HeroPetPropertyController.OnClickWearRuneComplete",
 				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset",
-				["heroPetGodControllerObj.UpLvObj.OnClickUpLvGrade"] = "HeroPetGodController.OnClickUpLvGrade" },
+				["heroPetGodControllerObj.UpLvObj.OnClickUpLvGrade"] = "HeroPetGodController.OnClickUpLvGrade",
+				["heroPetGodControllerObj.stoneObjs0"] = "HeroPetGodController.OnClickGemCell(0)", ["heroPetGodControllerObj.stoneObjs1"] = "HeroPetGodController.OnClickGemCell(1)",
+				["heroPetGodControllerObj.stoneObjs2"] = "HeroPetGodController.OnClickGemCell(2)" },
 		},
 		// job 26: the view of a rune rise's success
 		new View("HeroPetRuneUpSucceed", "HeroPetRuneUpSucceed") { Fields = { ["txt_Property"] = 2 } },
@@ -468,14 +471,22 @@ static class Panels
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
 			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone" },
 		},
-		// job 34: forge (its decompose page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
+		// jobs 27 and 33: the small box of a gem's actions (a button an action, made from its button cell)
+		new View("TipEquipStoneConfirm", "TipEquipStoneConfirmController") { Cells = { ["pref"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } } },
+		// job 34: forge (its compose page, a sub-view with the four places of the heroes' shards, and its decompose
+		// page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
 		new View("Forge", "ForgeController")
 		{
 			Before = { "ForgeController.CallBeforeEnterState" },
 			After = { "ForgeController.CallAfterEnterState" },
-			Parts = { ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" }, ["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Parts = { ["ForgeCompose"] = new[] { "UIView", "ForgeComposeController" }, ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" },
+				["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
 			Cells = { ["ForgeDecompose.prefabCell"] = new[] { "TipMaterialCell" } },
-			Taps = { ["ForgeDecompose.btnOneAdd"] = "ForgeDecomposeController.OnClickOneAdd", ["ForgeDecompose.OnClickOpenConfirmUI"] = "ForgeDecomposeController.OnClickOpenConfirmUI" },
+			Fields = { ["ForgeCompose.consComCell"] = 4, ["ForgeCompose.btnsClearMat"] = 4 },
+			Taps = { ["ForgeDecompose.btnOneAdd"] = "ForgeDecomposeController.OnClickOneAdd", ["ForgeDecompose.OnClickOpenConfirmUI"] = "ForgeDecomposeController.OnClickOpenConfirmUI",
+				["ForgeCompose.consComCell0"] = "ForgeComposeController.OnClickAddMat", ["ForgeCompose.consComCell1"] = "ForgeComposeController.OnClickAddMat",
+				["ForgeCompose.consComCell2"] = "ForgeComposeController.OnClickAddMat", ["ForgeCompose.consComCell3"] = "ForgeComposeController.OnClickAddMat",
+				["ForgeCompose.OnClickOneKeyAddMat"] = "ForgeComposeController.OnClickOneKeyAddMat", ["ForgeCompose.OnClickCompose"] = "ForgeComposeController.OnClickCompose" },
 		},
 		new View("TipForgeDecomposeConfirm", "TipForgeDecomposeConfirmController")
 		{

@@ -309,11 +309,20 @@ static class Panels
 			Before = { "HeroSkillControllerMainRole.OnBeforeShow" },
 			After = { "HeroPropertyController_MainRole.OnAfterShow", "HeroSkillControllerMainRole.OnAfterShow" },
 			Parts = { ["tabController"] = new[] { "TabController" }, ["content"] = new string[0], ["content.property"] = new[] { "HeroPropertyController_MainRole" },
-				["content.property.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" } },
+				["content.property.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" },
+				["heroEquipControllerObj.equipInfoCell"] = new[] { "EquipInfoCell" } },
 			Cells = { ["heroEquipControllerObj"] = new[] { "HeroEquipController" }, ["content.skills.prefabCell"] = new[] { "HeroSkillCell_MainRole" }, ["content.skills.prefabSuperCell"] = new[] { "HeroSkillCell_MainRole" },
 				["content.skills.prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
 			Fields = { ["tabController.btnTabs"] = 3, ["content.property.buttonRise"] = 1, ["content.property.heroPropertyInfoController.languageLabel"] = 8,
-				["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2 },
+				["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2,
+				// job 31: the equipment page's six places, each with its empty place's button
+				["heroEquipControllerObj.equipsTrans"] = 6, ["heroEquipControllerObj.imgequips"] = 6, ["heroEquipControllerObj.imgequipsIcon"] = 6,
+				["heroEquipControllerObj.addEquips"] = 6, ["heroEquipControllerObj.red"] = 7, ["heroEquipControllerObj.equipInfoCell.equipStoneSlotCell"] = 4 },
+			Taps = { ["heroEquipControllerObj.imgequips0"] = "HeroEquipController.OnClickEquipNull(1)", ["heroEquipControllerObj.imgequips1"] = "HeroEquipController.OnClickEquipNull(2)",
+				["heroEquipControllerObj.imgequips2"] = "HeroEquipController.OnClickEquipNull(3)", ["heroEquipControllerObj.imgequips3"] = "HeroEquipController.OnClickEquipNull(4)",
+				["heroEquipControllerObj.imgequips4"] = "HeroEquipController.OnClickEquipNull(5)", ["heroEquipControllerObj.imgequips5"] = "HeroEquipController.OnClickEquipNull(6)",
+				["heroEquipControllerObj.OnClickStrengthenOpen"] = "HeroEquipController.OnClickStrengthenOpen", ["heroEquipControllerObj.OnClickRefineOpen"] = "HeroEquipController.OnClickRefineOpen",
+				["heroEquipControllerObj.OnClickOpenStone"] = "HeroEquipController.OnClickOpenStone", ["heroEquipControllerObj.btn_equipMaster"] = "HeroEquipController.OnClickEquipMaster" },
 		},
 		// the hero property page (HeroUpgrade) and its full property list
 		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
@@ -456,6 +465,18 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "EquipListCell" } },
 			Fields = { ["prefabCell.btns"] = 3 },
 			Taps = { ["prefabCell.btns0"] = "EquipListCell.OnEquipClick" },
+		},
+		// job 31: a piece's strengthen panel (the role's pieces, a place each, and its two pages: the level-up and the rise)
+		new View("EquipsStrengthen", "EquipsStrengthenController")
+		{
+			Parts = { ["equipDataListController"] = new[] { "EquipDataListController" },
+				["equipUpgradeStrengthenController=EquipUpgradePanel"] = new[] { "UIView", "EquipUpgradeStrengthenController" },
+				["equipRiseController=EquipRisePanel"] = new[] { "UIView", "EquipRiseController" }, ["equipRiseController.equipRiseStoneList"] = new[] { "EquipRiseStoneListController" } },
+			Cells = { ["equipRiseController.equipRiseStoneList.prefabCell"] = new[] { "EquipRiseStoneCell" } },
+			Fields = { ["equipDataListController.equipsTrans"] = 6, ["equipDataListController.ImageBg"] = 6, ["equipDataListController.ImageBgIcon"] = 6,
+				["equipDataListController.redNode"] = 6, ["equipRiseController.listEquipDataCells"] = 2,
+				["equipRiseController.transformEquipsCell"] = 2, ["equipRiseController.effequipsRise"] = 2 },
+			Taps = { ["equipRiseController.btnUpgrade"] = "EquipRiseController.OnClickUpgradeEquip" },
 		},
 		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")

@@ -66,7 +66,10 @@ public sealed class PanelHost : IDisposable
 		front.tag = "CanvasFront";
 		// The front panels (ResetHero and the like) open on UIController's own front canvas, apart from the tips
 		// (DataPort.tip) on the tagged one, as a panel stays under the dialog it asks through.
-		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+		UIController ui = new GameObject("UIController").AddComponent<UIController>();
+		ui.canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+		// and its main canvas, where the equipment page opens its panels
+		ui.canvasMain = new GameObject("CanvasMain", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
 
 		I2.Loc.LocalizationManager.AddSource(texts);
 		EngineHost.RealTime = true;

@@ -1,5 +1,4 @@
-// Jobs 32 and 36-39 from their panels (equipment master, artifact, mounts, dress-up, titles; jobs 26-31 and
-// 33-35 are in TapsHeroes): each opens its panel by name as the town's button does
+// Jobs 36-39 from their panels (artifact, mounts, dress-up, titles; jobs 26-35 are in TapsHeroes): each opens its panel by name as the town's button does
 // (PanelHost), checks the call it sends, hands the reply to SocketServer's dispatcher and reads the result off
 // the panel.
 using LitJson;
@@ -41,45 +40,6 @@ public class PanelEquipTests : System.IDisposable
 	}
 
 	const string Team = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":20,\"gold\":1000,\"spar\":100},\"user_pet\":[{\"pid\":1001,\"lv\":20,\"position\":1},";
-
-	// One user_equip entry as the server sends it.
-	static string Equip(int id, int eid, int lv, int position, string gem = "0,0")
-	{
-		return "{\"id\":" + id + ",\"uid\":7,\"eid\":" + eid + ",\"lv\":" + lv + ",\"riselv\":0,\"energy\":0,\"rank\":0,\"position\":" + position + ",\"gem\":\"" + gem + "\",\"exp\":0,\"num\":1}";
-	}
-
-	// The host with the equipment rows (a sword, its first rise level and its quality's gem slots) and more.
-	void Equipment(params object[][] more)
-	{
-		var rows = new System.Collections.Generic.List<object[]>
-		{
-			Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?)", 601, "sword", 1, 2, 3),
-			Row("INSERT INTO base_equip_rise (lv, max, gold, props) VALUES (?, ?, ?, ?)", 0, 20, 100, ""),
-			Row("INSERT INTO base_equip_lv (id, quality, slot) VALUES (?, ?, ?)", 1, 3, 2),
-		};
-		rows.AddRange(more);
-		Host(rows.ToArray());
-		VersionInit.Instance.versionVo.equipType = VersionEnum.EquipType.Normal;
-	}
-
-	// Job 32: the equipment master shows the tier that the lowest of the six worn pieces reaches, the next one,
-	// and a cell a piece. It asks the server nothing.
-	[Fact]
-	public void EquipmentMasterShowsTheTierOfTheLowestWornPiece()
-	{
-		Equipment(Row("INSERT INTO base_game_data (name, data) VALUES (?, ?), (?, ?)", GameConfigName.EQUIP_MASTER_DATA, "4,10,10,2", GameConfigName.EQUIP_LV_MAX, "90"));
-		host.Texts("12070", "tier {0}");
-		var worn = new System.Collections.Generic.List<string>();
-		for (int i = 0; i < 6; i++)
-			worn.Add(Equip(21 + i, 601, 17 + i, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_equip\":[" + string.Join(",", worn) + "]}");
-		host.Open("EquipMaster", DataPort.equip.GetUserEquipList(1));
-		EquipStrengthenController strengthen = PanelHost.Panel<EquipStrengthenController>("EquipMaster");
-		Assert.True(strengthen.GetComponent<UIView>().IsShow);
-		Assert.Equal("tier 1", TextOf(strengthen, "txtCurrentEquipLv"));
-		Assert.Equal("tier 2", TextOf(strengthen, "txtNextEquipLv"));
-		Assert.Equal(6, strengthen.transform.Find("viewContent").childCount);
-	}
 
 	// Job 36: the artifact panel asks for its data on opening, activates the next ready slot of the owned
 	// artifact, and ticks the first activation step once the reply makes two slots active.

@@ -119,7 +119,11 @@ static class Town
 		front.AddComponent<RectTransform>();
 		Kit.Add(canvas, "UIController", ("canvasMain", main), ("canvasFront", front.AddComponent<Canvas>()));
 		var town = Kit.Obj("Main", canvas);
-		Kit.Add(town, "MainController", ("tabBtns", Enumerable.Range(0, 4).Select(i => Kit.Obj("Tab" + i, town).AddComponent<Button>()).ToArray()),
+		var tabs = Enumerable.Range(0, 4).Select(i => Kit.Obj("Tab" + i, town).AddComponent<Button>()).ToArray();
+		var controller = (MainController)Kit.Add(town, "MainController", ("tabBtns", tabs),
 			("iconArr", new[] { Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero) }));
+		// each floor button opens its panel (artifact, quests, the role, the heroes) through OnClickFloorBtn, as the scene ties it
+		foreach (Button tab in tabs)
+			UnityEditor.Events.UnityEventTools.AddObjectPersistentListener<Button>(tab.onClick, controller.OnClickFloorBtn, tab);
 	}
 }

@@ -48,7 +48,7 @@ public sealed class PanelHost : IDisposable
 		AssetBundles.AssetBundleManager.LoadedAssetBundles[UIViewName.BUNDLE_DIR] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(UIViewName.BUNDLE_DIR));
 		LoadManager.GetBundleAsset(UIViewName.BUNDLE_DIR, string.Empty, o => { });
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
-		// the busy overlay of calls, the grey material of grey images, and the UI root with its front canvas.
+		// the busy overlay of calls and the loading mark of the floor buttons, the grey material of grey images, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
@@ -62,6 +62,9 @@ public sealed class PanelHost : IDisposable
 		Kit.Add(loader, "Loader");
 		EngineHost.RegisterResource("Load/Loader", loader);
 		EngineHost.RegisterResource("Materials/DefaultGray", new Material((Shader)null) { name = "DefaultGray" });
+		GameObject loaderUI = Kit.Prefab("LoaderUI");
+		Kit.Add(loaderUI, "LoaderUI");
+		EngineHost.RegisterResource("Load/LoaderUI", loaderUI);
 		GameObject front = new GameObject("CanvasFront", typeof(RectTransform), typeof(Canvas));
 		front.tag = "CanvasFront";
 		// The front panels (ResetHero and the like) open on UIController's own front canvas, apart from the tips

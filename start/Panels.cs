@@ -471,12 +471,17 @@ static class Panels
 		{
 			Parts = { ["equipDataListController"] = new[] { "EquipDataListController" },
 				["equipUpgradeStrengthenController=EquipUpgradePanel"] = new[] { "UIView", "EquipUpgradeStrengthenController" },
-				["equipRiseController=EquipRisePanel"] = new[] { "UIView", "EquipRiseController" }, ["equipRiseController.equipRiseStoneList"] = new[] { "EquipRiseStoneListController" } },
-			Cells = { ["equipRiseController.equipRiseStoneList.prefabCell"] = new[] { "EquipRiseStoneCell" } },
+				["equipRiseController=EquipRisePanel"] = new[] { "UIView", "EquipRiseController" }, ["equipRiseController.equipRiseStoneList"] = new[] { "EquipRiseStoneListController" },
+				["equipUpgradeStrengthenController.equipsSelectController"] = new[] { "EquipsSelectController" },
+				["equipUpgradeStrengthenController.equipsSelectController.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Cells = { ["equipRiseController.equipRiseStoneList.prefabCell"] = new[] { "EquipRiseStoneCell" },
+				["equipUpgradeStrengthenController.equipsSelectController.prefabCell"] = new[] { "EquipMaterialCell" } },
 			Fields = { ["equipDataListController.equipsTrans"] = 6, ["equipDataListController.ImageBg"] = 6, ["equipDataListController.ImageBgIcon"] = 6,
 				["equipDataListController.redNode"] = 6, ["equipRiseController.listEquipDataCells"] = 2,
-				["equipRiseController.transformEquipsCell"] = 2, ["equipRiseController.effequipsRise"] = 2 },
-			Taps = { ["equipRiseController.btnUpgrade"] = "EquipRiseController.OnClickUpgradeEquip" },
+				["equipRiseController.transformEquipsCell"] = 2, ["equipRiseController.effequipsRise"] = 2,
+				["equipUpgradeStrengthenController.txtsLv"] = 2, ["equipUpgradeStrengthenController.txtsPropertyLvUp"] = 2, ["equipUpgradeStrengthenController.preEff"] = 2 },
+			Taps = { ["equipRiseController.btnUpgrade"] = "EquipRiseController.OnClickUpgradeEquip",
+				["equipUpgradeStrengthenController.OnEquipLvUpClick"] = "EquipUpgradeStrengthenController.OnEquipLvUpClick(1)" },
 		},
 		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")

@@ -882,8 +882,10 @@ public class VersionEnum
         Ball,
         E28,
         E36,
-        EquipStrengthenType1,
-        EquipStrengthenType2,
+        // The two modes under the names the material list gives them: equipment and balls (EquipAndBall) or balls
+        // alone (Ball).
+        EquipStrengthenType1 = EquipAndBall,
+        EquipStrengthenType2 = Ball,
     }
     #endregion
 

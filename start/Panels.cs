@@ -256,7 +256,7 @@ static class Panels
 			Before = { "HeroPetController.OnBeforeShowN" },
 			Cells = { ["prefabCell"] = new[] { "HeroPetCard" } },
 			Fields = { ["prefabCell.runeCells"] = 6 },
-			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard" },
+			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard", ["updateFightPower"] = "HeroPetController.OnClickUpdateFight", ["OnClickUI"] = "HeroPetController.OnClickUI" },
 		},
 		// jobs 24-28: a hero's panel (its tabs: property, skills, gods, fetters), its property page with the level-up
 		// and foster panels, its skill and fetter tabs
@@ -289,7 +289,11 @@ static class Panels
 				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset",
 				["heroPetGodControllerObj.UpLvObj.OnClickUpLvGrade"] = "HeroPetGodController.OnClickUpLvGrade",
 				["heroPetGodControllerObj.stoneObjs0"] = "HeroPetGodController.OnClickGemCell(0)", ["heroPetGodControllerObj.stoneObjs1"] = "HeroPetGodController.OnClickGemCell(1)",
-				["heroPetGodControllerObj.stoneObjs2"] = "HeroPetGodController.OnClickGemCell(2)" },
+				["heroPetGodControllerObj.stoneObjs2"] = "HeroPetGodController.OnClickGemCell(2)", ["heroPetGodControllerObj.godObjs0"] = "HeroPetGodController.OnValueChange(0)",
+				["heroPetGodControllerObj.godObjs1"] = "HeroPetGodController.OnValueChange(1)", ["heroPetGodControllerObj.godObjs2"] = "HeroPetGodController.OnValueChange(2)",
+				["heroPetGodControllerObj.godObjs3"] = "HeroPetGodController.OnValueChange(3)", ["heroPetGodControllerObj.BtnBack"] = "HeroPetGodController.OnClickReturn",
+				["heroPetGodControllerObj.BtnCompose"] = "HeroPetGodController.OnClickAllCompose", ["heroPetGodControllerObj.BtnGotoGbj"] = "HeroPetGodController.OnClickGotoGems",
+				["OnClickCloseUI"] = "HeroPetProperty.OnClickCloseUI" },
 		},
 		// job 26: the view of a rune rise's success
 		new View("HeroPetRuneUpSucceed", "HeroPetRuneUpSucceed") { Fields = { ["txt_Property"] = 2 } },
@@ -447,7 +451,7 @@ static class Panels
 		// job 47: recharge (a cell a package; the month and extreme cards beside them)
 		new View("Charge", "Charge") { Cells = { ["prefab"] = new[] { "ChargeCell" } } },
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
-		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset" } },
+		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset", ["onClickClose"] = "ResetHero.onClickClose" } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
 		new View("TipDialog", "TipDialog") { Taps = { ["btnEnter"] = "TipDialog.OnEnter" } },
 		// job 30: formation (the heroes to place, a cell each, and the models of the places)
@@ -457,7 +461,7 @@ static class Panels
 			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" }, ["formationRide.prefabCell"] = new[] { "FormationRideCell" } },
 			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
 			Taps = { ["btnComplete"] = "Formation.OnClickSave", ["rideAddBtn"] = "Formation.OnClickRide", ["formationRide.prefabCell.btnUpRide"] = "FormationRideCell.OnClickUpRide",
-				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide" },
+				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide", ["btnBack"] = "Formation.OnClickBack", ["OnClickCloseUI"] = "Formation.OnClickCloseUI" },
 		},
 		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
 		new View("EquipList", "EquipListController")
@@ -481,7 +485,7 @@ static class Panels
 				["equipRiseController.transformEquipsCell"] = 2, ["equipRiseController.effequipsRise"] = 2,
 				["equipUpgradeStrengthenController.txtsLv"] = 2, ["equipUpgradeStrengthenController.txtsPropertyLvUp"] = 2, ["equipUpgradeStrengthenController.preEff"] = 2 },
 			Taps = { ["equipRiseController.btnUpgrade"] = "EquipRiseController.OnClickUpgradeEquip",
-				["equipUpgradeStrengthenController.OnEquipLvUpClick"] = "EquipUpgradeStrengthenController.OnEquipLvUpClick(1)" },
+				["equipUpgradeStrengthenController.OnEquipLvUpClick"] = "EquipUpgradeStrengthenController.OnEquipLvUpClick(1)", ["OnClickCloseBtn"] = "EquipsStrengthenController.OnClickCloseBtn" },
 		},
 		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")
@@ -495,7 +499,7 @@ static class Panels
 			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
-			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone" },
+			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone", ["OnClickCloseBtn"] = "EquipStoneController.OnClickCloseBtn" },
 		},
 		// jobs 27 and 33: the small box of a gem's actions (a button an action, made from its button cell)
 		new View("TipEquipStoneConfirm", "TipEquipStoneConfirmController") { Cells = { ["pref"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } } },
@@ -525,7 +529,7 @@ static class Panels
 		{
 			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
 			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
-			Taps = { ["btnEquip"] = "EquipPetWeaponController.OnClickEquip" },
+			Taps = { ["btnEquip"] = "EquipPetWeaponController.OnClickEquip", ["btnUnEquip"] = "EquipPetWeaponController.OnClickUnEquip", ["OnClickCloseUI"] = "EquipPetWeaponController.OnClickCloseUI" },
 		},
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")

@@ -563,16 +563,27 @@ static class Panels
 			Taps = { ["initBtn"] = "ResetName.onClickSure", ["resetBtn"] = "ResetName.onClickSure", ["onClickRank"] = "ResetName.onClickRank", ["onClickCancel"] = "ResetName.onClickCancel" },
 		},
 
-		// jobs 24-28: a hero's panel, its property page with the level-up and foster panels, its skill and
-		// fetter tabs
+		// job 24: the heroes' list (the town's heroes button), a card a hero, four to a row; a tap on an owned hero's
+		// card opens its panel
+		new View("HeroPet", "HeroPetController")
+		{
+			Before = { "HeroPetController.OnBeforeShowN" },
+			Cells = { ["prefabCell"] = new[] { "HeroPetCard" } },
+			Fields = { ["prefabCell.runeCells"] = 6 },
+			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard", ["updateFightPower"] = "HeroPetController.OnClickUpdateFight", ["OnClickUI"] = "HeroPetController.OnClickUI" },
+		},
+		// jobs 24-28: a hero's panel (its tabs: property, skills, gods, fetters), its property page with the level-up
+		// and foster panels, its skill and fetter tabs
 		new View("HeroPetProperty", "HeroPetProperty")
 		{
 			Before = { "HeroPetProperty.OnBeforeShowC" },
 			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
-				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" } },
+				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" },
+				["heroPetPropertyController.heroPetRuneAni"] = new[] { "HeroPetRuneAni" }, ["heroPetPropertyController.heroPetRuneTextAni"] = new[] { "HeroPetRuneTextAni" },
+				["heroPetGodControllerObj.heroPetGodWearGem"] = new[] { "HeroPetGodWearGem" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
-				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" } },
+				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" }, ["heroPetGodControllerObj.heroPetGodWearGem.prefabCell"] = new[] { "GodStoneBagCell" } },
 			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
 				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8,
@@ -581,14 +592,32 @@ static class Panels
 				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
 				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
 				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
-				["heroPetGodControllerObj.redGemArr"] = 3 },
+				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 4,
+				// job 26: the rise's animations, a rune each
+				["heroPetPropertyController.heroPetRuneAni.runeObjs"] = 6, ["heroPetPropertyController.heroPetRuneTextAni.runeText"] = 6 },
+			Taps = { ["tabController.btnTabs0"] = "HeroPetProperty.SelectTab(1)", ["tabController.btnTabs1"] = "HeroPetProperty.SelectTab(2)",
+				["tabController.btnTabs2"] = "HeroPetProperty.SelectTab(3)", ["tabController.btnTabs3"] = "HeroPetProperty.SelectTab(4)",
+				["heroPetPropertyController.btnUpgrade"] = "HeroPetPropertyController.OpenExpAddView", ["heroPetPropertyController.OnClickFoster"] = "HeroPetPropertyController.OnClickFoster",
+				["heroPetPropertyController.btnWearRune"] = "HeroPetPropertyController.OnClickWearRune", ["heroPetPropertyController.btnRiseRune"] = "HeroPetPropertyController.OnClickRiseRune",
+				["heroPetPropertyController.btnRiseRuneComplete"] = "HeroPetPropertyController.OnClickWearRuneComplete",
+				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset",
+				["heroPetGodControllerObj.UpLvObj.OnClickUpLvGrade"] = "HeroPetGodController.OnClickUpLvGrade",
+				["heroPetGodControllerObj.stoneObjs0"] = "HeroPetGodController.OnClickGemCell(0)", ["heroPetGodControllerObj.stoneObjs1"] = "HeroPetGodController.OnClickGemCell(1)",
+				["heroPetGodControllerObj.stoneObjs2"] = "HeroPetGodController.OnClickGemCell(2)", ["heroPetGodControllerObj.godObjs0"] = "HeroPetGodController.OnValueChange(0)",
+				["heroPetGodControllerObj.godObjs1"] = "HeroPetGodController.OnValueChange(1)", ["heroPetGodControllerObj.godObjs2"] = "HeroPetGodController.OnValueChange(2)",
+				["heroPetGodControllerObj.godObjs3"] = "HeroPetGodController.OnValueChange(3)", ["heroPetGodControllerObj.BtnBack"] = "HeroPetGodController.OnClickReturn",
+				["heroPetGodControllerObj.BtnCompose"] = "HeroPetGodController.OnClickAllCompose", ["heroPetGodControllerObj.BtnGotoGbj"] = "HeroPetGodController.OnClickGotoGems",
+				["OnClickCloseUI"] = "HeroPetProperty.OnClickCloseUI" },
 		},
-		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 } },
+		// job 26: the view of a rune rise's success
+		new View("HeroPetRuneUpSucceed", "HeroPetRuneUpSucceed") { Fields = { ["txt_Property"] = 2 } },
+		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 }, Taps = { ["OnClickCloseUI"] = "HeroUpExpController.OnClickCloseUI" } },
 		new View("HeroPetFoster", "HeroFosterController")
 		{
 			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
 			Parts = { ["btnFoster"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
 			Fields = { ["models"] = 2, ["stars"] = 2 },
+			Taps = { ["btnFoster"] = "HeroFosterController.OnFoster", ["OnClickClose"] = "HeroFosterController.OnClickClose" },
 		},
 		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
 		// job 25: the main role's page (the menu's role button): its property page, its equipment page (made when
@@ -598,11 +627,20 @@ static class Panels
 			Before = { "HeroSkillControllerMainRole.OnBeforeShow" },
 			After = { "HeroPropertyController_MainRole.OnAfterShow", "HeroSkillControllerMainRole.OnAfterShow" },
 			Parts = { ["tabController"] = new[] { "TabController" }, ["content"] = new string[0], ["content.property"] = new[] { "HeroPropertyController_MainRole" },
-				["content.property.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" } },
+				["content.property.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["content.skills"] = new[] { "HeroSkillControllerMainRole" },
+				["heroEquipControllerObj.equipInfoCell"] = new[] { "EquipInfoCell" } },
 			Cells = { ["heroEquipControllerObj"] = new[] { "HeroEquipController" }, ["content.skills.prefabCell"] = new[] { "HeroSkillCell_MainRole" }, ["content.skills.prefabSuperCell"] = new[] { "HeroSkillCell_MainRole" },
 				["content.skills.prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
 			Fields = { ["tabController.btnTabs"] = 3, ["content.property.buttonRise"] = 1, ["content.property.heroPropertyInfoController.languageLabel"] = 8,
-				["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2 },
+				["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2,
+				// job 31: the equipment page's six places, each with its empty place's button
+				["heroEquipControllerObj.equipsTrans"] = 6, ["heroEquipControllerObj.imgequips"] = 6, ["heroEquipControllerObj.imgequipsIcon"] = 6,
+				["heroEquipControllerObj.addEquips"] = 6, ["heroEquipControllerObj.red"] = 7, ["heroEquipControllerObj.equipInfoCell.equipStoneSlotCell"] = 4 },
+			Taps = { ["heroEquipControllerObj.imgequips0"] = "HeroEquipController.OnClickEquipNull(1)", ["heroEquipControllerObj.imgequips1"] = "HeroEquipController.OnClickEquipNull(2)",
+				["heroEquipControllerObj.imgequips2"] = "HeroEquipController.OnClickEquipNull(3)", ["heroEquipControllerObj.imgequips3"] = "HeroEquipController.OnClickEquipNull(4)",
+				["heroEquipControllerObj.imgequips4"] = "HeroEquipController.OnClickEquipNull(5)", ["heroEquipControllerObj.imgequips5"] = "HeroEquipController.OnClickEquipNull(6)",
+				["heroEquipControllerObj.OnClickStrengthenOpen"] = "HeroEquipController.OnClickStrengthenOpen", ["heroEquipControllerObj.OnClickRefineOpen"] = "HeroEquipController.OnClickRefineOpen",
+				["heroEquipControllerObj.OnClickOpenStone"] = "HeroEquipController.OnClickOpenStone", ["heroEquipControllerObj.btn_equipMaster"] = "HeroEquipController.OnClickEquipMaster" },
 		},
 		// the hero property page (HeroUpgrade) and its full property list
 		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
@@ -925,7 +963,7 @@ static class Panels
 				["OnClickClose"] = "FirstRecharge.OnClickClose" },
 		},
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
-		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 } },
+		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset", ["onClickClose"] = "ResetHero.onClickClose" } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
 		new View("TipDialog", "TipDialog")
 		{
@@ -934,12 +972,36 @@ static class Panels
 		// job 30: formation (the heroes to place, a cell each, and the models of the places)
 		new View("Formation", "Formation")
 		{
-			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" } },
-			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" } },
+			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" }, ["formationRide"] = new[] { "FormationRide" } },
+			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" }, ["formationRide.prefabCell"] = new[] { "FormationRideCell" } },
 			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
+			Taps = { ["btnComplete"] = "Formation.OnClickSave", ["rideAddBtn"] = "Formation.OnClickRide", ["formationRide.prefabCell.btnUpRide"] = "FormationRideCell.OnClickUpRide",
+				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide", ["btnBack"] = "Formation.OnClickBack", ["OnClickCloseUI"] = "Formation.OnClickCloseUI" },
 		},
 		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
-		new View("EquipList", "EquipListController") { Cells = { ["prefabCell"] = new[] { "EquipListCell" } }, Fields = { ["prefabCell.btns"] = 3 } },
+		new View("EquipList", "EquipListController")
+		{
+			Cells = { ["prefabCell"] = new[] { "EquipListCell" } },
+			Fields = { ["prefabCell.btns"] = 3 },
+			Taps = { ["prefabCell.btns0"] = "EquipListCell.OnEquipClick" },
+		},
+		// job 31: a piece's strengthen panel (the role's pieces, a place each, and its two pages: the level-up and the rise)
+		new View("EquipsStrengthen", "EquipsStrengthenController")
+		{
+			Parts = { ["equipDataListController"] = new[] { "EquipDataListController" },
+				["equipUpgradeStrengthenController=EquipUpgradePanel"] = new[] { "UIView", "EquipUpgradeStrengthenController" },
+				["equipRiseController=EquipRisePanel"] = new[] { "UIView", "EquipRiseController" }, ["equipRiseController.equipRiseStoneList"] = new[] { "EquipRiseStoneListController" },
+				["equipUpgradeStrengthenController.equipsSelectController"] = new[] { "EquipsSelectController" },
+				["equipUpgradeStrengthenController.equipsSelectController.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Cells = { ["equipRiseController.equipRiseStoneList.prefabCell"] = new[] { "EquipRiseStoneCell" },
+				["equipUpgradeStrengthenController.equipsSelectController.prefabCell"] = new[] { "EquipMaterialCell" } },
+			Fields = { ["equipDataListController.equipsTrans"] = 6, ["equipDataListController.ImageBg"] = 6, ["equipDataListController.ImageBgIcon"] = 6,
+				["equipDataListController.redNode"] = 6, ["equipRiseController.listEquipDataCells"] = 2,
+				["equipRiseController.transformEquipsCell"] = 2, ["equipRiseController.effequipsRise"] = 2,
+				["equipUpgradeStrengthenController.txtsLv"] = 2, ["equipUpgradeStrengthenController.txtsPropertyLvUp"] = 2, ["equipUpgradeStrengthenController.preEff"] = 2 },
+			Taps = { ["equipRiseController.btnUpgrade"] = "EquipRiseController.OnClickUpgradeEquip",
+				["equipUpgradeStrengthenController.OnEquipLvUpClick"] = "EquipUpgradeStrengthenController.OnEquipLvUpClick(1)", ["OnClickCloseBtn"] = "EquipsStrengthenController.OnClickCloseBtn" },
+		},
 		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")
 		{
@@ -952,25 +1014,37 @@ static class Panels
 			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
+			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone", ["OnClickCloseBtn"] = "EquipStoneController.OnClickCloseBtn" },
 		},
-		// job 34: forge (its decompose page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
+		// jobs 27 and 33: the small box of a gem's actions (a button an action, made from its button cell)
+		new View("TipEquipStoneConfirm", "TipEquipStoneConfirmController") { Cells = { ["pref"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } } },
+		// job 34: forge (its compose page, a sub-view with the four places of the heroes' shards, and its decompose
+		// page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
 		new View("Forge", "ForgeController")
 		{
 			Before = { "ForgeController.CallBeforeEnterState" },
 			After = { "ForgeController.CallAfterEnterState" },
-			Parts = { ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" }, ["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Parts = { ["ForgeCompose"] = new[] { "UIView", "ForgeComposeController" }, ["ForgeDecompose"] = new[] { "UIView", "ForgeDecomposeController" },
+				["ForgeDecompose.prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
 			Cells = { ["ForgeDecompose.prefabCell"] = new[] { "TipMaterialCell" } },
+			Fields = { ["ForgeCompose.consComCell"] = 4, ["ForgeCompose.btnsClearMat"] = 4 },
+			Taps = { ["ForgeDecompose.btnOneAdd"] = "ForgeDecomposeController.OnClickOneAdd", ["ForgeDecompose.OnClickOpenConfirmUI"] = "ForgeDecomposeController.OnClickOpenConfirmUI",
+				["ForgeCompose.consComCell0"] = "ForgeComposeController.OnClickAddMat", ["ForgeCompose.consComCell1"] = "ForgeComposeController.OnClickAddMat",
+				["ForgeCompose.consComCell2"] = "ForgeComposeController.OnClickAddMat", ["ForgeCompose.consComCell3"] = "ForgeComposeController.OnClickAddMat",
+				["ForgeCompose.OnClickOneKeyAddMat"] = "ForgeComposeController.OnClickOneKeyAddMat", ["ForgeCompose.OnClickCompose"] = "ForgeComposeController.OnClickCompose" },
 		},
 		new View("TipForgeDecomposeConfirm", "TipForgeDecomposeConfirmController")
 		{
 			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
 			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
+			Taps = { ["OnClickBtnConfirm"] = "TipForgeDecomposeConfirmController.OnClickBtnConfirm" },
 		},
 		// job 35: hero weapons (the weapons of a hero's career, a cell each, and the wear buttons)
 		new View("EquipPetWeapon", "EquipPetWeaponController")
 		{
 			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
 			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
+			Taps = { ["btnEquip"] = "EquipPetWeaponController.OnClickEquip", ["btnUnEquip"] = "EquipPetWeaponController.OnClickUnEquip", ["OnClickCloseUI"] = "EquipPetWeaponController.OnClickCloseUI" },
 		},
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")

@@ -48,7 +48,7 @@ public sealed class PanelHost : IDisposable
 		AssetBundles.AssetBundleManager.LoadedAssetBundles[UIViewName.BUNDLE_DIR] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(UIViewName.BUNDLE_DIR));
 		LoadManager.GetBundleAsset(UIViewName.BUNDLE_DIR, string.Empty, o => { });
 		// The objects the cover and town scenes hold: Singleton's "God", the version, the game version, the SDK,
-		// the busy overlay of calls, and the UI root with its front canvas.
+		// the busy overlay of calls and the loading mark of the floor buttons, the grey material of grey images, and the UI root with its front canvas.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
 		// God on the top canvas, as the cover scene holds it (TipPort opens the top dialogs under its parent)
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("God"), new GameObject("CanvasTop", typeof(RectTransform), typeof(Canvas)).transform);
@@ -67,11 +67,18 @@ public sealed class PanelHost : IDisposable
 		GameObject loader = Kit.Prefab("Loader");
 		Kit.Add(loader, "Loader");
 		EngineHost.RegisterResource("Load/Loader", loader);
+		EngineHost.RegisterResource("Materials/DefaultGray", new Material((Shader)null) { name = "DefaultGray" });
+		GameObject loaderUI = Kit.Prefab("LoaderUI");
+		Kit.Add(loaderUI, "LoaderUI");
+		EngineHost.RegisterResource("Load/LoaderUI", loaderUI);
 		GameObject front = new GameObject("CanvasFront", typeof(RectTransform), typeof(Canvas));
 		front.tag = "CanvasFront";
 		// The front panels (ResetHero and the like) open on UIController's own front canvas, apart from the tips
 		// (DataPort.tip) on the tagged one, as a panel stays under the dialog it asks through.
-		new GameObject("UIController").AddComponent<UIController>().canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+		UIController ui = new GameObject("UIController").AddComponent<UIController>();
+		ui.canvasFront = new GameObject("Front", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+		// and its main canvas, where the equipment page opens its panels
+		ui.canvasMain = new GameObject("CanvasMain", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
 		// The town's panels open in MainController's containers, apart from the tips too (a tip shown hides the views
 		// beside it): without the town, in this one.
 		panels = new GameObject("ContainerNormal", typeof(RectTransform), typeof(Canvas));

@@ -54,15 +54,24 @@ public static class Fight
 		// fight/ui: the fight UI's auto button; the result screen's parts (FightResultCommon): the win and loss banners, their
 		// contents, and the buttons, each with its label; the experience bar over a winner (exp)
 		var fightUI = Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponentInChildren<FightUI>(true)).First(u => u != null);
-		Kit.Add(EngineHost.CreateChild(fightUI.gameObject, "Auto", typeof(RectTransform)), "UIAutoButton");
+		var auto = EngineHost.CreateChild(fightUI.gameObject, "Auto", typeof(RectTransform));
+		var autoView = (UIAutoButton)Kit.Add(auto, "UIAutoButton");
+		// its Button switches the fight's auto (FightEntrance.OnClickAuto), then its own view (UIAutoButton.OnClick), as the prefab ties them
+		var autoClick = auto.AddComponent<UnityEngine.UI.Button>().onClick;
+		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(autoClick, fightUI.transform.parent.GetComponentInChildren<FightEntrance>(true).OnClickAuto);
+		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(autoClick, autoView.OnClick);
 		Add("fight/ui", ("FRTipWin", Result("FRTipWin", go => new (string, object)[] { ("acWin", Sound("win")),
 				("starArr", Enumerable.Range(0, 3).Select(i => EngineHost.CreateChild(go, "Star" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray()) })),
 			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
 			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("exp", Result("WinLevelShow")),
 			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())),
 			("fx_boshu", WaveTip("fx_boshu")));
+		// each button clicks FRBtnCommon.OnClick with itself, as the prefab's buttons do
+		var results = Assets("fight/ui").OfType<GameObject>().First(g => g.GetComponent<FRBtnCommon>() != null);
+		foreach (var b in results.GetComponentsInChildren<UnityEngine.UI.Button>(true))
+			UnityEditor.Events.UnityEventTools.AddObjectPersistentListener<UnityEngine.UI.Button>(b.onClick, results.GetComponent<FRBtnCommon>().OnClick, b);
 		// the town button (btnR1) at the bottom, where the first fight's teaching points at it in its last step; it takes taps
-		var town = (RectTransform)Assets("fight/ui").OfType<GameObject>().First(g => g.GetComponent<FRBtnCommon>() != null).transform.Find("btnR1");
+		var town = (RectTransform)results.transform.Find("btnR1");
 		town.anchoredPosition = new Vector2(0f, -575f);
 		town.sizeDelta = new Vector2(173f, 70f);
 		town.gameObject.AddComponent<UnityEngine.UI.Image>();
@@ -184,7 +193,7 @@ public static class Fight
 	public static void Act()
 	{
 		// the result screen's buttons show the result once the end call's reply is in (FRBtnCommon.Reset); before it, only
-		// the grey hold button. Each button clicks FRBtnCommon.OnClick with itself, as the prefab's buttons do. The player taps
+		// the grey hold button. The player taps
 		// the town button; in the first fight's teaching, the teaching's last step points at it and the player taps it there.
 		if (!Left && Kit.Live("FRBtnCommon") is FRBtnCommon buttons && Kit.Get(buttons, "listBtnData") is List<BtnData> shown
 			&& shown.Find(b => b.state == ResultBtnState.ToTown && !b.grey) is BtnData toTown)
@@ -193,7 +202,7 @@ public static class Fight
 			{
 				wired = buttons;
 				Console.WriteLine("[fight] the end call's reply is in; the result screen shows " + string.Join(", ", shown.Select(b => b.state + (b.grey ? " (grey)" : ""))));
-				foreach (var b in shown) b.btn.onClick.AddListener(() => { Left |= b.state == ResultBtnState.ToTown; buttons.OnClick(b.btn); });
+				foreach (var b in shown) b.btn.onClick.AddListener(() => Left |= b.state == ResultBtnState.ToTown);
 			}
 			if (!(FightTeachManager.isTeach && Teach.instance != null))
 			{
@@ -214,10 +223,10 @@ public static class Fight
 		// the fight's auto button (unless locked, as in a teaching fight), once the player's role has come in: it fights by its AI
 		if (GameInfo.isStartFight && !FightPause.isPause && !GameInfo.isAuto && !GameInfo.isFightEnd && FightEntrance.MainPlayer != null && FightEntrance.MainPlayer.isAfterStartSelet
 			&& UIAutoButton.IsValid() && !UIAutoButton.I._lock
-			&& Kit.Live("FightEntrance") is FightEntrance entrance)
+			&& Kit.Live("FightEntrance") != null)
 		{
 			Console.WriteLine("[player] the auto button");
-			entrance.OnClickAuto();
+			UnityEngine.EventSystems.ExecuteEvents.Execute(UIAutoButton.I.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
 		}
 		if (GameInfo.isFightEnd && !ended)
 		{

@@ -217,7 +217,7 @@ public class BattleTests : System.IDisposable
 			Assert.True(EngineHost.RunUntil(() => player.isAfterStartSelet && GameInfo.isStartFight && !FightPause.isPause, 10f));
 			// the fight's controls (skill buttons, the role's touches) work until its result
 			Assert.True(GameInfo.canUIControl);
-			Object.FindObjectOfType<FightEntrance>().OnClickAuto();
+			PanelHost.Tap(UIAutoButton.I);
 			Assert.True(GameInfo.isAuto && player.aiM.isAuto);
 			Assert.True(EngineHost.RunUntil(() => PendingApi() == "W.CL", 120f), "no end call");
 			Assert.True(GameInfo.isFightEnd);
@@ -242,7 +242,7 @@ public class BattleTests : System.IDisposable
 			Assert.False(GameInfo.canUIControl);
 
 			// Back to the town: the battle is closed with its layer manager; the next battle gets its own.
-			buttons.OnClick(ResultBtnState.ToTown);
+			shown.Find(b => b.state == ResultBtnState.ToTown).btn.onClick.Invoke();
 			Assert.False(LayerM.LayerManager.valid);
 			Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Main").isLoaded, 10f));
 			Assert.False(InGameManager.IsValid());

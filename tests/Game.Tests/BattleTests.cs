@@ -142,17 +142,7 @@ public class BattleTests : System.IDisposable
 		Server.SocketServer.setAPIFlow(SocketController.getInstance());
 		// What the cover's update left (JobsStartTests runs it against the server): the cdn's manifest and
 		// bundle sizes read, every bundle of it in the cache, the bundle lists read (none for "FightAsset").
-		var deps = new Dictionary<string, string[]>();
-		var hashes = new Dictionary<string, Hash128>();
-		foreach (var b in System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/Android"))).AsObject())
-		{
-			deps[b.Key] = new string[0];
-			hashes[b.Key] = Hash128.Parse((string)b.Value["hash"]);
-		}
-		AssetBundles.AssetBundleManager.AssetBundleManifestObject = EngineHost.CreateManifest(deps, hashes);
-		var bundles = AssetBundles.AssetBundleManager.CreateInstance();
-		foreach (string name in hashes.Keys)
-			bundles.SetAssetCaching(name);
+		Cached();
 		FieldInfo sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", BindingFlags.NonPublic | BindingFlags.Static);
 		object wasSizes = sizes.GetValue(null);
 		sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/assetbundleinfo"))));
@@ -267,6 +257,22 @@ public class BattleTests : System.IDisposable
 			TestDatabase.Close(dbObject);
 			DataPort.Reset();
 		}
+	}
+
+	/// <summary>What the cover's update leaves: the cdn's manifest read and every bundle of it in the cache.</summary>
+	internal static void Cached()
+	{
+		var deps = new Dictionary<string, string[]>();
+		var hashes = new Dictionary<string, Hash128>();
+		foreach (var b in System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/Android"))).AsObject())
+		{
+			deps[b.Key] = new string[0];
+			hashes[b.Key] = Hash128.Parse((string)b.Value["hash"]);
+		}
+		AssetBundles.AssetBundleManager.AssetBundleManifestObject = EngineHost.CreateManifest(deps, hashes);
+		var bundles = AssetBundles.AssetBundleManager.CreateInstance();
+		foreach (string name in hashes.Keys)
+			bundles.SetAssetCaching(name);
 	}
 
 	static string Root(string file)

@@ -66,17 +66,7 @@ public class TapsStages : System.IDisposable
 		Fight.Register();
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
 			EngineHost.RegisterScene(fight, -1, Fight.Scene);
-		var deps = new Dictionary<string, string[]>();
-		var hashes = new Dictionary<string, Hash128>();
-		foreach (var b in System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/Android"))).AsObject())
-		{
-			deps[b.Key] = new string[0];
-			hashes[b.Key] = Hash128.Parse((string)b.Value["hash"]);
-		}
-		AssetBundles.AssetBundleManager.AssetBundleManifestObject = EngineHost.CreateManifest(deps, hashes);
-		var bundles = AssetBundles.AssetBundleManager.CreateInstance();
-		foreach (string name in hashes.Keys)
-			bundles.SetAssetCaching(name);
+		BattleTests.Cached();
 		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/assetbundleinfo"))));
 		AssetBundles.AssetBundleUpdate.BundleRequestList = new AssetBundles.BundleRequestListScriptableObject[0];
 		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));

@@ -261,15 +261,15 @@ public class Port_Exchange : IPort
         JsonData d = new JsonData();
         int p = 0;
         bool isFirst = false;
-        // For CommonNew, only shopType OUT (the edition whose shop screen opens that shop) sets up
-        // the list and request. Under any other shop type the list stays null.
+        // For CommonNew, only shopType TYPE_1 sets up the list and request. Under any other shop
+        // type the list stays null, so the callback receives null or the later Add throws.
         if (_type == ExchangeCellType.CommonNew)
         {
 
             var shopType = VersionInit.Instance.versionVo.shopType;
             switch (shopType)
             {
-                case VersionEnum.ShopType.OUT:
+                case VersionEnum.ShopType.TYPE_1:
                     if (_commonShopNewData.ListItems == null)
                     {
                         isFirst = true;
@@ -401,7 +401,7 @@ public class Port_Exchange : IPort
                         var shopType = VersionInit.Instance.versionVo.shopType;
                         switch (shopType)
                         {
-                            case VersionEnum.ShopType.OUT:
+                            case VersionEnum.ShopType.TYPE_1:
                                 if (isR && _commonShopNewData.ListItems.Count > 0)
                                     _commonShopNewData.ListItems[i] = SetOnceItemData(_type, prices[i], _commonShopNewData.ListItems[i]);
                                 else
@@ -590,7 +590,7 @@ public class Port_Exchange : IPort
             var shopType = VersionInit.Instance.versionVo.shopType;
             switch (shopType)
             {
-                case VersionEnum.ShopType.OUT:
+                case VersionEnum.ShopType.TYPE_1:
                     // A CommonNew record has 6 or 7 fields; when there are only 6, the seventh
                     // value is 0. The other shops need exactly 5 (Silver) or 6 fields, and any
                     // missing or non-numeric field throws.
@@ -763,7 +763,7 @@ public class Port_Exchange : IPort
             var shopType = VersionInit.Instance.versionVo.shopType;
             switch (shopType)
             {
-                case VersionEnum.ShopType.OUT:
+                case VersionEnum.ShopType.TYPE_1:
                     _check = _commonShopNewData.RefreshTime != -1 && _commonShopNewData.Time != -1;
                     break;
             }

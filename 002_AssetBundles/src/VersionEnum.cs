@@ -1201,9 +1201,10 @@ public class VersionEnum
         Opend,
         ShopType_Dark,
         ShopType_Medal,
-        TYPE_1,
         Template1,
         Template2,
+        // the common shop's mode, which the shop screen (Exchange) names OUT and its port (Port_Exchange) TYPE_1
+        TYPE_1 = OUT,
     }
     #endregion
 

@@ -148,15 +148,15 @@ static class Panels
 		},
 
 		// job 11: event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
-		// panel of an event stage)
+		// panel of an event stage); the event panel's entry to the treasure bay (job 17)
 		new View("CopyActivPanel", "Panel_CopyActiv")
 		{
 			Parts = { ["Objs0"] = new[] { "Cell_ActivNormal" }, ["Objs1"] = new[] { "Cell_ActivNormal" }, ["Objs2"] = new[] { "Cell_ActivNormal" },
-				["Objs3"] = new[] { "Cell_ActivNormal" }, ["Objs4"] = new[] { "Cell_ActivNormal" } },
-			Fields = { ["Objs"] = 5, ["Objs0.type"] = ActivNormalType.Magic, ["Objs1.type"] = ActivNormalType.Kill, ["Objs2.type"] = ActivNormalType.Trap,
+				["Objs3"] = new[] { "Cell_ActivNormal" }, ["Objs4"] = new[] { "Cell_ActivNormal" }, ["Objs5"] = new[] { "Cell_ActivGulf" } },
+			Fields = { ["Objs"] = 6, ["Objs0.type"] = ActivNormalType.Magic, ["Objs1.type"] = ActivNormalType.Kill, ["Objs2.type"] = ActivNormalType.Trap,
 				["Objs3.type"] = ActivNormalType.Pig, ["Objs4.type"] = ActivNormalType.Rune },
 			Taps = { ["Objs0"] = "Cell_ActivNormal.onClick", ["Objs1"] = "Cell_ActivNormal.onClick", ["Objs2"] = "Cell_ActivNormal.onClick",
-				["Objs3"] = "Cell_ActivNormal.onClick", ["Objs4"] = "Cell_ActivNormal.onClick", ["OnClickClose"] = "Panel_CopyActiv.OnClickClose" },
+				["Objs3"] = "Cell_ActivNormal.onClick", ["Objs4"] = "Cell_ActivNormal.onClick", ["Objs5"] = "Cell_ActivGulf.onClick", ["OnClickClose"] = "Panel_CopyActiv.OnClickClose" },
 		},
 		new View("CopyActivList", "Panel_CopyActivList")
 		{

@@ -143,7 +143,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
 	}
 
-	// Job 17: back from a chest's fight the player is in the bay (scene_gulftreasure with its chest controller, the bay's
+	// Job 17: the event panel's bay entry takes the player into the bay (scene_gulftreasure with its chest controller, the bay's
 	// screen over it); its big chest button shows the buy tip, whose buy button asks for the chest rain and closes the
 	// tip; the ranking's last-round tab asks for the last round's scores.
 	[Fact]
@@ -156,7 +156,8 @@ public class TapsContests : System.IDisposable
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
 			+ "\"user_pet\":" + Role + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		Town();
-		MainController.loadMainSceneF(UIViewName.GULFTREASUREBACK);
+		host.Open("CopyActivPanel");
+		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs5");
 		Assert.True(EngineHost.RunUntil(() => GulfTreasure.instance != null && GulfTreasureChestContorller.instance != null, 10f), "no bay");
 		GulfTreasure bay = Panel<GulfTreasure>("GulfTreasure");
 		Assert.Equal("50", TextOf(bay, "txtTipNeedSpar"));

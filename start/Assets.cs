@@ -71,7 +71,9 @@ static class Assets
 		{
 			var tip = Kit.Prefab(type);
 			tip.AddComponent<RectTransform>();
-			Kit.Add(tip, type);
+			var c = Kit.Add(tip, type);
+			// the cover's question: its yes button
+			if (type == "TipDialog_Cover") Kit.Tie(((Component)Kit.Get(c, "btnEnter")).gameObject, c, "OnEnter");
 			Res(path, tip);
 		}
 	}

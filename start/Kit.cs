@@ -90,6 +90,14 @@ static class Kit
 			}
 	}
 
+	/// <summary>The object's Button (added where it has none), whose click calls the component's method, as the inspector's
+	/// OnClick list ties it.</summary>
+	public static void Tie(GameObject go, Component target, string method)
+	{
+		var call = (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
+		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener((go.GetComponent<UnityEngine.UI.Button>() ?? go.AddComponent<UnityEngine.UI.Button>()).onClick, call);
+	}
+
 	/// <summary>A prefab asset: never awake itself; its copies wake when instantiated.</summary>
 	public static GameObject Prefab(string name) => EngineHost.CreatePrefab(name);
 

@@ -64,21 +64,14 @@ static class Places
 	public static void TownUI(Component town)
 	{
 		var main = (MonoBehaviour)town;
-		Tie(Kit.Obj("BtnFarm", town.gameObject), main, "OnClickEnterFarm");
+		Kit.Tie(Kit.Obj("BtnFarm", town.gameObject), main, "OnClickEnterFarm");
 		var top = (GameObject)Kit.Get(town, "m_TopBarPanel");
 		top.transform.SetParent(((GameObject)Kit.Get(town, "m_ContainerNormal")).transform, false);
 		var menu = Kit.Obj("Farm.Menu", top);
 		menu.AddComponent<RectTransform>();
 		menu.AddComponent<UIView>();
-		Tie(Kit.Obj("BtnSeed", menu), main, "OnClickGotoFarmSeeds");
-		Tie(Kit.Obj("BtnWish", menu), main, "OnClickGotoFarmWish");
-		Tie(Kit.Obj("BtnLeave", menu), main, "OnClickLeaveFarm");
-	}
-
-	/// <summary>A button whose click calls the component's method, as the inspector's OnClick list ties it.</summary>
-	static void Tie(GameObject go, MonoBehaviour target, string method)
-	{
-		var call = (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
-		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(go.AddComponent<Button>().onClick, call);
+		Kit.Tie(Kit.Obj("BtnSeed", menu), main, "OnClickGotoFarmSeeds");
+		Kit.Tie(Kit.Obj("BtnWish", menu), main, "OnClickGotoFarmWish");
+		Kit.Tie(Kit.Obj("BtnLeave", menu), main, "OnClickLeaveFarm");
 	}
 }

@@ -15,27 +15,26 @@ static class Player
 		Tutorial.Act();
 		Fight.Act();
 		if (Kit.Live("TipDialog_Cover") is Component ask)
-			Tap(ask, "OnEnter", "yes: " + Kit.TextOf(ask, "txtContent"), false);
+			Tap(((Component)Kit.Get(ask, "btnEnter")).transform, "yes: " + Kit.TextOf(ask, "txtContent"), null);
 		if (Kit.Live("SceneOpenController") is Component open && Kit.Get(open, "btnSkip") is UnityEngine.UI.Button skip && skip.gameObject.activeInHierarchy)
-			Tap(open, "OnClickSkip", "skip the opening", true);
+			Tap(skip.transform, "skip the opening", "skip");
 		if (Kit.Live("ChooseRoleController") is Component pick && Kit.Get(pick, "lsBasePet") is System.Collections.IList roles && roles.Count > 0)
-			Tap(pick, "OnClickBtnChoose", "the first role", true);
+			Tap(pick.transform.Find("btnChoose"), "the first role", "choose");
 		var cover = Kit.Live("Cover");
 		if (cover == null) return;
-		if (View("Account.Init")) Tap(cover, "OnClickVisitorLogin", "the visitor login", true);
+		if (View("Account.Init")) Tap(GameObject.Find("Account.Init/btnVisitor")?.transform, "the visitor login", "visitor");
 		if (View("Account.Servers") && Kit.Get(cover, "conServerCells") is Transform cells && cells.childCount > 0)
-			Tap(cells.GetChild(0).GetComponentInChildren(Kit.Type("CellServer")), "OnClick", "the first server", true);
-		if (View("Account.Start")) Tap(cover, "OnClickEnterCurrentZone", "enter the zone", true);
+			Tap(cells.GetChild(0).GetComponentInChildren(Kit.Type("CellServer"))?.transform, "the first server", "server");
+		if (View("Account.Start")) Tap(GameObject.Find("Account.Start/btnStart")?.transform, "enter the zone", "start");
 	}
 
 	static bool View(string name) { var v = GameObject.Find(name); return v != null && v.activeInHierarchy; }
 
-	static void Tap(Component c, string method, string what, bool once)
+	/// <summary>A click on the button (once a start where once names it); its handler's exception is logged, as the engine does.</summary>
+	static void Tap(Transform button, string what, string once)
 	{
-		if (c == null || (once && !done.Add(method))) return;
+		if (button == null || (once != null && !done.Add(once))) return;
 		Console.WriteLine("[player] " + what);
-		// an exception out of the tapped handler is logged, as the engine does for a click
-		try { c.GetType().GetMethod(method, Type.EmptyTypes).Invoke(c, null); }
-		catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+		UnityEngine.EventSystems.ExecuteEvents.Execute(button.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
 	}
 }

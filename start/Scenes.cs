@@ -12,7 +12,8 @@ static class Scenes
 		EngineHost.RegisterScene("scene_open", 1, () =>
 		{
 			var open = Kit.Obj("SceneOpen");
-			Kit.Add(open, "SceneOpenController", ("uiSliderController", Kit.Add(Kit.Obj("Slider", open), "UISliderController")), ("audioClips", new AudioClip[0]));
+			var opening = Kit.Add(open, "SceneOpenController", ("uiSliderController", Kit.Add(Kit.Obj("Slider", open), "UISliderController")), ("audioClips", new AudioClip[0]));
+			Kit.Tie(((Component)Kit.Get(opening, "btnSkip")).gameObject, opening, "OnClickSkip");
 		});
 		EngineHost.RegisterScene("Scene_pick_new", 2, PickRole);
 		// the towns (scene_<town>) and the town's UI scene "Main": Town.cs
@@ -81,11 +82,19 @@ static class Scenes
 		Kit.Add(anim, "CoverAnimation", ("cover", cover), ("sceneAnimators", new Animator[0]), ("audioClip", AudioClip.Create("cover", 1, 1, 44100, false)));
 		foreach (string view in new[] { "Account.Init", "Account.Login", "Account.Register", "Account.Servers", "Account.Start" })
 			Kit.Add(Kit.Obj(view, canvas, false), "UIView");
+		// the visitor login of the first view, the start button of the last
+		Kit.Tie(Kit.Obj("btnVisitor", canvas.transform.Find("Account.Init").gameObject), cover, "OnClickVisitorLogin");
+		Kit.Tie(Kit.Obj("btnStart", canvas.transform.Find("Account.Start").gameObject), cover, "OnClickEnterCurrentZone");
 		AddViews(canvas);
 	}
 
 	/// <summary>A server entry, with the icons of the two starting roles.</summary>
-	static Component ServerCell(GameObject go) => Kit.Add(go, "CellServer", ("sprRole", Sprites(2)));
+	static Component ServerCell(GameObject go)
+	{
+		var cell = Kit.Add(go, "CellServer", ("sprRole", Sprites(2)));
+		Kit.Tie(go, cell, "OnClick");
+		return cell;
+	}
 
 	static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
 
@@ -104,6 +113,7 @@ static class Scenes
 			("spCareer", sprites), ("spProps", sprites), ("spCareerBg", sprites),
 			("animatorUI", Enumerable.Range(0, 2).Select(i => Kit.Obj("AnimatorUI" + i, view).AddComponent<Animator>()).ToArray()),
 			("objButtons", Enumerable.Range(0, 3).Select(i => Kit.Obj("Button" + i, view)).ToArray()));
+		Kit.Tie(Kit.Obj("btnChoose", view), view.GetComponent(Kit.Type("ChooseRoleController")), "OnClickBtnChoose");
 	}
 
 	/// <summary>The views of a scene are known by name to UIViewManager.</summary>

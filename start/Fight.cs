@@ -55,11 +55,10 @@ public static class Fight
 		// contents, and the buttons, each with its label; the experience bar over a winner (exp)
 		var fightUI = Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponentInChildren<FightUI>(true)).First(u => u != null);
 		var auto = EngineHost.CreateChild(fightUI.gameObject, "Auto", typeof(RectTransform));
-		var autoView = (UIAutoButton)Kit.Add(auto, "UIAutoButton");
+		var autoView = Kit.Add(auto, "UIAutoButton");
 		// its Button switches the fight's auto (FightEntrance.OnClickAuto), then its own view (UIAutoButton.OnClick), as the prefab ties them
-		var autoClick = auto.AddComponent<UnityEngine.UI.Button>().onClick;
-		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(autoClick, fightUI.transform.parent.GetComponentInChildren<FightEntrance>(true).OnClickAuto);
-		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(autoClick, autoView.OnClick);
+		Kit.Tie(auto, fightUI.transform.parent.GetComponentInChildren<FightEntrance>(true), "OnClickAuto");
+		Kit.Tie(auto, autoView, "OnClick");
 		Add("fight/ui", ("FRTipWin", Result("FRTipWin", go => new (string, object)[] { ("acWin", Sound("win")),
 				("starArr", Enumerable.Range(0, 3).Select(i => EngineHost.CreateChild(go, "Star" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray()) })),
 			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
@@ -69,7 +68,7 @@ public static class Fight
 		// each button clicks FRBtnCommon.OnClick with itself, as the prefab's buttons do
 		var results = Assets("fight/ui").OfType<GameObject>().First(g => g.GetComponent<FRBtnCommon>() != null);
 		foreach (var b in results.GetComponentsInChildren<UnityEngine.UI.Button>(true))
-			UnityEditor.Events.UnityEventTools.AddObjectPersistentListener<UnityEngine.UI.Button>(b.onClick, results.GetComponent<FRBtnCommon>().OnClick, b);
+			Kit.Tie(b.gameObject, results.GetComponent<FRBtnCommon>(), "OnClick");
 		// the town button (btnR1) at the bottom, where the first fight's teaching points at it in its last step; it takes taps
 		var town = (RectTransform)results.transform.Find("btnR1");
 		town.anchoredPosition = new Vector2(0f, -575f);

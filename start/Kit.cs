@@ -91,11 +91,17 @@ static class Kit
 	}
 
 	/// <summary>The object's Button (added where it has none), whose click calls the component's method, as the inspector's
-	/// OnClick list ties it.</summary>
+	/// OnClick list ties it; a method taking a Button gets this one.</summary>
 	public static void Tie(GameObject go, Component target, string method)
 	{
-		var call = (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
-		UnityEditor.Events.UnityEventTools.AddVoidPersistentListener((go.GetComponent<UnityEngine.UI.Button>() ?? go.AddComponent<UnityEngine.UI.Button>()).onClick, call);
+		var button = go.GetComponent<UnityEngine.UI.Button>() ?? go.AddComponent<UnityEngine.UI.Button>();
+		var withButton = target.GetType().GetMethod(method, new[] { typeof(UnityEngine.UI.Button) });
+		if (withButton != null)
+			UnityEditor.Events.UnityEventTools.AddObjectPersistentListener(button.onClick,
+				(UnityEngine.Events.UnityAction<UnityEngine.UI.Button>)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<UnityEngine.UI.Button>), target, withButton), button);
+		else
+			UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(button.onClick,
+				(UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method));
 	}
 
 	/// <summary>A prefab asset: never awake itself; its copies wake when instantiated.</summary>

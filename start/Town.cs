@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 static class Town
@@ -163,12 +162,12 @@ static class Town
 		var mission = Spot(town, "btnMission", new Vector2(-2.8f, -565f), new Vector2(144f, 128f));
 		var controller = Kit.Add(town, "MainController", ("tabBtns", tabs), ("btnMission", mission.gameObject),
 			("iconArr", new[] { Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero) }));
-		foreach (var tab in tabs) Tie(tab, controller, "OnClickFloorBtn");
-		Tie(mission, controller, "OnClickMainMission");
+		foreach (var tab in tabs) Kit.Tie(tab.gameObject, controller, "OnClickFloorBtn");
+		Kit.Tie(mission.gameObject, controller, "OnClickMainMission");
 		// the town's top bar (the farm's own, m_TopBarPanel, is another)
 		var bar = Kit.Obj("MainTop", town);
 		var top = Kit.Add(bar, "MainTop", ("img_exp", Kit.Add(Kit.Obj("img_exp", bar), "UISliderController")), ("redNode", Kit.Add(Kit.Obj("redNode", bar), "RedNode")));
-		Tie(Spot(bar, "ClickAddAction", new Vector2(-200f, 600f), new Vector2(60f, 60f)), top, "ClickAddAction");
+		Kit.Tie(Spot(bar, "ClickAddAction", new Vector2(-200f, 600f), new Vector2(60f, 60f)).gameObject, top, "ClickAddAction");
 		// the farm's button and menu (Places.cs)
 		Places.TownUI(controller);
 	}
@@ -181,15 +180,5 @@ static class Town
 		t.sizeDelta = size;
 		t.gameObject.AddComponent<Image>();
 		return t.gameObject.AddComponent<Button>();
-	}
-
-	/// <summary>Ties the handler to the button as the scene's OnClick list holds it; a handler taking a Button gets this one.</summary>
-	static void Tie(Button button, Component handler, string method)
-	{
-		var m = handler.GetType().GetMethod(method);
-		if (m.GetParameters().Length == 0)
-			UnityEditor.Events.UnityEventTools.AddVoidPersistentListener(button.onClick, (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), handler, m));
-		else
-			UnityEditor.Events.UnityEventTools.AddObjectPersistentListener(button.onClick, (UnityAction<Button>)System.Delegate.CreateDelegate(typeof(UnityAction<Button>), handler, m), button);
 	}
 }

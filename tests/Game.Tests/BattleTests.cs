@@ -241,14 +241,11 @@ public class BattleTests : System.IDisposable
 		}
 		finally
 		{
-			InGameManager.loadProgressUI = null;
-			InGameManager.loadProgressInfo = null;
+			ClearLoads();
 			initialized.SetValue(null, wasInitialized);
 			AssetBundles.AssetBundleUpdate.BundleRequestList = null;
 			sizes.SetValue(null, wasSizes);
 			AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
-			foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
-				((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			VelvaRaSDK.isLogin = login;
 			LoadManager.IsLoadLoadManagerAsset = false;
 			Server.SocketServer.setAPIFlow(null);
@@ -275,7 +272,16 @@ public class BattleTests : System.IDisposable
 			bundles.SetAssetCaching(name);
 	}
 
-	static string Root(string file)
+	/// <summary>What a battle's load leaves behind: its progress screen and LoadManager's pending loads.</summary>
+	internal static void ClearLoads()
+	{
+		InGameManager.loadProgressUI = null;
+		InGameManager.loadProgressInfo = null;
+		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
+			((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+	}
+
+	internal static string Root(string file)
 	{
 		for (var dir = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
 			if (System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, file)))

@@ -55,10 +55,7 @@ public class TapsContests : System.IDisposable
 	{
 		GameInfo.RestranitData = null;
 		if (FightTypeBoss.isValid) FightTypeBoss.I.Destroy();
-		Battle.InGameManager.loadProgressUI = null;
-		Battle.InGameManager.loadProgressInfo = null;
-		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
-			((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		BattleTests.ClearLoads();
 		MainController.curScene = MainController.CITY;
 		MainController.isOpenFarmUI = false;
 		Farm.curView = string.Empty;

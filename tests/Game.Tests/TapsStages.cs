@@ -25,14 +25,11 @@ public class TapsStages : System.IDisposable
 		host?.Dispose();
 		if (!battles) return;
 		// the battle's loads and the manager's singleton go with the test
-		InGameManager.loadProgressUI = null;
-		InGameManager.loadProgressInfo = null;
+		BattleTests.ClearLoads();
 		SingletonInstance.SetValue(null, null);
 		AssetBundles.AssetBundleUpdate.BundleRequestList = null;
 		Sizes.SetValue(null, null);
 		AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
-		foreach (string loads in new[] { "AssetOperationLoad", "groupAssetOperationLoad" })
-			((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		LoadManager.IsLoadLoadManagerAsset = false;
 		VelvaRaSDK.isLogin = login;
 		EngineHost.Reset();
@@ -41,14 +38,6 @@ public class TapsStages : System.IDisposable
 	bool battles, login;
 	static readonly FieldInfo SingletonInstance = typeof(M.BaseISingleton<InGameManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
 	static readonly FieldInfo Sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", BindingFlags.NonPublic | BindingFlags.Static);
-
-	static string Root(string file)
-	{
-		for (var dir = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-			if (System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, file)))
-				return System.IO.Path.Combine(dir.FullName, file);
-		throw new System.IO.FileNotFoundException(file);
-	}
 
 	/// <summary>What the start registers for a battle (Assets.Battle, Fight.Register, the fight scenes of Scenes) and what the
 	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens);
@@ -61,13 +50,13 @@ public class TapsStages : System.IDisposable
 		VelvaRaSDK.isLogin = true;
 		// the load screen's progress text (a term of the cover's language, start/Terms.cs)
 		host.Texts("Cover/168", "{0}");
-		StartSettings.Load(Root("start/settings.json"));
+		StartSettings.Load(BattleTests.Root("start/settings.json"));
 		Assets.Battle();
 		Fight.Register();
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
 			EngineHost.RegisterScene(fight, -1, Fight.Scene);
 		BattleTests.Cached();
-		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(Root("stubs/GameServer/cdn/assetbundleinfo"))));
+		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(BattleTests.Root("stubs/GameServer/cdn/assetbundleinfo"))));
 		AssetBundles.AssetBundleUpdate.BundleRequestList = new AssetBundles.BundleRequestListScriptableObject[0];
 		AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
 		LoadManager.IsLoadLoadManagerAsset = true;

@@ -392,6 +392,8 @@ static class Panels
 			Taps = { ["cellRes.btnEnter"] = "ActivCellShop.OnClickBuy" },
 		},
 		new View("ActivityPanelPicture", "ActivityPanelPicture") { Shared = true, Fields = { ["btns"] = 3, ["imgTips"] = 3, ["txtInfos"] = 3 }, Taps = { ["btnCall"] = "ActivityPanelPicture.OnClickCall" } },
+		// job 50: the money basin's page (tab 9: the throws left, the next throw's cost and gain, the last log; its throw button)
+		new View("ActivityPanelTreasure", "ActivityPanelTreasure") { Shared = true, Taps = { ["btnEnter"] = "ActivityPanelTreasure.onClickThrow" } },
 		new View("NewServerRank", "NewServerRank") { Shared = true },
 		// job 50: the ranking event's page (tab 11: three rankings, each with its go-to and its reward button)
 		new View("ActivityPanelRankList", "ActivityPanelRankList")

@@ -294,8 +294,9 @@ public class FirstRecharge : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each cell's CommonCell is cleared before the list is dropped, and the statics are reset so a
-	/// later panel reloads them in Awake.
+	/// Each cell's CommonCell is cleared (looked up among inactive objects too: the closed panel is
+	/// already hidden as it goes) before the list is dropped, and the statics are reset so a later
+	/// panel reloads them in Awake.
 	/// </summary>
 	void OnDestroy()
 	{
@@ -303,7 +304,7 @@ public class FirstRecharge : MonoBehaviour {
         {
             for (int i=0; i<listObj.Count; i++)
             {
-                listObj[i].GetComponentInChildren<CommonCell>().Clear();
+                listObj[i].GetComponentInChildren<CommonCell>(true).Clear();
             }
             listObj.Clear();
             listObj = null;

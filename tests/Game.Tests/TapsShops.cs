@@ -446,7 +446,7 @@ public class TapsShops : System.IDisposable
 	}
 
 	// Job 47: the first charge's panel offers the cards to a player who never paid; the extreme card's purchase is
-	// refused unpaid and the offer stays.
+	// refused unpaid and the offer stays; its close button closes it.
 	[Fact]
 	public void FirstChargeExtremeCardIsRefusedUnpaid()
 	{
@@ -464,6 +464,8 @@ public class TapsShops : System.IDisposable
 			host.Reply("{\"err\":\"unpaid\"}");
 			Assert.False(DataPort.chargeCard.userChargeCard.isBuyExtreme);
 			Assert.True(first.transform.Find("obj_charge").gameObject.activeSelf);
+			Tap(first, "OnClickClose");
+			Assert.Null(UIViewManager.FindPanel("FirstRecharge"));
 		});
 		DataPort.firstCharge = award;
 	}

@@ -113,7 +113,12 @@ static class Scenes
 			("spCareer", sprites), ("spProps", sprites), ("spCareerBg", sprites),
 			("animatorUI", Enumerable.Range(0, 2).Select(i => Kit.Obj("AnimatorUI" + i, view).AddComponent<Animator>()).ToArray()),
 			("objButtons", Enumerable.Range(0, 3).Select(i => Kit.Obj("Button" + i, view)).ToArray()));
-		Kit.Tie(Kit.Obj("btnChoose", view), view.GetComponent(Kit.Type("ChooseRoleController")), "OnClickBtnChoose");
+		var pick = view.GetComponent(Kit.Type("ChooseRoleController"));
+		Kit.Tie(Kit.Obj("btnChoose", view), pick, "OnClickBtnChoose");
+		// the arrows (objButtons): back a role on the first, on to the next on the second
+		for (int i = 0; i < 2; i++)
+			UnityEditor.Events.UnityEventTools.AddIntPersistentListener(view.transform.Find("Button" + i).gameObject.AddComponent<Button>().onClick,
+				(UnityEngine.Events.UnityAction<int>)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<int>), pick, "OnClickChangeRole"), i == 0 ? -1 : 1);
 	}
 
 	/// <summary>The views of a scene are known by name to UIViewManager.</summary>

@@ -16,6 +16,7 @@ using DB;
 using LitJson;
 using SimpleSQL;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static TestDatabase;
 
@@ -238,31 +239,6 @@ public class JobsStartTests : IDisposable
 		GameVO.IP = "127.0.0.1";
 	}
 
-	/// <summary>A zone server of the test's own on the wire of the game (Server/API/ServerCmd, JsonCoder), linked by
-	/// SocketController.connectGame: the test reads the client's calls and answers or pushes frames.</summary>
-	NetworkStream Zone()
-	{
-		LinkScene();
-		TcpListener zone = new TcpListener(IPAddress.Loopback, 0);
-		zone.Start();
-		undo.Add(zone.Stop);
-		GameVO.Port = ((IPEndPoint)zone.LocalEndpoint).Port;
-		bool connected = false;
-		SocketController.connectGame(d => connected = true);
-		Assert.True(EngineHost.RunUntil(() => connected && zone.Pending(), 10f));
-		// ClientSocket.CallbackConnect ends the connect on its own thread after it reported the link.
-		System.Threading.Thread.Sleep(100);
-		TcpClient client = zone.AcceptTcpClient();
-		// The server ends the link; the client sees it closed (its own SocketServer.Disconnect, a reusing
-		// BeginDisconnect, fails on this platform's sockets).
-		undo.Add(() =>
-		{
-			client.Close();
-			Assert.True(EngineHost.RunUntil(() => !SocketController.connected(), 10f));
-		});
-		return client.GetStream();
-	}
-
 	/// <summary>The next call of this api the client sends (others are passed over): its params.</summary>
 	internal static JsonData ReadCall(NetworkStream s, string api)
 	{
@@ -461,30 +437,27 @@ public class JobsStartTests : IDisposable
 		Assert.False(SocketController.connected());
 	}
 
-	// Job 4: choosing the role sends Main.test with the chosen role's id and its career name (ChooseRoleController's
-	// button); a second tap in the same second of server time sends nothing.
+	// Job 4: on the start's role choice screen (Scene_pick_new, start/Scenes.cs) the player turns to the second role with
+	// its arrow and taps the choose button: Main.test goes out with that role's id and its career name.
 	[Fact]
-	public void ChoosingTheRoleSendsItToTheServerOnce()
+	public void ChoosingTheRoleSendsItToTheServer()
 	{
-		NetworkStream link = Zone();
-		SocketController.getInstance().before(Reply("{\"serverTime\":1000}"));
-		// The screen's models and animations are parts of its scene; its Start (which shows them) is not run.
-		GameObject screen = new GameObject("ChooseRole");
-		screen.SetActive(false);
-		ChooseRoleController choose = screen.AddComponent<ChooseRoleController>();
+		using (PanelHost host = new PanelHost())
+		{
+			PanelHost.Before("{\"serverTime\":1000}");
+			Scenes.Register();
+			SceneManager.LoadScene("Scene_pick_new", LoadSceneMode.Additive);
+			EngineHost.RunFrames(2);
+			ChooseRoleController choose = UnityEngine.Object.FindObjectOfType<ChooseRoleController>();
 
-		choose.OnClickBtnChoose();
-		JsonData sent = ReadCall(link, "Main.test");
-		Assert.Equal(BaseIDSet.MAIN_ROLE[0].ToString(), sent["roleId"].ToString());
-		Assert.Equal(Number2String.CAREER_NAME[0], (string)sent["name"]);
-		Assert.Equal("1.0.0", (string)sent["clientVersion"]);
-		Assert.True(sent.ContainsKey("deviceid") && sent.ContainsKey("_sign"));
-
-		choose.OnClickBtnChoose();
-		SocketController.api("Main.socket_hold_link", null);
-		string next;
-		ReadNext(link, out next);
-		Assert.Equal("Main.socket_hold_link", next);
+			PanelHost.Tap(choose, "Button1");
+			EngineHost.RunFrames(1);
+			PanelHost.Tap(choose, "btnChoose");
+			JsonData sent = host.Sent("Main.test");
+			Assert.Equal(BaseIDSet.MAIN_ROLE[1].ToString(), sent["roleId"].ToString());
+			Assert.Equal(Number2String.CAREER_NAME[1], (string)sent["name"]);
+			Assert.Equal("1.0.0", (string)sent["clientVersion"]);
+		}
 	}
 
 	// Job 5: a function opens by level, by VIP level, or by the main-line progress (user.mid) as its

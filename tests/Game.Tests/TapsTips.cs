@@ -49,4 +49,29 @@ public class TapsTips : System.IDisposable
 		Tap(top, "btnCancel");
 		Assert.False(UIViewManager.FindPanel("TipDialogTop")?.IsShow ?? false);
 	}
+
+	// Job 16: a despair stage whose free plays are used costs a key: its fight button shows the key's use (TipItemUse) with
+	// the keys it takes and those owned, and its enter button asks the server to fight the stage.
+	[Fact]
+	public void DespairStagePastItsFreePlaysAsksToUseAKey()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 8, "key"),
+			Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
+			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 1, 3, "i_8:1", "i_8:1", "i_8:1", "i_8:2", "Scene_Fight_1"));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
+			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
+			+ "\"user_item\":{\"id\":3,\"uid\":7,\"iid\":8,\"num\":2},\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":2}]}");
+		host.Texts("52031", "uses {0}", "107", "owned {0}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+		host.Reply("{}");
+
+		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFight");
+		TipItemUse use = Panel<TipItemUse>("TipItemUse");
+		Assert.Equal("uses 1", TextOf(use, "txtNum"));
+		Assert.Equal("owned 2", TextOf(use, "txtHasNum"));
+		Tap(use, "btnEnter");
+		Assert.Equal(11, (int)host.Sent("Despair.startFight")["cid"]);
+		Assert.NotEqual(true, UIViewManager.FindPanel("TipItemUse")?.IsShow);
+	}
 }

@@ -436,6 +436,12 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff",
 				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo" },
 		},
+		// job 51: the wheel's result (one award, or ten in a row of cells), its buttons to draw again and to close
+		new View("TipLuckyGameAwards", "TipLuckyGameAwardsController")
+		{
+			Fields = { ["cellTen"] = 10 },
+			Taps = { ["OnClickConfirm"] = "TipLuckyGameAwardsController.OnClickConfirm", ["OnClickCanel"] = "TipLuckyGameAwardsController.OnClickCanel" },
+		},
 		// job 51: the egg game of a plan of type 12 (three eggs, each with its buttons and two rows of prizes; the
 		// exchange's award cells, a count a kind of hammer)
 		new View("ActivityYYEggGame", "EggGameController")
@@ -462,6 +468,18 @@ static class Panels
 				["toggle"] = "ActivTurnDisc.onClickisTip", ["tipDialog.onClickTipEnter"] = "ActivTurnDisc.onClickTipEnter", ["tipDialog.onClickTipClose"] = "ActivTurnDisc.onClickTipClose",
 				["LoseTip"] = "ActivTurnDisc.onClickLoseTip", ["onClickClose"] = "ActivTurnDisc.onClickClose", ["onClickHelp"] = "ActivTurnDisc.onClickHelp", ["onClickAwardList"] = "ActivTurnDisc.onClickAwardList" },
 		},
+		// job 51: the prizes won (the turntable's, the egg game's: a cell an award of the string) and the turntable's list of
+		// prizes, the same view on its prize string; the button that closes them as the back key does
+		new View("TipEggAwards", "TipEggGameAwardsController")
+		{
+			Parts = { ["listCells"] = new[] { "CellItemList" }, ["listCells.cellParent"] = Plain },
+			Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" },
+		},
+		new View("TurnDiscList", "TipEggGameAwardsController")
+		{
+			Parts = { ["listCells"] = new[] { "CellItemList" }, ["listCells.cellParent"] = Plain },
+			Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" },
+		},
 
 		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
 		new View("ActivityCrazy", "ActivityCrazyController")
@@ -480,6 +498,13 @@ static class Panels
 				["ActivityCrazyRank"] = new[] { "ActivityCrazyRank" }, ["ActivityCrazyRank.prefabCell"] = new[] { "ActivityCrazyRankCell" } },
 			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize", ["OnSelectTab0"] = "ActivityCrazyNew.OnSelectTab(0)", ["OnSelectTab1"] = "ActivityCrazyNew.OnSelectTab(1)",
 				["ActivityCrazyRank.OnClickPrize"] = "ActivityCrazyRank.OnClickPrize" },
+		},
+		// job 52: the peak rank's prize table (a row a range of ranks with its award)
+		new View("ActivityCrazyNewRankPrize", "ActivityCrazyNewRankPrize")
+		{
+			Before = { "ActivityCrazyNewRankPrize.BeforeShowEnter" },
+			Cells = { ["prefabCell"] = new[] { "ActivityCrazyNewRankPrizeCell" } },
+			Taps = { ["OnClickCloseUI"] = "ActivityCrazyNewRankPrize.OnClickCloseUI" },
 		},
 
 		// job 53: the monthly sign-in (a cell a day of the month)

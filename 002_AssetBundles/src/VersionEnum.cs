@@ -175,8 +175,13 @@ public class VersionEnum
         /// 标签页  1
         /// </summary>
         TabH,
-        Guandan,
-        TexasPoker,
+
+        /// <summary>
+        /// LuckyGameController's names of the two screens, by which the draw's result opens: in the old screen's
+        /// panel of the special plans (0), over the front canvas in the new screen's tab page (1).
+        /// </summary>
+        Guandan = None,
+        TexasPoker = TabH,
 
         /// <summary>
         /// ActivityYYController's old screen (0): the plan list beside its fixed panels.

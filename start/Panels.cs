@@ -436,10 +436,13 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff",
 				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo" },
 		},
-		// job 51: the wheel's result (one award, or ten in a row of cells), its buttons to draw again and to close
+		// job 51: the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
+		// buttons to draw again and to close
 		new View("TipLuckyGameAwards", "TipLuckyGameAwardsController")
 		{
-			Fields = { ["cellTen"] = 10 },
+			Parts = { ["CellOne"] = new[] { "LuckyGameTipCell" } },
+			Fields = { ["cellTen"] = 10, ["CellOne.pref_fx"] = 2, ["cellTen0.pref_fx"] = 2, ["cellTen1.pref_fx"] = 2, ["cellTen2.pref_fx"] = 2, ["cellTen3.pref_fx"] = 2,
+				["cellTen4.pref_fx"] = 2, ["cellTen5.pref_fx"] = 2, ["cellTen6.pref_fx"] = 2, ["cellTen7.pref_fx"] = 2, ["cellTen8.pref_fx"] = 2, ["cellTen9.pref_fx"] = 2 },
 			Taps = { ["OnClickConfirm"] = "TipLuckyGameAwardsController.OnClickConfirm", ["OnClickCanel"] = "TipLuckyGameAwardsController.OnClickCanel" },
 		},
 		// job 51: the egg game of a plan of type 12 (three eggs, each with its buttons and two rows of prizes; the

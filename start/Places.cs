@@ -1,9 +1,9 @@
 // The side places the town takes the player to, as the start registers them beside the towns (Town.cs): the farm
 // (scene_farm: FarmScene with its plots, each with the plant shown while a seed grows in it) and the treasure bay
-// (scene_gulftreasure: GulfTreasureChestContorller with the chest it copies for each chest of the bay, and the ground
-// the chests stand on); both load with the town's UI scene "Main", whose farm button and farm menu ("Farm.Menu", a
-// view of the town's containers shown over the farm with the top bar) are made here too; and the progress screens
-// LoadManager shows while a place or a battle loads. Art is blank.
+// (scene_gulftreasure: the player's role walking as in a town, GulfTreasureChestContorller with the chest it copies
+// for each chest of the bay, and the ground the chests stand on); both load with the town's UI scene "Main", whose
+// farm button and farm menu ("Farm.Menu", a view of the town's containers shown over the farm with the top bar) are
+// made here too; and the progress screens LoadManager shows while a place or a battle loads. Art is blank.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,21 +42,32 @@ static class Places
 			("plants", Enumerable.Range(0, Plots).Select(i => Kit.Obj("Plant" + i, scene)).ToArray()));
 	}
 
-	/// <summary>The treasure bay: its camera, ControllerScene (the bay's room) and the chest controller with the chest it copies (a model for each of the
-	/// four kinds of chest, the mark of a chest being fought over, its nav agent), the progress bar over the role as a
-	/// chest opens, and the ground of the bay.</summary>
+	/// <summary>The treasure bay: the player's walk as a town's (Town.Walk: camera, ControllerScene with the bay's room,
+	/// the player's role), the camera over the bay looking down on it, and the chest controller with the chest it copies
+	/// (a model for each of the four kinds of chest, the mark of a chest being fought over, its nav agent, the box a tap
+	/// hits, the points on its right and left the role opens it from), the progress bar over the role as a chest opens,
+	/// and the ground of the bay, which a tap hits too.</summary>
 	static void Bay()
 	{
-		var camera = Kit.Obj("Camera");
-		camera.tag = "MainCamera";
-		Kit.Add(Kit.Obj("ControllerScene"), "ControllerScene", ("curScene", "gulftreasure"), ("camera", camera.AddComponent<Camera>()));
+		var camera = Town.Walk("gulftreasure", new Component[0]).transform;
+		camera.position = new Vector3(0f, 8f, -10f);
+		camera.LookAt(new Vector3(0f, 0f, 5f));
 		var bay = Kit.Obj("GulfTreasureChestContorller");
 		var chest = Kit.Obj("Chest", bay, false);
-		Kit.Add(chest, "GulfTreasureChest", ("navMeshAgent", chest.AddComponent<UnityEngine.AI.NavMeshAgent>()),
+		chest.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+		var right = Kit.Obj("openPos", chest).transform;
+		right.localPosition = new Vector3(1.5f, 0f, 0f);
+		var left = Kit.Obj("openPosLeft", chest).transform;
+		left.localPosition = new Vector3(-1.5f, 0f, 0f);
+		Kit.Add(chest, "GulfTreasureChest", ("navMeshAgent", chest.AddComponent<UnityEngine.AI.NavMeshAgent>()), ("openPos", right), ("openPosLeft", left),
 			("chests", Enumerable.Range(1, 4).Select(i => Kit.Obj("Chest" + i, chest)).ToArray()));
 		var progress = Kit.Obj("RoleTopProgress", bay);
+		var walk = Kit.Obj("walk", bay);
+		var ground = walk.AddComponent<BoxCollider>();
+		ground.center = new Vector3(0f, -0.05f, 0f);
+		ground.size = new Vector3(60f, 0.1f, 60f);
 		Kit.Add(bay, "GulfTreasureChestContorller", ("gulfTreasureChest", chest), ("roleTopProgress", progress),
-			("uisliderController", Kit.Add(progress, "UISliderController")), ("mer", Kit.Obj("walk", bay).AddComponent<MeshRenderer>()));
+			("uisliderController", Kit.Add(progress, "UISliderController")), ("mer", walk.AddComponent<MeshRenderer>()));
 	}
 
 	/// <summary>The farm's part of the town's UI: the farm button, and the farm menu (its seed, wish and leave buttons)

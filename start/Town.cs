@@ -115,18 +115,11 @@ static class Town
 		return go;
 	}
 
-	/// <summary>A town: its camera, ControllerScene and LocalRoleCreater with the born place, the place after a
-	/// fight, the other players' holder, the camera that follows the role and the town's NPCs (scene_1: nid 1, the
-	/// first main mission's, a few steps from the born place, talked to at its own place).</summary>
+	/// <summary>A town: its walk (Walk) with the town's NPCs (scene_1: nid 1, the first main mission's, a few steps
+	/// from the born place, talked to at its own place).</summary>
 	static void Scene(string name)
 	{
 		Entered = true;
-		var camera = Kit.Obj("Camera");
-		camera.tag = "MainCamera";
-		var cam = camera.AddComponent<Camera>();
-		Kit.Add(Kit.Obj("ControllerScene"), "ControllerScene", ("curScene", name), ("camera", cam));
-		var roles = Kit.Obj("Roles");
-		var born = Kit.Add(Kit.Obj("Born", roles), "DORVILIO.Walk.RoleBorn");
 		var npcs = new List<Component>();
 		if (name == "scene_1")
 		{
@@ -134,9 +127,24 @@ static class Town
 			npc.transform.position = new Vector3(8f, 0f, 0f);
 			npcs.Add(Kit.Add(npc, "DORVILIO.Walk.NPCCtrl", ("npc_name", "1"), ("ani_action", new[] { "Idle" }), ("timeRange", new Vector2(5f, 10f))));
 		}
+		Walk(name, npcs.ToArray());
+	}
+
+	/// <summary>A place the player's role walks in (a town, the treasure bay): its camera, ControllerScene (curScene) and
+	/// LocalRoleCreater with the born place, the place after a fight, the other players' holder, the camera that
+	/// follows the role and the place's NPCs; the camera.</summary>
+	public static Camera Walk(string curScene, Component[] npcs)
+	{
+		var camera = Kit.Obj("Camera");
+		camera.tag = "MainCamera";
+		var cam = camera.AddComponent<Camera>();
+		Kit.Add(Kit.Obj("ControllerScene"), "ControllerScene", ("curScene", curScene), ("camera", cam));
+		var roles = Kit.Obj("Roles");
+		var born = Kit.Add(Kit.Obj("Born", roles), "DORVILIO.Walk.RoleBorn");
 		Kit.Add(roles, "DORVILIO.Walk.LocalRoleCreater",
 			("cameraController", Kit.Add(camera, "DORVILIO.Walk.CameraFollow")), ("mainCamera", cam), ("defaultPos", born),
-			("remoteCreater", Kit.Add(Kit.Obj("Remotes"), "DORVILIO.Walk.RemoteRoleCreater")), ("npcCtrl", npcs.ToArray()));
+			("remoteCreater", Kit.Add(Kit.Obj("Remotes"), "DORVILIO.Walk.RemoteRoleCreater")), ("npcCtrl", npcs));
+		return cam;
 	}
 
 	/// <summary>The town's UI scene: UIController with the main and front canvases (the main one taking taps), the tips' canvas, the UI

@@ -188,6 +188,21 @@ namespace UnityEngine
 		public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
 		public bool Intersects(Bounds o) { return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z; }
 		public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
+		/// <summary>Whether the ray meets the box; distance is to where it enters (negative when the ray starts inside).</summary>
+		public bool IntersectRay(Ray ray, out float distance)
+		{
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], d = ray.direction[i], a = min[i], b = max[i];
+				if (Math.Abs(d) < 1e-8f) { if (o < a || o > b) { distance = 0f; return false; } continue; }
+				float t1 = (a - o) / d, t2 = (b - o) / d;
+				near = Math.Max(near, Math.Min(t1, t2));
+				far = Math.Min(far, Math.Max(t1, t2));
+			}
+			distance = near;
+			return near <= far && far >= 0f;
+		}
 	}
 
 	[Serializable]

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: colliders, rigidbodies and the Physics/Physics2D queries. Values are kept; 3D bodies are not
-// simulated and raycasts hit nothing. 2D: after each fixed step's FixedUpdate, dynamic Rigidbody2Ds take gravity (times their
+// simulated; a 3D raycast hits the enabled colliders of active objects by their bounds (a BoxCollider's box, unrotated), nearest
+// first, never one the ray starts in; 2D raycasts hit nothing. 2D: after each fixed step's FixedUpdate, dynamic Rigidbody2Ds take gravity (times their
 // gravityScale) and their forces into their velocity and move by it; their solid box colliders are pushed out of the solid
 // colliders that have no body (the ground), with OnCollisionEnter2D/Stay2D/Exit2D sent to both objects.
 using System;
@@ -20,7 +21,20 @@ namespace UnityEngine
 		public PhysicMaterial material { get; set; }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 		public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			float d;
+			hitInfo = default(RaycastHit);
+			if (!enabled || !gameObject.activeInHierarchy || !bounds.IntersectRay(ray, out d) || d < 0f || d > maxDistance) return false;
+			hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, distance = d, collider = this };
+			return true;
+		}
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		public override Bounds bounds { get { var s = transform.lossyScale; return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)))); } }
 	}
 
 	public class Rigidbody : Component
@@ -107,8 +121,13 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { var all = RaycastAll(ray); hitInfo = all.Length > 0 ? all[0] : default(RaycastHit); return all.Length > 0; }
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (Collider c in Object.AllLive(typeof(Collider), false)) { RaycastHit hit; if (c.Raycast(ray, out hit, float.PositiveInfinity)) hits.Add(hit); }
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
 		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) => new Collider[0];
 		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask) => new Collider[0];
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }

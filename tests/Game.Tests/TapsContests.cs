@@ -60,6 +60,7 @@ public class TapsContests : System.IDisposable
 		MainController.isOpenFarmUI = false;
 		Farm.curView = string.Empty;
 		AssetBundles.AssetBundleManager.LoadedAssetBundles.Remove("loadmanager/resources");
+		LoadManager.UnloadAssetBundle("town/personwalk", true);
 		LoadManager.IsLoadLoadManagerAsset = false;
 	}
 
@@ -149,14 +150,7 @@ public class TapsContests : System.IDisposable
 		// the big chest from VIP 0 on, and the next VIP level; the bay's title (61), which the first of a round wears
 		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldBoxOpen) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0),
 			Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
-		host.Texts("Cover/168", "{0}");
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
-			+ "\"user_pet\":" + Role + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
-		Town();
-		host.Open("CopyActivPanel");
-		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs5");
-		Assert.True(EngineHost.RunUntil(() => GulfTreasure.instance != null && GulfTreasureChestContorller.instance != null, 10f), "no bay");
-		GulfTreasure bay = Panel<GulfTreasure>("GulfTreasure");
+		GulfTreasure bay = Bay();
 		Assert.Equal("50", TextOf(bay, "txtTipNeedSpar"));
 
 		Tap(bay, "btnBigChest");
@@ -173,6 +167,51 @@ public class TapsContests : System.IDisposable
 		host.Sent("Chest.CheckLastLog");
 		host.Reply("{\"players\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"integral\":90}],\"myRank\":0}");
 		Assert.Equal("A", TextOf(rank.tbView.content.GetComponentInChildren<GulfTreasureRankCell>(), "txtName"));
+	}
+
+	/// <summary>The bay entered by the tap on the event hub's bay cell, after the town's load of a player (VIP 0, 3 of the
+	/// day's chests opened) with the walking roles of town/personwalk as the start registers them; its panel once the
+	/// player's role stands in it.</summary>
+	GulfTreasure Bay()
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
+			+ "\"user_pet\":" + Role + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		host.Texts("Cover/168", "{0}");
+		Town();
+		global::Town.Bundles(new[] { "1001" });
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["town/personwalk"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("town/personwalk"));
+		LoadManager.GetBundleAsset("town/personwalk", string.Empty, o => { });
+		host.Open("CopyActivPanel");
+		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs5");
+		Assert.True(EngineHost.RunUntil(() => GulfTreasure.instance != null && GulfTreasureChestContorller.instance != null
+			&& DORVILIO.Walk.LocalRoleCreater.singleton?.GetComponentInChildren<PersonModel>() != null, 10f), "no bay");
+		return Panel<GulfTreasure>("GulfTreasure");
+	}
+
+	// Job 17: the server's push lays the bay's chests (SR "D@id|cid|x|y|z|fightid|status"); a tap on a chest walks the
+	// role to the chest's nearer side, where it locks the chest (Chest.LockBox, at once for a VIP level whose chestTime
+	// is 0) and opens it (Chest.OpenBox), whose awards float up.
+	[Fact]
+	public void TreasureBayTapOnAChestWalksThereAndOpensIt()
+	{
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 0));
+		// a build whose bay has a day's cap of opens (50)
+		VersionInit.Instance.versionVo.gulfType = VersionEnum.GulfType.YAYA;
+		Bay();
+		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"SR\",\"1\":{\"d\":\"D@1|1|3|0|5|0|0\"}}"));
+		GulfTreasureChest chest = null;
+		Assert.True(EngineHost.RunUntil(() => (chest = Object.FindObjectOfType<GulfTreasureChest>()) != null, 10f), "no chest");
+
+		EngineHost.SetMousePosition(ControllerScene.instance.camera.WorldToScreenPoint(chest.transform.position + Vector3.up * 0.5f));
+		EngineHost.SetKey(KeyCode.Mouse0, true);
+		EngineHost.RunFrames(1);
+		EngineHost.SetKey(KeyCode.Mouse0, false);
+		Assert.Equal(1, (int)host.Sent("Chest.LockBox")["id"]);
+		Assert.True(Vector3.Distance(chest.openPosLeft.position, DORVILIO.Walk.LocalRoleCreater.singleton.GetComponentInChildren<PersonModel>().transform.position) < 0.5f);
+		host.Reply("{\"ok\":1}");
+		Assert.Equal(1, (int)host.Sent("Chest.OpenBox")["id"]);
+		host.Reply("{\"addWards\":\"action:60\"}");
+		Assert.Equal("60", TextOf(UIViewManager.FindPanel("TipUp").GetComponentInChildren<Tip>(), "txtNum"));
 	}
 
 	/// <summary>A team of the cup (FSTeamVo): open, not fought yet, with these heroes.</summary>

@@ -181,14 +181,10 @@ public class TownTests : IDisposable
 		Assert.Equal(2, ControllerMap.curSence);
 		Assert.Equal(2, DataPort.user.data.town);
 
-		// The town's walk handlers take the server's pushes (SR) again once the player's own walk is sent (the
-		// scene left the old town's room): the treasure times are kept, a town change asks for the current town.
-		new DORVILIO.Walk.Net.WalkServerAPI().InitEventListener();
-		undo.Add(() =>
-		{
-			foreach (string sig in new[] { "SE", "SL", "SN", "SR" }) Server.SocketServer.RemoveAll(sig);
-		});
-		DORVILIO.Walk.Net.WalkServerAPI.BroadcastMoveData(new DORVILIO.Walk.Net.WalkData { uid = "7", town = 2, name = "me" });
+		// The town's walk handlers (the role's creater starts them) take the server's pushes (SR) again once the
+		// role stands and its walk is sent (the scene left the old town's room): the treasure times are kept, a town
+		// change asks for the current town.
+		Assert.True(EngineHost.RunUntil(() => DORVILIO.Walk.LocalRoleCreater.singleton != null && DORVILIO.Walk.LocalRoleCreater.singleton.GetComponentInChildren<PersonModel>() != null, 10f));
 		JobsStartTests.Send(link, "SR", "{\"d\":\"E@1234\"}");
 		Assert.True(EngineHost.RunUntil(() => DataPort.chest.chestET == 1234, 10f));
 		JobsStartTests.Send(link, "SR", "{\"d\":\"C@\"}");

@@ -68,6 +68,8 @@ namespace DORVILIO.Walk
 
 		private static System.Action drg;
 
+		private WalkServerAPI walkServerAPI = new WalkServerAPI();
+
 		/// <summary>
 		/// Set as singleton on Awake; a later instance replaces the reference and OnDestroy clears
 		/// it to null.
@@ -197,6 +199,7 @@ namespace DORVILIO.Walk
 				bornPosList[i].type = BornPosType.Transform;
 			}
 			defaultPos.type = BornPosType.Born;
+			walkServerAPI.InitEventListener();
 			CreateRole();
 		}
 
@@ -378,6 +381,9 @@ namespace DORVILIO.Walk
 				});
 			}
 			userRole.SetAgent();
+			WalkData walkData = new WalkData { position = userRole.transform.position };
+			WalkServerAPI.EnterRoom(walkData, new EquieData());
+			WalkServerAPI.BroadcastMoveData(walkData);
 			if (isChangeSceneGotoNpc)
 			{
 				gotoNpcT();
@@ -543,6 +549,7 @@ namespace DORVILIO.Walk
 			DataPort.title.onEquipChange -= changeTitle;
 			DataPort.user.onValueChanged -= changeUserName;
 			DataPort.pet.onValueChanged -= changeRoleUp;
+			walkServerAPI.CleanEventListener();
 			// Nulling the table makes gotoNpc load a scene instead of looking up a character, if
 			// it is reached afterwards.
 			npcCtrlAll = null;

@@ -198,20 +198,57 @@ public class TapsContests : System.IDisposable
 		// a build whose bay has a day's cap of opens (50)
 		VersionInit.Instance.versionVo.gulfType = VersionEnum.GulfType.YAYA;
 		Bay();
-		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"SR\",\"1\":{\"d\":\"D@1|1|3|0|5|0|0\"}}"));
-		GulfTreasureChest chest = null;
-		Assert.True(EngineHost.RunUntil(() => (chest = Object.FindObjectOfType<GulfTreasureChest>()) != null, 10f), "no chest");
+		GulfTreasureChest chest = Chests("1|1|3|0|5|0|0")[0];
 
-		EngineHost.SetMousePosition(ControllerScene.instance.camera.WorldToScreenPoint(chest.transform.position + Vector3.up * 0.5f));
-		EngineHost.SetKey(KeyCode.Mouse0, true);
-		EngineHost.RunFrames(1);
-		EngineHost.SetKey(KeyCode.Mouse0, false);
+		TapAt(chest.transform.position + Vector3.up * 0.5f);
 		Assert.Equal(1, (int)host.Sent("Chest.LockBox")["id"]);
 		Assert.True(Vector3.Distance(chest.openPosLeft.position, DORVILIO.Walk.LocalRoleCreater.singleton.GetComponentInChildren<PersonModel>().transform.position) < 0.5f);
 		host.Reply("{\"ok\":1}");
 		Assert.Equal(1, (int)host.Sent("Chest.OpenBox")["id"]);
 		host.Reply("{\"addWards\":\"action:60\"}");
 		Assert.Equal("60", TextOf(UIViewManager.FindPanel("TipUp").GetComponentInChildren<Tip>(), "txtNum"));
+	}
+
+	/// <summary>The bay's chests the server's push lays (SR "D@" and the chests, "^" between them), as the socket hands it on.</summary>
+	static GulfTreasureChest[] Chests(string chests)
+	{
+		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"SR\",\"1\":{\"d\":\"D@" + chests + "\"}}"));
+		GulfTreasureChest[] shown = null;
+		Assert.True(EngineHost.RunUntil(() => (shown = Object.FindObjectsOfType<GulfTreasureChest>()).Length > 0, 10f), "no chest");
+		return shown;
+	}
+
+	/// <summary>A tap on the screen where the bay's camera shows this point.</summary>
+	static void TapAt(Vector3 point)
+	{
+		EngineHost.SetMousePosition(ControllerScene.instance.camera.WorldToScreenPoint(point));
+		EngineHost.SetKey(KeyCode.Mouse0, true);
+		EngineHost.RunFrames(1);
+		EngineHost.SetKey(KeyCode.Mouse0, false);
+	}
+
+	// Job 17: a chest being fought over refuses its opening with a tip when the role reaches it; where a VIP level's
+	// chestTime runs the progress bar over the role first, a new tap (on the ground) stops the opening: no lock goes out.
+	[Fact]
+	public void TreasureBayRefusesATakenChestAndANewTapStopsAnOpening()
+	{
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0));
+		host.Texts("treasure16", "taken");
+		VersionInit.Instance.versionVo.gulfType = VersionEnum.GulfType.YAYA;
+		Bay();
+		GulfTreasureChest[] chests = Chests("1|1|3|0|5|0|1^2|1|-3|0|5|0|0");
+		GulfTreasureChest taken = System.Array.Find(chests, c => c.UserChestCommon.id == 1), free = System.Array.Find(chests, c => c.UserChestCommon.id == 2);
+
+		TapAt(taken.transform.position + Vector3.up * 0.5f);
+		Assert.True(EngineHost.RunUntil(() => Tip() == "taken", 10f), "no tip");
+
+		GameObject progress = (GameObject)Kit.Get(GulfTreasureChestContorller.instance, "roleTopProgress");
+		TapAt(free.transform.position + Vector3.up * 0.5f);
+		Assert.True(EngineHost.RunUntil(() => progress.activeSelf, 10f), "no progress");
+		TapAt(new Vector3(0f, 0f, 2f));
+		Assert.False(progress.activeSelf);
+		EngineHost.RunUntil(() => false, 1.5f);
+		Assert.DoesNotContain("Chest.LockBox", Server.SocketServer.getCurrentAPI());
 	}
 
 	/// <summary>A team of the cup (FSTeamVo): open, not fought yet, with these heroes.</summary>

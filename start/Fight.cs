@@ -52,7 +52,7 @@ public static class Fight
 		foreach (var number in Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponent<HurtNumber>()).Where(n => n != null))
 			Kit.Set(number, "_customfont", Enumerable.Range(0, 6).Select(i => new CustomFont { _font = new Font("hurt" + i), _material = new Material((Shader)null) }).ToArray());
 		// fight/ui: the fight UI's auto button; the result screen's parts (FightResultCommon): the win and loss banners, their
-		// contents, and the buttons, each with its label; the experience bar over a winner (exp)
+		// contents (an arena win its own, FightResultLadder), and the buttons, each with its label; the experience bar over a winner (exp)
 		var fightUI = Assets("fight/ui").OfType<GameObject>().Select(g => g.GetComponentInChildren<FightUI>(true)).First(u => u != null);
 		var auto = EngineHost.CreateChild(fightUI.gameObject, "Auto", typeof(RectTransform));
 		var autoView = Kit.Add(auto, "UIAutoButton");
@@ -62,7 +62,7 @@ public static class Fight
 		Add("fight/ui", ("FRTipWin", Result("FRTipWin", go => new (string, object)[] { ("acWin", Sound("win")),
 				("starArr", Enumerable.Range(0, 3).Select(i => EngineHost.CreateChild(go, "Star" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray()) })),
 			("FRTipLost", Result("FRTipLost", go => new (string, object)[] { ("acLose", Sound("lose")) })),
-			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("exp", Result("WinLevelShow")),
+			("FRContentCommon", Result("FRContentCommon")), ("FRContentLost", Result("FRContentLost")), ("FRContentLadder", Result("FRContentLadder")), ("exp", Result("WinLevelShow")),
 			("FRBtnConnent", Result("FRBtnCommon", go => new[] { "btnR1", "btnR2", "btnY1", "btnY2" }.Select(b => (b, (object)Labelled(go, b))).ToArray())),
 			("fx_boshu", WaveTip("fx_boshu")));
 		// each button clicks FRBtnCommon.OnClick with itself, as the prefab's buttons do

@@ -196,3 +196,6 @@ INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (5, '
 INSERT INTO "base_game_data" ("name", "data") VALUES ('FORMATION_NUM', '3,5');
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO2_ATK_FIGHT', '2');
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');
+-- g19: the extra share of hurt in a fight between players (FightFormula.GetHurt, GameConfigName.RATIO_ADD_PVP), none
+-- added here.
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ADD_PVP', '0');

@@ -348,7 +348,7 @@ public class User_pet
 					p += UserEquipPet.TotalProperty;
 				}
 				if (SciencePersonPropertyMul != null) {
-					p += p * SciencePersonPropertyMul;
+					p *= SciencePersonPropertyMul;
 				}
 				property = coe != 1f ? p * coe : p;
 			}

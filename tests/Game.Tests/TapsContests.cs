@@ -20,6 +20,40 @@ public class TapsContests : System.IDisposable
 	{
 		Leave();
 		host?.Dispose();
+		if (!battles) return;
+		// the battle's manager and the cover's update go with the test
+		typeof(M.BaseISingleton<Battle.InGameManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		AssetBundles.AssetBundleUpdate.BundleRequestList = null;
+		Sizes.SetValue(null, null);
+		AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
+		VelvaRaSDK.isLogin = login;
+		EngineHost.Reset();
+	}
+
+	bool battles, login;
+	static readonly System.Reflection.FieldInfo Sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+	/// <summary>What the start registers for a battle and what the cover's update leaves, as TapsStages.Battles has them,
+	/// with the build's fetterType of start/settings.json; the player signed in, the cover's objects kept across the
+	/// battle's scene load.</summary>
+	void Battles()
+	{
+		battles = true;
+		login = VelvaRaSDK.isLogin;
+		VelvaRaSDK.isLogin = true;
+		host.Texts("Cover/168", "{0}");
+		StartSettings.Load(BattleTests.Root("start/settings.json"));
+		Kit.Set(VersionInit.Instance.versionVo, "fetterType", StartSettings.Get("VersionVo").GetProperty("fetterType").GetString());
+		Assets.Battle();
+		Fight.Register();
+		EngineHost.RegisterScene("Scene_Fight_pk", -1, Fight.Scene);
+		BattleTests.Cached();
+		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, int>>(System.IO.File.ReadAllText(BattleTests.Root("stubs/GameServer/cdn/assetbundleinfo"))));
+		AssetBundles.AssetBundleUpdate.BundleRequestList = new AssetBundles.BundleRequestListScriptableObject[0];
+		LoadManager.CreateInstance(false);
+		foreach (var kept in new Component[] { Object.FindObjectOfType<VersionInit>(), Object.FindObjectOfType<GameStartConfig>(), Object.FindObjectOfType<VelvaRaSDK>(),
+			Object.FindObjectOfType<DB.DBManager>() })
+			Object.DontDestroyOnLoad(kept.gameObject);
 	}
 
 	/// <summary>The town's UI scene (start/Town.cs: MainController with its containers, the farm's button and menu) and
@@ -118,13 +152,16 @@ public class TapsContests : System.IDisposable
 	}
 
 	// Job 19: the arena stands the player's team on its stands; an opponent's challenge button asks to fight that player,
-	// and the reply loads the fight.
+	// and the reply loads the fight, which runs (the build's fetterType NORMAL gives the ladder fight its restraint lists):
+	// both teams come in and fight to the end, whose call names the opponent; its reply shows the new rank on the
+	// ladder's result screen.
 	[Fact]
-	public void ArenaChallengeLoadsTheFight()
+	public void ArenaChallengeFightsTheOpponentToTheNewRank()
 	{
 		host = new PanelHost(Grow);
+		host.Texts("44020", "rank ");
 		const string team = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionLadder\":1}]";
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":1,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
 		Loading();
 		host.Open("Ladder");
 		host.Sent("Ladder.InitLadder");
@@ -135,9 +172,23 @@ public class TapsContests : System.IDisposable
 
 		Tap(System.Array.Find(ladder.GetComponentsInChildren<LadderPlayerChallenge>(), c => c.Vo.name == "two"), "buttonChallenge");
 		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
-		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":100,\"pets\":" + Role + "}],\"halfAward\":\"\"}");
-		Assert.True(GameInfo.isLoadFight);
+		Battles();
+		// an opponent with its own main role at half its strength (coe)
+		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":1,\"coe\":0.5,\"pets\":" + Role.Replace("\"uid\":7", "\"uid\":2") + "}],\"halfAward\":\"\"}");
 		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
+		Assert.True(EngineHost.RunUntil(() => GameInfo.isStartFight, 30f), "the fight did not start");
+		RoleBase enemy = Assert.Single(GameInfo.OpponentStageObjects.RoleList);
+		Assert.Equal(FightEntrance.MainPlayer.Data.maxHp / 2, enemy.Data.maxHp);
+		Assert.True(EngineHost.RunUntil(() => GameInfo.isFightEnd, 150f), "the fight did not end");
+		Assert.True(GameInfo.isWin && enemy.Data.hp <= 0);
+		host.Sent("W.CL");
+		host.Reply("{}");
+		JsonData end = host.Sent("Ladder.fightEnd");
+		Assert.Equal((2, 1), ((int)end["puid"], (int)end["isWin"]));
+		host.Reply("{\"data\":\"50,30,0,badge:5,30\",\"addWards\":\"badge:5\"}");
+		FRContentLadder result = Object.FindObjectOfType<FRContentLadder>();
+		Assert.Equal("rank 30(<color=red>↑20</color>)", TextOf(result, "txtCurRank"));
+		Assert.Equal("5", TextOf(result, "txtHonor"));
 	}
 
 	// Job 17: the event panel's bay entry takes the player into the bay (scene_gulftreasure with its chest controller, the bay's

@@ -20,40 +20,16 @@ public class TapsContests : System.IDisposable
 	{
 		Leave();
 		host?.Dispose();
-		if (!battles) return;
-		// the battle's manager and the cover's update go with the test
-		typeof(M.BaseISingleton<Battle.InGameManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		AssetBundles.AssetBundleUpdate.BundleRequestList = null;
-		Sizes.SetValue(null, null);
-		AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
-		VelvaRaSDK.isLogin = login;
-		EngineHost.Reset();
+		if (battles) TapsStages.Unload(login);
 	}
 
 	bool battles, login;
-	static readonly System.Reflection.FieldInfo Sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 
-	/// <summary>What the start registers for a battle and what the cover's update leaves, as TapsStages.Battles has them,
-	/// with the build's fetterType of start/settings.json; the player signed in, the cover's objects kept across the
-	/// battle's scene load.</summary>
+	/// <summary>A battle's loads for this test (TapsStages.Battles), gone with it.</summary>
 	void Battles()
 	{
 		battles = true;
-		login = VelvaRaSDK.isLogin;
-		VelvaRaSDK.isLogin = true;
-		host.Texts("Cover/168", "{0}");
-		StartSettings.Load(BattleTests.Root("start/settings.json"));
-		Kit.Set(VersionInit.Instance.versionVo, "fetterType", StartSettings.Get("VersionVo").GetProperty("fetterType").GetString());
-		Assets.Battle();
-		Fight.Register();
-		EngineHost.RegisterScene("Scene_Fight_pk", -1, Fight.Scene);
-		BattleTests.Cached();
-		Sizes.SetValue(null, System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, int>>(System.IO.File.ReadAllText(BattleTests.Root("stubs/GameServer/cdn/assetbundleinfo"))));
-		AssetBundles.AssetBundleUpdate.BundleRequestList = new AssetBundles.BundleRequestListScriptableObject[0];
-		LoadManager.CreateInstance(false);
-		foreach (var kept in new Component[] { Object.FindObjectOfType<VersionInit>(), Object.FindObjectOfType<GameStartConfig>(), Object.FindObjectOfType<VelvaRaSDK>(),
-			Object.FindObjectOfType<DB.DBManager>() })
-			Object.DontDestroyOnLoad(kept.gameObject);
+		login = TapsStages.Battles(host);
 	}
 
 	/// <summary>The town's UI scene (start/Town.cs: MainController with its containers, the farm's button and menu) and

@@ -23,8 +23,13 @@ public class TapsStages : System.IDisposable
 	public void Dispose()
 	{
 		host?.Dispose();
-		if (!battles) return;
-		// the battle's loads and the manager's singleton go with the test
+		if (battles) Unload(login);
+	}
+
+	/// <summary>What Battles(host) registered goes with the test: the battle's loads, the manager's singleton, the
+	/// cover's update; the player's sign-in as it was.</summary>
+	internal static void Unload(bool login)
+	{
 		BattleTests.ClearLoads();
 		SingletonInstance.SetValue(null, null);
 		AssetBundles.AssetBundleUpdate.BundleRequestList = null;
@@ -39,18 +44,26 @@ public class TapsStages : System.IDisposable
 	static readonly FieldInfo SingletonInstance = typeof(M.BaseISingleton<InGameManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
 	static readonly FieldInfo Sizes = typeof(AssetBundles.AssetBundleUpdate).GetField("assetSizeDict", BindingFlags.NonPublic | BindingFlags.Static);
 
-	/// <summary>What the start registers for a battle (Assets.Battle, Fight.Register, the fight scenes of Scenes) and what the
-	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens);
-	/// the cover's objects are kept across the battle's scene load, as the cover keeps them.</summary>
+	/// <summary>A battle's loads for this test (Battles(host)), gone with it.</summary>
 	void Battles()
 	{
 		battles = true;
+		login = Battles(host);
+	}
+
+	/// <summary>What the start registers for a battle (Assets.Battle, Fight.Register, the fight scenes of Scenes) and what the
+	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens),
+	/// with the build's fetterType of start/settings.json; the cover's objects are kept across the battle's scene load, as
+	/// the cover keeps them; the player's sign-in as it was is returned.</summary>
+	internal static bool Battles(PanelHost host)
+	{
 		// the player signed in, as in the town
-		login = VelvaRaSDK.isLogin;
+		bool login = VelvaRaSDK.isLogin;
 		VelvaRaSDK.isLogin = true;
 		// the load screen's progress text (a term of the cover's language, start/Terms.cs)
 		host.Texts("Cover/168", "{0}");
 		StartSettings.Load(BattleTests.Root("start/settings.json"));
+		Kit.Set(VersionInit.Instance.versionVo, "fetterType", StartSettings.Get("VersionVo").GetProperty("fetterType").GetString());
 		Assets.Battle();
 		Fight.Register();
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
@@ -64,6 +77,7 @@ public class TapsStages : System.IDisposable
 		foreach (var kept in new Component[] { Object.FindObjectOfType<VersionInit>(), Object.FindObjectOfType<GameStartConfig>(), Object.FindObjectOfType<VelvaRaSDK>(),
 			Object.FindObjectOfType<DB.DBManager>() })
 			Object.DontDestroyOnLoad(kept.gameObject);
+		return login;
 	}
 
 	/// <summary>The battle that the fight reply started, loaded to its start: its manager made, its states stepped from

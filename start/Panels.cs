@@ -414,7 +414,7 @@ static class Panels
 
 		// job 51: the operations plans (their list, and the panel of the special plans with a panel at each type's place:
 		// the plan shop, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label; the wheel, 6:
-		// its eight prizes, its draw buttons; the egg game, 11; these panels switched off as the templates they are, and
+		// its eight prizes, its draw buttons; the treasure hunt, 8: its throw; the egg game, 11; these panels switched off as the templates they are, and
 		// the sum panel that a plan of another type shows, switched off till then)
 		new View("ActivityYY", "ActivityYYController")
 		{
@@ -436,7 +436,7 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel6.button_free"] = "LuckyGameController.OnClickBtnOneTime", ["activityYYPancelSpecial.prefPanel6.button_play"] = "LuckyGameController.OnClickBtnOneTime",
 				["activityYYPancelSpecial.prefPanel6.OnClickBtnTenTime"] = "LuckyGameController.OnClickBtnTenTime",
 				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff",
-				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo" },
+				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo", ["activityYYPancelSpecial.prefPanel8.btnEnter"] = "ActivityPlanPanelTreasure.onClickThrow" },
 		},
 		// job 51: the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
 		// buttons to draw again and to close

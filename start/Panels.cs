@@ -413,6 +413,7 @@ static class Panels
 		},
 
 		// job 51: the operations plans (their list, and the panel of the special plans with a panel at each type's place:
+		// the day sign, 3: its sign buttons; the snatch, 4: a cell a draw with its buy, the log's switches, the point shop;
 		// the plan shop, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label; the wheel, 6:
 		// its eight prizes, its draw buttons; the treasure hunt, 8: its throw; the egg game, 11; these panels switched off as the templates they are, and
 		// the sum panel that a plan of another type shows, switched off till then)
@@ -420,7 +421,8 @@ static class Panels
 		{
 			Before = { "ActivityYYController.OnBeforeShowT" },
 			After = { "ActivityYYSpecialPanelController.AfterShow" },
-			Cells = { ["prefabCell"] = new[] { "ActivityYYCell" }, ["activityYYPancelSpecial.prefPanel5.cellRes"] = new[] { "PlanCellShop" } },
+			Cells = { ["prefabCell"] = new[] { "ActivityYYCell" }, ["activityYYPancelSpecial.prefPanel5.cellRes"] = new[] { "PlanCellShop" },
+				["activityYYPancelSpecial.prefPanel4.cellRes"] = new[] { "PlanCellSnatch" } },
 			Parts = { ["activityYYPancelSpecial"] = new[] { "ActivityYYSpecialPanelController" }, ["activityYYPancelSpecial.prefPanel5"] = new[] { "ActivityPlanPanelShop" },
 				["activityYYPancelSpecial.prefPanel3"] = new[] { "ActivityPanelSignMth" }, ["activityYYPancelSpecial.prefPanel4"] = new[] { "ActivityPlanPanelSnatch" },
 				["activityYYPancelSpecial.prefPanel6"] = new[] { "LuckyGameController" }, ["activityYYPancelSpecial.prefPanel6.awardsController"] = new[] { "LuckyGameAwardsController" },
@@ -436,7 +438,12 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel6.button_free"] = "LuckyGameController.OnClickBtnOneTime", ["activityYYPancelSpecial.prefPanel6.button_play"] = "LuckyGameController.OnClickBtnOneTime",
 				["activityYYPancelSpecial.prefPanel6.OnClickBtnTenTime"] = "LuckyGameController.OnClickBtnTenTime",
 				["activityYYPancelSpecial.prefPanel6.btnSkipOn"] = "LuckyGameController.OnClickBtnSkipOn", ["activityYYPancelSpecial.prefPanel6.btnSkipOff"] = "LuckyGameController.OnClickBtnSkipOff",
-				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo", ["activityYYPancelSpecial.prefPanel8.btnEnter"] = "ActivityPlanPanelTreasure.onClickThrow" },
+				["activityYYPancelSpecial.prefPanel6.OnClickInfo"] = "LuckyGameController.OnClickInfo", ["activityYYPancelSpecial.prefPanel8.btnEnter"] = "ActivityPlanPanelTreasure.onClickThrow",
+				["activityYYPancelSpecial.prefPanel4.cellRes.OnClickBuy"] = "PlanCellSnatch.OnClickBuy", ["activityYYPancelSpecial.prefPanel4.btnAll"] = "ActivityPlanPanelSnatch.OnClickAll",
+				["activityYYPancelSpecial.prefPanel4.btnMy"] = "ActivityPlanPanelSnatch.OnClickMy", ["activityYYPancelSpecial.prefPanel4.OnClickGoToPointShop"] = "ActivityPlanPanelSnatch.OnClickGoToPointShop",
+				["activityYYPancelSpecial.prefPanel4.OnClickQuestion"] = "ActivityPlanPanelSnatch.OnClickQuestion",
+				["activityYYPancelSpecial.prefPanel3.btn_sign"] = "ActivityPanelSignMth.onClickSign", ["activityYYPancelSpecial.prefPanel3.btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar",
+				["activityYYPancelSpecial.prefPanel3.OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp" },
 		},
 		// job 51: the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
 		// buttons to draw again and to close

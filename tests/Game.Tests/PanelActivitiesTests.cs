@@ -15,8 +15,6 @@ using static PanelHost;
 public class PanelActivitiesTests : System.IDisposable
 {
 	PanelHost host;
-	// The item that the money "gold" of an award shows as.
-	static readonly object[] Gold = Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1, "gold", 0);
 
 	void Host(params object[][] rows)
 	{
@@ -28,11 +26,6 @@ public class PanelActivitiesTests : System.IDisposable
 		host?.Dispose();
 	}
 
-
-	static T[] Shown<T>(Component list) where T : Component
-	{
-		return list.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
-	}
 
 	// Job 59: the friends panel asks for the friends and notices (Social.Get) and opens on the tab asked for; the
 	// friends' tab button lists the friends, the adding tab's button asks for suggestions (Social.getRandUsers).

@@ -14,6 +14,19 @@ using Xunit;
 
 public sealed class PanelHost : IDisposable
 {
+	/// <summary>A main role (base_pet 1001 of base.sql) as the replies list a player's heroes.</summary>
+	public const string RolePets = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
+	/// <summary>The item that the money "gold" of an award shows as, and the grow step of a new hero, which a hero's
+	/// icon (CommonCell) shows.</summary>
+	public static readonly object[] Gold = TestDatabase.Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1, "gold", 0),
+		Grow = TestDatabase.Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
+
+	/// <summary>The components of this type under the list that are shown.</summary>
+	public static T[] Shown<T>(Component list) where T : Component
+	{
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(list.GetComponentsInChildren<T>(), c => c.gameObject.activeInHierarchy));
+	}
+
 	/// <summary>The text of the label at path under the component (a field's child is named as the field).</summary>
 	public static string TextOf(Component c, string path)
 	{

@@ -12,10 +12,6 @@ using static PanelHost;
 public class PanelTests : System.IDisposable
 {
 	PanelHost host;
-	// The grow step of a new hero, which a hero's icon (CommonCell) shows.
-	// A main role (base_pet 1001 of base.sql) as the replies list a player's heroes.
-	const string Role = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
-	static readonly object[] Grow = TestDatabase.Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
 
 	void Host(params object[][] rows)
 	{
@@ -100,7 +96,7 @@ public class PanelTests : System.IDisposable
 		host.Open("Ladder");
 		Assert.NotNull(host.Sent("Ladder.InitLadder"));
 
-		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + Role + "},{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + Role + "}]}}");
+		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + RolePets + "},{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + RolePets + "}]}}");
 		LadderController ladder = PanelHost.Panel<LadderController>("Ladder");
 		Assert.Equal("50", TextOf(ladder, "myRanking"));
 		Assert.Equal("3/10", TextOf(ladder, "myLastChallengeTimes"));
@@ -206,7 +202,7 @@ public class PanelTests : System.IDisposable
 
 	static void Stage()
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + ","
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
@@ -243,7 +239,7 @@ public class PanelTests : System.IDisposable
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
 	{
 		Host(Grow, Gem, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + Role + ",\"user_copyactivity_despair\":["
+		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
 			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
 		host.Open("TowerDespair");
 		host.Sent("GuildMercenary.getMercList");

@@ -11,10 +11,6 @@ using static TestDatabase;
 public class TapsContests : System.IDisposable
 {
 	PanelHost host;
-	// The player's main role (base_pet 1001 of base.sql) in the team, as the replies list a player's heroes.
-	const string Role = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
-	// The grow step of a new hero, which a hero's icon (CommonCell) shows.
-	static readonly object[] Grow = Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
 
 	public void Dispose()
 	{
@@ -83,7 +79,7 @@ public class TapsContests : System.IDisposable
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
 		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + RolePets + "}");
 		host.Texts("Activity282", "invited");
 		Town();
 		host.Open("WorldBoss");
@@ -142,8 +138,8 @@ public class TapsContests : System.IDisposable
 		Loading();
 		host.Open("Ladder");
 		host.Sent("Ladder.InitLadder");
-		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + Role + "},"
-			+ "{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + Role + "}]}}");
+		host.Reply("{\"user_ladder\":{\"rank\":50,\"count\":3,\"addCount\":1,\"addCountPrice\":100,\"players\":[{\"uid\":\"1\",\"name\":\"one\",\"rank\":40,\"pets\":" + RolePets + "},"
+			+ "{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + RolePets + "}]}}");
 		LadderController ladder = Panel<LadderController>("Ladder");
 		Assert.NotNull(ladder.transform.Find("standS0/" + ladder.GetComponentInChildren<HeroModel>(true)?.name));
 
@@ -151,7 +147,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
 		Battles();
 		// an opponent with its own main role at half its strength (coe)
-		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":1,\"coe\":0.5,\"pets\":" + Role.Replace("\"uid\":7", "\"uid\":2") + "}],\"halfAward\":\"\"}");
+		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":1,\"coe\":0.5,\"pets\":" + RolePets.Replace("\"uid\":7", "\"uid\":2") + "}],\"halfAward\":\"\"}");
 		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
 		Assert.True(EngineHost.RunUntil(() => GameInfo.isStartFight, 30f), "the fight did not start");
 		RoleBase enemy = Assert.Single(GameInfo.OpponentStageObjects.RoleList);
@@ -202,7 +198,7 @@ public class TapsContests : System.IDisposable
 	GulfTreasure Bay()
 	{
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
-			+ "\"user_pet\":" + Role + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+			+ "\"user_pet\":" + RolePets + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		host.Texts("Cover/168", "{0}");
 		Town();
 		global::Town.Bundles(new[] { "1001" });
@@ -287,7 +283,7 @@ public class TapsContests : System.IDisposable
 	public void KingOfBattleEnrolmentOpensATeamsFormation()
 	{
 		host = new PanelHost(Grow);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + RolePets + "}");
 		Town();
 		host.Open("KingOfBattle");
 		host.Sent("FightServers.GetData");
@@ -350,7 +346,7 @@ public class TapsContests : System.IDisposable
 		// the wolves' group, its top level
 		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
 			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + Role + "}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + RolePets + "}");
 		host.Texts("26009", "activate", "26018", "{0} done");
 		Town();
 		host.Open("MonsterCard");
@@ -382,7 +378,7 @@ public class TapsContests : System.IDisposable
 			Row("INSERT INTO base_vip (id, lv, headoff) VALUES (?, ?, ?)", 1, 0, 3));
 		// this build's outings: as many a day as the server's settings allow (maid_max)
 		VersionInit.Instance.versionVo.maidOpenType = VersionEnum.MaidOpenType.WU;
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + Role.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + RolePets.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
 		Loading();
 		host.Open("MaidLive2D");
 		MaidMain main = Panel<MaidMain>("MaidLive2D");
@@ -406,7 +402,7 @@ public class TapsContests : System.IDisposable
 		host.Reply("{\"otherUser\":{\"uid\":9,\"name\":\"Bob\",\"lv\":20,\"fight\":500},\"award\":\"10,1,1\"}");
 		Tap(Panel<Maid.MaidTipKill>("MaidTipKill"), "btnFight");
 		Assert.Equal(9, (int)host.Sent("Maid.MaidFightStart")["ouid"]);
-		host.Reply("{\"outnum\":1,\"players\":[{\"uid\":9,\"name\":\"Bob\",\"fight\":500,\"pets\":" + Role + "}]}");
+		host.Reply("{\"outnum\":1,\"players\":[{\"uid\":9,\"name\":\"Bob\",\"fight\":500,\"pets\":" + RolePets + "}]}");
 		Assert.True(GameInfo.isLoadFight);
 		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);
 	}

@@ -13,9 +13,6 @@ using static TestDatabase;
 public class TapsSocial : System.IDisposable
 {
 	PanelHost host;
-	// The item that the money "gold" of an award shows as, and the grow step of a new hero.
-	static readonly object[] Gold = Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1, "gold", 0),
-		Grow = Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
 
 	void Host(params object[][] rows)
 	{
@@ -28,11 +25,6 @@ public class TapsSocial : System.IDisposable
 		Port_sign.isLand = true;
 		// the worship table, which worship keeps once read
 		Manito_port.baseData = null;
-	}
-
-	static T[] Shown<T>(Component list) where T : Component
-	{
-		return list.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
 	}
 
 	/// <summary>The shown buttons of a list that carry a name.</summary>

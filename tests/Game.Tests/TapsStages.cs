@@ -95,9 +95,6 @@ public class TapsStages : System.IDisposable
 			+ "; roles " + string.Join(",", GameInfo.listRoleStartData.Values.Select(v => v.abKey)) + ")\n" + log);
 	}
 
-	// A main role (base_pet 1001 of base.sql) as the replies list a player's heroes, and the grow step its icon shows.
-	const string Role = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
-	static readonly object[] Grow = TestDatabase.Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
 	static readonly object[] Gem = TestDatabase.Row("INSERT INTO base_item (id, name, quality) VALUES (?, ?, ?)", 3, "gem", 1);
 	// Stage 1011 of base.sql (chapter 1, the last of its chapter) with its awards, advice and stamina.
 	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET chapterName = ?, awardShow = ?, info = ?, needAction = ? WHERE id = ?", "Forest", "i_3:1", "power:900", 6, 1011);
@@ -105,7 +102,7 @@ public class TapsStages : System.IDisposable
 	// The player with stage 1011 reached, plays left as given.
 	static void Stage(int plays)
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20,\"spar\":100},\"user_pet\":" + Role + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20,\"spar\":100},\"user_pet\":" + RolePets + ","
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":" + plays + ",\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
@@ -193,7 +190,7 @@ public class TapsStages : System.IDisposable
 
 	static void EventStage(int id, int part)
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + Role + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + ","
 			+ "\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"},"
 			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":" + part + ",\"num\":2}}");
 	}
@@ -312,7 +309,7 @@ public class TapsStages : System.IDisposable
 		return rows.ToArray();
 	}
 
-	void OpenTower(string pets = Role)
+	void OpenTower(string pets = RolePets)
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"baseInit\":{},\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":" + pets + ","
 			+ "\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"},"
@@ -422,7 +419,7 @@ public class TapsStages : System.IDisposable
 	public void GemMineBossCellLoadsItsBattle()
 	{
 		Host(Grow, Gem, TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100},\"user_pet\":" + Role + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100},\"user_pet\":" + RolePets + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
 		host.Reply("{\"user_copyActivityDig\":" + Mine("3", "1", 4) + "}");

@@ -245,7 +245,8 @@ static class Panels
 		new View("GulfTreasureRank", "GulfTreasureRank")
 		{
 			Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } },
-			Taps = { ["btnScore"] = "GulfTreasureRank.selectTab(0)", ["btnScoreAgo"] = "GulfTreasureRank.selectTab(1)", ["btnClose"] = "GulfTreasureRank.OnClickClose" },
+			Taps = { ["btnScore"] = "GulfTreasureRank.selectTab(0)", ["btnScoreAgo"] = "GulfTreasureRank.selectTab(1)", ["btnClose"] = "GulfTreasureRank.OnClickClose",
+				["prefabCell"] = "GulfTreasureRankCell.OnClick" },
 		},
 		// job 17: the bay's screen over scene_gulftreasure (its counts and buttons, the big chest's buy tip)
 		new View("GulfTreasure", "GulfTreasure")
@@ -262,7 +263,8 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "WorldBossCell" } },
 			Parts = { ["worldBossCell"] = new[] { "WorldBossCell" } },
 			Fields = { ["prefabCell.txtName"] = 3, ["prefabCell.txtHurt"] = 3, ["worldBossCell.txtName"] = 3, ["worldBossCell.txtHurt"] = 3 },
-			Taps = { ["btnFight"] = "WorldBossController.OnClickFight", ["btnHelp"] = "WorldBossController.OnClickHelp" },
+			Taps = { ["btnFight"] = "WorldBossController.OnClickFight", ["btnHelp"] = "WorldBossController.OnClickHelp", ["OnClickPrize"] = "WorldBossController.OnClickPrize",
+				["OnClickExplain"] = "WorldBossController.OnClickExplain", ["OnClickClose"] = "WorldBossController.OnClickClose" },
 		},
 		// job 18: the boss fight's ready panel (a remind label a boss type) and the help panel (its tabs: friends to
 		// invite, the invitations, the record)
@@ -270,7 +272,7 @@ static class Panels
 		{
 			Before = { "WorldBossReadyFight.BefofEnter" },
 			Fields = { ["txt_imgRemind"] = 2 },
-			Taps = { ["btnFight"] = "WorldBossReadyFight.OnClickFight" },
+			Taps = { ["btnFight"] = "WorldBossReadyFight.OnClickFight", ["OnClickFormation"] = "WorldBossReadyFight.OnClickFormation", ["ClickClose"] = "WorldBossReadyFight.ClickClose" },
 		},
 		new View("WorldBossHelp", "WorldBossHelp")
 		{
@@ -279,7 +281,11 @@ static class Panels
 				["worldBossHelpRecord.prefabCell"] = new[] { "WorldBossHelpRecordCell" } },
 			Taps = { ["worldBossMyFriends.prefabCell.btnInvite"] = "WorldBossMyFriendsCell.OnClickInvite", ["worldBossMyFriends.btnInviteAll"] = "WorldBossMyFriends.OnClickInviteAll",
 				["worldBossMyFriends.btnGuildInvite"] = "WorldBossMyFriends.OnClickGuildInvite", ["worldBossInvite.prefabCell.btnGoto"] = "WorldBossInviteCell.OnClickGoto",
-				["tab1"] = "WorldBossHelp.OnClickTab(1)", ["tab2"] = "WorldBossHelp.OnClickTab(2)", ["tab3"] = "WorldBossHelp.OnClickTab(3)", ["btnClose"] = "WorldBossHelp.OnClickCloseUI" },
+				["tab1"] = "WorldBossHelp.OnClickTab(1)", ["tab2"] = "WorldBossHelp.OnClickTab(2)", ["tab3"] = "WorldBossHelp.OnClickTab(3)", ["btnClose"] = "WorldBossHelp.OnClickCloseUI",
+				["worldBossHelpRecord.OnClickClear"] = "WorldBossHelpRecord.OnClickClear", ["worldBossInvite.OnClickClear"] = "WorldBossInvite.OnClickClear",
+				["worldBossHelpRecord.prefabCell.OnClickPrivateChat"] = "WorldBossHelpRecordCell.OnClickPrivateChat",
+				["worldBossHelpRecord.prefabCell.OnClickSendFlower"] = "WorldBossHelpRecordCell.OnClickSendFlower",
+				["worldBossMyFriends.prefabCell.OnClickPrivateChat"] = "WorldBossMyFriendsCell.OnClickPrivateChat" },
 		},
 
 		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
@@ -443,7 +449,8 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel4.btnMy"] = "ActivityPlanPanelSnatch.OnClickMy", ["activityYYPancelSpecial.prefPanel4.OnClickGoToPointShop"] = "ActivityPlanPanelSnatch.OnClickGoToPointShop",
 				["activityYYPancelSpecial.prefPanel4.OnClickQuestion"] = "ActivityPlanPanelSnatch.OnClickQuestion",
 				["activityYYPancelSpecial.prefPanel3.btn_sign"] = "ActivityPanelSignMth.onClickSign", ["activityYYPancelSpecial.prefPanel3.btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar",
-				["activityYYPancelSpecial.prefPanel3.OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp" },
+				["activityYYPancelSpecial.prefPanel3.OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp", ["OnClickCloseUI"] = "ActivityYYController.OnClickCloseUI",
+				["activityYYPancelSpecial.OnClickCloseUI"] = "ActivityYYSpecialPanelController.OnClickCloseUI" },
 		},
 		// job 51: the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
 		// buttons to draw again and to close
@@ -497,9 +504,13 @@ static class Panels
 		new View("ActivityCrazy", "ActivityCrazyController")
 		{
 			Before = { "ActivityCrazyController.OnBeforeShowT" },
-			Parts = { ["activityCrazyPanelO"] = new[] { "ActivityCrazyPanelO" } },
+			Parts = { ["activityCrazyPanelO"] = new[] { "ActivityCrazyPanelO" }, ["tabController"] = new[] { "TabController" } },
 			Cells = { ["activityCrazyPanelO.prefabCell"] = new[] { "ActivityCrazyCell" } },
-			Taps = { ["activityCrazyPanelO.prefabCell.btn"] = "ActivityCrazyCell.OnClickBtn" },
+			Fields = { ["tabController.btnTabs"] = 4 },
+			// the day's four tabs (three of tasks, one of an offer), the close
+			Taps = { ["activityCrazyPanelO.prefabCell.btn"] = "ActivityCrazyCell.OnClickBtn", ["tabController.btnTabs0"] = "ActivityCrazyController.OnClickSelectTab(0)",
+				["tabController.btnTabs1"] = "ActivityCrazyController.OnClickSelectTab(1)", ["tabController.btnTabs2"] = "ActivityCrazyController.OnClickSelectTab(2)",
+				["tabController.btnTabs3"] = "ActivityCrazyController.OnClickSelectTab(3)", ["OnClickCloseUI"] = "ActivityCrazyController.OnClickCloseUI" },
 		},
 
 		// job 52: the new seven-day panel (its login tab: a cell a day; its peak rank tab: a row a player)
@@ -509,7 +520,7 @@ static class Panels
 			Cells = { ["ActivityCrazySevenLogin"] = new[] { "ActivityCrazySevenLogin" }, ["ActivityCrazySevenLogin.prefabCell"] = new[] { "SevenLoginCell" },
 				["ActivityCrazyRank"] = new[] { "ActivityCrazyRank" }, ["ActivityCrazyRank.prefabCell"] = new[] { "ActivityCrazyRankCell" } },
 			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize", ["OnSelectTab0"] = "ActivityCrazyNew.OnSelectTab(0)", ["OnSelectTab1"] = "ActivityCrazyNew.OnSelectTab(1)",
-				["ActivityCrazyRank.OnClickPrize"] = "ActivityCrazyRank.OnClickPrize" },
+				["ActivityCrazyRank.OnClickPrize"] = "ActivityCrazyRank.OnClickPrize", ["OnClickCloseUI"] = "ActivityCrazyNew.OnClickCloseUI" },
 		},
 		// job 52: the peak rank's prize table (a row a range of ranks with its award)
 		new View("ActivityCrazyNewRankPrize", "ActivityCrazyNewRankPrize")
@@ -533,7 +544,9 @@ static class Panels
 			Parts = { ["tbViewCtrl"] = new[] { "MissionTbViewCtrl" }, ["buyBackCell.awardCell.picCont"] = new[] { "UnityEngine.UI.Image" } },
 			Cells = { ["tbViewCtrl.prefabCell"] = new[] { "MissionCellViewPresenter" }, ["buyBackCell"] = new[] { "MissionCellBuyBack" },
 				["buyBackCell.awardCell"] = new[] { "MissionAwardCellViewPresenter" } },
-			Taps = { ["tbViewCtrl.prefabCell"] = "MissionCellViewPresenter.OnClick", ["buyBackCell.btnGet"] = "MissionCellBuyBack.OnClick" },
+			// the main and daily pages' tabs
+			Taps = { ["tbViewCtrl.prefabCell"] = "MissionCellViewPresenter.OnClick", ["buyBackCell.btnGet"] = "MissionCellBuyBack.OnClick",
+				["OnClickMission"] = "MissionListController.OnClickMission", ["OnClickDaily"] = "MissionListController.OnClickDaily" },
 		},
 
 		// job 55: achievements (the activity panel's tab 7)
@@ -545,14 +558,14 @@ static class Panels
 		},
 
 		// job 56: activity notices (a notice: its picture, a click goes to its function)
-		new View("NoticeAct", "NoticeAct_Controller") { Cells = { ["prefabCell"] = new[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button" } } },
+		new View("NoticeAct", "NoticeAct_Controller") { Cells = { ["prefabCell"] = new[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button" } }, Taps = { ["OnClickClose"] = "NoticeAct_Controller.OnClickClose" } },
 
 		// job 57: mail (its rows and the detail of a mail)
 		new View("Mail", "Mail.Script.Mail")
 		{
 			Parts = { ["m_MailDetailPanel"] = new[] { "Mail.Script.MailDetail" } },
 			Cells = { ["m_Prefab_MailItem"] = new[] { "Mail.Script.MailItem" } },
-			Taps = { ["Btn_Back"] = "Mail.Script.Mail.OnClickBack", ["m_MailDetailPanel.btnUrl"] = "Mail.Script.MailDetail.OnClickUrl" },
+			Taps = { ["Btn_Back"] = "Mail.Script.Mail.OnClickBack", ["m_MailDetailPanel.btnUrl"] = "Mail.Script.MailDetail.OnClickUrl", ["m_MailDetailPanel.onClickClose"] = "Mail.Script.MailDetail.onClickClose" },
 		},
 
 		// job 58: chat (the world page with its send box and horn box, the private channels with their box under the
@@ -916,7 +929,11 @@ static class Panels
 			Taps = { ["btnMaidOut"] = "MaidMain.OnClickMaidOut", ["btnMaid"] = "MaidMain.OnClickMaid", ["btnClose"] = "MaidMain.OnClickClose",
 				["maidOut.moduleRes"] = "MaidOutModel.onClickModule", ["maidOut.btnOneKey"] = "PanelMaidOut.onClickOneKeyOut", ["maidOut.btnGet"] = "PanelMaidOut.onClickGet",
 				["maidOut.btnLog"] = "PanelMaidOut.onClickLog", ["maidOut.btnGetSpeed"] = "PanelMaidOut.onClickGetSpeed", ["maidOut.btnRefresh"] = "PanelMaidOut.onClickRefresh",
-				["maidOut.btnAdd"] = "PanelMaidOut.onClickAdd", ["maidOut.btnFormat"] = "PanelMaidOut.onClickFormat", ["maidOut.btnRule"] = "PanelMaidOut.onClickRule" },
+				["maidOut.btnAdd"] = "PanelMaidOut.onClickAdd", ["maidOut.btnFormat"] = "PanelMaidOut.onClickFormat", ["maidOut.btnRule"] = "PanelMaidOut.onClickRule",
+				// the chosen maid's rule, her stage, her talent tips (gold, gift, box) and her property tip
+				["maid.onClickRule"] = "PanelMaid.onClickRule", ["maid.OnClickGoTo"] = "PanelMaid.OnClickGoTo", ["maid.property.onClickGold"] = "Maid.CellMaidProperty.onClickGold",
+				["maid.property.onClickGift"] = "Maid.CellMaidProperty.onClickGift", ["maid.property.onClickBox"] = "Maid.CellMaidProperty.onClickBox",
+				["maid.property.onClickProperty"] = "Maid.CellMaidProperty.onClickProperty" },
 		},
 		// job 22: the outing's tips on the front canvas: the travel of the chosen maid, the snatch of another's (the
 		// player's team's places), the snatch record (a row each, a tap to snatch back)
@@ -947,7 +964,8 @@ static class Panels
 			Taps = { ["OnClickOpenInspire"] = "GuildBossController.OnClickOpenInspire", ["btnInspire"] = "GuildBossController.OnClickInspire",
 				["objTipe.OnClickCloseInspire"] = "GuildBossController.OnClickCloseInspire", ["OnClickFight"] = "GuildBossController.OnClickFight",
 				["tabMember"] = "GuildBossController.OnClickSelectTab(0)", ["tabGuild"] = "GuildBossController.OnClickSelectTab(1)", ["OnClickPrize"] = "GuildBossController.OnClickPrize",
-				["OnClickExplain"] = "GuildBossController.OnClickExplain", ["OnClickCloseUI"] = "GuildBossController.OnClickCloseUI" },
+				["OnClickExplain"] = "GuildBossController.OnClickExplain", ["OnClickCloseUI"] = "GuildBossController.OnClickCloseUI",
+				["guildBossHurtRank.prefabCell.btnRemind"] = "GuildBossHurtCell.OnClickRemind" },
 		},
 		// the boss fight's ready panel (the boss's awards, the featured heroes, the formation's heroes)
 		new View("GuildBossReadyFight", "GuildBossReadyFight")

@@ -21,7 +21,8 @@
 //                                   a key "field=Name" names the part Name (a sub-view that is also a field); under an
 //                                   object with none of the project's components a part is a child found by its name
 //   Under = { ["part"] = "other" }  the part is made a child of the other part (a template whose siblings its panel
-//                                   hides) instead of the panel's; the other part comes first in Parts
+//                                   hides) instead of the panel's; the other part comes first in Parts; a child of an
+//                                   array of Fields ("field0") is moved under the other once both are made
 //   Taps = { ["field"] = "Type.method" }   what a tap on the part at this path calls, as the inspector's OnClick list
 //                                   ties it (a persistent listener that Instantiate copies): a Button's onClick, a
 //                                   Toggle's onValueChanged where the object holds a Toggle or the method takes the bool;
@@ -74,7 +75,7 @@ static class Panels
 		}
 	}
 
-	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" }, Label = { "TMPro.TextMeshProUGUI" }, Plain = { };
+	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" }, Label = { "TMPro.TextMeshProUGUI" }, Plain = { }, Control = { "ActivityControl" };
 
 	public static readonly List<View> Table = new List<View>
 	{
@@ -351,13 +352,24 @@ static class Panels
 		},
 
 		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
-		// job 50: the activity panel (its tabs, the tab's panel made from the bundle: the free action points)
+		// job 50: the activity panel (its tabs, the tab's panel made from the bundle: the free action points); each tab
+		// in a holder of the activity of its page among "btns" (ActivityControl: the tab hidden while its activity has no
+		// running data, the holders sorted), the two new-server ranks' tabs in their rank buttons beside them
 		new View("Activity", "Activity")
 		{
 			Before = { "Activity.OnBeforeShow" },
 			After = { "Activity.OnAfterShow" },
-			Parts = { ["tabs"] = new[] { "TabController" } },
-			Fields = { ["tabs.btnTabs"] = 14, ["btnRank"] = 2, ["txtRankName"] = 2 },
+			Parts = { ["tabs"] = new[] { "TabController" }, ["btns"] = Plain, ["btns.tab0"] = Control, ["btns.tab1"] = Control, ["btns.tab2"] = Control, ["btns.tab3"] = Control,
+				["btns.tab4"] = Control, ["btns.tab5"] = Control, ["btns.tab6"] = Control, ["btns.tab7"] = Control, ["btns.tab8"] = Control, ["btns.tab9"] = Control,
+				["btns.tab10"] = Control, ["btns.tab11"] = Control },
+			Under = { ["tabs.btnTabs0"] = "btns.tab0", ["tabs.btnTabs1"] = "btns.tab1", ["tabs.btnTabs2"] = "btns.tab2", ["tabs.btnTabs3"] = "btns.tab3",
+				["tabs.btnTabs4"] = "btns.tab4", ["tabs.btnTabs5"] = "btns.tab5", ["tabs.btnTabs6"] = "btns.tab6", ["tabs.btnTabs7"] = "btns.tab7",
+				["tabs.btnTabs8"] = "btns.tab8", ["tabs.btnTabs9"] = "btns.tab9", ["tabs.btnTabs10"] = "btns.tab10", ["tabs.btnTabs11"] = "btns.tab11",
+				["tabs.btnTabs12"] = "btnRank0", ["tabs.btnTabs13"] = "btnRank1", ["btnRank0"] = "btns", ["btnRank1"] = "btns" },
+			// each holder's ActivityType, the page of its tab as Activity.onClickTopTab maps them
+			Fields = { ["tabs.btnTabs"] = 14, ["btnRank"] = 2, ["txtRankName"] = 2, ["btns.tab0.voID"] = "Recharge", ["btns.tab1.voID"] = "Pay", ["btns.tab2.voID"] = "Bank",
+				["btns.tab3.voID"] = "SignWeek", ["btns.tab4.voID"] = "SignDays", ["btns.tab5.voID"] = "OneRMBGet", ["btns.tab6.voID"] = "Action", ["btns.tab7.voID"] = "Achieve",
+				["btns.tab8.voID"] = "BuyTimer", ["btns.tab9.voID"] = "MoneyBasin", ["btns.tab10.voID"] = "Picture", ["btns.tab11.voID"] = "RankList" },
 		},
 		// job 50: the tabs' pages: the recharge and spending sums (a cell a step), the bank (a cell a day, its
 		// deposit buttons), the daily sign and the month sign, the snatch, the shop, the puzzle, the new-server rank
@@ -1398,6 +1410,10 @@ static class Panels
 		Set();
 		Make();
 		Set();
+		// children of an array of Fields that Under names: moved under their other part
+		foreach (var u in v.Under)
+			if (holders.TryGetValue(u.Key, out GameObject child) && holders.TryGetValue(u.Value, out GameObject other) && child.transform.parent != other.transform)
+				child.transform.SetParent(other.transform, false);
 		foreach (GameObject holder in holders.Values)
 			foreach (Component c in holder.GetComponents<MonoBehaviour>()) Fill(c, holder == go ? 0 : 1);
 		foreach (string hook in v.Before) Hook(go, hook, s => s.callBeforeEnterState);

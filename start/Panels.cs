@@ -609,18 +609,22 @@ static class Panels
 			Fields = { ["prefabCell.runeCells"] = 6 },
 			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard", ["updateFightPower"] = "HeroPetController.OnClickUpdateFight", ["OnClickUI"] = "HeroPetController.OnClickUI" },
 		},
-		// jobs 24-28: a hero's panel (its tabs: property, skills, gods, fetters), its property page with the level-up
-		// and foster panels, its skill and fetter tabs
+		// jobs 24-28 and 35: a hero's panel (its tabs: property, skills, gods, fetters, weapon), its property page with the
+		// level-up and foster panels, its skill and fetter tabs, its weapon tab (the worn weapon; its list buttons open the
+		// hero weapons)
 		new View("HeroPetProperty", "HeroPetProperty")
 		{
 			Before = { "HeroPetProperty.OnBeforeShowC" },
 			Parts = { ["heroPetPropertyController"] = new[] { "HeroPetPropertyController" },
 				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" },
 				["heroPetPropertyController.heroPetRuneAni"] = new[] { "HeroPetRuneAni" }, ["heroPetPropertyController.heroPetRuneTextAni"] = new[] { "HeroPetRuneTextAni" },
-				["heroPetGodControllerObj.heroPetGodWearGem"] = new[] { "HeroPetGodWearGem" } },
+				["heroPetGodControllerObj.heroPetGodWearGem"] = new[] { "HeroPetGodWearGem" }, ["heroPetEquipPetControllerObj.info"] = new[] { "EquipPetInfoController" },
+				["heroPetEquipPetControllerObj.propertyInfo"] = new[] { "EquipPetPropertyInfoController" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
-				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" }, ["heroPetGodControllerObj.heroPetGodWearGem.prefabCell"] = new[] { "GodStoneBagCell" } },
+				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" }, ["heroPetGodControllerObj.heroPetGodWearGem.prefabCell"] = new[] { "GodStoneBagCell" },
+				["heroPetEquipPetControllerObj"] = new[] { "HeroEquipPetController" }, ["heroPetEquipPetControllerObj.info.pref_gemcell"] = new[] { "EquipPetGemCell" },
+				["heroPetEquipPetControllerObj.propertyInfo.pref_cell"] = new[] { "EquipPetPropertyCell" } },
 			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
 				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8,
@@ -629,16 +633,21 @@ static class Panels
 				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
 				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
 				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
-				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 4,
+				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 5,
 				// job 26: the rise's animations, a rune each
 				["heroPetPropertyController.heroPetRuneAni.runeObjs"] = 6, ["heroPetPropertyController.heroPetRuneTextAni.runeText"] = 6 },
 			Taps = { ["tabController.btnTabs0"] = "HeroPetProperty.SelectTab(1)", ["tabController.btnTabs1"] = "HeroPetProperty.SelectTab(2)",
 				["tabController.btnTabs2"] = "HeroPetProperty.SelectTab(3)", ["tabController.btnTabs3"] = "HeroPetProperty.SelectTab(4)",
+				["tabController.btnTabs4"] = "HeroPetProperty.SelectTab(5)", ["heroPetEquipPetControllerObj.OnClickEquippetListTop"] = "HeroEquipPetController.OnClickEquippetListTop",
+				["heroPetEquipPetControllerObj.obj_btns.OnClickEquippetList"] = "HeroEquipPetController.OnClickEquippetList",
+				["heroPetPropertyController.heroPropertyInfoController.OnClickPage"] = "HeroPropertyInfoController.OnClickPage",
 				["heroPetPropertyController.btnUpgrade"] = "HeroPetPropertyController.OpenExpAddView", ["heroPetPropertyController.OnClickFoster"] = "HeroPetPropertyController.OnClickFoster",
 				["heroPetPropertyController.btnWearRune"] = "HeroPetPropertyController.OnClickWearRune", ["heroPetPropertyController.btnRiseRune"] = "HeroPetPropertyController.OnClickRiseRune",
 				["heroPetPropertyController.btnRiseRuneComplete"] = "HeroPetPropertyController.OnClickWearRuneComplete",
 				["heroSkillControllerObj.prefabCell.btnUpgrade"] = "HeroSkillCell.OnUpgradeClick", ["btnReset"] = "HeroPetProperty.OnClickReset",
+				["heroSkillControllerObj.OnClickResetEquipedSkill"] = "HeroSkillController.OnClickResetEquipedSkill", ["heroSkillControllerObj.skillAdd"] = "HeroSkillController.OnClickAddSkillStudyPoint",
 				["heroPetGodControllerObj.UpLvObj.OnClickUpLvGrade"] = "HeroPetGodController.OnClickUpLvGrade",
+				["heroPetGodControllerObj.UpLvObj.OnClickOneKeyUpLvGrade"] = "HeroPetGodController.OnClickOneKeyUpLvGrade",
 				["heroPetGodControllerObj.stoneObjs0"] = "HeroPetGodController.OnClickGemCell(0)", ["heroPetGodControllerObj.stoneObjs1"] = "HeroPetGodController.OnClickGemCell(1)",
 				["heroPetGodControllerObj.stoneObjs2"] = "HeroPetGodController.OnClickGemCell(2)", ["heroPetGodControllerObj.godObjs0"] = "HeroPetGodController.OnValueChange(0)",
 				["heroPetGodControllerObj.godObjs1"] = "HeroPetGodController.OnValueChange(1)", ["heroPetGodControllerObj.godObjs2"] = "HeroPetGodController.OnValueChange(2)",
@@ -648,7 +657,13 @@ static class Panels
 		},
 		// job 26: the view of a rune rise's success
 		new View("HeroPetRuneUpSucceed", "HeroPetRuneUpSucceed") { Fields = { ["txt_Property"] = 2 } },
-		new View("HeroUpExp", "HeroUpExpController") { Fields = { ["expBottles"] = 5 }, Taps = { ["OnClickCloseUI"] = "HeroUpExpController.OnClickCloseUI" } },
+		new View("HeroUpExp", "HeroUpExpController")
+		{
+			Fields = { ["expBottles"] = 5 },
+			// an empty bottle's place (its add mark) shows where the bottle is got
+			Taps = { ["OnClickCloseUI"] = "HeroUpExpController.OnClickCloseUI", ["expBottles0.objAdd"] = "HeroUpExpController.OnOpenGetWay(0)", ["expBottles1.objAdd"] = "HeroUpExpController.OnOpenGetWay(1)",
+				["expBottles2.objAdd"] = "HeroUpExpController.OnOpenGetWay(2)", ["expBottles3.objAdd"] = "HeroUpExpController.OnOpenGetWay(3)", ["expBottles4.objAdd"] = "HeroUpExpController.OnOpenGetWay(4)" },
+		},
 		new View("HeroPetFoster", "HeroFosterController")
 		{
 			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
@@ -656,7 +671,7 @@ static class Panels
 			Fields = { ["models"] = 2, ["stars"] = 2 },
 			Taps = { ["btnFoster"] = "HeroFosterController.OnFoster", ["OnClickClose"] = "HeroFosterController.OnClickClose" },
 		},
-		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 } },
+		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 }, Taps = { ["OnClickClose"] = "HeroUpFosterSucceed.OnClickClose" } },
 		// job 25: the main role's page (the menu's role button): its property page, its equipment page (made when
 		// chosen) and its skill page, a cell a skill at the place of its sort, the three slots of the skills taken to battle
 		new View("HeroUpgradeMainRole", "HeroUpgrade_MainRole")
@@ -677,10 +692,23 @@ static class Panels
 				["heroEquipControllerObj.imgequips2"] = "HeroEquipController.OnClickEquipNull(3)", ["heroEquipControllerObj.imgequips3"] = "HeroEquipController.OnClickEquipNull(4)",
 				["heroEquipControllerObj.imgequips4"] = "HeroEquipController.OnClickEquipNull(5)", ["heroEquipControllerObj.imgequips5"] = "HeroEquipController.OnClickEquipNull(6)",
 				["heroEquipControllerObj.OnClickStrengthenOpen"] = "HeroEquipController.OnClickStrengthenOpen", ["heroEquipControllerObj.OnClickRefineOpen"] = "HeroEquipController.OnClickRefineOpen",
-				["heroEquipControllerObj.OnClickOpenStone"] = "HeroEquipController.OnClickOpenStone", ["heroEquipControllerObj.btn_equipMaster"] = "HeroEquipController.OnClickEquipMaster" },
+				["heroEquipControllerObj.OnClickOpenStone"] = "HeroEquipController.OnClickOpenStone", ["heroEquipControllerObj.btn_equipMaster"] = "HeroEquipController.OnClickEquipMaster",
+				["heroEquipControllerObj.equipInfoCell.btnEquipChange"] = "EquipInfoCell.OnClickChangeEquip",
+				// the property page's buttons (foster, title, dress, mount, maid, bag) and its next property page
+				["content.property.OnClickOpenHeroUpgradeFoster"] = "HeroPropertyController_MainRole.OnClickOpenHeroUpgradeFoster", ["content.property.OnClickOpenTitle"] = "HeroPropertyController_MainRole.OnClickOpenTitle",
+				["content.property.OnClickOpenDress"] = "HeroPropertyController_MainRole.OnClickOpenDress", ["content.property.OnClickOpenRide"] = "HeroPropertyController_MainRole.OnClickOpenRide",
+				["content.property.OnClickOpenMaid"] = "HeroPropertyController_MainRole.OnClickOpenMaid", ["content.property.OnClickOpenBag"] = "HeroPropertyController_MainRole.OnClickOpenBag",
+				["content.property.heroPropertyInfoController.OnClickPage"] = "HeroPropertyInfoController.OnClickPage",
+				// the skill page's resets (the skills taken to battle, the points) and its buy of points
+				["content.skills.OnClickResetEquipedSkill"] = "HeroSkillControllerMainRole.OnClickResetEquipedSkill", ["content.skills.OnClickResetSkillPoint"] = "HeroSkillControllerMainRole.OnClickResetSkillPoint",
+				["content.skills.OnClickAddSkillStudyPoint"] = "HeroSkillControllerMainRole.OnClickAddSkillStudyPoint" },
 		},
 		// the hero property page (HeroUpgrade) and its full property list
-		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController") { Fields = { ["txtProperty"] = 2 } },
+		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController")
+		{
+			Fields = { ["txtProperty"] = 2 },
+			Taps = { ["btnHeroReset"] = "HeroPropertyController.OnClickHeroReset", ["btnDeformation"] = "HeroPropertyController.OnClickBtnDeformation", ["OnClickShowHeroCard"] = "HeroPropertyController.OnClickShowHeroCard" },
+		},
 		new View("HeroUpPropDetail", "HeroPropertyDetail") { Fields = { ["txtProperty"] = 2 } },
 
 		// job 41: the summon panel (the hero page of this version and the pool pages of the _TW version) and the
@@ -1000,7 +1028,8 @@ static class Panels
 				["OnClickClose"] = "FirstRecharge.OnClickClose" },
 		},
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
-		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset", ["onClickClose"] = "ResetHero.onClickClose" } },
+		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset", ["onClickClose"] = "ResetHero.onClickClose",
+			["onClickHero"] = "ResetHero.onClickHero", ["OnClickHelp"] = "ResetHero.OnClickHelp" } },
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
 		new View("TipDialog", "TipDialog")
 		{
@@ -1013,7 +1042,8 @@ static class Panels
 			Cells = { ["formationHeroPet.prefabCell"] = new[] { "FormationHeroPetCell" }, ["formationRide.prefabCell"] = new[] { "FormationRideCell" } },
 			Fields = { ["heroModels"] = 3, ["heroModelsTW"] = 5, ["txtOpenLv"] = 2, ["imgOpenLv"] = 2 },
 			Taps = { ["btnComplete"] = "Formation.OnClickSave", ["rideAddBtn"] = "Formation.OnClickRide", ["formationRide.prefabCell.btnUpRide"] = "FormationRideCell.OnClickUpRide",
-				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide", ["btnBack"] = "Formation.OnClickBack", ["OnClickCloseUI"] = "Formation.OnClickCloseUI" },
+				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide", ["btnBack"] = "Formation.OnClickBack", ["OnClickCloseUI"] = "Formation.OnClickCloseUI",
+				["gotoRide"] = "Formation.OnClickGotoRide", ["formationHeroPet.prefabCell.BtnGetHeroPet"] = "FormationHeroPetCell.OnClickGetHeroPet" },
 		},
 		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
 		new View("EquipList", "EquipListController")
@@ -1037,13 +1067,17 @@ static class Panels
 				["equipRiseController.transformEquipsCell"] = 2, ["equipRiseController.effequipsRise"] = 2,
 				["equipUpgradeStrengthenController.txtsLv"] = 2, ["equipUpgradeStrengthenController.txtsPropertyLvUp"] = 2, ["equipUpgradeStrengthenController.preEff"] = 2 },
 			Taps = { ["equipRiseController.btnUpgrade"] = "EquipRiseController.OnClickUpgradeEquip",
-				["equipUpgradeStrengthenController.OnEquipLvUpClick"] = "EquipUpgradeStrengthenController.OnEquipLvUpClick(1)", ["OnClickCloseBtn"] = "EquipsStrengthenController.OnClickCloseBtn" },
+				["equipUpgradeStrengthenController.OnEquipLvUpClick"] = "EquipUpgradeStrengthenController.OnEquipLvUpClick(1)", ["OnClickCloseBtn"] = "EquipsStrengthenController.OnClickCloseBtn",
+				["equipUpgradeStrengthenController.OnClickSwitchToRiseUpgrade"] = "EquipUpgradeStrengthenController.OnClickSwitchToRiseUpgrade",
+				["equipUpgradeStrengthenController.equipsSelectController.OnClickOneClear"] = "EquipsSelectController.OnClickOneClear",
+				["equipUpgradeStrengthenController.equipsSelectController.prefabCell.btnClear"] = "EquipMaterialCell.OnClearNumButtonClick" },
 		},
 		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")
 		{
 			Parts = { ["StrengeContent"] = new[] { "UIView", "EquipStrengthenController" } },
 			Cells = { ["StrengeContent.pref"] = new[] { "EquipStrengthenCell" } },
+			Taps = { ["OnClickClose"] = "EquipMasterController.OnClickClose" },
 		},
 		// job 33: gems (the role's equipment, the four gem slots of the chosen piece, the bag of gems)
 		new View("EquipsStone", "EquipStoneController")
@@ -1051,10 +1085,15 @@ static class Panels
 			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
 			Cells = { ["equipStoneBagController.prefabCell"] = new[] { "EquipStoneBagCell" } },
 			Fields = { ["equipsTrans"] = 6, ["redNode"] = 6, ["stoneSlotTrans"] = 4, ["equipStoneSlotCell"] = 4 },
-			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone", ["OnClickCloseBtn"] = "EquipStoneController.OnClickCloseBtn" },
+			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone", ["OnClickCloseBtn"] = "EquipStoneController.OnClickCloseBtn",
+				["equipStoneBagController.btnOneKeyCom"] = "EquipStoneController.OnClickOneComposeEquipStone", ["equipStoneBagController.btnNonStone"] = "EquipStoneBagController.OnClickOpenStoneUI" },
 		},
 		// jobs 27 and 33: the small box of a gem's actions (a button an action, made from its button cell)
-		new View("TipEquipStoneConfirm", "TipEquipStoneConfirmController") { Cells = { ["pref"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } } },
+		new View("TipEquipStoneConfirm", "TipEquipStoneConfirmController")
+		{
+			Cells = { ["pref"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
+			Taps = { ["OnClickClose"] = "TipEquipStoneConfirmController.OnClickClose" },
+		},
 		// job 34: forge (its compose page, a sub-view with the four places of the heroes' shards, and its decompose
 		// page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
 		new View("Forge", "ForgeController")
@@ -1068,20 +1107,29 @@ static class Panels
 			Taps = { ["ForgeDecompose.btnOneAdd"] = "ForgeDecomposeController.OnClickOneAdd", ["ForgeDecompose.OnClickOpenConfirmUI"] = "ForgeDecomposeController.OnClickOpenConfirmUI",
 				["ForgeCompose.consComCell0"] = "ForgeComposeController.OnClickAddMat", ["ForgeCompose.consComCell1"] = "ForgeComposeController.OnClickAddMat",
 				["ForgeCompose.consComCell2"] = "ForgeComposeController.OnClickAddMat", ["ForgeCompose.consComCell3"] = "ForgeComposeController.OnClickAddMat",
-				["ForgeCompose.OnClickOneKeyAddMat"] = "ForgeComposeController.OnClickOneKeyAddMat", ["ForgeCompose.OnClickCompose"] = "ForgeComposeController.OnClickCompose" },
+				["ForgeCompose.OnClickOneKeyAddMat"] = "ForgeComposeController.OnClickOneKeyAddMat", ["ForgeCompose.OnClickCompose"] = "ForgeComposeController.OnClickCompose",
+				["ForgeCompose.btnsClearMat0"] = "ForgeComposeController.OnClickClearMat(0)", ["ForgeCompose.btnsClearMat1"] = "ForgeComposeController.OnClickClearMat(1)",
+				["ForgeCompose.btnsClearMat2"] = "ForgeComposeController.OnClickClearMat(2)", ["ForgeCompose.btnsClearMat3"] = "ForgeComposeController.OnClickClearMat(3)",
+				["ForgeDecompose.btnCancel"] = "ForgeDecomposeController.OnClickOneClear", ["ForgeDecompose.prefabCell.btnClear"] = "TipMaterialCell.OnClearNumButtonClick",
+				["OnClickRuleButton"] = "ForgeController.OnClickRuleButton", ["OnClickClose"] = "ForgeController.OnClickClose" },
 		},
 		new View("TipForgeDecomposeConfirm", "TipForgeDecomposeConfirmController")
 		{
 			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
 			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
-			Taps = { ["OnClickBtnConfirm"] = "TipForgeDecomposeConfirmController.OnClickBtnConfirm" },
+			Taps = { ["OnClickBtnConfirm"] = "TipForgeDecomposeConfirmController.OnClickBtnConfirm", ["OnClickBtnCancel"] = "TipForgeDecomposeConfirmController.OnClickBtnCancel",
+				["prefabCell.btnClear"] = "TipMaterialCell.OnClearNumButtonClick" },
 		},
-		// job 35: hero weapons (the weapons of a hero's career, a cell each, and the wear buttons)
+		// job 35: hero weapons (a tab a career, the weapons of the chosen career, a cell each with its lock, the wear
+		// buttons, the multi-select and the decompose of the chosen, the look at a chosen part)
 		new View("EquipPetWeapon", "EquipPetWeaponController")
 		{
 			Cells = { ["pre_cell"] = new[] { "EquipPetWeaponCell" } },
 			Fields = { ["obj_tab"] = 3, ["pre_cell.obj_ui"] = 2, ["pre_cell.objs_lock"] = 2 },
-			Taps = { ["btnEquip"] = "EquipPetWeaponController.OnClickEquip", ["btnUnEquip"] = "EquipPetWeaponController.OnClickUnEquip", ["OnClickCloseUI"] = "EquipPetWeaponController.OnClickCloseUI" },
+			Taps = { ["btnEquip"] = "EquipPetWeaponController.OnClickEquip", ["btnUnEquip"] = "EquipPetWeaponController.OnClickUnEquip", ["OnClickCloseUI"] = "EquipPetWeaponController.OnClickCloseUI",
+				["obj_tab0"] = "EquipPetWeaponController.OnClickChangeTab(1)", ["obj_tab1"] = "EquipPetWeaponController.OnClickChangeTab(2)", ["obj_tab2"] = "EquipPetWeaponController.OnClickChangeTab(3)",
+				["btnMul"] = "EquipPetWeaponController.OnClickMulSelect", ["btnDespomse"] = "EquipPetWeaponController.OnClickOpenDespose", ["btnCheck"] = "EquipPetWeaponController.OnClickCheck",
+				["pre_cell.objs_lock0"] = "EquipPetWeaponCell.OnClickObjsLock", ["pre_cell.objs_lock1"] = "EquipPetWeaponCell.OnClickObjsLock" },
 		},
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")

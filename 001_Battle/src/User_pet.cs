@@ -6,7 +6,7 @@ using LitJson;
 /// the raw fields; the base row, skills and stats are derived and cached, and SetData/UpdateData
 /// clear the caches. The part properties (equips, dresses, ride, title, …) are handed in by
 /// PetPort.GetUserPetsFromJson for other players' pets; for the player's own pets the role's
-/// equips, dresses and ride are read from their ports.
+/// equips, dresses and ride and a hero's worn card are read from their ports.
 /// </summary>
 public class User_pet
 {
@@ -81,11 +81,12 @@ public class User_pet
 	public Property TitleProperty{ get; set; }
 	public Property SciencePersonProperty{ get; set; }
 	public Property SciencePersonPropertyMul{ get; set; }
-	public User_equippet UserEquipPet{ get; set; }
+	public User_equippet UserEquipPet{ get { return userEquipPet ?? (IsMine ? DataPort.equippet.GetListUserEquipPet ().Find (e => e.position == pid) : null); } set { userEquipPet = value; property = null; } }
 
 	private List<User_equip> equips;
 	private List<User_dress> userDresses;
 	private User_ride userRide;
+	private User_equippet userEquipPet;
 
 	/// <summary>
 	/// True for the player's own stored pet (not a copy, not another player's).

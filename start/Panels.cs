@@ -1155,11 +1155,12 @@ static class Panels
 				["superEquipActivityObj.superEquipPoint0.points6"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points7"] = Toggle,
 				["tabController"] = new[] { "TabController" },
 			},
-			// the tabs (property, activation, soul, wish) choose their page; a point of the activation tab is chosen by its toggle
+			// the tabs (property, activation) choose their page; a point of the activation tab is chosen by its toggle. The soul
+			// and wish tabs stay hidden and untied: this build's superEquipType (zh_hant_old) gives their pages no prefab
+			Hidden = { "tabController.btnTabs2", "tabController.btnTabs3" },
 			Taps =
 			{
 				["tabController.btnTabs0"] = "SuperEquipController.OnClickSelectTab(1)", ["tabController.btnTabs1"] = "SuperEquipController.OnClickSelectTab(2)",
-				["tabController.btnTabs2"] = "SuperEquipController.OnClickSelectTab(3)", ["tabController.btnTabs3"] = "SuperEquipController.OnClickSelectTab(4)",
 				["OnClickBtnLeft"] = "SuperEquipController.OnClickBtnLeft", ["OnClickBtnRight"] = "SuperEquipController.OnClickBtnRight",
 				["OnClickCloseUI"] = "SuperEquipController.OnClickCloseUI",
 				["superEquipActivityObj.pref_activity.btnActivity"] = "SuperEquipActivity.OnClickActivity",

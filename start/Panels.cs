@@ -694,11 +694,16 @@ static class Panels
 			Fields = { ["m_ButtonList"] = new[] { "HeroFreeOneButton", "HeroFreeTenButton" }, ["btns.btns"] = 2, ["btns.btnDisables"] = 2,
 				["heroPanel.QualityReadEffs"] = 2, ["heroPanel.QualityOrangeEffs"] = 2, ["heroPanelNormalTW.QualityReadEffs"] = 2,
 				["heroPanelNormalTW.QualityOrangeEffs"] = 2, ["heroPanelLimitTW.QualityReadEffs"] = 2, ["heroPanelLimitTW.QualityOrangeEffs"] = 2 },
-			// the pages' tabs (the weapon summon's among them), the card-score shop and the pool page's draws
+			// the pages' tabs (the weapon summon's among them), the card-score shop, the pool pages' draws and card-draw
+			// buttons and the limited pool's VIP tip (to the VIP panel)
 			Taps = { ["onClickHero"] = "DrawHeroCardV2.onClickHero", ["onClickLimit"] = "DrawHeroCardV2.onClickLimit", ["OnClickCardDraw"] = "DrawHeroCardV2.OnClickCardDraw",
 				["OnClickEquipPet"] = "DrawHeroCardV2.OnClickEquipPet", ["onClickJumpShop"] = "DrawHeroCardV2.onClickJumpShop", ["onChickClose"] = "DrawHeroCardV2.onChickClose",
-				["heroPanelNormalTW.onClickOneBtn"] = "DrawHeroCardNormal_TW.onClickOneBtn", ["heroPanelNormalTW.onClickTenBtn"] = "DrawHeroCardNormal_TW.onClickTenBtn" },
+				["heroPanelNormalTW.onClickOneBtn"] = "DrawHeroCardNormal_TW.onClickOneBtn", ["heroPanelNormalTW.onClickTenBtn"] = "DrawHeroCardNormal_TW.onClickTenBtn",
+				["heroPanelNormalTW.OnClickCardDraw"] = "DrawHeroCardNormal_TW.OnClickCardDraw", ["heroPanelLimitTW.OnClickCardDraw"] = "DrawHeroCardLimit_TW.OnClickCardDraw",
+				["heroPanelLimitTW.btnVipOpenTip"] = "DrawHeroCardLimit_TW.OnClickVip" },
 		},
+		// the card-draw page that the summon panel's card-draw buttons load from the bundle by name
+		new View(UIViewName.CARD_DRAW, "CardDrawController") { Shared = true },
 		new View("CardAnimHero", "CardAnimCtrl", "CardAnimHeroEff")
 		{
 			Shared = true,
@@ -721,7 +726,7 @@ static class Panels
 			Before = { "Rank.Ranking.beforeEnter" },
 			Cells = { ["prefabCell"] = new[] { "Rank.RankingCell" } },
 			Taps = { ["togFight"] = "Rank.Ranking.selectTab(1)", ["togPk"] = "Rank.Ranking.selectTab(2)", ["togLv"] = "Rank.Ranking.selectTab(3)",
-				["OnClickClose"] = "Rank.Ranking.OnClickClose" },
+				["prefabCell"] = "Rank.RankingCell.OnClick", ["OnClickClose"] = "Rank.Ranking.OnClickClose" },
 		},
 
 		// job 62: guild science (the guild's page and the personal page, each a list of its cells)
@@ -739,16 +744,18 @@ static class Panels
 
 		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
 		// currencies over it) into the point store's container
-		// job 43: the shop screen's list of shops (an entry a shop, each opening its shop), the common and arena shops
-		// (the goods' template cell beside its copies) and the buy dialog with its count buttons
+		// job 43: the shop screen's list of shops (an entry a shop, each opening its shop), the common, arena and guild
+		// shops (the goods' template cell beside its copies), the common shop's tabs (hot, items, clothes, horses) and the
+		// buy dialog with its count buttons
 		new View("Exchange", "Exchange")
 		{
 			Parts = { ["commonShop"] = new string[0], ["commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
-				["ladderShop"] = Plain, ["ladderCell"] = new[] { "EItemCell" }, ["Objs0"] = new[] { "IExchange_Cell" }, ["Objs1"] = new[] { "IExchange_Cell" },
+				["ladderShop"] = Plain, ["ladderCell"] = new[] { "EItemCell" }, ["guildShop"] = Plain, ["guildCell"] = new[] { "EItemCell" },
+				["Objs0"] = new[] { "IExchange_Cell" }, ["Objs1"] = new[] { "IExchange_Cell" },
 				["Objs2"] = new[] { "IExchange_Cell" }, ["Objs3"] = new[] { "IExchange_Cell" }, ["Objs4"] = new[] { "IExchange_Cell" },
 				["Objs5"] = new[] { "IExchange_Cell" }, ["Objs6"] = new[] { "IExchange_Cell" }, ["Objs7"] = new[] { "IExchange_Cell" } },
-			Under = { ["commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop" },
-			Fields = { ["Objs"] = 8 },
+			Under = { ["commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop", ["guildCell"] = "guildShop" },
+			Fields = { ["Objs"] = 8, ["tabCont.btnTabs"] = 4 },
 			Taps =
 			{
 				["Objs0"] = "Exchange.ListChoose(\"common\")", ["Objs1"] = "Exchange.ListChoose(\"ladder\")", ["Objs2"] = "Exchange.ListChoose(\"fighter\")",
@@ -756,7 +763,9 @@ static class Panels
 				["Objs6"] = "Exchange.ListChoose(\"gm\")", ["Objs7"] = "Exchange.ListChoose(\"exchangeItem\")", ["btnList.ShopBack"] = "Exchange.ShopBack",
 				["callHeroShopBtn"] = "Exchange.ListChoose(\"callHero\")", ["callPointShopBtn"] = "Exchange.ListChoose(\"point\")",
 				["OnBack"] = "Exchange.OnBack", ["commonCell"] = "EItemCell.OnClick", ["commonNewCell"] = "EItemCell.OnClick", ["ladderCell"] = "EItemCell.OnClick",
-				["commonNewShop.Refresh"] = "Exchange.Refresh(\"CommonNew\")", ["ladderShop.Refresh"] = "Exchange.Refresh(\"ladder\")",
+				["guildCell"] = "EItemCell.OnClick", ["commonNewShop.Refresh"] = "Exchange.Refresh(\"CommonNew\")", ["ladderShop.Refresh"] = "Exchange.Refresh(\"ladder\")",
+				["guildShop.Refresh"] = "Exchange.Refresh(\"guild\")", ["tabCont.btnTabs0"] = "Exchange.OnClickTab(0)", ["tabCont.btnTabs1"] = "Exchange.OnClickTab(1)",
+				["tabCont.btnTabs2"] = "Exchange.OnClickTab(2)", ["tabCont.btnTabs3"] = "Exchange.OnClickTab(3)",
 				["buyCell.btn_buy"] = "EBuyCell.OnBuy", ["buyCell.btn_add"] = "EBuyCell.OnClickAddOrSub(true)", ["buyCell.btn_sub"] = "EBuyCell.OnClickAddOrSub(false)",
 				["buyCell.btn_max"] = "EBuyCell.OnClickMaxMin(true)", ["buyCell.btn_min"] = "EBuyCell.OnClickMaxMin(false)", ["buyCell.OnCancel"] = "EBuyCell.OnCancel",
 			},

@@ -279,6 +279,30 @@ public class TapsShops : System.IDisposable
 		Assert.False(good.transform.Find("bought").gameObject.activeSelf);
 	}
 
+	// Job 43: the guild's shop button opens the guild shop on its goods; a good's buy dialog buys it and the cell shows it
+	// bought.
+	[Fact]
+	public void GuildShopSellsAGoodThroughItsBuyDialog()
+	{
+		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
+			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 4, "price", "0,5"),
+			Row("INSERT OR REPLACE INTO base_vip (id, lv, guildTimes) VALUES (?, ?, ?)", 100, 0, 3));
+		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gid\":3,\"consCoin\":100},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
+			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0\",\"sexp\":\"0,0,0,0\"}}");
+
+		Tap(host.Open("GuildMain"), "btnExchange");
+		Assert.Equal("guild", (string)host.Sent("Exchange.GetInitData")["type"]);
+		host.Reply(Goods("guild", "Guild", 0, "41,i_1001:1,consCoin,30,0,0"));
+		Exchange shop = Panel<Exchange>("Exchange");
+		EItemCell good = Shown<EItemCell>(shop.transform.Find("guildShop"), "txtName", "potion");
+		Tap(good);
+		Tap(shop, "buyCell/btn_buy");
+		Assert.Equal(41, (int)host.Sent("Exchange.Buy")["id"]);
+		host.Reply("{\"user\":{\"consCoin\":70}}");
+		Assert.False(shop.transform.Find("buyCell").gameObject.activeSelf);
+		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
+	}
+
 	// Job 44: the fighter shop from the shop list: its goods, and a paid refresh that replaces them.
 	[Fact]
 	public void FighterShopRefreshesItsGoods()

@@ -978,13 +978,17 @@ static class Panels
 		},
 		// the awards of a reply that drop on the panel (DataPort.tip.ViewAwardsDrop: gold pointing, the farm)
 		new View("TipAwardsDrop", "TipAwardsDrop"),
-		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows)
+		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows, a row's receive button
+		// showing its "Image0" until the prize is taken, "Image1" after; a tab a page)
 		new View("VIP", "VipController")
 		{
 			Before = { "VipController.OnBeforeCall" },
-			Parts = { ["_vipView"] = new[] { "VipView" }, ["_vipView.m_ReceiveButton"] = new[] { "UnityEngine.UI.Button" }, ["_vipDailyView"] = new[] { "VipDailyView" } },
+			Parts = { ["_vipView"] = new[] { "VipView" }, ["_vipView.m_ReceiveButton"] = new[] { "UnityEngine.UI.Button" }, ["_vipDailyView"] = new[] { "VipDailyView" },
+				["_vipDailyView.cell.receiveBtn"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Image" }, ["_vipDailyView.cell.receiveBtn.Image0"] = Plain,
+				["_vipDailyView.cell.receiveBtn.Image1"] = Plain },
 			Cells = { ["_vipView.prefabCell"] = new[] { "VipAwardCell" }, ["_vipDailyView.cell"] = new[] { "VipDailyCellView" } },
-			Taps = { ["_vipView.m_ReceiveButton"] = "VipView.ReceiveButton", ["ClickCharge"] = "VipController.ClickCharge" },
+			Taps = { ["_vipView.m_ReceiveButton"] = "VipView.ReceiveButton", ["_vipDailyView.cell.receiveBtn"] = "VipDailyCellView.ClickReceiveButton",
+				["tabVip"] = "VipController.SelectPanel(0)", ["tabDaily"] = "VipController.SelectPanel(1)", ["ClickCharge"] = "VipController.ClickCharge" },
 		},
 		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
 		new View("LimitGift", "LimitGiftController")

@@ -556,8 +556,8 @@ static class Panels
 		},
 
 		// job 58: chat (the world page with its send box and horn box, the private channels with their box under the
-		// world page's Chat, which sends for it; a tab button a channel) and the menu of another player (private chat,
-		// friend, flower, blacklist)
+		// world page, which shows a channel's lines and sends none: the first commit has no call that sends a private
+		// line; a tab button a channel) and the menu of another player (private chat, friend, flower, blacklist)
 		new View("Chat", "ChatAll")
 		{
 			Before = { "ChatAll.OnBeforeShow" },
@@ -565,8 +565,7 @@ static class Panels
 			Parts = { ["world"] = new[] { "Chat" }, ["privateSender"] = new[] { "MsgSender" }, ["tabController"] = new[] { "TabController" } },
 			Under = { ["privateSender"] = "world" },
 			Fields = { ["tabController.btnTabs"] = 4 },
-			Taps = { ["world.sender.OnClickSend"] = "MsgSender.OnClickSend", ["privateSender.OnClickSend"] = "MsgSender.OnClickSend",
-				["world.onClickWorldTalk"] = "Chat.onClickWorldTalk", ["world.KeyChatFly"] = "Chat.updateKeyChatFly",
+			Taps = { ["world.sender.OnClickSend"] = "MsgSender.OnClickSend", ["world.onClickWorldTalk"] = "Chat.onClickWorldTalk", ["world.KeyChatFly"] = "Chat.updateKeyChatFly",
 				["world.worldTalk.OnClickSend"] = "ChatWorldTalk.OnClickSend", ["world.worldTalk.OnClickClose"] = "ChatWorldTalk.OnClickClose",
 				["world.tip.onClickSend"] = "ChatNameTip.onClickSend", ["world.tip.onClickData"] = "ChatNameTip.onClickData", ["world.tip.onClickFriend"] = "ChatNameTip.onClickFriend",
 				["world.tip.Close"] = "ChatNameTip.Close" },

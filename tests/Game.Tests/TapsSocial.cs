@@ -25,6 +25,8 @@ public class TapsSocial : System.IDisposable
 		Port_sign.isLand = true;
 		// the worship table, which worship keeps once read
 		Manito_port.baseData = null;
+		// the chat's tab asked last (the private one), which the pipeline keeps until a view is given other data
+		UIViewPipeline.Remove("Chat");
 	}
 
 	/// <summary>The shown buttons of a list that carry a name.</summary>
@@ -125,9 +127,9 @@ public class TapsSocial : System.IDisposable
 	}
 
 	// Job 58 (private chat): another player's menu asks to chat with a player who is no friend (Chat.privateChat), then
-	// opens the chat on the private tab with the channels; the private box sends through the Chat above it.
+	// opens the chat on the private tab with the channels.
 	[Fact]
-	public void PlayerMenuOpensAPrivateChatWhoseBoxSends()
+	public void PlayerMenuOpensAPrivateChat()
 	{
 		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0},\"user_social\":{\"fids\":\"\"}}");
@@ -142,10 +144,6 @@ public class TapsSocial : System.IDisposable
 		ChatAll chat = PanelHost.Panel<ChatAll>("Chat");
 		Assert.Equal((int)ChatTabType.PRIVATE, chat.tabController.CurrIndex);
 		Assert.Equal("Ann Lv.3", Assert.Single(Shown<Button>(chat.privateContent)).GetComponent<Text>().text);
-
-		chat.privateSender.input.text = "hi Ann";
-		Tap(chat, "world/privateSender/OnClickSend");
-		Assert.Equal("hi Ann", (string)host.Sent("Chat.worldChat")["msg"]);
 	}
 
 	// Job 59: a player put on the blacklist from his menu (Social.addBlack); on the friends panel's notices tab a

@@ -900,6 +900,13 @@ static class Panels
 				["listItem1.cellParent.contParent"] = new string[0], ["listItem1.cellParent.contTxt"] = new[] { "UnityEngine.UI.Text" } },
 			Fields = { ["listItem"] = 2 },
 		},
+		// (lost: its awards, a row more for the extra ones)
+		new View("GameGuessLose", "GameGuessLoseController")
+		{
+			Parts = { ["listItem0"] = new[] { "CellItemList" }, ["listItem1"] = new[] { "CellItemList" }, ["listItem0.cellParent"] = new string[0], ["listItem1.cellParent"] = new string[0],
+				["listItem1.cellParent.contParent"] = new string[0], ["listItem1.cellParent.contTxt"] = new[] { "UnityEngine.UI.Text" } },
+			Fields = { ["listItem"] = 2 },
+		},
 		// job 65: worship (a statue a player of the guild's first three, the statue's card with its two ways to worship)
 		new View("Manito", "Manito_controller")
 		{

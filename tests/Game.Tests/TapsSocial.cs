@@ -439,7 +439,8 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal(3, teams.GetComponentsInChildren<GuildFightUI.GuildFightTeamCell>().Length);
 	}
 
-	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result.
+	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
+	// small, a second later, the lost bet's.
 	[Fact]
 	public void DiceBetShowsItsResult()
 	{
@@ -460,6 +461,16 @@ public class TapsSocial : System.IDisposable
 		EngineHost.RunFrames(2);
 		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessSucceedController>("GameGuessSucceed"), "txt_Imgreuslt"));
 		Assert.Equal(2, DataPort.guessGame.userGuess.num);
+
+		// a bet goes out a second after the last one at the earliest
+		int now = Singleton.Instance.curServerTime;
+		Assert.True(EngineHost.RunUntil(() => Singleton.Instance.curServerTime > now, 2f));
+		Tap(dice, "btnSmall");
+		Assert.Equal(0, (int)host.Sent("Guild_craps.betCrops")["bet"]);
+		host.Reply("{\"isWin\":0,\"isDice\":0,\"isBig\":1,\"total\":12,\"cAward\":\"gold:10\",\"craps\":\"4,4,4\",\"eAward\":\"\",\"user_craps\":{\"num\":3}}");
+		EngineHost.RunFrames(2);
+		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessLoseController>("GameGuessLose"), "txt_Imgreuslt"));
+		Assert.Equal(3, DataPort.guessGame.userGuess.num);
 	}
 
 	// Job 65 (worship): a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The farm panel ("Farm", opened by MainController with the page to show: "seeds", "wish").
 /// curView keeps the farm page of the current visit; leaving the farm clears it. The "seeds" page
-/// is the farm's plant page (FarmPlant); the static instance is set on Awake and cleared on destroy.
+/// is the farm's plant page (FarmPlant), shown with its title (and the one-key harvest over a ripe
+/// plot of one's own farm); the static instance is set on Awake and cleared on destroy.
 /// </summary>
 public class Farm : UIViewController
 {
@@ -38,6 +39,7 @@ public class Farm : UIViewController
 		base.OnAfterShow();
 		if (curView == "seeds")
 		{
+			farmPlant.setFarmTitleShowHide(true);
 			farmPlant.setPro();
 		}
 	}

@@ -81,23 +81,25 @@ public class PanelShopsFarmTests : IDisposable
 
 	// The town's farm button takes the player to the farm scene, whose plots show what grows in them; the farm menu's
 	// seed button opens the plant page, which asks for the visits and lists the visitors beside the seeds in the bag;
-	// its friends tab lists the friends, and a friend's name shows that friend's farm in the farm scene.
+	// over the ripe plot its one-key harvest gathers it (Farm.TotalGather); its friends tab lists the friends, and a
+	// friend's name shows that friend's farm in the farm scene.
 	[Fact]
-	public void FarmOpensOnItsSeedsPageAndVisitsAFriendsFarm()
+	public void FarmOpensOnItsSeedsPageHarvestsAndVisitsAFriendsFarm()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 3001, "wheat", 4),
 			Row("INSERT INTO base_corner (id, name, max) VALUES (?, ?, ?)", 1, "water", 10),
 			Row("INSERT INTO base_corner (id, name, max) VALUES (?, ?, ?)", 2, "visit", 5));
 		host.Texts("Cover/168", "{0}");
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},"
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},"
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":3001,\"num\":2}],"
-			+ "\"user_farm\":[{\"id\":1,\"uid\":7,\"farmid\":2,\"seedid\":3001,\"matureET\":2000000000}]}");
+			+ "\"user_farm\":[{\"id\":1,\"uid\":7,\"farmid\":2,\"seedid\":3001,\"matureET\":2000000000},"
+			+ "{\"id\":2,\"uid\":7,\"farmid\":1,\"seedid\":3001,\"matureET\":0}]}");
 		TapsContests.Town();
 		Tap(MainController.instance, "BtnFarm");
 		Assert.True(EngineHost.RunUntil(() => FarmScene.instance != null && MainController.instance != null, 10f), "no farm");
 		Assert.Equal(MainController.FARM, MainController.curScene);
 		Transform plots = FarmScene.instance.transform;
-		Assert.False(plots.Find("Plant0").gameObject.activeSelf);
+		Assert.True(plots.Find("Plant0").gameObject.activeSelf);
 		Assert.True(plots.Find("Plant1").gameObject.activeSelf);
 
 		Tap(MainController.instance, "m_ContainerNormal/m_TopBarPanel/Farm.Menu/BtnSeed");
@@ -109,6 +111,12 @@ public class PanelShopsFarmTests : IDisposable
 		CommonCell seed = plant.transform.Find("warehouseAndSeeds").GetComponent<WarehouseAndSeeds>().tbView.content.GetComponentInChildren<CommonCell>();
 		Assert.Equal("wheat", seed.Data.name);
 		Assert.Equal(2, seed.Data.num);
+
+		Tap(plant, "btnAllGather");
+		host.Sent("Farm.TotalGather");
+		host.Reply("{\"status\":[{\"farmid\":1,\"award\":\"i_3001:2\"}],\"addWards\":\"i_3001:2\",\"user_farm\":[{\"id\":2,\"uid\":7,\"farmid\":1,\"seedid\":0,\"matureET\":0}]}");
+		Assert.False(plots.Find("Plant0").gameObject.activeSelf);
+		Assert.False(plant.transform.Find("btnAllGather").gameObject.activeSelf);
 
 		Tap(plant, "gotoFriend");
 		host.Sent("Farm.VisitFriendFarm");

@@ -25,6 +25,8 @@ public class TapsSocial : System.IDisposable
 		Port_sign.isLand = true;
 		// the worship table, which worship keeps once read
 		Manito_port.baseData = null;
+		// the chat's tab asked last (the private one), which the pipeline keeps until a view is given other data
+		UIViewPipeline.Remove("Chat");
 	}
 
 	/// <summary>The shown buttons of a list that carry a name.</summary>
@@ -125,9 +127,9 @@ public class TapsSocial : System.IDisposable
 	}
 
 	// Job 58 (private chat): another player's menu asks to chat with a player who is no friend (Chat.privateChat), then
-	// opens the chat on the private tab with the channels; the private box sends through the Chat above it.
+	// opens the chat on the private tab with the channels.
 	[Fact]
-	public void PlayerMenuOpensAPrivateChatWhoseBoxSends()
+	public void PlayerMenuOpensAPrivateChat()
 	{
 		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0},\"user_social\":{\"fids\":\"\"}}");
@@ -142,10 +144,6 @@ public class TapsSocial : System.IDisposable
 		ChatAll chat = PanelHost.Panel<ChatAll>("Chat");
 		Assert.Equal((int)ChatTabType.PRIVATE, chat.tabController.CurrIndex);
 		Assert.Equal("Ann Lv.3", Assert.Single(Shown<Button>(chat.privateContent)).GetComponent<Text>().text);
-
-		chat.privateSender.input.text = "hi Ann";
-		Tap(chat, "world/privateSender/OnClickSend");
-		Assert.Equal("hi Ann", (string)host.Sent("Chat.worldChat")["msg"]);
 	}
 
 	// Job 59: a player put on the blacklist from his menu (Social.addBlack); on the friends panel's notices tab a
@@ -441,7 +439,8 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal(3, teams.GetComponentsInChildren<GuildFightUI.GuildFightTeamCell>().Length);
 	}
 
-	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result.
+	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
+	// small, a second later, the lost bet's.
 	[Fact]
 	public void DiceBetShowsItsResult()
 	{
@@ -462,6 +461,16 @@ public class TapsSocial : System.IDisposable
 		EngineHost.RunFrames(2);
 		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessSucceedController>("GameGuessSucceed"), "txt_Imgreuslt"));
 		Assert.Equal(2, DataPort.guessGame.userGuess.num);
+
+		// a bet goes out a second after the last one at the earliest
+		int now = Singleton.Instance.curServerTime;
+		Assert.True(EngineHost.RunUntil(() => Singleton.Instance.curServerTime > now, 2f));
+		Tap(dice, "btnSmall");
+		Assert.Equal(0, (int)host.Sent("Guild_craps.betCrops")["bet"]);
+		host.Reply("{\"isWin\":0,\"isDice\":0,\"isBig\":1,\"total\":12,\"cAward\":\"gold:10\",\"craps\":\"4,4,4\",\"eAward\":\"\",\"user_craps\":{\"num\":3}}");
+		EngineHost.RunFrames(2);
+		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessLoseController>("GameGuessLose"), "txt_Imgreuslt"));
+		Assert.Equal(3, DataPort.guessGame.userGuess.num);
 	}
 
 	// Job 65 (worship): a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);

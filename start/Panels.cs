@@ -1022,10 +1022,11 @@ static class Panels
 			Fields = { ["prefabCell.btns"] = 3 },
 			Taps = { ["prefabCell.btns0"] = "EquipListCell.OnEquipClick" },
 		},
-		// job 31: a piece's strengthen panel (the role's pieces, a place each, and its two pages: the level-up and the rise)
+		// job 31: a piece's strengthen panel (the role's pieces, a place each, on a view of their own, which the panel's showing
+		// does not empty; and its two pages: the level-up and the rise)
 		new View("EquipsStrengthen", "EquipsStrengthenController")
 		{
-			Parts = { ["equipDataListController"] = new[] { "EquipDataListController" },
+			Parts = { ["equipDataListController=EquipDataList"] = new[] { "UIView", "EquipDataListController" },
 				["equipUpgradeStrengthenController=EquipUpgradePanel"] = new[] { "UIView", "EquipUpgradeStrengthenController" },
 				["equipRiseController=EquipRisePanel"] = new[] { "UIView", "EquipRiseController" }, ["equipRiseController.equipRiseStoneList"] = new[] { "EquipRiseStoneListController" },
 				["equipUpgradeStrengthenController.equipsSelectController"] = new[] { "EquipsSelectController" },

@@ -25,6 +25,16 @@ static class Scenes
 			EngineHost.RegisterScene(fight, -1, Fight.Scene);
 	}
 
+	/// <summary>The build's VersionVo (the asset VersionInit holds): the switches of the settings' VersionVo, the others at
+	/// their defaults. The tests load the same.</summary>
+	public static VersionVo Version()
+	{
+		var vo = ScriptableObject.CreateInstance<VersionVo>();
+		vo.name = "VersionVo";
+		foreach (var p in StartSettings.Get("VersionVo").EnumerateObject()) Kit.Set(vo, p.Name, p.Value.GetString());
+		return vo;
+	}
+
 	/// <summary>The cover scene: version settings, resource update, login and server choice.</summary>
 	static void Cover()
 	{
@@ -36,11 +46,8 @@ static class Scenes
 		Object.Instantiate(Resources.Load<GameObject>("God"), top.transform);
 
 		// VersionInit with the build's VersionVo, GameStartConfig with the game version
-		var vo = ScriptableObject.CreateInstance<VersionVo>();
-		vo.name = "VersionVo";
-		foreach (var p in StartSettings.Get("VersionVo").EnumerateObject()) Kit.Set(vo, p.Name, p.Value.GetString());
 		var version = Kit.Obj("VersionInit");
-		Kit.Add(version, "VersionInit", ("versionVo", vo));
+		Kit.Add(version, "VersionInit", ("versionVo", Version()));
 		Kit.Add(version, "GameStartConfig", ("GameVersion", StartSettings.Get("GameVersion").GetString()));
 		Kit.Add(Kit.Obj("Language"), "Language");
 

@@ -123,7 +123,7 @@ public class BattleTests : System.IDisposable
 		var dbObject = TestDatabase.Open();
 		var version = new GameObject("VersionInit");
 		version.SetActive(false);
-		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		version.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		version.SetActive(true);
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
 		var config = new GameObject("GameStartConfig");

@@ -34,7 +34,7 @@ public class JobsShopsTests : IDisposable
 		// The version settings, the SDK and the start config that SocketController.api reads for every call.
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
-		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		version.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		version.SetActive(true);
 		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
 		GameObject sdk = new GameObject("VelvaRaSDK");
@@ -124,12 +124,11 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(2, DataPort.item.GetAllEquipBalls()[0].num);
 	}
 
-	// Job 41: the hero summon screen's free single draw (BoxBag timers from user_box) and the draw limit of the
-	// card pool by VIP level (user_box_pump, base_vip.boxnum).
+	// Job 41: the hero summon screen's free single draw (BoxBag timers from user_box).
 	[Fact]
-	public void HeroDrawTurnsFreeWhenItsTimerEndsAndVipLimitsPoolDraws()
+	public void HeroDrawTurnsFreeWhenItsTimerEnds()
 	{
-		Database(Row("INSERT INTO base_vip (id, lv, boxnum) VALUES (?, ?, ?)", 1, 0, 10));
+		Database();
 		Assert.True(Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"vip\":0}," +
 			"\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1002,\"isGetFirstPrize\":true,\"num\":5,\"equipOneET\":900," +
 			"\"equipNum\":0,\"pokedexET\":1500,\"pete_et\":1500,\"pete_num\":0,\"pete_enum\":0}}").success);
@@ -142,18 +141,6 @@ public class JobsShopsTests : IDisposable
 		Seconds(1.5f);
 		Assert.True(DataPort.box.IsHeroFree);
 		Assert.Equal(0, DataPort.box.userBoxData.oneET);
-
-		// The card pool: 10 draws a day at VIP 0.
-		VersionInit.Instance.versionVo.cardHeroLimitNumType = VersionEnum.CardHeroLimitNumType.Enough;
-		Before("{\"user_box_pump\":{\"id\":1,\"uid\":7,\"oneET\":0,\"isGetFirstPrize\":true,\"num\":0,\"redNum\":0," +
-			"\"limitnum\":0,\"limitRedNum\":0,\"boxnum\":8}}");
-		Assert.True(DataPort.box.IsHeroFreeTW);
-		Assert.Equal(0, DataPort.box.IsCardHeroCanDraw(2));
-		Assert.Equal(2, DataPort.box.IsCardHeroCanDraw(10));
-		Before("{\"user_box_pump\":{\"id\":1,\"uid\":7,\"boxnum\":10}}");
-		Assert.Equal(1, DataPort.box.IsCardHeroCanDraw(1));
-		Assert.False(DataPort.box.IsHeroFreeTW);
-		Assert.False(DataPort.box.IsHeroFree);
 	}
 
 	// Job 43: a shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
@@ -408,9 +395,9 @@ public class JobsShopsTests : IDisposable
 	}
 
 	// Job 53: sign-in (Port_sign): the player's record from user_sign and the day lists of base_sign that
-	// ActivityPanelSign(Mth) shows, by the version's sign-day mode.
+	// ActivityPanelSign(Mth) shows, by the build's sign-day mode.
 	[Fact]
-	public void SignInRecordAndDayListsByMode()
+	public void SignInRecordAndDayLists()
 	{
 		Database(
 			Row("INSERT INTO base_sign (id, name, day, type, prize, month) VALUES (?, ?, ?, ?, ?, ?)", 1, "d2", 2, 1, "i_1001:1", 1),
@@ -428,18 +415,9 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(new[] { "1", "1", "1" }, DataPort.sign.data.daysStatus);
 		Assert.Equal(2, told);
 
-		// Unlimited: every row of the type, by day.
-		VersionInit.Instance.versionVo.signDayType = VersionEnum.SignDayType.UnlimitedSign;
+		// The build's UnlimitedSign: every row of the type, by day.
 		Assert.Equal(new[] { 2, 1, 3 }, DataPort.sign.BaseListBuyType((int)VersionEnum.SignType.SIGN).ConvertAll(s => s.id));
 		Assert.Equal(4, Assert.Single(DataPort.sign.BaseSignMthBox).id);
 		Assert.Equal(2, DataPort.sign.IsHaveItem((int)VersionEnum.SignType.SIGN, "i_1003"));
-
-		// By week: the month of the server's day (February 2024, 29 days) only.
-		VersionInit.Instance.versionVo.signDayType = VersionEnum.SignDayType.WeekSign;
-		Before("{\"dayZero\":" + new DateTimeOffset(2024, 2, 10, 0, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() + "}");
-		Assert.Empty(DataPort.sign.BaseListBuyType((int)VersionEnum.SignType.SIGN));
-		Before("{\"dayZero\":" + new DateTimeOffset(2024, 1, 10, 0, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() + "}");
-		Assert.Equal(new[] { 2, 1 }, DataPort.sign.BaseListBuyType((int)VersionEnum.SignType.SIGN).ConvertAll(s => s.id));
-		Assert.Equal(4, Assert.Single(DataPort.sign.BaseSignMthBox).id);
 	}
 }

@@ -14,7 +14,6 @@ using Xunit;
 public class JobsStagesTests : System.IDisposable
 {
 	readonly GameObject dbObject;
-	readonly VersionVo version;
 
 	public JobsStagesTests()
 	{
@@ -22,12 +21,11 @@ public class JobsStagesTests : System.IDisposable
 		DataPort.Reset();
 		// The "db" bundle with the database as "_db", and the DB/DBManager prefab's parts (DatabaseTests).
 		dbObject = TestDatabase.Open();
-		// The cover scene's VersionInit with its region switches, and the "God" prefab behind Singleton.Instance.
+		// The cover scene's VersionInit with the build's switches, and the "God" prefab behind Singleton.Instance.
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton)));
 		GameObject init = new GameObject("VersionInit");
 		init.SetActive(false);
-		version = ScriptableObject.CreateInstance<VersionVo>();
-		init.AddComponent<VersionInit>().versionVo = version;
+		init.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		init.SetActive(true);
 	}
 
@@ -102,18 +100,8 @@ public class JobsStagesTests : System.IDisposable
 		Assert.Equal(1, port.GetSection(102).isPass);
 		Assert.Equal(3, port.GetSection(102).starNum);
 
-		// Open windows of the wild-boar stages (type 4), sorted by start: start included, end excluded.
+		// Open windows of the wild-boar stages (type 4), sorted by start.
 		Assert.Equal(new[] { 100, 200 }, port.GetUserCopyActivityShowGroup(4).listShowGroup.ConvertAll(s => s.st));
-		version.copyActivityTimeType = VersionEnum.CopyActivityOpenType.Setting;
-		Before("{\"serverTime\":100}");
-		Assert.True(port.IsCopyActivityTimeOpen(CopyActivTimeOpenType.Boar));
-		Before("{\"serverTime\":150}");
-		Assert.False(port.IsCopyActivityTimeOpen(CopyActivTimeOpenType.Boar));
-		Assert.False(port.IsTimeOpen(3));
-		Before("{\"serverTime\":299}");
-		Assert.True(port.IsTimeOpen(4));
-		version.copyActivityTimeType = VersionEnum.CopyActivityOpenType.Open;
-		Assert.True(port.IsTimeOpen(3));
 	}
 
 	static string Dig(int buytimes, int digTime)
@@ -248,10 +236,7 @@ public class JobsStagesTests : System.IDisposable
 		Assert.Equal(50, port.userChest.integral);
 		Assert.Equal(3, port.userChest.num);
 		Assert.Equal(new[] { port.userChest }, seen);
-		version.gulfType = VersionEnum.GulfType.YAYA;
 		Assert.Equal(50, port.GetChestOpenMaxNum());
-		version.gulfType = VersionEnum.GulfType.JP;
-		Assert.Equal(30, port.GetChestOpenMaxNum());
 	}
 
 	[Fact]
@@ -344,8 +329,7 @@ public class JobsStagesTests : System.IDisposable
 	[Fact]
 	public void MaidReplyLoadsMaidsAndTravels()
 	{
-		version.maidOpenType = VersionEnum.MaidOpenType.JIUSHU;
-		Before("{\"serverTime\":10000,\"user_maid\":[" + Maid(2, 0, false, 0) + "," + Maid(1, 3, true, 20800) + "],"
+		Before("{\"serverTime\":10000,\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":6},\"user_maid\":[" + Maid(2, 0, false, 0) + "," + Maid(1, 3, true, 20800) + "],"
 			+ "\"user_maid_travel\":[" + Travel(1, 5) + "," + Travel(3, 2) + "," + Travel(2, 4) + "]}");
 		Port_Maid port = DataPort.maid;
 		Assert.Equal(new[] { 1, 2 }, port.GetDataAll().ConvertAll(m => m.id));

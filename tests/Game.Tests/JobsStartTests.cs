@@ -160,9 +160,7 @@ public class JobsStartTests : IDisposable
 		undo.Add(() => versionInit.SetValue(null, before));
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
-		VersionVo vo = ScriptableObject.CreateInstance<VersionVo>();
-		vo.serverType = VersionEnum.ServerType.hans_huocai;
-		version.AddComponent<VersionInit>().versionVo = vo;
+		version.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		version.SetActive(true);
 	}
 

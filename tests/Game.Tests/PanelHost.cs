@@ -21,6 +21,13 @@ public sealed class PanelHost : IDisposable
 	public static readonly object[] Gold = TestDatabase.Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1, "gold", 0),
 		Grow = TestDatabase.Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
 
+	/// <summary>The build's VersionVo as the cover scene makes it (Scenes.Version) from start/settings.json.</summary>
+	public static VersionVo Version()
+	{
+		StartSettings.Load(BattleTests.Root("start/settings.json"));
+		return Scenes.Version();
+	}
+
 	/// <summary>The components of this type under the list that are shown.</summary>
 	public static T[] Shown<T>(Component list) where T : Component
 	{
@@ -67,11 +74,7 @@ public sealed class PanelHost : IDisposable
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("God"), new GameObject("CanvasTop", typeof(RectTransform), typeof(Canvas)).transform);
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
-		var vo = ScriptableObject.CreateInstance<VersionVo>();
-		// the build's shop switches (start/settings.json)
-		vo.shopType = VersionEnum.ShopType.OUT;
-		vo.shopGmOpenType = VersionEnum.ShopGMOpenType.OPEN;
-		version.AddComponent<VersionInit>().versionVo = vo;
+		version.AddComponent<VersionInit>().versionVo = Version();
 		version.SetActive(true);
 		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
 		GameObject sdk = new GameObject("VelvaRaSDK");

@@ -128,7 +128,7 @@ public class ServerLinkTests : IDisposable
 		EngineHost.RegisterResource("Load/Loader", loaderPrefab);
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
-		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		version.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		version.SetActive(true);
 		new GameObject("GameStartConfig").AddComponent<GameStartConfig>().GameVersion = "1.0.0";
 		GameObject sdk = new GameObject("VelvaRaSDK");

@@ -218,8 +218,6 @@ public class TapsContests : System.IDisposable
 	public void TreasureBayTapOnAChestWalksThereAndOpensIt()
 	{
 		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 0));
-		// a build whose bay has a day's cap of opens (50)
-		VersionInit.Instance.versionVo.gulfType = VersionEnum.GulfType.YAYA;
 		Bay();
 		GulfTreasureChest chest = Chests("1|1|3|0|5|0|0")[0];
 
@@ -257,7 +255,6 @@ public class TapsContests : System.IDisposable
 	{
 		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0));
 		host.Texts("treasure16", "taken");
-		VersionInit.Instance.versionVo.gulfType = VersionEnum.GulfType.YAYA;
 		Bay();
 		GulfTreasureChest[] chests = Chests("1|1|3|0|5|0|1^2|1|-3|0|5|0|0");
 		GulfTreasureChest taken = System.Array.Find(chests, c => c.UserChestCommon.id == 1), free = System.Array.Find(chests, c => c.UserChestCommon.id == 2);
@@ -376,8 +373,6 @@ public class TapsContests : System.IDisposable
 			Row("INSERT INTO base_maid_talent (id, lv, gold, gift, box) VALUES (?, ?, ?, ?, ?)", 1, 0, 10, 1, 1),
 			Row("INSERT INTO base_maid_other (id, speedup) VALUES (?, ?)", 1, 1),
 			Row("INSERT INTO base_vip (id, lv, headoff) VALUES (?, ?, ?)", 1, 0, 3));
-		// this build's outings: as many a day as the server's settings allow (maid_max)
-		VersionInit.Instance.versionVo.maidOpenType = VersionEnum.MaidOpenType.WU;
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + RolePets.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
 		Loading();
 		host.Open("MaidLive2D");

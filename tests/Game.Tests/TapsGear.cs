@@ -30,7 +30,6 @@ public class TapsGear : System.IDisposable
 			Row("INSERT INTO base_artifact_spec (id, open, param, spec_role) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)",
 				1, "", "0", "{\"attack\":5}", 2, "", "0", "{\"hp\":50}", 3, "", "0", "{\"pDef\":5}"),
 			Row("INSERT INTO base_vip (id, lv, soulMax) VALUES (?, ?, ?)", 1, 0, 400));
-		VersionInit.Instance.versionVo.superEquipType = VersionEnum.SuperEquipType.zh_hant_old;
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"" + spec + "\",\"slv\":0}}");
 	}
 
@@ -117,7 +116,6 @@ public class TapsGear : System.IDisposable
 	{
 		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1),
 			Row("INSERT INTO base_title (id, name, genre, type, sort, nextId, num, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 21, "hero", 1000, 1, 1, 0, 1, "{\"attack\":10}"));
-		VersionInit.Instance.versionVo.callForNewDataType = VersionEnum.CallForNewDataType.CallForSocket;
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0},\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
 		host.Open("title");
 		host.Sent("Title.init");

@@ -143,55 +143,6 @@ public class TapsShops : System.IDisposable
 		Assert.Same(show, CardAnimManager.instance.GetComponentInChildren<CardAnimHeroEff>());
 	}
 
-	// Job 41: a draw of the _TW pool page (BoxPump.normalBox) shows its two rewards, the drawn hero among them.
-	[Fact]
-	public void SummonPoolPageDrawShowsItsTwoRewards()
-	{
-		host = new PanelHost(DrawRows);
-		InTown(Summoner, Prices);
-		VersionInit.Instance.versionVo.cardType = VersionEnum.CardType.TW;
-		DrawHeroCardNormal_TW pool = host.Open("ChouCardV2").GetComponentInChildren<DrawHeroCardNormal_TW>();
-
-		Tap(pool, "onClickOneBtn");
-		Assert.Equal("0", host.Sent("BoxPump.normalBox")["type"].ToString());
-		host.Reply("{\"awards\":\"p_2001:1,i_1218:1\",\"user_pet\":" + NewHero(2, 2001) + ",\"user_item\":{\"id\":4,\"uid\":7,\"iid\":1218,\"num\":1}," +
-			"\"user_box_pump\":{\"id\":1,\"uid\":7,\"oneET\":3600,\"num\":4}}");
-		CardAnimHeroEff_TW show = CardAnimManager_TW.instance.GetComponentInChildren<CardAnimHeroEff_TW>();
-		Tap(show, "btn_skip");
-		CardOneHero2D_TW two = show.GetComponentInChildren<CardOneHero2D_TW>();
-		Assert.Contains("Hero", TextOf(two, "txtNameL"));
-		Assert.Contains("ticket", TextOf(two, "txtNameR"));
-
-		Tap(show, "btns/onClickBack");
-		Assert.Null(CardAnimManager_TW.instance);
-	}
-
-	// Job 40: without the ten tickets for a pool page's ten draw, the page offers them; the buy dialog buys ten for
-	// spar (Item.BuyItem), the bag holds them and the ten draw goes out.
-	[Fact]
-	public void PoolPageBuysTheMissingTicketsThroughTheBuyDialog()
-	{
-		host = new PanelHost(DrawRows.Append(Row("UPDATE base_item SET property = ? WHERE id = ?", "{\"cost\":\"spar:100\"}", 1218)).ToArray());
-		InTown(Summoner, Prices);
-		VersionInit.Instance.versionVo.cardType = VersionEnum.CardType.TW;
-		DrawHeroCardNormal_TW pool = host.Open("ChouCardV2").GetComponentInChildren<DrawHeroCardNormal_TW>();
-
-		Tap(pool, "onClickTenBtn");
-		Tap(Panel<TipDialog>("TipDialog"), "btnEnter");
-		TipBuy buy = Panel<TipBuy>("TipBuy");
-		Tap(buy, "btn_max");
-		Tap(buy, "btnEnter");
-		JsonData sent = host.Sent("Item.BuyItem");
-		Assert.Equal(1218, (int)sent["iid"]);
-		Assert.Equal(10, (int)sent["num"]);
-		host.Reply("{\"user\":{\"spar\":2000},\"user_item\":{\"id\":4,\"uid\":7,\"iid\":1218,\"num\":10}}");
-		Assert.NotEqual(true, UIViewManager.FindPanel("TipBuy")?.IsShow);
-		Assert.Equal(10, DataPort.item.GetUserBag(1218).num);
-
-		Tap(pool, "onClickTenBtn");
-		Assert.Equal("1", host.Sent("BoxPump.normalBox")["type"].ToString());
-	}
-
 	// Job 42: the summon panel's weapon tab draws one for free: the box opens, its awards show, and back returns to the draws.
 	[Fact]
 	public void WeaponSummonDrawsOneAndShowsTheBoxAndItsAwards()

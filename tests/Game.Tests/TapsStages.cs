@@ -52,9 +52,9 @@ public class TapsStages : System.IDisposable
 	}
 
 	/// <summary>What the start registers for a battle (Assets.Battle, Fight.Register, the fight scenes of Scenes) and what the
-	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens),
-	/// with the build's fetterType of start/settings.json; the cover's objects are kept across the battle's scene load, as
-	/// the cover keeps them; the player's sign-in as it was is returned.</summary>
+	/// cover's update leaves (the cdn's manifest and sizes read, its bundles in the cache, LoadManager with its load screens);
+	/// the cover's objects are kept across the battle's scene load, as the cover keeps them; the player's sign-in as it was
+	/// is returned.</summary>
 	internal static bool Battles(PanelHost host)
 	{
 		// the player signed in, as in the town
@@ -62,8 +62,6 @@ public class TapsStages : System.IDisposable
 		VelvaRaSDK.isLogin = true;
 		// the load screen's progress text (a term of the cover's language, start/Terms.cs)
 		host.Texts("Cover/168", "{0}");
-		StartSettings.Load(BattleTests.Root("start/settings.json"));
-		Kit.Set(VersionInit.Instance.versionVo, "fetterType", StartSettings.Get("VersionVo").GetProperty("fetterType").GetString());
 		Assets.Battle();
 		Fight.Register();
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })
@@ -250,7 +248,6 @@ public class TapsStages : System.IDisposable
 	{
 		Host(Grow, Gem, EventStageRow(401, 4), TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
 		EventStage(401, 4);
-		VersionInit.Instance.versionVo.boarSweepType = VersionEnum.BoarSweepType.open;
 		host.Texts("24001", "{0} left");
 		host.Open("CopyActivPanel");
 		Tap(Panel<Panel_CopyActiv>("CopyActivPanel"), "Objs3");
@@ -339,7 +336,8 @@ public class TapsStages : System.IDisposable
 	}
 
 	// Job 14: climbing the tower opens its formation, whose fight button asks to fight the player's layer with the heroes
-	// placed; the reply loads the tower's battle.
+	// placed; the reply loads the tower's battle with the three, each in the art of its phase under the build's
+	// petPhaseType (phase 1: the swordsman's "1001_1").
 	[Fact]
 	public void TowerClimbOpensTheFormationWhoseFightLoadsTheLayersBattle()
 	{
@@ -349,8 +347,6 @@ public class TapsStages : System.IDisposable
 			rows.Add(TestDatabase.Row("INSERT INTO base_pet (id, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up) "
 				+ "SELECT ?, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up FROM base_pet WHERE id = 1001", hero));
 		Host(rows.ToArray());
-		// a version whose heroes fight in the art of their phase (1, the swordsman's "1001_1")
-		VersionInit.Instance.versionVo.petPhaseType = VersionEnum.PetPhaseType.MAX5;
 		OpenTower("[" + string.Join(",", new[] { 1001, 2001, 2002 }.Select((pid, i) =>
 			"{\"id\":" + (i + 1) + ",\"uid\":7,\"pid\":" + pid + ",\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":" + (i == 0 ? 1 : 0) + ",\"positionTower\":" + (i + 1) + "}")) + "]");
 		Tap(Panel<TowerPanel>("TowerPanel"), "OnClickFight");
@@ -366,6 +362,7 @@ public class TapsStages : System.IDisposable
 		Loaded();
 		Assert.Equal(FightStartTypeEnum.Tower, GameInfo.fightSType.type);
 		Assert.Equal(1, GameInfo.fightSType.fightStartTower.towerid);
+		Assert.Equal(3, GameInfo.listRole.Count(r => r.name == "1001_1"));
 	}
 
 	// Job 16: the land of despair's reached stage is fought with its info's fight button: the stage asked for with the

@@ -38,7 +38,6 @@ public class TapsTips : System.IDisposable
 	public void ErrorReplyShowsTheTopDialog()
 	{
 		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1));
-		VersionInit.Instance.versionVo.callForNewDataType = VersionEnum.CallForNewDataType.CallForSocket;
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0}}");
 		host.Open("title");
 		host.Sent("Title.init");

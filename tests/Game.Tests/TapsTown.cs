@@ -44,8 +44,6 @@ public class TapsTown : IDisposable
 			+ "\"baseInit\":{\"fb\":\"\",\"actionMax\":120,\"actionPro\":\"" + actionPro + "\"},\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0},"
 			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
 			+ "\"user_mission\":[{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":false}],\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
-		// the teach steps of this build's table (the start's settings)
-		VersionInit.Instance.versionVo.teachType = VersionEnum.TeachType.One;
 		global::Town.Register();
 		SceneManager.LoadScene("scene_1");
 		SceneManager.LoadScene("Main", LoadSceneMode.Additive);

@@ -44,7 +44,7 @@ public class TownTests : IDisposable
 		undo.Add(() => TestDatabase.Close(db));
 		GameObject version = new GameObject("VersionInit");
 		version.SetActive(false);
-		version.AddComponent<VersionInit>().versionVo = ScriptableObject.CreateInstance<VersionVo>();
+		version.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		version.AddComponent<GameStartConfig>().GameVersion = "1.0.0";
 		version.SetActive(true);
 		EngineHost.RegisterResource("God", EngineHost.CreatePrefab("God", typeof(Singleton), typeof(TimerGlobal)));

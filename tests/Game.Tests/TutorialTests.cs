@@ -23,9 +23,7 @@ public class TutorialTests : System.IDisposable
 		// The cover's version settings: the teach steps of this version's table.
 		GameObject init = new GameObject("VersionInit");
 		init.SetActive(false);
-		VersionVo version = ScriptableObject.CreateInstance<VersionVo>();
-		version.teachType = VersionEnum.TeachType.One;
-		init.AddComponent<VersionInit>().versionVo = version;
+		init.AddComponent<VersionInit>().versionVo = PanelHost.Version();
 		init.SetActive(true);
 		// The town's front canvas (portrait, 720 x 1280) taking raycasts, and the event system.
 		canvas = new GameObject("CanvasFront", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));

@@ -95,7 +95,9 @@ static class Panels
 			After = { "NpcTalkV2.OnAfterEnter" },
 			Parts = { ["talkPopo"] = new[] { "TalkPoPoV2" } },
 			Cells = { ["talkPopo.cellRes"] = new[] { "TalkPoPoCellV2", "RunTalkDialog", "UnityEngine.CanvasGroup" } },
-			Taps = { ["talkObj"] = "NpcTalkV2.onClickNextTalk", ["talkEndCell.btn_Go"] = "NpcTalkEndCell.onClickBtn" },
+			Taps = { ["talkObj"] = "NpcTalkV2.onClickNextTalk", ["talkEndCell.btn_Go"] = "NpcTalkEndCell.onClickBtn", ["OnClickClose"] = "NpcTalkV2.OnClickClose" },
+			// the rename box that a mission's talk shows before its close
+			Hidden = { "resetName" },
 		},
 		// job 7: stamina (the day's windows, a cell each, taken or taken late; the buy while buys are left, else the VIP panel)
 		new View("TipBuyAction", "TipBuyActionController")
@@ -125,19 +127,30 @@ static class Panels
 				["btnManage.btns0"] = "Copy.OnClickNormal", ["btnManage.btns1"] = "Copy.OnClickElit", ["btnManage.btns2"] = "Copy.OnClickHard",
 				["copyList.OnClickInfo"] = "Panel_CopyList.OnClickInfo", ["copyList.OnClickMission"] = "Panel_CopyList.OnClickMission",
 				["copyList.OnClickAward"] = "Panel_CopyList.OnClickAward", ["copyList.OnClickClose"] = "Panel_CopyList.OnClickClose",
-				["mapRes.OnClickActiv"] = "CopySelectMapV2.OnClickActiv", ["OnClickActiv"] = "Copy.OnClickActiv", ["OnClickClose"] = "Copy.OnClickClose" },
+				["mapRes.OnClickActiv"] = "CopySelectMapV2.OnClickActiv", ["OnClickActiv"] = "Copy.OnClickActiv", ["onClickSelectMap"] = "Copy.onClickSelectMap",
+				["OnClickClose"] = "Copy.OnClickClose" },
 		},
 		new View("ReadyFight", "Panel_ReadyFight")
 		{
 			After = { "Panel_ReadyFight.AfterEnter" },
-			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" } },
-			Fields = { ["missionBtn.stars"] = 3 },
+			Parts = { ["missionBtn"] = new[] { "Cell_CopyMissionBtn" }, ["missionBtn.missionTip.stars0"] = new[] { "UnityEngine.UI.Image" },
+				["missionBtn.missionTip.stars1"] = new[] { "UnityEngine.UI.Image" }, ["missionBtn.missionTip.stars2"] = new[] { "UnityEngine.UI.Image" } },
+			// the stage's mission tip that its mission button shows on the front canvas
+			Cells = { ["missionBtn.missionTip"] = new[] { "Cell_TipCopyMission" } },
+			Fields = { ["missionBtn.stars"] = 3, ["missionBtn.missionTip.stars"] = 3, ["missionBtn.missionTip.texts"] = 3 },
 			Taps = { ["btnFight"] = "Panel_ReadyFight.ClickGoFight", ["btnAddNum"] = "Panel_ReadyFight.ClickAddChallenge", ["btnSweep"] = "Panel_ReadyFight.ClickSweep",
-				["ClickFormat"] = "Panel_ReadyFight.ClickFormat", ["ClickClose"] = "Panel_ReadyFight.ClickClose" },
+				["ClickFormat"] = "Panel_ReadyFight.ClickFormat", ["ClickClose"] = "Panel_ReadyFight.ClickClose", ["missionBtn"] = "Cell_CopyMissionBtn.OnClick",
+				["missionBtn.missionTip.OnClickClose"] = "Cell_TipCopyMission.OnClickClose" },
 		},
 
 		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
-		new View("Menu", "Panel_Menu") { After = { "Panel_Menu.OnAfterShow" } },
+		new View("Menu", "Panel_Menu")
+		{
+			After = { "Panel_Menu.OnAfterShow" },
+			// the views its own code names (a dress page, the farm, the main role's page)
+			Taps = { ["btnDressUp_Click"] = "Panel_Menu.OnClickBtn(\"DressUp\")", ["btnFarm_Click"] = "Panel_Menu.OnClickBtn(\"Farm\")",
+				["btnHeroUpgrade_Click"] = "Panel_Menu.OnClickBtn(\"HeroUpgrade\")", ["OnClickClose"] = "Panel_Menu.OnClickClose" },
+		},
 
 		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
 		new View("Raids", "Raids")
@@ -145,6 +158,7 @@ static class Panels
 			Cells = { ["m_RaidsInfoPrefab"] = new[] { "RaidsInfoCell" } },
 			Fields = { ["m_ButtonList"] = new[] { "!LessButton", "!AddButton", "VipButton", "ReturnButton", "BtnRaids1", "BtnRaids5" }, ["m_ShinaSlider.m_SliderArr"] = 1 },
 			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
+			Taps = { ["btnAdd"] = "Raids.ClickAddChallenge" },
 		},
 
 		// job 11: event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
@@ -197,12 +211,25 @@ static class Panels
 			Taps = { ["btnClose"] = "TipInBag.OnClose", ["btnInBag"] = "TipInBag.OnEnter" },
 		},
 
-		// job 13: gem mine (its sixteen dig cells and the box of the boss)
+		// job 13: gem mine (its sixteen dig cells, the box of the boss with its award popup, the buy of digs beside the digs
+		// left) and the list of mines it changes to, a cell a mine
 		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
 		{
 			Cells = { ["pref"] = new[] { "Cell_CopyActiv_dig" } },
 			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
-			Taps = { ["pref"] = "Cell_CopyActiv_dig.onClickDig" },
+			Taps = { ["pref"] = "Cell_CopyActiv_dig.onClickDig", ["obj_useDig.OnClickAddTimes"] = "Panel_CopyActiv_dig.OnClickAddTimes",
+				["box"] = "Panel_CopyActiv_dig.OnClickBoxShow", ["BoxShow.OnClickBoxHide"] = "Panel_CopyActiv_dig.OnClickBoxHide",
+				["btn_prize"] = "Panel_CopyActiv_dig.OnClickBoxPrize", ["OnClickRefresh"] = "Panel_CopyActiv_dig.OnClickRefresh",
+				["OnClickChange"] = "Panel_CopyActiv_dig.OnClickChange", ["OnClickHelp"] = "Panel_CopyActiv_dig.OnClickHelp",
+				["OnClickClose"] = "Panel_CopyActiv_dig.OnClickClose" },
+		},
+		new View("CopyActivList_dig", "Panel_CopyActivList_dig")
+		{
+			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_dig" } },
+			Parts = { ["box"] = new[] { "UnityEngine.UI.Image", "UnityEngine.Animator" } },
+			Taps = { ["cellRes"] = "Cell_CopyActivInfoItem_dig.OnClickOpen", ["box"] = "Panel_CopyActivList_dig.OnClickBoxShow",
+				["BoxShow.OnClickBoxHide"] = "Panel_CopyActivList_dig.OnClickBoxHide", ["btn_prize"] = "Panel_CopyActivList_dig.OnClickBoxPrize",
+				["OnClickHelp"] = "Panel_CopyActivList_dig.OnClickHelp", ["OnClickClose"] = "Panel_CopyActivList_dig.OnClickClose" },
 		},
 
 		// job 14: tower
@@ -210,7 +237,20 @@ static class Panels
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
 			Fields = { ["layerView.layerCells"] = 5 },
-			Taps = { ["btnRaid"] = "TowerPanel.OnClickSaoDang", ["OnClickFight"] = "TowerPanel.OnClickFight", ["OnClickClose"] = "TowerPanel.OnClickClose" },
+			Taps = { ["btnRaid"] = "TowerPanel.OnClickSaoDang", ["OnClickFight"] = "TowerPanel.OnClickFight", ["OnClickClose"] = "TowerPanel.OnClickClose",
+				["OnClickRanking"] = "TowerPanel.OnClickRanking", ["onClickRule"] = "TowerPanel.onClickRule", ["obj_ride"] = "TowerPanel.OnClickRide" },
+		},
+		// the tower's ranking (its rows, the player's rank and boxes) and the layers whose awards or mounts it unlocks, both
+		// shown in the tower's tip container
+		new View("TipTowerRanking", "TowerUI.TipTowerRanking")
+		{
+			Cells = { ["prefabCell"] = new[] { "TowerUI.TowerRankingCell" } },
+			Taps = { ["OnClickClose"] = "TowerUI.TipTowerRanking.OnClickClose" },
+		},
+		new View("TipTowerUnLock", "TowerUI.TipTowerUnLock")
+		{
+			Cells = { ["prefabCell"] = new[] { "TowerUI.TowerCell_UnLockRes" } },
+			Taps = { ["OnClickClose"] = "TowerUI.TipTowerUnLock.OnClickClose" },
 		},
 		// the boxes that a tower sweep opens, and the tower's formation with its fight button
 		new View("TipTowerOpenBox", "TowerUI.TipTowerOpenBox")
@@ -218,7 +258,7 @@ static class Panels
 			Parts = { ["boxCell"] = new[] { "TowerUI.BoxViewCell" } },
 			Cells = { ["boxCell.prefabCell"] = new[] { "TowerUI.TowerCell_BoxRes" } },
 			Taps = { ["btnOpen"] = "TowerUI.TipTowerOpenBox.OnClickOpenAll", ["btnClose"] = "TowerUI.TipTowerOpenBox.OnClickClose",
-				["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose" },
+				["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose", ["boxCell.prefabCell"] = "TowerUI.TowerCell_BoxRes.onClickOpen" },
 		},
 		new View("TowerFormation", "TowerUI.TowerFormation")
 		{
@@ -227,7 +267,16 @@ static class Panels
 			Cells = { ["viewPet.prefabCell"] = new[] { "TowerUI.TowerCellPet" }, ["viewRide.prefabCell"] = new[] { "TowerUI.TowerCellRide" } },
 			Fields = { ["standS"] = 3, ["standSlide"] = 3, ["petAdds"] = 3, ["loadHeroCH.standS"] = 3, ["loadHeroCH.standSlide"] = 3, ["loadHeroCH.petAdds"] = 3,
 				["loadHeroTW.standS"] = 5, ["loadHeroTW.standSlide"] = 5, ["loadHeroTW.petAdds"] = 5 },
-			Taps = { ["btnFight"] = "TowerUI.TowerFormation.onClickFight", ["onClickClose"] = "TowerUI.TowerFormation.onClickClose" },
+			// a hero's heal or revive (and its disabled button's reason), a spent mount's revive; a free place of the team shows the
+			// heroes' list, the mount's free place the mounts' list
+			Taps = { ["btnFight"] = "TowerUI.TowerFormation.onClickFight", ["onClickClose"] = "TowerUI.TowerFormation.onClickClose",
+				["loadHeroCH.rideAdd"] = "TowerUI.TowerLoadHeroCH.onClickRide", ["loadHeroTW.rideAdd"] = "TowerUI.TowerLoadHeroTW.onClickRide",
+				["viewPet.prefabCell.btnAdd"] = "TowerUI.TowerCellPet.OnClickAddHP_Revive", ["viewPet.prefabCell.btnAddDisable"] = "TowerUI.TowerCellPet.OnClickDisable",
+				["viewRide.prefabCell.btn_again"] = "TowerUI.TowerCellRide.onClickAgain", ["loadHeroCH.petAdds0"] = "TowerUI.TowerFormation.onClickHeroAdd",
+				["loadHeroCH.petAdds1"] = "TowerUI.TowerFormation.onClickHeroAdd", ["loadHeroCH.petAdds2"] = "TowerUI.TowerFormation.onClickHeroAdd",
+				["loadHeroTW.petAdds0"] = "TowerUI.TowerFormation.onClickHeroAdd", ["loadHeroTW.petAdds1"] = "TowerUI.TowerFormation.onClickHeroAdd",
+				["loadHeroTW.petAdds2"] = "TowerUI.TowerFormation.onClickHeroAdd", ["loadHeroTW.petAdds3"] = "TowerUI.TowerFormation.onClickHeroAdd",
+				["loadHeroTW.petAdds4"] = "TowerUI.TowerFormation.onClickHeroAdd" },
 		},
 
 		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
@@ -238,7 +287,7 @@ static class Panels
 			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
 			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
 			Taps = { ["infoView.btnFight"] = "TowerD.TowerD_InfoView.onClickFight", ["passView.prefabCell"] = "TowerD.TowerD_PassCell.onClick",
-				["onClickClose"] = "TowerDespair.onClickClose" },
+				["onClickHelp"] = "TowerDespair.onClickHelp", ["onClickClose"] = "TowerDespair.onClickClose" },
 		},
 
 		// job 17: treasure bay (its score ranking: this round's and the last round's tabs)

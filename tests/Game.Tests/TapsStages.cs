@@ -266,25 +266,26 @@ public class TapsStages : System.IDisposable
 		Assert.Equal("1 left", TextOf(list, "txt_num"));
 	}
 
-	// The gem mine's record: sixteen cells of the types and states given (first cell first, the rest plain items not dug).
-	static string Mine(string firstType, string firstStatus, int num)
+	// The gem mine's record: sixteen cells of the types and states given (first cell first, the rest plain items not dug),
+	// the bosses killed and the boss box taken or not.
+	static string Mine(string firstType, string firstStatus, int num, int isBox = 0)
 	{
 		string rest = string.Concat(System.Linq.Enumerable.Repeat(",0", 15));
 		return "{\"uid\":7,\"copyID\":1,\"type\":\"" + firstType + rest.Replace("0", "1") + "\",\"status\":\"" + firstStatus + rest + "\",\"num\":" + num + ","
 			+ "\"award\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("i_3:1", 16)) + "\",\"fight\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("1011:101", 16)) + "\","
-			+ "\"isBox\":0,\"isPass\":0,\"isDouble\":0,\"refresh\":0,\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}";
+			+ "\"isBox\":" + isBox + ",\"isPass\":0,\"isDouble\":0,\"refresh\":0,\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}";
 	}
 
 	// Job 13: a tap on a cell of the gem mine digs it: the cell sent, and once the reply is in and the dig has played
-	// the cell shows its award.
+	// the cell shows its award; with its bosses killed, the boss box's popup gives the box's award, taken with the reply.
 	[Fact]
-	public void GemMineCellIsDugWithATap()
+	public void GemMineCellIsDugAndTheBossBoxGivesItsPrize()
 	{
 		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20), Gem);
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
-		host.Reply("{\"user_copyActivityDig\":" + Mine("1", "0", 4) + "}");
+		host.Reply("{\"user_copyActivityDig\":" + Mine("1", "0", 15) + "}");
 		Panel_CopyActiv_dig mine = Panel<Panel_CopyActiv_dig>("CopyActiv_dig");
 		Cell_CopyActiv_dig cell = mine.listCopy[0];
 		Assert.True(cell.transform.Find("noDigBG").gameObject.activeSelf);
@@ -294,10 +295,19 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(1, (int)sent["copyID"]);
 		Assert.Equal(0, (int)sent["index"]);
 
-		host.Reply("{\"ok\":1,\"index\":0,\"user_copyActivityDig\":" + Mine("1", "2", 5) + "}");
+		host.Reply("{\"ok\":1,\"index\":0,\"user_copyActivityDig\":" + Mine("1", "2", 15) + "}");
 		Assert.True(EngineHost.RunUntil(() => !cell.isPlay && cell.transform.Find("status").gameObject.activeSelf, 3f));
 		Assert.False(cell.transform.Find("noDigBG").gameObject.activeSelf);
 		Assert.Equal("2", DataPort.copyDig.userVo.statusArr[0]);
+
+		Tap(mine, "box");
+		Transform popup = mine.transform.Find("BoxShow");
+		Assert.True(popup.gameObject.activeSelf);
+		Tap(mine, "btn_prize");
+		Assert.Equal(1, (int)host.Sent("CopyActivityDig.GetBoxPrize")["copyID"]);
+		host.Reply("{\"ok\":1,\"award\":\"i_3:2\",\"user_copyActivityDig\":" + Mine("1", "2", 15, 1) + "}");
+		Assert.False(popup.gameObject.activeSelf);
+		Assert.False(mine.transform.Find("btn_prize").GetComponent<UnityEngine.UI.Button>().interactable);
 	}
 
 	// The tower's five layers of part 1, and the player past layer 5 with a sweep left.

@@ -337,6 +337,13 @@ static class Panels
 				["worldBossHelpRecord.prefabCell.OnClickSendFlower"] = "WorldBossHelpRecordCell.OnClickSendFlower",
 				["worldBossMyFriends.prefabCell.OnClickPrivateChat"] = "WorldBossMyFriendsCell.OnClickPrivateChat" },
 		},
+		// job 18: the boss's prizes (a row a range of ranks, its awards a cell each) under the player's rank
+		new View("WorldBossPrize", "WorldBossPrize")
+		{
+			Before = { "WorldBossPrize.BeforeShowEnter" },
+			Cells = { ["prefabCell"] = new[] { "WorldBossPrizeCell" }, ["prefabCell.prefabCell"] = new[] { "CommonCellContainer" } },
+			Taps = { ["OnClickCloseUI"] = "WorldBossPrize.OnClickCloseUI" },
+		},
 
 		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
 		new View("KingOfBattle", "KingOfBattleController")
@@ -829,6 +836,12 @@ static class Panels
 			Taps = { ["togFight"] = "Rank.Ranking.selectTab(1)", ["togPk"] = "Rank.Ranking.selectTab(2)", ["togLv"] = "Rank.Ranking.selectTab(3)",
 				["prefabCell"] = "Rank.RankingCell.OnClick", ["OnClickClose"] = "Rank.Ranking.OnClickClose" },
 		},
+		// a player's info tip (a ranked player's, as other lists of players open it): his name, fight and heroes, the add-friend button
+		new View("TipUserInfo", "TipUserInfo")
+		{
+			Fields = { ["pets"] = 5 },
+			Taps = { ["addFriend"] = "TipUserInfo.makeFriendAskFor", ["OnClickClose"] = "TipUserInfo.OnClickClose" },
+		},
 
 		// job 62: guild science (the guild's page and the personal page, each a list of its cells)
 		new View("GuildScienceList", "GuildScienceLibraryController")
@@ -1056,6 +1069,13 @@ static class Panels
 		{
 			Cells = { ["prefabCell"] = new[] { "Maid.CellMaidLogRes" } },
 			Taps = { ["prefabCell.btnKill"] = "Maid.CellMaidLogRes.OnClickKill", ["btnClose"] = "Maid.MaidTipLog.OnClickClose" },
+		},
+		// job 22: the property tip of the chosen maid's card (the maids' sums, her bonus a level), in the manager's tip container
+		new View("MaidTipProperty", "Maid.MaidTipProperty")
+		{
+			Before = { "Maid.MaidTipProperty.OnBeforEnter" },
+			Fields = { ["languageLabel"] = 8 },
+			Taps = { ["OnClickClose"] = "Maid.MaidTipProperty.OnClickClose" },
 		},
 
 		// job 63: guild boss (the damage ranking of the guild's members)

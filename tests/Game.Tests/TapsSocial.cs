@@ -198,13 +198,13 @@ public class TapsSocial : System.IDisposable
 		Assert.False(DataPort.social.CheckInBlack("9"));
 	}
 
-	// Job 60: the ranking panel asks for the tab it is opened on and lists the rows with the player's own line; its
-	// level tab asks for the level ranking.
+	// Job 60: the ranking panel asks for the tab it is opened on and lists the rows with the player's own line; a tap on a
+	// ranked player asks for his data and shows his info tip; the level tab asks for the level ranking.
 	[Fact]
-	public void RankingListsItsTabAndSwitchesToTheLevelTab()
+	public void RankingListsItsTabsAndShowsARankedPlayersInfo()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\",\"fight\":900}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\",\"fight\":900},\"user_social\":{\"fids\":\"\"}}");
 		host.Open("Ranking", Rank.RankType.Pk);
 		Assert.Equal("Pk", (string)host.Sent("Ranking.getRanking")["type"]);
 		host.Reply("{\"ranking\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"lp\":120},{\"uid\":7,\"name\":\"Me\",\"lv\":12,\"fight\":900}],\"myRank\":2}");
@@ -214,6 +214,13 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("A", TextOf(cells[0], "txtName"));
 		Assert.Equal("120", TextOf(cells[0], "txtPoint"));
 		Assert.Equal("2", TextOf(ranking, "txtRank"));
+
+		Tap(cells[0]);
+		Assert.Equal("3", (string)host.Sent("Chat.GetChatPlayerData")["ouid"]);
+		host.Reply("{\"name\":\"A\",\"fight\":\"5000\",\"lv\":40}");
+		TipUserInfo info = PanelHost.Panel<TipUserInfo>("TipUserInfo");
+		Assert.Equal("A", TextOf(info, "nameTxt"));
+		Assert.EndsWith("5000", TextOf(info, "fight"));
 
 		Tap(ranking, "togLv");
 		Assert.Equal("Lv", (string)host.Sent("Ranking.getRanking")["type"]);

@@ -776,6 +776,16 @@ static class Panels
 				["content.skills.OnClickResetEquipedSkill"] = "HeroSkillControllerMainRole.OnClickResetEquipedSkill", ["content.skills.OnClickResetSkillPoint"] = "HeroSkillControllerMainRole.OnClickResetSkillPoint",
 				["content.skills.OnClickAddSkillStudyPoint"] = "HeroSkillControllerMainRole.OnClickAddSkillStudyPoint" },
 		},
+		// job 25: the buy of skill points that the hero's skill tab offers (the buy, or below VIP 2 the VIP panel)
+		new View("TipBuySkillDialog", "TipBuySkillDialog") { Taps = { ["buttonBuy"] = "TipBuySkillDialog.OnClickBuySkillNum", ["buttonVip"] = "TipBuySkillDialog.OnClickVip" } },
+		// job 24: the main role's foster (its property page's foster button)
+		new View("HeroUpgradeFoster", "HeroFosterController")
+		{
+			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
+			Parts = { ["btnFoster"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
+			Fields = { ["models"] = 2, ["stars"] = 2 },
+			Taps = { ["btnFoster"] = "HeroFosterController.OnFoster", ["OnClickClose"] = "HeroFosterController.OnClickClose" },
+		},
 		// the hero property page (HeroUpgrade) and its full property list
 		new View("HeroUpgrade", "HeroUpgrade", "HeroPropertyController")
 		{
@@ -1128,6 +1138,12 @@ static class Panels
 		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset", ["onClickClose"] = "ResetHero.onClickClose",
 			["onClickHero"] = "ResetHero.onClickHero", ["OnClickHelp"] = "ResetHero.OnClickHelp" } },
+		// the heroes that can be reborn (a cell each, the chosen one marked), the chosen one taken to the rebirth panel
+		new View("TipSelectHero", "TipSelectHero")
+		{
+			Cells = { ["prefabCell"] = new[] { "ResetHeroCell" } },
+			Taps = { ["OnClickEnter"] = "TipSelectHero.OnClickEnter", ["OnClickClose"] = "TipSelectHero.OnClickClose" },
+		},
 		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
 		new View("TipDialog", "TipDialog")
 		{
@@ -1229,6 +1245,19 @@ static class Panels
 				["obj_tab0"] = "EquipPetWeaponController.OnClickChangeTab(1)", ["obj_tab1"] = "EquipPetWeaponController.OnClickChangeTab(2)", ["obj_tab2"] = "EquipPetWeaponController.OnClickChangeTab(3)",
 				["btnMul"] = "EquipPetWeaponController.OnClickMulSelect", ["btnDespomse"] = "EquipPetWeaponController.OnClickOpenDespose", ["btnCheck"] = "EquipPetWeaponController.OnClickCheck",
 				["pre_cell.objs_lock0"] = "EquipPetWeaponCell.OnClickObjsLock", ["pre_cell.objs_lock1"] = "EquipPetWeaponCell.OnClickObjsLock" },
+		},
+		// job 35: the decompose of the chosen weapons (a cell a weapon, its gold, its button) and the appraisal of a weapon's
+		// part (its cost, its button)
+		new View("EquipPetDecompose", "EquipPetDecomposeController")
+		{
+			Cells = { ["obj_pref"] = new[] { "EquipPetDecomposeCell" } },
+			Taps = { ["btn_desp"] = "EquipPetDecomposeController.OnClickDempose", ["OnClickClose"] = "EquipPetDecomposeController.OnClickClose" },
+		},
+		new View("EquipPetCheck", "EquipPetCheckController")
+		{
+			Cells = { ["obj_cost_pref"] = new[] { "CheckItem" }, ["pref_checkAni"] = new[] { "EquipPetCheckAnimationController" } },
+			Taps = { ["btn_check"] = "EquipPetCheckController.OnClickCheck", ["btn_recheck"] = "EquipPetCheckController.OnClickReCheck",
+				["btn_confirm"] = "EquipPetCheckController.OnClickCloseUI", ["OnClickCloseUI"] = "EquipPetCheckController.OnClickCloseUI" },
 		},
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")

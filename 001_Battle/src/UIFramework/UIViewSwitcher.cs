@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Moves views to a state by name. A view that is not there yet is loaded from its prefab under
-/// the given parent. The data goes to the view through UIViewPipeline. Unless additional, the
-/// other views beside it (same parent) are hidden as well, so the view takes the place of the
-/// screen. A hidden view is kept when cached (UIView.CacheVo), else one loaded here is unloaded.
+/// the given parent. The data goes to the view through UIViewPipeline. A view shown unless
+/// additional hides the other views beside it (same parent), so it takes the place of the screen;
+/// a view hidden leaves them as they are. A hidden view is kept when cached (UIView.CacheVo), else one loaded here is unloaded.
 /// </summary>
 public static class UIViewSwitcher
 {
@@ -77,7 +77,7 @@ public static class UIViewSwitcher
 		{
 			UIViewPipeline.Set(view.viewName, data);
 		}
-		if (!additional)
+		if (!additional && IsShowState(state))
 		{
 			HideOthers(view);
 		}

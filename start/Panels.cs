@@ -241,12 +241,12 @@ static class Panels
 			Taps = { ["btnRaid"] = "TowerPanel.OnClickSaoDang", ["OnClickFight"] = "TowerPanel.OnClickFight", ["OnClickClose"] = "TowerPanel.OnClickClose",
 				["OnClickRanking"] = "TowerPanel.OnClickRanking", ["onClickRule"] = "TowerPanel.onClickRule", ["obj_ride"] = "TowerPanel.OnClickRide" },
 		},
-		// the tower's ranking (its rows, the player's rank and boxes) and the layers whose awards or mounts it unlocks, both
-		// shown in the tower's tip container
+		// the tower's ranking (its rows, the player's rank and boxes, whose claim opens the box tip in its place) and the layers
+		// whose awards or mounts it unlocks, both shown in the tower's tip container
 		new View("TipTowerRanking", "TowerUI.TipTowerRanking")
 		{
 			Cells = { ["prefabCell"] = new[] { "TowerUI.TowerRankingCell" } },
-			Taps = { ["OnClickClose"] = "TowerUI.TipTowerRanking.OnClickClose" },
+			Taps = { ["OnClickClose"] = "TowerUI.TipTowerRanking.OnClickClose", ["btn_getBox"] = "TowerUI.TipTowerRanking.OnClickGetBox" },
 		},
 		new View("TipTowerUnLock", "TowerUI.TipTowerUnLock")
 		{

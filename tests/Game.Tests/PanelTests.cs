@@ -44,16 +44,19 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("4/20", TextOf(cells[0], "txt_prog"));
 	}
 
-	// Job 14: the tower panel asks for the tower on opening and shows the player's layer and rank.
+	// Job 14: the tower panel asks for the tower on opening and shows the player's layer and rank; its ranking's box button
+	// claims the rank's box, whose award shows in the box tip in the ranking's place.
 	[Fact]
-	public void TowerAsksForTheTowerAndShowsTheLayerAndRank()
+	public void TowerAsksForTheTowerAndShowsTheLayerAndRankWhoseBoxIsClaimed()
 	{
-		object[][] layers = new object[5][];
+		object[][] layers = new object[7][];
 		for (int i = 0; i < 5; i++)
 			layers[i] = TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, awardShow) VALUES (?, ?, ?, ?)", i + 1, 1, i + 1, "g_1|10");
+		layers[5] = TestDatabase.Row("INSERT INTO base_tower_ranking (id, minRank, maxRank, box, show) VALUES (?, ?, ?, ?, ?)", 1, 1, 10, 1, "i_1:10");
+		layers[6] = Gold;
 		Host(layers);
 		PanelHost.Before("{\"user\":{\"uid\":7},\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":3,\"isPass\":true,\"fightPro\":\"\"},"
-			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":2,\"rank\":9,\"num\":1}}");
+			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":2,\"rank\":9,\"num\":1,\"box\":1,\"isGet\":false}}");
 		host.Texts("27017", "layer {0}");
 		host.Open("TowerPanel");
 		host.Sent("Tower.Open");
@@ -62,6 +65,15 @@ public class PanelTests : System.IDisposable
 		TowerPanel tower = PanelHost.Panel<TowerPanel>("TowerPanel");
 		Assert.Equal("layer 3", TextOf(tower, "txt_Layer"));
 		Assert.EndsWith("9", TextOf(tower, "txt_rank"));
+
+		Tap(tower, "OnClickRanking");
+		host.Sent("Tower.RefreshRank");
+		host.Reply("{\"towerlist\":[{\"rank\":9,\"maxLayer\":2,\"fight\":100,\"name\":\"me\",\"lv\":30}]}");
+		Tap(PanelHost.Panel<TowerUI.TipTowerRanking>("TipTowerRanking"), "btn_getBox");
+		host.Sent("Tower.GetAward");
+		host.Reply("{\"boxaward\":\"i_1:10\"}");
+		Assert.Null(UIViewManager.FindPanel("TipTowerRanking"));
+		Assert.Equal(1, PanelHost.Panel<TowerUI.TipTowerOpenBox>("TipTowerOpenBox").GetComponentsInChildren<TowerUI.TowerCell_BoxRes>().Length);
 	}
 
 	// Job 18: the world boss panel asks for the boss on opening and lists its damage ranking and the player's own row.

@@ -5,7 +5,8 @@ using UnityEngine;
 /// A panel or sub-panel that UIViewSwitcher switches by name (its GameObject name, e.g. "Bag" or
 /// "Farm.Menu"). Entering a state runs, in order: callBeforeEnterState of the new state (the hooks
 /// the prefab ties to it, which hand a panel its data, as HeroPetProperty.OnBeforeShowC does before
-/// its OnBeforeShow reads it), the controllers' OnBeforeShow (or OnBeforeHide), the (de)activation,
+/// its OnBeforeShow reads it), the controllers' OnBeforeShow (or OnBeforeHide), the (de)activation
+/// (a hide that is not instant deactivates the view at the end of the frame, as its transition ends),
 /// callAfterLeaveState of the old state, the controllers' OnAfterShow (or OnAfterHide),
 /// callAfterEnterState of the new state.
 /// The panel's own scripts that are no view controllers get the messages OnBeforeEnter and
@@ -16,6 +17,8 @@ public class UIView : MonoBehaviour, ICacheObj
 	public UIViewStateTransform[] stateTransform = NewStateTransforms();
 
 	private ViewState state = ViewState.Hide;
+
+	private bool leaving;
 
 	public ViewState viewState
 	{
@@ -51,7 +54,9 @@ public class UIView : MonoBehaviour, ICacheObj
 		return list;
 	}
 
-	internal void SetState(ViewState newState)
+	/// <param name="instant">A view hidden without instant stays up through its leave transition, to the end
+	/// of the frame (LateUpdate).</param>
+	internal void SetState(ViewState newState, bool instant)
 	{
 		ViewState oldState = state;
 		bool show = newState == ViewState.Show || newState == ViewState.ToggleIn;
@@ -72,7 +77,11 @@ public class UIView : MonoBehaviour, ICacheObj
 		{
 			gameObject.SendMessage("OnBeforeEnter", SendMessageOptions.DontRequireReceiver);
 		}
-		gameObject.SetActive(show);
+		leaving = !show && !instant && gameObject.activeInHierarchy;
+		if (!leaving)
+		{
+			gameObject.SetActive(show);
+		}
 		state = newState;
 		if (oldState != newState)
 		{
@@ -94,6 +103,15 @@ public class UIView : MonoBehaviour, ICacheObj
 			gameObject.SendMessage("OnAfterEnter", SendMessageOptions.DontRequireReceiver);
 		}
 		stateTransform[(int)newState].callAfterEnterState.Invoke();
+	}
+
+	void LateUpdate()
+	{
+		if (leaving)
+		{
+			leaving = false;
+			gameObject.SetActive(IsShow);
+		}
 	}
 
 	/// <summary>

@@ -112,19 +112,19 @@ public class UIViewManager : MonoBehaviour
 	{
 		if (view != null)
 		{
-			UIViewSwitcher.SwitchView(view, state, null, true, false, false, null);
+			UIViewSwitcher.SwitchView(view, state, null, true, false, false, null, true);
 		}
 	}
 
 	/// <summary>
-	/// Moves a hidden view to state and a shown one to shownState (instant: views switch at once
-	/// here anyway).
+	/// Moves a hidden view to state and a shown one to shownState (instant: a view hidden leaves at
+	/// once, without its transition).
 	/// </summary>
 	public void TogglePanelStateInst(UIView view, ViewState state, ViewState shownState, bool additional, bool queued, bool instant)
 	{
 		if (view != null)
 		{
-			UIViewSwitcher.SwitchView(view, view.IsShow ? shownState : state, null, additional, queued, false, null);
+			UIViewSwitcher.SwitchView(view, view.IsShow ? shownState : state, null, additional, queued, false, null, instant);
 		}
 	}
 

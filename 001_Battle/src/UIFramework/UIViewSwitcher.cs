@@ -11,7 +11,7 @@ public static class UIViewSwitcher
 {
 	/// <param name="addUINodeFlag">A shown view goes on the back-key history (MainTopBtn).</param>
 	/// <param name="callback">Called with the view once it is in the state.</param>
-	/// <param name="show_vfx">Opening effect; views switch at once here, so there is none.</param>
+	/// <param name="show_vfx">Opening effect; there is none here. The views hidden leave with their transition.</param>
 	/// <param name="onLoadComplete">Called with the view once it is there, before it is switched.</param>
 	public static void LoadToState(Transform viewParent, string viewPath, ViewState state = ViewState.Show, object data = null, bool additional = false, bool queued = false, bool addUINodeFlag = true, Action<GameObject> callback = null, bool show_vfx = false, Action<GameObject> onLoadComplete = null)
 	{
@@ -32,16 +32,16 @@ public static class UIViewSwitcher
 		{
 			onLoadComplete(view.gameObject);
 		}
-		SwitchView(view, state, data, additional, queued, addUINodeFlag, callback);
+		SwitchView(view, state, data, additional, queued, addUINodeFlag, callback, false);
 	}
 
-	/// <param name="instant">Views switch at once here anyway.</param>
+	/// <param name="instant">The views hidden leave at once, without their transition.</param>
 	public static void SetState(string viewName, ViewState state, object data = null, bool additional = false, bool queued = false, bool instant = false, Action<GameObject> callback = null)
 	{
 		UIView view = UIViewManager.FindPanel(viewName);
 		if (view != null)
 		{
-			SwitchView(view, state, data, additional, queued, true, callback);
+			SwitchView(view, state, data, additional, queued, true, callback, instant);
 		}
 	}
 
@@ -64,12 +64,12 @@ public static class UIViewSwitcher
 				return;
 			}
 		}
-		SwitchView(view, view.IsShow ? shownState : state, data, false, false, false, null);
+		SwitchView(view, view.IsShow ? shownState : state, data, false, false, false, null, false);
 	}
 
-	internal static void SwitchView(UIView view, ViewState state, object data, bool additional, bool queued, bool addUINode, Action<GameObject> callBack)
+	internal static void SwitchView(UIView view, ViewState state, object data, bool additional, bool queued, bool addUINode, Action<GameObject> callBack, bool instant)
 	{
-		if (view == null || (queued && UIViewManager.Hold(view.viewName, () => SwitchView(view, state, data, additional, false, addUINode, callBack))))
+		if (view == null || (queued && UIViewManager.Hold(view.viewName, () => SwitchView(view, state, data, additional, false, addUINode, callBack, instant))))
 		{
 			return;
 		}
@@ -79,9 +79,9 @@ public static class UIViewSwitcher
 		}
 		if (!additional)
 		{
-			HideOthers(view);
+			HideOthers(view, instant);
 		}
-		view.SetState(state);
+		view.SetState(state, instant);
 		if (IsShowState(state))
 		{
 			if (addUINode)
@@ -103,7 +103,7 @@ public static class UIViewSwitcher
 		}
 	}
 
-	private static void HideOthers(UIView view)
+	private static void HideOthers(UIView view, bool instant)
 	{
 		Transform parent = view.transform.parent;
 		if (parent == null)
@@ -115,7 +115,7 @@ public static class UIViewSwitcher
 			UIView other = parent.GetChild(i).GetComponent<UIView>();
 			if (other != null && other != view && other.IsShow)
 			{
-				other.SetState(ViewState.Hide);
+				other.SetState(ViewState.Hide, instant);
 				if (MainTopBtn.instance != null)
 				{
 					MainTopBtn.instance.RemoveViewHistory(other.viewName);

@@ -1,6 +1,6 @@
 // The engine's part for animation events: as an Animator's current clip plays past an event's time, the
 // event's function is sent to the Animator's GameObject. Also the cover's animator controller: its states
-// (the clips Cover plays) and the events on them that call CoverAnimation.
+// (the clips Cover plays) and the events on them that call CoverAnimation; and the tower's chests' controller.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,6 +44,14 @@ static class AnimationEvents
 			Clip("FangChenMi", 2f, (2f, "ConnectWorld")),
 			Clip("XL", 2f, (2f, "ConnectWorld")),
 		};
+		return c;
+	}
+
+	/// <summary>A chest of the tower's box tip (MaidBoxEffAnim): closed, and its opening, whose end (playEnd) shows its award.</summary>
+	public static RuntimeAnimatorController BoxController()
+	{
+		var c = new RuntimeAnimatorController { name = "Box" };
+		c.animationClips = new[] { Clip("Ready", 1f), Clip("Open", 1f, (1f, "playEnd")) };
 		return c;
 	}
 }

@@ -34,7 +34,9 @@
 //   Hidden = { "field" }            parts (paths as for Taps) that the prefab holds switched off until the panel shows them
 //   Fields = { ["field"] = value }  a value set into the field of the first of the view's components that has it;
 //                                   an int for an array (or list) of parts makes that many children ("field0",
-//                                   "field1" ...), an array of names the children of these names
+//                                   "field1" ...), an array of names the children of these names; an animator
+//                                   controller for an Animator field puts it on the holder's own Animator, whose
+//                                   clips' events reach the holder's scripts
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
@@ -256,8 +258,10 @@ static class Panels
 		// the boxes that a tower sweep opens, and the tower's formation with its fight button
 		new View("TipTowerOpenBox", "TowerUI.TipTowerOpenBox")
 		{
-			Parts = { ["boxCell"] = new[] { "TowerUI.BoxViewCell" } },
+			Parts = { ["boxCell"] = new[] { "TowerUI.BoxViewCell" }, ["boxCell.prefabCell.boxAnim"] = new[] { "MaidBoxEffAnim" } },
 			Cells = { ["boxCell.prefabCell"] = new[] { "TowerUI.TowerCell_BoxRes" } },
+			// a chest's animator beside its MaidBoxEffAnim: the end of its open animation (playEnd) shows the chest's award
+			Fields = { ["boxCell.prefabCell.boxAnim.anim"] = AnimationEvents.BoxController() },
 			Taps = { ["btnOpen"] = "TowerUI.TipTowerOpenBox.OnClickOpenAll", ["btnClose"] = "TowerUI.TipTowerOpenBox.OnClickClose",
 				["btnAlphaClose"] = "TowerUI.TipTowerOpenBox.OnClickClose", ["boxCell.prefabCell"] = "TowerUI.TowerCell_BoxRes.onClickOpen" },
 		},
@@ -1579,6 +1583,13 @@ static class Panels
 				var list = (IList)Activator.CreateInstance(f.FieldType.IsArray ? typeof(List<>).MakeGenericType(element) : f.FieldType);
 				foreach (object part in parts) list.Add(part);
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
+			}
+			// an animator controller for an Animator: the holder's own Animator plays it (its clips' events reach the holder)
+			if (value is RuntimeAnimatorController controller && f.FieldType == typeof(Animator))
+			{
+				Animator animator = c.GetComponent<Animator>() ?? c.gameObject.AddComponent<Animator>();
+				animator.runtimeAnimatorController = controller;
+				value = animator;
 			}
 			Kit.Set(c, field, value);
 			return value;

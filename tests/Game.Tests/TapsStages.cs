@@ -326,7 +326,8 @@ public class TapsStages : System.IDisposable
 		host.Reply("{\"friendlist\":[]}");
 	}
 
-	// Job 14: the tower's sweep button sweeps the parts passed; the reply's boxes show in their tip, which opens them.
+	// Job 14: the tower's sweep button sweeps the parts passed; the reply's boxes show in their tip, where a tapped chest
+	// opens on its award and the open button opens them all.
 	[Fact]
 	public void TowerSweepShowsItsBoxesThatOpen()
 	{
@@ -337,10 +338,17 @@ public class TapsStages : System.IDisposable
 
 		Tap(tower, "btnRaid");
 		host.Sent("Tower.Raids");
-		host.Reply("{\"boxaward\":\"g_1|10,i_3|1\"}");
+		host.Reply("{\"boxaward\":\"i_3:1,i_3:2\"}");
 		TowerUI.TipTowerOpenBox boxes = Panel<TowerUI.TipTowerOpenBox>("TipTowerOpenBox");
-		Assert.Equal(2, boxes.GetComponentsInChildren<TowerUI.TowerCell_BoxRes>().Length);
+		TowerUI.TowerCell_BoxRes[] chests = boxes.GetComponentsInChildren<TowerUI.TowerCell_BoxRes>();
+		Assert.Equal(2, chests.Length);
 
+		// the chest's open animation plays in frames that send its events, as the start's loop does
+		Transform award = chests[1].transform.Find("cont");
+		Assert.False(award.gameObject.activeSelf);
+		Tap(chests[1]);
+		Assert.True(EngineHost.RunUntil(() => { AnimationEvents.Fire(); return award.gameObject.activeSelf; }, 3f));
+		Assert.Equal("gem", award.GetComponentInChildren<CommonCell>().Data.name);
 		Tap(boxes, "btnOpen");
 		Assert.Equal("close", TextOf(boxes, "txt_btnOpen"));
 	}

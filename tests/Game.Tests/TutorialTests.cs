@@ -51,12 +51,6 @@ public class TutorialTests : System.IDisposable
 		return go;
 	}
 
-	// A serialized field of a prefab's component, as the prefab holds it.
-	static void SetField(Component c, string name, object value)
-	{
-		c.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
-	}
-
 	// A finger's tap at a point of the screen: the topmost UI object there that takes raycasts gets the click.
 	static GameObject Tap(Vector2 at)
 	{
@@ -75,18 +69,11 @@ public class TutorialTests : System.IDisposable
 		MainController.instance = main.AddComponent<MainController>();
 		new GameObject("UIController").AddComponent<UIController>().canvasFront = canvas.GetComponent<Canvas>();
 		// The town's middle button opens the stage selection at the main stages, as the main mission's jump
-		// "Copy" does; the stage selection screen (CopySelect) with its tabs (its map of chapters, not part of the
-		// guide, is left out).
+		// "Copy" does; the stage selection screen (CopySelect) as the UI bundle holds it (start/Panels.cs).
 		GameObject middle = Button(canvas, "BtnCopy", new Vector2(-2.8f, -565f), new Vector2(144, 128));
 		middle.GetComponent<Button>().onClick.AddListener(() => MainController.OpenUI("CopySelect", null, new Vo_CopySelect(new OrderCopyVo { partType = 1 })));
 		GameObject other = Button(canvas, "BtnOther", new Vector2(200, -565), new Vector2(100, 100));
-		GameObject stages = EngineHost.CreatePrefab("CopySelect", typeof(RectTransform), typeof(UIView));
-		GameObject tabs = EngineHost.CreateChild(stages, "Tabs");
-		BtnManager tabButtons = tabs.AddComponent<BtnManager>();
-		SetField(tabButtons, "btns", new[] { Button(tabs, "Normal", Vector2.zero, Vector2.one).GetComponent<Button>() });
-		SetField(tabButtons, "btnDisables", new[] { Button(tabs, "NormalOn", Vector2.zero, Vector2.one).GetComponent<Button>() });
-		SetField(stages.AddComponent<Copy>(), "btnManage", tabButtons);
-		EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/CopySelect", stages);
+		EngineHost.RegisterResource(UIViewName.BUNDLE_DIR + "/CopySelect", Panels.Build(Panels.Table.Find(v => v.Name == "CopySelect")));
 
 		Teach.ShowTeach();
 		EngineHost.RunFrames(2);

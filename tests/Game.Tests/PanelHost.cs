@@ -7,6 +7,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using System.Text;
 using LitJson;
 using UnityEngine;
@@ -26,6 +27,25 @@ public sealed class PanelHost : IDisposable
 	{
 		StartSettings.Load(BattleTests.Root("start/settings.json"));
 		return Scenes.Version();
+	}
+
+	/// <summary>What the zone's login reply holds for the town beyond the player, as the server stand-in adds it
+	/// (stubs/GameServer/Town.cs) from start/settings.json's GameServer.town: the game's settings (baseInit, its stamina
+	/// windows as text, and these members of the test's own), the day's stamina windows (none open yet), the liveness
+	/// chests, the event stages' plays, the monster book and the VIP rewards (none reached); members of a reply's JSON.</summary>
+	public static string TownLogin(string baseInit = "")
+	{
+		StartSettings.Load(BattleTests.Root("start/settings.json"));
+		var town = System.Text.Json.Nodes.JsonNode.Parse(StartSettings.Get("GameServer").GetProperty("town").GetRawText());
+		var init = town["baseInit"].AsObject();
+		var windows = init["actionPro"].AsObject().Select(w => w.Key).Where(k => char.IsDigit(k[0])).Select(k => "3");
+		init["actionPro"] = init["actionPro"].ToJsonString();
+		var plays = town["copyActivityNum"].AsObject().Select(c => "{\"id\":" + c.Key + ",\"uid\":7,\"chapter\":" + c.Key + ",\"num\":" + c.Value + "}");
+		return "\"baseInit\":" + init.ToJsonString().TrimEnd('}') + (baseInit == string.Empty ? "" : "," + baseInit) + "},"
+			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"" + string.Join(",", windows) + "\",\"lastTime\":0},"
+			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"" + string.Join(",", Enumerable.Repeat("0", (int)town["livelyBoxes"])) + "\"},"
+			+ "\"user_copyActNum\":[" + string.Join(",", plays) + "],\"user_monster_info\":{\"id\":7,\"uid\":7,\"num\":0,\"refreshNum\":0,\"copyNum\":0,\"ET\":0,\"groupNum\":0,\"maxNum\":0},"
+			+ "\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false}";
 	}
 
 	/// <summary>The components of this type under the list that are shown.</summary>

@@ -33,11 +33,8 @@ public class TapsContests : System.IDisposable
 	/// leaves them and the database kept across scenes, as the program keeps it; the town's UI loaded.</summary>
 	internal static void Town()
 	{
-		// what the town's first load reads beyond the player (the login reply's day windows, liveness chests, monster
-		// book and VIP rewards)
-		PanelHost.Before("{\"dayZero\":1750000000,\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3\",\"lastTime\":0},\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},"
-			+ "\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
-			+ "\"user_copyActNum\":[" + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(1, 4), c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
+		// the day's start of the login reply (the test's login holds the rest of what the town reads, PanelHost.TownLogin)
+		PanelHost.Before("{\"dayZero\":1750000000}");
 		Loading();
 		global::Town.Register();
 		Places.Register();
@@ -79,7 +76,7 @@ public class TapsContests : System.IDisposable
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
 		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("Activity282", "invited");
 		Town();
 		host.Open("WorldBoss");
@@ -197,7 +194,7 @@ public class TapsContests : System.IDisposable
 	/// player's role stands in it.</summary>
 	GulfTreasure Bay()
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"rainCost\":50},"
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin("\"rainCost\":50") + ","
 			+ "\"user_pet\":" + RolePets + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		host.Texts("Cover/168", "{0}");
 		Town();
@@ -280,7 +277,7 @@ public class TapsContests : System.IDisposable
 	public void KingOfBattleEnrolmentOpensATeamsFormation()
 	{
 		host = new PanelHost(Grow);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ",\"user_pet\":" + RolePets + "}");
 		Town();
 		host.Open("KingOfBattle");
 		host.Sent("FightServers.GetData");
@@ -343,7 +340,7 @@ public class TapsContests : System.IDisposable
 		// the wolves' group, its top level
 		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
 			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\"},\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("26009", "activate", "26018", "{0} done");
 		Town();
 		host.Open("MonsterCard");

@@ -32,18 +32,15 @@ public class TapsTown : IDisposable
 		EngineHost.Reset();
 	}
 
-	/// <summary>The town after the login reply of a player at this teach step with this much stamina and spar (the day's
-	/// first stamina window open, the first main mission not accepted yet); its top bar.</summary>
+	/// <summary>The town after the login reply of a player at this teach step with this much stamina and spar (early in the
+	/// day, none of its stamina windows open yet, the first main mission not accepted yet); its top bar.</summary>
 	MainTop Town(int teachID, int action, int spar)
 	{
 		TownTests.Cover(undo);
 		link = TownTests.Zone(undo);
-		string actionPro = "{\\\"cost\\\":\\\"spar:20\\\",\\\"0\\\":{\\\"timeS\\\":0,\\\"timeE\\\":86400,\\\"awards\\\":\\\"action:60\\\"},\\\"1\\\":{\\\"timeS\\\":86400,\\\"timeE\\\":86400,\\\"awards\\\":\\\"action:60\\\"}}";
 		Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":" + teachID + ",\"town\":1,\"vip\":0,\"action\":" + action + ",\"spar\":" + spar
-			+ ",\"numAddAction\":0,\"actGet\":\"0,3\",\"reds\":\"\"},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000100,"
-			+ "\"baseInit\":{\"fb\":\"\",\"actionMax\":120,\"actionPro\":\"" + actionPro + "\"},\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0},"
-			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
-			+ "\"user_mission\":[{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":false}],\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
+			+ ",\"numAddAction\":0,\"actGet\":\"3,3\",\"reds\":\"\"},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000100,"
+			+ TownLogin() + ",\"user_mission\":[{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":false}],\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
 		global::Town.Register();
 		SceneManager.LoadScene("scene_1");
 		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
@@ -71,8 +68,8 @@ public class TapsTown : IDisposable
 
 		// the panel asks for the day's windows as it wakes and once it is shown
 		Tap(top, "ClickAddAction");
-		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0}}");
-		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0}}");
+		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3,3\",\"lastTime\":0}}");
+		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3,3\",\"lastTime\":0}}");
 		TipBuyActionController buy = Panel<TipBuyActionController>("TipBuyAction");
 		Assert.Equal("50", TextOf(buy, "txt_cost"));
 		Assert.Equal("120", TextOf(buy, "txt_action"));
@@ -98,8 +95,8 @@ public class TapsTown : IDisposable
 	{
 		MainTop top = Town(99, 60, 20);
 		Tap(top, "ClickAddAction");
-		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0}}");
-		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0,3\",\"lastTime\":0}}");
+		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3,3\",\"lastTime\":0}}");
+		Answer("ActionGet.getActionData", "{\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3,3\",\"lastTime\":0}}");
 
 		Tap(Panel<TipBuyActionController>("TipBuyAction"), "objCan/OnClickBuyAction");
 		Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel("TipDialog")?.IsShow == true, 10f));

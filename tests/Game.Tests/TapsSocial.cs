@@ -482,7 +482,9 @@ public class TapsSocial : System.IDisposable
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_AWARD", "consCoin:20"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "LUCKY_SPAR_AWARD", "spar:500"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "GOLD_COST", "100"),
-			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"));
+			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"),
+			// the item that the money consCoin of the award shows as
+			Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 7, "consCoin", 0));
 		PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
 			+ "\"manitoList\":[{\"uid\":8,\"name\":\"B\",\"fight\":100}]}");
 		host.Texts("23004", "{0}/{1}");

@@ -141,6 +141,9 @@ public sealed class PanelHost : IDisposable
 		GameVO.IP = ip;
 		GameVO.Port = port;
 		I2.Loc.LocalizationManager.Sources.Remove(texts);
+		// the objects go while the player's data and the database are there, as they do when a panel closes
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true))
+			if (root != null && root.parent == null && root.gameObject != db) UnityEngine.Object.DestroyImmediate(root.gameObject);
 		TestDatabase.Close(db);
 		LoadManager.UnloadAssetBundle(UIViewName.BUNDLE_DIR, true);
 		foreach (string bundle in bundles) LoadManager.UnloadAssetBundle(bundle, true);
@@ -150,7 +153,6 @@ public sealed class PanelHost : IDisposable
 		// a battle that a panel's reply started loading
 		GameInfo.isLoadFight = false;
 		EngineHost.RealTime = false;
-		// the objects go while the player's data is there, as they do when a panel closes
 		EngineHost.Reset();
 		DataPort.Reset();
 	}

@@ -19,10 +19,12 @@ public class TapsShops : System.IDisposable
 	{
 		Port_sign.isLand = true;
 		host?.Dispose();
+		LoadManager.UnloadAssetBundle("town/personwalk", true);
 	}
 
-	/// <summary>The town as the start builds it (start/Town.cs: the UI scene "Main", whose MainController puts the panels
-	/// in its containers and the popups on its front canvas), for the player of the json (user, the data of the town's
+	/// <summary>The town as the start builds it (start/Town.cs: the town scene scene_1 with the player's walking role of
+	/// town/personwalk, and the UI scene "Main", whose MainController puts the panels in its containers and the popups
+	/// on its front canvas), for the player of the json (user, the data of the town's
 	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays).</summary>
 	static void InTown(string player = "", string prices = "")
 	{
@@ -33,6 +35,10 @@ public class TapsShops : System.IDisposable
 			+ "\"user_copyActNum\":[" + string.Join(",", Enumerable.Range(1, 4).Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
 		if (player != string.Empty) PanelHost.Before(player);
 		Town.Register();
+		Town.Bundles(new[] { "1001" });
+		AssetBundles.AssetBundleManager.LoadedAssetBundles["town/personwalk"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("town/personwalk"));
+		LoadManager.GetBundleAsset("town/personwalk", string.Empty, o => { });
+		SceneManager.LoadScene("scene_1", LoadSceneMode.Additive);
 		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
 		EngineHost.RunFrames(2);
 	}

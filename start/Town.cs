@@ -101,6 +101,18 @@ static class Town
 		EngineHost.RegisterAssetBundle("town/personwalk", roles.ToDictionary(id => id, id => (Object)Walker(id)));
 	}
 
+	/// <summary>town/personmaid: the maid models by their resName (base_maid), which the maid panel shows: MaidPrefabScript with
+	/// its Live2D proxy, which names no model file (blank art).</summary>
+	public static void Maids(string[] names)
+	{
+		EngineHost.RegisterAssetBundle("town/personmaid", names.ToDictionary(name => name, name =>
+		{
+			var go = Kit.Prefab(name);
+			Kit.Add(go, "MaidPrefabScript", ("proxy", Kit.Add(go, "LAppModelProxy")));
+			return (Object)go;
+		}));
+	}
+
 	/// <summary>A walking role: PersonModel with its Animator, body parts, nav agent and NavMove; its name tag,
 	/// title and the auto-walk mark's place are children.</summary>
 	static GameObject Walker(string id)

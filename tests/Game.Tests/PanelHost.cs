@@ -175,6 +175,12 @@ public sealed class PanelHost : IDisposable
 		var sprites = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
 		foreach (string name in names) sprites[name] = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
 		EngineHost.RegisterAssetBundle(bundle, sprites);
+		Load(bundle);
+	}
+
+	/// <summary>A registered bundle (start/), loaded as the UI bundle, until the host goes.</summary>
+	public void Load(string bundle)
+	{
 		AssetBundles.AssetBundleManager.LoadedAssetBundles[bundle] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(bundle));
 		LoadManager.GetBundleAsset(bundle, string.Empty, o => { });
 		bundles.Add(bundle);

@@ -283,6 +283,8 @@ public class PanelTests : System.IDisposable
 		const string maid = "{{\"id\":1,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
 		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"user_maid\":[" + string.Format(maid, 3) + "]}");
 		host.Texts("47", "Lv");
+		Town.Maids(new[] { "anna" });
+		host.Load("town/personmaid");
 		host.Open("MaidLive2D");
 		Assert.Equal(1, (int)host.Sent("Maid.RefreshAll")["no_callback"]);
 		EngineHost.RunFrames(1);

@@ -7,6 +7,12 @@ static class Terms
 {
 	public static void Register()
 	{
+		LocalizationManager.AddSource(Source());
+	}
+
+	/// <summary>The terms' source (the tests add it too).</summary>
+	public static LanguageSourceData Source()
+	{
 		var source = new LanguageSourceData();
 		string code = StartSettings.Get("VersionVo").GetProperty("languageType").GetString().Replace('_', '-');
 		foreach (var (term, text) in new[]
@@ -25,6 +31,6 @@ static class Terms
 			("47021", "47021"),
 		})
 			source.SetTerm(code, term, text);
-		LocalizationManager.AddSource(source);
+		return source;
 	}
 }

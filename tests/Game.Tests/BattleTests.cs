@@ -150,6 +150,7 @@ public class BattleTests : System.IDisposable
 		PropertyInfo initialized = typeof(AssetBundles.AssetBundleUpdate).GetProperty("IsInitialize");
 		object wasInitialized = initialized.GetValue(null);
 		initialized.SetValue(null, true);
+		I2.Loc.LanguageSourceData terms = Terms.Source();
 		try
 		{
 			// The bundle assets the battle loads: the fight roles of the main role (1001, phase 1) and of the
@@ -187,6 +188,8 @@ public class BattleTests : System.IDisposable
 			AssetBundles.AssetBundleManager.LoadedAssetBundles["loadmanager/resources"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("loadmanager/resources"));
 			LoadManager.IsLoadLoadManagerAsset = true;
 			LoadManager.CreateInstance(false);
+			// their progress text (a term of the start's language source)
+			I2.Loc.LocalizationManager.AddSource(terms);
 			// A new role (the zone's Main.test reply) whose first stage is not passed yet.
 			TestDatabase.Before("{\"user\":{\"uid\":7,\"name\":\"r\",\"lv\":1,\"roleId\":1001,\"teachID\":3,\"town\":1},"
 				+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],"
@@ -242,6 +245,7 @@ public class BattleTests : System.IDisposable
 		finally
 		{
 			ClearLoads();
+			I2.Loc.LocalizationManager.Sources.Remove(terms);
 			initialized.SetValue(null, wasInitialized);
 			AssetBundles.AssetBundleUpdate.BundleRequestList = null;
 			sizes.SetValue(null, wasSizes);

@@ -73,7 +73,7 @@ public sealed class PanelHost : IDisposable
 	readonly object wasUpdated = updated.GetValue(null);
 	string sig;
 	readonly System.Collections.Generic.List<string> bundles = new System.Collections.Generic.List<string>();
-	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData();
+	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData(), terms;
 
 	/// <param name="rows">Rows of the database (TestDatabase.Row) beside base.sql.</param>
 	public PanelHost(params object[][] rows)
@@ -120,6 +120,8 @@ public sealed class PanelHost : IDisposable
 		panels = new GameObject("ContainerNormal", typeof(RectTransform), typeof(Canvas));
 
 		I2.Loc.LocalizationManager.AddSource(texts);
+		// the start's terms (start/Terms.cs: the load screens' progress ...)
+		I2.Loc.LocalizationManager.AddSource(terms = Terms.Source());
 		EngineHost.RealTime = true;
 		zone.Start();
 		GameVO.IP = "127.0.0.1";
@@ -141,6 +143,7 @@ public sealed class PanelHost : IDisposable
 		GameVO.IP = ip;
 		GameVO.Port = port;
 		I2.Loc.LocalizationManager.Sources.Remove(texts);
+		I2.Loc.LocalizationManager.Sources.Remove(terms);
 		// the objects go while the player's data and the database are there, as they do when a panel closes
 		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true))
 			if (root != null && root.parent == null && root.gameObject != db) UnityEngine.Object.DestroyImmediate(root.gameObject);

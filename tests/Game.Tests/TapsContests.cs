@@ -196,7 +196,6 @@ public class TapsContests : System.IDisposable
 	{
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin("\"rainCost\":50") + ","
 			+ "\"user_pet\":" + RolePets + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
-		host.Texts("Cover/168", "{0}");
 		Town();
 		global::Town.Bundles(new[] { "1001" });
 		AssetBundles.AssetBundleManager.LoadedAssetBundles["town/personwalk"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("town/personwalk"));

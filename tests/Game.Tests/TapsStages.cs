@@ -60,8 +60,6 @@ public class TapsStages : System.IDisposable
 		// the player signed in, as in the town
 		bool login = VelvaRaSDK.isLogin;
 		VelvaRaSDK.isLogin = true;
-		// the load screen's progress text (a term of the cover's language, start/Terms.cs)
-		host.Texts("Cover/168", "{0}");
 		Assets.Battle();
 		Fight.Register();
 		foreach (string fight in new[] { "Scene_Fight_1", "Scene_Fight_tower", "Scene_Fight_pk", "Scene_Fight_3" })

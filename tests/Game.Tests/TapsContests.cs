@@ -14,8 +14,9 @@ public class TapsContests : System.IDisposable
 
 	public void Dispose()
 	{
-		Leave();
+		// the host's last frames before its objects go run what the test left loading with its state there
 		host?.Dispose();
+		Leave();
 		if (battles) TapsStages.Unload(login);
 	}
 
@@ -100,6 +101,7 @@ public class TapsContests : System.IDisposable
 		WorldBossReadyFight ready = Panel<WorldBossReadyFight>("WorldBossReadyFight");
 		Tap(ready, "btnFight");
 		host.Sent("WorldBoss.accept_self");
+		Battles();
 		host.Reply("{}");
 		Assert.True(GameInfo.isLoadFight);
 		Assert.Equal(FightStartTypeEnum.BossWorld, GameInfo.fightSType.type);
@@ -395,6 +397,7 @@ public class TapsContests : System.IDisposable
 		host.Reply("{\"otherUser\":{\"uid\":9,\"name\":\"Bob\",\"lv\":20,\"fight\":500},\"award\":\"10,1,1\"}");
 		Tap(Panel<Maid.MaidTipKill>("MaidTipKill"), "btnFight");
 		Assert.Equal(9, (int)host.Sent("Maid.MaidFightStart")["ouid"]);
+		Battles();
 		host.Reply("{\"outnum\":1,\"players\":[{\"uid\":9,\"name\":\"Bob\",\"fight\":500,\"pets\":" + RolePets + "}]}");
 		Assert.True(GameInfo.isLoadFight);
 		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);

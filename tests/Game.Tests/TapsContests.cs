@@ -341,7 +341,9 @@ public class TapsContests : System.IDisposable
 		// the wolves' group, its top level
 		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
 			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ",\"user_pet\":" + RolePets + "}");
+		// with the game's settings of the book's refreshes: free ones a day and the price of one more
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},"
+			+ TownLogin("\"refreshMonster\":3,\"monsterRefPrice\":\"spar:10\"") + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("26009", "activate", "26018", "{0} done");
 		Town();
 		host.Open("MonsterCard");

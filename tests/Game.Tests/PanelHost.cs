@@ -3,7 +3,8 @@
 // listener of the test's own on this machine. A test opens its panel by name (MainController.OpenUI, as the
 // town's button does), reads the call the panel sends off the wire (Sent), and hands the reply to
 // SocketServer's dispatcher as the socket does (Reply: the frame into the link's incoming queue, which the
-// socket's decoder fills and the "<Net>" pump empties on the next frame).
+// socket's decoder fills and the "<Net>" pump empties on the next frame). An exception the game's code logs while
+// the host stands fails the test as the host goes (Dispose).
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -81,6 +82,7 @@ public sealed class PanelHost : IDisposable
 		EngineHost.Reset();
 		DataPort.Reset();
 		Server.SocketServer.UnInit();
+		Application.logMessageReceived += Watch;
 		db = TestDatabase.Open(rows);
 		updated.SetValue(null, true);
 		// The UI bundle, loaded as the download leaves it (LoadManager holds it for GetBundleAsset).
@@ -158,6 +160,16 @@ public sealed class PanelHost : IDisposable
 		EngineHost.RealTime = false;
 		EngineHost.Reset();
 		DataPort.Reset();
+		Application.logMessageReceived -= Watch;
+		Assert.True(thrown == null, "the game's code threw: " + thrown);
+	}
+
+	// The first exception out of the game's code while the host stood (the test's setup, its frames, its teardown).
+	string thrown;
+
+	void Watch(string message, string stack, LogType type)
+	{
+		if (type == LogType.Exception) thrown = thrown ?? stack;
 	}
 
 	/// <summary>A server reply through the program's own handling of every reply (data the panel finds loaded).</summary>

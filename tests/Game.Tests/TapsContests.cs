@@ -15,9 +15,12 @@ public class TapsContests : System.IDisposable
 	public void Dispose()
 	{
 		// the host's last frames before its objects go run what the test left loading with its state there
-		host?.Dispose();
-		Leave();
-		if (battles) TapsStages.Unload(login);
+		try { host?.Dispose(); }
+		finally
+		{
+			Leave();
+			if (battles) TapsStages.Unload(login);
+		}
 	}
 
 	bool battles, login;

@@ -19,14 +19,13 @@ public class TapsShops : System.IDisposable
 	{
 		Port_sign.isLand = true;
 		host?.Dispose();
-		LoadManager.UnloadAssetBundle("town/personwalk", true);
 	}
 
 	/// <summary>The town as the start builds it (start/Town.cs: the town scene scene_1 with the player's walking role of
 	/// town/personwalk, and the UI scene "Main", whose MainController puts the panels in its containers and the popups
 	/// on its front canvas), for the player of the json (user, the data of the town's
 	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays).</summary>
-	static void InTown(string player = "", string prices = "")
+	void InTown(string player = "", string prices = "")
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
 			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"" + prices + "},"
@@ -36,8 +35,7 @@ public class TapsShops : System.IDisposable
 		if (player != string.Empty) PanelHost.Before(player);
 		Town.Register();
 		Town.Bundles(new[] { "1001" });
-		AssetBundles.AssetBundleManager.LoadedAssetBundles["town/personwalk"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("town/personwalk"));
-		LoadManager.GetBundleAsset("town/personwalk", string.Empty, o => { });
+		host.Load("town/personwalk");
 		SceneManager.LoadScene("scene_1", LoadSceneMode.Additive);
 		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
 		EngineHost.RunFrames(2);

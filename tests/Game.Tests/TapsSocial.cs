@@ -21,12 +21,15 @@ public class TapsSocial : System.IDisposable
 
 	public void Dispose()
 	{
-		host?.Dispose();
-		Port_sign.isLand = true;
-		// the worship table, which worship keeps once read
-		Manito_port.baseData = null;
-		// the chat's tab asked last (the private one), which the pipeline keeps until a view is given other data
-		UIViewPipeline.Remove("Chat");
+		try { host?.Dispose(); }
+		finally
+		{
+			Port_sign.isLand = true;
+			// the worship table, which worship keeps once read
+			Manito_port.baseData = null;
+			// the chat's tab asked last (the private one), which the pipeline keeps until a view is given other data
+			UIViewPipeline.Remove("Chat");
+		}
 	}
 
 	/// <summary>The shown buttons of a list that carry a name.</summary>

@@ -22,8 +22,8 @@ public class TapsStages : System.IDisposable
 
 	public void Dispose()
 	{
-		host?.Dispose();
-		if (battles) Unload(login);
+		try { host?.Dispose(); }
+		finally { if (battles) Unload(login); }
 	}
 
 	/// <summary>What Battles(host) registered goes with the test: the battle's loads, the manager's singleton, the

@@ -3,10 +3,12 @@
 // listener of the test's own on this machine. A test opens its panel by name (MainController.OpenUI, as the
 // town's button does), reads the call the panel sends off the wire (Sent), and hands the reply to
 // SocketServer's dispatcher as the socket does (Reply: the frame into the link's incoming queue, which the
-// socket's decoder fills and the "<Net>" pump empties on the next frame).
+// socket's decoder fills and the "<Net>" pump empties on the next frame). An exception the game's code logs while
+// the host stands fails the test as the host goes (Dispose).
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using System.Text;
 using LitJson;
 using UnityEngine;
@@ -26,6 +28,25 @@ public sealed class PanelHost : IDisposable
 	{
 		StartSettings.Load(BattleTests.Root("start/settings.json"));
 		return Scenes.Version();
+	}
+
+	/// <summary>What the zone's login reply holds for the town beyond the player, as the server stand-in adds it
+	/// (stubs/GameServer/Town.cs) from start/settings.json's GameServer.town: the game's settings (baseInit, its stamina
+	/// windows as text, and these members of the test's own), the day's stamina windows (none open yet), the liveness
+	/// chests, the event stages' plays, the monster book and the VIP rewards (none reached); members of a reply's JSON.</summary>
+	public static string TownLogin(string baseInit = "")
+	{
+		StartSettings.Load(BattleTests.Root("start/settings.json"));
+		var town = System.Text.Json.Nodes.JsonNode.Parse(StartSettings.Get("GameServer").GetProperty("town").GetRawText());
+		var init = town["baseInit"].AsObject();
+		var windows = init["actionPro"].AsObject().Select(w => w.Key).Where(k => char.IsDigit(k[0])).Select(k => "3");
+		init["actionPro"] = init["actionPro"].ToJsonString();
+		var plays = town["copyActivityNum"].AsObject().Select(c => "{\"id\":" + c.Key + ",\"uid\":7,\"chapter\":" + c.Key + ",\"num\":" + c.Value + "}");
+		return "\"baseInit\":" + init.ToJsonString().TrimEnd('}') + (baseInit == string.Empty ? "" : "," + baseInit) + "},"
+			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"" + string.Join(",", windows) + "\",\"lastTime\":0},"
+			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"" + string.Join(",", Enumerable.Repeat("0", (int)town["livelyBoxes"])) + "\"},"
+			+ "\"user_copyActNum\":[" + string.Join(",", plays) + "],\"user_monster_info\":{\"id\":7,\"uid\":7,\"num\":0,\"refreshNum\":0,\"copyNum\":0,\"ET\":0,\"groupNum\":0,\"maxNum\":0},"
+			+ "\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false}";
 	}
 
 	/// <summary>The components of this type under the list that are shown.</summary>
@@ -53,7 +74,7 @@ public sealed class PanelHost : IDisposable
 	readonly object wasUpdated = updated.GetValue(null);
 	string sig;
 	readonly System.Collections.Generic.List<string> bundles = new System.Collections.Generic.List<string>();
-	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData();
+	readonly I2.Loc.LanguageSourceData texts = new I2.Loc.LanguageSourceData(), terms;
 
 	/// <param name="rows">Rows of the database (TestDatabase.Row) beside base.sql.</param>
 	public PanelHost(params object[][] rows)
@@ -61,6 +82,7 @@ public sealed class PanelHost : IDisposable
 		EngineHost.Reset();
 		DataPort.Reset();
 		Server.SocketServer.UnInit();
+		Application.logMessageReceived += Watch;
 		db = TestDatabase.Open(rows);
 		updated.SetValue(null, true);
 		// The UI bundle, loaded as the download leaves it (LoadManager holds it for GetBundleAsset).
@@ -100,6 +122,8 @@ public sealed class PanelHost : IDisposable
 		panels = new GameObject("ContainerNormal", typeof(RectTransform), typeof(Canvas));
 
 		I2.Loc.LocalizationManager.AddSource(texts);
+		// the start's terms (start/Terms.cs: the load screens' progress ...)
+		I2.Loc.LocalizationManager.AddSource(terms = Terms.Source());
 		EngineHost.RealTime = true;
 		zone.Start();
 		GameVO.IP = "127.0.0.1";
@@ -121,6 +145,10 @@ public sealed class PanelHost : IDisposable
 		GameVO.IP = ip;
 		GameVO.Port = port;
 		I2.Loc.LocalizationManager.Sources.Remove(texts);
+		I2.Loc.LocalizationManager.Sources.Remove(terms);
+		// the objects go while the player's data and the database are there, as they do when a panel closes
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true))
+			if (root != null && root.parent == null && root.gameObject != db) UnityEngine.Object.DestroyImmediate(root.gameObject);
 		TestDatabase.Close(db);
 		LoadManager.UnloadAssetBundle(UIViewName.BUNDLE_DIR, true);
 		foreach (string bundle in bundles) LoadManager.UnloadAssetBundle(bundle, true);
@@ -130,9 +158,18 @@ public sealed class PanelHost : IDisposable
 		// a battle that a panel's reply started loading
 		GameInfo.isLoadFight = false;
 		EngineHost.RealTime = false;
-		// the objects go while the player's data is there, as they do when a panel closes
 		EngineHost.Reset();
 		DataPort.Reset();
+		Application.logMessageReceived -= Watch;
+		Assert.True(thrown == null, "the game's code threw: " + thrown);
+	}
+
+	// The first exception out of the game's code while the host stood (the test's setup, its frames, its teardown).
+	string thrown;
+
+	void Watch(string message, string stack, LogType type)
+	{
+		if (type == LogType.Exception) thrown = thrown ?? stack;
 	}
 
 	/// <summary>A server reply through the program's own handling of every reply (data the panel finds loaded).</summary>
@@ -153,6 +190,12 @@ public sealed class PanelHost : IDisposable
 		var sprites = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
 		foreach (string name in names) sprites[name] = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
 		EngineHost.RegisterAssetBundle(bundle, sprites);
+		Load(bundle);
+	}
+
+	/// <summary>A registered bundle (start/), loaded as the UI bundle, until the host goes.</summary>
+	public void Load(string bundle)
+	{
 		AssetBundles.AssetBundleManager.LoadedAssetBundles[bundle] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile(bundle));
 		LoadManager.GetBundleAsset(bundle, string.Empty, o => { });
 		bundles.Add(bundle);

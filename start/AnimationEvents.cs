@@ -1,6 +1,7 @@
 // The engine's part for animation events: as an Animator's current clip plays past an event's time, the
 // event's function is sent to the Animator's GameObject. Also the cover's animator controller: its states
 // (the clips Cover plays) and the events on them that call CoverAnimation; and the tower's chests' controller.
+// The panel table makes the other panels' controllers from a clip list (Controller, Clip).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,11 +26,18 @@ static class AnimationEvents
 		}
 	}
 
-	static AnimationClip Clip(string name, float length, params (float time, string function)[] events)
+	/// <summary>A clip of this length whose events call these functions at their times.</summary>
+	public static AnimationClip Clip(string name, float length, params (float time, string function)[] events)
 	{
 		var c = new AnimationClip { name = name, length = length };
 		foreach (var (t, f) in events) c.AddEvent(new AnimationEvent { time = t, functionName = f });
 		return c;
+	}
+
+	/// <summary>A controller whose states are these clips (the first its default state).</summary>
+	public static RuntimeAnimatorController Controller(string name, params AnimationClip[] clips)
+	{
+		return new RuntimeAnimatorController { name = name, animationClips = clips };
 	}
 
 	/// <summary>The cover: the logo and the role intro (33RPG), then one of the closing clips, which opens the world connection.</summary>
@@ -50,8 +58,6 @@ static class AnimationEvents
 	/// <summary>A chest of the tower's box tip (MaidBoxEffAnim): closed, and its opening, whose end (playEnd) shows its award.</summary>
 	public static RuntimeAnimatorController BoxController()
 	{
-		var c = new RuntimeAnimatorController { name = "Box" };
-		c.animationClips = new[] { Clip("Ready", 1f), Clip("Open", 1f, (1f, "playEnd")) };
-		return c;
+		return Controller("Box", Clip("Ready", 1f), Clip("Open", 1f, (1f, "playEnd")));
 	}
 }

@@ -1270,16 +1270,22 @@ static class Panels
 				["btnMul"] = "EquipPetWeaponController.OnClickMulSelect", ["btnDespomse"] = "EquipPetWeaponController.OnClickOpenDespose", ["btnCheck"] = "EquipPetWeaponController.OnClickCheck",
 				["pre_cell.objs_lock0"] = "EquipPetWeaponCell.OnClickObjsLock", ["pre_cell.objs_lock1"] = "EquipPetWeaponCell.OnClickObjsLock" },
 		},
-		// job 35: the decompose of the chosen weapons (a cell a weapon, its gold, its button) and the appraisal of a weapon's
-		// part (its cost, its button)
+		// job 35: the decompose of the chosen weapons (a cell a weapon, its gold, its button, its animation whose begin clip
+		// ends in its end effect, and then the awards) and the appraisal of a weapon's part (its cost, its button, its
+		// animation, at whose end the new weapon shows)
 		new View("EquipPetDecompose", "EquipPetDecomposeController")
 		{
 			Cells = { ["obj_pref"] = new[] { "EquipPetDecomposeCell" } },
+			Parts = { ["ani_dec"] = new[] { "EquipPetDecomAniController" } },
+			Fields = { ["ani_dec.ani"] = AnimationEvents.Controller("EquipPetDecom", AnimationEvents.Clip("fx_EquipPetDecom_Begin", 1f, (1f, "OnBeginAniComplete"))),
+				["ani_dec.pref_obj"] = 1 },
+			Hidden = { "ani_dec" },
 			Taps = { ["btn_desp"] = "EquipPetDecomposeController.OnClickDempose", ["OnClickClose"] = "EquipPetDecomposeController.OnClickClose" },
 		},
 		new View("EquipPetCheck", "EquipPetCheckController")
 		{
 			Cells = { ["obj_cost_pref"] = new[] { "CheckItem" }, ["pref_checkAni"] = new[] { "EquipPetCheckAnimationController" } },
+			Fields = { ["pref_checkAni.ani_play"] = AnimationEvents.Controller("EquipPetCheck", AnimationEvents.Clip("Check", 1f, (1f, "OnAnimatorComplete"))), ["fx_eff"] = 1 },
 			Taps = { ["btn_check"] = "EquipPetCheckController.OnClickCheck", ["btn_recheck"] = "EquipPetCheckController.OnClickReCheck",
 				["btn_confirm"] = "EquipPetCheckController.OnClickCloseUI", ["OnClickCloseUI"] = "EquipPetCheckController.OnClickCloseUI" },
 		},

@@ -115,6 +115,12 @@ namespace UnityEngine
 			if (layer < 0) layer = 0;
 			var l = L(layer);
 			l.plays++;
+			// an empty name (hash 0) plays the current state again; before any play, the default state (the controller's first clip)
+			if (string.IsNullOrEmpty(stateName) && hash == 0)
+			{
+				if (l.state != 0) { stateName = l.stateName; hash = l.state; }
+				else stateName = runtimeAnimatorController?.clips.FirstOrDefault()?.name;
+			}
 			if (stateName != null)
 			{
 				int dot = stateName.LastIndexOf('.');

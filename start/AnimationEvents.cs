@@ -43,16 +43,12 @@ static class AnimationEvents
 	/// <summary>The cover: the logo and the role intro (33RPG), then one of the closing clips, which opens the world connection.</summary>
 	public static RuntimeAnimatorController CoverController()
 	{
-		var c = new RuntimeAnimatorController { name = "Cover" };
-		c.animationClips = new[]
-		{
+		return Controller("Cover",
 			Clip("33RPG", 3f, (0f, "PlayLogoSound"), (1f, "LogoPlayComplete"), (1.5f, "PlaySceneAnim"), (2f, "PlayRpg"), (3f, "RPGEnd")),
 			Clip("Empty2", 1f, (0f, "LogoPlayComplete"), (0.5f, "PlaySceneAnim"), (1f, "ConnectWorld")),
 			Clip("Empty", 1f, (1f, "ConnectWorld")),
 			Clip("FangChenMi", 2f, (2f, "ConnectWorld")),
-			Clip("XL", 2f, (2f, "ConnectWorld")),
-		};
-		return c;
+			Clip("XL", 2f, (2f, "ConnectWorld")));
 	}
 
 	/// <summary>A chest of the tower's box tip (MaidBoxEffAnim): closed, and its opening, whose end (playEnd) shows its award.</summary>

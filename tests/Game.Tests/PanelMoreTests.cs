@@ -45,10 +45,7 @@ public class PanelMoreTests : System.IDisposable
 		// the player and what the town reads on its start: its role, the free action points' windows, the VIP
 		// rewards, the liveness chests, the monster book, the event stages' plays
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"},"
-			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0\",\"lastTime\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
-			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
-			+ "\"user_copyActNum\":" + "[" + string.Join(",", Enumerable.Range(1, 4).Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
+			+ PanelHost.TownLogin() + "}");
 		try
 		{
 			Town.Register();

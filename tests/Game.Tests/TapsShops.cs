@@ -28,10 +28,7 @@ public class TapsShops : System.IDisposable
 	void InTown(string player = "", string prices = "")
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"" + prices + "},"
-			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0\",\"lastTime\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
-			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
-			+ "\"user_copyActNum\":[" + string.Join(",", Enumerable.Range(1, 4).Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]}");
+			+ TownLogin(prices) + "}");
 		if (player != string.Empty) PanelHost.Before(player);
 		Town.Register();
 		Town.Bundles(new[] { "1001" });
@@ -88,7 +85,7 @@ public class TapsShops : System.IDisposable
 	};
 
 	// The prices of the draws (baseInit, read once) and the player's summon timers (user_box, user_box_pump).
-	const string Prices = ",\"cardOneHero\":\"spar:280\",\"cardOneEquip\":\"spar:100\",\"cardTenHero\":\"spar:2500\",\"cardTenEquip\":\"spar:900\"," +
+	const string Prices = "\"cardOneHero\":\"spar:280\",\"cardOneEquip\":\"spar:100\",\"cardTenHero\":\"spar:2500\",\"cardTenEquip\":\"spar:900\"," +
 		"\"pumpcost\":\"i_1218:1,i_1218:10|i_1219:1,i_1219:10\",\"pet_equip_one\":\"i_1060:1\",\"pet_equip_ten\":\"i_1060:10\"";
 	const string Summoner = "{\"user\":{\"teachID\":99,\"vip\":0,\"spar\":3000,\"pumpScore\":120},\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"num\":5,\"equipOneET\":1500,\"pete_et\":0}," +
 		"\"user_box_pump\":{\"id\":1,\"uid\":7,\"oneET\":0,\"num\":3,\"limitnum\":0,\"boxnum\":0}}";

@@ -44,10 +44,7 @@ public class TapsSocial : System.IDisposable
 	{
 		PanelHost.Before("{\"serverTime\":1000000,\"user\":{\"uid\":7,\"lv\":" + lv + ",\"roleId\":1001,\"town\":1,\"gid\":3,\"name\":\"Me\",\"spar\":500,\"gold\":500},"
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ "\"baseInit\":{\"fb\":\"\",\"actionPro\":\"{'cost':'spar:20','0':{'timeS':43200,'timeE':50400,'awards':'action:60'}}\"},"
-			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"0\",\"lastTime\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false},"
-			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},"
-			+ "\"user_copyActNum\":[" + string.Join(",", Enumerable.Range(1, 4).Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}")) + "]" + more + "}");
+			+ TownLogin() + more + "}");
 		global::Town.Register();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Main", UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		Assert.True(EngineHost.RunUntil(() => MainController.instance != null && MainController.ContainerFrontTop != null, 5f), "no town");

@@ -694,8 +694,9 @@ static class Panels
 			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard", ["updateFightPower"] = "HeroPetController.OnClickUpdateFight", ["OnClickUI"] = "HeroPetController.OnClickUI" },
 		},
 		// jobs 24-28 and 35: a hero's panel (its tabs: property, skills, gods, fetters, weapon), its property page with the
-		// level-up and foster panels, its skill and fetter tabs, its weapon tab (the worn weapon; its list buttons open the
-		// hero weapons)
+		// level-up and foster panels, its skill and fetter tabs, its weapon tab (the worn weapon with its gem slots, each
+		// showing the gem bag; its list buttons open the hero weapons, its other buttons the worn weapon's strengthen and
+		// wash, and the tab's explanation)
 		new View("HeroPetProperty", "HeroPetProperty")
 		{
 			Before = { "HeroPetProperty.OnBeforeShowC" },
@@ -703,12 +704,16 @@ static class Panels
 				["heroPetPropertyController.heroPropertyInfoController"] = new[] { "HeroPropertyInfoController" }, ["tabController"] = new[] { "TabController" },
 				["heroPetPropertyController.heroPetRuneAni"] = new[] { "HeroPetRuneAni" }, ["heroPetPropertyController.heroPetRuneTextAni"] = new[] { "HeroPetRuneTextAni" },
 				["heroPetGodControllerObj.heroPetGodWearGem"] = new[] { "HeroPetGodWearGem" }, ["heroPetEquipPetControllerObj.info"] = new[] { "EquipPetInfoController" },
-				["heroPetEquipPetControllerObj.propertyInfo"] = new[] { "EquipPetPropertyInfoController" } },
+				["heroPetEquipPetControllerObj.propertyInfo"] = new[] { "EquipPetPropertyInfoController" },
+				["heroPetEquipPetControllerObj.gemBag"] = new[] { "EquipPetBagGemController" }, ["heroPetEquipPetControllerObj.gemBag.esbc"] = new[] { "EquipStoneBagController" } },
 			Cells = { ["heroSkillControllerObj"] = new[] { "HeroSkillController" }, ["heroSkillControllerObj.prefabCell"] = new[] { "HeroSkillCell" },
 				["heroPetFetterControllerObj"] = new[] { "HeroPetFetterController" }, ["heroPetFetterControllerObj.prefabCell"] = new[] { "HeroPetFetterCell" },
 				["heroPetGodControllerObj"] = new[] { "HeroPetGodController" }, ["heroPetGodControllerObj.heroPetGodWearGem.prefabCell"] = new[] { "GodStoneBagCell" },
 				["heroPetEquipPetControllerObj"] = new[] { "HeroEquipPetController" }, ["heroPetEquipPetControllerObj.info.pref_gemcell"] = new[] { "EquipPetGemCell" },
-				["heroPetEquipPetControllerObj.propertyInfo.pref_cell"] = new[] { "EquipPetPropertyCell" } },
+				["heroPetEquipPetControllerObj.propertyInfo.pref_cell"] = new[] { "EquipPetPropertyCell" },
+				["heroPetEquipPetControllerObj.gemBag.esbc.prefabCell"] = new[] { "EquipStoneBagCell" } },
+			// job 35: the weapon tab's gem bag, shown by a tap on a gem slot
+			Hidden = { "heroPetEquipPetControllerObj.gemBag" },
 			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
 				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8,
@@ -724,6 +729,13 @@ static class Panels
 				["tabController.btnTabs2"] = "HeroPetProperty.SelectTab(3)", ["tabController.btnTabs3"] = "HeroPetProperty.SelectTab(4)",
 				["tabController.btnTabs4"] = "HeroPetProperty.SelectTab(5)", ["heroPetEquipPetControllerObj.OnClickEquippetListTop"] = "HeroEquipPetController.OnClickEquippetListTop",
 				["heroPetEquipPetControllerObj.obj_btns.OnClickEquippetList"] = "HeroEquipPetController.OnClickEquippetList",
+				["heroPetEquipPetControllerObj.obj_btns.OnClickStrengthen"] = "HeroEquipPetController.OnClickStrengthen",
+				["heroPetEquipPetControllerObj.obj_btns.OnClickWash"] = "HeroEquipPetController.OnClickWash",
+				["heroPetEquipPetControllerObj.OnClickOpenQuestion"] = "HeroEquipPetController.OnClickOpenQuestion",
+				["heroPetEquipPetControllerObj.info.pref_gemcell"] = "EquipPetGemCell.OnClickBtnCell",
+				["heroPetEquipPetControllerObj.gemBag.OnClickClose"] = "EquipPetBagGemController.OnClickClose",
+				["heroPetEquipPetControllerObj.gemBag.esbc.btnOneKeyCom"] = "EquipPetBagGemController.OnClickOneKeyComp",
+				["heroPetEquipPetControllerObj.gemBag.esbc.btnNonStone"] = "EquipStoneBagController.OnClickOpenStoneUI",
 				["heroPetPropertyController.heroPropertyInfoController.OnClickPage"] = "HeroPropertyInfoController.OnClickPage",
 				["heroPetPropertyController.btnUpgrade"] = "HeroPetPropertyController.OpenExpAddView", ["heroPetPropertyController.OnClickFoster"] = "HeroPetPropertyController.OnClickFoster",
 				["heroPetPropertyController.btnWearRune"] = "HeroPetPropertyController.OnClickWearRune", ["heroPetPropertyController.btnRiseRune"] = "HeroPetPropertyController.OnClickRiseRune",
@@ -1288,6 +1300,22 @@ static class Panels
 			Fields = { ["pref_checkAni.ani_play"] = AnimationEvents.Controller("EquipPetCheck", AnimationEvents.Clip("Check", 1f, (1f, "OnAnimatorComplete"))), ["fx_eff"] = 1 },
 			Taps = { ["btn_check"] = "EquipPetCheckController.OnClickCheck", ["btn_recheck"] = "EquipPetCheckController.OnClickReCheck",
 				["btn_confirm"] = "EquipPetCheckController.OnClickCloseUI", ["OnClickCloseUI"] = "EquipPetCheckController.OnClickCloseUI" },
+		},
+		// job 35: the strengthen of the worn weapon (its name, properties now and next, its cost, its button) and its wash
+		// (the weapon, a cell a level reached, tapped to choose it, the cost and the button)
+		new View("EquipPetStrengthen", "EquipPetStrengthenController")
+		{
+			Cells = { ["obj_cost_pref"] = new[] { "CheckItem" } },
+			Fields = { ["obj_eff"] = 1 },
+			Taps = { ["btn_cost"] = "EquipPetStrengthenController.OnClickStrengthen", ["OnClickCloseUI"] = "EquipPetStrengthenController.OnClickCloseUI" },
+		},
+		new View("EquipPetWash", "EquipPetWashController")
+		{
+			Parts = { ["info"] = new[] { "EquipPetInfoController" } },
+			Cells = { ["obj_pref"] = new[] { "EquipPetWashPropertyCell" }, ["obj_cost_pref"] = new[] { "CheckItem" }, ["info.pref_gemcell"] = new[] { "EquipPetGemCell" } },
+			Fields = { ["eff_fx"] = 1 },
+			Taps = { ["OnClickWash"] = "EquipPetWashController.OnClickWash", ["OnClickClose"] = "EquipPetWashController.OnClickClose",
+				["info.pref_gemcell"] = "EquipPetGemCell.OnClickBtnCell" },
 		},
 		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")

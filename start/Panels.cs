@@ -39,6 +39,8 @@
 //                                   clips' events reach the holder's scripts
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead.
+//   new View(...) { ... }.With("part", other)   the part holds the other row's prefab nested (its components, and its
+//                                   Parts, Cells, Fields, Taps ... with their paths under "part")
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
 // panel component that an object above it holds is that one), a Sprite a blank
@@ -75,9 +77,38 @@ static class Panels
 			Name = name;
 			Components = components;
 		}
+
+		/// <summary>This view holding another's prefab as its part at this path: the other's components there, its
+		/// parts, cells, fields, taps and hidden parts under it.</summary>
+		public View With(string at, View inner)
+		{
+			Parts[at] = inner.Components;
+			foreach (var p in inner.Parts) Parts[at + "." + p.Key] = p.Value;
+			foreach (var c in inner.Cells) Cells[at + "." + c.Key] = c.Value;
+			foreach (var u in inner.Under) Under[at + "." + u.Key] = at + "." + u.Value;
+			foreach (var f in inner.Fields) Fields[at + "." + f.Key] = f.Value;
+			foreach (var t in inner.Taps) Taps[at + "." + t.Key] = t.Value;
+			Hidden.AddRange(inner.Hidden.Select(h => at + "." + h));
+			return this;
+		}
 	}
 
 	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" }, Label = { "TMPro.TextMeshProUGUI" }, Plain = { }, Control = { "ActivityControl" };
+
+	// job 51: the egg game (three eggs, each with its buttons and two rows of prizes; the exchange's award cells, a count
+	// a kind of hammer): the view a plan of type 12 opens, and the panel at type 11's place in the plans' panel (ActivityYY)
+	static readonly View EggGame = new View("ActivityYYEggGame", "EggGameController")
+	{
+		Parts = { ["listCells"] = new[] { "CellItemList" }, ["listCells.cellParent"] = Plain, ["listCells.cellParent.contTxt"] = Plain,
+			["eggs0.listMayGets0.cellParent"] = Plain, ["eggs0.listMayGets0.cellParent.contTxt"] = Plain, ["eggs0.listMayGets1.cellParent"] = Plain, ["eggs0.listMayGets1.cellParent.contTxt"] = Plain,
+			["eggs1.listMayGets0.cellParent"] = Plain, ["eggs1.listMayGets0.cellParent.contTxt"] = Plain, ["eggs1.listMayGets1.cellParent"] = Plain, ["eggs1.listMayGets1.cellParent.contTxt"] = Plain,
+			["eggs2.listMayGets0.cellParent"] = Plain, ["eggs2.listMayGets0.cellParent.contTxt"] = Plain, ["eggs2.listMayGets1.cellParent"] = Plain, ["eggs2.listMayGets1.cellParent.contTxt"] = Plain },
+		Fields = { ["eggs"] = 3, ["eggs0.listMayGets"] = 2, ["eggs1.listMayGets"] = 2, ["eggs2.listMayGets"] = 2, ["txt_foot"] = 2, ["red"] = 1 },
+		Taps = { ["eggs0.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs1.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs2.btn_free"] = "EggGameCell.OnClickFreeBtnFunc",
+			["eggs0.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs1.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs2.btn_cost"] = "EggGameCell.OnClickCostBtnFunc",
+			["OnClickExChange"] = "EggGameController.OnClickExChange", ["OnClickClose"] = "EggGameController.OnClickClose",
+			["OnClickOpenQuesition"] = "EggGameController.OnClickOpenQuesition", ["question.OnClickCloseQuestion"] = "EggGameController.OnClickCloseQuestion" },
+	};
 
 	public static readonly List<View> Table = new List<View>
 	{
@@ -430,6 +461,7 @@ static class Panels
 			Fields = { ["tabs.btnTabs"] = 14, ["btnRank"] = 2, ["txtRankName"] = 2, ["btns.tab0.voID"] = "Recharge", ["btns.tab1.voID"] = "Pay", ["btns.tab2.voID"] = "Bank",
 				["btns.tab3.voID"] = "SignWeek", ["btns.tab4.voID"] = "SignDays", ["btns.tab5.voID"] = "OneRMBGet", ["btns.tab6.voID"] = "Action", ["btns.tab7.voID"] = "Achieve",
 				["btns.tab8.voID"] = "BuyTimer", ["btns.tab9.voID"] = "MoneyBasin", ["btns.tab10.voID"] = "Picture", ["btns.tab11.voID"] = "RankList" },
+			Taps = { ["onClickClose"] = "Activity.onClickClose" },
 		},
 		// job 50: the tabs' pages: the recharge and spending sums (a cell a step), the bank (a cell a day, its
 		// deposit buttons), the daily sign and the month sign, the snatch, the shop, the puzzle, the new-server rank
@@ -493,8 +525,9 @@ static class Panels
 		// job 51: the operations plans (their list, and the panel of the special plans with a panel at each type's place:
 		// the day sign, 3: its sign buttons; the snatch, 4: a cell a draw with its buy, the log's switches, the point shop;
 		// the plan shop, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label; the wheel, 6:
-		// its eight prizes, its draw buttons; the treasure hunt, 8: its throw; the egg game, 11; these panels switched off as the templates they are, and
-		// the sum panel that a plan of another type shows, switched off till then)
+		// its eight prizes, its draw buttons; the treasure hunt, 8: its throw; the egg game, 11: the egg game's own view;
+		// these panels switched off as the templates they are, and the sum panel that a plan of another type shows,
+		// switched off till then)
 		new View("ActivityYY", "ActivityYYController")
 		{
 			Before = { "ActivityYYController.OnBeforeShowT" },
@@ -504,7 +537,7 @@ static class Panels
 			Parts = { ["activityYYPancelSpecial"] = new[] { "ActivityYYSpecialPanelController" }, ["activityYYPancelSpecial.prefPanel5"] = new[] { "ActivityPlanPanelShop" },
 				["activityYYPancelSpecial.prefPanel3"] = new[] { "ActivityPanelSignMth" }, ["activityYYPancelSpecial.prefPanel4"] = new[] { "ActivityPlanPanelSnatch" },
 				["activityYYPancelSpecial.prefPanel6"] = new[] { "LuckyGameController" }, ["activityYYPancelSpecial.prefPanel6.awardsController"] = new[] { "LuckyGameAwardsController" },
-				["activityYYPancelSpecial.prefPanel8"] = new[] { "ActivityPlanPanelTreasure" }, ["activityYYPancelSpecial.prefPanel11"] = new[] { "EggGameController" },
+				["activityYYPancelSpecial.prefPanel8"] = new[] { "ActivityPlanPanelTreasure" },
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward"] = new[] { "CellItemList" }, ["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.contParent"] = new string[0],
 				["activityYYPancelSpecial.prefPanel5.cellRes.viewAward.cellParent.sale"] = new string[0],
@@ -523,7 +556,7 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel3.btn_sign"] = "ActivityPanelSignMth.onClickSign", ["activityYYPancelSpecial.prefPanel3.btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar",
 				["activityYYPancelSpecial.prefPanel3.OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp", ["OnClickCloseUI"] = "ActivityYYController.OnClickCloseUI",
 				["activityYYPancelSpecial.OnClickCloseUI"] = "ActivityYYSpecialPanelController.OnClickCloseUI" },
-		},
+		}.With("activityYYPancelSpecial.prefPanel11", EggGame),
 		// job 51: the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
 		// buttons to draw again and to close
 		new View("TipLuckyGameAwards", "TipLuckyGameAwardsController")
@@ -533,20 +566,8 @@ static class Panels
 				["cellTen4.pref_fx"] = 2, ["cellTen5.pref_fx"] = 2, ["cellTen6.pref_fx"] = 2, ["cellTen7.pref_fx"] = 2, ["cellTen8.pref_fx"] = 2, ["cellTen9.pref_fx"] = 2 },
 			Taps = { ["OnClickConfirm"] = "TipLuckyGameAwardsController.OnClickConfirm", ["OnClickCanel"] = "TipLuckyGameAwardsController.OnClickCanel" },
 		},
-		// job 51: the egg game of a plan of type 12 (three eggs, each with its buttons and two rows of prizes; the
-		// exchange's award cells, a count a kind of hammer)
-		new View("ActivityYYEggGame", "EggGameController")
-		{
-			Parts = { ["listCells"] = new[] { "CellItemList" }, ["listCells.cellParent"] = Plain, ["listCells.cellParent.contTxt"] = Plain,
-				["eggs0.listMayGets0.cellParent"] = Plain, ["eggs0.listMayGets0.cellParent.contTxt"] = Plain, ["eggs0.listMayGets1.cellParent"] = Plain, ["eggs0.listMayGets1.cellParent.contTxt"] = Plain,
-				["eggs1.listMayGets0.cellParent"] = Plain, ["eggs1.listMayGets0.cellParent.contTxt"] = Plain, ["eggs1.listMayGets1.cellParent"] = Plain, ["eggs1.listMayGets1.cellParent.contTxt"] = Plain,
-				["eggs2.listMayGets0.cellParent"] = Plain, ["eggs2.listMayGets0.cellParent.contTxt"] = Plain, ["eggs2.listMayGets1.cellParent"] = Plain, ["eggs2.listMayGets1.cellParent.contTxt"] = Plain },
-			Fields = { ["eggs"] = 3, ["eggs0.listMayGets"] = 2, ["eggs1.listMayGets"] = 2, ["eggs2.listMayGets"] = 2, ["txt_foot"] = 2, ["red"] = 1 },
-			Taps = { ["eggs0.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs1.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs2.btn_free"] = "EggGameCell.OnClickFreeBtnFunc",
-				["eggs0.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs1.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs2.btn_cost"] = "EggGameCell.OnClickCostBtnFunc",
-				["OnClickExChange"] = "EggGameController.OnClickExChange", ["OnClickClose"] = "EggGameController.OnClickClose",
-				["OnClickOpenQuesition"] = "EggGameController.OnClickOpenQuesition", ["question.OnClickCloseQuestion"] = "EggGameController.OnClickCloseQuestion" },
-		},
+		// job 51: the egg game of a plan of type 12 (the plans' panel holds the same at type 11's place)
+		EggGame,
 		// job 51: the turntable of a plan of type 13 (eight places to bet on, the spin's buttons, its dialog's buttons)
 		new View("ActivTurnDisc", "ActivTurnDisc")
 		{
@@ -675,7 +696,7 @@ static class Panels
 			Taps = { ["black.prefabCell.OnClickRemove"] = "Social_Black_Item.OnClickRemove", ["addMyFriends.prefabCell.makeFriendAskFor"] = "Social_AddMyFriends_Item.makeFriendAskFor",
 				["addMyFriends.search"] = "Social_AddMyFriends.search", ["notice.OnClickGiveAll"] = "Social_Notice.OnClickGiveAll", ["OnClickClose"] = "Social_Main.OnClickClose" },
 		},
-		new View("TipFlowerRanking", "TipFlowerRanking") { Cells = { ["prefabCell"] = new[] { "SocialUI.FlowerRankingCell" } } },
+		new View("TipFlowerRanking", "TipFlowerRanking") { Cells = { ["prefabCell"] = new[] { "SocialUI.FlowerRankingCell" } }, Taps = { ["OnClickClose"] = "TipFlowerRanking.OnClickClose" } },
 
 		// job 66: options (the panel with its sound switches) and the naming dialog
 		new View("Options", "Options", "OptionsSoundsSwitch") { Taps = { ["OnClickClose"] = "Options.OnClickClose", ["OnClickLogOut"] = "Options.OnClickLogOut" } },
@@ -1125,8 +1146,8 @@ static class Panels
 		},
 		// the awards of a reply that drop on the panel (DataPort.tip.ViewAwardsDrop: gold pointing, the farm)
 		new View("TipAwardsDrop", "TipAwardsDrop"),
-		// job 49: VIP rewards (the levels' page with its award cells, the daily page with its rows, a row's receive button
-		// showing its "Image0" until the prize is taken, "Image1" after; a tab a page)
+		// job 49: VIP rewards (the levels' page with its award cells and its arrows to the other levels, the daily page
+		// with its rows, a row's receive button showing its "Image0" until the prize is taken, "Image1" after; a tab a page)
 		new View("VIP", "VipController")
 		{
 			Before = { "VipController.OnBeforeCall" },
@@ -1135,7 +1156,8 @@ static class Panels
 				["_vipDailyView.cell.receiveBtn.Image1"] = Plain },
 			Cells = { ["_vipView.prefabCell"] = new[] { "VipAwardCell" }, ["_vipDailyView.cell"] = new[] { "VipDailyCellView" } },
 			Taps = { ["_vipView.m_ReceiveButton"] = "VipView.ReceiveButton", ["_vipDailyView.cell.receiveBtn"] = "VipDailyCellView.ClickReceiveButton",
-				["tabVip"] = "VipController.SelectPanel(0)", ["tabDaily"] = "VipController.SelectPanel(1)", ["ClickCharge"] = "VipController.ClickCharge" },
+				["tabVip"] = "VipController.SelectPanel(0)", ["tabDaily"] = "VipController.SelectPanel(1)", ["ClickCharge"] = "VipController.ClickCharge",
+				["_vipView.m_LeftButton"] = "VipView.LeftButton", ["_vipView.m_RightButton"] = "VipView.RightButton" },
 		},
 		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
 		new View("LimitGift", "LimitGiftController")
@@ -1143,7 +1165,8 @@ static class Panels
 			Parts = { ["panel_limitGift"] = new[] { "LimitGiftPanelController", "UnityEngine.CanvasGroup" } },
 			Cells = { ["pref_btn"] = new[] { "LimitGiftPageCell" }, ["panel_limitGift.pref_cell"] = new[] { "LimitGiftCell" } },
 			Fields = { ["pref_btn.obj_btn"] = 2 },
-			Taps = { ["pref_btn.obj_btn1"] = "LimitGiftPageCell.OnClickSelect", ["panel_limitGift.OnClickBuy"] = "LimitGiftPanelController.OnClickBuy" },
+			Taps = { ["pref_btn.obj_btn1"] = "LimitGiftPageCell.OnClickSelect", ["panel_limitGift.OnClickBuy"] = "LimitGiftPanelController.OnClickBuy",
+				["OnClickClose"] = "LimitGiftController.OnClickClose" },
 		},
 		// job 47: recharge (a cell a package; the month and extreme cards beside them) and the first charge's panel (its
 		// awards, its button and the cards it offers)
@@ -1583,10 +1606,13 @@ static class Panels
 							holders[(parent.Length == 0 ? string.Empty : parent + ".") + child.name] = child;
 			}
 		}
-		Make();
-		Set();
-		Make();
-		Set();
+		// rounds till all are made: a part inside an array child of a part inside an array child ... takes one a level
+		for (int left = -1; left != entries.Count + fields.Count; )
+		{
+			left = entries.Count + fields.Count;
+			Make();
+			Set();
+		}
 		// children of an array of Fields that Under names: moved under their other part
 		foreach (var u in v.Under)
 			if (holders.TryGetValue(u.Key, out GameObject child) && holders.TryGetValue(u.Value, out GameObject other) && child.transform.parent != other.transform)

@@ -47,7 +47,8 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Equal("new", TextOf(Assert.Single(Shown<Social_AddMyFriends_Item>(social.GetComponentInChildren<Social_AddMyFriends>())), "txt_name"));
 	}
 
-	// Job 59 (flowers): the flower ranking panel asks for the ranking and lists its rows, first rank first.
+	// Job 59 (flowers): the flower ranking panel asks for the ranking and lists its rows, first rank first; its close
+	// button closes it.
 	[Fact]
 	public void FlowerRankingAsksForTheRankingAndListsIt()
 	{
@@ -60,6 +61,8 @@ public class PanelActivitiesTests : System.IDisposable
 		SocialUI.FlowerRankingCell[] rows = Shown<SocialUI.FlowerRankingCell>(PanelHost.Panel<TipFlowerRanking>("TipFlowerRanking"));
 		Assert.Equal(new[] { "A", "B" }, rows.Select(r => TextOf(r, "txtName")));
 		Assert.Equal("90", TextOf(rows[0], "txtGetNum"));
+		Tap(PanelHost.Panel<TipFlowerRanking>("TipFlowerRanking"), "OnClickClose");
+		Assert.Null(UIViewManager.FindPanel("TipFlowerRanking"));
 	}
 
 	// Job 66 (naming): the naming dialog opened for the first name suggests a name drawn from base_name's parts,

@@ -38,7 +38,8 @@
 //                                   controller for an Animator field puts it on the holder's own Animator, whose
 //                                   clips' events reach the holder's scripts
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
-// array child's components instead.
+// array child's components instead; "ref.field", where ref is a component's reference that no part names, one of the
+// component that the reference gets (made as below). An entry that can't be made or set stops the build.
 // Every other serialized field of the components is filled as a prefab holds it: a GameObject or component
 // reference gets a child of that name holding the component (its own fields filled in turn; a reference to a
 // panel component that an object above it holds is that one), a Sprite a blank
@@ -775,7 +776,7 @@ static class Panels
 			Taps = { ["heroEquipControllerObj.imgequips0"] = "HeroEquipController.OnClickEquipNull(1)", ["heroEquipControllerObj.imgequips1"] = "HeroEquipController.OnClickEquipNull(2)",
 				["heroEquipControllerObj.imgequips2"] = "HeroEquipController.OnClickEquipNull(3)", ["heroEquipControllerObj.imgequips3"] = "HeroEquipController.OnClickEquipNull(4)",
 				["heroEquipControllerObj.imgequips4"] = "HeroEquipController.OnClickEquipNull(5)", ["heroEquipControllerObj.imgequips5"] = "HeroEquipController.OnClickEquipNull(6)",
-				["heroEquipControllerObj.OnClickStrengthenOpen"] = "HeroEquipController.OnClickStrengthenOpen", ["heroEquipControllerObj.OnClickRefineOpen"] = "HeroEquipController.OnClickRefineOpen",
+				["heroEquipControllerObj.OnClickStrengthenOpen"] = "HeroEquipController.OnClickStrengthenOpen",
 				["heroEquipControllerObj.OnClickOpenStone"] = "HeroEquipController.OnClickOpenStone", ["heroEquipControllerObj.btn_equipMaster"] = "HeroEquipController.OnClickEquipMaster",
 				["heroEquipControllerObj.equipInfoCell.btnEquipChange"] = "EquipInfoCell.OnClickChangeEquip",
 				// the property page's buttons (foster, title, dress, mount, maid, bag) and its next property page
@@ -786,6 +787,9 @@ static class Panels
 				// the skill page's resets (the skills taken to battle, the points) and its buy of points
 				["content.skills.OnClickResetEquipedSkill"] = "HeroSkillControllerMainRole.OnClickResetEquipedSkill", ["content.skills.OnClickResetSkillPoint"] = "HeroSkillControllerMainRole.OnClickResetSkillPoint",
 				["content.skills.OnClickAddSkillStudyPoint"] = "HeroSkillControllerMainRole.OnClickAddSkillStudyPoint" },
+			// job 31: the equipment page's refine button stays hidden and untied: this build's equipType (Normal) makes no refine
+			// page (EquipsRefineController), so EquipsRefine has no row
+			Hidden = { "heroEquipControllerObj.OnClickRefineOpen" },
 		},
 		// job 25: the buy of skill points that the hero's skill tab offers (the buy, or below VIP 2 the VIP panel)
 		new View("TipBuySkillDialog", "TipBuySkillDialog") { Taps = { ["buttonBuy"] = "TipBuySkillDialog.OnClickBuySkillNum", ["buttonVip"] = "TipBuySkillDialog.OnClickVip" } },
@@ -873,8 +877,8 @@ static class Panels
 		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
 		// currencies over it) into the point store's container
 		// job 43: the shop screen's list of shops (an entry a shop, each opening its shop), the common, arena and guild
-		// shops (the goods' template cell beside its copies), the common shop's tabs (hot, items, clothes, horses) and the
-		// buy dialog with its count buttons
+		// shops (the goods' template cell, held hidden, beside its copies), the common shop's tabs (hot, items, clothes,
+		// horses) and the buy dialog with its count buttons
 		new View("Exchange", "Exchange")
 		{
 			Parts = { ["commonShop"] = new string[0], ["commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
@@ -884,6 +888,7 @@ static class Panels
 				["Objs5"] = new[] { "IExchange_Cell" }, ["Objs6"] = new[] { "IExchange_Cell" }, ["Objs7"] = new[] { "IExchange_Cell" } },
 			Under = { ["commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop", ["guildCell"] = "guildShop" },
 			Fields = { ["Objs"] = 8, ["tabCont.btnTabs"] = 4 },
+			Hidden = { "commonCell", "commonNewCell", "ladderCell", "guildCell", "silverCell", "kingOfBattleCell" },
 			Taps =
 			{
 				["Objs0"] = "Exchange.ListChoose(\"common\")", ["Objs1"] = "Exchange.ListChoose(\"ladder\")", ["Objs2"] = "Exchange.ListChoose(\"fighter\")",
@@ -1463,11 +1468,12 @@ static class Panels
 				["pref_equipPetAnim.btn_get"] = "CardEquipPetSellOff.OnClick2GetAward", ["pref_equipPetAnim.btn_skip"] = "CardEquipPetSellOff.OnClickBtnSkip",
 				["pref_equipPetAwards.OnCliCkBtnAgain"] = "CardEquipPetAwardsController.OnCliCkBtnAgain", ["pref_equipPetAwards.OnClickBtnBack"] = "CardEquipPetAwardsController.OnClickBtnBack" },
 		},
-		// job 44: the fighter shop (its goods, an item cell each, and the paid refresh)
+		// job 44: the fighter shop (its goods, an item cell each copied from the hidden template, and the paid refresh)
 		new View("ShopFighter", "FighterShopController")
 		{
 			Fields = { ["obj_cell"] = 1 },
 			Parts = { ["obj_cell0"] = new[] { "EItemCell" } },
+			Hidden = { "obj_cell0" },
 			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "FighterShopController.OnClickRefresh" },
 		},
 		// job 44: the challenger and explorer shops, alike
@@ -1475,12 +1481,14 @@ static class Panels
 		{
 			Fields = { ["obj_cell"] = 1 },
 			Parts = { ["obj_cell0"] = new[] { "EItemCell" } },
+			Hidden = { "obj_cell0" },
 			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "ChallengerShopController.OnClickRefresh" },
 		},
 		new View("ShopExplorer", "ExplorerShopController")
 		{
 			Fields = { ["obj_cell"] = 1 },
 			Parts = { ["obj_cell0"] = new[] { "EItemCell" } },
+			Hidden = { "obj_cell0" },
 			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "ExplorerShopController.OnClickRefresh" },
 		},
 		// job 45: the GM shop (its tier tabs, a cell each, and the goods of the chosen tier)
@@ -1577,7 +1585,9 @@ static class Panels
 				string parent = Parent(field.Key);
 				if (!holders.ContainsKey(parent) || entries.Any(e => e.Item1.Key == parent)) continue;
 				fields.Remove(field);
-				if (Place(holders[parent], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value) is IList many)
+				object set = Place(holders[parent], field.Key.Substring(field.Key.LastIndexOf('.') + 1), field.Value);
+				if (set == null) throw new InvalidOperationException("panel " + v.Name + ": no field " + field.Key);
+				if (set is IList many)
 					foreach (object part in many)
 						if ((part as GameObject ?? (part as Component)?.gameObject) is GameObject child)
 							holders[(parent.Length == 0 ? string.Empty : parent + ".") + child.name] = child;
@@ -1587,6 +1597,12 @@ static class Panels
 		Set();
 		Make();
 		Set();
+		// a field inside a field of the components that no part names: that part made as Fill makes it, then set
+		foreach (var field in fields.ToArray())
+			if (!holders.ContainsKey(Parent(field.Key))) holders[Parent(field.Key)] = Tapped(holders, Parent(field.Key));
+		Set();
+		if (fields.Count > 0 || entries.Count > 0)
+			throw new InvalidOperationException("panel " + v.Name + ": not made " + string.Join(", ", fields.Select(f => f.Key).Concat(entries.Select(e => e.Item1.Key))));
 		// children of an array of Fields that Under names: moved under their other part
 		foreach (var u in v.Under)
 			if (holders.TryGetValue(u.Key, out GameObject child) && holders.TryGetValue(u.Value, out GameObject other) && child.transform.parent != other.transform)

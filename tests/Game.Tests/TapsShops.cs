@@ -188,7 +188,9 @@ public class TapsShops : System.IDisposable
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipBuy")?.IsShow);
 	}
 
-	// Job 43: the shop list's common shop asks for its goods; a good's buy dialog buys it and the cell shows it bought.
+	// Job 43: the shop screen opens on the common shop's first tab, which a tap on another tab replaces; the shop list's
+	// common shop asks for its goods, shown alone (the template they are copied from stays hidden); a good's buy dialog
+	// buys it and the cell shows it bought.
 	[Fact]
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
@@ -196,11 +198,16 @@ public class TapsShops : System.IDisposable
 			Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
+		TabController tabs = shop.GetComponentInChildren<TabController>();
+		Assert.False(tabs.btnTabs[0].interactable);
+		Tap(tabs, "btnTabs1");
+		Assert.Equal(new[] { true, false, true, true }, tabs.btnTabs.Select(b => b.interactable));
 
 		Tap(shop, "Objs0");
 		Assert.Equal("ord", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ord", "Ord", 0, "11,i_1001:2,gold,500,0,0"));
 		EItemCell good = Shown<EItemCell>(shop, "txtName", "potion");
+		Assert.Same(good, Assert.Single(PanelHost.Shown<EItemCell>(shop)));
 		Tap(good);
 		Tap(shop, "buyCell/btn_buy");
 		JsonData buy = host.Sent("Exchange.Buy");
@@ -255,7 +262,7 @@ public class TapsShops : System.IDisposable
 		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
 	}
 
-	// Job 44: the fighter shop from the shop list: its goods, and a paid refresh that replaces them.
+	// Job 44: the fighter shop from the shop list: its goods (its template hidden), and a paid refresh that replaces them.
 	[Fact]
 	public void FighterShopRefreshesItsGoods()
 	{
@@ -268,7 +275,7 @@ public class TapsShops : System.IDisposable
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 1, "21,i_1001:1,badge,30,0,2"));
 		FighterShopController fighter = shop.GetComponentInChildren<FighterShopController>();
-		Assert.Equal("potion", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
+		Assert.Equal("potion", TextOf(Assert.Single(PanelHost.Shown<EItemCell>(fighter)), "txtName"));
 
 		Tap(fighter, "OnClickRefresh");
 		Assert.Equal("1", (string)host.Sent("Exchange.GetInitData")["refresh"]);
@@ -291,6 +298,7 @@ public class TapsShops : System.IDisposable
 		Assert.Equal(type, (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods(type, money, 0, "31,i_1001:1,gold,10,0,0"));
 		EItemCell good = Shown<EItemCell>(shop, "txtName", "potion");
+		Assert.Same(good, Assert.Single(PanelHost.Shown<EItemCell>(shop)));
 		Tap(good);
 		Tap(shop, "buyCell/btn_buy");
 		Assert.Equal(31, (int)host.Sent("Exchange.Buy")["id"]);

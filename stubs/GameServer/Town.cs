@@ -1,7 +1,8 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the notices, the main
-// missions, the stamina buys of the day), and the calls of the town (the notices, the stamina windows and their
+// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the treasure bay, the new
+// server's activities with the player's sign-in and achievements, the notices, the main missions, the stamina buys
+// of the day), and the calls of the town (the notices, the stamina windows and their
 // taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's
 // accept), from the player's state, the settings' GameServer.town and the game's tables. The heartbeat, the town
 // change and the walk are in Zone.cs.
@@ -53,6 +54,9 @@ namespace GameServer
 			state["user_monster_info"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = (int)Store.Now(), ["groupNum"] = 0, ["maxNum"] = 0 };
 			// the VIP rewards: one flag a level reached, none taken
 			state["user_vip"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isGet"] = Flags(pl.vip), ["dailyGet"] = false };
+			// the treasure bay: no chest opened, no points
+			state["user_chest"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 };
+			AddActivities(pl, state);
 			AddNotices(pl, state);
 		}
 
@@ -187,6 +191,38 @@ namespace GameServer
 		static JsonObject ActionGet(Player pl, string windows)
 		{
 			return new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["status"] = windows, ["lastTime"] = (int)Store.Now() };
+		}
+
+		/// <summary>The new server's activities (the activity panel's tabs, GameServer.town's activities), each open from the
+		/// day's start for newActivityDays days of the role's (openType true: counted from its creation), the bank's
+		/// deposits as long; the player's sign record (none of the week's seven days signed) and achievements (none).</summary>
+		void AddActivities(Player pl, JsonObject state)
+		{
+			int days = (int)Town["newActivityDays"], end = DayZero() + days * 86400;
+			state["newActivityDays"] = days;
+			state["banktime"] = end;
+			JsonArray rows = new JsonArray();
+			foreach (JsonNode a in Town["activities"].AsArray())
+			{
+				JsonObject row = a.DeepClone().AsObject();
+				row["sort"] = (int)a["id"];
+				row["time_show"] = Time(DayZero());
+				row["time_s"] = Time(DayZero());
+				row["time_e"] = Time(end);
+				row["time_close"] = Time(end);
+				row["openType"] = true;
+				row["days"] = days;
+				rows.Add(row);
+			}
+			state["base_activity"] = rows;
+			state["user_sign"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["weekSignNum"] = 0, ["weekStatus"] = Flags(7), ["weekTime"] = 0 };
+			state["user_achieve"] = new JsonArray();
+		}
+
+		/// <summary>A time as the activities' rows hold it (the server's local time).</summary>
+		static string Time(long t)
+		{
+			return DateTimeOffset.FromUnixTimeSeconds(t).ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss");
 		}
 
 		/// <summary>The notices of the settings (the town shows those open at the player's level) and the player's notice

@@ -10,6 +10,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -30,23 +31,45 @@ public sealed class PanelHost : IDisposable
 		return Scenes.Version();
 	}
 
-	/// <summary>What the zone's login reply holds for the town beyond the player, as the server stand-in adds it
+	/// <summary>What the zone's login reply holds for the town beyond the player uid, as the server stand-in adds it
 	/// (stubs/GameServer/Town.cs) from start/settings.json's GameServer.town: the game's settings (baseInit, its stamina
-	/// windows as text, and these members of the test's own), the day's stamina windows (none open yet), the liveness
-	/// chests, the event stages' plays, the monster book and the VIP rewards (none reached); members of a reply's JSON.</summary>
-	public static string TownLogin(string baseInit = "")
+	/// windows as text), the day's stamina windows (none open yet), the liveness chests, the event stages' plays, the
+	/// monster book, the VIP rewards and the treasure bay (none reached), the new server's activities open from today,
+	/// the sign record and the achievements (none); members of a reply's JSON.</summary>
+	public static string TownLogin(int uid)
 	{
 		StartSettings.Load(BattleTests.Root("start/settings.json"));
-		var town = System.Text.Json.Nodes.JsonNode.Parse(StartSettings.Get("GameServer").GetProperty("town").GetRawText());
+		var town = JsonNode.Parse(StartSettings.Get("GameServer").GetProperty("town").GetRawText());
 		var init = town["baseInit"].AsObject();
 		var windows = init["actionPro"].AsObject().Select(w => w.Key).Where(k => char.IsDigit(k[0])).Select(k => "3");
 		init["actionPro"] = init["actionPro"].ToJsonString();
-		var plays = town["copyActivityNum"].AsObject().Select(c => "{\"id\":" + c.Key + ",\"uid\":7,\"chapter\":" + c.Key + ",\"num\":" + c.Value + "}");
-		return "\"baseInit\":" + init.ToJsonString().TrimEnd('}') + (baseInit == string.Empty ? "" : "," + baseInit) + "},"
-			+ "\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"" + string.Join(",", windows) + "\",\"lastTime\":0},"
-			+ "\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"" + string.Join(",", Enumerable.Repeat("0", (int)town["livelyBoxes"])) + "\"},"
-			+ "\"user_copyActNum\":[" + string.Join(",", plays) + "],\"user_monster_info\":{\"id\":7,\"uid\":7,\"num\":0,\"refreshNum\":0,\"copyNum\":0,\"ET\":0,\"groupNum\":0,\"maxNum\":0},"
-			+ "\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false}";
+		int days = (int)town["newActivityDays"];
+		DateTime today = DateTime.Today;
+		JsonObject Record(JsonObject members)
+		{
+			members["id"] = uid;
+			members["uid"] = uid;
+			return members;
+		}
+		JsonNode Row(JsonNode a) => new JsonObject { ["id"] = (int)a["id"], ["sort"] = (int)a["id"], ["name"] = (string)a["name"], ["property"] = (string)a["property"],
+			["time_show"] = today.ToString("yyyy-MM-dd HH:mm:ss"), ["time_s"] = today.ToString("yyyy-MM-dd HH:mm:ss"), ["time_e"] = today.AddDays(days).ToString("yyyy-MM-dd HH:mm:ss"),
+			["time_close"] = today.AddDays(days).ToString("yyyy-MM-dd HH:mm:ss"), ["openType"] = true, ["days"] = days };
+		string login = new JsonObject
+		{
+			["baseInit"] = init.DeepClone(),
+			["user_action_get"] = Record(new JsonObject { ["status"] = string.Join(",", windows), ["lastTime"] = 0 }),
+			["user_mission_box"] = Record(new JsonObject { ["status"] = string.Join(",", Enumerable.Repeat("0", (int)town["livelyBoxes"])) }),
+			["user_copyActNum"] = new JsonArray(town["copyActivityNum"].AsObject().Select(c => (JsonNode)new JsonObject { ["id"] = int.Parse(c.Key), ["uid"] = uid, ["chapter"] = int.Parse(c.Key), ["num"] = (int)c.Value }).ToArray()),
+			["user_monster_info"] = Record(new JsonObject { ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = 0, ["groupNum"] = 0, ["maxNum"] = 0 }),
+			["user_vip"] = Record(new JsonObject { ["isGet"] = "", ["dailyGet"] = false }),
+			["user_chest"] = Record(new JsonObject { ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 }),
+			["newActivityDays"] = days,
+			["banktime"] = (int)new DateTimeOffset(today.AddDays(days)).ToUnixTimeSeconds(),
+			["base_activity"] = new JsonArray(town["activities"].AsArray().Select(Row).ToArray()),
+			["user_sign"] = Record(new JsonObject { ["weekSignNum"] = 0, ["weekStatus"] = string.Join(",", Enumerable.Repeat("0", 7)), ["weekTime"] = 0 }),
+			["user_achieve"] = new JsonArray(),
+		}.ToJsonString();
+		return login.Substring(1, login.Length - 2);
 	}
 
 	/// <summary>The components of this type under the list that are shown.</summary>

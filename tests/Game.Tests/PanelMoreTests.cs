@@ -45,7 +45,7 @@ public class PanelMoreTests : System.IDisposable
 		// the player and what the town reads on its start: its role, the free action points' windows, the VIP
 		// rewards, the liveness chests, the monster book, the event stages' plays
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ PanelHost.TownLogin() + "}");
+			+ PanelHost.TownLogin(7) + "}");
 		try
 		{
 			Town.Register();

@@ -89,7 +89,7 @@ public class PanelShopsFarmTests : IDisposable
 		host = new PanelHost(Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 3001, "wheat", 4),
 			Row("INSERT INTO base_corner (id, name, max) VALUES (?, ?, ?)", 1, "water", 10),
 			Row("INSERT INTO base_corner (id, name, max) VALUES (?, ?, ?)", 2, "visit", 5));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ","
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ","
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":3001,\"num\":2}],"
 			+ "\"user_farm\":[{\"id\":1,\"uid\":7,\"farmid\":2,\"seedid\":3001,\"matureET\":2000000000},"
 			+ "{\"id\":2,\"uid\":7,\"farmid\":1,\"seedid\":3001,\"matureET\":0}]}");

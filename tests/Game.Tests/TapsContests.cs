@@ -80,7 +80,7 @@ public class TapsContests : System.IDisposable
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
 		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ",\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("Activity282", "invited");
 		Town();
 		host.Open("WorldBoss");
@@ -199,8 +199,8 @@ public class TapsContests : System.IDisposable
 	/// player's role stands in it.</summary>
 	GulfTreasure Bay()
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin("\"rainCost\":50") + ","
-			+ "\"user_pet\":" + RolePets + ",\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		Town();
 		global::Town.Bundles(new[] { "1001" });
 		AssetBundles.AssetBundleManager.LoadedAssetBundles["town/personwalk"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("town/personwalk"));
@@ -281,7 +281,7 @@ public class TapsContests : System.IDisposable
 	public void KingOfBattleEnrolmentOpensATeamsFormation()
 	{
 		host = new PanelHost(Grow);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin() + ",\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		Town();
 		host.Open("KingOfBattle");
 		host.Sent("FightServers.GetData");
@@ -344,9 +344,7 @@ public class TapsContests : System.IDisposable
 		// the wolves' group, its top level
 		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
 			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
-		// with the game's settings of the book's refreshes: free ones a day and the price of one more
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0},"
-			+ TownLogin("\"refreshMonster\":3,\"monsterRefPrice\":\"spar:10\"") + ",\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("26009", "activate", "26018", "{0} done");
 		Town();
 		host.Open("MonsterCard");

@@ -25,10 +25,10 @@ public class TapsShops : System.IDisposable
 	/// town/personwalk, and the UI scene "Main", whose MainController puts the panels in its containers and the popups
 	/// on its front canvas), for the player of the json (user, the data of the town's
 	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays).</summary>
-	void InTown(string player = "", string prices = "")
+	void InTown(string player = "")
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ TownLogin(prices) + "}");
+			+ TownLogin(7) + "}");
 		if (player != string.Empty) PanelHost.Before(player);
 		Town.Register();
 		Town.Bundles(new[] { "1001" });
@@ -84,9 +84,7 @@ public class TapsShops : System.IDisposable
 		Row("INSERT INTO base_item (id, name, type, quality) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1218, "ticket", 1, 2, 1060, "hammer", 1, 2),
 	};
 
-	// The prices of the draws (baseInit, read once) and the player's summon timers (user_box, user_box_pump).
-	const string Prices = "\"cardOneHero\":\"spar:280\",\"cardOneEquip\":\"spar:100\",\"cardTenHero\":\"spar:2500\",\"cardTenEquip\":\"spar:900\"," +
-		"\"pumpcost\":\"i_1218:1,i_1218:10|i_1219:1,i_1219:10\",\"pet_equip_one\":\"i_1060:1\",\"pet_equip_ten\":\"i_1060:10\"";
+	// The player's summon timers (user_box, user_box_pump); the draws' prices are the login's (baseInit, read once).
 	const string Summoner = "{\"user\":{\"teachID\":99,\"vip\":0,\"spar\":3000,\"pumpScore\":120},\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"num\":5,\"equipOneET\":1500,\"pete_et\":0}," +
 		"\"user_box_pump\":{\"id\":1,\"uid\":7,\"oneET\":0,\"num\":3,\"limitnum\":0,\"boxnum\":0}}";
 
@@ -100,7 +98,7 @@ public class TapsShops : System.IDisposable
 	public void SummonDrawsOneHeroAndShowsIt()
 	{
 		host = new PanelHost(DrawRows);
-		InTown(Summoner, Prices);
+		InTown(Summoner);
 		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
 
 		Tap(draw, "HeroFreeOneButton");
@@ -121,7 +119,7 @@ public class TapsShops : System.IDisposable
 	public void SummonDrawsTenAndAgainFromTheShow()
 	{
 		host = new PanelHost(DrawRows);
-		InTown(Summoner, Prices);
+		InTown(Summoner);
 		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
 		string awards = "p_2002:1" + string.Concat(Enumerable.Repeat(",p_2001:1", 9));
 
@@ -149,7 +147,7 @@ public class TapsShops : System.IDisposable
 	public void WeaponSummonDrawsOneAndShowsTheBoxAndItsAwards()
 	{
 		host = new PanelHost(DrawRows);
-		InTown(Summoner, Prices);
+		InTown(Summoner);
 		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
 		Tap(draw, "OnClickEquipPet");
 		CardEquipPetController summon = null;
@@ -174,7 +172,7 @@ public class TapsShops : System.IDisposable
 	public void CardScoreShopSellsAnOfferThroughTheBuyDialog()
 	{
 		host = new PanelHost(DrawRows.Append(Row("INSERT INTO base_box_score_shop (id, name, award, quality, info) VALUES (?, ?, ?, ?, ?)", 1, "knight", "pf_2001", 3, "1|1|80")).ToArray());
-		InTown(Summoner, Prices);
+		InTown(Summoner);
 		DrawHeroCardV2 draw = host.Open("ChouCardV2").GetComponent<DrawHeroCardV2>();
 
 		Tap(draw, "onClickJumpShop");

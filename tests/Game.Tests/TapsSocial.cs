@@ -44,7 +44,7 @@ public class TapsSocial : System.IDisposable
 	{
 		PanelHost.Before("{\"serverTime\":1000000,\"user\":{\"uid\":7,\"lv\":" + lv + ",\"roleId\":1001,\"town\":1,\"gid\":3,\"name\":\"Me\",\"spar\":500,\"gold\":500},"
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ TownLogin() + more + "}");
+			+ TownLogin(7) + more + "}");
 		global::Town.Register();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Main", UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		Assert.True(EngineHost.RunUntil(() => MainController.instance != null && MainController.ContainerFrontTop != null, 5f), "no town");

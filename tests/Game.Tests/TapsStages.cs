@@ -177,8 +177,8 @@ public class TapsStages : System.IDisposable
 		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
 	}
 
-	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql, and the player with its record and plays
-	// and its bay's chests opened today (user_chest), which the event panel's bay cell reads.
+	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql, and the player with its record, from the
+	// town's login (PanelHost.TownLogin: the kinds' plays, the bay's record that the event panel's bay cell reads).
 	static object[] EventStageRow(int id, int part)
 	{
 		return TestDatabase.Row("INSERT INTO base_copyactivity (id, name, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
@@ -187,9 +187,8 @@ public class TapsStages : System.IDisposable
 
 	static void EventStage(int id, int part)
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + ","
-			+ "\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"},"
-			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":" + part + ",\"num\":2},\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":0,\"oldIntegral\":0,\"num\":0}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + "," + TownLogin(7) + ","
+			+ "\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}}");
 	}
 
 	/// <summary>From the event panel: the kind's entry, its list's stage, the ready panel's fight button; the fight asked for.</summary>

@@ -40,7 +40,7 @@ public class TapsTown : IDisposable
 		link = TownTests.Zone(undo);
 		Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":" + teachID + ",\"town\":1,\"vip\":0,\"action\":" + action + ",\"spar\":" + spar
 			+ ",\"numAddAction\":0,\"actGet\":\"3,3\",\"reds\":\"\"},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000100,"
-			+ TownLogin() + ",\"user_mission\":[{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":false}],\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
+			+ TownLogin(7) + ",\"user_mission\":[{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":false}],\"NoticeActList\":[],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}");
 		global::Town.Register();
 		SceneManager.LoadScene("scene_1");
 		SceneManager.LoadScene("Main", LoadSceneMode.Additive);

@@ -200,7 +200,7 @@ public class TapsContests : System.IDisposable
 	GulfTreasure Bay()
 	{
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"vip\":0,\"teachID\":100,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
-		PanelHost.Before("{\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		PanelHost.Before("{\"user_chest\":{\"id\":7,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		Town();
 		global::Town.Bundles(new[] { "1001" });
 		AssetBundles.AssetBundleManager.LoadedAssetBundles["town/personwalk"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("town/personwalk"));

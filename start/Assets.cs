@@ -1,7 +1,7 @@
 // The assets the start chain loads by name: Resources prefabs (built from the project's components) and
 // the contents of the asset bundles the download server lists (its cdn folder, GameServer.cdn in the
 // settings): the platform manifest, the bundle lists, the size and version lists, the database, the
-// role models, the battle music, the battle's manager and UI, its fight roles and its money icons.
+// role models, the maid models, the battle music, the battle's manager and UI, its fight roles and its money icons.
 // The scenes are in Scenes.cs.
 using System;
 using System.Collections.Generic;
@@ -186,10 +186,20 @@ static class Assets
 
 		// town/person: the role models (PersonModel with its Animator and body parts) by their urlSwf; audio/role: their sounds
 		Bundle("town/person", BasePets().Select(id => (id, (UnityEngine.Object)Person(id))).ToArray());
-		// town/ui (the panel table, Panels.cs) and town/personwalk: Town.cs
+		// town/ui (the panel table, Panels.cs) and town/personwalk: Town.cs; town/personmaid: the maid models of the database's maids
 		Town.Bundles(BasePets());
+		Maids();
 		Bundle("audio/role");
 		Battle();
+	}
+
+	/// <summary>town/personmaid (Town.Maids): the models of base_maid's resNames in the game database the db bundle holds.</summary>
+	public static void Maids()
+	{
+		var db = AssetBundle.LoadFromFile("db");
+		byte[] bytes = db.LoadAsset<TextAsset>("_db").bytes;
+		db.Unload(false);
+		Town.Maids(GameDatabase.Column(bytes, "SELECT resName FROM base_maid"));
 	}
 
 	/// <summary>What a battle loads: the load screens, the battle music, the battle's manager and UI, its scenes, fight roles and money icons.</summary>

@@ -101,7 +101,7 @@ static class Town
 		EngineHost.RegisterAssetBundle("town/personwalk", roles.ToDictionary(id => id, id => (Object)Walker(id)));
 	}
 
-	/// <summary>town/personmaid: the maid models by their resName (base_maid), which the maid panel shows: MaidPrefabScript with
+	/// <summary>town/personmaid: the maid models by their resName (base_maid: Assets.Maids), which the maid panel shows: MaidPrefabScript with
 	/// its Live2D proxy, which names no model file (blank art).</summary>
 	public static void Maids(string[] names)
 	{

@@ -283,7 +283,8 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("50", TextOf(rank, "txtFight"));
 	}
 
-	// Job 22: the maid panel refreshes the maids on opening and shows the chosen maid's level as the reply has it.
+	// Job 22: the maid panel (with the maid models the start registers, Assets.Maids) refreshes the maids on opening and
+	// shows the chosen maid's level as the reply has it.
 	[Fact]
 	public void MaidPanelShowsTheMaidsLevelOfTheReply()
 	{
@@ -295,7 +296,7 @@ public class PanelTests : System.IDisposable
 		const string maid = "{{\"id\":1,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
 		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"user_maid\":[" + string.Format(maid, 3) + "]}");
 		host.Texts("47", "Lv");
-		Town.Maids(new[] { "anna" });
+		Assets.Maids();
 		host.Load("town/personmaid");
 		host.Open("MaidLive2D");
 		Assert.Equal(1, (int)host.Sent("Maid.RefreshAll")["no_callback"]);

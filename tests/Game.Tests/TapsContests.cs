@@ -378,7 +378,7 @@ public class TapsContests : System.IDisposable
 			Row("INSERT INTO base_vip (id, lv, headoff) VALUES (?, ?, ?)", 1, 0, 3));
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + RolePets.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
 		Loading();
-		global::Town.Maids(new[] { "anna" });
+		Assets.Maids();
 		host.Load("town/personmaid");
 		host.Open("MaidLive2D");
 		MaidMain main = Panel<MaidMain>("MaidLive2D");

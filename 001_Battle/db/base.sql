@@ -188,8 +188,43 @@ INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (1, 1, 1
 INSERT INTO "base_cost_get" ("id", "type", "num", "cost", "get") VALUES (2, 1, 2, 100, 120);
 -- The town's top bar (MainTop) shows the role's experience against the levels at the cap and below it.
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (89, 89, 8800, 391600, 8800, 391600);
--- The stamina that a buy or a window gives shows as an award (DataPort.tip.ViewAwardList "action:n" -> TipUp's cell of item 5).
+-- The items that the code names by a fixed id (BaseIDSet): the money types, which an award shows as the item of its id
+-- (CommonCellData.SystemType2Id: "gold:n" -> item 1 ...; the stamina that a buy or a window gives, "action:n" -> TipUp's
+-- cell of item 5; "pool:20"/"pool:100" -> 17002/17001), and the exp bottles (ITEM_EXP_BOTTLE), whose empty slots on the hero
+-- level page show their item and whose experience (property pexp, read by a bottle's use and by the rebirth's refund,
+-- which divides by it) is 1.
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1, 'gold', 0, 1, 'gold');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (2, 'spar', 0, 1, 'spar');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (3, 'honor', 0, 1, 'honor');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (4, 'exp', 0, 1, 'exp');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (5, 'action', 0, 1, 'action');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (6, 'badge', 0, 1, 'badge');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (7, 'consCoin', 0, 1, 'consCoin');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (8, 'devote', 0, 1, 'devote');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (9, 'cristal', 0, 1, 'cristal');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (10, 'gift', 0, 1, 'gift');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (11, 'food', 0, 1, 'food');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (12, 'lively', 0, 1, 'lively');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (13, 'flower', 0, 1, 'flower');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (14, 'social', 0, 1, 'social');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (15, 'gexp', 0, 1, 'gexp');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (16, 'strength', 0, 1, 'strength');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17, 'love', 0, 1, 'love');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (18, 'mof', 0, 1, 'mof');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (19, 'flock', 0, 1, 'flock');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (20, 'point', 0, 1, 'point');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (21, 'pumpScore', 0, 1, 'pumpScore');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (25, 'glabadge', 0, 1, 'glabadge');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (26, 'cbadge', 0, 1, 'cbadge');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (27, 'ebadge', 0, 1, 'ebadge');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (28, 'fsCoin', 0, 1, 'fsCoin');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1000, 'expBottle1', 0, 1, 'expBottle1', '{"pexp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1001, 'expBottle2', 0, 1, 'expBottle2', '{"pexp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1002, 'expBottle3', 0, 1, 'expBottle3', '{"pexp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1003, 'expBottle4', 0, 1, 'expBottle4', '{"pexp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1004, 'expBottle5', 0, 1, 'expBottle5', '{"pexp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17001, 'pool100', 0, 1, 'pool100');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17002, 'pool20', 0, 1, 'pool20');
 -- h27: the team's size (placed heroes, with the two added places), which the arena reads (LadderController,
 -- GameConfigName.FORMATION_NUM); the strength ratio of a fight between players (GameInfo.RatioFightForAtk: teams
 -- of equal strength keep their attack).

@@ -99,16 +99,15 @@ public class JobsShopsTests : IDisposable
 	[Fact]
 	public void ItemReplyFillsTheBagAndDropsUnknownOrEmptyStacks()
 	{
-		Database(
-			Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1001, "potion", 2),
-			Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1002, "ball", 6));
+		// 1002 an equip ball (base.sql's exp bottles are of type 0)
+		Database(Row("UPDATE base_item SET type = ? WHERE id = ?", 6, 1002));
 		int changes = 0;
 		DataPort.item.onValueChanged += i => changes++;
 		Assert.True(Before("{\"user\":{\"uid\":7,\"spar\":50}," +
 			"\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":1001,\"num\":3},{\"id\":2,\"uid\":7,\"iid\":9999,\"num\":4}," +
 			"{\"id\":3,\"uid\":7,\"iid\":1002,\"num\":0}]}").success);
 
-		// 9999 has no base_item row and 1002 has no stack: only the potion is in the bag.
+		// 9999 has no base_item row and 1002 has no stack: only 1001 is in the bag.
 		List<User_item> bag = DataPort.item.GetAllUserBag();
 		Assert.Single(bag);
 		Assert.Equal(3, DataPort.item.GetUserBag(1001).num);

@@ -28,7 +28,7 @@ public class PanelShopsFarmTests : IDisposable
 		host?.Dispose();
 	}
 
-	/// <summary>The offer of 2 potions (base_item 1001) for 3 coins (2001), exchanged that many times of 4.</summary>
+	/// <summary>The offer of 2 exp bottles (base_item 1001) for 3 coins (2001), exchanged that many times of 4.</summary>
 	static string Offer(int exchanged)
 	{
 		return "{\"exchangeItem\":{\"listItem\":[\"i_2001\"],\"items\":[{\"exid\":\"5\",\"i_s\":\"i_1001:2\",\"cost\":{\"i\":\"i_2001\",\"n\":3},\"n_c\":"
@@ -37,8 +37,7 @@ public class PanelShopsFarmTests : IDisposable
 
 	ExchangeItemCell OpenExchangeItemTab()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 1001, "potion", 2),
-			Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 2001, "coin", 2));
+		host = new PanelHost(Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 2001, "coin", 2));
 		PanelHost.Before("{\"user\":{\"uid\":7},\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":2001,\"num\":10}]}");
 		host.Texts("384", "{0}/{1}");
 		host.Open("Exchange", new ExchangeOpenVO(Exchange.TYPE_EXCHANGEITEM, false, ""));
@@ -52,7 +51,7 @@ public class PanelShopsFarmTests : IDisposable
 	public void ExchangeItemTabAsksForTheOffersAndListsThem()
 	{
 		ExchangeItemCell cell = OpenExchangeItemTab();
-		Assert.Equal("potion", TextOf(cell, "txtName"));
+		Assert.Equal("expBottle2", TextOf(cell, "txtName"));
 		Assert.Equal("3", TextOf(cell, "txtPrice"));
 		Assert.Equal("3/4", TextOf(cell, "txtCondition"));
 		ExchangeItemTitleCell coin = PanelHost.Panel<ExchangeItemTitleCell>("ExchangeItem");

@@ -49,11 +49,10 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void TowerAsksForTheTowerAndShowsTheLayerAndRankWhoseBoxIsClaimed()
 	{
-		object[][] layers = new object[7][];
+		object[][] layers = new object[6][];
 		for (int i = 0; i < 5; i++)
 			layers[i] = TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, awardShow) VALUES (?, ?, ?, ?)", i + 1, 1, i + 1, "g_1|10");
 		layers[5] = TestDatabase.Row("INSERT INTO base_tower_ranking (id, minRank, maxRank, box, show) VALUES (?, ?, ?, ?, ?)", 1, 1, 10, 1, "i_1:10");
-		layers[6] = Gold;
 		Host(layers);
 		PanelHost.Before("{\"user\":{\"uid\":7},\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":3,\"isPass\":true,\"fightPro\":\"\"},"
 			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":2,\"rank\":9,\"num\":1,\"box\":1,\"isGet\":false}}");
@@ -192,8 +191,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20),
-			Gem);
+		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
@@ -209,7 +207,6 @@ public class PanelTests : System.IDisposable
 	}
 
 	// Stage 1011 of base.sql with its awards and advice, three plays left, and the player's main role.
-	static readonly object[] Gem = TestDatabase.Row("INSERT INTO base_item (id, name, quality) VALUES (?, ?, ?)", 3, "gem", 1);
 	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET awardShow = ?, info = ?, needAction = ? WHERE id = ?", "i_3:1", "power:900", 6, 1011);
 
 	static void Stage()
@@ -222,7 +219,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()
 	{
-		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
+		Host(Grow, StageRow, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
 		Stage();
 		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
 		host.Open("Raids", DataPort.copy.GetSection(1011));
@@ -250,7 +247,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
 	{
-		Host(Grow, Gem, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
+		Host(Grow, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
 			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
 		host.Open("TowerDespair");

@@ -53,7 +53,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void BagChestIsUsedOnceThenAllAtOnceFromItsTip()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1100, "chest", 1, "{\"open\":\"i_1001:1\"}", 1001, "potion", 0, ""));
+		host = new PanelHost(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?)", 1100, "chest", 1, "{\"open\":\"i_1001:1\"}"));
 		InTown("{\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":3}}");
 		Panel_Bag bag = host.Open("Bag").GetComponent<Panel_Bag>();
 		System.Func<string, CommonCell> item = name => bag.tbView.content.GetComponentsInChildren<CommonCell>().FirstOrDefault(c => c.Data.name == name);
@@ -64,14 +64,14 @@ public class TapsShops : System.IDisposable
 		host.Reply("{\"addWards\":\"i_1001:1\",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":2},{\"id\":6,\"uid\":7,\"iid\":1001,\"num\":1}]}");
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipUseGet")?.IsShow);
 		Assert.Equal(2, item("chest").Data.num);
-		Assert.Equal(1, item("potion").Data.num);
+		Assert.Equal(1, item("expBottle2").Data.num);
 
 		Tap(item("chest"));
 		Tap(Panel<TipUseGet>("TipUseGet"), "btn_OneKeyUse");
 		Assert.Equal(5, (int)host.Sent("Item.UseMax")["id"]);
 		host.Reply("{\"addWards\":\"i_1001:2\",\"user_item\":[{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":0},{\"id\":6,\"uid\":7,\"iid\":1001,\"num\":3}]}");
 		Assert.Null(item("chest"));
-		Assert.Equal(3, item("potion").Data.num);
+		Assert.Equal(3, item("expBottle2").Data.num);
 	}
 
 	// The summon panel's rows: two heroes to draw and VIP 0 (the pool pages' VIP tip).
@@ -192,15 +192,14 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
 		Tap(shop, "Objs0");
 		Assert.Equal("ord", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ord", "Ord", 0, "11,i_1001:2,gold,500,0,0"));
-		EItemCell good = Shown<EItemCell>(shop, "txtName", "potion");
+		EItemCell good = Shown<EItemCell>(shop, "txtName", "expBottle2");
 		Tap(good);
 		Tap(shop, "buyCell/btn_buy");
 		JsonData buy = host.Sent("Exchange.Buy");
@@ -214,15 +213,14 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void ArenaShopBuyIsRefusedWithoutTheBadges()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 3));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"badge\":40}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
 		Tap(shop, "Objs1");
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 0, "21,i_1001:1,badge,30,0,2"));
-		EItemCell good = Shown<EItemCell>(shop.transform.Find("ladderShop"), "txtName", "potion");
+		EItemCell good = Shown<EItemCell>(shop.transform.Find("ladderShop"), "txtName", "expBottle2");
 		Tap(good);
 		Tap(shop, "buyCell/btn_buy");
 		Assert.Equal(21, (int)host.Sent("Exchange.Buy")["id"]);
@@ -236,8 +234,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GuildShopSellsAGoodThroughItsBuyDialog()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 4, "price", "0,5"),
+		host = new PanelHost(Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 4, "price", "0,5"),
 			Row("INSERT OR REPLACE INTO base_vip (id, lv, guildTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gid\":3,\"consCoin\":100},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0\",\"sexp\":\"0,0,0,0\"}}");
@@ -246,7 +243,7 @@ public class TapsShops : System.IDisposable
 		Assert.Equal("guild", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("guild", "Guild", 0, "41,i_1001:1,consCoin,30,0,0"));
 		Exchange shop = Panel<Exchange>("Exchange");
-		EItemCell good = Shown<EItemCell>(shop.transform.Find("guildShop"), "txtName", "potion");
+		EItemCell good = Shown<EItemCell>(shop.transform.Find("guildShop"), "txtName", "expBottle2");
 		Tap(good);
 		Tap(shop, "buyCell/btn_buy");
 		Assert.Equal(41, (int)host.Sent("Exchange.Buy")["id"]);
@@ -259,8 +256,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void FighterShopRefreshesItsGoods()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 1001, "potion", 1002, "ball"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 5));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 5));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -268,12 +264,12 @@ public class TapsShops : System.IDisposable
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 1, "21,i_1001:1,badge,30,0,2"));
 		FighterShopController fighter = shop.GetComponentInChildren<FighterShopController>();
-		Assert.Equal("potion", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
+		Assert.Equal("expBottle2", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
 
 		Tap(fighter, "OnClickRefresh");
 		Assert.Equal("1", (string)host.Sent("Exchange.GetInitData")["refresh"]);
 		host.Reply(Goods("ladder", "Ladder", 2, "22,i_1002:1,badge,40,0,2"));
-		Assert.Equal("ball", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
+		Assert.Equal("expBottle3", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
 	}
 
 	// Job 44: the challenger and explorer shops sell their goods through the shop screen's buy dialog.
@@ -282,15 +278,14 @@ public class TapsShops : System.IDisposable
 	[InlineData("Objs4", "explorer", "Explorer")]
 	public void ChallengerAndExplorerShopsSellThroughTheBuyDialog(string entry, string type, string money)
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 100, 0, 5, 5));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 100, 0, 5, 5));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
 		Tap(shop, entry);
 		Assert.Equal(type, (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods(type, money, 0, "31,i_1001:1,gold,10,0,0"));
-		EItemCell good = Shown<EItemCell>(shop, "txtName", "potion");
+		EItemCell good = Shown<EItemCell>(shop, "txtName", "expBottle2");
 		Tap(good);
 		Tap(shop, "buyCell/btn_buy");
 		Assert.Equal(31, (int)host.Sent("Exchange.Buy")["id"]);
@@ -325,7 +320,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GoldPointingWithoutTheSparOffersTheRecharge()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"), Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
 		InTown(Offers);
 		PanelHost.Before("{\"user\":{\"vip\":1,\"goldenNum\":1,\"spar\":5}}");
 		Charging(() =>
@@ -344,8 +339,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GmShopSellsAGoodOfThePlayersTier()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 1, 3, 2, 1),
-			Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 1, 3, 2, 1));
 		InTown("{\"user\":{\"vip\":1,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -364,8 +358,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void PointShopSellsAnOfferForPoints()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 1001, "potion"),
-			Row("INSERT INTO base_point_shop (id, award, payType, price, hot, isShow) VALUES (?, ?, ?, ?, ?, ?)", 3, "i_1001", 1, 30, 0, 1));
+		host = new PanelHost(Row("INSERT INTO base_point_shop (id, award, payType, price, hot, isShow) VALUES (?, ?, ?, ?, ?, ?)", 3, "i_1001", 1, 30, 0, 1));
 		InTown("{\"user\":{\"point\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -400,8 +393,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void RechargePackageAndMonthCardAreRefusedUnpaid()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
 		InTown(Offers);
 		Charging(() =>
 		{
@@ -426,8 +418,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void FirstChargeExtremeCardIsRefusedUnpaid()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?), (?, ?)", 2, "spar", 1001, "potion"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
+		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
 		InTown(Offers);
 		// the first charge's awards, kept from the first reply that holds them (and not reset with the player's data)
 		var award = DataPort.firstCharge;
@@ -450,7 +441,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void RechargeOpensOnlyWhereTheChannelAllowsCharging()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 2, "spar"));
+		host = new PanelHost();
 		InTown(Offers);
 		var channels = GameVO.channelC;
 		GameVO.channelC = new System.Collections.Generic.Dictionary<string, int>();

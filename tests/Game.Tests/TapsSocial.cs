@@ -62,7 +62,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void MailRowShowsItsDetailWhoseButtonTakesThePrize()
 	{
-		Host(Gold);
+		Host();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":7}}");
 		host.Open("Mail");
 		host.Sent("Mail.MyMails");
@@ -401,7 +401,7 @@ public class TapsSocial : System.IDisposable
 		Host(Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
 			Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 2, "0.2", 40),
 			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"),
-			Grow, Gold);
+			Grow);
 		host.Texts("23075", "left {0}");
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}");
@@ -452,8 +452,7 @@ public class TapsSocial : System.IDisposable
 	public void DiceBetShowsItsResult()
 	{
 		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
-			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"),
-			Gold);
+			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
 		PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
 		host.Texts("55030", "big");
 		host.Open("GameGuess");
@@ -481,7 +480,7 @@ public class TapsSocial : System.IDisposable
 	}
 
 	// Job 65 (worship): a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);
-	// the worships left go down.
+	// the award shows in its tip and the worships left go down.
 	[Fact]
 	public void WorshipOfAStatuesPlayer()
 	{
@@ -489,9 +488,7 @@ public class TapsSocial : System.IDisposable
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_AWARD", "consCoin:20"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "LUCKY_SPAR_AWARD", "spar:500"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "GOLD_COST", "100"),
-			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"),
-			// the item that the money consCoin of the award shows as
-			Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 7, "consCoin", 0));
+			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"));
 		PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
 			+ "\"manitoList\":[{\"uid\":8,\"name\":\"B\",\"fight\":100}]}");
 		host.Texts("23004", "{0}/{1}");
@@ -508,6 +505,8 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal(8, (int)sent["manito"]);
 		Assert.Equal(2, (int)sent["type"]);
 		host.Reply("{\"award\":\"consCoin:10\",\"user_guild_manito\":{\"uid\":7,\"num\":1,\"manitoRole\":\"2,0,0\"}}");
+		// the award's tip shows base.sql's item of the money consCoin
+		Assert.Equal("consCoin", PanelHost.Panel<TipManage>("TipUp").GetComponentInChildren<CommonCell>().Data.name);
 		Assert.Equal("2/3", TextOf(manito, "txt_times"));
 		Assert.False(manito.info.gameObject.activeSelf);
 	}

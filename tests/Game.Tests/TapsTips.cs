@@ -54,8 +54,7 @@ public class TapsTips : System.IDisposable
 	[Fact]
 	public void DespairStagePastItsFreePlaysAsksToUseAKey()
 	{
-		host = new PanelHost(Row("INSERT INTO base_item (id, name) VALUES (?, ?)", 8, "key"),
-			Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
+		host = new PanelHost(Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
 			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 1, 3, "i_8:1", "i_8:1", "i_8:1", "i_8:2", "Scene_Fight_1"));
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"

@@ -1,5 +1,6 @@
 // Turns the game's database source (001_Battle/db/base.sql) into the bytes of the SQLite file that the
-// "db" asset bundle holds as the TextAsset "_db" (DBManager.InitDB), for the start program and the tests.
+// "db" asset bundle holds as the TextAsset "_db" (DBManager.InitDB), for the start program and the tests; and reads a
+// column out of such bytes (the maids' models of Assets.Maids).
 using System.IO;
 using System.Linq;
 using SQLite;

@@ -49,11 +49,10 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void TowerAsksForTheTowerAndShowsTheLayerAndRankWhoseBoxIsClaimed()
 	{
-		object[][] layers = new object[7][];
+		object[][] layers = new object[6][];
 		for (int i = 0; i < 5; i++)
 			layers[i] = TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, awardShow) VALUES (?, ?, ?, ?)", i + 1, 1, i + 1, "g_1|10");
 		layers[5] = TestDatabase.Row("INSERT INTO base_tower_ranking (id, minRank, maxRank, box, show) VALUES (?, ?, ?, ?, ?)", 1, 1, 10, 1, "i_1:10");
-		layers[6] = Gold;
 		Host(layers);
 		PanelHost.Before("{\"user\":{\"uid\":7},\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":3,\"isPass\":true,\"fightPro\":\"\"},"
 			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":2,\"rank\":9,\"num\":1,\"box\":1,\"isGet\":false}}");
@@ -192,8 +191,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20),
-			Gem);
+		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
@@ -209,7 +207,6 @@ public class PanelTests : System.IDisposable
 	}
 
 	// Stage 1011 of base.sql with its awards and advice, three plays left, and the player's main role.
-	static readonly object[] Gem = TestDatabase.Row("INSERT INTO base_item (id, name, quality) VALUES (?, ?, ?)", 3, "gem", 1);
 	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET awardShow = ?, info = ?, needAction = ? WHERE id = ?", "i_3:1", "power:900", 6, 1011);
 
 	static void Stage()
@@ -222,7 +219,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()
 	{
-		Host(Grow, StageRow, Gem, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
+		Host(Grow, StageRow, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
 		Stage();
 		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
 		host.Open("Raids", DataPort.copy.GetSection(1011));
@@ -250,7 +247,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
 	{
-		Host(Grow, Gem, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
+		Host(Grow, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
 			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
 		host.Open("TowerDespair");
@@ -283,7 +280,8 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("50", TextOf(rank, "txtFight"));
 	}
 
-	// Job 22: the maid panel refreshes the maids on opening and shows the chosen maid's level as the reply has it.
+	// Job 22: the maid panel (with the maid models the start registers, Assets.Maids) refreshes the maids on opening and
+	// shows the chosen maid's level as the reply has it.
 	[Fact]
 	public void MaidPanelShowsTheMaidsLevelOfTheReply()
 	{
@@ -295,7 +293,7 @@ public class PanelTests : System.IDisposable
 		const string maid = "{{\"id\":1,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
 		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"user_maid\":[" + string.Format(maid, 3) + "]}");
 		host.Texts("47", "Lv");
-		Town.Maids(new[] { "anna" });
+		Assets.Maids();
 		host.Load("town/personmaid");
 		host.Open("MaidLive2D");
 		Assert.Equal(1, (int)host.Sent("Maid.RefreshAll")["no_callback"]);

@@ -234,3 +234,14 @@ INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');
 -- g19: the extra share of hurt in a fight between players (FightFormula.GetHurt, GameConfigName.RATIO_ADD_PVP), none
 -- added here.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ADD_PVP', '0');
+-- Job 22: the maid panel (MaidMain) and the start's town/personmaid bundle (Assets.Maids: a model for each resName).
+-- One maid, Anna, of three levels: the experience of each level (PanelMaid's bar, CellMaidProperty's next level) and
+-- the role's attack it adds (Base_maidExp.GetProperty reads proRole), the talents at level 0 (MaidTipOut, CellTipInfo),
+-- a travel's speed-up price per minute (PanelMaidOut) and the snatches of a day at VIP level 0 (PanelMaidOut, MaidOutModel).
+INSERT INTO "base_maid" ("id", "name", "max", "resName") VALUES (101, 'Anna', 3, 'anna');
+INSERT INTO "base_maid_exp" ("id", "mid", "lv", "exp", "proRole") VALUES (1, 101, 1, 100, '{"attack":1}');
+INSERT INTO "base_maid_exp" ("id", "mid", "lv", "exp", "proRole") VALUES (2, 101, 2, 100, '{"attack":1}');
+INSERT INTO "base_maid_exp" ("id", "mid", "lv", "exp", "proRole") VALUES (3, 101, 3, 100, '{"attack":1}');
+INSERT INTO "base_maid_talent" ("id", "lv", "gold", "gift", "box") VALUES (1, 0, 1, 1, 1);
+INSERT INTO "base_maid_other" ("id", "speedup") VALUES (1, 1);
+UPDATE "base_vip" SET "headoff" = 3 WHERE "lv" = 0;

@@ -285,13 +285,9 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void MaidPanelShowsTheMaidsLevelOfTheReply()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_maid (id, name, max, resName) VALUES (?, ?, ?, ?)", 101, "Anna", 10, "anna"),
-			TestDatabase.Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 1, 101, 3, 100, "{\"attack\":5}"),
-			TestDatabase.Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 2, 101, 4, 200, "{\"attack\":6}"),
-			TestDatabase.Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 3, 101, 5, 300, "{\"attack\":7}"),
-			TestDatabase.Row("INSERT INTO base_vip (id, lv) VALUES (?, ?)", 1, 0));
+		Host();
 		const string maid = "{{\"id\":1,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
-		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"user_maid\":[" + string.Format(maid, 3) + "]}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0}," + PanelHost.TownLogin(7) + ",\"user_maid\":[" + string.Format(maid, 1) + "]}");
 		host.Texts("47", "Lv");
 		Assets.Maids();
 		host.Load("town/personmaid");
@@ -300,9 +296,9 @@ public class PanelTests : System.IDisposable
 		EngineHost.RunFrames(1);
 		PanelMaid panel = PanelHost.Panel<PanelMaid>("MaidLive2D");
 		Assert.Equal("Anna", TextOf(panel, "txt_name"));
-		Assert.Equal("Lv3/10", TextOf(panel, "txt_lv"));
+		Assert.Equal("Lv1/3", TextOf(panel, "txt_lv"));
 
-		host.Reply("{\"user_maid\":" + string.Format(maid, 4) + "}");
-		Assert.Equal("Lv4/10", TextOf(panel, "txt_lv"));
+		host.Reply("{\"user_maid\":" + string.Format(maid, 2) + "}");
+		Assert.Equal("Lv2/3", TextOf(panel, "txt_lv"));
 	}
 }

@@ -359,8 +359,8 @@ public class TapsContests : System.IDisposable
 		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(1));
 	}
 
-	/// <summary>A maid of a player (User_maid): Anna (base_maid 101) at level 3, at home (the player's chosen one: train).</summary>
-	static string Maid(int id, int uid) => "{\"id\":" + id + ",\"uid\":" + uid + ",\"mid\":101,\"lv\":3,\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":" + (uid == 7 ? "true" : "false") + ",\"ET\":0,\"status\":0,"
+	/// <summary>A maid of a player (User_maid): Anna (base_maid 101 of base.sql) at level 1, at home (the player's chosen one: train).</summary>
+	static string Maid(int id, int uid) => "{\"id\":" + id + ",\"uid\":" + uid + ",\"mid\":101,\"lv\":1,\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":" + (uid == 7 ? "true" : "false") + ",\"ET\":0,\"status\":0,"
 		+ "\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}";
 
 	// Job 22: the maid panel's outing shows the other players' maids; its one-key button shows the travel tip, whose
@@ -369,12 +369,8 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void MaidTravelsAndSnatchesAnothersMaid()
 	{
-		host = new PanelHost(Grow, Row("INSERT INTO base_maid (id, name, max, resName) VALUES (?, ?, ?, ?)", 101, "Anna", 10, "anna"),
-			Row("INSERT INTO base_maid_exp (id, mid, lv, exp, proRole) VALUES (?, ?, ?, ?, ?)", 1, 101, 3, 100, "{\"attack\":5}"),
-			Row("INSERT INTO base_maid_talent (id, lv, gold, gift, box) VALUES (?, ?, ?, ?, ?)", 1, 0, 10, 1, 1),
-			Row("INSERT INTO base_maid_other (id, speedup) VALUES (?, ?)", 1, 1),
-			Row("INSERT INTO base_vip (id, lv, headoff) VALUES (?, ?, ?)", 1, 0, 3));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0},\"baseInit\":{\"fb\":\"\",\"actionPro\":\"\",\"maid_max\":3},\"user_pet\":" + RolePets.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
+		host = new PanelHost(Grow);
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
 		Loading();
 		Assets.Maids();
 		host.Load("town/personmaid");

@@ -192,7 +192,13 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (89, 
 -- (CommonCellData.SystemType2Id: "gold:n" -> item 1 ...; the stamina that a buy or a window gives, "action:n" -> TipUp's
 -- cell of item 5; "pool:20"/"pool:100" -> 17002/17001), and the exp bottles (ITEM_EXP_BOTTLE), whose empty slots on the hero
 -- level page show their item and whose experience (property pexp, read by a bottle's use and by the rebirth's refund,
--- which divides by it) is 1.
+-- which divides by it) is 1; and the other items BaseIDSet names, by the constant's name: the sweep ticket, the weapon
+-- summon's ticket (the login's pet_equip_one/ten) and the card tickets (pumpcost), which the top bar and the summon
+-- pages sell (BoxBag.ClickBuyPump reads the price, property cost), the hero and mount stones, the refine dusts (their
+-- experience, property exp, which the refine's fill and the decompose divide by), the lucky papers (the breakthrough's
+-- chance, property prob), the skill scroll, the rename card, the rise stones (of type 5, the type the rise's stone cell
+-- counts), the water and the equip balls (of type 6, as the bag gives the equip balls, and the equipment type they
+-- feed, property type, which the strengthen's list reads; 0 for any).
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1, 'gold', 0, 1, 'gold');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (2, 'spar', 0, 1, 'spar');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (3, 'honor', 0, 1, 'honor');
@@ -223,6 +229,47 @@ INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") 
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1002, 'expBottle3', 0, 1, 'expBottle3', '{"pexp":1}');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1003, 'expBottle4', 0, 1, 'expBottle4', '{"pexp":1}');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1004, 'expBottle5', 0, 1, 'expBottle5', '{"pexp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1009, 'sweepTrick', 0, 1, 'sweepTrick', '{"cost":"spar:10"}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1010, 'heroStone', 0, 1, 'heroStone');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1011, 'rideStone', 0, 1, 'rideStone');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1012, 'equipRefineDust1', 0, 1, 'equipRefineDust1', '{"exp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1013, 'equipRefineDust2', 0, 1, 'equipRefineDust2', '{"exp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1014, 'equipRefineDust3', 0, 1, 'equipRefineDust3', '{"exp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1015, 'equipRefineDust4', 0, 1, 'equipRefineDust4', '{"exp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1016, 'equipRefineDust5', 0, 1, 'equipRefineDust5', '{"exp":1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1017, 'luckyPaper1', 0, 1, 'luckyPaper1', '{"prob":0.1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1018, 'luckyPaper2', 0, 1, 'luckyPaper2', '{"prob":0.1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1019, 'luckyPaper3', 0, 1, 'luckyPaper3', '{"prob":0.1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1020, 'luckyPaper4', 0, 1, 'luckyPaper4', '{"prob":0.1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1021, 'luckyPaper5', 0, 1, 'luckyPaper5', '{"prob":0.1}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1022, 'skillScroll', 0, 1, 'skillScroll');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1044, 'renameCard', 0, 1, 'renameCard');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1051, 'rasieStone1', 5, 1, 'rasieStone1');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1052, 'rasieStone2', 5, 1, 'rasieStone2');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1053, 'rasieStone3', 5, 1, 'rasieStone3');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1054, 'rasieStone4', 5, 1, 'rasieStone4');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1055, 'rasieStone5', 5, 1, 'rasieStone5');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1061, 'rasieStone6', 5, 1, 'rasieStone6');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1062, 'rasieStone7', 5, 1, 'rasieStone7');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1063, 'rasieStone8', 5, 1, 'rasieStone8');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1071, 'rasieStone9', 5, 1, 'rasieStone9');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1072, 'rasieStone10', 5, 1, 'rasieStone10');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (1090, 'water', 0, 1, 'water');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1091, 'equippetTrick', 0, 1, 'equippetTrick', '{"cost":"spar:10"}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1121, 'equipBall1', 6, 1, 'equipBall1', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1122, 'equipBall2', 6, 1, 'equipBall2', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1123, 'equipBall3', 6, 1, 'equipBall3', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1124, 'equipBall4', 6, 1, 'equipBall4', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1125, 'equipBall5', 6, 1, 'equipBall5', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1126, 'equipBall6', 6, 1, 'equipBall6', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1211, 'equipBall7', 6, 1, 'equipBall7', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1212, 'equipBall8', 6, 1, 'equipBall8', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1213, 'equipBall9', 6, 1, 'equipBall9', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1214, 'equipBall10', 6, 1, 'equipBall10', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1215, 'equipBall11', 6, 1, 'equipBall11', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1216, 'equipBall12', 6, 1, 'equipBall12', '{"type":0}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1218, 'cardTicketA', 0, 1, 'cardTicketA', '{"cost":"spar:10"}');
+INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1219, 'cardTicketB', 0, 1, 'cardTicketB', '{"cost":"spar:10"}');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17001, 'pool100', 0, 1, 'pool100');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17002, 'pool20', 0, 1, 'pool20');
 -- h27: the team's size (placed heroes, with the two added places), which the arena reads (LadderController,

@@ -99,15 +99,15 @@ public class JobsShopsTests : IDisposable
 	[Fact]
 	public void ItemReplyFillsTheBagAndDropsUnknownOrEmptyStacks()
 	{
-		// 1002 an equip ball (base.sql's exp bottles are of type 0)
-		Database(Row("UPDATE base_item SET type = ? WHERE id = ?", 6, 1002));
+		// 1121 base.sql's first equip ball
+		Database();
 		int changes = 0;
 		DataPort.item.onValueChanged += i => changes++;
 		Assert.True(Before("{\"user\":{\"uid\":7,\"spar\":50}," +
 			"\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":1001,\"num\":3},{\"id\":2,\"uid\":7,\"iid\":9999,\"num\":4}," +
-			"{\"id\":3,\"uid\":7,\"iid\":1002,\"num\":0}]}").success);
+			"{\"id\":3,\"uid\":7,\"iid\":1121,\"num\":0}]}").success);
 
-		// 9999 has no base_item row and 1002 has no stack: only 1001 is in the bag.
+		// 9999 has no base_item row and 1121 has no stack: only 1001 is in the bag.
 		List<User_item> bag = DataPort.item.GetAllUserBag();
 		Assert.Single(bag);
 		Assert.Equal(3, DataPort.item.GetUserBag(1001).num);
@@ -117,7 +117,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(50, DataPort.item.GetUserBag(2).num);
 		Assert.Equal(2, changes);
 
-		Before("{\"user_item\":[{\"id\":3,\"uid\":7,\"iid\":1002,\"num\":2},{\"id\":1,\"uid\":7,\"iid\":1001,\"num\":0}]}");
+		Before("{\"user_item\":[{\"id\":3,\"uid\":7,\"iid\":1121,\"num\":2},{\"id\":1,\"uid\":7,\"iid\":1001,\"num\":0}]}");
 		Assert.Null(DataPort.item.GetUserBag(1001));
 		Assert.Equal(0, DataPort.item.GetUserHasNum("i_1001:20"));
 		Assert.Equal(2, DataPort.item.GetAllEquipBalls()[0].num);

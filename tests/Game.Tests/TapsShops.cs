@@ -81,7 +81,6 @@ public class TapsShops : System.IDisposable
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
 		Row("INSERT INTO base_grow (id, grow, star, phase) VALUES (?, ?, ?, ?)", 1, 0, 0, 1),
 		Row("INSERT OR REPLACE INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 100, 0, 0, 50, 2, 1, 1, 50),
-		Row("INSERT INTO base_item (id, name, type, quality) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 1218, "ticket", 1, 2, 1060, "hammer", 1, 2),
 	};
 
 	// The player's summon timers (user_box, user_box_pump); the draws' prices are the login's (baseInit, read once).
@@ -155,13 +154,13 @@ public class TapsShops : System.IDisposable
 
 		Tap(summon, "obj_container/OnClickOneBtn");
 		Assert.Equal((int)CardEquipPetType.CARD_ONE, (int)host.Sent("Box.getPetEquip")["type"]);
-		host.Reply("{\"awards\":\"i_1060:1\",\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pete_et\":3600}}");
+		host.Reply("{\"awards\":\"i_1001:1\",\"user_box\":{\"id\":1,\"uid\":7,\"oneET\":1500,\"equipOneET\":1500,\"pete_et\":3600}}");
 		Assert.False(summon.transform.Find("obj_container").gameObject.activeSelf);
 		CardEquipPetSellOff box = UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetSellOff>();
 		Tap(box, "btn_get");
 		Tap(box, "btn_skip");
 		CardEquipPetAwardsController awards = UIController.instance.canvasFront.GetComponentInChildren<CardEquipPetAwardsController>();
-		Assert.Equal("i_1060:1", awards.Data.Awards);
+		Assert.Equal("i_1001:1", awards.Data.Awards);
 
 		Tap(awards, "OnClickBtnBack");
 		Assert.True(summon.transform.Find("obj_container").gameObject.activeSelf);

@@ -165,6 +165,10 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (1, 1
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (2, 2, 100, 100, 100, 100);
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (3, 3, 200, 300, 200, 300);
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 90, 8900, 400500, 8900, 400500);
+-- Issue 45: the grow step of a new hero (user_pet grow 0, User_pet.BGrow by grow): no star yet (StarImageV2, CommonCellData),
+-- phase 1 (the art's and icon's suffix, HeroModel; the stars of the phase, GetMaxStarByGrow) and the growth ratios
+-- (phaseUp, growUp) that the role's and the heroes' pages multiply the advance rates by.
+INSERT INTO "base_grow" ("id", "grow", "star", "phase", "growUp", "phaseUp") VALUES (1, 0, 0, 1, 1, 1);
 -- The town's red dots as it loads (Port_RedMessage.UpdateAll): the VIP level 0 (VipPort), the liveness chest of the day
 -- (Port_missionDaily.HasGetBox; the zone stand-in's settings count it as town.livelyBoxes), the monster book's sweeps
 -- from level 1 (Port_monsterCard).

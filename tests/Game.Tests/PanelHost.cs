@@ -19,8 +19,6 @@ public sealed class PanelHost : IDisposable
 {
 	/// <summary>A main role (base_pet 1001 of base.sql) as the replies list a player's heroes.</summary>
 	public const string RolePets = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
-	/// <summary>The grow step of a new hero, which a hero's icon (CommonCell) shows.</summary>
-	public static readonly object[] Grow = TestDatabase.Row("INSERT INTO base_grow (id, grow, star, star_type, phase) VALUES (?, ?, ?, ?, ?)", 1, 0, 0, 0, 1);
 
 	/// <summary>The build's VersionVo as the cover scene makes it (Scenes.Version) from start/settings.json.</summary>
 	public static VersionVo Version()

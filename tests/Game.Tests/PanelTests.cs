@@ -79,7 +79,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void WorldBossListsTheDamageRankingAndMyRow()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_worldboss (id, type, name, times, invite) VALUES (?, ?, ?, ?, ?)", 1, 1, "Dragon", 3, 5), Grow);
+		Host(TestDatabase.Row("INSERT INTO base_worldboss (id, type, name, times, invite) VALUES (?, ?, ?, ?, ?)", 1, 1, "Dragon", 3, 5));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}}");
 		host.Open("WorldBoss");
 		host.Sent("WorldBoss.init");
@@ -102,7 +102,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void ArenaShowsMyRankChallengesAndTheOpponents()
 	{
-		Host(Grow);
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"}}");
 		host.Open("Ladder");
 		Assert.NotNull(host.Sent("Ladder.InitLadder"));
@@ -219,7 +219,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()
 	{
-		Host(Grow, StageRow, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
+		Host(StageRow, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
 		Stage();
 		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
 		host.Open("Raids", DataPort.copy.GetSection(1011));
@@ -247,7 +247,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
 	{
-		Host(Grow, DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
+		Host(DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
 			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
 		host.Open("TowerDespair");

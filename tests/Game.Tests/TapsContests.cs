@@ -79,7 +79,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
-		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
+		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("Activity282", "invited");
 		Town();
@@ -114,7 +114,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void WorldBossWithNoFightsLeftRefusesTheFight()
 	{
-		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5), Grow);
+		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}}");
 		host.Texts("Activity277", "no fights left");
 		host.Open("WorldBoss");
@@ -133,7 +133,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void ArenaChallengeFightsTheOpponentToTheNewRank()
 	{
-		host = new PanelHost(Grow);
+		host = new PanelHost();
 		host.Texts("44020", "rank ");
 		const string team = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionLadder\":1}]";
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":1,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
@@ -280,7 +280,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void KingOfBattleEnrolmentOpensATeamsFormation()
 	{
-		host = new PanelHost(Grow);
+		host = new PanelHost();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		Town();
 		host.Open("KingOfBattle");
@@ -311,7 +311,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void KingOfBattleBetsOnThreeOfTheSixteen()
 	{
-		host = new PanelHost(Grow);
+		host = new PanelHost();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"fsCoin\":100}}");
 		host.Texts("54011", "bet", "54030", "betted");
 		host.Open("KingOfBattle");
@@ -342,7 +342,7 @@ public class TapsContests : System.IDisposable
 	public void MonsterGroupIsActivatedWithItsTip()
 	{
 		// the wolves' group, its top level
-		host = new PanelHost(Grow, Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
+		host = new PanelHost(Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
 			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("26009", "activate", "26018", "{0} done");
@@ -369,7 +369,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void MaidTravelsAndSnatchesAnothersMaid()
 	{
-		host = new PanelHost(Grow);
+		host = new PanelHost();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":0,\"headoffNum\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets.Replace("\"position\":1", "\"position\":1,\"positionMaid\":1") + ",\"user_maid\":[" + Maid(1, 7) + "]}");
 		Loading();
 		Assets.Maids();

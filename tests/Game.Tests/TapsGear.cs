@@ -17,9 +17,8 @@ public class TapsGear : System.IDisposable
 		host?.Dispose();
 	}
 
-	// The main role 1001 of base.sql with its star row and levels' exp, as the dress and mount pages show it.
-	static readonly object[] Grow = Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1),
-		Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
+	// The main role 1001 of base.sql with its levels' exp, as the dress and mount pages show it.
+	static readonly object[] Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
 	const string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
 	// The artifact 1 (its points' specs 1-3 in turn), owned by the player with these points' states, at the
@@ -75,7 +74,7 @@ public class TapsGear : System.IDisposable
 	public void MountIsLevelledByItsUpgradeButton()
 	{
 		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip) VALUES (?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1),
-			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1), Grow, Exp);
+			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1), Exp);
 		PanelHost.Before(Role + ",\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
 		host.Open("RideDressUp");
 		RideController rides = Panel<RideController>("RideDressUp");
@@ -93,7 +92,7 @@ public class TapsGear : System.IDisposable
 	[Fact]
 	public void DressIsWornAndSavedOnClosing()
 	{
-		host = new PanelHost(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 901, "wings", 5, 1, 1, 0, -1, 0, "{\"hp\":50}"), Grow, Exp);
+		host = new PanelHost(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 901, "wings", 5, 1, 1, 0, -1, 0, "{\"hp\":50}"), Exp);
 		PanelHost.Before(Role + ",\"user_dress\":{\"id\":1,\"uid\":7,\"did\":901,\"equip\":0}}");
 		host.Open("DressUp");
 		DressSuitListCell wings = Assert.Single(Panel<DressController>("DressUp").tbView.content.GetComponentsInChildren<DressSuitListCell>());

@@ -79,7 +79,6 @@ public class TapsShops : System.IDisposable
 	{
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
-		Row("INSERT INTO base_grow (id, grow, star, phase) VALUES (?, ?, ?, ?)", 1, 0, 0, 1),
 		Row("INSERT OR REPLACE INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 100, 0, 0, 50, 2, 1, 1, 50),
 	};
 

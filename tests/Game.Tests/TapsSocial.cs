@@ -276,7 +276,7 @@ public class TapsSocial : System.IDisposable
 	}
 
 	// The guild levels 1 and 2 (members at most, exp to the next), the member and attendance sciences (ids 1, 2) and the
-	// sign-in's boxes; the grow step of a mercenary hero.
+	// sign-in's boxes.
 	static readonly object[][] GuildRows =
 	{
 		Row("INSERT INTO base_guild (lv, max, exp, todayExp) VALUES (?, ?, ?, ?)", 1, 20, 100, 50),
@@ -284,7 +284,6 @@ public class TapsSocial : System.IDisposable
 		Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 1, "member", "0,5"),
 		Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 2, "attend", "0,5"),
 		Row("INSERT INTO base_guild_sign (lv, signNum, award) VALUES (?, ?, ?)", 1, "5,10", "gold:10,gold:20"),
-		Grow,
 	};
 
 	// Job 61: a player in no guild gets the guilds' list (Guild.open); a guild that asks a higher level than his has its
@@ -400,8 +399,7 @@ public class TapsSocial : System.IDisposable
 	{
 		Host(Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
 			Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 2, "0.2", 40),
-			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"),
-			Grow);
+			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"));
 		host.Texts("23075", "left {0}");
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}");
@@ -431,7 +429,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void GuildWarShowsBothGuildsAndMyTeams()
 	{
-		Host(Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20,30"), Grow);
+		Host(Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20,30"));
 		PanelHost.Before("{" + Guild + ",\"baseInit\":{\"addthumb\":\"gold:10\"}}");
 		host.Open("GuildFightList");
 		host.Sent("GuildFight.open");

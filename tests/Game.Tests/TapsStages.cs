@@ -106,7 +106,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void MapStageOpensTheReadyPanelWhoseFightLoadsTheStagesBattle()
 	{
-		Host(Grow, StageRow);
+		Host(StageRow);
 		Stage(3);
 		host.Texts("43021", "left ");
 		host.Open("CopySelect");
@@ -135,7 +135,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void NoPlaysLeftOffersMoreAndBuysThem()
 	{
-		Host(Grow, StageRow, TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
+		Host(StageRow, TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
 		Stage(0);
 		host.Texts("171", "{0} spar, {1} left");
 		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
@@ -155,7 +155,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void ChaptersStarBoxGivesItsPrize()
 	{
-		Host(Grow, StageRow, TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 2, "i_3:1"),
+		Host(StageRow, TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 2, "i_3:1"),
 			TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 2, 1, 1, 3, "i_3:2"));
 		Stage(3);
 		host.Open("CopySelect");
@@ -207,7 +207,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void EventStageFromTheEventPanelLoadsItsBattle()
 	{
-		Host(Grow, EventStageRow(101, 1));
+		Host(EventStageRow(101, 1));
 		EventStage(101, 1);
 		FightEventStage(101, 0);
 
@@ -224,7 +224,7 @@ public class TapsStages : System.IDisposable
 	public void RuneTowerStageLoadsATowerDefense()
 	{
 		// its fight: the waves, and the energy ball that comes at the times of its special
-		Host(Grow, EventStageRow(501, 5), TestDatabase.Row("UPDATE base_copyactivity SET fightID = ? WHERE id = ?", 5011, 501),
+		Host(EventStageRow(501, 5), TestDatabase.Row("UPDATE base_copyactivity SET fightID = ? WHERE id = ?", 5011, 501),
 			TestDatabase.Row("INSERT INTO base_fight (id, data) VALUES (?, ?)", 5011, "{\"wave\":[{\"enemys\":[{\"eid\":101,\"isEnemy\":1,\"num\":1,\"delay\":0}]}],"
 				+ "\"special\":[{\"eid\":101,\"isEnemy\":1,\"num\":1,\"delay\":0,\"timeAppear\":\"5,5,5\"}]}"));
 		EventStage(501, 5);
@@ -243,7 +243,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void BoarSweepShowsItsAwardsInTheBagTip()
 	{
-		Host(Grow, EventStageRow(401, 4), TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
+		Host(EventStageRow(401, 4), TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
 		EventStage(401, 4);
 		host.Texts("24001", "{0} left");
 		host.Open("CopyActivPanel");
@@ -307,7 +307,7 @@ public class TapsStages : System.IDisposable
 	// The tower's five layers of part 1, and the player past layer 5 with a sweep left.
 	static object[][] Tower()
 	{
-		var rows = new System.Collections.Generic.List<object[]> { Grow };
+		var rows = new System.Collections.Generic.List<object[]>();
 		for (int i = 1; i <= 7; i++)
 			rows.Add(TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, fightID, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?)", i, (i - 1) / 5 + 1, i, 1011, "g_1|10", "Scene_Fight_1"));
 		return rows.ToArray();
@@ -385,7 +385,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void DespairStageFightLoadsItsBattle()
 	{
-		Host(Grow, TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
+		Host(TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
 			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 3, 3, "i_3:1", "i_3:1", "", "", "Scene_Fight_1"));
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
@@ -410,7 +410,7 @@ public class TapsStages : System.IDisposable
 	public void BoarStageFightLoadsItsBattle()
 	{
 		// the heroes it recommends: the swordsman
-		Host(Grow, EventStageRow(401, 4), TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
+		Host(EventStageRow(401, 4), TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
 		EventStage(401, 4);
 		PanelHost.Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionPig\":1}]}");
 		host.Open("CopyActivList_boar", DataPort.copyAct.GetCopyNumBuyChapter(4));
@@ -430,7 +430,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void GemMineBossCellLoadsItsBattle()
 	{
-		Host(Grow, TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
+		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100},\"user_pet\":" + RolePets + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");

@@ -22,8 +22,7 @@ public class TapsTips : System.IDisposable
 	public void MountLevelUpWithoutTheGoldShowsTheTip()
 	{
 		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip, coin, urlSwf) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1, 1, "ride1"),
-			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1),
-			Row("INSERT INTO base_grow (id, grow, star, phase, lvLimit, material, growUp, phaseUp) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 0, 1, 1, 0, "", 1, 1));
+			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1));
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1},\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
 		host.Texts("12013", "not enough gold");
 		host.Open("RideDressUp");

@@ -292,3 +292,14 @@ INSERT INTO "base_maid_exp" ("id", "mid", "lv", "exp", "proRole") VALUES (3, 101
 INSERT INTO "base_maid_talent" ("id", "lv", "gold", "gift", "box") VALUES (1, 0, 1, 1, 1);
 INSERT INTO "base_maid_other" ("id", "speedup") VALUES (1, 1);
 UPDATE "base_vip" SET "headoff" = 3 WHERE "lv" = 0;
+-- Job 36: the artifact page (SuperEquip, the town's first floor button): the four artifacts of its carousel (a slot each;
+-- an owned one shows its name, an unowned one with status 1 its icon), each with its eight points' specs (base_artifact_spec
+-- ids), the activation steps of its award ("points,percent|points,percent", ticked on the activation tab when reached) and
+-- the links between its points (line, "a_b"); a point's spec: the role's property it adds and its open condition (none).
+INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VALUES (1, 'Artifact 1', '1,2,3,1,2,3,1,2', '2,10|8,20', 1, '1_2,2_3,3_4,4_5,5_6,6_7,7_8');
+INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VALUES (2, 'Artifact 2', '1,2,3,1,2,3,1,2', '2,10|8,20', 1, '1_2,2_3,3_4,4_5,5_6,6_7,7_8');
+INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VALUES (3, 'Artifact 3', '1,2,3,1,2,3,1,2', '2,10|8,20', 1, '1_2,2_3,3_4,4_5,5_6,6_7,7_8');
+INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VALUES (4, 'Artifact 4', '1,2,3,1,2,3,1,2', '2,10|8,20', 1, '1_2,2_3,3_4,4_5,5_6,6_7,7_8');
+INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (1, '', '{"attack":5}');
+INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (2, '', '{"hp":50}');
+INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (3, '', '{"pDef":5}');

@@ -397,9 +397,9 @@ public class SuperEquipController : MonoBehaviour
         }
         else
         {
-            // No artifact is owned in this slot, so the base row is taken by carousel index. Index
-            // 4 reads listArt[4] rather than the row for slot 0.
-            baseArtifact = listArt[index];
+            // No artifact is owned in this slot, so the base row is taken by the slot (index 4 is
+            // slot 0).
+            baseArtifact = listArt[selectIndex];
         }
         
         superEquipPropertyInfo.SetData(selectArtifact, selectTabIndex == 1, _pro, baseArtifact);

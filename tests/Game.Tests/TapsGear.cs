@@ -22,28 +22,36 @@ public class TapsGear : System.IDisposable
 		Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
 	const string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
-	// The artifact 1 (its points' specs 1-3 in turn), owned by the player with these points' states, at the
+	// The player of the town's login, owning base.sql's artifact 1 with these points' states (none without), at the
 	// superEquipType of start/settings.json.
 	void Artifact(string spec)
 	{
-		host = new PanelHost(Row("INSERT INTO base_artifact (id, name, spec, award, status, line) VALUES (?, ?, ?, ?, ?, ?)", 1, "sword", "1,2,3,1,2,3,1,2", "2,10|8,20", 1, "1_2,2_3"),
-			Row("INSERT INTO base_artifact_spec (id, open, param, spec_role) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)",
-				1, "", "0", "{\"attack\":5}", 2, "", "0", "{\"hp\":50}", 3, "", "0", "{\"pDef\":5}"),
-			Row("INSERT INTO base_vip (id, lv, soulMax) VALUES (?, ?, ?)", 1, 0, 400));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"" + spec + "\",\"slv\":0}}");
+		host = new PanelHost();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7)
+			+ (spec == null ? "" : ",\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"" + spec + "\",\"slv\":0}") + "}");
+		host.Open("SuperEquip");
+		host.Sent("Artifact.init");
+		host.Reply("{}");
 	}
 
-	// Job 36: the artifact panel (superEquipType zh_hant_old, as start/settings.json sets it) opens on the activation
-	// tab on its first ready point; a tap on the other ready point chooses it, the activation button activates it,
-	// and the reply ticks the first activation step.
+	// Job 36: the artifact page (superEquipType zh_hant_old, as start/settings.json sets it) shows the owned artifact's
+	// name and opens on the activation tab on its first ready point; the property tab shows its page and the activation
+	// tab its own again; a tap on the other ready point chooses it, the activation button activates it, and the reply
+	// ticks the first activation step.
 	[Fact]
 	public void ArtifactActivatesTheChosenReadyPoint()
 	{
 		Artifact("2,1,1,0,0,0,0,0");
-		host.Open("SuperEquip");
-		host.Sent("Artifact.init");
-		host.Reply("{}");
+		SuperEquipController page = Panel<SuperEquipController>("SuperEquip");
+		Assert.Equal("Artifact 1", TextOf(page, "txtName"));
 		SuperEquipActivity activity = Panel<SuperEquipActivity>("SuperEquip");
+		GameObject property = Panel<SuperEquipPropertyInfo>("SuperEquip").gameObject;
+		Assert.False(property.activeSelf);
+		Tap(page, "tabController/btnTabs0");
+		Assert.True(property.activeSelf);
+		Assert.False(activity.gameObject.activeInHierarchy);
+		Tap(page, "tabController/btnTabs1");
+		Assert.False(property.activeSelf);
 		Assert.False(activity.transform.Find("tick1").gameObject.activeSelf);
 
 		Tap(Panel<SuperEquipADController>("SuperEquip"), "superEquipPoint0/points2");
@@ -55,14 +63,24 @@ public class TapsGear : System.IDisposable
 		Assert.True(activity.transform.Find("tick1").gameObject.activeSelf);
 	}
 
+	// Job 36: a player who owns no artifact sees the first one's property page unnamed; the right arrow turns the
+	// carousel through the four artifacts back to the first (carousel place 4, which read a fifth artifact).
+	[Fact]
+	public void ArtifactCarouselTurnsFullCircleWithNoneOwned()
+	{
+		Artifact(null);
+		SuperEquipController page = Panel<SuperEquipController>("SuperEquip");
+		for (int i = 0; i < 4; i++)
+			Tap(page, "OnClickBtnRight");
+		Assert.Equal(string.Empty, TextOf(page, "txtName"));
+		Assert.True(Panel<SuperEquipPropertyInfo>("SuperEquip").gameObject.activeSelf);
+	}
+
 	// Job 36: the last point's activation makes every point active: the activation tab turns into the disk page.
 	[Fact]
 	public void ArtifactLastActivationOpensTheDiskPage()
 	{
 		Artifact("2,2,2,2,2,2,2,1");
-		host.Open("SuperEquip");
-		host.Sent("Artifact.init");
-		host.Reply("{}");
 		Tap(Panel<SuperEquipActivity>("SuperEquip"), "btnActivity");
 		Assert.Equal(7, (int)host.Sent("Artifact.add_artifact_spec")["num"]);
 		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,2,2,2,2,2,2,2\"}}");

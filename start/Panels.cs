@@ -103,12 +103,16 @@ static class Panels
 		Parts = { ["listCells"] = new[] { "CellItemList" }, ["listCells.cellParent"] = Plain, ["listCells.cellParent.contTxt"] = Plain,
 			["eggs0.listMayGets0.cellParent"] = Plain, ["eggs0.listMayGets0.cellParent.contTxt"] = Plain, ["eggs0.listMayGets1.cellParent"] = Plain, ["eggs0.listMayGets1.cellParent.contTxt"] = Plain,
 			["eggs1.listMayGets0.cellParent"] = Plain, ["eggs1.listMayGets0.cellParent.contTxt"] = Plain, ["eggs1.listMayGets1.cellParent"] = Plain, ["eggs1.listMayGets1.cellParent.contTxt"] = Plain,
-			["eggs2.listMayGets0.cellParent"] = Plain, ["eggs2.listMayGets0.cellParent.contTxt"] = Plain, ["eggs2.listMayGets1.cellParent"] = Plain, ["eggs2.listMayGets1.cellParent.contTxt"] = Plain },
+			["eggs2.listMayGets0.cellParent"] = Plain, ["eggs2.listMayGets0.cellParent.contTxt"] = Plain, ["eggs2.listMayGets1.cellParent"] = Plain, ["eggs2.listMayGets1.cellParent.contTxt"] = Plain,
+			["question"] = new[] { "EggGameQuestion" } },
 		Fields = { ["eggs"] = 3, ["eggs0.listMayGets"] = 2, ["eggs1.listMayGets"] = 2, ["eggs2.listMayGets"] = 2, ["txt_foot"] = 2, ["red"] = 1 },
 		Taps = { ["eggs0.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs1.btn_free"] = "EggGameCell.OnClickFreeBtnFunc", ["eggs2.btn_free"] = "EggGameCell.OnClickFreeBtnFunc",
 			["eggs0.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs1.btn_cost"] = "EggGameCell.OnClickCostBtnFunc", ["eggs2.btn_cost"] = "EggGameCell.OnClickCostBtnFunc",
 			["OnClickExChange"] = "EggGameController.OnClickExChange", ["OnClickClose"] = "EggGameController.OnClickClose",
 			["OnClickOpenQuesition"] = "EggGameController.OnClickOpenQuesition", ["question.OnClickCloseQuestion"] = "EggGameController.OnClickCloseQuestion" },
+		// the rules box (a row an exchange: what is given, what is got), shown by its button
+		Cells = { ["question.pref"] = new[] { "EggGameExchange" } },
+		Hidden = { "question" },
 	};
 
 	public static readonly List<View> Table = new List<View>

@@ -281,6 +281,10 @@ INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');
 -- g19: the extra share of hurt in a fight between players (FightFormula.GetHurt, GameConfigName.RATIO_ADD_PVP), none
 -- added here.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ADD_PVP', '0');
+-- Job 51: the egg game's hammers (EggGameController's itemHammer, base_plan_egg_item of type 1), whose counts its
+-- footer shows against the exchange's cost and whose icon its rules box looks up (an "ei_" cost).
+INSERT INTO "base_plan_egg_item" ("id", "name", "type") VALUES (1301, 'Hammer', 1);
+INSERT INTO "base_plan_egg_item" ("id", "name", "type") VALUES (1302, 'Gold hammer', 1);
 -- Job 22: the maid panel (MaidMain) and the start's town/personmaid bundle (Assets.Maids: a model for each resName).
 -- One maid, Anna, of three levels: the experience of each level (PanelMaid's bar, CellMaidProperty's next level) and
 -- the role's attack it adds (Base_maidExp.GetProperty reads proRole), the talents at level 0 (MaidTipOut, CellTipInfo),

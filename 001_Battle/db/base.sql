@@ -165,6 +165,13 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (1, 1
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (2, 2, 100, 100, 100, 100);
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (3, 3, 200, 300, 200, 300);
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 90, 8900, 400500, 8900, 400500);
+-- Issue 45: a hero's rebirth (ResetHero, its hero list TipSelectHero, the hero page's rebirth button): row 1 the share of
+-- what a hero took that its rule one and rule two give back (rule one below 0.5, as the call's type reads it), row 2 the
+-- price's factor by the hero's quality (green to red), row 4 the price's factor by the rule, row 5 the lowest hero level.
+INSERT INTO "base_revive" ("id", "param") VALUES (1, '0.3,0.6');
+INSERT INTO "base_revive" ("id", "param") VALUES (2, '1,2,3,4,5');
+INSERT INTO "base_revive" ("id", "param") VALUES (4, '1,2');
+INSERT INTO "base_revive" ("id", "param") VALUES (5, '10');
 -- The town's red dots as it loads (Port_RedMessage.UpdateAll): the VIP level 0 (VipPort), the liveness chest of the day
 -- (Port_missionDaily.HasGetBox; the zone stand-in's settings count it as town.livelyBoxes), the monster book's sweeps
 -- from level 1 (Port_monsterCard).

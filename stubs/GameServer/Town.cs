@@ -52,8 +52,8 @@ namespace GameServer
 			state["user_copyActNum"] = actNum;
 			// the monster book: no sweeps kept, none collecting
 			state["user_monster_info"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = (int)Store.Now(), ["groupNum"] = 0, ["maxNum"] = 0 };
-			// the VIP rewards: one flag a level reached, none taken
-			state["user_vip"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isGet"] = Flags(pl.vip), ["dailyGet"] = false };
+			// the VIP rewards: one flag a VIP level of the game's tables (base_vip, from level 1; VipView pages them all), none taken
+			state["user_vip"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isGet"] = Flags(tables.Ints("SELECT lv FROM base_vip WHERE lv > 0").Count), ["dailyGet"] = false };
 			// the treasure bay: no chest opened, no points
 			state["user_chest"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 };
 			AddActivities(pl, state);

@@ -60,6 +60,14 @@ public static class TestDatabase
 		return go;
 	}
 
+	/// <summary>The first column of the rows the query gives out of base.sql alone (no test's rows).</summary>
+	public static string[] BaseColumn(string query)
+	{
+		if (baseDb == null)
+			baseDb = GameDatabase.Build(SqlPath());
+		return GameDatabase.Column(baseDb, query);
+	}
+
 	/// <summary>The working copy InitDB made, in the persistent data folder.</summary>
 	public static string WorkingFile(GameObject manager)
 	{

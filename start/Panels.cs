@@ -911,17 +911,21 @@ static class Panels
 		// currencies over it) into the point store's container
 		// job 43: the shop screen's list of shops (an entry a shop, each opening its shop), the common, arena and guild
 		// shops (the goods' template cell, held hidden, beside its copies), the common shop's tabs (hot, items, clothes,
-		// horses) and the buy dialog with its count buttons
+		// horses) and the buy dialog with its count buttons. The tabs page the common shop and sit in it (its goods in a
+		// holder of their own, whose children the paging hides), so they show only with it; the shops' areas are held
+		// hidden, as the list opens on its own (as ShopBack leaves it)
 		new View("Exchange", "Exchange")
 		{
-			Parts = { ["commonShop"] = new string[0], ["commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
+			Parts = { ["commonShop"] = new string[0], ["goods/commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
 				["ladderShop"] = Plain, ["ladderCell"] = new[] { "EItemCell" }, ["guildShop"] = Plain, ["guildCell"] = new[] { "EItemCell" },
 				["Objs0"] = new[] { "IExchange_Cell" }, ["Objs1"] = new[] { "IExchange_Cell" },
 				["Objs2"] = new[] { "IExchange_Cell" }, ["Objs3"] = new[] { "IExchange_Cell" }, ["Objs4"] = new[] { "IExchange_Cell" },
-				["Objs5"] = new[] { "IExchange_Cell" }, ["Objs6"] = new[] { "IExchange_Cell" }, ["Objs7"] = new[] { "IExchange_Cell" } },
-			Under = { ["commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop", ["guildCell"] = "guildShop" },
+				["Objs5"] = new[] { "IExchange_Cell" }, ["Objs6"] = new[] { "IExchange_Cell" }, ["Objs7"] = new[] { "IExchange_Cell" }, ["tabCont"] = new[] { "TabController" } },
+			Under = { ["goods/commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop", ["guildCell"] = "guildShop",
+				["tabCont"] = "commonShop" },
 			Fields = { ["Objs"] = 8, ["tabCont.btnTabs"] = 4 },
-			Hidden = { "commonCell", "commonNewCell", "ladderCell", "guildCell", "silverCell", "kingOfBattleCell" },
+			Hidden = { "commonCell", "commonNewCell", "ladderCell", "guildCell", "silverCell", "kingOfBattleCell",
+				"commonShop", "commonNewShop", "ladderShop", "guildShop", "silverShop", "kingOfBattleShop" },
 			Taps =
 			{
 				["Objs0"] = "Exchange.ListChoose(\"common\")", ["Objs1"] = "Exchange.ListChoose(\"ladder\")", ["Objs2"] = "Exchange.ListChoose(\"fighter\")",

@@ -185,23 +185,25 @@ public class TapsShops : System.IDisposable
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipBuy")?.IsShow);
 	}
 
-	// Job 43: the shop screen opens on the common shop's first tab, which a tap on another tab replaces; the shop list's
-	// common shop asks for its goods, shown alone (the template they are copied from stays hidden); a good's buy dialog
-	// buys it and the cell shows it bought.
+	// Job 43: the shop screen opens on its list alone (no shop's area, no tab); the list's common shop (this build's new
+	// one) asks for its goods and shows its own area alone, its goods alone (the template they are copied from stays
+	// hidden); a good's buy dialog buys it and the cell shows it bought; back on the list the area is hidden again.
 	[Fact]
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
 		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
-		TabController tabs = shop.GetComponentInChildren<TabController>();
-		Assert.False(tabs.btnTabs[0].interactable);
-		Tap(tabs, "btnTabs1");
-		Assert.Equal(new[] { true, false, true, true }, tabs.btnTabs.Select(b => b.interactable));
+		string[] areas = { "commonShop", "commonNewShop", "ladderShop", "guildShop", "silverShop", "kingOfBattleShop" };
+		System.Func<string[]> shownAreas = () => areas.Where(a => shop.transform.Find(a).gameObject.activeInHierarchy).ToArray();
+		Assert.True(shop.transform.Find("shopList").gameObject.activeSelf);
+		Assert.Empty(shownAreas());
+		Assert.Empty(PanelHost.Shown<TabController>(shop));
 
 		Tap(shop, "Objs0");
 		Assert.Equal("ord", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ord", "Ord", 0, "11,i_1001:2,gold,500,0,0"));
+		Assert.Equal(new[] { "commonNewShop" }, shownAreas());
 		EItemCell good = Shown<EItemCell>(shop, "txtName", "expBottle2");
 		Assert.Same(good, Assert.Single(PanelHost.Shown<EItemCell>(shop)));
 		Tap(good);
@@ -211,6 +213,9 @@ public class TapsShops : System.IDisposable
 		host.Reply("{\"user\":{\"gold\":500}}");
 		Assert.False(shop.transform.Find("buyCell").gameObject.activeSelf);
 		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
+
+		Tap(shop, "btnList/ShopBack");
+		Assert.Empty(shownAreas());
 	}
 
 	// Job 43: the arena shop's good costs badges; the server refuses a buy without them and the dialog stays open.

@@ -913,16 +913,19 @@ static class Panels
 		// shops (the goods' template cell, held hidden, beside its copies), the common shop's tabs (hot, items, clothes,
 		// horses) and the buy dialog with its count buttons. The tabs page the common shop and sit in it (its goods in a
 		// holder of their own, whose children the paging hides), so they show only with it; the shops' areas are held
-		// hidden, as the list opens on its own (as ShopBack leaves it)
+		// hidden, as the list opens on its own (as ShopBack leaves it); the list's entries (the shops' buttons, the card and
+		// point shop buttons) sit in the list, which a shop's opening hides
 		new View("Exchange", "Exchange")
 		{
-			Parts = { ["commonShop"] = new string[0], ["goods/commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
+			Parts = { ["shopList"] = Plain, ["callHeroShopBtn"] = Plain, ["callPointShopBtn"] = Plain,
+				["commonShop"] = new string[0], ["goods/commonCell"] = new[] { "EItemCell" }, ["commonNewShop"] = Plain, ["commonNewCell"] = new[] { "EItemCell" },
 				["ladderShop"] = Plain, ["ladderCell"] = new[] { "EItemCell" }, ["guildShop"] = Plain, ["guildCell"] = new[] { "EItemCell" },
 				["Objs0"] = new[] { "IExchange_Cell" }, ["Objs1"] = new[] { "IExchange_Cell" },
 				["Objs2"] = new[] { "IExchange_Cell" }, ["Objs3"] = new[] { "IExchange_Cell" }, ["Objs4"] = new[] { "IExchange_Cell" },
 				["Objs5"] = new[] { "IExchange_Cell" }, ["Objs6"] = new[] { "IExchange_Cell" }, ["Objs7"] = new[] { "IExchange_Cell" }, ["tabCont"] = new[] { "TabController" } },
 			Under = { ["goods/commonCell"] = "commonShop", ["commonNewCell"] = "commonNewShop", ["ladderCell"] = "ladderShop", ["guildCell"] = "guildShop",
-				["tabCont"] = "commonShop" },
+				["tabCont"] = "commonShop", ["callHeroShopBtn"] = "shopList", ["callPointShopBtn"] = "shopList", ["Objs0"] = "shopList", ["Objs1"] = "shopList",
+				["Objs2"] = "shopList", ["Objs3"] = "shopList", ["Objs4"] = "shopList", ["Objs5"] = "shopList", ["Objs6"] = "shopList", ["Objs7"] = "shopList" },
 			Fields = { ["Objs"] = 8, ["tabCont.btnTabs"] = 4 },
 			Hidden = { "commonCell", "commonNewCell", "ladderCell", "guildCell", "silverCell", "kingOfBattleCell",
 				"commonShop", "commonNewShop", "ladderShop", "guildShop", "silverShop", "kingOfBattleShop" },

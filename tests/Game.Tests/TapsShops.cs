@@ -186,8 +186,9 @@ public class TapsShops : System.IDisposable
 	}
 
 	// Job 43: the shop screen opens on its list alone (no shop's area, no tab); the list's common shop (this build's new
-	// one) asks for its goods and shows its own area alone, its goods alone (the template they are copied from stays
-	// hidden); a good's buy dialog buys it and the cell shows it bought; back on the list the area is hidden again.
+	// one) asks for its goods and shows its own area alone (not the list, nor its entries), its goods alone (the template
+	// they are copied from stays hidden); a good's buy dialog buys it and the cell shows it bought; back on the list the
+	// area is hidden again.
 	[Fact]
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
@@ -200,10 +201,12 @@ public class TapsShops : System.IDisposable
 		Assert.Empty(shownAreas());
 		Assert.Empty(PanelHost.Shown<TabController>(shop));
 
-		Tap(shop, "Objs0");
+		Tap(shop, "shopList/Objs0");
 		Assert.Equal("ord", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ord", "Ord", 0, "11,i_1001:2,gold,500,0,0"));
 		Assert.Equal(new[] { "commonNewShop" }, shownAreas());
+		Assert.False(shop.transform.Find("shopList").gameObject.activeSelf);
+		Assert.DoesNotContain(PanelHost.Shown<Transform>(shop), t => t.name.StartsWith("Objs") || t.name.EndsWith("ShopBtn"));
 		EItemCell good = Shown<EItemCell>(shop, "txtName", "expBottle2");
 		Assert.Same(good, Assert.Single(PanelHost.Shown<EItemCell>(shop)));
 		Tap(good);
@@ -226,7 +229,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"badge\":40}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs1");
+		Tap(shop, "shopList/Objs1");
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 0, "21,i_1001:1,badge,30,0,2"));
 		EItemCell good = Shown<EItemCell>(shop.transform.Find("ladderShop"), "txtName", "expBottle2");
@@ -269,7 +272,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs2");
+		Tap(shop, "shopList/Objs2");
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 1, "21,i_1001:1,badge,30,0,2"));
 		FighterShopController fighter = shop.GetComponentInChildren<FighterShopController>();
@@ -283,8 +286,8 @@ public class TapsShops : System.IDisposable
 
 	// Job 44: the challenger and explorer shops sell their goods through the shop screen's buy dialog.
 	[Theory]
-	[InlineData("Objs3", "challenger", "Challenger")]
-	[InlineData("Objs4", "explorer", "Explorer")]
+	[InlineData("shopList/Objs3", "challenger", "Challenger")]
+	[InlineData("shopList/Objs4", "explorer", "Explorer")]
 	public void ChallengerAndExplorerShopsSellThroughTheBuyDialog(string entry, string type, string money)
 	{
 		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 100, 0, 5, 5));
@@ -353,7 +356,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"vip\":1,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs6");
+		Tap(shop, "shopList/Objs6");
 		host.Sent("GMShop.gmUserData");
 		host.Reply("{\"base_shop_gm\":[{\"id\":1,\"type\":1,\"award\":\"i_1001:1\",\"price\":10,\"payType\":\"spar\",\"max\":5,\"info\":\"potion\",\"group_gm\":0}],\"user_shop_gm\":[]}");
 		Tap(Shown<GMShopCell>(shop, "txt_name", "potion"));
@@ -372,7 +375,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"point\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs5");
+		Tap(shop, "shopList/Objs5");
 		PointShopController points = Panel<PointShopController>("Exchange");
 		Assert.Equal("100", TextOf(points, "txt_point"));
 		Tap(points.tbView.content.GetComponentInChildren<PointShopItemCell>());

@@ -184,23 +184,28 @@ public class TapsShops : System.IDisposable
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipBuy")?.IsShow);
 	}
 
-	// Job 43: the shop screen opens on the common shop's first tab, which a tap on another tab replaces; the shop list's
-	// common shop asks for its goods, shown alone (the template they are copied from stays hidden); a good's buy dialog
-	// buys it and the cell shows it bought.
+	// Job 43: the shop screen opens on its list alone (no shop's area, no tab); the list's common shop (this build's new
+	// one) asks for its goods and shows its own area alone (not the list, nor its entries), its goods alone (the template
+	// they are copied from stays hidden); a good's buy dialog buys it and the cell shows it bought; back on the list the
+	// area is hidden again.
 	[Fact]
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
 		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
-		TabController tabs = shop.GetComponentInChildren<TabController>();
-		Assert.False(tabs.btnTabs[0].interactable);
-		Tap(tabs, "btnTabs1");
-		Assert.Equal(new[] { true, false, true, true }, tabs.btnTabs.Select(b => b.interactable));
+		string[] areas = { "commonShop", "commonNewShop", "ladderShop", "guildShop", "silverShop", "kingOfBattleShop" };
+		System.Func<string[]> shownAreas = () => areas.Where(a => shop.transform.Find(a).gameObject.activeInHierarchy).ToArray();
+		Assert.True(shop.transform.Find("shopList").gameObject.activeSelf);
+		Assert.Empty(shownAreas());
+		Assert.Empty(PanelHost.Shown<TabController>(shop));
 
-		Tap(shop, "Objs0");
+		Tap(shop, "shopList/Objs0");
 		Assert.Equal("ord", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ord", "Ord", 0, "11,i_1001:2,gold,500,0,0"));
+		Assert.Equal(new[] { "commonNewShop" }, shownAreas());
+		Assert.False(shop.transform.Find("shopList").gameObject.activeSelf);
+		Assert.DoesNotContain(PanelHost.Shown<Transform>(shop), t => t.name.StartsWith("Objs") || t.name.EndsWith("ShopBtn"));
 		EItemCell good = Shown<EItemCell>(shop, "txtName", "expBottle2");
 		Assert.Same(good, Assert.Single(PanelHost.Shown<EItemCell>(shop)));
 		Tap(good);
@@ -210,6 +215,9 @@ public class TapsShops : System.IDisposable
 		host.Reply("{\"user\":{\"gold\":500}}");
 		Assert.False(shop.transform.Find("buyCell").gameObject.activeSelf);
 		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
+
+		Tap(shop, "btnList/ShopBack");
+		Assert.Empty(shownAreas());
 	}
 
 	// Job 43: the arena shop's good costs badges; the server refuses a buy without them and the dialog stays open.
@@ -220,7 +228,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"badge\":40}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs1");
+		Tap(shop, "shopList/Objs1");
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 0, "21,i_1001:1,badge,30,0,2"));
 		EItemCell good = Shown<EItemCell>(shop.transform.Find("ladderShop"), "txtName", "expBottle2");
@@ -263,7 +271,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs2");
+		Tap(shop, "shopList/Objs2");
 		Assert.Equal("ladder", (string)host.Sent("Exchange.GetInitData")["type"]);
 		host.Reply(Goods("ladder", "Ladder", 1, "21,i_1001:1,badge,30,0,2"));
 		FighterShopController fighter = shop.GetComponentInChildren<FighterShopController>();
@@ -277,8 +285,8 @@ public class TapsShops : System.IDisposable
 
 	// Job 44: the challenger and explorer shops sell their goods through the shop screen's buy dialog.
 	[Theory]
-	[InlineData("Objs3", "challenger", "Challenger")]
-	[InlineData("Objs4", "explorer", "Explorer")]
+	[InlineData("shopList/Objs3", "challenger", "Challenger")]
+	[InlineData("shopList/Objs4", "explorer", "Explorer")]
 	public void ChallengerAndExplorerShopsSellThroughTheBuyDialog(string entry, string type, string money)
 	{
 		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 100, 0, 5, 5));
@@ -347,7 +355,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"vip\":1,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs6");
+		Tap(shop, "shopList/Objs6");
 		host.Sent("GMShop.gmUserData");
 		host.Reply("{\"base_shop_gm\":[{\"id\":1,\"type\":1,\"award\":\"i_1001:1\",\"price\":10,\"payType\":\"spar\",\"max\":5,\"info\":\"potion\",\"group_gm\":0}],\"user_shop_gm\":[]}");
 		Tap(Shown<GMShopCell>(shop, "txt_name", "potion"));
@@ -366,7 +374,7 @@ public class TapsShops : System.IDisposable
 		InTown("{\"user\":{\"point\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
-		Tap(shop, "Objs5");
+		Tap(shop, "shopList/Objs5");
 		PointShopController points = Panel<PointShopController>("Exchange");
 		Assert.Equal("100", TextOf(points, "txt_point"));
 		Tap(points.tbView.content.GetComponentInChildren<PointShopItemCell>());

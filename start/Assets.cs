@@ -80,7 +80,7 @@ static class Assets
 
 	static string[] BasePets() => Json("town/person").EnumerateArray().Select(e => e.GetString()).ToArray();
 
-	static GameObject Person(string id)
+	public static GameObject Person(string id)
 	{
 		var go = Kit.Prefab(id);
 		var animator = go.AddComponent<Animator>();

@@ -34,8 +34,9 @@ public class TownTests : IDisposable
 	}
 
 	/// <summary>What the cover leaves for the town: the database, the version settings, the persistent root (Singleton
-	/// with the heartbeat's TimerGlobal), the busy overlay, the SDK, and the bundles of the download's list "0" loaded
-	/// by LoadManager as LogoScript loads them (the others come on demand). What to undo goes to undo.</summary>
+	/// with the heartbeat's TimerGlobal), the busy overlay, the floor buttons' loading mark, the SDK, the role's model
+	/// (town/person) and the bundles of the download's list "0" loaded by LoadManager as LogoScript loads them (the others
+	/// come on demand). What to undo goes to undo.</summary>
 	internal static void Cover(List<Action> undo)
 	{
 		// kept over scene loads as DB.DBManager.CreateDBManager keeps it
@@ -51,6 +52,9 @@ public class TownTests : IDisposable
 		GameObject busy = EngineHost.CreatePrefab("Loader");
 		Kit.Add(busy, "Loader");
 		EngineHost.RegisterResource("Load/Loader", busy);
+		GameObject loading = EngineHost.CreatePrefab("LoaderUI");
+		Kit.Add(loading, "LoaderUI");
+		EngineHost.RegisterResource("Load/LoaderUI", loading);
 		GameObject sdk = new GameObject("VelvaRaSDK");
 		sdk.AddComponent<com.pelsalio.starsdk.SDKConnector>();
 		sdk.AddComponent<VelvaRaSDK>();
@@ -77,6 +81,7 @@ public class TownTests : IDisposable
 				((System.Collections.IDictionary)typeof(LoadManager).GetField(loads, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		});
 		EngineHost.RegisterAssetBundle("audio/role", new Dictionary<string, UnityEngine.Object>());
+		EngineHost.RegisterAssetBundle("town/person", new Dictionary<string, UnityEngine.Object> { ["1001"] = Assets.Person("1001") });
 		Town.Bundles(new[] { "1001" });
 		bool loaded = false;
 		AppLoad.LoadAsset("town/ui", "0", () => loaded = true);

@@ -138,4 +138,64 @@ public class TapsTown : IDisposable
 		Assert.Equal(4, DataPort.user.data.teachID);
 		Assert.False(NpcTalkV2.isOpenIng);
 	}
+
+	// Issue 45: for the start's known player (teach step 4, only the role) on base.sql alone, each of the town's four floor
+	// buttons opens its view (the artifact, the quests, the main role's page, the heroes' list) and each tab of the view
+	// shows its page; the game's code throws nothing, in the taps, the frames or an opening.
+	[Fact]
+	public void FloorButtonsOpenTheirViewsWhoseTabsSwitch()
+	{
+		Town(4, 60, 0);
+		// what the game's code logs, and what an opening throws, which MainController.OpenUI catches and reports (the report,
+		// which throws here without the client's GlobalData, follows it)
+		string thrown = null;
+		Exception last = null;
+		Application.LogCallback logged = (m, stack, type) => { if (type == LogType.Exception) thrown = thrown ?? stack; };
+		EventHandler<System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs> opening = (s, e) =>
+		{
+			if (!Environment.StackTrace.Contains("Server.SocketServer.ReportErr")) last = e.Exception;
+			else thrown = thrown ?? "reported: " + last;
+		};
+		Application.logMessageReceived += logged;
+		AppDomain.CurrentDomain.FirstChanceException += opening;
+		undo.Add(() => { Application.logMessageReceived -= logged; AppDomain.CurrentDomain.FirstChanceException -= opening; });
+		void Press(Component c, string path)
+		{
+			try { Tap(c, path); }
+			finally { Assert.True(thrown == null, "the game's code threw: " + thrown); }
+		}
+		UIView Floor(int tab, string view)
+		{
+			Press(MainController.instance, "Tab" + tab);
+			Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel(view)?.IsShow == true, 10f), view + " is not shown");
+			return UIViewManager.FindPanel(view);
+		}
+		bool Shows(UIView view, Type page) => ((Component)view.GetComponentInChildren(page, true)).gameObject.activeInHierarchy;
+
+		// the artifact's activation and property tabs (its soul and wish tabs are hidden in this build): none owned, the
+		// activation tab shows no page
+		UIView artifact = Floor(0, "SuperEquip");
+		Answer("Artifact.init", "{}");
+		Press(artifact, "tabController/btnTabs1");
+		Assert.False(Shows(artifact, typeof(SuperEquipPropertyInfo)));
+		Press(artifact, "tabController/btnTabs0");
+		Assert.True(Shows(artifact, typeof(SuperEquipPropertyInfo)));
+		// the quests' daily and main pages
+		UIView quests = Floor(1, "Mission");
+		Press(quests, "OnClickDaily");
+		Assert.True(quests.transform.Find("dayMissionObj").gameObject.activeSelf);
+		Press(quests, "OnClickMission");
+		Assert.False(quests.transform.Find("dayMissionObj").gameObject.activeSelf);
+		// the role's equipment, skill and property pages
+		UIView role = Floor(2, "HeroUpgradeMainRole");
+		Press(role, "tabController/btnTabs1");
+		Assert.True(Shows(role, typeof(HeroEquipController)));
+		Press(role, "tabController/btnTabs2");
+		Assert.True(Shows(role, typeof(HeroSkillControllerMainRole)) && !Shows(role, typeof(HeroEquipController)));
+		Press(role, "tabController/btnTabs0");
+		Assert.True(Shows(role, typeof(HeroPropertyController_MainRole)) && !Shows(role, typeof(HeroSkillControllerMainRole)));
+		// the heroes' list (none but the role, which it does not list)
+		Floor(3, "HeroPet");
+		Assert.True(thrown == null, "the game's code threw: " + thrown);
+	}
 }

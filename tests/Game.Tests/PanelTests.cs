@@ -32,7 +32,7 @@ public class PanelTests : System.IDisposable
 		Host(TestDatabase.Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 2, 0),
 			TestDatabase.Row("INSERT INTO base_guild_science (id, name, info, nextInfo, exp, guildLv, count, cost, quality) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 1, "atk", "+{0}", "+{0}", "0,10,20", "1,1,5", "10,20,30", "c:50", "1,1,1"),
 			TestDatabase.Row("INSERT INTO base_guild_science (id, name, info, nextInfo, exp, guildLv, count, cost, quality) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 2, "def", "+{0}", "+{0}", "0,10,20", "1,2,5", "10,20,30", "c:50", "1,1,1"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"1,0\",\"sexp\":\"4,0\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3}," + PanelHost.TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"1,0\",\"sexp\":\"4,0\"}}");
 		host.Open("GuildScienceList");
 		Assert.Equal(string.Empty, (string)host.Sent("Guild.open")["idstr"]);
 
@@ -54,7 +54,7 @@ public class PanelTests : System.IDisposable
 			layers[i] = TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, awardShow) VALUES (?, ?, ?, ?)", i + 1, 1, i + 1, "g_1|10");
 		layers[5] = TestDatabase.Row("INSERT INTO base_tower_ranking (id, minRank, maxRank, box, show) VALUES (?, ?, ?, ?, ?)", 1, 1, 10, 1, "i_1:10");
 		Host(layers);
-		PanelHost.Before("{\"user\":{\"uid\":7},\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":3,\"isPass\":true,\"fightPro\":\"\"},"
+		PanelHost.Before("{\"user\":{\"uid\":7}," + PanelHost.TownLogin(7) + ",\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":3,\"isPass\":true,\"fightPro\":\"\"},"
 			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":2,\"rank\":9,\"num\":1,\"box\":1,\"isGet\":false}}");
 		host.Texts("27017", "layer {0}");
 		host.Open("TowerPanel");
@@ -80,7 +80,7 @@ public class PanelTests : System.IDisposable
 	public void WorldBossListsTheDamageRankingAndMyRow()
 	{
 		Host(TestDatabase.Row("INSERT INTO base_worldboss (id, type, name, times, invite) VALUES (?, ?, ?, ?, ?)", 1, 1, "Dragon", 3, 5));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}," + PanelHost.TownLogin(7) + "}");
 		host.Open("WorldBoss");
 		host.Sent("WorldBoss.init");
 
@@ -103,7 +103,7 @@ public class PanelTests : System.IDisposable
 	public void ArenaShowsMyRankChallengesAndTheOpponents()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0}," + PanelHost.TownLogin(7) + "}");
 		host.Open("Ladder");
 		Assert.NotNull(host.Sent("Ladder.InitLadder"));
 
@@ -120,6 +120,7 @@ public class PanelTests : System.IDisposable
 	public void KingOfBattleShowsTheStageOfTheReply()
 	{
 		Host();
+		PanelHost.Before("{\"user\":{\"uid\":7}," + PanelHost.TownLogin(7) + "}");
 		host.Texts("54017", "cup {0}");
 		host.Open("KingOfBattle");
 		host.Sent("FightServers.GetData");
@@ -139,7 +140,7 @@ public class PanelTests : System.IDisposable
 		// The guild's courage science (id 5) adds its count to the boss fight.
 		Host(TestDatabase.Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
 			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3}," + PanelHost.TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}}");
 		host.Open("GuildBoss");
 		host.Sent("GuildBoss.config");
 
@@ -161,7 +162,7 @@ public class PanelTests : System.IDisposable
 	public void GuildButtonOfAMemberOpensTheGuildAtTheAskedPanel()
 	{
 		Host();
-		PanelHost.Before("{" + Guild + "}");
+		PanelHost.Before("{" + Guild + "," + PanelHost.TownLogin(7) + "}");
 		host.Open("GuildMain", new GuildJumpVo("GuildBoss"));
 		EngineHost.RunFrames(1);
 		Assert.Equal("G", TextOf(PanelHost.Panel<GuildMain>("GuildMain"), "txt_name"));
@@ -175,7 +176,7 @@ public class PanelTests : System.IDisposable
 	{
 		Host(TestDatabase.Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
 			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
-		PanelHost.Before("{" + Guild + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
+		PanelHost.Before("{" + Guild + "," + PanelHost.TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
 		host.Texts("23145", "best {0}");
 		host.Open("GameGuess");
 		Assert.Equal(3, (int)host.Sent("Guild_craps.initCrops")["gid"]);
@@ -192,7 +193,7 @@ public class PanelTests : System.IDisposable
 	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
 	{
 		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}," + PanelHost.TownLogin(7) + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
 
@@ -211,7 +212,7 @@ public class PanelTests : System.IDisposable
 
 	static void Stage()
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + "," + PanelHost.TownLogin(7) + ","
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
@@ -248,7 +249,7 @@ public class PanelTests : System.IDisposable
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
 	{
 		Host(DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0},\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
+		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0}," + PanelHost.TownLogin(7) + ",\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
 			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
 		host.Open("TowerDespair");
 		host.Sent("GuildMercenary.getMercList");
@@ -267,7 +268,8 @@ public class PanelTests : System.IDisposable
 	{
 		// The first one wears the bay's title (61).
 		Host(TestDatabase.Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\"},\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\"}," + PanelHost.TownLogin(7) + "}");
+		PanelHost.Before("{\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		host.Open("GulfTreasureRank");
 		host.Sent("Chest.CheckNowLog");
 

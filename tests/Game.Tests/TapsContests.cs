@@ -115,7 +115,7 @@ public class TapsContests : System.IDisposable
 	public void WorldBossWithNoFightsLeftRefusesTheFight()
 	{
 		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}," + TownLogin(7) + "}");
 		host.Texts("Activity277", "no fights left");
 		host.Open("WorldBoss");
 		host.Sent("WorldBoss.init");
@@ -136,7 +136,7 @@ public class TapsContests : System.IDisposable
 		host = new PanelHost();
 		host.Texts("44020", "rank ");
 		const string team = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionLadder\":1}]";
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":1,\"vip\":0,\"name\":\"me\"},\"baseInit\":{\"ladderPosAdd\":\"1-1,0-0\"},\"user_pet\":" + team + "}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":1,\"vip\":0,\"name\":\"me\"}," + TownLogin(7) + ",\"user_pet\":" + team + "}");
 		Loading();
 		host.Open("Ladder");
 		host.Sent("Ladder.InitLadder");
@@ -218,7 +218,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void TreasureBayTapOnAChestWalksThereAndOpensIt()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 0, 2, 1, 0));
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?)", 2, 1, 0));
 		Bay();
 		GulfTreasureChest chest = Chests("1|1|3|0|5|0|0")[0];
 
@@ -312,7 +312,7 @@ public class TapsContests : System.IDisposable
 	public void KingOfBattleBetsOnThreeOfTheSixteen()
 	{
 		host = new PanelHost();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"fsCoin\":100}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"fsCoin\":100}," + TownLogin(7) + "}");
 		host.Texts("54011", "bet", "54030", "betted");
 		host.Open("KingOfBattle");
 		host.Sent("FightServers.GetData");

@@ -94,10 +94,10 @@ public class TapsStages : System.IDisposable
 	// Stage 1011 of base.sql (chapter 1, the last of its chapter) with its awards, advice and stamina.
 	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET chapterName = ?, awardShow = ?, info = ?, needAction = ? WHERE id = ?", "Forest", "i_3:1", "power:900", 6, 1011);
 
-	// The player with stage 1011 reached, plays left as given.
+	// The player with stage 1011 reached, plays left as given, from the town's login (PanelHost.TownLogin).
 	static void Stage(int plays)
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20,\"spar\":100},\"user_pet\":" + RolePets + ","
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20,\"spar\":100},\"user_pet\":" + RolePets + "," + TownLogin(7) + ","
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":" + plays + ",\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
@@ -276,7 +276,7 @@ public class TapsStages : System.IDisposable
 	public void GemMineCellIsDugAndTheBossBoxGivesItsPrize()
 	{
 		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}," + TownLogin(7) + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
 		host.Reply("{\"user_copyActivityDig\":" + Mine("1", "0", 15) + "}");
@@ -315,7 +315,7 @@ public class TapsStages : System.IDisposable
 
 	void OpenTower(string pets = RolePets)
 	{
-		PanelHost.Before("{\"serverTime\":1000,\"baseInit\":{},\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30},\"user_pet\":" + pets + ","
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7) + ",\"user_pet\":" + pets + ","
 			+ "\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":7,\"isPass\":false,\"fightPro\":\"\"},"
 			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":6,\"rank\":9,\"num\":1,\"part\":1,\"oldpart\":1}}");
 		host.Open("TowerPanel");
@@ -387,7 +387,7 @@ public class TapsStages : System.IDisposable
 	{
 		Host(TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
 			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 3, 3, "i_3:1", "i_3:1", "", "", "Scene_Fight_1"));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000}," + TownLogin(7) + ","
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
 			+ "\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":3}]}");
 		host.Open("TowerDespair");
@@ -431,7 +431,7 @@ public class TapsStages : System.IDisposable
 	public void GemMineBossCellLoadsItsBattle()
 	{
 		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100},\"user_pet\":" + RolePets + "}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
 		host.Reply("{\"user_copyActivityDig\":" + Mine("3", "1", 4) + "}");

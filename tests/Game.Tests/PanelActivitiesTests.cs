@@ -33,7 +33,7 @@ public class PanelActivitiesTests : System.IDisposable
 	public void FriendsPanelListsFriendsAndSuggestions()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20},\"user_social\":{\"send_action\":2,\"accept_action\":5}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20}," + TownLogin(7) + ",\"user_social\":{\"send_action\":2,\"accept_action\":5}}");
 		host.Open("Social", SocialJumpType.NOTICE);
 		host.Sent("Social.Get");
 		host.Reply("{\"friends\":{\"socialFriends\":[{\"uid\":2,\"name\":\"b\",\"fight\":100},{\"uid\":3,\"name\":\"c\",\"fight\":300}]}}");
@@ -53,7 +53,7 @@ public class PanelActivitiesTests : System.IDisposable
 	public void FlowerRankingAsksForTheRankingAndListsIt()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20}," + TownLogin(7) + "}");
 		host.Open("TipFlowerRanking");
 		Assert.Equal("Flower", (string)host.Sent("Ranking.getRanking")["type"]);
 
@@ -74,7 +74,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Host(Row("INSERT INTO base_name (id, name1, name2, name3) VALUES (?, ?, ?, ?)", 1, "Ab", "none", "cd"),
 			Row("INSERT INTO base_name (id, name1, name2, name3) VALUES (?, ?, ?, ?)", 2, "Xx", "none", "none"),
 			Row("INSERT INTO base_name_filter (id, fname) VALUES (?, ?)", 1, "Xx"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":1,\"roleId\":1002}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":1,\"roleId\":1002}," + TownLogin(7) + "}");
 		// The town holds the "God" object (Singleton), on which the dialog's fade runs.
 		Assert.Equal("God(Clone)", Singleton.Instance.name);
 		host.Open("ResetName", "init");

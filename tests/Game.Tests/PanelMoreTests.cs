@@ -26,7 +26,7 @@ public class PanelMoreTests : System.IDisposable
 	{
 		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
 		host.Icons("icon/money", "gold", "spar");
-		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":1,\"goldenNum\":2,\"spar\":100}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":1,\"goldenNum\":2,\"spar\":100}," + PanelHost.TownLogin(7) + "}");
 		host.Open("GoldPointing");
 		host.Sent("GoldPointing.GetTodayGoldPointingList");
 		host.Reply("{\"user_gold_pointing\":[]}");

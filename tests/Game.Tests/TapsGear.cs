@@ -19,7 +19,7 @@ public class TapsGear : System.IDisposable
 
 	// The main role 1001 of base.sql with its levels' exp, as the dress and mount pages show it.
 	static readonly object[] Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
-	const string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
+	static readonly string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
 	// The player of the town's login, owning base.sql's artifact 1 with these points' states (none without), at the
 	// superEquipType of start/settings.json.
@@ -133,7 +133,7 @@ public class TapsGear : System.IDisposable
 	{
 		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1),
 			Row("INSERT INTO base_title (id, name, genre, type, sort, nextId, num, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 21, "hero", 1000, 1, 1, 0, 1, "{\"attack\":10}"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0},\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0}," + TownLogin(7) + ",\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
 		host.Open("title");
 		host.Sent("Title.init");
 		host.Reply("{}");

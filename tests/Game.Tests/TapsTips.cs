@@ -23,7 +23,7 @@ public class TapsTips : System.IDisposable
 	{
 		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip, coin, urlSwf) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1, 1, "ride1"),
 			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000},\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1},\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1},\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
 		host.Texts("12013", "not enough gold");
 		host.Open("RideDressUp");
 		RideController rides = Panel<RideController>("RideDressUp");
@@ -37,7 +37,7 @@ public class TapsTips : System.IDisposable
 	public void ErrorReplyShowsTheTopDialog()
 	{
 		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0}," + TownLogin(7) + "}");
 		host.Open("title");
 		host.Sent("Title.init");
 		host.Reply("{\"err\":\"titles are closed\"}");
@@ -55,7 +55,7 @@ public class TapsTips : System.IDisposable
 	{
 		host = new PanelHost(Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
 			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 1, 3, "i_8:1", "i_8:1", "i_8:1", "i_8:2", "Scene_Fight_1"));
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000},"
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000}," + TownLogin(7) + ","
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
 			+ "\"user_item\":{\"id\":3,\"uid\":7,\"iid\":8,\"num\":2},\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":2}]}");
 		host.Texts("52031", "uses {0}", "107", "owned {0}");

@@ -185,6 +185,16 @@ INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);
 -- h31: a player of VIP level 0 may keep friends (SocialBLL.chkFriendMax refuses every friend request without friendLimit)
 -- and worship three times a day (Manito_controller.playNum).
 UPDATE "base_vip" SET "friendLimit" = 50, "manitoNum" = 3 WHERE "lv" = 0;
+-- Job 49: the VIP page (VipController): levels 1 to 3 and the spar spent in all that reaches each (needspar; the level
+-- bar of VipLvView reads the next level's, the level page pages them all), each level's prizes taken once (award, the
+-- level page) and the day's prize of each level from 0 (award2, the day page: the player's level and the next).
+INSERT INTO "base_vip" ("id", "lv", "needspar") VALUES (101, 1, 100);
+INSERT INTO "base_vip" ("id", "lv", "needspar") VALUES (102, 2, 500);
+INSERT INTO "base_vip" ("id", "lv", "needspar") VALUES (103, 3, 1000);
+INSERT INTO "base_vip_power" ("id", "lv", "award2") VALUES (100, 0, 'gold:1000');
+INSERT INTO "base_vip_power" ("id", "lv", "award", "award2") VALUES (101, 1, 'i_1000:5,gold:10000', 'i_1000:1,gold:2000');
+INSERT INTO "base_vip_power" ("id", "lv", "award", "award2") VALUES (102, 2, 'i_1001:5,spar:50', 'i_1001:1,gold:3000');
+INSERT INTO "base_vip_power" ("id", "lv", "award", "award2") VALUES (103, 3, 'i_1002:5,spar:100', 'i_1002:1,gold:5000');
 -- h32: the town from the start (jobs 5-7).
 -- The first main mission (Port_mission, by the zone's user_mission): its NPC in town 1 (nid 1, NPCCtrl of scene_1), one
 -- line of talk (NpcMissionVO, "{npc}" the NPC's) and no jump after it is accepted. The talk names the lead roles

@@ -261,14 +261,8 @@ public class JobsShopsTests : IDisposable
 	[Fact]
 	public void VipRewardsAreClaimableUpToThePlayersLevel()
 	{
-		// Level 0 is the database's own row (base.sql), levels 1 to 3 the test's.
-		Database(
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 100, 0, 0),
-			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 2, 1, 0),
-			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 3, 2, 1),
-			Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?)", 4, 3, 2),
-			Row("INSERT INTO base_vip_power (id, lv, award) VALUES (?, ?, ?)", 1, 2, "i_1001:1,i_1002:5"),
-			Row("INSERT INTO base_vip_power (id, lv, award) VALUES (?, ?, ?)", 2, 1, "i_1002:1"));
+		// The levels 0 to 3 and their prizes are the database's own (base.sql); levels 2 and 3 the test's GM levels 1 and 2.
+		Database(Row("UPDATE base_vip SET gm_lv = ? WHERE lv = ?", 1, 2), Row("UPDATE base_vip SET gm_lv = ? WHERE lv = ?", 2, 3));
 		Assert.True(Before("{\"user\":{\"uid\":7,\"vip\":2},\"user_vip\":{\"id\":1,\"uid\":7,\"isGet\":\"1,1,0\",\"dailyGet\":false}}").success);
 		Assert.Equal(2, DataPort.vip.VipLv());
 		Assert.False(DataPort.vip.CanReceiveAwards());
@@ -280,7 +274,8 @@ public class JobsShopsTests : IDisposable
 		// The top level has no next row: the level is the table's last.
 		Assert.Equal(3, DataPort.vip.VipLv());
 		Assert.True(DataPort.vip.CanReceiveAwards());
-		Assert.Equal(1, DataPort.vip.AwardInVipLv("i_1002"));
+		// spar is a prize of levels 2 and 3: the lowest
+		Assert.Equal(2, DataPort.vip.AwardInVipLv("spar"));
 		Assert.Equal(0, DataPort.vip.AwardInVipLv("i_1003"));
 		Assert.True(DataPort.vip.IsUserVipAchieveByGMLv(2));
 		Assert.Equal(1, DataPort.vip.ConvertVIP2GM(2));

@@ -25,7 +25,7 @@ public class PanelCardShopTests : System.IDisposable
 		host = new PanelHost(Row("INSERT INTO base_pet (id, name, isshow) VALUES (?, ?, ?), (?, ?, ?)", 2001, "Knight", 1, 2002, "Archer", 1),
 			Row("INSERT INTO base_box_score_shop (id, name, award, quality, info) VALUES (?, ?, ?, ?, ?), (?, ?, ?, ?, ?)",
 				1, "knight", "pf_2001", 3, "1,2|1,1|50,80", 2, "archer", "pf_2002", 3, "1|2|40"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"pumpScore\":120}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"pumpScore\":120}," + TownLogin(7) + "}");
 		host.Open("Exchange", new ExchangeOpenVO(Exchange.TYPE_PUMPSCORE, true));
 		host.Sent("BoxPump.openShop");
 		host.Reply("{\"user_box_points\":{\"id\":1,\"uid\":7,\"opid\":\"1:1\",\"rpid\":\"\"}," +

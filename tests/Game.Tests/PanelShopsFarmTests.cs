@@ -38,7 +38,7 @@ public class PanelShopsFarmTests : IDisposable
 	ExchangeItemCell OpenExchangeItemTab()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name, type) VALUES (?, ?, ?)", 2001, "coin", 2));
-		PanelHost.Before("{\"user\":{\"uid\":7},\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":2001,\"num\":10}]}");
+		PanelHost.Before("{\"user\":{\"uid\":7}," + TownLogin(7) + ",\"user_item\":[{\"id\":1,\"uid\":7,\"iid\":2001,\"num\":10}]}");
 		host.Texts("384", "{0}/{1}");
 		host.Open("Exchange", new ExchangeOpenVO(Exchange.TYPE_EXCHANGEITEM, false, ""));
 		host.Sent("ShopExcharge.getData");

@@ -30,7 +30,7 @@ public class PanelShopsTests : System.IDisposable
 	{
 		Host(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?)", 1050, "sword shard", 3, "{\"num\":50,\"equipID\":\"601\",\"per\":1}"),
 			Row("INSERT INTO base_equip (id, name, career, type, quality) VALUES (?, ?, ?, ?, ?)", 601, "sword", 1, 2, 3));
-		PanelHost.Before("{\"user\":{\"uid\":7},\"user_item\":{\"id\":1,\"uid\":7,\"iid\":1050,\"num\":50}}");
+		PanelHost.Before("{\"user\":{\"uid\":7}," + TownLogin(7) + ",\"user_item\":{\"id\":1,\"uid\":7,\"iid\":1050,\"num\":50}}");
 		host.Open("Bag");
 		Panel_Bag bag = PanelHost.Panel<Panel_Bag>("Bag");
 		Tap(bag, "tabCont/btnTabs3");

@@ -63,7 +63,7 @@ public class TapsSocial : System.IDisposable
 	public void MailRowShowsItsDetailWhoseButtonTakesThePrize()
 	{
 		Host();
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":7}}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":7}," + TownLogin(7) + "}");
 		host.Open("Mail");
 		host.Sent("Mail.MyMails");
 		host.Reply("{\"list\":[{\"id\":1,\"mid\":0,\"sid\":\"0\",\"sname\":\"s\",\"savatar\":\"\",\"scareer\":\"\",\"uid\":7,\"status\":0,"
@@ -91,7 +91,7 @@ public class TapsSocial : System.IDisposable
 	public void ChatSendsWorldMessagesAndShowsAPrivateChannel()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0}," + TownLogin(7) + "}");
 		// a world message pushed before the panel opens ("sig_boUser", as the socket hands it)
 		Server.Net.NetChannels.link.inMessages.Enqueue(JsonMapper.ToObject("{\"0\":8,\"SIG\":\"sig_boUser\",\"1\":"
 			+ "{\"sigType\":\"Chat\",\"ChatType\":\"worldChat\",\"name\":\"Ann,3,44\",\"msg\":\"hi\"}}"));
@@ -132,7 +132,7 @@ public class TapsSocial : System.IDisposable
 	public void PlayerMenuOpensAPrivateChat()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0},\"user_social\":{\"fids\":\"\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":5,\"name\":\"Me\",\"vip\":0}," + TownLogin(7) + ",\"user_social\":{\"fids\":\"\"}}");
 		DataPort.tip.ViewTipMenu(new TipMenuData { uid = "44" });
 		EngineHost.RunFrames(1);
 		Tap(PanelHost.Panel<TipMenuController>("TipMenu"), "BtnPrivateChat");
@@ -154,7 +154,7 @@ public class TapsSocial : System.IDisposable
 	public void FriendsAgreeTakeAndGiveStaminaAndBlacklist()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20,\"vip\":0},\"user_social\":{\"fids\":\"\",\"send_action\":2,\"accept_action\":5}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20,\"vip\":0}," + TownLogin(7) + ",\"user_social\":{\"fids\":\"\",\"send_action\":2,\"accept_action\":5}}");
 		DataPort.tip.ViewTipMenu(new TipMenuData { uid = "9" });
 		EngineHost.RunFrames(1);
 		Tap(PanelHost.Panel<TipMenuController>("TipMenu"), "BtnBlack");
@@ -204,7 +204,7 @@ public class TapsSocial : System.IDisposable
 	public void RankingListsItsTabsAndShowsARankedPlayersInfo()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\",\"fight\":900},\"user_social\":{\"fids\":\"\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\",\"fight\":900}," + TownLogin(7) + ",\"user_social\":{\"fids\":\"\"}}");
 		host.Open("Ranking", Rank.RankType.Pk);
 		Assert.Equal("Pk", (string)host.Sent("Ranking.getRanking")["type"]);
 		host.Reply("{\"ranking\":[{\"uid\":3,\"name\":\"A\",\"lv\":40,\"fight\":5000,\"lp\":120},{\"uid\":7,\"name\":\"Me\",\"lv\":12,\"fight\":900}],\"myRank\":2}");
@@ -238,7 +238,7 @@ public class TapsSocial : System.IDisposable
 		try
 		{
 			Host();
-			PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20},\"user_options\":{\"uid\":7,\"setting\":\"1,1,1,0\"}}");
+			PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":20}," + TownLogin(7) + ",\"user_options\":{\"uid\":7,\"setting\":\"1,1,1,0\"}}");
 			host.Open("Options");
 			EngineHost.RunFrames(1);
 			Toggle town = PanelHost.Panel<Transform>("Options").Find("Toggle_CitySount").GetComponent<Toggle>();
@@ -263,7 +263,7 @@ public class TapsSocial : System.IDisposable
 	public void RenameSendsTheNewName()
 	{
 		Host();
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"name\":\"Old\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"name\":\"Old\"}," + TownLogin(7) + "}");
 		host.Open("ResetName", "reset");
 		ResetName dialog = PanelHost.Panel<ResetName>("ResetName");
 		dialog.transform.Find("resetName").GetComponent<InputField>().text = "Newname";
@@ -293,7 +293,7 @@ public class TapsSocial : System.IDisposable
 	public void PlayerInNoGuildAppliesToOneAndCreatesHisOwn()
 	{
 		Host(GuildRows);
-		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"gid\":0,\"spar\":500},\"baseInit\":{\"guildCreate\":\"spar:100\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"gid\":0,\"spar\":500}," + TownLogin(7) + "}");
 		MainController.OpenUI("GuildMain");
 		host.Sent("Guild.open");
 		host.Reply("{\"guildlist\":[{\"id\":3,\"name\":\"G\",\"lv\":1,\"num\":4,\"slv\":\"0\",\"sexp\":\"0\"},"
@@ -374,7 +374,7 @@ public class TapsSocial : System.IDisposable
 	{
 		Host(Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 2, 0),
 			Row("INSERT INTO base_guild_science (id, name, info, nextInfo, exp, guildLv, count, cost, quality) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 1, "atk", "+{0}", "+{0}", "0,10,20", "1,1,5", "10,20,30", "consCoin:50", "1,1,1"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3,\"consCoin\":100},\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0\",\"sexp\":\"0\"}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3,\"consCoin\":100}," + TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0\",\"sexp\":\"0\"}}");
 		host.Open("GuildScienceList");
 		host.Sent("Guild.open");
 		host.Reply("{}");
@@ -430,7 +430,7 @@ public class TapsSocial : System.IDisposable
 	public void GuildWarShowsBothGuildsAndMyTeams()
 	{
 		Host(Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20,30"));
-		PanelHost.Before("{" + Guild + ",\"baseInit\":{\"addthumb\":\"gold:10\"}}");
+		PanelHost.Before("{" + Guild + "," + TownLogin(7) + "}");
 		host.Open("GuildFightList");
 		host.Sent("GuildFight.open");
 		host.Reply("{\"type\":1,\"enemyguild\":{\"id\":4,\"name\":\"Foe\",\"lv\":3},"
@@ -451,7 +451,7 @@ public class TapsSocial : System.IDisposable
 	{
 		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
 			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
-		PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
+		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
 		host.Texts("55030", "big");
 		host.Open("GameGuess");
 		host.Sent("Guild_craps.initCrops");
@@ -487,7 +487,7 @@ public class TapsSocial : System.IDisposable
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "LUCKY_SPAR_AWARD", "spar:500"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "GOLD_COST", "100"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"));
-		PanelHost.Before("{\"serverTime\":1000," + Guild + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
+		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
 			+ "\"manitoList\":[{\"uid\":8,\"name\":\"B\",\"fight\":100}]}");
 		host.Texts("23004", "{0}/{1}");
 		host.Open("Manito");

@@ -74,12 +74,12 @@ public class TapsShops : System.IDisposable
 		Assert.Equal(3, item("expBottle2").Data.num);
 	}
 
-	// The summon panel's rows: two heroes to draw and VIP 0 (the pool pages' VIP tip).
+	// The summon panel's rows: two heroes to draw and VIP 1, which the pool pages' VIP tip names (VIP 0 is base.sql's).
 	static readonly object[][] DrawRows =
 	{
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
-		Row("INSERT OR REPLACE INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?), (?, ?, ?, ?)", 100, 0, 0, 50, 2, 1, 1, 50),
+		Row("INSERT INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?)", 2, 1, 1, 50),
 	};
 
 	// The player's summon timers (user_box, user_box_pump); the draws' prices are the login's (baseInit, read once).
@@ -191,7 +191,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void CommonShopSellsAGoodThroughItsBuyDialog()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, ordshopTimes) VALUES (?, ?, ?)", 100, 0, 3));
+		host = new PanelHost();
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":1000}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 		string[] areas = { "commonShop", "commonNewShop", "ladderShop", "guildShop", "silverShop", "kingOfBattleShop" };
@@ -224,7 +224,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void ArenaShopBuyIsRefusedWithoutTheBadges()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 3));
+		host = new PanelHost();
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"badge\":40}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -245,8 +245,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GuildShopSellsAGoodThroughItsBuyDialog()
 	{
-		host = new PanelHost(Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 4, "price", "0,5"),
-			Row("INSERT OR REPLACE INTO base_vip (id, lv, guildTimes) VALUES (?, ?, ?)", 100, 0, 3));
+		host = new PanelHost(Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 4, "price", "0,5"));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gid\":3,\"consCoin\":100},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0\",\"sexp\":\"0,0,0,0\"}}");
 
@@ -267,7 +266,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void FighterShopRefreshesItsGoods()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes) VALUES (?, ?, ?)", 100, 0, 5));
+		host = new PanelHost(Row("UPDATE base_vip SET shopTimes = ? WHERE lv = ?", 5, 0));
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -289,7 +288,7 @@ public class TapsShops : System.IDisposable
 	[InlineData("shopList/Objs4", "explorer", "Explorer")]
 	public void ChallengerAndExplorerShopsSellThroughTheBuyDialog(string entry, string type, string money)
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, shopTimes, explorerTimes) VALUES (?, ?, ?, ?)", 100, 0, 5, 5));
+		host = new PanelHost();
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gold\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -351,7 +350,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GmShopSellsAGoodOfThePlayersTier()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 1, 3, 2, 1));
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?)", 2, 1, 1, 3, 2, 1));
 		InTown("{\"user\":{\"vip\":1,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -405,7 +404,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void RechargePackageAndMonthCardAreRefusedUnpaid()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?)", 2, 1, 100));
 		InTown(Offers);
 		Charging(() =>
 		{
@@ -430,7 +429,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void FirstChargeExtremeCardIsRefusedUnpaid()
 	{
-		host = new PanelHost(Row("INSERT OR REPLACE INTO base_vip (id, lv, needspar) VALUES (?, ?, ?), (?, ?, ?)", 100, 0, 0, 2, 1, 100));
+		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?)", 2, 1, 100));
 		InTown(Offers);
 		// the first charge's awards, kept from the first reply that holds them (and not reset with the player's data)
 		var award = DataPort.firstCharge;

@@ -1378,10 +1378,12 @@ static class Panels
 				["superEquipActivityObj.superEquipPoint0.points2"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points3"] = Toggle,
 				["superEquipActivityObj.superEquipPoint0.points4"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points5"] = Toggle,
 				["superEquipActivityObj.superEquipPoint0.points6"] = Toggle, ["superEquipActivityObj.superEquipPoint0.points7"] = Toggle,
-				["tabController"] = new[] { "TabController" },
+				["tabController"] = new[] { "TabController" }, ["hideTab"] = Plain,
 			},
 			// the tabs (property, activation) choose their page; a point of the activation tab is chosen by its toggle. The soul
-			// and wish tabs stay hidden and untied: this build's superEquipType (zh_hant_old) gives their pages no prefab
+			// and wish tabs stay hidden and untied: this build's superEquipType (zh_hant_old) gives their pages no prefab. All but
+			// the property tab stand under hideTab, greyed and untappable for an artifact not owned
+			Under = { ["tabController.btnTabs1"] = "hideTab", ["tabController.btnTabs2"] = "hideTab", ["tabController.btnTabs3"] = "hideTab" },
 			Hidden = { "tabController.btnTabs2", "tabController.btnTabs3" },
 			Taps =
 			{

@@ -49,7 +49,7 @@ public class TapsGear : System.IDisposable
 		Tap(page, "tabController/btnTabs0");
 		Assert.True(property.activeSelf);
 		Assert.False(activity.gameObject.activeInHierarchy);
-		Tap(page, "tabController/btnTabs1");
+		Tap(page, "hideTab/btnTabs1");
 		Assert.False(property.activeSelf);
 		Assert.False(activity.transform.Find("tick1").gameObject.activeSelf);
 

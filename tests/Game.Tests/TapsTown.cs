@@ -173,11 +173,10 @@ public class TapsTown : IDisposable
 		bool Shows(UIView view, Type page) => ((Component)view.GetComponentInChildren(page, true)).gameObject.activeInHierarchy;
 
 		// the artifact's activation and property tabs (its soul and wish tabs are hidden in this build): none owned, the
-		// activation tab shows no page
+		// activation tab is greyed and takes no tap
 		UIView artifact = Floor(0, "SuperEquip");
 		Answer("Artifact.init", "{}");
-		Press(artifact, "tabController/btnTabs1");
-		Assert.False(Shows(artifact, typeof(SuperEquipPropertyInfo)));
+		Assert.False(artifact.transform.Find("hideTab/btnTabs1").GetComponent<UnityEngine.UI.Button>().enabled);
 		Press(artifact, "tabController/btnTabs0");
 		Assert.True(Shows(artifact, typeof(SuperEquipPropertyInfo)));
 		// the quests' daily and main pages

@@ -328,3 +328,7 @@ INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VA
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (1, '', '{"attack":5}');
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (2, '', '{"hp":50}');
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (3, '', '{"pDef":5}');
+-- Job 66 (guide-strengthen): the team's recommended power at each player level 1-90 (the login's maxUserLv), 1000 a level.
+-- At the day's first second the town's guide red note (Port_RedMessage) sets the formation's power against the row of the
+-- player's own level (Port_guideStrengthen.GetRecommendGradePower: lv, strengthen).
+INSERT INTO "base_guide_grade" ("lv", "strengthen") WITH RECURSIVE "level"("lv") AS (SELECT 1 UNION ALL SELECT "lv" + 1 FROM "level" WHERE "lv" < 90) SELECT "lv", 1000 * "lv" FROM "level";

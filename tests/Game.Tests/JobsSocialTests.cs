@@ -360,16 +360,15 @@ public class JobsSocialTests : IDisposable
 			Manito_port.baseData = null;
 		}
 	}
-	// Job 66 (guide-strengthen): the recommended power of the player's level from base_guide_grade and the grade
-	// bands Port_guideStrengthen gives the strengthen guide.
+	// Job 66 (guide-strengthen): the recommended power of the player's level from base.sql's base_guide_grade and the
+	// grade bands Port_guideStrengthen gives the strengthen guide.
 	[Fact]
 	public void GuideStrengthenGradesPowerAgainstTheLevelsRecommendation()
 	{
-		Database(Row("INSERT INTO base_guide_grade (lv, strengthen, equipStrengthen) VALUES (?, ?, ?)", 10, 1000, "{\"data\":200}"));
+		Database();
 		Assert.True(Before("{\"user\":{\"uid\":7,\"lv\":10}}").success);
 		Port_guideStrengthen guide = DataPort.guideStrengthen;
-		Assert.Equal(1000f, guide.GetRecommendGradePower("strengthen"));
-		Assert.Equal(200f, guide.GetRecommendGradePower("equipStrengthen"));
+		Assert.Equal(10000f, guide.GetRecommendGradePower("strengthen"));
 		// A type without a value in the row recommends 0.
 		Assert.Equal(0f, guide.GetRecommendGradePower("roleSkill"));
 

@@ -206,7 +206,8 @@ public class BattleTests : System.IDisposable
 			Assert.Equal("101", enemy.Data.name);
 			// The player's role, once it has come in, stands until the player taps the auto button (which works once
 			// the fight has started and is not paused); then both sides fight by their AI and their attacks' hits
-			// until one side is dead, and the battle sends its end calls.
+			// until one side is dead (the player's role, or the enemy of each of the stage's two waves: the second
+			// may win after this first one fell), and the battle sends its end calls.
 			Assert.True(EngineHost.RunUntil(() => player.isAfterStartSelet && GameInfo.isStartFight && !FightPause.isPause, 10f));
 			// the fight's controls (skill buttons, the role's touches) work until its result
 			Assert.True(GameInfo.canUIControl);
@@ -215,7 +216,7 @@ public class BattleTests : System.IDisposable
 			Assert.True(EngineHost.RunUntil(() => PendingApi() == "W.CL", 120f), "no end call");
 			Assert.True(GameInfo.isFightEnd);
 			Assert.True(player.Data.hp < player.Data.maxHp && enemy.Data.hp < enemy.Data.maxHp, "hp " + player.Data.hp + ", " + enemy.Data.hp);
-			Assert.Equal(GameInfo.isWin, enemy.Data.hp <= 0);
+			Assert.Equal(GameInfo.isWin, player.Data.hp > 0);
 			Answer("{}");
 			Assert.Equal("Copy.endFight", PendingApi());
 			LitJson.JsonData end = PendingArgs();

@@ -302,6 +302,34 @@ INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');
 -- g19: the extra share of hurt in a fight between players (FightFormula.GetHurt, GameConfigName.RATIO_ADD_PVP), none
 -- added here.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ADD_PVP', '0');
+-- Jobs 43-67 (shops, gold pointing, guild) for a new player: the gold pointing's spar exchanges a day (goldenTotal, the
+-- page of GoldPointingView) and the likes of a guild war (thumbs, GuildFightPanelEnd) at each VIP level, the GM shop's
+-- tiers (gm_lv above 0, GMShopController: a tab a tier up to the top one, a player's tier by his VIP level); the guild's
+-- levels 1-3 (base_guild: the exp to the next, the members at most, the elders, the exp of a day), which its list,
+-- members, information and sciences read by the guild's level; its five sciences (base_guild_science, ids by
+-- GuildScienceType: a level's added count, the exp that reaches it, the guild level it asks, the donation's cost),
+-- whose level each guild's slv holds; the sign-in's boxes (base_guild_sign: the signs of a day that open each box and
+-- its award); the war's teams (base_guild_fight 1: the player levels that open a team each) and the war's entry of the
+-- guild's activity menu below its level (base_openfunc, typeID 30029: greyed, its tap tells it is not open); the boss's
+-- inspires (base_embrave: a hero each, up to three, the bonus it brings and its spar).
+UPDATE "base_vip" SET "goldenTotal" = 2, "thumbs" = 3 WHERE "lv" = 0;
+UPDATE "base_vip" SET "goldenTotal" = 4, "thumbs" = 4, "gm_lv" = 1 WHERE "lv" = 1;
+UPDATE "base_vip" SET "goldenTotal" = 6, "thumbs" = 5, "gm_lv" = 2 WHERE "lv" = 2;
+UPDATE "base_vip" SET "goldenTotal" = 8, "thumbs" = 6, "gm_lv" = 3 WHERE "lv" = 3;
+INSERT INTO "base_guild" ("lv", "exp", "max", "elders", "todayExp") VALUES (1, 1000, 20, 2, 500);
+INSERT INTO "base_guild" ("lv", "exp", "max", "elders", "todayExp") VALUES (2, 3000, 25, 3, 1000);
+INSERT INTO "base_guild" ("lv", "exp", "max", "elders", "todayExp") VALUES (3, 6000, 30, 4, 1500);
+INSERT INTO "base_guild_science" ("id", "name", "info", "nextInfo", "exp", "guildLv", "count", "cost", "quality") VALUES (1, 'Members', 'Members +{0}', 'Members +{0}', '0,100,300', '1,1,2', '0,5,10', 'consCoin:50', '1,1,1');
+INSERT INTO "base_guild_science" ("id", "name", "info", "nextInfo", "exp", "guildLv", "count", "cost", "quality") VALUES (2, 'Attendance', 'Sign-ins +{0}', 'Sign-ins +{0}', '0,100,300', '1,1,2', '0,1,2', 'consCoin:50', '1,1,1');
+INSERT INTO "base_guild_science" ("id", "name", "info", "nextInfo", "exp", "guildLv", "count", "cost", "quality") VALUES (3, 'Dice', 'Bets +{0}', 'Bets +{0}', '0,100,300', '1,1,2', '0,1,2', 'consCoin:50', '1,1,1');
+INSERT INTO "base_guild_science" ("id", "name", "info", "nextInfo", "exp", "guildLv", "count", "cost", "quality") VALUES (4, 'Shop price', 'Price -{0}%', 'Price -{0}%', '0,100,300', '1,1,2', '0,5,10', 'consCoin:50', '1,1,1');
+INSERT INTO "base_guild_science" ("id", "name", "info", "nextInfo", "exp", "guildLv", "count", "cost", "quality") VALUES (5, 'Courage', 'Inspire +{0}%', 'Inspire +{0}%', '0,100,300', '1,1,2', '0,5,10', 'consCoin:50', '1,1,1');
+INSERT INTO "base_guild_sign" ("lv", "signNum", "award") VALUES (1, '5,10', 'gold:1000,gold:2000');
+INSERT INTO "base_guild_fight" ("id", "team") VALUES (1, '1,20,40');
+INSERT INTO "base_openfunc" ("id", "typeID", "enterType", "beforState", "openType", "lv") VALUES (30029, 30029, 1, 2, 1, 1);
+INSERT INTO "base_embrave" ("id", "buff", "cost") VALUES (1, '0.1', 20);
+INSERT INTO "base_embrave" ("id", "buff", "cost") VALUES (2, '0.2', 40);
+INSERT INTO "base_embrave" ("id", "buff", "cost") VALUES (3, '0.3', 60);
 -- Job 51: the egg game's hammers (EggGameController's itemHammer, base_plan_egg_item of type 1), whose counts its
 -- footer shows against the exchange's cost and whose icon its rules box looks up (an "ei_" cost).
 INSERT INTO "base_plan_egg_item" ("id", "name", "type") VALUES (1301, 'Hammer', 1);

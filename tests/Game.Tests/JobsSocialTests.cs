@@ -243,7 +243,7 @@ public class JobsSocialTests : IDisposable
 	[Fact]
 	public void GuildRepliesFillGuildMembersAndApplicationsAndEvictionDropsThem()
 	{
-		Database(Row("INSERT INTO base_guild_sign (lv, signNum) VALUES (?, ?)", 1, "5,10"));
+		Database();
 		Assert.True(Before("{\"user\":{\"uid\":7,\"lv\":30,\"gid\":3},\"user_guild\":{\"id\":3,\"name\":\"G\",\"signNum\":12}," +
 			"\"user_guild_member\":[{\"id\":1,\"gid\":3,\"uid\":7,\"signAward\":\"1,0\"},{\"id\":2,\"gid\":3,\"uid\":8},{\"id\":3,\"gid\":4,\"uid\":9}]," +
 			"\"guildlist\":[{\"id\":3,\"name\":\"G\"},{\"id\":4,\"name\":\"H\"}],\"user_guild_apply\":{\"gid\":4,\"uid\":7,\"time\":1}}").success);
@@ -297,7 +297,7 @@ public class JobsSocialTests : IDisposable
 	[Fact]
 	public void GuildWarTeamsLoadWithoutEmptyLineUpsAndFindTheRematch()
 	{
-		Database(Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "10,20,30"));
+		Database();
 		Assert.True(Before("{\"user\":{\"uid\":7,\"lv\":25,\"gid\":3}}").success);
 		DataPort.guildFight.LoadUserData(JsonMapper.ToObject("{\"type\":2," +
 			"\"myteamlist\":[{\"id\":1,\"uid\":7,\"formation\":\"1001,2001,0\",\"blood\":\"100,50,0\"},{\"id\":2,\"uid\":7,\"formation\":\"0,0,0\"},{\"id\":3,\"uid\":8,\"formation\":\"2002,0,0\"}]," +
@@ -308,7 +308,7 @@ public class JobsSocialTests : IDisposable
 		List<User_guild_fight_team> rematch = DataPort.guildFight.AgainFight();
 		Assert.Equal(1, rematch[0].id);
 		Assert.Equal(9, rematch[1].id);
-		// Level 25 unlocks two slots (10 and 20); one team is set.
+		// Level 25 unlocks two slots (1 and 20); one team is set.
 		Assert.True(DataPort.guildFight.myTeamHasEmpty());
 
 		// A later list merges by id; the enemy team no longer fighting gives no rematch.

@@ -24,7 +24,7 @@ public class PanelMoreTests : System.IDisposable
 	[Fact]
 	public void GoldPointingDropsEveryAwardOfTheReply()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		host = new PanelHost();
 		host.Icons("icon/money", "gold", "spar");
 		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":1,\"goldenNum\":2,\"spar\":100}," + PanelHost.TownLogin(7) + "}");
 		host.Open("GoldPointing");

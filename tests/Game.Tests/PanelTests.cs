@@ -29,9 +29,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void GuildScienceListsTheSciencesAtTheGuildsLevels()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 2, 0),
-			TestDatabase.Row("INSERT INTO base_guild_science (id, name, info, nextInfo, exp, guildLv, count, cost, quality) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 1, "atk", "+{0}", "+{0}", "0,10,20", "1,1,5", "10,20,30", "c:50", "1,1,1"),
-			TestDatabase.Row("INSERT INTO base_guild_science (id, name, info, nextInfo, exp, guildLv, count, cost, quality) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 2, "def", "+{0}", "+{0}", "0,10,20", "1,2,5", "10,20,30", "c:50", "1,1,1"));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3}," + PanelHost.TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"1,0\",\"sexp\":\"4,0\"}}");
 		host.Open("GuildScienceList");
 		Assert.Equal(string.Empty, (string)host.Sent("Guild.open")["idstr"]);
@@ -39,9 +37,9 @@ public class PanelTests : System.IDisposable
 		host.Reply("{}");
 		GuildScienceListController list = PanelHost.Panel<GuildScienceListController>("GuildScienceList");
 		GuildScienceCell[] cells = list.tbView.content.GetComponentsInChildren<GuildScienceCell>();
-		Assert.Equal(new[] { "atk", "def" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_name")));
+		Assert.Equal(new[] { "Members", "Attendance", "Dice", "Shop price", "Courage" }, System.Array.ConvertAll(cells, c => TextOf(c, "txt_name")));
 		Assert.EndsWith("1", TextOf(cells[0], "txt_lv"));
-		Assert.Equal("4/20", TextOf(cells[0], "txt_prog"));
+		Assert.Equal("4/300", TextOf(cells[0], "txt_prog"));
 	}
 
 	// Job 14: the tower panel asks for the tower on opening and shows the player's layer and rank; its ranking's box button
@@ -137,9 +135,8 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void GuildBossShowsMyDamageAndTheMembersRanking()
 	{
-		// The guild's courage science (id 5) adds its count to the boss fight.
-		Host(TestDatabase.Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
-			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"));
+		// The guild's courage science (base.sql's id 5) adds its count to the boss fight.
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3}," + PanelHost.TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}}");
 		host.Open("GuildBoss");
 		host.Sent("GuildBoss.config");
@@ -174,8 +171,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void DiceGameListsTodaysPlayersAndTheBest()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
-			TestDatabase.Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
+		Host(TestDatabase.Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"));
 		PanelHost.Before("{" + Guild + "," + PanelHost.TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
 		host.Texts("23145", "best {0}");
 		host.Open("GameGuess");

@@ -74,12 +74,12 @@ public class TapsShops : System.IDisposable
 		Assert.Equal(3, item("expBottle2").Data.num);
 	}
 
-	// The summon panel's rows: two heroes to draw and VIP 1, which the pool pages' VIP tip names (VIP 0 is base.sql's).
+	// The summon panel's rows: two heroes to draw and the pool of VIP 1 (on base.sql's level), which the pool pages' VIP tip names.
 	static readonly object[][] DrawRows =
 	{
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
-		Row("INSERT INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?)", 2, 1, 1, 50),
+		Row("UPDATE base_vip SET openlimit = ?, boxnum = ? WHERE lv = ?", 1, 50, 1),
 	};
 
 	// The player's summon timers (user_box, user_box_pump); the draws' prices are the login's (baseInit, read once).
@@ -245,7 +245,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GuildShopSellsAGoodThroughItsBuyDialog()
 	{
-		host = new PanelHost(Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 4, "price", "0,5"));
+		host = new PanelHost();
 		InTown("{\"user\":{\"uid\":7,\"vip\":0,\"gid\":3,\"consCoin\":100},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0\",\"sexp\":\"0,0,0,0\"}}");
 
@@ -308,7 +308,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GoldPointingExchangesOnceThenAtItsMaximum()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		host = new PanelHost();
 		InTown("{\"user\":{\"vip\":1,\"goldenNum\":1,\"spar\":500}}");
 		GoldPointingView view = host.Open("GoldPointing").GetComponentInChildren<GoldPointingView>(true);
 		host.Sent("GoldPointing.GetTodayGoldPointingList");
@@ -331,7 +331,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GoldPointingWithoutTheSparOffersTheRecharge()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldenTotal) VALUES (?, ?, ?)", 2, 1, 4));
+		host = new PanelHost();
 		InTown(Offers);
 		PanelHost.Before("{\"user\":{\"vip\":1,\"goldenNum\":1,\"spar\":5}}");
 		Charging(() =>
@@ -350,7 +350,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void GmShopSellsAGoodOfThePlayersTier()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, gm_lv) VALUES (?, ?, ?), (?, ?, ?)", 2, 1, 1, 3, 2, 1));
+		host = new PanelHost();
 		InTown("{\"user\":{\"vip\":1,\"spar\":100}}");
 		Exchange shop = host.Open("Exchange").GetComponent<Exchange>();
 
@@ -404,7 +404,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void RechargePackageAndMonthCardAreRefusedUnpaid()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?)", 2, 1, 100));
+		host = new PanelHost();
 		InTown(Offers);
 		Charging(() =>
 		{
@@ -429,7 +429,7 @@ public class TapsShops : System.IDisposable
 	[Fact]
 	public void FirstChargeExtremeCardIsRefusedUnpaid()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, needspar) VALUES (?, ?, ?)", 2, 1, 100));
+		host = new PanelHost();
 		InTown(Offers);
 		// the first charge's awards, kept from the first reply that holds them (and not reset with the player's data)
 		var award = DataPort.firstCharge;

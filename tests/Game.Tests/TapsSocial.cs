@@ -275,24 +275,13 @@ public class TapsSocial : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("ResetName"));
 	}
 
-	// The guild levels 1 and 2 (members at most, exp to the next), the member and attendance sciences (ids 1, 2) and the
-	// sign-in's boxes.
-	static readonly object[][] GuildRows =
-	{
-		Row("INSERT INTO base_guild (lv, max, exp, todayExp) VALUES (?, ?, ?, ?)", 1, 20, 100, 50),
-		Row("INSERT INTO base_guild (lv, max, exp, todayExp) VALUES (?, ?, ?, ?)", 2, 30, 200, 50),
-		Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 1, "member", "0,5"),
-		Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 2, "attend", "0,5"),
-		Row("INSERT INTO base_guild_sign (lv, signNum, award) VALUES (?, ?, ?)", 1, "5,10", "gold:10,gold:20"),
-	};
-
 	// Job 61: a player in no guild gets the guilds' list (Guild.open); a guild that asks a higher level than his has its
 	// apply button greyed and deaf; another takes his application (Guild.applyGuild); the create button's dialog founds
 	// a guild (Guild.createGuild), whose main panel opens.
 	[Fact]
 	public void PlayerInNoGuildAppliesToOneAndCreatesHisOwn()
 	{
-		Host(GuildRows);
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":10,\"gid\":0,\"spar\":500}," + TownLogin(7) + "}");
 		MainController.OpenUI("GuildMain");
 		host.Sent("Guild.open");
@@ -328,7 +317,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void MemberOpensTheGuildsPagesSignsAndGoesToWorship()
 	{
-		Host(GuildRows);
+		Host();
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3,\"duty\":2,\"signAward\":\"0,0\",\"signTime\":0},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"num\":2,\"signNum\":1,\"slv\":\"0,0\",\"sexp\":\"0,0\"}");
 		GuildMain main = host.Open("GuildMain").GetComponent<GuildMain>();
@@ -372,8 +361,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void ScienceDonationShowsTheNewLevel()
 	{
-		Host(Row("INSERT INTO base_guild (lv, max) VALUES (?, ?)", 2, 0),
-			Row("INSERT INTO base_guild_science (id, name, info, nextInfo, exp, guildLv, count, cost, quality) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 1, "atk", "+{0}", "+{0}", "0,10,20", "1,1,5", "10,20,30", "consCoin:50", "1,1,1"));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3,\"consCoin\":100}," + TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0\",\"sexp\":\"0\"}}");
 		host.Open("GuildScienceList");
 		host.Sent("Guild.open");
@@ -388,7 +376,7 @@ public class TapsSocial : System.IDisposable
 		host.Reply("{\"user\":{\"uid\":7,\"consCoin\":50},\"user_guild\":{\"id\":3,\"slv\":\"1\",\"sexp\":\"0\"}}");
 		cell = PanelHost.Panel<GuildScienceListController>("GuildScienceList").tbView.content.GetComponentInChildren<GuildScienceCell>();
 		Assert.EndsWith("1", TextOf(cell, "txt_lv"));
-		Assert.Equal("0/20", TextOf(cell, "txt_prog"));
+		Assert.Equal("0/300", TextOf(cell, "txt_prog"));
 	}
 
 	// Job 63: the guild's activity menu opens the boss (GuildBoss.config), whose inspire button inspires
@@ -397,9 +385,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void BossInspiresAndReadiesTheFight()
 	{
-		Host(Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 1, "0.1", 20),
-			Row("INSERT INTO base_embrave (id, buff, cost) VALUES (?, ?, ?)", 2, "0.2", 40),
-			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 5, "courage", "0,5"));
+		Host();
 		host.Texts("23075", "left {0}");
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}");
@@ -429,7 +415,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void GuildWarShowsBothGuildsAndMyTeams()
 	{
-		Host(Row("INSERT INTO base_guild_fight (id, team) VALUES (?, ?)", 1, "1,20,30"));
+		Host();
 		PanelHost.Before("{" + Guild + "," + TownLogin(7) + "}");
 		host.Open("GuildFightList");
 		host.Sent("GuildFight.open");
@@ -449,8 +435,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void DiceBetShowsItsResult()
 	{
-		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"),
-			Row("INSERT INTO base_guild_science (id, name, count) VALUES (?, ?, ?)", 3, "guess", "0,5"));
+		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"));
 		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
 		host.Texts("55030", "big");
 		host.Open("GameGuess");
@@ -514,7 +499,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void RefusalsShowTheirTips()
 	{
-		Host(Row("INSERT INTO base_openfunc (id, typeID, enterType, beforState, openType, lv) VALUES (?, ?, ?, ?, ?, ?)", 1, 30029, 1, 2, 1, 1));
+		Host();
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":1,\"slv\":\"0\",\"sexp\":\"0\"}", 10);
 		host.Texts("38091", "4 to 12 letters", "22015", "not open yet");

@@ -176,6 +176,19 @@ INSERT INTO "base_revive" ("id", "param") VALUES (1, '0.3,0.6');
 INSERT INTO "base_revive" ("id", "param") VALUES (2, '1,2,3,4,5');
 INSERT INTO "base_revive" ("id", "param") VALUES (4, '1,2');
 INSERT INTO "base_revive" ("id", "param") VALUES (5, '10');
+-- Jobs 24-42 (issue 45, the new player on the shipped data): the role's foster (HeroUpgradeFoster) shows the next grow
+-- step of a new role (grow 1: a star, gold from level 1; without it the role counts as fully fostered); the equipment
+-- page's master (EquipMaster, EquipStrengthenController) reads its tiers (EQUIP_MASTER_DATA: the strengthen's top tier and
+-- its step of levels, the refine's top tier and its step) and each strengthen tier's property (base_equip_master type 0,
+-- by the tier's level); the role's skill page reads the points' reset price in spar and the VIP level that buys points
+-- (SKILL_RESET).
+INSERT INTO "base_grow" ("id", "grow", "star", "phase", "lvLimit", "material", "growUp", "phaseUp") VALUES (2, 1, 1, 1, 1, 'gold:100', 1.1, 1);
+INSERT INTO "base_game_data" ("name", "data") VALUES ('EQUIP_MASTER_DATA', '4,10,10,2');
+INSERT INTO "base_equip_master" ("id", "type", "level", "property") VALUES (1, 0, 10, '{"attack":10}');
+INSERT INTO "base_equip_master" ("id", "type", "level", "property") VALUES (2, 0, 20, '{"attack":20}');
+INSERT INTO "base_equip_master" ("id", "type", "level", "property") VALUES (3, 0, 30, '{"attack":30}');
+INSERT INTO "base_equip_master" ("id", "type", "level", "property") VALUES (4, 0, 40, '{"attack":40}');
+INSERT INTO "base_game_data" ("name", "data") VALUES ('SKILL_RESET', '100,1');
 -- The town's red dots as it loads (Port_RedMessage.UpdateAll): the VIP level 0 (VipPort), the liveness chest of the day
 -- (Port_missionDaily.HasGetBox; the zone stand-in's settings count it as town.livelyBoxes), the monster book's sweeps
 -- from level 1 (Port_monsterCard).

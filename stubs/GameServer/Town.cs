@@ -1,6 +1,6 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the treasure bay, the new
+// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the new
 // server's activities with the player's sign-in and achievements, the notices, the main missions, the stamina buys
 // of the day), and the calls of the town (the notices, the stamina windows and their
 // taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's
@@ -56,6 +56,9 @@ namespace GameServer
 			state["user_vip"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isGet"] = Flags(tables.Ints("SELECT lv FROM base_vip WHERE lv > 0").Count), ["dailyGet"] = false };
 			// the treasure bay: no chest opened, no points
 			state["user_chest"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 };
+			// the summons' free draws (the summon panel and its pool pages read them as they start): none cooling down, none drawn
+			state["user_box"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["oneET"] = 0, ["num"] = 0 };
+			state["user_box_pump"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["oneET"] = 0, ["num"] = 0, ["limitnum"] = 0 };
 			AddActivities(pl, state);
 			AddNotices(pl, state);
 		}

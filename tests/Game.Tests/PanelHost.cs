@@ -30,9 +30,9 @@ public sealed class PanelHost : IDisposable
 	/// <summary>What the zone's login reply holds for the town beyond the player uid, as the server stand-in adds it
 	/// (stubs/GameServer/Town.cs) from start/settings.json's GameServer.town: the game's settings (baseInit, its stamina
 	/// windows as text), the day's stamina windows (none open yet), the liveness chests, the event stages' plays, the
-	/// monster book, the VIP rewards (a flag for each VIP level of base.sql's base_vip) and the treasure bay (none
-	/// reached), the new server's activities open from today, the sign record and the achievements (none); members of a
-	/// reply's JSON.</summary>
+	/// monster book, the VIP rewards (a flag for each VIP level of base.sql's base_vip), the treasure bay (none
+	/// reached), the summons' free draws (none cooling down), the new server's activities open from today, the sign
+	/// record and the achievements (none); members of a reply's JSON.</summary>
 	public static string TownLogin(int uid)
 	{
 		StartSettings.Load(BattleTests.Root("start/settings.json"));
@@ -60,6 +60,8 @@ public sealed class PanelHost : IDisposable
 			["user_monster_info"] = Record(new JsonObject { ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = 0, ["groupNum"] = 0, ["maxNum"] = 0 }),
 			["user_vip"] = Record(new JsonObject { ["isGet"] = string.Join(",", TestDatabase.BaseColumn("SELECT lv FROM base_vip WHERE lv > 0").Select(l => "0")), ["dailyGet"] = false }),
 			["user_chest"] = Record(new JsonObject { ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 }),
+			["user_box"] = Record(new JsonObject { ["oneET"] = 0, ["num"] = 0 }),
+			["user_box_pump"] = Record(new JsonObject { ["oneET"] = 0, ["num"] = 0, ["limitnum"] = 0 }),
 			["newActivityDays"] = days,
 			["banktime"] = (int)new DateTimeOffset(today.AddDays(days)).ToUnixTimeSeconds(),
 			["base_activity"] = new JsonArray(town["activities"].AsArray().Select(Row).ToArray()),

@@ -17,8 +17,8 @@ public class TapsGear : System.IDisposable
 		host?.Dispose();
 	}
 
-	// The main role 1001 of base.sql with its levels' exp, as the dress and mount pages show it.
-	static readonly object[] Exp = Row("INSERT OR REPLACE INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 3, 30, 100, 3000, 100, 3000);
+	// The main role 1001 of base.sql at the player's level 30, whose exp row (which base.sql lacks) the dress and mount pages show.
+	static readonly object[] Exp = Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 30, 30, 2900, 43500, 2900, 43500);
 	static readonly string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
 	// The player of the town's login, owning base.sql's artifact 1 with these points' states (none without), at the

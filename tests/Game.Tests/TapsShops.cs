@@ -74,12 +74,12 @@ public class TapsShops : System.IDisposable
 		Assert.Equal(3, item("expBottle2").Data.num);
 	}
 
-	// The summon panel's rows: two heroes to draw and VIP 1, which the pool pages' VIP tip names (VIP 0 is base.sql's).
+	// The summon panel's rows: two heroes to draw and base.sql's VIP 1, which the pool pages' VIP tip names (VIP 0 is base.sql's).
 	static readonly object[][] DrawRows =
 	{
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
 		Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2002, 2, 4, "Other", "2002", "2002", 1, 1),
-		Row("INSERT INTO base_vip (id, lv, openlimit, boxnum) VALUES (?, ?, ?, ?)", 2, 1, 1, 50),
+		Row("UPDATE base_vip SET openlimit = ?, boxnum = ? WHERE lv = ?", 1, 50, 1),
 	};
 
 	// The player's summon timers (user_box, user_box_pump); the draws' prices are the login's (baseInit, read once).

@@ -328,6 +328,38 @@ INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VA
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (1, '', '{"attack":5}');
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (2, '', '{"hp":50}');
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (3, '', '{"pDef":5}');
+-- Jobs 8-23 (stages, sweep, event stages, wild boar, gem mine, tower, despair, treasure bay, world boss): what their panels
+-- read for every player. Stage 1011 on the chapter map and its ready panel: the chapter's name, the recommended power
+-- (info "power:n", which Panel_ReadyFight splits at the colon), the stamina a fight takes and the awards shown.
+UPDATE "base_copy" SET "chapterName" = 'Chapter 1', "info" = 'power:100', "needAction" = 6, "awardShow" = 'gold:100' WHERE "id" = 1011;
+-- The VIP levels' sweeps (Raids: its slider's most), the wild boar sweep from VIP 1 (Cell_CopyActiv_dig, which names
+-- the lowest level with pigClean), the bay's big chest from VIP 1 (GulfTreasure: the lowest level with goldBoxOpen) and
+-- the seconds the bay's chest takes to open (GulfTreasureChestContorller, 0 at once).
+UPDATE "base_vip" SET "raidsMaxNum" = 10, "chestTime" = 3 WHERE "lv" = 0;
+UPDATE "base_vip" SET "raidsMaxNum" = 20, "chestTime" = 2, "pigClean" = 1, "goldBoxOpen" = 1 WHERE "lv" = 1;
+UPDATE "base_vip" SET "raidsMaxNum" = 30, "chestTime" = 1, "pigClean" = 1, "goldBoxOpen" = 1 WHERE "lv" = 2;
+UPDATE "base_vip" SET "raidsMaxNum" = 40, "chestTime" = 0, "pigClean" = 1, "goldBoxOpen" = 1 WHERE "lv" = 3;
+-- The first stage of the event stages' kinds 1-4 (Cell_ActivNormal reads a kind's pass 1 for its level; the wild boar is
+-- kind 4), each fighting base_fight 1011.
+INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (101, 'Event 1-1', 1, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
+INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (201, 'Event 2-1', 2, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
+INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (301, 'Event 3-1', 3, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
+INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (401, 'Event 4-1', 4, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
+-- The gem mine (CopyActivityDig.initCopyActivity's record, copyID 1; Panel_CopyActiv_dig: its name, price of a dig and of a refresh, the
+-- awards shown and the boss box's award).
+INSERT INTO "base_copyactivitydig" ("id", "name", "awardShow", "award_Box", "costDig", "costRefresh") VALUES (1, 'Mine', 'i_3:1', 'i_3:2', 10, 20);
+-- The tower's layers 1-10, five a part (TowerPanel reads the player's layer and its part's first and last), each
+-- fighting base_fight 1011, and its ranking's boxes (TipTowerRanking shows the first row's).
+INSERT INTO "base_copyactivity_tower" ("id", "part", "layer", "fightID", "awardShow", "scene") WITH RECURSIVE "t"("layer") AS (SELECT 1 UNION ALL SELECT "layer" + 1 FROM "t" WHERE "layer" < 10) SELECT "layer", ("layer" + 4) / 5, "layer", 1011, 'gold:100', 'Scene_Fight_1' FROM "t";
+INSERT INTO "base_tower_ranking" ("id", "minRank", "maxRank", "box", "show") VALUES (1, 1, 10, 1, 'i_1:10');
+-- The land of despair's chapters 1 and 2 (TowerD_LayerView lists a chapter by its layer 1; the reached one opens on its
+-- stages), two stages in the first, each fighting base_fight 1011 with three free plays.
+INSERT INTO "base_copyactivity_despair" ("id", "name", "part", "layer", "fightID", "free", "num", "first_award_show", "awardShow", "cost", "cost1", "scene") VALUES (11, 'Despair 1-1', 1, 1, 1011, 3, 3, 'i_3:1', 'i_3:1', '', '', 'Scene_Fight_1');
+INSERT INTO "base_copyactivity_despair" ("id", "name", "part", "layer", "fightID", "free", "num", "first_award_show", "awardShow", "cost", "cost1", "scene") VALUES (12, 'Despair 1-2', 1, 2, 1011, 3, 3, 'i_3:1', 'i_3:1', '', '', 'Scene_Fight_1');
+INSERT INTO "base_copyactivity_despair" ("id", "name", "part", "layer", "fightID", "free", "num", "first_award_show", "awardShow", "cost", "cost1", "scene") VALUES (21, 'Despair 2-1', 2, 1, 1011, 3, 3, 'i_3:1', 'i_3:1', '', '', 'Scene_Fight_1');
+-- The world boss of the day (WorldBoss.init's user_worldboss_boss 1; WorldBossController, WorldBossReadyFight): its
+-- kind, fights and invites a day, its fight (base_fight 1011), its award and no heroes of its own.
+INSERT INTO "base_worldboss" ("id", "type", "name", "pet", "award", "fid", "times", "invite") VALUES (1, 1, 'Dragon', '', 'gold:1000', '1011', 3, 5);
 -- Job 66 (guide-strengthen): the team's recommended power at each player level 1-90 (the login's maxUserLv), 1000 a level.
 -- At the day's first second the town's guide red note (Port_RedMessage) sets the formation's power against the row of the
 -- player's own level (Port_guideStrengthen.GetRecommendGradePower: lv, strengthen).

@@ -79,7 +79,7 @@ public class JobsStagesTests : System.IDisposable
 	[Fact]
 	public void EventStagesReplyLoadsStagesPlaysAndOpenTimes()
 	{
-		Insert("base_copyactivity", "id", 101, "part", 1, "pass", 1);
+		// base.sql's 101 (part 1, pass 1) and the part's second
 		Insert("base_copyactivity", "id", 102, "part", 1, "pass", 2);
 		Before("{\"user_copyActivity\":[" + CopyActivity(1, 101, 1, 1, "1,1,0") + "," + CopyActivity(2, 102, 1, 0, "0,0,0") + "],"
 			+ "\"user_copyActNum\":{\"id\":1,\"uid\":7,\"chapter\":1,\"num\":2},"
@@ -203,10 +203,8 @@ public class JobsStagesTests : System.IDisposable
 		Insert("base_towerdespair", "id", 12, "part", 1, "layer", 2);
 		Insert("base_towerdespair", "id", 21, "part", 2, "layer", 1);
 		Insert("base_towerdespair", "id", 22, "part", 2, "layer", 2);
-		// The stage rows themselves (User_copyactivity_despair.baseData) are read from base_copyactivity_despair.
-		Insert("base_copyactivity_despair", "id", 11, "part", 1, "layer", 1);
-		Insert("base_copyactivity_despair", "id", 12, "part", 1, "layer", 2);
-		Insert("base_copyactivity_despair", "id", 21, "part", 2, "layer", 1);
+		// The stage rows themselves (User_copyactivity_despair.baseData) are read from base_copyactivity_despair
+		// (base.sql's 11, 12, 21).
 		Before("{\"user_copyactivity_despair\":[" + Despair(11, 1, true) + "," + Despair(12, 1, false) + "," + Despair(21, 2, true) + "]}");
 		Port_TowerDespair port = DataPort.towerDespair;
 		Assert.True(port.isOpenChapterID(2));

@@ -49,11 +49,8 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void TowerAsksForTheTowerAndShowsTheLayerAndRankWhoseBoxIsClaimed()
 	{
-		object[][] layers = new object[6][];
-		for (int i = 0; i < 5; i++)
-			layers[i] = TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, awardShow) VALUES (?, ?, ?, ?)", i + 1, 1, i + 1, "g_1|10");
-		layers[5] = TestDatabase.Row("INSERT INTO base_tower_ranking (id, minRank, maxRank, box, show) VALUES (?, ?, ?, ?, ?)", 1, 1, 10, 1, "i_1:10");
-		Host(layers);
+		// base.sql's layers and ranking boxes (ranks 1-10: a box)
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7}," + PanelHost.TownLogin(7) + ",\"user_copyActivity_tower\":{\"id\":1,\"uid\":7,\"towerid\":1,\"layer\":3,\"isPass\":true,\"fightPro\":\"\"},"
 			+ "\"user_tower\":{\"id\":2,\"uid\":7,\"layer\":2,\"rank\":9,\"num\":1,\"box\":1,\"isGet\":false}}");
 		host.Texts("27017", "layer {0}");
@@ -79,7 +76,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void WorldBossListsTheDamageRankingAndMyRow()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_worldboss (id, type, name, times, invite) VALUES (?, ?, ?, ?, ?)", 1, 1, "Dragon", 3, 5));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}," + PanelHost.TownLogin(7) + "}");
 		host.Open("WorldBoss");
 		host.Sent("WorldBoss.init");
@@ -192,7 +189,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}," + PanelHost.TownLogin(7) + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
@@ -207,8 +204,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal(16, mine.listCopy.Count);
 	}
 
-	// Stage 1011 of base.sql with its awards and advice, three plays left, and the player's main role.
-	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET awardShow = ?, info = ?, needAction = ? WHERE id = ?", "i_3:1", "power:900", 6, 1011);
+	// Stage 1011 of base.sql, three plays left, and the player's main role.
 
 	static void Stage()
 	{
@@ -220,7 +216,7 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()
 	{
-		Host(StageRow, TestDatabase.Row("INSERT OR REPLACE INTO base_vip (id, lv, raidsMaxNum, resetEliteT, buyPhyT) VALUES (?, ?, ?, ?, ?)", 100, 0, 10, 1, 1));
+		Host();
 		Stage();
 		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
 		host.Open("Raids", DataPort.copy.GetSection(1011));
@@ -238,17 +234,12 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("4", TextOf(raids, "m_ShinaSlider/m_SliderText"));
 	}
 
-	static object[] DespairStage(int id, int part, int layer)
-	{
-		return TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, first_award_show, awardShow, cost) VALUES (?, ?, ?, ?, ?, ?, ?)", id, "stage" + id, part, layer, "i_3:1", "i_3:1", "");
-	}
-
 	// Job 16: the land of despair asks for the mercenaries on opening and shows the chapters, the reached one chosen
 	// with its stages.
 	[Fact]
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
 	{
-		Host(DespairStage(11, 1, 1), DespairStage(12, 1, 2), DespairStage(21, 2, 1));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"despairid\":0}," + PanelHost.TownLogin(7) + ",\"user_pet\":" + RolePets + ",\"user_copyactivity_despair\":["
 			+ "{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":true,\"num\":1},{\"id\":12,\"uid\":7,\"cid\":12,\"chapter\":1,\"ispass\":false,\"num\":1}]}");
 		host.Open("TowerDespair");

@@ -79,7 +79,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
 	{
-		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5));
+		host = new PanelHost();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Texts("Activity282", "invited");
 		Town();
@@ -114,7 +114,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void WorldBossWithNoFightsLeftRefusesTheFight()
 	{
-		host = new PanelHost(Row("INSERT INTO base_worldboss (id, type, name, pet, award, fid, times, invite) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 1, 1, "Dragon", "", "", "1011", 3, 5));
+		host = new PanelHost();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}," + TownLogin(7) + "}");
 		host.Texts("Activity277", "no fights left");
 		host.Open("WorldBoss");
@@ -172,8 +172,8 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void TreasureBayBuysTheChestRainAndShowsTheLastRound()
 	{
-		// the big chest from VIP 0 on, and the next VIP level; the bay's title (61), which the first of a round wears
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, goldBoxOpen) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0),
+		// the big chest from VIP 0 on (base.sql's from VIP 1); the bay's title (61), which the first of a round wears
+		host = new PanelHost(Row("UPDATE base_vip SET goldBoxOpen = ? WHERE lv = ?", 1, 0),
 			Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
 		GulfTreasure bay = Bay();
 		Assert.Equal("50", TextOf(bay, "txtTipNeedSpar"));
@@ -218,7 +218,7 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void TreasureBayTapOnAChestWalksThereAndOpensIt()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?)", 2, 1, 0));
+		host = new PanelHost(Row("UPDATE base_vip SET chestTime = ? WHERE lv = ?", 0, 0));
 		Bay();
 		GulfTreasureChest chest = Chests("1|1|3|0|5|0|0")[0];
 
@@ -250,11 +250,12 @@ public class TapsContests : System.IDisposable
 	}
 
 	// Job 17: a chest being fought over refuses its opening with a tip when the role reaches it; where a VIP level's
-	// chestTime runs the progress bar over the role first, a new tap (on the ground) stops the opening: no lock goes out.
+	// chestTime (base.sql's level 0: 3 s) runs the progress bar over the role first, a new tap (on the ground) stops the
+	// opening: no lock goes out.
 	[Fact]
 	public void TreasureBayRefusesATakenChestAndANewTapStopsAnOpening()
 	{
-		host = new PanelHost(Row("INSERT INTO base_vip (id, lv, chestTime) VALUES (?, ?, ?), (?, ?, ?)", 1, 0, 1, 2, 1, 0));
+		host = new PanelHost();
 		host.Texts("treasure16", "taken");
 		Bay();
 		GulfTreasureChest[] chests = Chests("1|1|3|0|5|0|1^2|1|-3|0|5|0|0");

@@ -91,10 +91,8 @@ public class TapsStages : System.IDisposable
 			+ "; roles " + string.Join(",", GameInfo.listRoleStartData.Values.Select(v => v.abKey)) + ")\n" + log);
 	}
 
-	// Stage 1011 of base.sql (chapter 1, the last of its chapter) with its awards, advice and stamina.
-	static readonly object[] StageRow = TestDatabase.Row("UPDATE base_copy SET chapterName = ?, awardShow = ?, info = ?, needAction = ? WHERE id = ?", "Forest", "i_3:1", "power:900", 6, 1011);
-
-	// The player with stage 1011 reached, plays left as given, from the town's login (PanelHost.TownLogin).
+	// The player with stage 1011 of base.sql (chapter 1, the last of its chapter) reached, plays left as given, from the
+	// town's login (PanelHost.TownLogin).
 	static void Stage(int plays)
 	{
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20,\"spar\":100},\"user_pet\":" + RolePets + "," + TownLogin(7) + ","
@@ -106,7 +104,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void MapStageOpensTheReadyPanelWhoseFightLoadsTheStagesBattle()
 	{
-		Host(StageRow);
+		Host();
 		Stage(3);
 		host.Texts("43021", "left ");
 		host.Open("CopySelect");
@@ -135,7 +133,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void NoPlaysLeftOffersMoreAndBuysThem()
 	{
-		Host(StageRow, TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
+		Host(TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
 		Stage(0);
 		host.Texts("171", "{0} spar, {1} left");
 		host.Open("ReadyFight", new Vo_CellCopy(DataPort.copy.GetSection(1011)));
@@ -155,7 +153,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void ChaptersStarBoxGivesItsPrize()
 	{
-		Host(StageRow, TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 2, "i_3:1"),
+		Host(TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 1, 1, 1, 2, "i_3:1"),
 			TestDatabase.Row("INSERT INTO base_area_starbox (id, chapter, copyType, star, prizes) VALUES (?, ?, ?, ?, ?)", 2, 1, 1, 3, "i_3:2"));
 		Stage(3);
 		host.Open("CopySelect");
@@ -176,8 +174,9 @@ public class TapsStages : System.IDisposable
 		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
 	}
 
-	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql, and the player with its record, from the
-	// town's login (PanelHost.TownLogin: the kinds' plays, the bay's record that the event panel's bay cell reads).
+	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql (base.sql holds the first of kinds 1-4),
+	// and the player with its record, from the town's login (PanelHost.TownLogin: the kinds' plays, the bay's record that the
+	// event panel's bay cell reads).
 	static object[] EventStageRow(int id, int part)
 	{
 		return TestDatabase.Row("INSERT INTO base_copyactivity (id, name, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
@@ -207,7 +206,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void EventStageFromTheEventPanelLoadsItsBattle()
 	{
-		Host(EventStageRow(101, 1));
+		Host();
 		EventStage(101, 1);
 		FightEventStage(101, 0);
 
@@ -238,12 +237,13 @@ public class TapsStages : System.IDisposable
 		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
 	}
 
-	// Job 12: a three-star wild boar stage, reached from the event panel's boar entry, is swept with its cell's button:
-	// the stage sent, its awards but the team's exp shown in the bag tip's award cells, the plays left of the reply shown.
+	// Job 12: a three-star wild boar stage (base.sql's 401), reached from the event panel's boar entry, is swept with its
+	// cell's button at VIP 0 (given the sweep, which base.sql's level 0 lacks): the stage sent, its awards but the team's
+	// exp shown in the bag tip's award cells, the plays left of the reply shown.
 	[Fact]
 	public void BoarSweepShowsItsAwardsInTheBagTip()
 	{
-		Host(EventStageRow(401, 4), TestDatabase.Row("INSERT INTO base_vip (id, lv, pigClean) VALUES (?, ?, ?)", 1, 0, 1));
+		Host(TestDatabase.Row("UPDATE base_vip SET pigClean = ? WHERE lv = ?", 1, 0));
 		EventStage(401, 4);
 		host.Texts("24001", "{0} left");
 		host.Open("CopyActivPanel");
@@ -275,7 +275,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void GemMineCellIsDugAndTheBossBoxGivesItsPrize()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":100}," + TownLogin(7) + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");
@@ -304,15 +304,7 @@ public class TapsStages : System.IDisposable
 		Assert.False(mine.transform.Find("btn_prize").GetComponent<UnityEngine.UI.Button>().interactable);
 	}
 
-	// The tower's five layers of part 1, and the player past layer 5 with a sweep left.
-	static object[][] Tower()
-	{
-		var rows = new System.Collections.Generic.List<object[]>();
-		for (int i = 1; i <= 7; i++)
-			rows.Add(TestDatabase.Row("INSERT INTO base_copyactivity_tower (id, part, layer, fightID, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?)", i, (i - 1) / 5 + 1, i, 1011, "g_1|10", "Scene_Fight_1"));
-		return rows.ToArray();
-	}
-
+	// The player past layer 5 of base.sql's tower (five layers a part) with a sweep left.
 	void OpenTower(string pets = RolePets)
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7) + ",\"user_pet\":" + pets + ","
@@ -328,7 +320,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void TowerSweepShowsItsBoxesThatOpen()
 	{
-		Host(Tower());
+		Host();
 		host.Texts("27038", "close");
 		OpenTower();
 		TowerPanel tower = Panel<TowerPanel>("TowerPanel");
@@ -357,7 +349,7 @@ public class TapsStages : System.IDisposable
 	public void TowerClimbOpensTheFormationWhoseFightLoadsTheLayersBattle()
 	{
 		// two heroes as the swordsman (base_pet 1001 of base.sql) fights, placed in the tower's team with the main role
-		var rows = Tower().ToList();
+		var rows = new List<object[]>();
 		foreach (int hero in new[] { 2001, 2002 })
 			rows.Add(TestDatabase.Row("INSERT INTO base_pet (id, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up) "
 				+ "SELECT ?, quality, career, name, urlSwf, isshow, ai, hp, attack, pDef, mDef, mov, viewDis, focusDis, attacks, skill, property_up FROM base_pet WHERE id = 1001", hero));
@@ -385,8 +377,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void DespairStageFightLoadsItsBattle()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
-			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 3, 3, "i_3:1", "i_3:1", "", "", "Scene_Fight_1"));
+		Host();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000}," + TownLogin(7) + ","
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
 			+ "\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":3}]}");
@@ -410,7 +401,7 @@ public class TapsStages : System.IDisposable
 	public void BoarStageFightLoadsItsBattle()
 	{
 		// the heroes it recommends: the swordsman
-		Host(EventStageRow(401, 4), TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
+		Host(TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
 		EventStage(401, 4);
 		PanelHost.Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionPig\":1}]}");
 		host.Open("CopyActivList_boar", DataPort.copyAct.GetCopyNumBuyChapter(4));
@@ -430,7 +421,7 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void GemMineBossCellLoadsItsBattle()
 	{
-		Host(TestDatabase.Row("INSERT INTO base_copyactivitydig (id, name, awardShow, award_Box, costDig, costRefresh) VALUES (?, ?, ?, ?, ?, ?)", 1, "Mine", "i_3:1", "i_3:2", 10, 20));
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"gold\":100}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
 		host.Open("CopyActiv_dig");
 		host.Sent("CopyActivityDig.initCopyActivity");

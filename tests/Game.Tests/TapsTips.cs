@@ -53,8 +53,8 @@ public class TapsTips : System.IDisposable
 	[Fact]
 	public void DespairStagePastItsFreePlaysAsksToUseAKey()
 	{
-		host = new PanelHost(Row("INSERT INTO base_copyactivity_despair (id, name, part, layer, fightID, free, num, first_award_show, awardShow, cost, cost1, scene) "
-			+ "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", 11, "stage", 1, 1, 1011, 1, 3, "i_8:1", "i_8:1", "i_8:1", "i_8:2", "Scene_Fight_1"));
+		// base.sql's stage 11 with one free play, then a key (item 8) a play
+		host = new PanelHost(Row("UPDATE base_copyactivity_despair SET free = ?, cost = ?, cost1 = ? WHERE id = ?", 1, "i_8:1", "i_8:2", 11));
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000}," + TownLogin(7) + ","
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
 			+ "\"user_item\":{\"id\":3,\"uid\":7,\"iid\":8,\"num\":2},\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":2}]}");

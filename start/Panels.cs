@@ -446,6 +446,16 @@ static class Panels
 				["buttonShop"] = "LadderController.OnClickBtnShop", ["btnFormation"] = "LadderController.OnClickSetFormation", ["btnRule"] = "LadderController.OnClickBtnRule",
 				["btnRankList"] = "LadderController.OnClickBtnRankList", ["btnBattleRecord"] = "LadderController.OnClickBtnBattleRecord", ["btnBack"] = "LadderController.OnClickBtnBackToMain" },
 		},
+		// job 19: the arena's rules (LadderController.OnClickBtnRule): its one page (LadderInstructionCell, built once shown
+		// and laid in the view's table): the award of the player's rank's band, the best rank, a row of bounsList's grid
+		// for each band of base_ladder_awards and the rules of base_explain 13
+		new View("LadderInstruction", "LadderInstructionController")
+		{
+			After = { "LadderInstructionController.AfterEnterView" },
+			Cells = { ["instanceCell"] = new[] { "LadderInstructionCell" }, ["instanceCell.prefInfo"] = new[] { "LadderInstructionTodayAwardInfo" } },
+			Parts = { ["instanceCell.bounsList"] = new[] { "UnityEngine.UI.GridLayoutGroup" } },
+			Taps = { ["btnClose"] = "LadderInstructionController.onClickClose" },
+		},
 
 		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
 		// job 50: the activity panel (its tabs, the tab's panel made from the bundle: the free action points); each tab

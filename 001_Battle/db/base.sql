@@ -360,6 +360,13 @@ INSERT INTO "base_copyactivity_despair" ("id", "name", "part", "layer", "fightID
 -- The world boss of the day (WorldBoss.init's user_worldboss_boss 1; WorldBossController, WorldBossReadyFight): its
 -- kind, fights and invites a day, its fight (base_fight 1011), its award and no heroes of its own.
 INSERT INTO "base_worldboss" ("id", "type", "name", "pet", "award", "fid", "times", "invite") VALUES (1, 1, 'Dragon', '', 'gold:1000', '1011', 3, 5);
+-- The arena's rules (LadderInstruction): the day's award of each rank band ("spar:n,honor:n"; the player's band and a row a
+-- band) and the rules' text (base_explain 13).
+INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (1, 1, 'spar:100,honor:500');
+INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (2, 10, 'spar:50,honor:300');
+INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (11, 100, 'spar:20,honor:100');
+INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (101, 1000, 'spar:10,honor:50');
+INSERT INTO "base_explain" ("eid", "content") VALUES (13, 'Challenge the players above you to take their rank. Each day the rank gives its award.');
 -- Job 66 (guide-strengthen): the team's recommended power at each player level 1-90 (the login's maxUserLv), 1000 a level.
 -- At the day's first second the town's guide red note (Port_RedMessage) sets the formation's power against the row of the
 -- player's own level (Port_guideStrengthen.GetRecommendGradePower: lv, strengthen).

@@ -109,6 +109,12 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("50", TextOf(ladder, "myRanking"));
 		Assert.Equal("3/10", TextOf(ladder, "myLastChallengeTimes"));
 		Assert.Equal(2, ladder.transform.Find("challengeGroup").childCount);
+
+		// its rules button shows the rules: the day's award of the player's band (base.sql's ranks 11-100), a row a band
+		PanelHost.Tap(ladder, "btnRule");
+		LadderInstructionCell rules = PanelHost.Panel<LadderInstructionController>("LadderInstruction").GetComponentInChildren<LadderInstructionCell>();
+		Assert.Equal("X100", TextOf(rules, "textHonor"));
+		Assert.Equal(4, rules.GetComponentsInChildren<LadderInstructionTodayAwardInfo>().Length);
 	}
 
 	// Job 20: the King of Battle panel asks for the cup on opening and shows the stage of its reply: at registration,

@@ -340,11 +340,11 @@ UPDATE "base_vip" SET "raidsMaxNum" = 20, "chestTime" = 2, "pigClean" = 1, "gold
 UPDATE "base_vip" SET "raidsMaxNum" = 30, "chestTime" = 1, "pigClean" = 1, "goldBoxOpen" = 1 WHERE "lv" = 2;
 UPDATE "base_vip" SET "raidsMaxNum" = 40, "chestTime" = 0, "pigClean" = 1, "goldBoxOpen" = 1 WHERE "lv" = 3;
 -- The first stage of the event stages' kinds 1-4 (Cell_ActivNormal reads a kind's pass 1 for its level; the wild boar is
--- kind 4), each fighting base_fight 1011.
+-- kind 4, whose ready panel lists the heroes its param recommends: the swordsman), each fighting base_fight 1011.
 INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (101, 'Event 1-1', 1, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
 INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (201, 'Event 2-1', 2, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
 INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (301, 'Event 3-1', 3, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
-INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene") VALUES (401, 'Event 4-1', 4, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1');
+INSERT INTO "base_copyactivity" ("id", "name", "part", "pass", "nextPass", "openLv", "needAction", "fightID", "starMission", "info", "awardShow", "scene", "param") VALUES (401, 'Event 4-1', 4, 1, 0, 1, 6, 1011, '1', 'power:100', 'gold:100', 'Scene_Fight_1', '1001');
 -- The gem mine (CopyActivityDig.initCopyActivity's record, copyID 1; Panel_CopyActiv_dig: its name, price of a dig and of a refresh, the
 -- awards shown and the boss box's award).
 INSERT INTO "base_copyactivitydig" ("id", "name", "awardShow", "award_Box", "costDig", "costRefresh") VALUES (1, 'Mine', 'i_3:1', 'i_3:2', 10, 20);
@@ -359,6 +359,8 @@ INSERT INTO "base_copyactivity_despair" ("id", "name", "part", "layer", "fightID
 INSERT INTO "base_copyactivity_despair" ("id", "name", "part", "layer", "fightID", "free", "num", "first_award_show", "awardShow", "cost", "cost1", "scene") VALUES (21, 'Despair 2-1', 2, 1, 1011, 3, 3, 'i_3:1', 'i_3:1', '', '', 'Scene_Fight_1');
 -- The world boss of the day (WorldBoss.init's user_worldboss_boss 1; WorldBossController, WorldBossReadyFight): its
 -- kind, fights and invites a day, its fight (base_fight 1011), its award and no heroes of its own.
+-- The treasure bay's title (61), which its ranking's first wears (GulfTreasureRankCell).
+INSERT INTO "base_title" ("id", "name", "urlPic") VALUES (61, 'Bay king', 'title61');
 INSERT INTO "base_worldboss" ("id", "type", "name", "pet", "award", "fid", "times", "invite") VALUES (1, 1, 'Dragon', '', 'gold:1000', '1011', 3, 5);
 -- The arena's rules (LadderInstruction): the day's award of each rank band ("spar:n,honor:n"; the player's band and a row a
 -- band) and the rules' text (base_explain 13).

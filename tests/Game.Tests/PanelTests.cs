@@ -263,8 +263,8 @@ public class PanelTests : System.IDisposable
 	[Fact]
 	public void TreasureBayRankingListsThisRoundsScoresAndMine()
 	{
-		// The first one wears the bay's title (61).
-		Host(TestDatabase.Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
+		// The first one wears the bay's title (61 of base.sql).
+		Host();
 		PanelHost.Before("{\"user\":{\"uid\":7,\"lv\":12,\"name\":\"Me\"}," + PanelHost.TownLogin(7) + "}");
 		PanelHost.Before("{\"user_chest\":{\"id\":1,\"uid\":7,\"integral\":50,\"oldIntegral\":20,\"num\":3}}");
 		host.Open("GulfTreasureRank");

@@ -172,9 +172,8 @@ public class TapsContests : System.IDisposable
 	[Fact]
 	public void TreasureBayBuysTheChestRainAndShowsTheLastRound()
 	{
-		// the big chest from VIP 0 on (base.sql's from VIP 1); the bay's title (61), which the first of a round wears
-		host = new PanelHost(Row("UPDATE base_vip SET goldBoxOpen = ? WHERE lv = ?", 1, 0),
-			Row("INSERT INTO base_title (id, name, urlPic) VALUES (?, ?, ?)", 61, "bay king", "t61"));
+		// the big chest from VIP 0 on (base.sql's from VIP 1)
+		host = new PanelHost(Row("UPDATE base_vip SET goldBoxOpen = ? WHERE lv = ?", 1, 0));
 		GulfTreasure bay = Bay();
 		Assert.Equal("50", TextOf(bay, "txtTipNeedSpar"));
 

@@ -400,8 +400,8 @@ public class TapsStages : System.IDisposable
 	[Fact]
 	public void BoarStageFightLoadsItsBattle()
 	{
-		// the heroes it recommends: the swordsman
-		Host(TestDatabase.Row("UPDATE base_copyactivity SET param = ? WHERE id = ?", "1001", 401));
+		// base.sql's 401, which recommends the swordsman
+		Host();
 		EventStage(401, 4);
 		PanelHost.Before("{\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positionPig\":1}]}");
 		host.Open("CopyActivList_boar", DataPort.copyAct.GetCopyNumBuyChapter(4));

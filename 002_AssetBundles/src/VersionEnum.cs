@@ -934,14 +934,16 @@ public class VersionEnum
         /// 1
         /// </summary>
         Version1,
-        ALL,
-        BASE,
-        NewMonster,
-        None,
-        OldMonster,
-        ThreeKind,
-        TwoKind,
-        ValueAdd,
+        // The book's bonus under the names other files give it: the role's and the heroes' own (0: a group's proRole or
+        // proPet, two sums) or with a third sum for all (1: a group's property by prop_type).
+        BASE = Version0,
+        TwoKind = Version0,
+        OldMonster = Version0,
+        None = Version0,
+        ALL = Version1,
+        ThreeKind = Version1,
+        NewMonster = Version1,
+        ValueAdd = Version1,
         group20,
         group40,
     }

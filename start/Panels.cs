@@ -433,6 +433,28 @@ static class Panels
 				["btnProperty"] = "MonsterCardMain.onClickProperty", ["btnCard"] = "MonsterCardMain.onClickCard", ["btnChange"] = "MonsterCardMain.onClickChange",
 				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose" },
 		},
+		// job 21: the book's property (MonsterCardMain.onClickProperty: the bonus of each chapter's groups, a title row and a
+		// row of its steps, over the sums of the role's and the heroes' bonus), its cards (onClickCard: each chapter's monsters,
+		// a cell each with the count owned) and its exchange (onClickChange: each chapter's monsters to exchange for points,
+		// a tap shows the exchange tip)
+		new View("MonsterGroupPro", "MonsterGroupPro")
+		{
+			Cells = { ["prefabTitle"] = new[] { "MonsterCard.MonsterGroupProCell" }, ["prefabInfo"] = new[] { "MonsterCard.MonsterGroupProCell" } },
+			Fields = { ["languageLabel"] = 8 },
+			Taps = { ["btnClose"] = "MonsterGroupPro.onClickClose" },
+		},
+		new View("MonsterCardList", "MonsterCardList")
+		{
+			Cells = { ["prefabTitle"] = new[] { "MonsterCard.MonsterCardListCell" }, ["prefabInfo"] = new[] { "MonsterCard.MonsterCardListCell" },
+				["prefabInfo.prefabCell"] = new[] { "MonsterCard.MonsterCardListCellChild" } },
+			Taps = { ["btnClose"] = "MonsterCardList.onClickClose" },
+		},
+		new View("MonsterChange", "MonsterChange")
+		{
+			Cells = { ["prefabTitle"] = new[] { "MonsterCard.MonsterChangeCell" }, ["prefabEmpty"] = new[] { "MonsterCard.MonsterChangeCell" },
+				["prefabInfo"] = new[] { "MonsterCard.MonsterChangeCell" }, ["prefabInfo.prefabCell"] = new[] { "MonsterCard.MonsterChangeCellChild" } },
+			Taps = { ["m_changeTip.btnEnter"] = "MonsterChangeTip.onClickEnter", ["m_changeTip.btnClose"] = "MonsterChangeTip.onClickClose", ["btnClose"] = "MonsterChange.onClickClose" },
+		},
 
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")

@@ -337,26 +337,44 @@ public class TapsContests : System.IDisposable
 	}
 
 	// Job 21: a card group of the monster book whose monsters the player holds is activated by its button: the group goes
-	// out, the reply's book is kept, the tip names what was done and the group shows as finished.
+	// out, the reply's book is kept, the tip names what was done and the group shows as finished. The book's property
+	// button shows the heroes' bonus the group gives, its card button the chapter's monster with the count held, its
+	// exchange button the chapter, locked until its stages are passed; each closes by its button.
 	[Fact]
 	public void MonsterGroupIsActivatedWithItsTip()
 	{
-		// the wolves' group, its top level
-		host = new PanelHost(Row("INSERT INTO base_monster_group (id, name, chapter, type, lv, istop, monster) VALUES (?, ?, ?, ?, ?, ?, ?)", 1, "wolves", 1, 1, 1, 1, "mo_5:1"),
-			Row("INSERT INTO base_monster (id, name, quality, chapter) VALUES (?, ?, ?, ?)", 5, "wolf", 1, 1));
+		// base.sql's chapter 1: Group 1 (id 101) of Monster 1
+		host = new PanelHost();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
-		host.Texts("26009", "activate", "26018", "{0} done");
+		host.Texts("26009", "activate", "26018", "{0} done", "26060", "{0} locked");
 		Town();
 		host.Open("MonsterCard");
 		host.Sent("Monster.open");
-		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":5,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
-		MonsterCard.MonsterCard_Cell wolves = Panel<MonsterCardMain>("MonsterCard").tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
+		MonsterCardMain book = Panel<MonsterCardMain>("MonsterCard");
+		MonsterCard.MonsterCard_Cell group = book.tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
 
-		Tap(wolves, "btn_activ");
-		Assert.Equal(1, (int)host.Sent("Monster.upGroup")["groupid"]);
+		Tap(group, "btn_activ");
+		Assert.Equal(101, (int)host.Sent("Monster.upGroup")["groupid"]);
 		host.Reply("{\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:1\"}]}");
 		Assert.Equal("activate done", Tip());
-		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(1));
+		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(101));
+
+		Tap(book, "btnProperty");
+		MonsterGroupPro property = Panel<MonsterGroupPro>("MonsterGroupPro");
+		Assert.Equal("10", TextOf(property, "languageLabel4"));
+		Tap(property, "btnClose");
+		Tap(book, "btnCard");
+		MonsterCardList cards = Panel<MonsterCardList>("MonsterCardList");
+		MonsterCard.MonsterCardListCellChild monster = Shown<MonsterCard.MonsterCardListCellChild>(cards.transform)[0];
+		Assert.Equal("Monster 1", TextOf(monster, "txt_name"));
+		Assert.Equal("2", TextOf(monster, "txt_num"));
+		Tap(cards, "btnClose");
+		Tap(book, "btnChange");
+		MonsterChange exchange = Panel<MonsterChange>("MonsterChange");
+		Assert.Equal("Chapter 1 locked", TextOf(Shown<MonsterCard.MonsterChangeCell>(exchange.transform)[1], "txt_infoTip"));
+		Tap(exchange, "btnClose");
+		Assert.False(UIViewManager.FindPanel("MonsterChange")?.IsShow ?? false);
 	}
 
 	/// <summary>A maid of a player (User_maid): Anna (base_maid 101 of base.sql) at level 1, at home (the player's chosen one: train).</summary>

@@ -52,6 +52,16 @@ namespace GameServer
 			state["user_copyActNum"] = actNum;
 			// the monster book: no sweeps kept, none collecting
 			state["user_monster_info"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = (int)Store.Now(), ["groupNum"] = 0, ["maxNum"] = 0 };
+			// the sweeps: the VIP level's most (base_vip.raidsMaxNum), none bought, none recovering
+			state["user_raids"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["raidsNum"] = tables.Ints("SELECT raidsMaxNum FROM base_vip WHERE lv = ?", pl.vip).FirstOrDefault(), ["addRaidsNum"] = 0, ["recoveryET"] = 0 };
+			// the event stages open to a new player: the first of each kind (base_copyactivity pass 1; its list shows the kind's), none fought
+			List<int> parts = tables.Ints("SELECT part FROM base_copyactivity WHERE pass = 1 ORDER BY id");
+			state["user_copyActivity"] = new JsonArray(tables.Ints("SELECT id FROM base_copyactivity WHERE pass = 1 ORDER BY id").Select((id, i) => (JsonNode)new JsonObject { ["id"] = id, ["uid"] = pl.uid, ["copyID"] = id, ["chapter"] = parts[i], ["copyType"] = 1,
+				["share"] = string.Empty, ["isPass"] = 0, ["isFirst"] = 0, ["num"] = 0, ["resetNum"] = 0, ["starMissionStatus"] = "0,0,0" }).ToArray());
+			// the land of despair: its first stage reached (base_copyactivity_despair's first chapter and layer), all its plays left
+			int despair = tables.Ints("SELECT id FROM base_copyactivity_despair ORDER BY part, layer").FirstOrDefault();
+			state["user_copyactivity_despair"] = new JsonObject { ["id"] = despair, ["uid"] = pl.uid, ["cid"] = despair, ["chapter"] = tables.Ints("SELECT part FROM base_copyactivity_despair WHERE id = ?", despair).FirstOrDefault(),
+				["ispass"] = false, ["num"] = tables.Ints("SELECT num FROM base_copyactivity_despair WHERE id = ?", despair).FirstOrDefault() };
 			// the VIP rewards: one flag a VIP level of the game's tables (base_vip, from level 1; VipView pages them all), none taken
 			state["user_vip"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isGet"] = Flags(tables.Ints("SELECT lv FROM base_vip WHERE lv > 0").Count), ["dailyGet"] = false };
 			// the treasure bay: no chest opened, no points

@@ -220,20 +220,20 @@ public class PanelTests : System.IDisposable
 	{
 		Host();
 		Stage();
-		PanelHost.Before("{\"serverTime\":100,\"user_raids\":{\"uid\":7,\"raidsNum\":5,\"addRaidsNum\":0,\"recoveryET\":0}}");
+		PanelHost.Before("{\"serverTime\":100}");
 		host.Open("Raids", DataPort.copy.GetSection(1011));
 		Raids raids = PanelHost.Panel<Raids>("Raids");
-		Assert.Equal("5", TextOf(raids, "m_ShinaSlider/m_SliderText"));
+		Assert.Equal("10", TextOf(raids, "m_ShinaSlider/m_SliderText"));
 
 		PanelHost.Tap(raids, "BtnRaids1");
 		JsonData sent = host.Sent("Raids.StartRaids");
 		Assert.Equal(1, (int)sent["modifiedNum"]);
 		Assert.Equal(1011, (int)sent["cid"]);
 
-		host.Reply("{\"raidsAwards\":[\"i_3:1\"],\"user_raids\":{\"raidsNum\":4}}");
+		host.Reply("{\"raidsAwards\":[\"i_3:1\"],\"user_raids\":{\"raidsNum\":9}}");
 		Transform rows = raids.transform.Find("m_RaidsInfoParent");
 		Assert.True(EngineHost.RunUntil(() => rows.childCount == 1, 2f));
-		Assert.Equal("4", TextOf(raids, "m_ShinaSlider/m_SliderText"));
+		Assert.Equal("9", TextOf(raids, "m_ShinaSlider/m_SliderText"));
 	}
 
 	// Job 16: the land of despair asks for the mercenaries on opening and shows the chapters, the reached one chosen

@@ -175,18 +175,23 @@ public class TapsStages : System.IDisposable
 	}
 
 	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql (base.sql holds the first of kinds 1-4),
-	// and the player with its record, from the town's login (PanelHost.TownLogin: the kinds' plays, the bay's record that the
-	// event panel's bay cell reads).
+	// and the player from the town's login (PanelHost.TownLogin: the kinds' plays, the first stage of each not fought yet, the
+	// bay's record that the event panel's bay cell reads), with the stage's record passed with three stars.
 	static object[] EventStageRow(int id, int part)
 	{
 		return TestDatabase.Row("INSERT INTO base_copyactivity (id, name, part, pass, nextPass, openLv, needAction, fightID, starMission, info, awardShow, scene) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
 			id, "stage" + id, part, 1, 0, 1, 6, 1011, "1", "power:900", "i_3:1", "Scene_Fight_1");
 	}
 
+	static void EventPlayer()
+	{
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + "," + TownLogin(7) + "}");
+	}
+
 	static void EventStage(int id, int part)
 	{
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + "," + TownLogin(7) + ","
-			+ "\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}}");
+		EventPlayer();
+		PanelHost.Before("{\"user_copyActivity\":{\"id\":1,\"uid\":7,\"copyID\":" + id + ",\"chapter\":" + part + ",\"copyType\":1,\"share\":\"0,0\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}}");
 	}
 
 	/// <summary>From the event panel: the kind's entry, its list's stage, the ready panel's fight button; the fight asked for.</summary>
@@ -207,7 +212,7 @@ public class TapsStages : System.IDisposable
 	public void EventStageFromTheEventPanelLoadsItsBattle()
 	{
 		Host();
-		EventStage(101, 1);
+		EventPlayer();
 		FightEventStage(101, 0);
 
 		Battles();
@@ -379,8 +384,7 @@ public class TapsStages : System.IDisposable
 	{
 		Host();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000}," + TownLogin(7) + ","
-			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
-			+ "\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":3}]}");
+			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}]}");
 		host.Open("TowerDespair");
 		host.Sent("GuildMercenary.getMercList");
 		host.Reply("{}");

@@ -50,6 +50,14 @@ namespace GameServer
 				actNum.Add(new JsonObject { ["id"] = int.Parse(chapter), ["uid"] = pl.uid, ["chapter"] = int.Parse(chapter), ["num"] = num.DeepClone() });
 			}
 			state["user_copyActNum"] = actNum;
+			// the maids: every maid of the game's tables (base_maid; the maid page shows them all), each at level 0, locked, none at home or out
+			JsonArray maids = new JsonArray();
+			foreach (int mid in tables.Ints("SELECT id FROM base_maid"))
+			{
+				maids.Add(new JsonObject { ["id"] = mid, ["uid"] = pl.uid, ["mid"] = mid, ["lv"] = 0, ["exp"] = 0, ["goldlv"] = 0, ["giftlv"] = 0, ["boxlv"] = 0, ["train"] = false, ["ET"] = 0,
+					["status"] = 0, ["fightST"] = 0, ["ouid"] = 0, ["opponent"] = string.Empty });
+			}
+			state["user_maid"] = maids;
 			// the monster book: no sweeps kept, none collecting
 			state["user_monster_info"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = (int)Store.Now(), ["groupNum"] = 0, ["maxNum"] = 0 };
 			// the VIP rewards: one flag a VIP level of the game's tables (base_vip, from level 1; VipView pages them all), none taken

@@ -57,6 +57,8 @@ public sealed class PanelHost : IDisposable
 			["user_action_get"] = Record(new JsonObject { ["status"] = string.Join(",", windows), ["lastTime"] = 0 }),
 			["user_mission_box"] = Record(new JsonObject { ["status"] = string.Join(",", Enumerable.Repeat("0", (int)town["livelyBoxes"])) }),
 			["user_copyActNum"] = new JsonArray(town["copyActivityNum"].AsObject().Select(c => (JsonNode)new JsonObject { ["id"] = int.Parse(c.Key), ["uid"] = uid, ["chapter"] = int.Parse(c.Key), ["num"] = (int)c.Value }).ToArray()),
+			["user_maid"] = new JsonArray(TestDatabase.BaseColumn("SELECT id FROM base_maid").Select(m => (JsonNode)new JsonObject { ["id"] = int.Parse(m), ["uid"] = uid, ["mid"] = int.Parse(m), ["lv"] = 0, ["exp"] = 0,
+				["goldlv"] = 0, ["giftlv"] = 0, ["boxlv"] = 0, ["train"] = false, ["ET"] = 0, ["status"] = 0, ["fightST"] = 0, ["ouid"] = 0, ["opponent"] = "" }).ToArray()),
 			["user_monster_info"] = Record(new JsonObject { ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = 0, ["groupNum"] = 0, ["maxNum"] = 0 }),
 			["user_vip"] = Record(new JsonObject { ["isGet"] = string.Join(",", TestDatabase.BaseColumn("SELECT lv FROM base_vip WHERE lv > 0").Select(l => "0")), ["dailyGet"] = false }),
 			["user_chest"] = Record(new JsonObject { ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 }),

@@ -276,14 +276,14 @@ public class PanelTests : System.IDisposable
 	}
 
 	// Job 22: the maid panel (with the maid models the start registers, Assets.Maids) refreshes the maids on opening and
-	// shows the chosen maid's level as the reply has it.
+	// shows the chosen maid's level as the reply has it; a new player's maid (the login's) is locked, her gold talent's tip at level 0.
 	[Fact]
 	public void MaidPanelShowsTheMaidsLevelOfTheReply()
 	{
 		Host();
-		const string maid = "{{\"id\":1,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
-		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0}," + PanelHost.TownLogin(7) + ",\"user_maid\":[" + string.Format(maid, 1) + "]}");
-		host.Texts("47", "Lv");
+		const string maid = "{{\"id\":101,\"uid\":7,\"mid\":101,\"lv\":{0},\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":false,\"ET\":0,\"status\":0,\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}}";
+		PanelHost.Before("{\"user\":{\"uid\":7,\"vip\":0}," + PanelHost.TownLogin(7) + "}");
+		host.Texts("47", "Lv", "31036", "Gold Lv");
 		Assets.Maids();
 		host.Load("town/personmaid");
 		host.Open("MaidLive2D");
@@ -291,7 +291,9 @@ public class PanelTests : System.IDisposable
 		EngineHost.RunFrames(1);
 		PanelMaid panel = PanelHost.Panel<PanelMaid>("MaidLive2D");
 		Assert.Equal("Anna", TextOf(panel, "txt_name"));
-		Assert.Equal("Lv1/3", TextOf(panel, "txt_lv"));
+		Assert.Equal("Lv0/3", TextOf(panel, "txt_lv"));
+		Tap(panel, "property/onClickGold");
+		Assert.StartsWith("Gold Lv0\n", TextOf(panel, "property/tipObj/info"));
 
 		host.Reply("{\"user_maid\":" + string.Format(maid, 2) + "}");
 		Assert.Equal("Lv2/3", TextOf(panel, "txt_lv"));

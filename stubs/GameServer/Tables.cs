@@ -1,6 +1,6 @@
 // Stand-in for the game's zone server: the game's static tables (001_Battle/db/base.sql, the settings' GameServer.tables),
 // run into an in-memory SQLite database when a command or the login first reads them (the stamina buy's prices and VIP
-// caps, the VIP levels of the login's rewards).
+// caps, the VIP levels of the login's rewards, the maids and stages of its records).
 using System.Collections.Generic;
 using System.IO;
 using SQLite;

@@ -1,6 +1,6 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the new
+// liveness chests, the event stages' challenges, the sweeps, the first event and despair stages, the maids, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the new
 // server's activities with the player's sign-in and achievements, the notices, the main missions, the stamina buys
 // of the day), and the calls of the town (the notices, the stamina windows and their
 // taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's

@@ -360,3 +360,7 @@ INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (3, '', '{"p
 -- At the day's first second the town's guide red note (Port_RedMessage) sets the formation's power against the row of the
 -- player's own level (Port_guideStrengthen.GetRecommendGradePower: lv, strengthen).
 INSERT INTO "base_guide_grade" ("lv", "strengthen") WITH RECURSIVE "level"("lv") AS (SELECT 1 UNION ALL SELECT "lv" + 1 FROM "level" WHERE "lv" < 90) SELECT "lv", 1000 * "lv" FROM "level";
+-- Job 50 (the activity panel's free stamina): the free stamina activity (8) whose windows of the day (seconds from the
+-- day's start, as the login's actionPro) the town's red note reads against the login's user_activity_action
+-- (Port_Activity.GetActionStatus, its property's "1").
+INSERT INTO "base_activity" ("id", "name", "property") VALUES (8, 'Action', '{"1":{"0":{"timeS":43200,"timeE":50400},"1":{"timeS":64800,"timeE":72000}},"0":{}}');

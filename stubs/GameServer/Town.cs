@@ -1,6 +1,6 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the treasure bay, the new
+// liveness chests, the event stages' challenges, the monster book, the VIP rewards, the treasure bay, the recharge's packs, the new
 // server's activities with the player's sign-in and achievements, the notices, the main missions, the stamina buys
 // of the day), and the calls of the town (the notices, the stamina windows and their
 // taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's
@@ -56,6 +56,17 @@ namespace GameServer
 			state["user_vip"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isGet"] = Flags(tables.Ints("SELECT lv FROM base_vip WHERE lv > 0").Count), ["dailyGet"] = false };
 			// the treasure bay: no chest opened, no points
 			state["user_chest"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 };
+			// the recharge's packs and cards (GameServer.town's charges; the month card type 0, the extreme card type 4) and
+			// the first charge's awards; the player's buys of each pack (ChargeCell reads them by the packs' order: none)
+			// and cards (none bought); the payment answers unpaid, so they stay so
+			JsonArray charges = Town["charges"].AsArray();
+			state["base_charge"] = charges.DeepClone();
+			state["firstCharge"] = Town["firstCharge"].DeepClone();
+			user["chargenum"] = Flags(charges.Count(c => (int)c["type"] != 0 && (int)c["type"] != 4));
+			state["user_charge_card"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isBuy"] = false, ["buyTime"] = 0, ["isGet"] = false, ["daysNum"] = 0,
+				["isBuyExtreme"] = false, ["isGetExtreme"] = false, ["buyExtremeTime"] = 0, ["todayLogin"] = 0 };
+			// the activity panel's free stamina tab: the same windows of the day
+			state["user_activity_action"] = ActionGet(pl, windows);
 			AddActivities(pl, state);
 			AddNotices(pl, state);
 		}

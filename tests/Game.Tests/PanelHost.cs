@@ -60,6 +60,13 @@ public sealed class PanelHost : IDisposable
 			["user_monster_info"] = Record(new JsonObject { ["num"] = 0, ["refreshNum"] = 0, ["copyNum"] = 0, ["ET"] = 0, ["groupNum"] = 0, ["maxNum"] = 0 }),
 			["user_vip"] = Record(new JsonObject { ["isGet"] = string.Join(",", TestDatabase.BaseColumn("SELECT lv FROM base_vip WHERE lv > 0").Select(l => "0")), ["dailyGet"] = false }),
 			["user_chest"] = Record(new JsonObject { ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 }),
+			// the recharge's packs and cards, the first charge's awards, the player's buys of each pack (the login's user
+			// member, here as updateUser beside a test's own user) and cards: none
+			["base_charge"] = town["charges"].DeepClone(),
+			["firstCharge"] = town["firstCharge"].DeepClone(),
+			["updateUser"] = new JsonObject { ["chargenum"] = string.Join(",", town["charges"].AsArray().Where(c => (int)c["type"] != 0 && (int)c["type"] != 4).Select(c => "0")) },
+			["user_charge_card"] = Record(new JsonObject { ["isBuy"] = false, ["buyTime"] = 0, ["isGet"] = false, ["daysNum"] = 0, ["isBuyExtreme"] = false, ["isGetExtreme"] = false, ["buyExtremeTime"] = 0, ["todayLogin"] = 0 }),
+			["user_activity_action"] = Record(new JsonObject { ["status"] = string.Join(",", windows), ["lastTime"] = 0 }),
 			["newActivityDays"] = days,
 			["banktime"] = (int)new DateTimeOffset(today.AddDays(days)).ToUnixTimeSeconds(),
 			["base_activity"] = new JsonArray(town["activities"].AsArray().Select(Row).ToArray()),

@@ -332,7 +332,7 @@ public class TapsShops : System.IDisposable
 	public void GoldPointingWithoutTheSparOffersTheRecharge()
 	{
 		host = new PanelHost();
-		InTown(Offers);
+		InTown();
 		PanelHost.Before("{\"user\":{\"vip\":1,\"goldenNum\":1,\"spar\":5}}");
 		Charging(() =>
 		{
@@ -384,12 +384,6 @@ public class TapsShops : System.IDisposable
 		Assert.Equal("70", TextOf(points, "txt_point"));
 	}
 
-	// The recharge offers: the month card (type 0), the extreme card (type 4) and two packages.
-	const string Offers = "{\"user\":{\"vip\":0,\"chargenum\":\"0,1\"},\"base_charge\":[{\"id\":1,\"type\":0,\"fpid\":\"month\"," + Offer + "},{\"id\":2,\"type\":4,\"fpid\":\"extreme\"," + Offer + "}," +
-		"{\"id\":3,\"type\":1,\"fpid\":\"p300\"," + Offer + "},{\"id\":4,\"type\":1,\"fpid\":\"p980\"," + Offer + "}]," +
-		"\"user_charge_card\":{\"id\":1,\"uid\":7,\"isBuy\":false,\"buyTime\":0,\"isGet\":false,\"daysNum\":0,\"isBuyExtreme\":false,\"isGetExtreme\":false,\"buyExtremeTime\":0,\"todayLogin\":0,\"viewMonth\":2,\"viewExtreme\":2}}";
-	const string Offer = "\"price\":\"4.99\",\"spar\":300,\"prize\":30,\"firtPrize\":\"60\",\"picid\":\"spar\",\"isShow\":1,\"showPos\":\"False\",\"currency\":\"USD\",\"property\":\"{}\"";
-
 	/// <summary>Runs the test with charging allowed on the player's channel (GameConfig.canCharge).</summary>
 	static void Charging(System.Action test)
 	{
@@ -405,7 +399,7 @@ public class TapsShops : System.IDisposable
 	public void RechargePackageAndMonthCardAreRefusedUnpaid()
 	{
 		host = new PanelHost();
-		InTown(Offers);
+		InTown();
 		Charging(() =>
 		{
 			Charge charge = host.Open("Charge").GetComponent<Charge>();
@@ -430,10 +424,10 @@ public class TapsShops : System.IDisposable
 	public void FirstChargeExtremeCardIsRefusedUnpaid()
 	{
 		host = new PanelHost();
-		InTown(Offers);
 		// the first charge's awards, kept from the first reply that holds them (and not reset with the player's data)
 		var award = DataPort.firstCharge;
-		DataPort.firstCharge = new PortFirstChargeAward("i_1001:1");
+		DataPort.firstCharge = null;
+		InTown();
 		Charging(() =>
 		{
 			FirstRecharge first = host.Open("FirstRecharge").GetComponent<FirstRecharge>();
@@ -453,7 +447,7 @@ public class TapsShops : System.IDisposable
 	public void RechargeOpensOnlyWhereTheChannelAllowsCharging()
 	{
 		host = new PanelHost();
-		InTown(Offers);
+		InTown();
 		var channels = GameVO.channelC;
 		GameVO.channelC = new System.Collections.Generic.Dictionary<string, int>();
 		try

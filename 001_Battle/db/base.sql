@@ -420,3 +420,7 @@ INSERT INTO "base_guide_grade" ("lv", "strengthen") WITH RECURSIVE "level"("lv")
 INSERT INTO "base_monster_copy" ("id", "chapterName", "type", "part", "pass") VALUES (1, 'Chapter 1', 1, 1, 1);
 INSERT INTO "base_monster_group" ("id", "name", "chapter", "type", "lv", "istop", "monster", "proPet") VALUES (101, 'Group 1', 1, 1, 1, 1, 'mo_1:1', '{"hp":10}');
 INSERT INTO "base_monster" ("id", "name", "quality", "card", "chapter", "price", "urlPic") VALUES (1, 'Monster 1', 2, 10, 1, 100, 'monster1');
+-- Job 50 (the activity panel's free stamina): the free stamina activity (8) whose windows of the day (seconds from the
+-- day's start, as the login's actionPro) the town's red note reads against the login's user_activity_action
+-- (Port_Activity.GetActionStatus, its property's "1").
+INSERT INTO "base_activity" ("id", "name", "property") VALUES (8, 'Action', '{"1":{"0":{"timeS":43200,"timeE":50400},"1":{"timeS":64800,"timeE":72000}},"0":{}}');

@@ -1,6 +1,6 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the sweeps, the first event and despair stages, the maids, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the new
+// liveness chests, the event stages' challenges, the sweeps, the first event and despair stages, the maids, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the recharge's packs, the new
 // server's activities with the player's sign-in and achievements, the notices, the main missions, the stamina buys
 // of the day), and the calls of the town (the notices, the stamina windows and their
 // taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's
@@ -77,6 +77,17 @@ namespace GameServer
 			// the summons' free draws (the summon panel and its pool pages read them as they start): none cooling down, none drawn
 			state["user_box"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["oneET"] = 0, ["num"] = 0 };
 			state["user_box_pump"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["oneET"] = 0, ["num"] = 0, ["limitnum"] = 0 };
+			// the recharge's packs and cards (GameServer.town's charges; the month card type 0, the extreme card type 4) and
+			// the first charge's awards; the player's buys of each pack (ChargeCell reads them by the packs' order: none)
+			// and cards (none bought); the payment answers unpaid, so they stay so
+			JsonArray charges = Town["charges"].AsArray();
+			state["base_charge"] = charges.DeepClone();
+			state["firstCharge"] = Town["firstCharge"].DeepClone();
+			user["chargenum"] = Flags(charges.Count(c => (int)c["type"] != 0 && (int)c["type"] != 4));
+			state["user_charge_card"] = new JsonObject { ["id"] = pl.uid, ["uid"] = pl.uid, ["isBuy"] = false, ["buyTime"] = 0, ["isGet"] = false, ["daysNum"] = 0,
+				["isBuyExtreme"] = false, ["isGetExtreme"] = false, ["buyExtremeTime"] = 0, ["todayLogin"] = 0 };
+			// the activity panel's free stamina tab: the same windows of the day
+			state["user_activity_action"] = ActionGet(pl, windows);
 			AddActivities(pl, state);
 			AddNotices(pl, state);
 		}

@@ -18,7 +18,8 @@ static class Player
 			Tap(((Component)Kit.Get(ask, "btnEnter")).transform, "yes: " + Kit.TextOf(ask, "txtContent"), null);
 		if (Kit.Live("SceneOpenController") is Component open && Kit.Get(open, "btnSkip") is UnityEngine.UI.Button skip && skip.gameObject.activeInHierarchy)
 			Tap(skip.transform, "skip the opening", "skip");
-		if (Kit.Live("ChooseRoleController") is Component pick && Kit.Get(pick, "lsBasePet") is System.Collections.IList roles && roles.Count > 0)
+		// the first role once the screen's opening is over (its Start turns the camera's animator off), as its "Win2" would else cut the choice's "Win"
+		if (Kit.Live("ChooseRoleController") is Component pick && Kit.Get(pick, "lsBasePet") is System.Collections.IList roles && roles.Count > 0 && Kit.Get(pick, "animatorCam") is Animator cam && !cam.enabled)
 			Tap(pick.transform.Find("btnChoose"), "the first role", "choose");
 		var cover = Kit.Live("Cover");
 		if (cover == null) return;

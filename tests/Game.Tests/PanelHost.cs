@@ -19,6 +19,8 @@ public sealed class PanelHost : IDisposable
 {
 	/// <summary>A main role (base_pet 1001 of base.sql) as the replies list a player's heroes.</summary>
 	public const string RolePets = "[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1}]";
+	/// <summary>The exp row of level 30 (which base.sql lacks), the level of the role the hero, gear and mount pages show.</summary>
+	public static readonly object[] Level30 = TestDatabase.Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 30, 30, 2900, 43500, 2900, 43500);
 
 	/// <summary>The build's VersionVo as the cover scene makes it (Scenes.Version) from start/settings.json.</summary>
 	public static VersionVo Version()

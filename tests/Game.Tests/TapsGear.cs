@@ -17,8 +17,7 @@ public class TapsGear : System.IDisposable
 		host?.Dispose();
 	}
 
-	// The main role 1001 of base.sql at the player's level 30, whose exp row (which base.sql lacks) the dress and mount pages show.
-	static readonly object[] Exp = Row("INSERT INTO base_exp (id, lv, exp, exp2, pexp, pexp2) VALUES (?, ?, ?, ?, ?, ?)", 30, 30, 2900, 43500, 2900, 43500);
+	// The main role 1001 of base.sql at the player's level 30, whose exp row (PanelHost.Level30) the dress and mount pages show.
 	static readonly string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
 	// The player of the town's login, owning base.sql's artifact 1 with these points' states (none without), at the
@@ -92,7 +91,7 @@ public class TapsGear : System.IDisposable
 	public void MountIsLevelledByItsUpgradeButton()
 	{
 		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip) VALUES (?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1),
-			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1), Exp);
+			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1), Level30);
 		PanelHost.Before(Role + ",\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
 		host.Open("RideDressUp");
 		RideController rides = Panel<RideController>("RideDressUp");
@@ -110,7 +109,7 @@ public class TapsGear : System.IDisposable
 	[Fact]
 	public void DressIsWornAndSavedOnClosing()
 	{
-		host = new PanelHost(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 901, "wings", 5, 1, 1, 0, -1, 0, "{\"hp\":50}"), Exp);
+		host = new PanelHost(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 901, "wings", 5, 1, 1, 0, -1, 0, "{\"hp\":50}"), Level30);
 		PanelHost.Before(Role + ",\"user_dress\":{\"id\":1,\"uid\":7,\"did\":901,\"equip\":0}}");
 		host.Open("DressUp");
 		DressSuitListCell wings = Assert.Single(Panel<DressController>("DressUp").tbView.content.GetComponentsInChildren<DressSuitListCell>());

@@ -43,6 +43,8 @@ public sealed class PanelHost : IDisposable
 		var windows = init["actionPro"].AsObject().Select(w => w.Key).Where(k => char.IsDigit(k[0])).Select(k => "3");
 		init["actionPro"] = init["actionPro"].ToJsonString();
 		int days = (int)town["newActivityDays"];
+		// the land of despair's first stage (its first chapter and layer), as the stand-in reads it
+		int despair = int.Parse(TestDatabase.BaseColumn("SELECT id FROM base_copyactivity_despair ORDER BY part, layer").First());
 		DateTime today = DateTime.Today;
 		JsonObject Record(JsonObject members)
 		{
@@ -65,8 +67,8 @@ public sealed class PanelHost : IDisposable
 			["user_raids"] = Record(new JsonObject { ["raidsNum"] = int.Parse(TestDatabase.BaseColumn("SELECT raidsMaxNum FROM base_vip WHERE lv = 0").Single()), ["addRaidsNum"] = 0, ["recoveryET"] = 0 }),
 			["user_copyActivity"] = new JsonArray(TestDatabase.BaseColumn("SELECT id FROM base_copyactivity WHERE pass = 1 ORDER BY id").Zip(TestDatabase.BaseColumn("SELECT part FROM base_copyactivity WHERE pass = 1 ORDER BY id"),
 				(c, part) => (JsonNode)new JsonObject { ["id"] = int.Parse(c), ["uid"] = uid, ["copyID"] = int.Parse(c), ["chapter"] = int.Parse(part), ["copyType"] = 1, ["share"] = string.Empty, ["isPass"] = 0, ["isFirst"] = 0, ["num"] = 0, ["resetNum"] = 0, ["starMissionStatus"] = "0,0,0" }).ToArray()),
-			["user_copyactivity_despair"] = new JsonObject { ["id"] = int.Parse(TestDatabase.BaseColumn("SELECT id FROM base_copyactivity_despair ORDER BY part, layer").First()), ["uid"] = uid,
-				["cid"] = int.Parse(TestDatabase.BaseColumn("SELECT id FROM base_copyactivity_despair ORDER BY part, layer").First()), ["chapter"] = int.Parse(TestDatabase.BaseColumn("SELECT part FROM base_copyactivity_despair ORDER BY part, layer").First()),
+			["user_copyactivity_despair"] = new JsonObject { ["id"] = despair, ["uid"] = uid, ["cid"] = despair,
+				["chapter"] = int.Parse(TestDatabase.BaseColumn("SELECT part FROM base_copyactivity_despair ORDER BY part, layer").First()),
 				["ispass"] = false, ["num"] = int.Parse(TestDatabase.BaseColumn("SELECT num FROM base_copyactivity_despair ORDER BY part, layer").First()) },
 			["user_vip"] = Record(new JsonObject { ["isGet"] = string.Join(",", TestDatabase.BaseColumn("SELECT lv FROM base_vip WHERE lv > 0").Select(l => "0")), ["dailyGet"] = false }),
 			["user_chest"] = Record(new JsonObject { ["integral"] = 0, ["oldIntegral"] = 0, ["num"] = 0 }),

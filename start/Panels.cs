@@ -423,12 +423,15 @@ static class Panels
 
 		// job 21: monster cards
 		// (a cell a group: its monsters' list, each monster's icon under "contParent" beside its count "txt_numMy"; its
-		// activate button)
+		// activate button; the top panel's list of the chapter's reward monsters, each icon under "contParent" beside the
+		// "label" shown while the player holds too few of it)
 		new View("MonsterCard", "MonsterCardMain")
 		{
 			Cells = { ["prefabCell"] = new[] { "MonsterCard.MonsterCard_Cell" } },
 			Parts = { ["prefabCell.listCell"] = new[] { "CellItemList" }, ["prefabCell.listCell.cellParent"] = new string[0], ["prefabCell.listCell.cellParent.contParent"] = new string[0],
-				["prefabCell.listCell.cellParent.txt_numMy"] = new[] { "UnityEngine.UI.Text" } },
+				["prefabCell.listCell.cellParent.txt_numMy"] = new[] { "UnityEngine.UI.Text" },
+				["topCell"] = new[] { "MonsterPanelTopCell" }, ["topCell.list"] = new[] { "CellItemList" }, ["topCell.list.cellParent"] = Plain,
+				["topCell.list.cellParent.contParent"] = Plain, ["topCell.list.cellParent.label"] = Plain },
 			Taps = { ["prefabCell.btn_activ"] = "MonsterCard.MonsterCard_Cell.onClickLvUp", ["btnLeft"] = "MonsterCardMain.onClickLeft", ["btnRight"] = "MonsterCardMain.onClickRight",
 				["btnProperty"] = "MonsterCardMain.onClickProperty", ["btnCard"] = "MonsterCardMain.onClickCard", ["btnChange"] = "MonsterCardMain.onClickChange",
 				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose" },

@@ -1,6 +1,7 @@
 // Contests and side places (jobs 17-23) through the player's taps: each test opens the job's panel (or place) as the
 // town does, presses its tied Buttons (PanelHost.Tap), hands the server's replies (PanelHost) and reads the result off
 // the panel, the call sent or the state the program changed.
+using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -336,29 +337,34 @@ public class TapsContests : System.IDisposable
 		Assert.False(guess.transform.Find("btnAdd").gameObject.activeSelf);
 	}
 
-	// Job 21: a card group of the monster book whose monsters the player holds is activated by its button: the group goes
-	// out, the reply's book is kept, the tip names what was done and the group shows as finished. The book's property
-	// button shows the heroes' bonus the group gives, its card button the chapter's monster with the count held, its
-	// exchange button the chapter, locked until its stages are passed; each closes by its button.
+	// Job 21: a player past the first fight opens the monster book: its top panel lists the chapter's reward monsters. A
+	// card group whose monsters the player holds is activated by its button: the group goes out, the reply's book is kept,
+	// the tip names what was done and the group's cell shows as finished. The book's property button shows the heroes'
+	// bonus the group gives, its card button the chapter's monster with the count held, its exchange button the monster of
+	// the chapter whose stages are passed; each closes by its button.
 	[Fact]
 	public void MonsterGroupIsActivatedWithItsTip()
 	{
-		// base.sql's chapter 1: Group 1 (id 101) of Monster 1
+		// base.sql's chapter 1: Group 1 (id 101) of Monster 1; stage 1011 passed, as the zone's login holds it after the first fight
 		host = new PanelHost();
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
-		host.Texts("26009", "activate", "26018", "{0} done", "26060", "{0} locked");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets
+			+ ",\"user_copy\":[{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":1,\"num\":98,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}]}");
+		host.Texts("26009", "activate", "26018", "{0} done");
 		Town();
 		host.Open("MonsterCard");
 		host.Sent("Monster.open");
-		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\"}]}");
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\",\"award\":\"1\"}]}");
 		MonsterCardMain book = Panel<MonsterCardMain>("MonsterCard");
+		Assert.Equal(new[] { 1 }, Shown<CommonCell>(book.GetComponentInChildren<MonsterPanelTopCell>()).Select(c => c.Data.baseId));
 		MonsterCard.MonsterCard_Cell group = book.tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
 
 		Tap(group, "btn_activ");
 		Assert.Equal(101, (int)host.Sent("Monster.upGroup")["groupid"]);
-		host.Reply("{\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:1\"}]}");
+		host.Reply("{\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:1\",\"award\":\"1\"}]}");
 		Assert.Equal("activate done", Tip());
-		Assert.True(DataPort.monsterC.getLastCopy().ActivBuyGID(101));
+		group = book.tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
+		Assert.True(group.transform.Find("finsh").gameObject.activeSelf);
+		Assert.False(group.transform.Find("btn_activ").gameObject.activeSelf);
 
 		Tap(book, "btnProperty");
 		MonsterGroupPro property = Panel<MonsterGroupPro>("MonsterGroupPro");
@@ -372,7 +378,7 @@ public class TapsContests : System.IDisposable
 		Tap(cards, "btnClose");
 		Tap(book, "btnChange");
 		MonsterChange exchange = Panel<MonsterChange>("MonsterChange");
-		Assert.Equal("Chapter 1 locked", TextOf(Shown<MonsterCard.MonsterChangeCell>(exchange.transform)[1], "txt_infoTip"));
+		Assert.Equal("Monster 1", TextOf(Shown<MonsterCard.MonsterChangeCellChild>(exchange.transform)[0], "txt_name"));
 		Tap(exchange, "btnClose");
 		Assert.False(UIViewManager.FindPanel("MonsterChange")?.IsShow ?? false);
 	}

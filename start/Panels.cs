@@ -125,6 +125,8 @@ static class Panels
 		new View("Note", "Note") { Shared = true },
 		// the red dot that a RedNode (the top bar's, a button's) shows when its note is new
 		new View("red", "UnityEngine.UI.Image") { Shared = true },
+		// the tip of a rise in the team's power (TipPort.ViewPowerUp: the old power counting up by the rise)
+		new View("TipPowerUpV2", "TipPowerUpV2") { Shared = true },
 
 		// jobs 5-6: the NPC's talk of a main mission (a tap on the talk shows its next line; at its end, the mission's
 		// panel with its button: accept, claim ...)

@@ -424,3 +424,6 @@ INSERT INTO "base_monster" ("id", "name", "quality", "card", "chapter", "price",
 -- day's start, as the login's actionPro) the town's red note reads against the login's user_activity_action
 -- (Port_Activity.GetActionStatus, its property's "1").
 INSERT INTO "base_activity" ("id", "name", "property") VALUES (8, 'Action', '{"1":{"0":{"timeS":43200,"timeE":50400},"1":{"timeS":64800,"timeE":72000}},"0":{}}');
+-- Issue 50: the fight power's weights (Property.FightPower under roleFormulaType Version0, its formula Default): hp,
+-- attack, pDef, mDef, hit, miss, crit, crit damage and crit reduction, each counted once (FightPowerNonPerson reads the first four).
+INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_FIGHTPOWER_PROPERTY', '1,1,1,1,1,1,1,1,1');

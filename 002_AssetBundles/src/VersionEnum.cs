@@ -544,14 +544,15 @@ public class VersionEnum
         /// </summary>
         Version1 = 1,
         AddHpBar,
-        Default,
         Ichime,
         PublicHpBar,
         Type1,
         Type2,
         Vip,
-        // The hero pages' growth figures under the names other files give them: phaseUp × growUp
-        // (Version0) or growUp alone (Version1).
+        // The hero pages' growth figures and the fight power's formula under the names other files
+        // give them: phaseUp × growUp (Version0) or growUp alone (Version1); Default, the power's
+        // formula of this build's Version0.
+        Default = Version0,
         Old = Version0,
         V0 = Version0,
         RoleFormulaType_A = Version0,

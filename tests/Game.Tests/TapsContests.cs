@@ -145,12 +145,14 @@ public class TapsContests : System.IDisposable
 			+ "{\"uid\":\"2\",\"name\":\"two\",\"rank\":30,\"pets\":" + RolePets + "}]}}");
 		LadderController ladder = Panel<LadderController>("Ladder");
 		Assert.NotNull(ladder.transform.Find("standS0/" + ladder.GetComponentInChildren<HeroModel>(true)?.name));
+		// the team's power: base.sql's role at level 1 (hp 1000, attack 100, defences 20 and 20, rates 1, 0, 0.05, 1.5, 0), each weighted 1
+		Assert.Equal("1142", TextOf(ladder, "myFightPower"));
 
 		Tap(System.Array.Find(ladder.GetComponentsInChildren<LadderPlayerChallenge>(), c => c.Vo.name == "two"), "buttonChallenge");
 		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
 		Battles();
-		// an opponent with its own main role at half its strength (coe)
-		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":1,\"coe\":0.5,\"pets\":" + RolePets.Replace("\"uid\":7", "\"uid\":2") + "}],\"halfAward\":\"\"}");
+		// an opponent of the same power with its own main role at half its strength (coe)
+		host.Reply("{\"players\":[{\"uid\":2,\"name\":\"two\",\"fight\":1142,\"coe\":0.5,\"pets\":" + RolePets.Replace("\"uid\":7", "\"uid\":2") + "}],\"halfAward\":\"\"}");
 		Assert.Equal(FightStartTypeEnum.Ladder, GameInfo.fightSType.type);
 		Assert.True(EngineHost.RunUntil(() => GameInfo.isStartFight, 30f), "the fight did not start");
 		RoleBase enemy = Assert.Single(GameInfo.OpponentStageObjects.RoleList);

@@ -151,8 +151,8 @@ public class TownTests : IDisposable
 		// liveness chests, event stage plays, monster book and VIP rewards, and the notices.
 		string actionPro = "{\\\"cost\\\":\\\"spar:20\\\",\\\"0\\\":{\\\"timeS\\\":43200,\\\"timeE\\\":50400,\\\"awards\\\":\\\"action:60\\\"}}";
 		string plays = string.Join(",", new[] { 1, 2, 3, 4 }.Select(c => "{\"id\":" + c + ",\"uid\":7,\"chapter\":" + c + ",\"num\":2}"));
-		Assert.True(TestDatabase.Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":3,\"town\":1,\"actGet\":\"3\",\"reds\":\"\"}," +
-			"\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000001,\"baseInit\":{\"fb\":\"\",\"actionPro\":\"" + actionPro + "\"}," +
+		Assert.True(TestDatabase.Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":2,\"roleId\":1001,\"teachID\":3,\"town\":1,\"actGet\":\"3\",\"reds\":\"\"}," +
+			"\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":2,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000001,\"baseInit\":{\"fb\":\"\",\"actionPro\":\"" + actionPro + "\"}," +
 			"\"user_action_get\":{\"id\":7,\"uid\":7,\"status\":\"3\",\"lastTime\":0},\"user_mission_box\":{\"id\":7,\"uid\":7,\"status\":\"0\"},\"user_copyActNum\":[" + plays + "]," +
 			"\"user_monster_info\":{\"id\":7,\"uid\":7,\"copyNum\":0,\"ET\":0},\"user_vip\":{\"id\":7,\"uid\":7,\"isGet\":\"\",\"dailyGet\":false}," +
 			"\"NoticeActList\":[{\"id\":1,\"pic\":\"notice1\",\"openlv\":1,\"func\":\"\"}],\"user_noticeAct\":{\"uid\":7,\"isAuto\":0,\"datetime\":0}}").success);
@@ -168,7 +168,7 @@ public class TownTests : IDisposable
 		Assert.True(UIViewManager.FindPanel("NoticeAct").IsShow);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<midetec.ValidationTimer>());
 		// Job 66: the login came at the day's first second, when the guide's red note (no record of it yet) lights if the
-		// team is below base.sql's recommended power for the player's level.
+		// team is below base.sql's recommended power for the player's level (a level-2 role's power against 2000).
 		Assert.Equal(1, DataPort.redMessage.dicHasRed["guideStrengthen"]);
 		Assert.Equal(1, ControllerMap.curSence);
 		Assert.Equal("100", DORVILIO.Walk.LocalRoleCreater.npcCopy);

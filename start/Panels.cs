@@ -436,7 +436,8 @@ static class Panels
 				["topCell.list.cellParent.contParent"] = Plain, ["topCell.list.cellParent.label"] = Plain },
 			Taps = { ["prefabCell.btn_activ"] = "MonsterCard.MonsterCard_Cell.onClickLvUp", ["btnLeft"] = "MonsterCardMain.onClickLeft", ["btnRight"] = "MonsterCardMain.onClickRight",
 				["btnProperty"] = "MonsterCardMain.onClickProperty", ["btnCard"] = "MonsterCardMain.onClickCard", ["btnChange"] = "MonsterCardMain.onClickChange",
-				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose" },
+				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose",
+				["topCell.btnFight"] = "MonsterPanelTopCell.onClickFight", ["topCell.btnRefresh"] = "MonsterPanelTopCell.onClickRefresh" },
 		},
 		// job 21: the book's property (MonsterCardMain.onClickProperty: the bonus of each chapter's groups, a title row and a
 		// row of its steps, over the sums of the role's and the heroes' bonus), its cards (onClickCard: each chapter's monsters,

@@ -258,8 +258,9 @@ public sealed class PanelHost : IDisposable
 		return UIViewManager.FindPanel(view).GetComponentInChildren<T>(true);
 	}
 
-	/// <summary>The params of the next call of this api the client sends (others before it are passed over).</summary>
-	public JsonData Sent(string api)
+	/// <summary>The params of the next call of this api the client sends (others before it are passed over, unless it must
+	/// be the next call of all).</summary>
+	public JsonData Sent(string api, bool next = false)
 	{
 		while (true)
 		{
@@ -268,7 +269,10 @@ public sealed class PanelHost : IDisposable
 			JsonData frame = JsonMapper.ToObject(Encoding.UTF8.GetString(Read((head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7])));
 			JsonData p = JsonMapper.ToObject(JobsStartTests.Unwrap((string)frame["P"]));
 			if (JobsStartTests.Unwrap((string)frame["A"]) != api)
+			{
+				Assert.False(next, api + " not the next call");
 				continue;
+			}
 			sig = p.ContainsKey("sig") ? (string)p["sig"] : null;
 			return p;
 		}

@@ -351,11 +351,11 @@ public class TapsContests : System.IDisposable
 		host = new PanelHost();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"actGet\":\"\",\"actGetTime\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets
 			+ ",\"user_copy\":[{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":1,\"num\":98,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}]}");
-		host.Texts("26009", "activate", "26018", "{0} done");
+		host.Texts("26009", "activate", "26018", "{0} done", "26045", "no plays");
 		Town();
 		host.Open("MonsterCard");
 		host.Sent("Monster.open");
-		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\",\"award\":\"1\"}]}");
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0,\"copyNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":2},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\",\"award\":\"1\"}]}");
 		MonsterCardMain book = Panel<MonsterCardMain>("MonsterCard");
 		Assert.Equal(new[] { 1 }, Shown<CommonCell>(book.GetComponentInChildren<MonsterPanelTopCell>()).Select(c => c.Data.baseId));
 		MonsterCard.MonsterCard_Cell group = book.tbView.content.GetComponentInChildren<MonsterCard.MonsterCard_Cell>();
@@ -383,6 +383,20 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("Monster 1", TextOf(Shown<MonsterCard.MonsterChangeCellChild>(exchange.transform)[0], "txt_name"));
 		Tap(exchange, "btnClose");
 		Assert.False(UIViewManager.FindPanel("MonsterChange")?.IsShow ?? false);
+
+		// the top panel: with no plays its fight only tells so; the refresh asks for the chapter's new rewards (its reply
+		// a second on, with the plays regained meanwhile); the fight then asks to fight the copy and loads its battle
+		Tap(book, "topCell/btnFight");
+		Assert.Equal("no plays", Tip());
+		Tap(book, "topCell/btnRefresh");
+		Assert.Equal(1, (int)host.Sent("Monster.refreshCopy", true)["chapter"]);
+		host.Reply("{\"serverTime\":" + (Singleton.Instance.curServerTime + 1) + ",\"user_monster_info\":{\"uid\":7,\"refreshNum\":1,\"copyNum\":2}}");
+		Tap(book, "topCell/btnFight");
+		Assert.Equal(1, (int)host.Sent("Monster.startFight", true)["cid"]);
+		Battles();
+		host.Reply("{}");
+		Assert.True(GameInfo.isLoadFight);
+		Assert.Equal(FightStartTypeEnum.Monster, GameInfo.fightSType.type);
 	}
 
 	/// <summary>A maid of a player (User_maid): Anna (base_maid 101 of base.sql) at level 1, at home (the player's chosen one: train).</summary>

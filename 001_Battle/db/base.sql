@@ -415,8 +415,9 @@ INSERT INTO "base_explain" ("eid", "content") VALUES (13, 'Challenge the players
 -- player's own level (Port_guideStrengthen.GetRecommendGradePower: lv, strengthen).
 INSERT INTO "base_guide_grade" ("lv", "strengthen") WITH RECURSIVE "level"("lv") AS (SELECT 1 UNION ALL SELECT "lv" + 1 FROM "level" WHERE "lv" < 90) SELECT "lv", 1000 * "lv" FROM "level";
 -- Job 21 (monster book): chapter 1's copy (base_monster_copy type 1, pass 1: the book's, the card list's and the exchange's
--- chapter name; the top panel's title and its fight: stage 1011's fight and scene, its enemies' ratios), its one group (MonsterCard_Cell: its name, the monster it needs, the heroes' bonus it gives) and that
--- monster (the card list's and the exchange's cell: name, quality, the points it gives and costs).
+-- chapter name; the top panel's title and its fight: stage 1011's fight and scene, its enemies' ratios), its one group
+-- (MonsterCard_Cell: its name, the monster it needs, the heroes' bonus it gives) and that monster (the card list's and
+-- the exchange's cell: name, quality, the points it gives and costs).
 INSERT INTO "base_monster_copy" ("id", "name", "chapterName", "type", "part", "pass", "fightID", "ratio", "scene") VALUES (1, 'Copy 1', 'Chapter 1', 1, 1, 1, 1011, '{"hpR":1,"atkR":1,"defWR":1,"defMR":1}', 'Scene_Fight_1');
 INSERT INTO "base_monster_group" ("id", "name", "chapter", "type", "lv", "istop", "monster", "proPet") VALUES (101, 'Group 1', 1, 1, 1, 1, 'mo_1:1', '{"hp":10}');
 INSERT INTO "base_monster" ("id", "name", "quality", "card", "chapter", "price", "urlPic") VALUES (1, 'Monster 1', 2, 10, 1, 100, 'monster1');

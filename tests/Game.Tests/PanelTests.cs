@@ -207,7 +207,6 @@ public class PanelTests : System.IDisposable
 	}
 
 	// Stage 1011 of base.sql, three plays left, and the player's main role.
-
 	static void Stage()
 	{
 		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":5,\"vip\":0,\"action\":20},\"user_pet\":" + RolePets + "," + PanelHost.TownLogin(7) + ","

@@ -948,6 +948,12 @@ static class Panels
 				["prefScience.OnClickBtnOpenLog"] = "GuildScienceListController.OnClickBtnOpenLog", ["tabGuild"] = "GuildScienceLibraryController.SwitchPage(0)",
 				["tabPersonal"] = "GuildScienceLibraryController.SwitchPage(1)", ["OnClickClose"] = "GuildScienceLibraryController.OnClickClose" },
 		},
+		// job 62: the donations' log (the guild page's log button: a row a donation, asked for as it shows)
+		new View("GuildScienceLogList", "GuildScienceLogListController")
+		{
+			Cells = { ["prefabCell"] = new[] { "GuildScienceLogCell" } },
+			Taps = { ["OnClickClose"] = "GuildScienceLogListController.OnClickClose" },
+		},
 
 		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
 		// currencies over it) into the point store's container
@@ -1063,6 +1069,13 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "GuildLogCell" } },
 			Taps = { ["OnClickCloseUI"] = "GuildLog.OnClickCloseUI" },
 		},
+		// job 61: the guild's icon (the creation dialog's and the information's icon buttons): the icons, four to a row, a
+		// tap on one chooses it, the confirm sends the choice (or, from the creation dialog, hands it back), the close
+		new View("GuildChangeIcon", "Guild_ChangeIcon")
+		{
+			Cells = { ["prefabCell"] = new[] { "Guild_ChangeIconCell" } },
+			Taps = { ["prefabCell.btn"] = "Guild_ChangeIconCell.OnClickThis", ["OnClickYes"] = "Guild_ChangeIcon.OnClickYes", ["OnClickClose"] = "Guild_ChangeIcon.OnClickClose" },
+		},
 		new View("GuildPlay", "GuildPlay")
 		{
 			After = { "GuildPlay.OnAfterEnter" },
@@ -1078,12 +1091,14 @@ static class Panels
 		// against an enemy team)
 		new View("GuildFightList", "GuildFightList")
 		{
-			Parts = { ["panelReady"] = new[] { "GuildFightUI.GuildFightPanelReady" } },
-			Cells = { ["panelReady.cellRes"] = new[] { "GuildFightUI.GuildFightMenberCell" } },
+			Parts = { ["panelReady"] = new[] { "GuildFightUI.GuildFightPanelReady" }, ["panelEnd"] = new[] { "GuildFightUI.GuildFightPanelEnd" } },
+			Cells = { ["panelReady.cellRes"] = new[] { "GuildFightUI.GuildFightMenberCell" }, ["panelEnd.cellRes"] = new[] { "GuildFightUI.GuildFightMenberShowCell" } },
 			Fields = { ["panelReady.cellRes.petcells"] = 3 },
+			// the war's end panel: a row a member of each side (a like on one of the player's own), its ranking and likes buttons
 			Taps = { ["panelReady.onClickMyTeam"] = "GuildFightUI.GuildFightPanelReady.onClickMyTeam", ["panelReady.onClickTalk"] = "GuildFightUI.GuildFightPanelReady.onClickTalk",
 				["panelReady.cellRes"] = "GuildFightUI.GuildFightMenberCell.onClick", ["fightTip"] = "GuildFightList.OnClickFightTip",
-				["onClickHelp"] = "GuildFightList.onClickHelp", ["onClickClose"] = "GuildFightList.onClickClose" },
+				["panelEnd.cellRes.goodBtn"] = "GuildFightUI.GuildFightMenberShowCell.onClickGood", ["panelEnd.onClickRank"] = "GuildFightUI.GuildFightPanelEnd.onClickRank",
+				["panelEnd.onClickMyGood"] = "GuildFightUI.GuildFightPanelEnd.onClickMyGood", ["onClickHelp"] = "GuildFightList.onClickHelp", ["onClickClose"] = "GuildFightList.onClickClose" },
 		},
 		new View("GuildFightMyTeam", "GuildFightMyTeam")
 		{
@@ -1099,6 +1114,18 @@ static class Panels
 			Taps = { ["cells0.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight", ["cells1.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight",
 				["cells2.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight", ["OnClickClose"] = "GuildFightToFight.OnClickClose" },
 		},
+		// job 64: the war's ranking (the end panel's ranking button): its tabs, the ranks (a row a rank, the guild's own row)
+		// and the awards (a row a range of ranks with its awards)
+		new View("GuildFightRank", "GuildFightRank")
+		{
+			Before = { "GuildFightRank.onBeforEnter" },
+			Parts = { ["tab"] = new[] { "TabController" }, ["panelRank"] = new[] { "GuildFightUI.GuildFightPanelRank" }, ["panelAward"] = new[] { "GuildFightUI.GuildFightPanelAward" } },
+			Cells = { ["panelRank.cellRes"] = new[] { "GuildFightUI.GuildFightRankCell" }, ["panelAward.cellRes"] = new[] { "GuildFightUI.GuildFightAwardCell" } },
+			Fields = { ["tab.btnTabs"] = 2 },
+			Taps = { ["tab.btnTabs0"] = "GuildFightRank.onClickRank", ["tab.btnTabs1"] = "GuildFightRank.onClickAward", ["onClickClose"] = "GuildFightRank.onClickClose" },
+		},
+		// job 64: the likes the player got in the war (the end panel's likes button): their count, a cell a member who liked
+		new View("GuildFightGood", "GuildFightGood") { Cells = { ["prefabCell"] = new[] { "GuildFightUI.GuidlFightGoodCell" } }, Taps = { ["onClickClose"] = "GuildFightGood.onClickClose" } },
 
 		// job 65: the guild's dice game (its list of today's players)
 		new View("GameGuess", "GameGuessController")
@@ -1136,6 +1163,11 @@ static class Panels
 				["OnClickAdd"] = "Manito_controller.OnClickAdd", ["OnClickShow"] = "Manito_controller.OnClickShow", ["OnClickHelp"] = "Manito_controller.OnClickHelp",
 				["OnClickClose"] = "Manito_controller.OnClickClose" },
 		},
+		// job 65: worship's awards (its show button: the awards of the first five ranks of a day; this build's award type
+		// reads no other), the close that shows the statues again; the popup of a day's first worship, closed as the back
+		// key closes it
+		new View("ManitoIns", "ManitoIns_controller") { Taps = { ["OnClickClose"] = "ManitoIns_controller.OnClickClose" } },
+		new View("ManitoLucky", "ManitoLucky_controller") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 
 		// job 22: maid (the chosen maid and her outing, the manager of the outing's tips)
 		new View("MaidLive2D", "MaidMain", "Maid.MaidTipManage")
@@ -1191,6 +1223,14 @@ static class Panels
 				["tabMember"] = "GuildBossController.OnClickSelectTab(0)", ["tabGuild"] = "GuildBossController.OnClickSelectTab(1)", ["OnClickPrize"] = "GuildBossController.OnClickPrize",
 				["OnClickExplain"] = "GuildBossController.OnClickExplain", ["OnClickCloseUI"] = "GuildBossController.OnClickCloseUI",
 				["guildBossHurtRank.prefabCell.btnRemind"] = "GuildBossHurtCell.OnClickRemind" },
+		},
+		// job 63: the boss's prizes (its prize button): the members' and the guilds' tabs, a row a range of ranks with its
+		// awards a cell each, the player's rank above them
+		new View("GuildBossPrizeRank", "GuildBossPrizeRank")
+		{
+			Before = { "GuildBossPrizeRank.BeforeShowEnter" },
+			Cells = { ["prefabCell"] = new[] { "GuildBossPrizeRankCell" }, ["prefabCell.prefabCell"] = new[] { "CommonCellContainer" } },
+			Taps = { ["tabMember"] = "GuildBossPrizeRank.OnClickSelectTab(0)", ["tabGuild"] = "GuildBossPrizeRank.OnClickSelectTab(1)", ["OnClickCloseUI"] = "GuildBossPrizeRank.OnClickCloseUI" },
 		},
 		// the boss fight's ready panel (the boss's awards, the featured heroes, the formation's heroes)
 		new View("GuildBossReadyFight", "GuildBossReadyFight")

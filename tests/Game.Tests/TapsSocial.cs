@@ -312,12 +312,13 @@ public class TapsSocial : System.IDisposable
 
 	// Jobs 61, 65 (a member): the guild's floor buttons open the members (Guild.guildMember) and the guild's
 	// information, which asks for the sign-in (Guild.openSign); its sign button signs (Guild.sign), its mercenaries' tab
-	// lists the guild's mercenaries (GuildMercenary.getMercList), its log button the log (Guild.guildLog); the activity
-	// menu's worship entry opens worship (Guild_manito.init).
+	// lists the guild's mercenaries (GuildMercenary.getMercList), its log button the log (Guild.guildLog), its icon
+	// button the icons, of which the one chosen is sent (Guild.changeIcon); the activity menu's worship entry opens
+	// worship (Guild_manito.init).
 	[Fact]
 	public void MemberOpensTheGuildsPagesSignsAndGoesToWorship()
 	{
-		Host();
+		Host(Row("INSERT INTO base_guild_icon (id, quality, type, lv, urlPic) VALUES (?, 0, 0, 1, 1), (?, 0, 0, 1, 2)", 1, 2));
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3,\"duty\":2,\"signAward\":\"0,0\",\"signTime\":0},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"num\":2,\"signNum\":1,\"slv\":\"0,0\",\"sexp\":\"0,0\"}");
 		GuildMain main = host.Open("GuildMain").GetComponent<GuildMain>();
@@ -348,6 +349,16 @@ public class TapsSocial : System.IDisposable
 		host.Reply("{\"user_guild_log\":[{\"id\":1,\"gid\":3,\"type\":1,\"info\":\"B joined\",\"time\":900}]}");
 		Assert.Equal("B joined", TextOf(Assert.Single(PanelHost.Panel<GuildLog>("GuildLog").GetComponentsInChildren<GuildLogCell>()), "txtName"));
 
+		// the information again (the log took its place): its icon button
+		Tap(main, "btnGuildInformation");
+		host.Sent("Guild.openSign");
+		host.Reply("{}");
+		Tap(PanelHost.Panel<GuildInformation>("GuildInformation"), "btnChangeHead");
+		Guild_ChangeIcon icons = PanelHost.Panel<Guild_ChangeIcon>("GuildChangeIcon");
+		Tap(Shown<Guild_ChangeIconCell>(icons)[1], "btn");
+		Tap(icons, "OnClickYes");
+		Assert.Equal(2, (int)host.Sent("Guild.changeIcon")["iconid"]);
+
 		Tap(main, "btnGuildPlay");
 		Tap(PanelHost.Panel<GuildPlay>("GuildPlay"), "Objs2");
 		Assert.Equal(3, (int)host.Sent("Guild_manito.init")["gid"]);
@@ -357,7 +368,8 @@ public class TapsSocial : System.IDisposable
 	const string Guild = "\"user\":{\"uid\":7,\"gid\":3,\"roleId\":1001,\"consCoin\":100,\"gold\":500},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 		+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}";
 
-	// Job 62: a science's donate button donates (Guild.donation); the reply's level shows on its cell.
+	// Job 62: a science's donate button donates (Guild.donation); the reply's level shows on its cell. The log button
+	// lists the donations (Guild.scienceLog).
 	[Fact]
 	public void ScienceDonationShowsTheNewLevel()
 	{
@@ -377,15 +389,20 @@ public class TapsSocial : System.IDisposable
 		cell = PanelHost.Panel<GuildScienceListController>("GuildScienceList").tbView.content.GetComponentInChildren<GuildScienceCell>();
 		Assert.EndsWith("1", TextOf(cell, "txt_lv"));
 		Assert.Equal("0/300", TextOf(cell, "txt_prog"));
+
+		Tap(PanelHost.Panel<GuildScienceListController>("GuildScienceList"), "OnClickBtnOpenLog");
+		host.Sent("Guild.scienceLog");
+		host.Reply("{\"sciencelogs\":[{\"content\":\"0,Me,Members,50\",\"time\":900}]}");
+		Assert.Single(Shown<GuildScienceLogCell>(PanelHost.Panel<GuildScienceLogListController>("GuildScienceLogList")));
 	}
 
 	// Job 63: the guild's activity menu opens the boss (GuildBoss.config), whose inspire button inspires
 	// (Embrave.embrave): the inspiring hero raises the bonus; its fight button readies the boss fight: the attempts
-	// left and the featured heroes.
+	// left and the featured heroes. Its prize button lists the members' prizes.
 	[Fact]
 	public void BossInspiresAndReadiesTheFight()
 	{
-		Host();
+		Host(Row("INSERT INTO base_prize_rank (id, type, name, award) VALUES (1, 2, ?, 'gold:10')", "1-3"));
 		host.Texts("23075", "left {0}");
 		Town(",\"uboss\":{\"gid\":3,\"uid\":7,\"num\":2},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 			+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}");
@@ -408,10 +425,14 @@ public class TapsSocial : System.IDisposable
 		GuildBossReadyFight ready = PanelHost.Panel<GuildBossReadyFight>("GuildBossReadyFight");
 		Assert.Equal("left 2", TextOf(ready, "txtFightNum"));
 		Assert.Equal(1001, ready.transform.Find("cellHeroList").GetComponentInChildren<CommonCell>().Data.baseId);
+
+		Tap(boss, "OnClickPrize");
+		Assert.Equal("1-3", TextOf(Assert.Single(Shown<GuildBossPrizeRankCell>(PanelHost.Panel<GuildBossPrizeRank>("GuildBossPrizeRank"))), "txtName"));
 	}
 
 	// Job 64: the guild war panel asks for the war (GuildFight.open) and shows the two guilds; its team button shows the
-	// player's own teams, a slot each.
+	// player's own teams, a slot each. Opened again once the war is over, its ranking button lists the guilds
+	// (GuildFight.ranking), its likes button counts the player's likes (GuildFight.getThumb).
 	[Fact]
 	public void GuildWarShowsBothGuildsAndMyTeams()
 	{
@@ -428,6 +449,20 @@ public class TapsSocial : System.IDisposable
 		Tap(war, "panelReady/onClickMyTeam");
 		GuildFightMyTeam teams = PanelHost.Panel<GuildFightMyTeam>("GuildFightMyTeam");
 		Assert.Equal(3, teams.GetComponentsInChildren<GuildFightUI.GuildFightTeamCell>().Length);
+
+		Tap(war, "onClickClose");
+		host.Open("GuildFightList");
+		host.Sent("GuildFight.open");
+		host.Reply("{\"type\":3,\"win\":1,\"myteamlist\":[],\"myteamlistOld\":[],\"enemyteamlist\":[],\"enemyteamlistOld\":[]}");
+		war = PanelHost.Panel<GuildFightList>("GuildFightList");
+		Tap(war, "panelEnd/onClickRank");
+		host.Sent("GuildFight.ranking");
+		host.Reply("{\"ranklist\":[{\"id\":4,\"name\":\"Foe\",\"fightrank\":1}]}");
+		Assert.Contains("Foe", Shown<GuildFightUI.GuildFightRankCell>(PanelHost.Panel<GuildFightRank>("GuildFightRank")).Select(c => TextOf(c, "txtName")));
+		Tap(war, "panelEnd/onClickMyGood");
+		host.Sent("GuildFight.getThumb");
+		host.Reply("{\"userlist\":[{\"uid\":8,\"name\":\"B\",\"pid\":1001}],\"totalNum\":2}");
+		Assert.Equal("x2", TextOf(PanelHost.Panel<GuildFightGood>("GuildFightGood"), "txtNum"));
 	}
 
 	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
@@ -463,7 +498,8 @@ public class TapsSocial : System.IDisposable
 	}
 
 	// Job 65 (worship): a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);
-	// the award shows in its tip and the worships left go down.
+	// the award shows in its tip and the worships left go down, the day's first worship's popup follows. The show button
+	// shows the ranks' awards.
 	[Fact]
 	public void WorshipOfAStatuesPlayer()
 	{
@@ -471,7 +507,8 @@ public class TapsSocial : System.IDisposable
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_AWARD", "consCoin:20"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "LUCKY_SPAR_AWARD", "spar:500"),
 			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "GOLD_COST", "100"),
-			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"));
+			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "SPAR_COST", "50"),
+			Row("INSERT INTO base_guild_manito (type, value) VALUES (?, ?)", "RANK_AWARD", "gold:5,spar:1|gold:4,spar:1|gold:3,spar:1|gold:2,spar:1|gold:1,spar:1"));
 		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_guild_manito\":{\"uid\":7,\"num\":0,\"manitoRole\":\"0,0,0\"},"
 			+ "\"manitoList\":[{\"uid\":8,\"name\":\"B\",\"fight\":100}]}");
 		host.Texts("23004", "{0}/{1}");
@@ -487,11 +524,15 @@ public class TapsSocial : System.IDisposable
 		JsonData sent = host.Sent("Guild_manito.manitoGod");
 		Assert.Equal(8, (int)sent["manito"]);
 		Assert.Equal(2, (int)sent["type"]);
-		host.Reply("{\"award\":\"consCoin:10\",\"user_guild_manito\":{\"uid\":7,\"num\":1,\"manitoRole\":\"2,0,0\"}}");
+		host.Reply("{\"award\":\"consCoin:10\",\"isfirst\":1,\"user_guild_manito\":{\"uid\":7,\"num\":1,\"manitoRole\":\"2,0,0\"}}");
 		// the award's tip shows base.sql's item of the money consCoin
 		Assert.Equal("consCoin", PanelHost.Panel<TipManage>("TipUp").GetComponentInChildren<CommonCell>().Data.name);
 		Assert.Equal("2/3", TextOf(manito, "txt_times"));
 		Assert.False(manito.info.gameObject.activeSelf);
+		Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel("ManitoLucky") != null, 3f), "no lucky popup");
+
+		Tap(manito, "OnClickShow");
+		Assert.Equal("X5", TextOf(PanelHost.Panel<ManitoIns_controller>("ManitoIns"), "txt_topOne1"));
 	}
 
 	// Refusals with their tips (TipSys): a name too short; the war of a guild below its level, from

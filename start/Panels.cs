@@ -201,6 +201,13 @@ static class Panels
 			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
 			Taps = { ["btnAdd"] = "Raids.ClickAddChallenge" },
 		},
+		// job 10: the sweep's tip of what a sweep lacks (stamina, sweeps, plays), a line each with its price, and their buy
+		new View("RaidsTip", "RaidsTip")
+		{
+			Before = { "RaidsTip.onBeforEnter" },
+			Fields = { ["cells"] = 3 },
+			Taps = { ["onClickBuy"] = "RaidsTip.onClickBuy", ["onClickBClose"] = "RaidsTip.onClickBClose" },
+		},
 
 		// job 11: event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
 		// panel of an event stage); the event panel's entry to the treasure bay (job 17)
@@ -330,7 +337,21 @@ static class Panels
 			Cells = { ["passView.prefabCell"] = new[] { "TowerD.TowerD_PassCell" } },
 			Fields = { ["layerView.layerCell"] = 2, ["passView.prefabCell.stars"] = 3, ["passView.prefabCell.starFrees"] = 3 },
 			Taps = { ["infoView.btnFight"] = "TowerD.TowerD_InfoView.onClickFight", ["passView.prefabCell"] = "TowerD.TowerD_PassCell.onClick",
-				["onClickHelp"] = "TowerDespair.onClickHelp", ["onClickClose"] = "TowerDespair.onClickClose" },
+				["onClickHelp"] = "TowerDespair.onClickHelp", ["onClickClose"] = "TowerDespair.onClickClose", ["infoView.btnFormat"] = "TowerD.TowerD_InfoView.onClickFormat" },
+		},
+		// job 16: the chosen stage's formation (its info's format button): the team's three places with their models, the
+		// heroes (or the guild's mercenaries) to place, a cell each, the mounts, the lead's change mask, the save
+		new View("TowerDespairFormat", "TowerD.TowerDespairFormat")
+		{
+			Parts = { ["loadHero"] = new[] { "TowerD.TowerDLoadHero" }, ["viewPet"] = new[] { "TowerD.TowerDViewPets" }, ["viewRide"] = new[] { "TowerD.TowerDViewRide" } },
+			Cells = { ["viewPet.prefabCell"] = new[] { "TowerD.TowerDCellPet" }, ["viewRide.prefabCell"] = new[] { "TowerD.TowerDCellRide" }, ["maskRes"] = new[] { "TowerD.TowerDMask" } },
+			Fields = { ["loadHero.standS"] = 3, ["loadHero.standLead"] = 3, ["loadHero.petAdds"] = 3, ["maskRes.tips"] = 3 },
+			Taps = { ["btnEnter"] = "TowerD.TowerDespairFormat.onClickEnter", ["onClickClose"] = "TowerD.TowerDespairFormat.onClickClose",
+				["onClickChangeLead"] = "TowerD.TowerDespairFormat.onClickChangeLead", ["btnMyHero"] = "TowerD.TowerDespairFormat.setHeroView",
+				["btnSoldiers"] = "TowerD.TowerDespairFormat.onClickSoldiers", ["loadHero.petAdds0"] = "TowerD.TowerDespairFormat.onClickHeroAdd",
+				["loadHero.petAdds1"] = "TowerD.TowerDespairFormat.onClickHeroAdd", ["loadHero.petAdds2"] = "TowerD.TowerDespairFormat.onClickHeroAdd",
+				["loadHero.rideAdd"] = "TowerD.TowerDLoadHero.onClickRide", ["viewPet.prefabCell.btnReset"] = "TowerD.TowerDCellPet.onClickRevive",
+				["viewRide.prefabCell.btn_Fight"] = "TowerD.TowerDCellRide.onClickOut", ["viewRide.prefabCell.btn_Rest"] = "TowerD.TowerDCellRide.onClickOut" },
 		},
 
 		// job 17: treasure bay (its score ranking: this round's and the last round's tabs)
@@ -404,7 +425,16 @@ static class Panels
 				["kobResultRank.btnManito0"] = "KOBResultRank.OnClickManito(0)", ["kobResultRank.btnManito1"] = "KOBResultRank.OnClickManito(1)",
 				["kobResultRank.btnManito2"] = "KOBResultRank.OnClickManito(2)", ["kobResultRank.btnShop"] = "KOBResultRank.OnClickShop",
 				["kobResultRank.btnGuessResult"] = "KOBResultRank.OnClickGuessResult", ["btnSixteenBattle"] = "KingOfBattleController.OnClickSixteenBattle",
-				["btnRank"] = "KingOfBattleController.OnClickRank", ["btnExplain"] = "KingOfBattleController.OnClickExplain", ["btnClose"] = "KingOfBattleController.OnClickCloseUI" },
+				["btnRank"] = "KingOfBattleController.OnClickRank", ["btnExplain"] = "KingOfBattleController.OnClickExplain", ["btnClose"] = "KingOfBattleController.OnClickCloseUI",
+				// a fought match's record button
+				["kobSixteenBattle.kobSixteenBattleRole0.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole1.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole2.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole3.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole4.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole5.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole6.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole7.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole8.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole9.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole10.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole11.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole12.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole13.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
+				["kobSixteenBattle.kobSixteenBattleRole14.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord" },
 		},
 		// job 20: the teams of an enrolment (a cell a team with its heroes and its formation button) and the bet on the sixteen
 		// (a cell a player to pick, the three picked, the stake's buttons)
@@ -421,6 +451,46 @@ static class Panels
 			Fields = { ["roles"] = 3 },
 			Taps = { ["prefabCell"] = "KOBGuessRankCell.OnClickCell", ["btnComfirm"] = "KOBGuessRank.OnClickComfirm", ["btnAdd"] = "KOBGuessRank.OnClickAdd",
 				["btnReduction"] = "KOBGuessRank.OnClickReduction", ["btnExplain"] = "KOBGuessRank.OnClickExplain" },
+		},
+		// job 20: the player's match of the sixteen (KOBSixteenBattle.OnClickMyBattle: the opponent's teams, a cell each with
+		// its fight button while not fought, over the player's own) and its attack (the chosen team over the player's, a cell
+		// each with its fight button while unused); these views and the three below hold no close of their own: their close
+		// button is the back key's
+		new View("KOBMyBattle", "KOBMyBattle")
+		{
+			Before = { "KOBMyBattle.OnBeforeShowC" },
+			Parts = { ["kobMyBattleAtkDefTop"] = new[] { "KOBMyBattleAtkDef" }, ["KkobMyBattleAtkDefBottom"] = new[] { "KOBMyBattleAtkDef" } },
+			Cells = { ["kobMyBattleAtkDefTop.prefabCell"] = new[] { "KOBMyBattleAtkDefCell" }, ["KkobMyBattleAtkDefBottom.prefabCell"] = new[] { "KOBMyBattleAtkDefCell" } },
+			Taps = { ["kobMyBattleAtkDefTop.prefabCell.btnFight"] = "KOBMyBattleAtkDefCell.OnClickFight", ["btnClose"] = "UIView.keyDownCheck(27)" },
+		},
+		new View("KOBMyBattleAttack", "KOBMyBattleAttack")
+		{
+			Before = { "KOBMyBattleAttack.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBMyBattleAttackCell" } },
+			Taps = { ["prefabCell.btnFight"] = "KOBMyBattleAttackCell.OnClickFight", ["btnClose"] = "UIView.keyDownCheck(27)" },
+		},
+		// job 20: a player's teams (a tap on a player's icon: his name, server and a cell a team), a match's record (its
+		// record button: the two players, the score, a cell a player with a row a round) and the result of the bet on the
+		// cup's end (the three bet on, the award and its claim)
+		new View("KOBTipUserInfo", "KOBTipUserInfo")
+		{
+			Before = { "KOBTipUserInfo.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBTipUserInfoCell" } },
+			Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" },
+		},
+		new View("KOBBattleResult", "KOBBattleResult")
+		{
+			Before = { "KOBBattleResult.OnBeforeShowC" },
+			Cells = { ["prefabCell"] = new[] { "KOBBattleResultCell" }, ["prefabCell.prefabCell"] = new[] { "KOBBattleResultCellC" } },
+			Fields = { ["objRole"] = 2, ["txtName"] = 2, ["txtServerName"] = 2, ["objTipSpr"] = 2, ["prefabCell.prefabCell.cellHeroLis"] = 2,
+				["prefabCell.prefabCell.txtInfo"] = 2, ["prefabCell.prefabCell.txtSocre"] = 2 },
+			Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" },
+		},
+		new View("KOBTipGuessResult", "KOBTipGuessResult")
+		{
+			Before = { "KOBTipGuessResult.OnBeforeShowC" },
+			Fields = { ["roles"] = 3, ["objTips"] = 3 },
+			Taps = { ["btnGet"] = "KOBTipGuessResult.OnClickGetAward", ["btnExplain"] = "KOBTipGuessResult.OnClickExplain", ["btnClose"] = "UIView.keyDownCheck(27)" },
 		},
 
 		// job 21: monster cards
@@ -461,6 +531,22 @@ static class Panels
 				["prefabInfo"] = new[] { "MonsterCard.MonsterChangeCell" }, ["prefabInfo.prefabCell"] = new[] { "MonsterCard.MonsterChangeCellChild" } },
 			Taps = { ["m_changeTip.btnEnter"] = "MonsterChangeTip.onClickEnter", ["m_changeTip.btnClose"] = "MonsterChangeTip.onClickClose", ["btnClose"] = "MonsterChange.onClickClose" },
 		},
+		// job 21: a monster's card (a tap on a monster's icon: its count, its way to get it, its groups) and its decompose
+		// into points (the count to give, its buttons), and the awards of a top panel's sweep
+		new View("MonsterInfo", "MonsterInfo")
+		{
+			Taps = { ["btnDisassembly"] = "MonsterInfo.onClickDisassembly", ["btnGetWay"] = "MonsterInfo.onClickGetWay", ["btnClose"] = "MonsterInfo.onClickClose" },
+		},
+		new View("MonsterDisassembly", "MonsterDisassembly")
+		{
+			Taps = { ["btnDisassembly"] = "MonsterDisassembly.onClickDisassembly", ["btnSub"] = "MonsterDisassembly.onClickSub", ["btnAdd"] = "MonsterDisassembly.onClickAdd",
+				["btnMath"] = "MonsterDisassembly.onClickMath", ["btnClose"] = "MonsterDisassembly.onClickClose" },
+		},
+		new View("TipMonsterAward", "TipMonsterAward")
+		{
+			Parts = { ["cellAwardList"] = new[] { "CellItemList" }, ["cellAwardList.cellParent"] = Plain, ["cellAwardList.cellParent.contParent"] = Plain },
+			Taps = { ["OnClose"] = "TipMonsterAward.OnClose" },
+		},
 
 		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")
@@ -483,6 +569,15 @@ static class Panels
 			Cells = { ["instanceCell"] = new[] { "LadderInstructionCell" }, ["instanceCell.prefInfo"] = new[] { "LadderInstructionTodayAwardInfo" } },
 			Parts = { ["instanceCell.bounsList"] = new[] { "UnityEngine.UI.GridLayoutGroup" } },
 			Taps = { ["btnClose"] = "LadderInstructionController.onClickClose" },
+		},
+		// job 19: the arena's fight record (LadderController.OnClickBtnBattleRecord's reply: a row a fight, with its opponent,
+		// result and rank; the note of no record)
+		new View("LadderFightRecord", "LadderFightRecordController")
+		{
+			After = { "LadderFightRecordController.getData" },
+			Cells = { ["cellRes"] = new[] { "LadderFightRecord" } },
+			Hidden = { "text_nonRecord" },
+			Taps = { ["onClickClose"] = "LadderFightRecordController.onClickClose" },
 		},
 
 		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
@@ -1177,6 +1272,17 @@ static class Panels
 			Before = { "Maid.MaidTipProperty.OnBeforEnter" },
 			Fields = { ["languageLabel"] = 8 },
 			Taps = { ["OnClickClose"] = "Maid.MaidTipProperty.OnClickClose" },
+		},
+		// job 22: the awards of the returned outings (the outing's get button: a trip's gold, gift and chests, the trips left),
+		// taken one trip at a time
+		new View("MaidTipOutGet", "Maid.MaidTipOutGet")
+		{
+			Before = { "Maid.MaidTipOutGet.OnBeforEnter" },
+			Parts = { ["boxCell"] = new[] { "TowerUI.BoxViewCell" }, ["boxCell.prefabCell.boxAnim"] = new[] { "MaidBoxEffAnim" } },
+			Cells = { ["boxCell.prefabCell"] = new[] { "TowerUI.TowerCell_BoxRes" } },
+			// a chest's animator beside its MaidBoxEffAnim, as the tower's box tip holds it
+			Fields = { ["boxCell.prefabCell.boxAnim.anim"] = AnimationEvents.BoxController() },
+			Taps = { ["btnGet"] = "Maid.MaidTipOutGet.onClickOpenAll", ["btnClose"] = "Maid.MaidTipOutGet.OnClickClose", ["boxCell.prefabCell"] = "TowerUI.TowerCell_BoxRes.onClickOpen" },
 		},
 
 		// job 63: guild boss (the damage ranking of the guild's members)

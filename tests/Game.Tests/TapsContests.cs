@@ -147,6 +147,11 @@ public class TapsContests : System.IDisposable
 		Assert.NotNull(ladder.transform.Find("standS0/" + ladder.GetComponentInChildren<HeroModel>(true)?.name));
 		// the team's power: base.sql's role at level 1 (hp 1000, attack 100, defences 20 and 20, rates 1, 0, 0.05, 1.5, 0), each weighted 1
 		Assert.Equal("1142", TextOf(ladder, "myFightPower"));
+		// its record button lists the reply's fights (the reply a second on: the arena takes a call a second)
+		Tap(ladder, "btnBattleRecord");
+		host.Sent("Ladder.getRecord");
+		host.Reply("{\"serverTime\":1001,\"record\":[{\"id\":1,\"uid\":7,\"time\":900,\"content\":\"1,1001,one,5,900,0,40,0,50\"}]}");
+		Assert.Equal("one", TextOf(Panel<LadderFightRecordController>("LadderFightRecord").GetComponentInChildren<LadderFightRecord>(), "playerName"));
 
 		Tap(System.Array.Find(ladder.GetComponentsInChildren<LadderPlayerChallenge>(), c => c.Vo.name == "two"), "buttonChallenge");
 		Assert.Equal("2", (string)host.Sent("Ladder.ReadyFight")["puid"]);
@@ -310,7 +315,8 @@ public class TapsContests : System.IDisposable
 	static string Player(int uid) => "{\"uid\":" + uid + ",\"name\":\"p" + uid + "\",\"serverName\":\"S1\",\"award\":\"\",\"numWin\":0,\"record\":0,\"rid\":\"1001\",\"pets\":[],\"fight\":100,\"ratio\":2}";
 
 	// Job 20: before the sixteen fight, the bet button of the sixteen lists its players; three picked and the stake
-	// raised once, the confirm button bets on them and the bet is locked.
+	// raised once, the confirm button bets on them and the bet is locked. A fought match's record button shows its
+	// record, a player's icon his teams.
 	[Fact]
 	public void KingOfBattleBetsOnThreeOfTheSixteen()
 	{
@@ -319,7 +325,7 @@ public class TapsContests : System.IDisposable
 		host.Texts("54011", "bet", "54030", "betted");
 		host.Open("KingOfBattle");
 		host.Sent("FightServers.GetData");
-		host.Reply("{\"fs_16\":{\"state\":4,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"curR\":16,\"r16\":[" + Match(1, 11, 12) + "," + Match(2, 13, 14) + "]}}");
+		host.Reply("{\"fs_16\":{\"state\":4,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"curR\":16,\"r16\":[" + Match(1, 11, 12).Replace("\"win\":0", "\"win\":1") + "," + Match(2, 13, 14) + "]}}");
 
 		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBSixteenBattle>(), "btnRank");
 		host.Sent("FightServers.GetBettingData");
@@ -337,6 +343,54 @@ public class TapsContests : System.IDisposable
 		host.Reply("{}");
 		Assert.Equal("betted", TextOf(guess, "txtBtnComfirm"));
 		Assert.False(guess.transform.Find("btnAdd").gameObject.activeSelf);
+
+		KOBSixteenBattleRole match = Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBSixteenBattleRole>();
+		Tap(match, "btnGanTan");
+		Assert.Equal(1, (int)host.Sent("FightServers.GetFightResult")["id"]);
+		host.Reply("{\"fs_16record\":{\"win\":1,\"user1\":" + Player(11) + ",\"user2\":" + Player(12) + ",\"team1\":[],\"team2\":[]}}");
+		Assert.Equal("p12", TextOf(Panel<KOBBattleResult>("KOBBattleResult"), "txtName1"));
+		Tap(match.transform.Find("objRole2").GetComponentInChildren<CommonCell>());
+		Assert.Equal("12", (string)host.Sent("FightServers.GetUserInfo")["fid"]);
+		host.Reply("{\"fs_userInfo\":{\"user\":" + Player(12) + ",\"team\":[" + Team("1001") + "]}}");
+		Assert.Equal("p12", TextOf(Panel<KOBTipUserInfo>("KOBTipUserInfo"), "txtName"));
+	}
+
+	// Job 20: in the sixteen's later rounds the player's match button shows his match: an unfought team of the opponent's
+	// has its fight button, which lists the player's teams, whose fight button asks to fight it with that team.
+	[Fact]
+	public void KingOfBattleMyMatchFightsAnOpponentsTeam()
+	{
+		host = new PanelHost();
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
+		string team = Team("1001").Replace("\"win\":0", "\"win\":-1");
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+		host.Reply("{\"fs_16\":{\"state\":5,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"curR\":16,\"r16\":[" + Match(1, 12, 7) + "],"
+			+ "\"enemyTeam\":[" + team.Replace("{", "{\"uid\":12,") + "]}}");
+
+		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBSixteenBattle>(), "btnFight");
+		Assert.Equal(1, (int)host.Sent("FightServers.GetFightResult")["id"]);
+		host.Reply("{\"fs_16record\":{\"win\":0,\"user1\":" + Player(12) + ",\"user2\":" + Player(7) + ",\"team1\":[],\"team2\":[[" + team.Replace("{", "{\"uid\":7,") + "]]}}");
+		KOBMyBattle match = Panel<KOBMyBattle>("KOBMyBattle");
+		Assert.Equal("p12", TextOf(match, "txtName"));
+		Tap(match.transform.Find("kobMyBattleAtkDefTop").GetComponentInChildren<KOBMyBattleAtkDefCell>(), "btnFight");
+		Tap(Panel<KOBMyBattleAttack>("KOBMyBattleAttack").tbView.content.GetComponentInChildren<KOBMyBattleAttackCell>(), "btnFight");
+		JsonData fight = host.Sent("FightServers.StartFight");
+		Assert.Equal((1, 1), ((int)fight["id"], (int)fight["tid"]));
+	}
+
+	// Job 20: at the cup's end the result's bet button shows the result of the bet: the players bet on among the three first.
+	[Fact]
+	public void KingOfBattleEndShowsTheBetsResult()
+	{
+		host = new PanelHost();
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001}," + TownLogin(7) + "}");
+		host.Open("KingOfBattle");
+		host.Sent("FightServers.GetData");
+		host.Reply("{\"fs_end\":{\"state\":9,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"users\":[" + Player(11) + "," + Player(12) + "," + Player(13) + "],"
+			+ "\"manito\":[\"0\",\"0\",\"0\"],\"usersBet\":[11,13],\"canGet\":0}}");
+		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBResultRank>(), "btnGuessResult");
+		Assert.Equal(2, Shown<CommonCell>(Panel<KOBTipGuessResult>("KOBTipGuessResult")).Length);
 	}
 
 	// Job 21: a player past the first fight opens the monster book: its top panel lists the chapter's reward monsters. A
@@ -377,6 +431,15 @@ public class TapsContests : System.IDisposable
 		MonsterCard.MonsterCardListCellChild monster = Shown<MonsterCard.MonsterCardListCellChild>(cards.transform)[0];
 		Assert.Equal("Monster 1", TextOf(monster, "txt_name"));
 		Assert.Equal("2", TextOf(monster, "txt_num"));
+		// the monster's icon shows its card, whose decompose button shows its decompose, whose own gives one up
+		Tap(monster.GetComponentInChildren<CommonCell>());
+		MonsterInfo info = Panel<MonsterInfo>("MonsterInfo");
+		Assert.Equal("Monster 1", TextOf(info, "txt_name"));
+		Tap(info, "btnDisassembly");
+		Tap(Panel<MonsterDisassembly>("MonsterDisassembly"), "btnDisassembly");
+		JsonData given = host.Sent("Monster.decompose");
+		Assert.Equal((1, 1), ((int)given["mid"], (int)given["num"]));
+		host.Reply("{}");
 		Tap(cards, "btnClose");
 		Tap(book, "btnChange");
 		MonsterChange exchange = Panel<MonsterChange>("MonsterChange");
@@ -397,6 +460,25 @@ public class TapsContests : System.IDisposable
 		host.Reply("{}");
 		Assert.True(GameInfo.isLoadFight);
 		Assert.Equal(FightStartTypeEnum.Monster, GameInfo.fightSType.type);
+	}
+
+	// Job 21: where the chapter's activated groups open its sweep (base_monster_copy_pro), the top panel's fight sweeps the
+	// copy and shows the sweep's awards.
+	[Fact]
+	public void MonsterSweepShowsItsAwards()
+	{
+		host = new PanelHost(TestDatabase.Row("INSERT INTO base_monster_copy_pro (id, chapter, groupNum, openRaids) VALUES (?, ?, ?, ?)", 1, 1, 1, "1"));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7) + ",\"user_pet\":" + RolePets
+			+ ",\"user_copy\":[{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":1,\"num\":98,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}]}");
+		Town();
+		host.Open("MonsterCard");
+		host.Sent("Monster.open");
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0,\"copyNum\":1},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:1\",\"award\":\"1\"}]}");
+
+		Tap(Panel<MonsterCardMain>("MonsterCard"), "topCell/btnFight");
+		Assert.Equal(1, (int)host.Sent("Monster.raidsCopy")["cid"]);
+		host.Reply("{\"addWards\":\"i_3:1,i_3:2\"}");
+		Assert.Equal(2, Shown<CommonCell>(Panel<TipMonsterAward>("TipMonsterAward")).Length);
 	}
 
 	/// <summary>A maid of a player (User_maid): Anna (base_maid 101 of base.sql) at level 1, at home (the player's chosen one: train).</summary>
@@ -440,5 +522,24 @@ public class TapsContests : System.IDisposable
 		host.Reply("{\"outnum\":1,\"players\":[{\"uid\":9,\"name\":\"Bob\",\"fight\":500,\"pets\":" + RolePets + "}]}");
 		Assert.True(GameInfo.isLoadFight);
 		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);
+	}
+
+	// Job 22: with the chosen maid back from her outings the outing's get button shows the returned trips' awards.
+	[Fact]
+	public void MaidBackFromHerOutingsShowsTheirAwards()
+	{
+		host = new PanelHost();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":1,\"headoffNum\":0}," + TownLogin(7) + ",\"user_maid\":[" + Maid(1, 7).Replace("\"ET\":0", "\"ET\":900") + "],"
+			+ "\"user_maid_travel\":[{\"id\":1,\"uid\":7,\"num\":1,\"allaward\":\"\",\"award\":\"gold:100,gift:5,i_3:1\",\"name\":\"\",\"snatch\":\"\",\"status\":false}]}");
+		Loading();
+		Assets.Maids();
+		host.Load("town/personmaid");
+		host.Open("MaidLive2D");
+		Tap(Panel<MaidMain>("MaidLive2D"), "btnMaidOut");
+		host.Sent("Maid.RefreshMaid");
+		host.Reply("{\"other_info\":[],\"other_maid\":[]}");
+
+		Tap(Panel<PanelMaidOut>("MaidLive2D"), "btnGet");
+		Assert.Equal("100", TextOf(Panel<Maid.MaidTipOutGet>("MaidTipOutGet"), "txt_gold"));
 	}
 }

@@ -1,4 +1,4 @@
-// Jobs 8, 11-16 (stages from the town to the fight) through the player's taps: each test opens the job's panel by
+// Jobs 8, 10-16 (stages from the town to the fight) through the player's taps: each test opens the job's panel by
 // name as the town button does (PanelHost), presses the Buttons that the panel table (start/Panels.cs) ties, reads the
 // call sent, hands the reply, and reads the result off the panel or the battle it loads.
 using System.Collections.Generic;
@@ -172,6 +172,22 @@ public class TapsStages : System.IDisposable
 		host.Reply("{\"ok\":1,\"award\":\"i_3:1\",\"user_star_box\":{\"id\":1,\"uid\":7,\"chapter\":1,\"copyType\":1,\"openBox\":\"1,0\"}}");
 		Assert.False(boxes.transform.Find("fxOpens0").gameObject.activeSelf);
 		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
+	}
+
+	// Job 10: the sweep of a stage with no plays left shows what it lacks and its price in the sweep's tip, whose buy sweeps.
+	[Fact]
+	public void SweepWithNoPlaysLeftBuysThemInItsTip()
+	{
+		Host(TestDatabase.Row("UPDATE base_vip SET resetEliteT = ? WHERE lv = ?", 2, 0));
+		Stage(0);
+		PanelHost.Before("{\"serverTime\":100}");
+		host.Open("Raids", DataPort.copy.GetSection(1011));
+
+		Tap(Panel<Raids>("Raids"), "BtnRaids1");
+		RaidsTip tip = Panel<RaidsTip>("RaidsTip");
+		Assert.Equal("x20", TextOf(tip, "txt_spar"));
+		Tap(tip, "onClickBuy");
+		Assert.Equal(1011, (int)host.Sent("Raids.StartRaids")["cid"]);
 	}
 
 	// An event stage of the part (its kind), fighting base_fight 1011 of base.sql (base.sql holds the first of kinds 1-4),
@@ -397,6 +413,20 @@ public class TapsStages : System.IDisposable
 		Loaded();
 		Assert.True(GameInfo.fightSType.isDespair);
 		Assert.Equal(11, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
+	}
+
+	// Job 16: the reached stage's format button shows the stage's formation in the land of despair's place.
+	[Fact]
+	public void DespairStageFormatShowsItsFormation()
+	{
+		Host();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+		host.Reply("{}");
+
+		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFormat");
+		Assert.Equal("Despair 1-1-1", TextOf(Panel<TowerD.TowerDespairFormat>("TowerDespairFormat"), "txt_TowerTitle"));
 	}
 
 	// Job 12: a wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;

@@ -1307,6 +1307,13 @@ static class Panels
 			Cells = { ["StrengeContent.pref"] = new[] { "EquipStrengthenCell" } },
 			Taps = { ["OnClickClose"] = "EquipMasterController.OnClickClose" },
 		},
+		// job 32: the master's tier risen by a piece's level-up (the piece's level and properties before and after, the
+		// tier's bonus before and after, a row a property)
+		new View("EquipUpLvSucceed", "EquipUpLvSucceed")
+		{
+			Fields = { ["equipLv.txtLv"] = 2, ["equipLv.txtProp"] = 2, ["equipMasterSucceed.propGameObject"] = 8, ["equipMasterSucceed.txtProperty"] = 16 },
+			Taps = { ["OnClickClose"] = "EquipUpLvSucceed.OnClickClose" },
+		},
 		// job 33: gems (the role's equipment, the four gem slots of the chosen piece, the bag of gems)
 		new View("EquipsStone", "EquipStoneController")
 		{
@@ -1347,6 +1354,13 @@ static class Panels
 			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" } },
 			Taps = { ["OnClickBtnConfirm"] = "TipForgeDecomposeConfirmController.OnClickBtnConfirm", ["OnClickBtnCancel"] = "TipForgeDecomposeConfirmController.OnClickBtnCancel",
 				["prefabCell.btnClear"] = "TipMaterialCell.OnClearNumButtonClick" },
+		},
+		// jobs 31 and 34: the gems set in the pieces fed to a level-up or broken down (a cell a gem); the decompose goes on
+		// with its confirm
+		new View("TipStoneConfirm", "TipStoneConfirmController")
+		{
+			Cells = { ["cellRes"] = new[] { "EquipStoneDataCell" } },
+			Taps = { ["OnClickConfirm"] = "TipStoneConfirmController.OnClickConfirm" },
 		},
 		// job 35: hero weapons (a tab a career, the weapons of the chosen career, a cell each with its lock, the wear
 		// buttons, the multi-select and the decompose of the chosen, the look at a chosen part)
@@ -1436,6 +1450,13 @@ static class Panels
 				["superEquipActivityObj.superEquipPoint0.points6"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points7"] = "SuperEquipPointCell.OnChangeToggle",
 			},
 		},
+		// job 36: the artifact's rise to its next level (its icons before and after, the role's and the heroes' properties
+		// with their gains); the artifact page refreshes once it closes
+		new View("SuperEquipUpgradeSucceed", "SuperEquipUpgradeSucceed")
+		{
+			Fields = { ["img_data"] = 2, ["propRole.languageLabel"] = 8, ["propHero.languageLabel"] = 8 },
+			Taps = { ["OnClickClose"] = "SuperEquipUpgradeSucceed.OnClickClose" },
+		},
 		// job 38: dress-up (the dress page, a sub-view with a cell a dress) and the save dialog that wears them
 		new View("DressUp", "DressUpController")
 		{
@@ -1492,6 +1513,11 @@ static class Panels
 		},
 		// the mount models that a mount's detail shows by its urlSwf (the bundle's mount 1)
 		new View("ride1", "RidingAPetModel") { Shared = true },
+		// job 37: the mount got by the detail's grow-up at the top level, and the mount hatched from an egg as the mount page
+		// shows, each on the tip of a mount (TipRide, whose own close names its own view): their button closes them as the
+		// back key does; the hatch's close tells the server
+		new View("TipGetRide", "TipRide") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
+		new View("TipRideHatchComplete", "TipRide") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 		// job 39: titles (a cell a title of the chosen page)
 		new View("title", "TitleController")
 		{
@@ -1506,6 +1532,12 @@ static class Panels
 				["tabController.btnTabs2"] = "TitleController.OnClickBtnFlowerTitle", ["OnClickOpenSocial"] = "TitleController.OnClickOpenSocial",
 				["OnClickClose"] = "TitleController.OnClickClose", ["cellRes.dressUp"] = "TitleMessageCell.OnClickDressUp", ["cellRes.dressDown"] = "TitleMessageCell.OnClickDressDown",
 			},
+		},
+		// job 39: a title gained, shown as the town starts or a reply brings it; its close tells the server it was seen
+		new View("TipTitle", "TitleReceiveController")
+		{
+			Before = { "TitleReceiveController.CallBeforeEnterState" },
+			Taps = { ["OnClickClose"] = "TitleReceiveController.OnClickClose" },
 		},
 		// the town's tips that panels open through TipPort (DataPort.tip): the system line and the top dialog (an err
 		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of job 29

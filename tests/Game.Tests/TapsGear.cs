@@ -3,6 +3,7 @@
 // hands the reply and reads the result off the panel.
 using LitJson;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static TestDatabase;
 using static PanelHost;
@@ -14,19 +15,20 @@ public class TapsGear : System.IDisposable
 
 	public void Dispose()
 	{
+		MainController.instance = null;
 		host?.Dispose();
 	}
 
 	// The main role 1001 of base.sql at the player's level 30, whose exp row (PanelHost.Level30) the dress and mount pages show.
-	static readonly string Role = "{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
+	static readonly string Role = "{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":1000}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1}";
 
 	// The player of the town's login, owning base.sql's artifact 1 with these points' states (none without), at the
-	// superEquipType of start/settings.json.
-	void Artifact(string spec)
+	// superEquipType of start/settings.json; more of the player's data and rows.
+	void Artifact(string spec, string more = "", params object[][] rows)
 	{
-		host = new PanelHost();
+		host = new PanelHost(rows);
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7)
-			+ (spec == null ? "" : ",\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"" + spec + "\",\"slv\":0}") + "}");
+			+ (spec == null ? "" : ",\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"" + spec + "\",\"slv\":0}") + more + "}");
 		host.Open("SuperEquip");
 		host.Sent("Artifact.init");
 		host.Reply("{}");
@@ -74,34 +76,57 @@ public class TapsGear : System.IDisposable
 		Assert.True(Panel<SuperEquipPropertyInfo>("SuperEquip").gameObject.activeSelf);
 	}
 
-	// Job 36: the last point's activation makes every point active: the activation tab turns into the disk page.
+	// Job 36: the last point's activation makes every point active: the activation tab turns into the disk page. Its
+	// rise to level 2 (for the potion of the bag) shows the role's gain; the page shows the top level once it closes.
 	[Fact]
 	public void ArtifactLastActivationOpensTheDiskPage()
 	{
-		Artifact("2,2,2,2,2,2,2,1");
+		Artifact("2,2,2,2,2,2,2,1", ",\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1000,\"num\":1}",
+			Row("INSERT INTO base_artifact_upgrade (aid, lv, cost, property_role) VALUES (?, ?, ?, ?)", 1, 2, "i_1000:1", "{\"attack\":10}"));
 		Tap(Panel<SuperEquipActivity>("SuperEquip"), "btnActivity");
 		Assert.Equal(7, (int)host.Sent("Artifact.add_artifact_spec")["num"]);
 		host.Reply("{\"user_artifact\":{\"aid\":1,\"spec\":\"2,2,2,2,2,2,2,2\"}}");
 		Assert.False(Panel<SuperEquipActivity>("SuperEquip").gameObject.activeInHierarchy);
-		Assert.True(Panel<SuperEquipDisk>("SuperEquip").gameObject.activeInHierarchy);
+		SuperEquipDisk disk = Panel<SuperEquipDisk>("SuperEquip");
+		Assert.True(disk.gameObject.activeInHierarchy);
+
+		Tap(disk, "btn_upgradeEvo");
+		Assert.Equal(1, (int)host.Sent("Artifact.artifact_star_upgrade")["aid"]);
+		host.Reply("{\"user_artifact\":{\"aid\":1,\"lv\":2}}");
+		SuperEquipUpgradeSucceed risen = Panel<SuperEquipUpgradeSucceed>("SuperEquipUpgradeSucceed");
+		Assert.Equal("+10", TextOf(risen, "propRole/languageLabel5"));
+		Tap(risen, "OnClickClose");
+		Assert.Equal(Vector3.one, disk.transform.Find("obj_fullPanel").localScale);
 	}
 
-	// Job 37: the mount page's upgrade button raises the player's mount a level, shown with the reply.
+	// Job 37: the mount page shows the wolf hatched from the player's egg, whose close tells the server; its upgrade
+	// button raises the mount a level, shown with the reply. At the top level the detail's upgrade grows it into the
+	// next mount, which shows.
 	[Fact]
 	public void MountIsLevelledByItsUpgradeButton()
 	{
-		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip) VALUES (?, ?, ?, ?, ?, ?, ?)", 701, "wolf", 1, 10, "{\"hp\":10}", "{\"hp\":1}", -1),
-			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?)", 1, 1), Level30);
-		PanelHost.Before(Role + ",\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
+		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip, nextId, skillId, urlSwf) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+				701, "wolf", 1, 2, "{\"hp\":10}", "{\"hp\":1}", -1, 702, 100101, "ride1", 702, "big wolf", 2, 2, "{\"hp\":20}", "{\"hp\":2}", -1, 0, 100101, "ride1"),
+			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?), (?, ?)", 1, 1, 2, 2), Level30);
+		PanelHost.Before(Role + ",\"user_ride\":{\"rid\":701,\"lv\":0,\"hatchTime\":1,\"equip\":0}}");
 		host.Open("RideDressUp");
+		Tap(Panel<TipRide>("TipRideHatchComplete"), "btnClose");
+		Assert.Equal("701", (string)host.Sent("Ride.hatchEnd")["rid"]);
+		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
 		RideController rides = Panel<RideController>("RideDressUp");
-		RideGroupListCell wolf = Assert.Single(rides.tbView.content.GetComponentsInChildren<RideGroupListCell>());
-		Assert.Equal("1/10", TextOf(wolf, "txt_lv"));
+		RideGroupListCell wolf = rides.tbView.content.GetComponentInChildren<RideGroupListCell>();
+		Assert.Equal("1/2", TextOf(wolf, "txt_lv"));
 
 		Tap(wolf, "btnUpgrade");
 		Assert.Equal(701, (int)host.Sent("Ride.LvUp")["rid"]);
 		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":2,\"equip\":0}}");
-		Assert.Equal("2/10", TextOf(rides.tbView.content.GetComponentInChildren<RideGroupListCell>(), "txt_lv"));
+		wolf = rides.tbView.content.GetComponentInChildren<RideGroupListCell>();
+		Assert.Equal("2/2", TextOf(wolf, "txt_lv"));
+		Tap(wolf, "OnClickBtnYellow");
+		Tap(rides, "rideDetail/btnUpgrade");
+		Assert.Equal(701, (int)host.Sent("Ride.GrowUp")["rid"]);
+		host.Reply("{\"user_ride\":{\"rid\":702,\"lv\":2,\"equip\":0}}");
+		Assert.Equal("big wolf", TextOf(Panel<TipRide>("TipGetRide"), "txtName"));
 	}
 
 	// Job 38: an owned dress is put on by its button; closing the panel asks to save it, and the save dialog's
@@ -125,14 +150,21 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(901, Assert.Single(DataPort.dress.GetEquipedUserDresses()).did);
 	}
 
-	// Job 39: the title panel opens on the normal page; the special page's tab lists the gained title, whose wear
-	// button wears it, and the reply turns it into the take-off button.
+	// Job 39: the town's start shows the title gained, whose close tells the server it was seen; the title panel opens
+	// on the normal page; the special page's tab lists the gained title, whose wear button wears it, and the reply turns
+	// it into the take-off button.
 	[Fact]
 	public void TitleIsWornFromTheSpecialPage()
 	{
 		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, 1),
 			Row("INSERT INTO base_title (id, name, genre, type, sort, nextId, num, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 21, "hero", 1000, 1, 1, 0, 1, "{\"attack\":10}"));
-		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0}," + TownLogin(7) + ",\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"teachID\":99,\"tid\":0}," + TownLogin(7) + ",\"user_pet\":{\"pid\":1001,\"lv\":30,\"position\":1},\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":0,\"count\":1}}");
+		Town.Register();
+		SceneManager.LoadScene("Main", LoadSceneMode.Additive);
+		EngineHost.RunFrames(2);
+		Tap(Panel<TitleReceiveController>("TipTitle"), "OnClickClose");
+		Assert.Equal(21, (int)host.Sent("Title.UpdateGetStatus")["tid"]);
+		host.Reply("{\"user_title\":{\"id\":1,\"uid\":7,\"tid\":21,\"status\":1,\"isGet\":1,\"count\":1}}");
 		host.Open("title");
 		host.Sent("Title.init");
 		host.Reply("{}");

@@ -128,6 +128,35 @@ static class Panels
 		// the tip of a rise in the team's power (TipPort.ViewPowerUp: the old power counting up by the rise)
 		new View("TipPowerUpV2", "TipPowerUpV2") { Shared = true },
 
+		// the shared tips that an item, a reward box or a new function opens (TipPort, TipAwardBox.Show): where an item is
+		// got (its stages' cell first, with a button a stage, then a cell a way with its go and recharge buttons)
+		new View("GetWayTo", "GetWayTo.GetWayTo")
+		{
+			Taps = { ["cellToRes.btn_go"] = "GetWayTo.GetWayCellTo.onClickTo", ["cellToRes.btn_Recharge"] = "GetWayTo.GetWayCellTo.onClickToRecharge",
+				["cellToCopyRes.btn_go"] = "GetWayTo.GetWayCellToCopy.onClickShowHide", ["cellToCopyRes.cellRes"] = "GetWayCellToCopyBtn.onClickTo",
+				["cellToCopyRes.cellRes.btn_Sweep"] = "GetWayCellToCopyBtn.onClickSweep", ["OnClickClose"] = "GetWayTo.GetWayTo.OnClickClose" },
+		},
+		// the go-to line of the treasure bay and the town walk's news (its go button), a weapon's tip (its gem holes, its
+		// get button), the material picker (a tab a kind, a cell a material with its count and clear button, the confirm)
+		new View("TipGoto", "TipGoto") { Taps = { ["btnGoto"] = "TipGoto.OnClickGoto" } },
+		new View("TipEquipPet", "TipEquippet")
+		{
+			Fields = { ["listCells"] = 3 },
+			Taps = { ["OnClickGotoGet"] = "TipEquippet.OnClickGotoGet", ["OnClickCloseUI"] = "TipEquippet.OnClickCloseUI" },
+		},
+		new View("TipMaterial", "TipMaterial")
+		{
+			Cells = { ["prefabCell"] = new[] { "TipMaterialCell" } },
+			Parts = { ["prefabCell.badge/txtNum"] = new[] { "UnityEngine.UI.Text" }, ["tabBtns0.Text"] = Label },
+			Fields = { ["tabBtns"] = 1 },
+			Taps = { ["prefabCell.btnClear"] = "TipMaterialCell.OnClearNumButtonClick", ["OnConfirmClick"] = "TipMaterial.OnConfirmClick" },
+		},
+		// the functions opened at a talk's end (one button at a time, its close shows the next), the short tip of a held
+		// icon, and a box's awards with its line
+		new View("TipOpenFunc", "TipOpenFunc") { Cells = { ["funcBtnRes"] = new[] { "BtnFuncCell" } }, Taps = { ["OnClickClose"] = "TipOpenFunc.OnClickClose" } },
+		new View("TipBrief", "TipBrief"),
+		new View("TipAwardBox", "TipAwardBox") { Taps = { ["OnClose"] = "TipAwardBox.OnClose" } },
+
 		// jobs 5-6: the NPC's talk of a main mission (a tap on the talk shows its next line; at its end, the mission's
 		// panel with its button: accept, claim ...)
 		new View("NpcTalkV2", "NpcTalkV2")

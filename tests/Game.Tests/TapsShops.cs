@@ -49,14 +49,21 @@ public class TapsShops : System.IDisposable
 		return "{\"prices\":\"" + prices + "\",\"timeString\":\"21:00\",\"timeRefresh\":7200,\"" + money + "RefreshMoney\":15,\"" + shop + "RefreshCount\":" + count + "}";
 	}
 
-	// Job 40: a chest in the bag: its tip uses one, the reply's awards fill the bag; then all at once, and the chest is gone.
+	// Job 40: a chest in the bag: its tip tells where it is got (GetWayTo), uses one, the reply's awards fill the bag; then
+	// all at once, and the chest is gone.
 	[Fact]
 	public void BagChestIsUsedOnceThenAllAtOnceFromItsTip()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?)", 1100, "chest", 1, "{\"open\":\"i_1001:1\"}"));
-		InTown("{\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":3}}");
+		// the ways of getting things: the shop sells the chest
+		InTown("{\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":3},\"getWays\":1,\"way_shop\":[{\"award\":\"i_1100:1\"}],\"way_guild\":[],\"way_ladder\":[]}");
 		Panel_Bag bag = host.Open("Bag").GetComponent<Panel_Bag>();
 		System.Func<string, CommonCell> item = name => bag.tbView.content.GetComponentsInChildren<CommonCell>().FirstOrDefault(c => c.Data.name == name);
+
+		// its tip's get button lists where it is got
+		Tap(item("chest"));
+		Tap(Panel<TipUseGet>("TipUseGet"), "btn_Get");
+		Assert.Equal(GetWayTo.GoToType.Shop, Assert.Single(PanelHost.Shown<GetWayTo.GetWayCellTo>(Panel<GetWayTo.GetWayTo>("GetWayTo"))).VO.gotoType);
 
 		Tap(item("chest"));
 		Tap(Panel<TipUseGet>("TipUseGet"), "btn_Use");

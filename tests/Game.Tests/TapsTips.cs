@@ -1,7 +1,8 @@
 // The town's tips through the player's taps: a panel's own refusal shows its line in TipSys (DataPort.tip.ViewSys),
 // and a reply with an error shows the top dialog (SocketController.before -> TipPort.ViewDialogTop, under Singleton's
-// parent), which its button closes.
+// parent), which its button closes; the shared tips that an award cell, a skill held or a material place opens.
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static TestDatabase;
 using static PanelHost;
@@ -70,5 +71,52 @@ public class TapsTips : System.IDisposable
 		Tap(use, "btnEnter");
 		Assert.Equal(11, (int)host.Sent("Despair.startFight")["cid"]);
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipItemUse")?.IsShow);
+	}
+
+	// Job 50 (puzzle): a piece not taken yet shows its awards (TipAwardBox); a tap on the weapon among them shows the
+	// weapon's tip (TipEquipPet), one on the hero the hero's tip, whose skill, held, shows the skill's short tip (TipBrief).
+	[Fact]
+	public void PuzzlePieceShowsItsAwardsWhoseTipsShow()
+	{
+		host = new PanelHost(Row("INSERT INTO base_puzzle (id, type, award, sort) VALUES (?, ?, ?, ?)", 1, 1, "ep_5:1,p_2001:1", 1),
+			Row("INSERT INTO base_equippet (id, name, quality, career, gem_num, info) VALUES (?, ?, ?, ?, ?, ?)", 5, "blade", 2, 1, 2, "sharp"),
+			Row("INSERT INTO base_equippet_upgrade (eid, lv, property) VALUES (?, ?, ?)", 5, 0, "{\"hp\":5}"),
+			Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai, skill) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1, "100102"));
+		PanelHost.Before("{" + TownLogin(7) + "}");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":20},\"user_puzzle\":{\"uid\":7,\"status\":\"0\",\"isGet\":0}}");
+		host.Open("Activity", Activity.Type_Picture);
+		host.Sent("act.getAffiche");
+		host.Reply("{}");
+		host.Sent("activity.checkExpire");
+		host.Reply("{}");
+
+		Tap(Panel<ActivityPanelPicture>("Activity"), "btns0");
+		CommonCell[] awards = Panel<TipAwardBox>("TipAwardBox").GetComponentsInChildren<CommonCell>();
+		Assert.Equal(new[] { "blade", "Hero" }, System.Array.ConvertAll(awards, c => c.Data.name));
+		Tap(awards[0]);
+		Assert.Equal("blade", TextOf(Panel<TipEquippet>("TipEquipPet"), "txt_name"));
+		Tap(awards[1]);
+		GameObject skill = Panel<TipPet>("TipPet").GetComponentInChildren<HeroSkillIcon>().gameObject;
+		ExecuteEvents.Execute(skill, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
+		EngineHost.RunFrames(1);
+		Assert.Equal("Cleave", TextOf(Panel<TipBrief>("TipBrief"), "txtName"));
+	}
+
+	// Job 34: a place of the forge's compose opens the material tip (TipMaterial) with the player's shards; the shard
+	// tapped there and confirmed fills the place, and the compose's gold shows.
+	[Fact]
+	public void ForgePlaceTakesTheShardChosenInTheMaterialTip()
+	{
+		host = new PanelHost(Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"gold\":6000}," + TownLogin(7)
+			+ ",\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30,\"position\":1},{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":1,\"card\":3}]}");
+		host.Open("Forge", ForgeOpen.COMPOSE);
+		ForgeComposeController compose = Panel<ForgeComposeController>("Forge");
+
+		Tap(compose, "consComCell0");
+		TipMaterial tip = Panel<TipMaterial>("TipMaterial");
+		Tap(tip.tbView.content.GetComponentInChildren<TipMaterialCell>().GetComponentInChildren<CommonCell>());
+		Tap(tip, "OnConfirmClick");
+		Assert.Equal("5000", TextOf(compose, "txtCoin"));
 	}
 }

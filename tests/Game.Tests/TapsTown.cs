@@ -34,9 +34,13 @@ public class TapsTown : IDisposable
 
 	/// <summary>The town after the login reply of a player at this teach step with this much stamina and spar (early in the
 	/// day, none of its stamina windows open yet, the first main mission not accepted yet); its top bar.</summary>
-	MainTop Town(int teachID, int action, int spar)
+	MainTop Town(int teachID, int action, int spar, params object[][] rows)
 	{
 		TownTests.Cover(undo);
+		// the test's own rows, in the database the cover opened (the functions' list read again from it)
+		using (var db = new SQLite.SQLiteConnection(TestDatabase.WorkingFile(DB.DBManager.I.gameObject)))
+			foreach (object[] row in rows) db.Execute((string)row[0], row[1..]);
+		OpenFunc.ClearData();
 		link = TownTests.Zone(undo);
 		Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":" + teachID + ",\"town\":1,\"vip\":0,\"action\":" + action + ",\"spar\":" + spar
 			+ ",\"numAddAction\":0,\"actGet\":\"3,3\",\"reds\":\"\"},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"position\":1}],\"dayZero\":1750000000,\"serverTime\":1750000100,"
@@ -105,13 +109,25 @@ public class TapsTown : IDisposable
 		Assert.Equal("60/120", TextOf(top, "txt_actionS"));
 	}
 
+	// Job 6: the town walk's news that a player found the treasure bay's big chest (SR "R2@name|...") shows its go-to line
+	// with its button that goes to the bay (TipGoto).
+	[Fact]
+	public void WalkNewsOfTheBaysChestShowsItsGoToLine()
+	{
+		Town(99, 60, 0);
+		JobsStartTests.Send(link, "SR", "{\"d\":\"R2@Ann|1\"}");
+		Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel("TipGoto")?.IsShow == true, 10f));
+		Assert.StartsWith("<color=#FFF36EFF>Ann</color>", TextOf(TipGoto.instance, "txtInfo"));
+	}
+
 	// Jobs 5-6: the town's teaching of the first main mission (teach step 3) points at the main mission's button; its tap
 	// walks the role to the mission's NPC (base_npc 1 in scene_1), whose talk opens; a tap on the talk ends its lines and
-	// shows the mission with its accept, whose tap sends Mission.ReceiveMission; the reply ends the teaching (teach step 4).
+	// shows the mission with its accept, whose tap sends Mission.ReceiveMission; the reply ends the teaching (teach step 4)
+	// and shows the function that the mission's accept opens (TipOpenFunc).
 	[Fact]
 	public void MissionButtonWalksToTheNpcWhoseTalkAcceptsTheMissionAndEndsTheTeaching()
 	{
-		Town(3, 60, 0);
+		Town(3, 60, 0, TestDatabase.Row("INSERT INTO base_openfunc (id, typeID, name2, openType, mid, tip, lv) VALUES (?, ?, ?, ?, ?, ?, ?)", 99001, 99001, "Forge", 2, 1, 1, 1));
 		Assert.True(EngineHost.RunUntil(() => Teach.instance != null && Teach.instance.isShow, 10f));
 		Assert.Equal("点击中间按钮", Teach.instance.curStep.name);
 
@@ -133,10 +149,11 @@ public class TapsTown : IDisposable
 		Tap(talk, "talkEndCell/btn_Go");
 		LitJson.JsonData accept = JobsStartTests.ReadCall(link, "Mission.ReceiveMission");
 		Assert.Equal("1", accept["mid"].ToString());
-		JobsStartTests.Send(link, (string)accept["sig"], "{\"user_mission\":{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":true}}");
+		JobsStartTests.Send(link, (string)accept["sig"], "{\"user\":{\"mid\":\"0|1\"},\"user_mission\":{\"id\":1,\"uid\":7,\"mid\":1,\"progress\":0,\"status\":0,\"isReceive\":true}}");
 		Assert.True(EngineHost.RunUntil(() => Teach.instance == null, 10f));
 		Assert.Equal(4, DataPort.user.data.teachID);
 		Assert.False(NpcTalkV2.isOpenIng);
+		Assert.Equal("Forge", TextOf(TipOpenFunc.instance.GetComponentInChildren<BtnFuncCell>(), "txt_name"));
 	}
 
 	// Issue 45: for the start's known player (teach step 4, only the role) on base.sql alone, each of the town's four floor

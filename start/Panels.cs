@@ -136,12 +136,13 @@ static class Panels
 				["cellToCopyRes.btn_go"] = "GetWayTo.GetWayCellToCopy.onClickShowHide", ["cellToCopyRes.cellRes"] = "GetWayCellToCopyBtn.onClickTo",
 				["cellToCopyRes.cellRes.btn_Sweep"] = "GetWayCellToCopyBtn.onClickSweep", ["OnClickClose"] = "GetWayTo.GetWayTo.OnClickClose" },
 		},
-		// the go-to line of the treasure bay and the town walk's news (its go button), a weapon's tip (its gem holes, its
-		// get button), the material picker (a tab a kind, a cell a material with its count and clear button, the confirm)
+		// the go-to line of the treasure bay and the town walk's news (its go button), a weapon's tip (its gem holes, a line
+		// a level past the first, a property's or a skill's, for weapons of up to 10 levels; its get button), the material
+		// picker (a tab a kind, a cell a material with its count and clear button, the confirm)
 		new View("TipGoto", "TipGoto") { Taps = { ["btnGoto"] = "TipGoto.OnClickGoto" } },
 		new View("TipEquipPet", "TipEquippet")
 		{
-			Fields = { ["listCells"] = 3 },
+			Fields = { ["listCells"] = 3, ["info.txt_property"] = 10, ["info.roll_text"] = 10 },
 			Taps = { ["OnClickGotoGet"] = "TipEquippet.OnClickGotoGet", ["OnClickCloseUI"] = "TipEquippet.OnClickCloseUI" },
 		},
 		new View("TipMaterial", "TipMaterial")
@@ -1669,7 +1670,7 @@ static class Panels
 			Parts =
 			{
 				["rideController=RideController"] = new[] { "UIView", "RideController" }, ["tipProperty"] = new[] { "TipProperty" },
-				["rideController.rideDetail"] = new[] { "RideDetailController" },
+				["rideController.rideDetail"] = new[] { "RideDetailController" }, ["rideController.rideDetail.skillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon" },
 				["rideController.prefabCell.btnUpgrade"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Image" },
 			},
 			Fields = { ["txtProperty"] = 6, ["preEffRide"] = 1, ["tipProperty.txtProperty"] = 6, ["tipProperty.txtPropertyName"] = 6, ["rideController.prefabCell.rideComCells"] = 1,

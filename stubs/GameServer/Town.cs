@@ -1,6 +1,6 @@
 // Stand-in for the game's zone server, the town's part: what the town reads as it loads, added to the login
 // reply (the game's settings baseInit, the day's start, the stamina windows of the day, the red dots, the
-// liveness chests, the event stages' challenges, the sweeps, the first event and despair stages, the maids, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the recharge's packs, the new
+// liveness chests, the event stages' challenges, the sweeps, the first event and despair stages, the maids, the monster book, the VIP rewards, the treasure bay, the summons' free draws, the recharge's packs, the ways of getting things, the new
 // server's activities with the player's sign-in and achievements, the notices, the main missions, the stamina buys
 // of the day), and the calls of the town (the notices, the stamina windows and their
 // taking, the stamina buy priced by the tables, the stamina given back by time, the mails, the main mission's
@@ -88,6 +88,10 @@ namespace GameServer
 				["isBuyExtreme"] = false, ["isGetExtreme"] = false, ["buyExtremeTime"] = 0, ["todayLogin"] = 0 };
 			// the activity panel's free stamina tab: the same windows of the day
 			state["user_activity_action"] = ActionGet(pl, windows);
+			// the ways of getting things (the client builds them from the game's tables): no shop's or guild shop's goods, as no shop is served
+			state["getWays"] = true;
+			state["way_shop"] = new JsonArray();
+			state["way_guild"] = new JsonArray();
 			AddActivities(pl, state);
 			AddNotices(pl, state);
 		}

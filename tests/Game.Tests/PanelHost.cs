@@ -34,7 +34,7 @@ public sealed class PanelHost : IDisposable
 	/// windows as text), the day's stamina windows (none open yet), the liveness chests, the event stages' plays, the
 	/// monster book, the VIP rewards (a flag for each VIP level of base.sql's base_vip), the treasure bay (none
 	/// reached), the summons' free draws (none cooling down), the new server's activities open from today, the sign
-	/// record and the achievements (none); members of a reply's JSON.</summary>
+	/// record and the achievements (none), the ways of getting things (no shop's goods); members of a reply's JSON.</summary>
 	public static string TownLogin(int uid)
 	{
 		StartSettings.Load(BattleTests.Root("start/settings.json"));
@@ -86,6 +86,7 @@ public sealed class PanelHost : IDisposable
 			["base_activity"] = new JsonArray(town["activities"].AsArray().Select(Row).ToArray()),
 			["user_sign"] = Record(new JsonObject { ["weekSignNum"] = 0, ["weekStatus"] = string.Join(",", Enumerable.Repeat("0", 7)), ["weekTime"] = 0 }),
 			["user_achieve"] = new JsonArray(),
+			["getWays"] = true, ["way_shop"] = new JsonArray(), ["way_guild"] = new JsonArray(),
 		}.ToJsonString();
 		return login.Substring(1, login.Length - 2);
 	}

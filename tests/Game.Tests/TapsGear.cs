@@ -3,6 +3,7 @@
 // hands the reply and reads the result off the panel.
 using LitJson;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static TestDatabase;
@@ -99,14 +100,15 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(Vector3.one, disk.transform.Find("obj_fullPanel").localScale);
 	}
 
-	// Job 37: the mount page shows the wolf hatched from the player's egg, whose close tells the server; its upgrade
+	// Job 37: the mount page shows the wolf hatched from the player's egg, whose close tells the server; the big wolf's
+	// detail (not owned) shows its skill, whose short tip shows as it is held; the wolf's upgrade
 	// button raises the mount a level, shown with the reply. At the top level the detail's upgrade grows it into the
 	// next mount, which shows.
 	[Fact]
 	public void MountIsLevelledByItsUpgradeButton()
 	{
-		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip, nextId, skillId, urlSwf) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
-				701, "wolf", 1, 2, "{\"hp\":10}", "{\"hp\":1}", -1, 702, 100101, "ride1", 702, "big wolf", 2, 2, "{\"hp\":20}", "{\"hp\":2}", -1, 0, 100101, "ride1"),
+		host = new PanelHost(Row("INSERT INTO base_ride (id, name, groupId, lvMax, property, propertyUp, vip, nextId, skillId, urlSwf, price) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+				701, "wolf", 1, 2, "{\"hp\":10}", "{\"hp\":1}", -1, 702, 100101, "ride1", "", 702, "big wolf", 2, 2, "{\"hp\":20}", "{\"hp\":2}", -1, 0, 100101, "ride1", "spar:100"),
 			Row("INSERT INTO base_ride_group (id, sort) VALUES (?, ?), (?, ?)", 1, 1, 2, 2), Level30);
 		PanelHost.Before(Role + ",\"user_ride\":{\"rid\":701,\"lv\":0,\"hatchTime\":1,\"equip\":0}}");
 		host.Open("RideDressUp");
@@ -114,6 +116,10 @@ public class TapsGear : System.IDisposable
 		Assert.Equal("701", (string)host.Sent("Ride.hatchEnd")["rid"]);
 		host.Reply("{\"user_ride\":{\"rid\":701,\"lv\":1,\"equip\":0}}");
 		RideController rides = Panel<RideController>("RideDressUp");
+		Tap(rides.tbView.content.GetComponentsInChildren<RideGroupListCell>()[1]);
+		ExecuteEvents.Execute(rides.transform.Find("rideDetail/skillIcon").gameObject, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
+		Assert.Equal("Slash", TextOf(Panel<TipBrief>("TipBrief"), "txtName"));
+		Tap(rides, "rideDetail/OnClickBtnClose");
 		RideGroupListCell wolf = rides.tbView.content.GetComponentInChildren<RideGroupListCell>();
 		Assert.Equal("1/2", TextOf(wolf, "txt_lv"));
 

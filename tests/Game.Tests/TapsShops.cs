@@ -24,11 +24,12 @@ public class TapsShops : System.IDisposable
 	/// <summary>The town as the start builds it (start/Town.cs: the town scene scene_1 with the player's walking role of
 	/// town/personwalk, and the UI scene "Main", whose MainController puts the panels in its containers and the popups
 	/// on its front canvas), for the player of the json (user, the data of the town's
-	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays).</summary>
-	void InTown(string player = "")
+	/// start: the free action points' windows, VIP rewards, liveness chests, monster book, event stages' plays);
+	/// login's members join the login's own, over the stand-in's.</summary>
+	void InTown(string player = "", string login = "")
 	{
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":30,\"roleId\":1001,\"town\":1},\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30}],"
-			+ TownLogin(7) + "}");
+			+ TownLogin(7) + login + "}");
 		if (player != string.Empty) PanelHost.Before(player);
 		Town.Register();
 		Town.Bundles(new[] { "1001" });
@@ -55,8 +56,8 @@ public class TapsShops : System.IDisposable
 	public void BagChestIsUsedOnceThenAllAtOnceFromItsTip()
 	{
 		host = new PanelHost(Row("INSERT INTO base_item (id, name, type, property) VALUES (?, ?, ?, ?)", 1100, "chest", 1, "{\"open\":\"i_1001:1\"}"));
-		// the ways of getting things: the shop sells the chest
-		InTown("{\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":3},\"getWays\":1,\"way_shop\":[{\"award\":\"i_1100:1\"}],\"way_guild\":[],\"way_ladder\":[]}");
+		// the login's ways of getting things (read once): the shop sells the chest
+		InTown(login: ",\"user_item\":{\"id\":5,\"uid\":7,\"iid\":1100,\"num\":3},\"way_shop\":[{\"award\":\"i_1100:1\"}]");
 		Panel_Bag bag = host.Open("Bag").GetComponent<Panel_Bag>();
 		System.Func<string, CommonCell> item = name => bag.tbView.content.GetComponentsInChildren<CommonCell>().FirstOrDefault(c => c.Data.name == name);
 

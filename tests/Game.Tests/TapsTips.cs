@@ -74,13 +74,13 @@ public class TapsTips : System.IDisposable
 	}
 
 	// Job 50 (puzzle): a piece not taken yet shows its awards (TipAwardBox); a tap on the weapon among them shows the
-	// weapon's tip (TipEquipPet), one on the hero the hero's tip, whose skill, held, shows the skill's short tip (TipBrief).
+	// weapon's tip (TipEquipPet, with its levels' property and skill lines), one on the hero the hero's tip, whose skill, held, shows the skill's short tip (TipBrief).
 	[Fact]
 	public void PuzzlePieceShowsItsAwardsWhoseTipsShow()
 	{
 		host = new PanelHost(Row("INSERT INTO base_puzzle (id, type, award, sort) VALUES (?, ?, ?, ?)", 1, 1, "ep_5:1,p_2001:1", 1),
 			Row("INSERT INTO base_equippet (id, name, quality, career, gem_num, info) VALUES (?, ?, ?, ?, ?, ?)", 5, "blade", 2, 1, 2, "sharp"),
-			Row("INSERT INTO base_equippet_upgrade (eid, lv, property) VALUES (?, ?, ?)", 5, 0, "{\"hp\":5}"),
+			Row("INSERT INTO base_equippet_upgrade (eid, lv, property, skill) VALUES (?, ?, ?, ?), (?, ?, ?, ?), (?, ?, ?, ?)", 5, 0, "{\"hp\":5}", "", 5, 1, "{\"hp\":6}", "", 5, 2, "{\"hp\":7}", "1"),
 			Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai, skill) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1, "100102"));
 		PanelHost.Before("{" + TownLogin(7) + "}");
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":20},\"user_puzzle\":{\"uid\":7,\"status\":\"0\",\"isGet\":0}}");

@@ -40,10 +40,11 @@ static class AnimationEvents
 		return new RuntimeAnimatorController { name = name, animationClips = clips };
 	}
 
-	/// <summary>The cover: the logo and the role intro (33RPG), then one of the closing clips, which opens the world connection.</summary>
+	/// <summary>The cover: a still default state till the cover's code plays the logo and the role intro (33RPG), then one of
+	/// the closing clips, which opens the world connection.</summary>
 	public static RuntimeAnimatorController CoverController()
 	{
-		return Controller("Cover",
+		return Controller("Cover", Clip("Idle", 1f),
 			Clip("33RPG", 3f, (0f, "PlayLogoSound"), (1f, "LogoPlayComplete"), (1.5f, "PlaySceneAnim"), (2f, "PlayRpg"), (3f, "RPGEnd")),
 			Clip("Empty2", 1f, (0f, "LogoPlayComplete"), (0.5f, "PlaySceneAnim"), (1f, "ConnectWorld")),
 			Clip("Empty", 1f, (1f, "ConnectWorld")),

@@ -36,7 +36,8 @@
 //                                   an int for an array (or list) of parts makes that many children ("field0",
 //                                   "field1" ...), an array of names the children of these names; an animator
 //                                   controller for an Animator field puts it on the holder's own Animator, whose
-//                                   clips' events reach the holder's scripts
+//                                   clips' events reach the holder's scripts; for a GameObject field, on that
+//                                   object's own Animator (its clips' events reach the object's scripts)
 // A key "part.field" (or "cell.field", "field0.inner", deeper alike) names a field of a part's, a cell's or an
 // array child's components instead; "ref.field", where ref is a component's reference that no part names, one of the
 // component that the reference gets (made as below). An entry that can't be made or set stops the build.
@@ -153,7 +154,14 @@ static class Panels
 		},
 		// the functions opened at a talk's end (one button at a time, its close shows the next), the short tip of a held
 		// icon, and a box's awards with its line
-		new View("TipOpenFunc", "TipOpenFunc") { Cells = { ["funcBtnRes"] = new[] { "BtnFuncCell" } }, Taps = { ["OnClickClose"] = "TipOpenFunc.OnClickClose" } },
+		new View("TipOpenFunc", "TipOpenFunc")
+		{
+			Cells = { ["funcBtnRes"] = new[] { "BtnFuncCell" } },
+			// the effect that plays as each button shows: its end (animPnayComp) lets the close take
+			Parts = { ["Eff"] = new[] { "OpenFuncAnimEvent" } },
+			Fields = { ["Eff"] = AnimationEvents.Controller("OpenFunc", AnimationEvents.Clip("Open", 1f, (1f, "animPnayComp"))) },
+			Taps = { ["OnClickClose"] = "TipOpenFunc.OnClickClose" },
+		},
 		new View("TipBrief", "TipBrief"),
 		new View("TipAwardBox", "TipAwardBox") { Taps = { ["OnClose"] = "TipAwardBox.OnClose" } },
 
@@ -1967,12 +1975,19 @@ static class Panels
 				foreach (object part in parts) list.Add(part);
 				value = f.FieldType.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
 			}
-			// an animator controller for an Animator: the holder's own Animator plays it (its clips' events reach the holder)
+			// an animator controller for an Animator: the holder's own Animator plays it (its clips' events reach the holder);
+			// for a GameObject: that object's own Animator (the part of that field, else a child of its name)
 			if (value is RuntimeAnimatorController controller && f.FieldType == typeof(Animator))
 			{
 				Animator animator = c.GetComponent<Animator>() ?? c.gameObject.AddComponent<Animator>();
 				animator.runtimeAnimatorController = controller;
 				value = animator;
+			}
+			else if (value is RuntimeAnimatorController effect && f.FieldType == typeof(GameObject))
+			{
+				GameObject owner = f.GetValue(c) as GameObject ?? (GameObject)Part(c.gameObject, field, typeof(GameObject));
+				(owner.GetComponent<Animator>() ?? owner.AddComponent<Animator>()).runtimeAnimatorController = effect;
+				value = owner;
 			}
 			Kit.Set(c, field, value);
 			return value;

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: Animator, Animation and their data. Animator keeps its parameters and the state set by Play/CrossFade; nothing is animated.
+// Before any play since it was enabled, an Animator plays its default state (its controller's first clip) from the time it was enabled;
+// switched off (its object or itself), it forgets its state, so that it plays the default state again once back on.
 // Each frame (after Update) an Animator calls the state machine behaviours of its states: OnStateExit and OnStateEnter when the state
 // changed, else OnStateUpdate; each Animator has its own copies of the behaviours its controller's states hold.
 using System;
@@ -80,6 +82,7 @@ namespace UnityEngine
 		[NonSerialized] List<StateMachineBehaviour> smbs = new List<StateMachineBehaviour>();
 		[NonSerialized] Dictionary<string, StateMachineBehaviour[]> stateSmbs = new Dictionary<string, StateMachineBehaviour[]>();
 		[NonSerialized] RuntimeAnimatorController smbsOf;
+		[NonSerialized] float since;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public Avatar avatar { get; set; }
 		public float speed { get; set; } = 1f;
@@ -108,6 +111,19 @@ namespace UnityEngine
 		public void SetTrigger(int id) => parameters[id] = true;
 
 		Layer L(int layer) { if (!layers.TryGetValue(layer, out var l)) layers[layer] = l = new Layer(); return l; }
+		/// <summary>The layer's state; on, before any play, the default state (the controller's first clip) from the time it was enabled.</summary>
+		Layer Now(int layer)
+		{
+			var l = L(layer);
+			if (layer == 0 && l.state == 0 && l.stateName == null && isActiveAndEnabled && runtimeAnimatorController?.clips.FirstOrDefault() is AnimationClip first)
+			{
+				l.stateName = first.name; l.state = StringToHash(GetLayerName(0) + "." + first.name); l.shortState = StringToHash(first.name); l.start = since;
+			}
+			return l;
+		}
+		// the engine tells it of its enabling and disabling (its own or its object's)
+		internal void Enabled() { since = Time.time; }
+		internal void Disabled() { foreach (var l in layers.Values) { l.state = l.shortState = 0; l.stateName = null; } }
 		bool Known(AnimationClip c, int hash, int layer) => c != null && (StringToHash(c.name) == hash || StringToHash(GetLayerName(layer) + "." + c.name) == hash);
 		AnimationClip ClipOf(Layer l, int layer) => runtimeAnimatorController?.clips.FirstOrDefault(c => c != null && (c.name == l.stateName || Known(c, l.state, layer)));
 		void SetState(string stateName, int hash, int layer, float normalizedTime, bool fixedTime)
@@ -165,14 +181,14 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			var l = L(layerIndex);
+			var l = Now(layerIndex);
 			var clip = ClipOf(l, layerIndex);
 			float len = clip?.length ?? 1f;
 			float norm = len <= 0f ? 1f : (Time.time - l.start) * Math.Abs(speed) / len;
 			bool loop = clip != null && (clip.isLooping || clip.wrapMode == WrapMode.Loop);
 			return new AnimatorStateInfo { full = l.state, shortHash = l.shortState, norm = norm, len = len, spd = speed, looping = loop };
 		}
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { var c = ClipOf(L(layerIndex), layerIndex); return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { c = c } }; }
+		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { var c = ClipOf(Now(layerIndex), layerIndex); return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { c = c } }; }
 		public void GetCurrentAnimatorClipInfo(int layerIndex, List<AnimatorClipInfo> clips) { clips.Clear(); clips.AddRange(GetCurrentAnimatorClipInfo(layerIndex)); }
 		// a controller whose states the start did not list is taken to have every state
 		public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController != null && (runtimeAnimatorController.clips.Count == 0 || runtimeAnimatorController.clips.Any(c => Known(c, stateID, layerIndex)));

@@ -245,7 +245,7 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			if (c is ParticleSystem ps && c.go.activeInHierarchy) ps.AwakeFromHost();
-			if (c is Animator an) animators.Add(an);
+			if (c is Animator an) { animators.Add(an); if (c.go.activeInHierarchy) an.Enabled(); }
 			if (c is AI.NavMeshAgent ag) agents.Add(ag);
 			if (!(c is MonoBehaviour mb)) return;
 			behaviours.Add(mb);
@@ -265,6 +265,7 @@ namespace UnityEngine
 		}
 		internal static void EnabledChanged(Behaviour b)
 		{
+			if (b is Animator an && an.go != null && an.go.activeInHierarchy) { if (an.enabled) an.Enabled(); else an.Disabled(); }
 			if (!(b is MonoBehaviour mb) || mb.go == null || !mb.go.activeInHierarchy) return;
 			if (mb.enabled) Wake(mb);
 			else if (mb.live) { mb.live = false; Life(mb, "OnDisable"); }
@@ -273,13 +274,13 @@ namespace UnityEngine
 		{
 			bool now = !destroying && go.activeInHierarchy;
 			if (was == now) return;
-			if (now) { foreach (var g in go.Subtree(false).ToArray()) foreach (var c in g.components.ToArray()) { if (c is MonoBehaviour mb) Wake(mb); else if (c is ParticleSystem ps) ps.AwakeFromHost(); } }
+			if (now) { foreach (var g in go.Subtree(false).ToArray()) foreach (var c in g.components.ToArray()) { if (c is MonoBehaviour mb) Wake(mb); else if (c is ParticleSystem ps) ps.AwakeFromHost(); else if (c is Animator an) an.Enabled(); } }
 			else Deactivate(go, true);
 		}
 		static void Deactivate(GameObject g, bool top)
 		{
 			if (!top && !g.activeSelfValue) return;
-			foreach (var c in g.components.ToArray()) { if (c is MonoBehaviour mb) Sleep(mb); else if (c is ParticleSystem ps) ps.Stop(false); }
+			foreach (var c in g.components.ToArray()) { if (c is MonoBehaviour mb) Sleep(mb); else if (c is ParticleSystem ps) ps.Stop(false); else if (c is Animator an) an.Disabled(); }
 			foreach (var ch in g.transform.children.ToArray()) Deactivate(ch.gameObject, false);
 		}
 		internal static void Removing(Component c)

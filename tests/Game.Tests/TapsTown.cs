@@ -154,6 +154,10 @@ public class TapsTown : IDisposable
 		Assert.Equal(4, DataPort.user.data.teachID);
 		Assert.False(NpcTalkV2.isOpenIng);
 		Assert.Equal("Forge", TextOf(TipOpenFunc.instance.GetComponentInChildren<BtnFuncCell>(), "txt_name"));
+		// its close takes once its effect has played (the effect's end event, sent in frames as the start's loop does)
+		EngineHost.RunUntil(() => { AnimationEvents.Fire(); return false; }, 1.5f);
+		Tap(TipOpenFunc.instance, "OnClickClose");
+		Assert.Null(UIViewManager.FindPanel("TipOpenFunc"));
 	}
 
 	// Issue 45: for the start's known player (teach step 4, only the role) on base.sql alone, each of the town's four floor

@@ -415,18 +415,23 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(11, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
 	}
 
-	// Job 16: the reached stage's format button shows the stage's formation in the land of despair's place.
+	// Job 16: the reached stage's format button shows the stage's formation in the land of despair's place; its close
+	// shows the land of despair again.
 	[Fact]
 	public void DespairStageFormatShowsItsFormation()
 	{
 		Host();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
+		TapsContests.Town();
 		host.Open("TowerDespair");
 		host.Sent("GuildMercenary.getMercList");
 		host.Reply("{}");
 
 		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFormat");
-		Assert.Equal("Despair 1-1-1", TextOf(Panel<TowerD.TowerDespairFormat>("TowerDespairFormat"), "txt_TowerTitle"));
+		TowerD.TowerDespairFormat format = Panel<TowerD.TowerDespairFormat>("TowerDespairFormat");
+		Assert.Equal("Despair 1-1-1", TextOf(format, "txt_TowerTitle"));
+		Tap(format, "onClickClose");
+		Assert.True(Panel<TowerDespair>("TowerDespair").gameObject.activeInHierarchy);
 	}
 
 	// Job 12: a wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;

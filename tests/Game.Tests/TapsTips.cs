@@ -74,7 +74,8 @@ public class TapsTips : System.IDisposable
 	}
 
 	// Job 50 (puzzle): a piece not taken yet shows its awards (TipAwardBox); a tap on the weapon among them shows the
-	// weapon's tip (TipEquipPet, with its levels' property and skill lines), one on the hero the hero's tip, whose skill, held, shows the skill's short tip (TipBrief).
+	// weapon's tip (TipEquipPet, with its levels' property and skill lines), one on the hero the hero's tip, whose skill,
+	// held, shows the skill's short tip (TipBrief).
 	[Fact]
 	public void PuzzlePieceShowsItsAwardsWhoseTipsShow()
 	{

@@ -34,12 +34,12 @@ public class TapsTown : IDisposable
 
 	/// <summary>The town after the login reply of a player at this teach step with this much stamina and spar (early in the
 	/// day, none of its stamina windows open yet, the first main mission not accepted yet); its top bar.</summary>
-	MainTop Town(int teachID, int action, int spar, params object[][] rows)
+	MainTop Town(int teachID, int action, int spar, string table = null, params object[] pairs)
 	{
 		TownTests.Cover(undo);
-		// the test's own rows, in the database the cover opened (the functions' list read again from it)
-		using (var db = new SQLite.SQLiteConnection(TestDatabase.WorkingFile(DB.DBManager.I.gameObject)))
-			foreach (object[] row in rows) db.Execute((string)row[0], row[1..]);
+		// the test's own row, in the database the cover opened (the functions' list read again from it)
+		if (table != null)
+			TestDatabase.Insert(DB.DBManager.I.gameObject, table, pairs);
 		OpenFunc.ClearData();
 		link = TownTests.Zone(undo);
 		Before("{\"user\":{\"uid\":7,\"name\":\"me\",\"lv\":1,\"roleId\":1001,\"teachID\":" + teachID + ",\"town\":1,\"vip\":0,\"action\":" + action + ",\"spar\":" + spar
@@ -127,7 +127,7 @@ public class TapsTown : IDisposable
 	[Fact]
 	public void MissionButtonWalksToTheNpcWhoseTalkAcceptsTheMissionAndEndsTheTeaching()
 	{
-		Town(3, 60, 0, TestDatabase.Row("INSERT INTO base_openfunc (id, typeID, name2, openType, mid, tip, lv) VALUES (?, ?, ?, ?, ?, ?, ?)", 99001, 99001, "Forge", 2, 1, 1, 1));
+		Town(3, 60, 0, "base_openfunc", "id", 99001, "typeID", 99001, "name2", "Forge", "openType", 2, "mid", 1, "tip", 1, "lv", 1);
 		Assert.True(EngineHost.RunUntil(() => Teach.instance != null && Teach.instance.isShow, 10f));
 		Assert.Equal("点击中间按钮", Teach.instance.curStep.name);
 

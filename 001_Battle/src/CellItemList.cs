@@ -203,8 +203,9 @@ public class CellItemList : MonoBehaviour {
             rect = ds.GetComponent<RectTransform>();
         } else {
             ds = rect.gameObject;
-            // A dequeued row keeps its CommonCell, which is rebound to index i.
-            opp = ds.GetComponentInChildren<CommonCell>();
+            // A dequeued row keeps its CommonCell, which is rebound to index i (found while the list
+            // is hidden too: a hidden page reloads on its port's change).
+            opp = ds.GetComponentInChildren<CommonCell>(true);
             if (!isShowBG) {
                 opp.setDefaultBg(false);
             } else {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using LitJson;
 
 /// <summary>
@@ -10,6 +11,7 @@ public class User_sign
 {
 	public User_sign (JsonData data)
 	{
+		daysStatus = weekStatus = mthStatus = addUpStatus = new string[0];
 		SetData (data);
 	}
 
@@ -53,28 +55,29 @@ public class User_sign
 
 	private static int Int (JsonData data, string key)
 	{
-		return data.Keys.Contains (key) && data [key] != null ? int.Parse (data [key].ToString ()) : 0;
+		return data [key] != null ? int.Parse (data [key].ToString ()) : 0;
 	}
 
 	private static string[] Arr (JsonData data, string key)
 	{
-		string s = data.Keys.Contains (key) && data [key] != null ? data [key].ToString () : string.Empty;
+		string s = data [key] != null ? data [key].ToString () : string.Empty;
 		return string.IsNullOrEmpty (s) ? new string[0] : s.Split (',');
 	}
 
 	public void SetData (JsonData data)
 	{
+		IDictionary jsonDictionary = (IDictionary)data;
 		id = (int)data ["id"];
-		uid = Int (data, "uid");
-		daysSignNum = Int (data, "daysSignNum");
-		daysStatus = Arr (data, "daysStatus");
-		daysTime = Int (data, "daysTime");
-		weekSignNum = Int (data, "weekSignNum");
-		weekStatus = Arr (data, "weekStatus");
-		weekTime = Int (data, "weekTime");
-		mthSignNum = Int (data, "mthSignNum");
-		mthStatus = Arr (data, "mthStatus");
-		signNum = Int (data, "signNum");
-		addUpStatus = Arr (data, "addUpStatus");
+		if (jsonDictionary.Contains ("uid")) uid = Int (data, "uid");
+		if (jsonDictionary.Contains ("daysSignNum")) daysSignNum = Int (data, "daysSignNum");
+		if (jsonDictionary.Contains ("daysStatus")) daysStatus = Arr (data, "daysStatus");
+		if (jsonDictionary.Contains ("daysTime")) daysTime = Int (data, "daysTime");
+		if (jsonDictionary.Contains ("weekSignNum")) weekSignNum = Int (data, "weekSignNum");
+		if (jsonDictionary.Contains ("weekStatus")) weekStatus = Arr (data, "weekStatus");
+		if (jsonDictionary.Contains ("weekTime")) weekTime = Int (data, "weekTime");
+		if (jsonDictionary.Contains ("mthSignNum")) mthSignNum = Int (data, "mthSignNum");
+		if (jsonDictionary.Contains ("mthStatus")) mthStatus = Arr (data, "mthStatus");
+		if (jsonDictionary.Contains ("signNum")) signNum = Int (data, "signNum");
+		if (jsonDictionary.Contains ("addUpStatus")) addUpStatus = Arr (data, "addUpStatus");
 	}
 }

@@ -25,6 +25,8 @@ public class User_Raids
 		if (data.Keys.Contains ("addRaidsNum")) {
 			addRaidsNum = (int)data ["addRaidsNum"];
 		}
-		recoveryET = data.Keys.Contains ("recoveryET") ? (int)data ["recoveryET"] : 0;
+		if (data.Keys.Contains ("recoveryET")) {
+			recoveryET = (int)data ["recoveryET"];
+		}
 	}
 }

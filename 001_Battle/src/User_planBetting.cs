@@ -16,7 +16,7 @@ public class User_planBetting
 	public int num{ get; set; }
 	public int free{ get; set; }
 	public int areaOld{ get; set; }
-	public string[] award{ get; set; }
+	public string[] award{ get; set; } = new string[0];
 
 	public void setData (JsonData data)
 	{
@@ -24,10 +24,18 @@ public class User_planBetting
 		if (data.Keys.Contains ("uid")) {
 			uid = (int)data ["uid"];
 		}
-		num = data.Keys.Contains ("num") ? (int)data ["num"] : 0;
-		free = data.Keys.Contains ("free") ? (int)data ["free"] : 0;
-		areaOld = data.Keys.Contains ("areaOld") ? (int)data ["areaOld"] : 0;
-		string a = data.Keys.Contains ("award") && data ["award"] != null ? data ["award"].ToString () : string.Empty;
-		award = string.IsNullOrEmpty (a) ? new string[0] : a.Split (',');
+		if (data.Keys.Contains ("num")) {
+			num = (int)data ["num"];
+		}
+		if (data.Keys.Contains ("free")) {
+			free = (int)data ["free"];
+		}
+		if (data.Keys.Contains ("areaOld")) {
+			areaOld = (int)data ["areaOld"];
+		}
+		if (data.Keys.Contains ("award")) {
+			string a = data ["award"] != null ? data ["award"].ToString () : string.Empty;
+			award = string.IsNullOrEmpty (a) ? new string[0] : a.Split (',');
+		}
 	}
 }

@@ -351,7 +351,7 @@ public class JobsShopsTests : IDisposable
 		Before("{\"user_plan_betting\":{\"id\":3,\"uid\":7,\"num\":3,\"free\":0}}");
 		Assert.Same(betting, Assert.Single(DataPort.planBetting.GetAll()));
 		Assert.Equal(3, betting.num);
-		Assert.Empty(betting.award);
+		Assert.Equal(new[] { "i_1:1", "i_2:2" }, betting.award);
 		Assert.Equal(2, told);
 	}
 

@@ -65,9 +65,9 @@ public class JobsStagesTests : System.IDisposable
 		Assert.Equal(new[] { raids }, seen);
 		Assert.Equal(4, raids.raidsNum);
 		Assert.Equal(2, raids.addRaidsNum);
-		// No recovery time in the reply: the countdown is over.
-		Assert.Equal(0, raids.recoveryET);
-		Assert.Equal(0, DataPort.raids.raidsRefushTime);
+		// No recovery time in the reply: the countdown is kept.
+		Assert.Equal(120, raids.recoveryET);
+		Assert.Equal(120, DataPort.raids.raidsRefushTime);
 	}
 
 	static string CopyActivity(int id, int copyID, int chapter, int isPass, string stars)

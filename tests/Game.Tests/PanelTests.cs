@@ -66,7 +66,7 @@ public class PanelTests : System.IDisposable
 		Tap(PanelHost.Panel<TowerUI.TipTowerRanking>("TipTowerRanking"), "btn_getBox");
 		host.Sent("Tower.GetAward");
 		host.Reply("{\"boxaward\":\"i_1:10\"}");
-		Assert.False(UIViewManager.FindPanel("TipTowerRanking").IsShow);
+		Assert.Null(UIViewManager.FindPanel("TipTowerRanking"));
 		Assert.Equal(1, PanelHost.Panel<TowerUI.TipTowerOpenBox>("TipTowerOpenBox").GetComponentsInChildren<TowerUI.TowerCell_BoxRes>().Length);
 	}
 

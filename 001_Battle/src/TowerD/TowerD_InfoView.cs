@@ -122,7 +122,7 @@ namespace TowerD
         /// </summary>
         public void onClickFormat()
         {
-            UIViewSwitcher.LoadToState(TowerDespair.instance.transform.parent, "TowerDespairFormat", ViewState.Show, vo.dataUser);
+            UIViewSwitcher.LoadToState(TowerDespair.instance.transform.parent, "TowerDespairFormat", ViewState.Show, vo.dataUser, true);
         }
 
         /// <summary>

@@ -5,8 +5,7 @@ using UnityEngine;
 /// Moves views to a state by name. A view that is not there yet is loaded from its prefab under
 /// the given parent. The data goes to the view through UIViewPipeline. A view shown unless
 /// additional hides the other views beside it (same parent), so it takes the place of the screen;
-/// they stay loaded, hidden, for their callers to show again. A view hidden by its own state
-/// leaves the others as they are; it is kept when cached (UIView.CacheVo), else one loaded here is unloaded.
+/// a view hidden leaves them as they are. A hidden view is kept when cached (UIView.CacheVo), else one loaded here is unloaded.
 /// </summary>
 public static class UIViewSwitcher
 {
@@ -121,6 +120,7 @@ public static class UIViewSwitcher
 				{
 					MainTopBtn.instance.RemoveViewHistory(other.viewName);
 				}
+				Release(other);
 			}
 		}
 	}

@@ -11,7 +11,8 @@ using UnityEngine;
 public static class UIViewSwitcher
 {
 	/// <param name="addUINodeFlag">A shown view goes on the back-key history (MainTopBtn).</param>
-	/// <param name="callback">Called with the view once it is in the state.</param>
+	/// <param name="callback">Called with the view before it is switched (the listeners it ties to the state's events
+	/// are called as the view enters it).</param>
 	/// <param name="show_vfx">Opening effect; there is none here. The views hidden leave with their transition.</param>
 	/// <param name="onLoadComplete">Called with the view once it is there, before it is switched.</param>
 	public static void LoadToState(Transform viewParent, string viewPath, ViewState state = ViewState.Show, object data = null, bool additional = false, bool queued = false, bool addUINodeFlag = true, Action<GameObject> callback = null, bool show_vfx = false, Action<GameObject> onLoadComplete = null)
@@ -82,6 +83,10 @@ public static class UIViewSwitcher
 		{
 			HideOthers(view, instant);
 		}
+		if (callBack != null)
+		{
+			callBack(view.gameObject);
+		}
 		view.SetState(state, instant);
 		if (IsShowState(state))
 		{
@@ -93,10 +98,6 @@ public static class UIViewSwitcher
 		else if (MainTopBtn.instance != null)
 		{
 			MainTopBtn.instance.RemoveViewHistory(view.viewName);
-		}
-		if (callBack != null)
-		{
-			callBack(view.gameObject);
 		}
 		if (!IsShowState(state))
 		{

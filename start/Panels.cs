@@ -221,6 +221,9 @@ static class Panels
 				["ClickFormat"] = "Panel_ReadyFight.ClickFormat", ["ClickClose"] = "Panel_ReadyFight.ClickClose", ["missionBtn"] = "Cell_CopyMissionBtn.OnClick",
 				["missionBtn.missionTip.OnClickClose"] = "Cell_TipCopyMission.OnClickClose" },
 		},
+		// the chapter overview that the map's select-map button opens (its titles fill only in setData, which nothing
+		// calls); it holds no close of its own: its close button is the back key's
+		new View("SelectMap", "CopySelectMap") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 
 		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
 		new View("Menu", "Panel_Menu")
@@ -690,6 +693,8 @@ static class Panels
 				["cells0.OnClickGoTo"] = "ActivityRankListCell.OnClickGoTo", ["cells1.OnClickGoTo"] = "ActivityRankListCell.OnClickGoTo", ["cells2.OnClickGoTo"] = "ActivityRankListCell.OnClickGoTo",
 				["OnClickOpenAwards"] = "ActivityPanelRankList.OnClickOpenAwards" },
 		},
+		// its reward button's view: a blank placeholder (the prefab is art alone) closed as the back key does
+		new View("RankListAwardInfo") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 		new View("ActivityPanelAction", "ActivityPanelAction")
 		{
 			Shared = true,

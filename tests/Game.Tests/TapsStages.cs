@@ -99,8 +99,9 @@ public class TapsStages : System.IDisposable
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":" + plays + ",\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
-	// Job 8: the town's stage button opens the chapter map; its chapter shows the chapter's stages, a stage the ready
-	// panel, and its fight button asks to fight the stage; the reply loads the stage's battle.
+	// Job 8: the town's stage button opens the chapter map, whose select-map button shows the chapter overview (closed as
+	// the back key does); its chapter shows the chapter's stages, a stage the ready panel, and its fight button asks to
+	// fight the stage; the reply loads the stage's battle.
 	[Fact]
 	public void MapStageOpensTheReadyPanelWhoseFightLoadsTheStagesBattle()
 	{
@@ -109,6 +110,11 @@ public class TapsStages : System.IDisposable
 		host.Texts("43021", "left ");
 		host.Open("CopySelect");
 		Copy map = Panel<Copy>("CopySelect");
+		Tap(map, "onClickSelectMap");
+		UIView overview = UIViewManager.FindPanel("SelectMap");
+		Assert.True(overview.IsShow && overview.GetComponent<CopySelectMap>() != null);
+		Tap(overview, "btnClose");
+		Assert.False(UIViewManager.FindPanel("SelectMap")?.IsShow ?? false);
 
 		Tap(map.GetComponentInChildren<Cell_CopyMap2D>());
 		Cell_CopyInfoItem stage = Assert.Single(map.GetComponentsInChildren<Cell_CopyInfoItem>());

@@ -114,12 +114,6 @@ public class UIView : MonoBehaviour, ICacheObj
 		}
 	}
 
-	// switched off before the frame's end (by its caller), the view has left
-	void OnDisable()
-	{
-		leaving = false;
-	}
-
 	/// <summary>
 	/// The back key (Escape; keycode -1 reads the keyboard) closes the view.
 	/// </summary>

@@ -23,7 +23,7 @@ public class TapsStages : System.IDisposable
 	public void Dispose()
 	{
 		try { host?.Dispose(); }
-		finally { if (battles) Unload(login); }
+		finally { TapsContests.Leave(); if (battles) Unload(login); }
 	}
 
 	/// <summary>What Battles(host) registered goes with the test: the battle's loads, the manager's singleton, the

@@ -33,7 +33,7 @@ public class ActivCellSign : MonoBehaviour
     string[] prizesVip;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         Func.SetGrey(btnGetDisable.gameObject, true);
         viewAward.newObjCB += newObjCB;

@@ -96,7 +96,14 @@ public class ActivCellSnatch : MonoBehaviour
         JsonData data = new JsonData();
         // dataUser is only set by updataUI, so it is null when the user has no record for this
         // draw.
-        data["snid"] = dataUser.snid;
+        if (dataUser != null)
+        {
+            data["snid"] = dataUser.snid;
+        }
+        else
+        {
+            data["snid"] = dataBase.id;
+        }
         snum++;
         print("一元夺宝请求次数" + snum);
         SocketController.api("Activity_snatch.Buy", data, callback, true);

@@ -141,7 +141,7 @@ public class ActivityYYController : DataListController<Base_plan>
                                 if (Singleton.Instance.curServerTime < int.Parse(temp.time_s))
                                 {
                                     DataPort.tip.ViewSys(Language.Get(48001));
-                                    return;
+                                    break;
                                 }
                                 OnClickPanel(temp);
                             }
@@ -157,7 +157,7 @@ public class ActivityYYController : DataListController<Base_plan>
                                 if (Singleton.Instance.curServerTime < int.Parse(temp.time_s))
                                 {
                                     DataPort.tip.ViewSys(Language.Get(48001));
-                                    return;
+                                    break;
                                 }
                                 OnClickPanel(temp);
                             }
@@ -191,7 +191,7 @@ public class ActivityYYController : DataListController<Base_plan>
                                 if (Singleton.Instance.curServerTime < int.Parse(temp.time_s))
                                 {
                                     DataPort.tip.ViewSys(Language.Get(48001));
-                                    return;
+                                    break;
                                 }
                                 OnClickPanel(temp);
                             }

@@ -213,6 +213,10 @@ public class ActivityYYPanelSum : DataListController<ActivityYYSumData>
             }
         }
 
+        if (b.getStatus == 0 || b.getStatus == 1)
+        {
+            return 1;
+        }
         return 0;
     }
     /// <summary>

@@ -61,8 +61,8 @@ public class Base_equippet_skillInfo
                     for (int i = 0; i < vdata.Count; ++i)
                     {
 						var jd = vdata[i];
-                        // Every entry is built at level 1, not at this.lv.
-                        var eshd = new Base_equippet_skillInfoData(jd, 1, maxLv);
+                        // Every entry is built at this.lv.
+                        var eshd = new Base_equippet_skillInfoData(jd, lv, maxLv);
 						listData.Add(eshd);
                     }
                 }

@@ -1,4 +1,5 @@
 using LitJson;
+using System.Globalization;
 
 
 /// <summary>
@@ -13,14 +14,14 @@ public class Base_equippet_refresh  {
 
 	public float minFloat {
 		get {
-			// float.Parse uses the current culture and throws on null or non-numeric text.
-			return float.Parse(min);
+			// float.Parse uses the invariant culture and throws on null or non-numeric text.
+			return float.Parse(min, CultureInfo.InvariantCulture);
 		}
 	}
 
 	public float maxFloat {
 		get {
-			return float.Parse(max);
+			return float.Parse(max, CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -4,6 +4,7 @@ using LitJson;
 using SimpleSQL;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Stage row whose data column holds the full battle JSON, parsed lazily through jData.
@@ -82,7 +83,7 @@ public class SceneAppearVo
 		if(((IDictionary)d).Contains("pos")){
 			string[] posstrs = (d["pos"]+"").ToArray(',',true,true);
 			// pos is "x,y,z" with trailing parts optional; for example "3,1" gives (3,1,0).
-			pos = new Vector3(float.Parse(posstrs[0]),(posstrs.Length > 1 ? float.Parse(posstrs[1]) : 0),(posstrs.Length > 2 ? float.Parse(posstrs[2]) : 0));
+			pos = new Vector3(float.Parse(posstrs[0], CultureInfo.InvariantCulture),(posstrs.Length > 1 ? float.Parse(posstrs[1], CultureInfo.InvariantCulture) : 0),(posstrs.Length > 2 ? float.Parse(posstrs[2], CultureInfo.InvariantCulture) : 0));
 		}
 	}
 }
@@ -739,13 +740,13 @@ public class FightEnemy
 			string[] posstrs = (d["RP"]+"").ToArray(',',true,true);
 			if(posstrs.Length == 3)
 			{
-				this.RP = new Vector3(float.Parse(posstrs[0]),float.Parse(posstrs[1]),float.Parse(posstrs[2]));
+				this.RP = new Vector3(float.Parse(posstrs[0], CultureInfo.InvariantCulture),float.Parse(posstrs[1], CultureInfo.InvariantCulture),float.Parse(posstrs[2], CultureInfo.InvariantCulture));
 			}
 		}
 		if(((IDictionary)d).Contains("posOffsets"))
 		{
 			string[] posstrs = (d["posOffsets"]+"").ToArray(',',true,true);
-			posOffsets = new Vector3(float.Parse(posstrs[0]),posstrs.Length > 1 ?float.Parse(posstrs[1]) : 0,posstrs.Length > 2 ?float.Parse(posstrs[2]) : 0);
+			posOffsets = new Vector3(float.Parse(posstrs[0], CultureInfo.InvariantCulture),posstrs.Length > 1 ?float.Parse(posstrs[1], CultureInfo.InvariantCulture) : 0,posstrs.Length > 2 ?float.Parse(posstrs[2], CultureInfo.InvariantCulture) : 0);
 		}
 		if (((IDictionary)d).Contains ("massUpLimit")) {
 			// Cast to int, so fractional mass limits in JSON are truncated.
@@ -794,7 +795,7 @@ public class FightEnemy
 			string[] posArr = d["limitBorder"].ToString().ToArray(',',true,true);
 			// Only a two-part value is accepted; anything else leaves limitBorder null.
 			if(posArr.Length == 2){
-				this.limitBorder = new float[]{float.Parse(posArr[0]),float.Parse(posArr[1])};
+				this.limitBorder = new float[]{float.Parse(posArr[0], CultureInfo.InvariantCulture),float.Parse(posArr[1], CultureInfo.InvariantCulture)};
 			}
 		}
 

@@ -1,6 +1,7 @@
 using GM;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DB;
 using M;
 using SimpleSQL;
@@ -277,7 +278,7 @@ public class Base_pet
                 string[] liStr = this.runeChane.ToArray(',', true);
                 for (int i = 0; i < liStr.Length; i++)
                 {
-                    _runeChaneList.Add(float.Parse(liStr[i]));
+                    _runeChaneList.Add(float.Parse(liStr[i], CultureInfo.InvariantCulture));
                 }
             }
             return _runeChaneList;

@@ -237,6 +237,7 @@ namespace Battle
 				            case 2:
 				                pos.x = cameraRightX;
 				                break;
+				            case 0:
 				            case 3:
 				                pos.x = 0;
 				                break;

@@ -132,9 +132,8 @@ namespace Battle.Buff
                     }
                 }
             }
-            // Removing at i and then incrementing skips every other callback: with three queued,
-            // the first and third run and the second stays queued for a later step.
-            for (int i = 0; i < removeBuff.Count; i++)
+            // The i--, i++ pair leaves i at 0, so every queued callback runs in order this step.
+            for (int i = 0; i < removeBuff.Count; i--, i++)
             {
                 removeBuff[i]();
                 removeBuff.RemoveAt(i);
@@ -610,8 +609,8 @@ namespace Battle.Buff
         }
 
         /// <summary>
-        /// HitRate and MissRate are not reset here, so whatever they hold carries over from one
-        /// step to the next.
+        /// Zeroes every flag and modifier, including HitRate and MissRate, before the buffs rebuild
+        /// them.
         /// </summary>
         protected void ResetInfo()
         {
@@ -638,6 +637,8 @@ namespace Battle.Buff
             DefPercentage = 0f;
             ATKSpeedPercentage = 0f;
             CritRatePercentage = 0f;
+            HitRate = 0f;
+            MissRate = 0f;
 
             ReflexHurtPercentage = 0f;
             CDPercentage = 0f;

@@ -113,6 +113,7 @@ namespace Battle
             this.fixedMirrorSpeed = fixedMirrorSpeed;
             if (anim != null)
             {
+                ownerAnimator = anim;
                 anim.speed = speed;
 
                 // The animator switches to unscaled time so it keeps its own speed while timeScale

@@ -297,6 +297,9 @@ namespace Battle
 
                 removeOnAnimationChange = this.removeOnAnimationChange,
 
+                projectilePrefabName = this.projectilePrefabName,
+                impactPrefabName = this.impactPrefabName,
+                hitGroundPrefabName = this.hitGroundPrefabName,
                 projectilePrefab = this.projectilePrefab,
                 impactPrefab = this.impactPrefab,
                 hitGroundPrefab = this.hitGroundPrefab,
@@ -326,6 +329,7 @@ namespace Battle
                 distance = this.distance,
                 duration = this.duration,
 
+                destroyInEffId = this.destroyInEffId,
                 impactDuration = this.impactDuration,
 
                 basedUpon = this.basedUpon,

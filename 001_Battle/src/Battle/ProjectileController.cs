@@ -594,9 +594,8 @@ namespace Battle
             //判斷敵方所在位置創建影響特效
             Vector3 actorCenter = ihit.ActorCenter;
 
-            // ActorCenter is treated here as an offset added to the target position, unlike the
-            // homing code, which uses it as a position.
-            Vector3 pos = ihit.m_transform.position + actorCenter;
+            // ActorCenter is a world position here, as in the homing code.
+            Vector3 pos = actorCenter;
             Quaternion rot = ihit.m_transform.rotation;
 
             if (this.pData.impactPrefabVo.hasData)
@@ -872,7 +871,7 @@ namespace Battle
                     targetBody.rotation = projectileCenter.rotation;
                     targetBody.localScale = projectileCenter.lossyScale;
                     Vector3 t = targetBody.TransformVector(Vector3.right) * Mathf.Clamp(2, 0f, 5);
-                    targetBody.position = new Vector3(_selfPos.x + t.x, targetBody.position.y, 0);
+                    targetBody.position = new Vector3(_selfPos.x + t.x, _selfPos.y + t.y, 0);
                     UnityEngine.Object.Destroy(_tObj);
                 }
 
@@ -1125,7 +1124,7 @@ namespace Battle
                 if (pData.isChaos)
                 {
                     // In chaos mode pull-in parts target what the original data targeted.
-                    pullIn[i].getTargetType = this.originalPData.getTargetType;
+                    pullIn[i].getTargetType = (this.originalPData ?? pData).getTargetType;
                 }
             }
 

@@ -124,12 +124,13 @@ namespace Battle.SMBehaviour.Common {
             for (int i = 0; i < currentData.hits.Length; i++)
             {
                 Hit hit = currentData.hits[i];
+                bool spawnHitTriggers = !currentData.hitTriggerControllerDict.ContainsKey(hit);
                 for (int j = 0; j < hit.hitTriggers.Length; j++)
                 {
                     // The dictionary key is the Hit. Once a hit has any controllers, no more
                     // triggers are spawned for it, so every trigger of a hit is built in this same
                     // frame.
-                    if (!currentData.hitTriggerControllerDict.ContainsKey(currentData.hits[i]))
+                    if (spawnHitTriggers)
                     {
                         //生成hitTrigger	
                         GameObject hitObj = null;
@@ -304,6 +305,7 @@ namespace Battle.SMBehaviour.Common {
                         }
 
                         hitObj.transform.position = hitTriggerPosition;
+                        hitObj.transform.rotation = hitTriggerRotation;
 
                         //逻辑层执行碰撞
                         HitTriggerController hitTrigger = hitObj.GetComponent<HitTriggerController>();

@@ -260,13 +260,16 @@ namespace Battle
 		}
 
 		/// <summary>
-		/// Each fixed step, this checks whether the building's collider lies under the current
-		/// pointer position. The check is skipped unless the fight is a tower-rune fight whose rune
-		/// data allows clicking.
+		/// Each fixed step while the pointer is pressed, this checks whether the building's
+		/// collider lies under the pointer position. The check is skipped unless the fight is a
+		/// tower-rune fight whose rune data allows clicking.
 		/// </summary>
 		void JudgeClick(){
 			if (GameInfo.fightSType == null || !GameInfo.fightSType.isTowerRune || 
 				GameInfo.fightSType.fightStartTowerRune.typeData == null || !GameInfo.fightSType.fightStartTowerRune.typeData.canClick) {
+				return;
+			}
+			if (!Input.GetMouseButton (0)) {
 				return;
 			}
 			var hits = Physics2D.OverlapPointAll (Camera.main.ScreenToWorldPoint (Input.mousePosition));

@@ -72,6 +72,9 @@ public class BossInfo : M.BaseISingleton<BossInfo>
     {
         gameObject.SetActive(true);
 
+        CancelInvoke("ToDestroy");
+        _isHp0 = false;
+
         vo = _vo;
 
         SetIcon();

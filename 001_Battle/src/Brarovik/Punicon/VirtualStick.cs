@@ -52,6 +52,9 @@ namespace Brarovik.Punicon {
         }
 
         protected virtual void OnEnable() {
+            if (EasyTouch.instance) {
+                EasyTouch.instance.allowUIDetection = false;
+            }
             EasyTouch.On_TouchStart += OnTouchDown;
             EasyTouch.On_TouchDown += OnTouch;
             EasyTouch.On_TouchUp += OnTouchUp;

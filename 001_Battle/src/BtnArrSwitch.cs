@@ -45,8 +45,8 @@ public class BtnArrSwitch
 	}
 
 	/// <summary>
-	/// _selectID is 1-based and clamped to 0..Length; 0 becomes index -1, which onClickBtn does not
-	/// guard against.
+	/// _selectID is 1-based and clamped to 0..Length; 0 becomes index -1, which clears the selection
+	/// without running an action.
 	/// </summary>
 	public void initSelect(int _selectID = 1)
 	{
@@ -90,7 +90,7 @@ public class BtnArrSwitch
 	{
 		// The action only runs when the selection actually changed, so re-clicking the current
 		// button does nothing.
-		if (setBtnStatus(id))
+		if (setBtnStatus(id) && id >= 0)
 		{
 			actionArr[id]();
 		}

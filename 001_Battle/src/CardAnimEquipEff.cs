@@ -66,9 +66,8 @@ public class CardAnimEquipEff : MonoBehaviour {
         showNum = 0;
         if (_list.Count >1)
         {
-            // Cells are looked up only on the first multi-item call, so later draws with more
-            // items than that first draw index past the end of the list.
-            if (cellTenArrs == null)
+            // Cells are looked up again whenever a draw has more items than the current list.
+            if (cellTenArrs == null || cellTenArrs.Count < _list.Count)
             {
                 this.cellTenArrs = new List<CardEquip_Cell>();
                 CardEquip_Cell cell = null;
@@ -155,9 +154,8 @@ public class CardAnimEquipEff : MonoBehaviour {
         if (isTen)
         {
             this.showNum++;
-            // The buttons come back only after ten callbacks; a multi-item draw with fewer than
-            // ten items never shows them through this path.
-            if (showNum >=10)
+            // The buttons come back once every drawn item's cell has called back.
+            if (showNum >= listData.Count)
             {
                 this.btns.gameObject.SetActive(true);
             }
@@ -193,7 +191,7 @@ public class CardAnimEquipEff : MonoBehaviour {
         cardAnimCtrl.skipAnimEquip();
         if (isTen)
         {
-            for (int i = 0; i < cellTenArrs.Count; i++)
+            for (int i = 0; i < listData.Count; i++)
             {
                 cellTenArrs[i].clear();
                 cellTenArrs[i].setData(listData[i]);

@@ -83,13 +83,14 @@ public class CardDrawSellOffController : MonoBehaviour
         OnAnimationComplete = OnCompleted;
     }
     /// <summary>
-    /// This overload does not store OnCompleted, so no completion callback fires.
+    /// This overload uses default play data and stores OnCompleted as the completion callback.
     /// </summary>
     public void Play(System.Action OnCompleted = null)
     {
         playData = new CardDrawSellOffPlayData();
         Reset();
         animator.Play("ChouTJSellOff", 0, 0);
+        OnAnimationComplete = OnCompleted;
     }
 
     public void Stop()

@@ -178,6 +178,11 @@ public class CardHeroLimit_TW : MonoBehaviour, IBeginDragHandler, IDragHandler, 
     }
     private void complete(PersonModel _heroModel)
     {
+        if (heroModel != null && heroModel != _heroModel)
+        {
+            heroModel.StopPetWinSound();
+            Destroy(heroModel.gameObject);
+        }
         heroModel = _heroModel;
         // The negative X mirrors the model horizontally; 80 scales it up for the UI canvas.
         heroModel.transform.localScale = new Vector3(-80, 80, 80);

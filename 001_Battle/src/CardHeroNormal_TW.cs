@@ -35,6 +35,7 @@ public class CardHeroNormal_TW : MonoBehaviour, IBeginDragHandler, IDragHandler,
     private GameObject[] StandLightEffs;
     private Base_pet vo = null;
     private PersonModel heroModel;
+    private int loadSeq;
     private List<Base_cardShow> listPIDS;
     private int currID;
     [SerializeField] private GameObject[] QualityReadEffs;
@@ -115,7 +116,19 @@ public class CardHeroNormal_TW : MonoBehaviour, IBeginDragHandler, IDragHandler,
     }
     private void dloadHero()
     {
-        PersonModel.CreatePersonModel(vo.urlSwf + "_1", string.Empty, true, StandPoint.transform, complete);
+        int seq = ++loadSeq;
+        PersonModel.CreatePersonModel(vo.urlSwf + "_1", string.Empty, true, StandPoint.transform, m =>
+        {
+            if (seq != loadSeq)
+            {
+                if (m != null)
+                {
+                    Destroy(m.gameObject);
+                }
+                return;
+            }
+            complete(m);
+        });
     }
     private void complete(PersonModel _heroModel)
     {

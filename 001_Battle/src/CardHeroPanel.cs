@@ -41,6 +41,7 @@ public class CardHeroPanel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     [SerializeField]
     private GameObject[] QualityOrangeEffs;
 
+    private int loadToken;
     private float dragXValueOnDrag = 20f;　//拖拉判斷的值
     private Vector3 beginPos;
     private Vector3 endPos;
@@ -119,7 +120,17 @@ public class CardHeroPanel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     }
     private void dloadHero()
     {
-        PersonModel.CreatePersonModel(vo.urlSwf+"_1", string.Empty, true, StandPoint.transform, complete, false);
+        int token = ++loadToken;
+        PersonModel.CreatePersonModel(vo.urlSwf+"_1", string.Empty, true, StandPoint.transform, m =>
+        {
+            if (token != loadToken)
+            {
+                if (m != null)
+                    Destroy(m.gameObject);
+                return;
+            }
+            complete(m);
+        }, false);
     }
     void complete(PersonModel _heroModel)
     {

@@ -221,6 +221,9 @@ public class CellItemList : MonoBehaviour {
                 d.num = 0;
             }
             opp.Data = d;
+            if (!isShowStar) {
+                opp.setStar(false);
+            }
         }
 
         // Both callbacks run for new, pooled and dequeued cells alike.

@@ -85,7 +85,8 @@ public class CellServer : MonoBehaviour
             // Careers GetRole does not map, and indexes past the sprite array, fall back to sprite
             // 0.
             index = index >= sprRole.Length ? 0 : index;
-            imgRole.sprite = sprRole[index];
+            if (imgRole != null)
+                imgRole.sprite = sprRole[index];
             txtRoleLv.text = _accounts[int.Parse(data["id"].ToString())]["lv"].ToString();
         }
     }

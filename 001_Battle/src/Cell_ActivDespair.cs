@@ -28,6 +28,10 @@ public class Cell_ActivDespair : MonoBehaviour,IGuildPlay_Cell, ICellSort {
 	}
 
 	public void onClick(){
+		if (!IsOpen()) {
+			DataPort.tip.ViewSys(Language.Get(58, new string[]{openLv().ToString()}, '#'), false);
+			return;
+		}
 		MainController.OpenUI("TowerDespair" , Copy.single != null ? Copy.single.ContainerPanel2.gameObject : null);
 		MainController.CloseUIToView ("CopyActivPanel", true,false,false);
 	}

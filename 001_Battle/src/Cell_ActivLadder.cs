@@ -36,6 +36,10 @@ public class Cell_ActivLadder : MonoBehaviour, IGuildPlay_Cell, ICellSort {
     /// 监听按钮
     /// </summary>
     public void onClick() {
+        if (!IsOpen()) {
+            DataPort.tip.ViewSys(Language.Get(58, new string[] { openLv().ToString() }), false);
+            return;
+        }
         // Checked before opening the panel; while CheckRefreshTime reports true a system tip is
         // shown and the ladder UI is not opened.
         if (DataPort.func.CheckRefreshTime("Ladder")) {

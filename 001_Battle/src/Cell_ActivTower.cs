@@ -35,6 +35,10 @@ public class Cell_ActivTower : MonoBehaviour, IGuildPlay_Cell, ICellSort {
     /// 监听按钮
     /// </summary>
     public void onClick() {
+        if (!IsOpen()) {
+            DataPort.tip.ViewSys(Language.Get(58, openLv().ToString()), false);
+            return;
+        }
         // Opened under ContainerPanel2 when a Copy instance exists, otherwise with no parent,
         // before the activity panel closes.
         MainController.OpenUI("TowerPanel", Copy.single != null ? Copy.single.ContainerPanel2.gameObject : null, null, false, false, null);

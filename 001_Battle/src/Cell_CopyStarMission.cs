@@ -32,8 +32,8 @@ public class Cell_CopyStarMission : MonoBehaviour {
 		if (vo == null) {
 			return;
 		}
-		if (vo.dataUser != null) {
-            // This checks dataUser even in activity mode, where dataUserActiv is the one read.
+		if (isActiv ? vo.dataUserActiv != null : vo.dataUser != null) {
+            // This checks the same record that is read: dataUserActiv in activity mode, else dataUser.
             string[] vals = (isActiv ? vo.dataUserActiv.starMissionStatus : vo.dataUser.starMissionStatus);
 			for (int i = 0; i < vals.Length; i++) {
 				if(vals[i].Equals("1")){

@@ -78,12 +78,15 @@ public class ChatNameTip : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The arguments are ignored; every call just shows the TipRole view, including the calls meant
-	/// to close.
+	/// Shows the TipRole view and sets which parts are visible; all = false hides the popup.
 	/// </summary>
 	private void ShowSwitch(bool all = false, bool _tip = false, bool _data = false)
 	{
-		UIViewSwitcher.SetState("TipRole", ViewState.Show, null, true);
+		if (all)
+			UIViewSwitcher.SetState("TipRole", ViewState.Show, null, true);
+		gameObject.SetActive(all);
+		tip.gameObject.SetActive(_tip);
+		data.gameObject.SetActive(_data);
 	}
 
 	//关闭
@@ -147,8 +150,8 @@ public class ChatNameTip : MonoBehaviour
 
         for (int a = 0; a < 5; a++)
 		{
-			// Only the first Count slots are filled; with fewer than five pets, the higher slots
-			// keep the data from an earlier player.
+			// Only the first Count slots are filled; the higher slots are hidden.
+			pets[a].gameObject.SetActive(a < data["pets"].Count);
 			if (a < data["pets"].Count)
 			{
 				upets[a].pid = (int)data["pets"][a]["pid"];

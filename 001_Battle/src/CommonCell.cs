@@ -322,9 +322,9 @@ public class CommonCell : Selectable, IPointerClickHandler
         setDefaultBg(true);
         SetBoarder(true);
         enabled = true;
-        // Handlers are dropped so a reused cell does not call an earlier owner; onPointerExit is
-        // not cleared here.
+        // Handlers are dropped so a reused cell does not call an earlier owner.
         onPointerClick = null;
+        onPointerExit = null;
         onPointerDown = null;
         onPointerUp = null;
 

@@ -265,14 +265,16 @@ public class CommonCellData
         var dict = Award2Dict(award);
         object baseA = null;
         // Malformed strings leave the cell empty; an unknown type yields a null base record, and
-        // SetUpFromBaseData then throws.
+        // the display fields from the base record then stay at their defaults.
         if (dict != null) {
             var type = dict["type"];
             var id = int.Parse(dict["id"]);
 
             strType = type;
             baseA = Award2BaseData(type, id);
-            SetUpFromBaseData(baseA);
+            if (baseA != null) {
+                SetUpFromBaseData(baseA);
+            }
             originData = baseA;
 
             if (type == "pf") {

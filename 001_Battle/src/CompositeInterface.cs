@@ -280,7 +280,7 @@ public class CompositeInterface : MonoBehaviour
                         {
                             resultTxt.gameObject.SetActive(true);
                         }
-                        // The lock is released only here, after the animation ends, because on
+                        // When rewards arrive, the lock is released here, after the animation ends, because on
                         // success coroutine is set before this runs.
                         if (coroutine != null)
                         {
@@ -294,6 +294,12 @@ public class CompositeInterface : MonoBehaviour
                     };
                     coroutine = StartCoroutine(PlayComposite(ac));
 
+                }
+                else
+                {
+                    resertTop();
+                    FurnaceSys.isOperating = false;
+                    chkConRight();
                 }
 
             }

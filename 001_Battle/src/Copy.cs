@@ -133,12 +133,12 @@ public class Copy : UIViewController<object> {
             else
             {
                 bool next = true;
-                // A chapter of -1 means no chapter check. The chapter is checked with type 1,
-                // whatever partType the request has.
+                // A chapter of -1 means no chapter check. The chapter is checked with the
+                // request's partType.
                 if (voData.orderVo != null && voData.orderVo.id_chapter != -1)
                 {
                     // 检查请求是否合乎规则
-                    if (!DataPort.copy.isOpenChapterID(voData.orderVo.id_chapter, 1))
+                    if (!DataPort.copy.isOpenChapterID(voData.orderVo.id_chapter, voData.orderVo.partType))
                     {
                         next = false;
                         if (voData.orderVo.partType == 2)
@@ -188,12 +188,12 @@ public class Copy : UIViewController<object> {
                     else
                     {
                         WeakTip.onClickBtnNext(gameObject, "CopyChapter");
-                        // This branch also runs when orderVo is null and cid is unchecked, and
-                        // then orderVo.partType throws.
-                        btnManage.selectIndex(voData.orderVo.partType == Base_copy.TYPE_MAIN ? 0 : 1);
+                        // This branch also runs when orderVo is null, and then the normal tab is
+                        // used.
+                        btnManage.selectIndex(voData.orderVo == null || voData.orderVo.partType == Base_copy.TYPE_MAIN ? 0 : 1);
                         if (CopySelectMapV2.single)
                         {
-                            CopySelectMapV2.single.setEliteEff(voData.orderVo.partType);
+                            CopySelectMapV2.single.setEliteEff(voData.orderVo == null ? Base_copy.TYPE_MAIN : voData.orderVo.partType);
                         }
                         UIViewSwitcher.SetState("Panel_CopyList", ViewState.Show, data, true, true);
                     }

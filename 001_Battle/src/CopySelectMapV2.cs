@@ -320,14 +320,14 @@ public class CopySelectMapV2 : MonoBehaviour
             }
             // SetParent is called with worldPositionStays false, so these numbers become the local
             // offset under TipImgTransform.
-            tipImgUP.transform.position = new Vector3(0f, 170f, 0f);
+            tipImgUP.transform.localPosition = new Vector3(0f, 170f, 0f);
             tipImgUP.transform.SetParent(cellMapObjs[curTipIndex].TipImgTransform, false);
+            tipImgUP.gameObject.SetActive(true);
 
         }
         else if (tipImgUP != null)
         {
-            // The marker is hidden when no cell matches, but it is not shown again later at line
-            // 618, which runs only once.
+            // The marker is hidden when no cell matches.
             tipImgUP.gameObject.SetActive(false);
         }
     }

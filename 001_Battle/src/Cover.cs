@@ -685,7 +685,7 @@ public class Cover : MonoBehaviour
         string username = inputsForgetPwd[0].text;
         string code = inputsForgetPwd[1].text;
         string pwd = inputsForgetPwd[2].text;
-        if (username.Length < 6)
+        if (username.Length < 4)
         {
             DataPort.tip.ViewSys(LanguageCoverData.GetCover(64));
             return;

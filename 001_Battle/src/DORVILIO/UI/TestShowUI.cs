@@ -107,8 +107,20 @@ namespace DORVILIO.UI
         {
             if (go)
             {
-                // Pops the top whatever go is, so it is correct only when go is the top panel.
-                uiStack.Pop();
+                // Lifts the panels above go aside, takes go out, then puts them back in order,
+                // renumbering sortingOrder from the bottom.
+                GameObject pel;
+                while (uiStack.Count > 0 && (pel = (GameObject)uiStack.Pop()) != go)
+                {
+                    uiSwapStack.Push(pel);
+                }
+                while (uiSwapStack.Count > 0)
+                {
+                    pel = (GameObject)uiSwapStack.Pop();
+                    uiStack.Push(pel);
+                    Canvas canvas = pel.GetComponent<Canvas>();
+                    canvas.sortingOrder = uiStack.Count;
+                }
                 // The static field keeps the destroyed reference; Unity's null check then makes
                 // the next Show create a new panel.
                 Destroy(go);

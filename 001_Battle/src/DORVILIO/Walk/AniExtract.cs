@@ -11,7 +11,8 @@ namespace DORVILIO.Walk
         // Use this for initialization
         void Start()
         {
-            // animator is never assigned here, so this line needs a value set before Start.
+            // animator is taken from the Animator on this GameObject.
+            animator = GetComponent<Animator>();
             AnimationClip[] clips = animator.runtimeAnimatorController.animationClips;
             // Every clip name in the controller is written to the log.
             foreach (var item in clips)

@@ -89,6 +89,8 @@ namespace DORVILIO.Walk
             // The current position becomes the start of the new lerp.
             orginPos = transform.position;
             curTime = 0;
+            moveTime = Vector3.Distance(orginPos, targetPos) / speed;
+            isWalking = true;
             Vector3 pos;
             if (FindTargetPos (out pos))
             {
@@ -100,7 +102,7 @@ namespace DORVILIO.Walk
 
         protected void EndWalk()
         {
-            
+            isWalking = false;
         }
 
 

@@ -333,9 +333,11 @@ namespace DORVILIO.Walk
                         else
                         {
                             this.head.sprite = this._head;
-                            // head2 is assigned without a null check in this path, unlike in Awake
-                            // and changeHead.
-                            this.head2.sprite = this._head2;
+                            // head2 is optional here, as in Awake and changeHead.
+                            if (this.head2 != null)
+                            {
+                                this.head2.sprite = this._head2;
+                            }
                             this.LoadComplete();
                         }
                         break;

@@ -206,7 +206,7 @@ namespace DORVILIO.Walk
             var count = list.Count;
             for (var i = 0; i < count; i++)
             {
-                if (list[i] == null)
+                if ((PersonModel) list[i] == null)
                 {
                     continue;
                 }
@@ -220,7 +220,7 @@ namespace DORVILIO.Walk
             var count = list.Count;
             for (var i = 0; i < count; i++)
             {
-                if (list[i] == null)
+                if ((PersonModel) list[i] == null)
                 {
                     continue;
                 }

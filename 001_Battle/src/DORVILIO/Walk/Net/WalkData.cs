@@ -93,11 +93,11 @@ namespace DORVILIO.Walk.Net
             var msg = string.Empty;
             msg += ControllerScene.roomId;
             msg += "|";
-            msg += System.Convert.ToDouble(this.position.x.ToString("f1"));
+            msg += System.Convert.ToDouble(this.position.x.ToString("f1", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
             msg += "|";
-            msg += System.Convert.ToDouble(this.position.y.ToString("f1"));
+            msg += System.Convert.ToDouble(this.position.y.ToString("f1", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
             msg += "|";
-            msg += System.Convert.ToDouble(this.position.z.ToString("f1"));
+            msg += System.Convert.ToDouble(this.position.z.ToString("f1", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
             msg += "|";
 
             // Only ride is null-guarded; dress and pet below dereference DataPort.user.data
@@ -143,9 +143,9 @@ namespace DORVILIO.Walk.Net
                 }
 
                 data.town = int.Parse(arr[1]);
-                data.position.x = (float)double.Parse(arr[2]);
-                data.position.y = (float)double.Parse(arr[3]);
-                data.position.z = (float)double.Parse(arr[4]);
+                data.position.x = (float)double.Parse(arr[2], System.Globalization.CultureInfo.InvariantCulture);
+                data.position.y = (float)double.Parse(arr[3], System.Globalization.CultureInfo.InvariantCulture);
+                data.position.z = (float)double.Parse(arr[4], System.Globalization.CultureInfo.InvariantCulture);
 
                 data.ride = arr[5];
                 data.dress = arr[6];
@@ -203,12 +203,12 @@ namespace DORVILIO.Walk.Net
             }
             var arr = StringExtensions.ToArray(_data, '|', false, true);
             data.uid = arr[0];
-            data.position.x = (float)double.Parse(arr[1]);
-            data.position.y = (float)double.Parse(arr[2]);
-            data.position.z = (float)double.Parse(arr[3]);
-            data.velocity.x = (float)double.Parse(arr[4]);
-            data.velocity.y = (float)double.Parse(arr[5]);
-            data.velocity.z = (float)double.Parse(arr[6]);
+            data.position.x = (float)double.Parse(arr[1], System.Globalization.CultureInfo.InvariantCulture);
+            data.position.y = (float)double.Parse(arr[2], System.Globalization.CultureInfo.InvariantCulture);
+            data.position.z = (float)double.Parse(arr[3], System.Globalization.CultureInfo.InvariantCulture);
+            data.velocity.x = (float)double.Parse(arr[4], System.Globalization.CultureInfo.InvariantCulture);
+            data.velocity.y = (float)double.Parse(arr[5], System.Globalization.CultureInfo.InvariantCulture);
+            data.velocity.z = (float)double.Parse(arr[6], System.Globalization.CultureInfo.InvariantCulture);
             data.direction = int.Parse(arr[7]);
             data.ride = arr[8];
             data.dress = arr[9];

@@ -26,6 +26,13 @@ namespace DORVILIO.Walk.Net
             // ToJson keeps the JSON form, so a string uid stays wrapped in quotes.
             return json["uid"].ToJson();
         }
+
+        static string TagValue(string msg, string tag)
+        {
+            var start = msg.IndexOf(tag) + tag.Length;
+            var end = msg.IndexOf('^', start);
+            return end < 0 ? msg.Substring(start) : msg.Substring(start, end - start);
+        }
          
 
         public void InitEventListener()
@@ -79,15 +86,16 @@ namespace DORVILIO.Walk.Net
                     }
                 }
 
-                // After the tag is stripped, the whole remainder is used as the leaving uid.
+                // The text after the tag, up to the next '^', is used as the leaving uid.
                 if (msg.IndexOf("L@") > -1)
                 {
+                    var leaveUid = TagValue(msg, "L@");
                     msg = msg.Replace("L@", string.Empty);
                     if (msg.Equals(string.Empty))
                     {
                         return;
                     }
-                    roleManager.RemoveRemoteRole(msg);
+                    roleManager.RemoveRemoteRole(leaveUid);
                 }
 
                 // A town change clears every remote and asks the server to move to the current
@@ -122,9 +130,10 @@ namespace DORVILIO.Walk.Net
 
                 if (msg.IndexOf("E@") > -1)
                 {
+                    var et = TagValue(msg, "E@");
                     msg = msg.Replace("E@", string.Empty);
-                    // Throws if anything other than an integer follows the E@ tag.
-                    DataPort.chest.chestET = (int.Parse(msg)); 
+                    // Throws if the value after the E@ tag, up to the next '^', is not an integer.
+                    DataPort.chest.chestET = (int.Parse(et)); 
                 }
 
                 if (msg.IndexOf("F@") > -1)

@@ -82,8 +82,8 @@ public class DataListController<T> : UIViewController
                     RectTransform ins_obj = null;
                     if (GetInstanceObj != null) {
                         // The delegate picks the prefab per row: -1 gives the default prefab, an
-                        // index past the array also falls back to it, and a null slot leaves
-                        // ins_obj null.
+                        // index past the array also falls back to it, and a null slot falls
+                        // back to it as well.
                         int index = GetInstanceObj(i);
                         if (index == DataListLoadMode.LOAD_DEFAULT) {
                             ins_obj = prefabCell;
@@ -91,6 +91,8 @@ public class DataListController<T> : UIViewController
                             var newPrefabCell = prefabCells[index];
                             if (newPrefabCell != null) {
                                 ins_obj = newPrefabCell;
+                            } else {
+                                ins_obj = prefabCell;
                             }
                         } else {
                             ins_obj = prefabCell;

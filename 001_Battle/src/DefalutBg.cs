@@ -95,7 +95,7 @@ public class DefalutBg : BaseISingleton<DefalutBg>
 			return;
 		}
 
-		if (Camera.allCamerasCount > 1)
+		if (Camera.allCamerasCount > 0)
 		{
 			//判断房间创建的摄像机是否全部为无限快关闭了
 			bool b = true;

@@ -213,10 +213,13 @@ public class DorpGoods : MonoBehaviour
                 good.gameObject.transform.position = _position;
             }
 
-            // Only spar and badge switch sprites; a reused object keeps its previous sprite
+            // Gold, spar and badge switch sprites; a reused object keeps its previous sprite
             // otherwise.
             switch (_name)
             {
+                case "gold":
+                    good.SetSpriteRenderer(goodSprite);
+                    break;
                 case "spar":
                     good.SetSpriteRenderer(sparSprite);
                     break;

@@ -39,8 +39,15 @@ public class DressSingleListCell : UIDataController<Base_dress_suit>
                 lsDressComC.Add(newCell);
 
             }
+            lsDressComC[dressIndex].transform.parent = conDressCells[bd.part - 1];
+            lsDressComC[dressIndex].transform.SetAsLastSibling();
+            lsDressComC[dressIndex].gameObject.SetActive(true);
             lsDressComC[dressIndex].Data = bd;
             dressIndex++;
+        }
+        for (int i = dressIndex; i < lsDressComC.Count; i++)
+        {
+            lsDressComC[i].gameObject.SetActive(false);
         }
 
         // Five pieces per row; e.g. 7 pieces give 2 rows, 40 + 2*100 + 8 = 248 added for that
@@ -50,13 +57,14 @@ public class DressSingleListCell : UIDataController<Base_dress_suit>
         {
             if (conCount[i] > 0)
             {
+                conParts[i].SetActive(true);
                 (conParts[i].transform as RectTransform).SetAnchorPositionY(-potionY);
                 int row = Mathf.CeilToInt(conCount[i] / 5f);
                 potionY += PART_TITLE_H + row * PART_ROW_H + (row - 1) * PART_ROW_SPACE_Y;
             }
             else
             {
-                // Empty parts are hidden, but nothing here shows them again when a reused cell
+                // Empty parts are hidden; they are shown again when a reused cell
                 // gets a set that has that part.
                 conParts[i].SetActive(false);
             }

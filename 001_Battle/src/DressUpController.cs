@@ -179,10 +179,9 @@ public class DressUpController : UIViewController
         Dictionary<int, User_dress_suit> dicSuits = new Dictionary<int, User_dress_suit>();
 
         // 组队完整套装的队列
-        List<User_dress> ls = DataPort.dress.GetUserDresses();
-        foreach (User_dress ud in ls)
+        List<Base_dress> ls = lsEquipedDress;
+        foreach (Base_dress bd in ls)
         {
-            Base_dress bd = ud.BaseDress;
             // Only pieces not owned are collected as tried-on additions, grouped by set id.
             if (!DataPort.dress.IsContainDressId(bd.id))
             {

@@ -36,11 +36,10 @@ public class EffManagers : MonoBehaviour
             {
                 obj.transform.position = position;
                 obj.transform.rotation = rotation;
-                // Vector3.Scale on the localScale copy changes only a temporary, so the object's
-                // scale stays as it is.
+                // Negates the local x scale so the object's world x scale is no longer mirrored.
                 if (obj.transform.lossyScale.x < 0)
                 {
-                    obj.transform.localScale.Scale(new Vector3(-1, 1, 1));
+                    obj.transform.localScale = Vector3.Scale(obj.transform.localScale, new Vector3(-1, 1, 1));
                 }
                 ec = obj.GetComponent<EffectController>();
                 if (parent != null)
@@ -95,11 +94,11 @@ public class EffManagers : MonoBehaviour
     {
         if (tr != null)
         {
-            // Again this scales a copy of localScale, so only the rotation flip below changes the
-            // transform.
+            // Negates the local x scale to undo the mirroring; the rotation flip below sets the
+            // facing.
             if (tr.lossyScale.x < 0)
             {
-                tr.transform.localScale.Scale(new Vector3(-1, 1, 1));
+                tr.transform.localScale = Vector3.Scale(tr.transform.localScale, new Vector3(-1, 1, 1));
             }
             if (parent.lossyScale.x < 0)
             {

@@ -72,6 +72,7 @@ public class EggGameCell : UIDataController<EggGameCellVo>
     public override void UpdateUI()
     {
         base.UpdateUI();
+        CancelTime();
         CommonCellData cellData = new CommonCellData(Data.baseData.award1, 0);
         if (cell == null)
         {
@@ -222,9 +223,8 @@ public class EggGameCell : UIDataController<EggGameCellVo>
         for (int i = 0; i < award2List.Length; i++)
         {
             string[] cellList = award2List[i].ToArray(':',true,true);
-            // Skips an entry whose id appears as a substring of any kept entry, so an id contained
-            // in another id is dropped as a duplicate too.
-            string value = retList.Find(d => d.IndexOf(cellList[0]) != -1);
+            // Skips an entry whose id equals the id of a kept entry.
+            string value = retList.Find(d => d.Split(':')[0] == cellList[0]);
             if (value != null)
             {
                 continue;

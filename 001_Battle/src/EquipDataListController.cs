@@ -144,8 +144,14 @@ public class EquipDataListController : UIViewController<List<User_equip>>
 
     protected override void OnBeforeShow()
     {
-        // Releases the cells before each show; the list is then empty until Awake runs again.
+        // Releases the cells before each show and creates a fresh hidden cell per slot.
         clearCommonCells();
+        for (int i = 0; i < equipsTrans.Length; i++)
+        {
+            CommonCell item = CommonCell.Create(equipsTrans[i]);
+            item.gameObject.SetActive(false);
+            commonCells.Add(item);
+        }
         base.OnBeforeShow();
     }
 

@@ -119,9 +119,9 @@ public class EquipListController : DataListController<System.Object>
                 User_item currUserItem = DataPort.item.GetAllUserBag().Find(d => d.iid == iid);
                 if (currUserItem != null)
                 {
-					// Crafting needs more than the required amount in the bag; having exactly that
-					// amount still opens the acquire path.
-					if (currUserItem.num <= (int)currUserItem.BaseItem.propertyData["num"])
+					// Crafting needs at least the required amount in the bag; having fewer than that
+					// amount opens the acquire path.
+					if (currUserItem.num < (int)currUserItem.BaseItem.propertyData["num"])
 					{
 						DataPort.tip.ViewGetWayTo(baseEquip.compose);
                 		UIViewSwitcher.SetState(name, ViewState.Hide);

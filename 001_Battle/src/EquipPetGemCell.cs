@@ -51,13 +51,13 @@ public class EquipPetGemCell : UIDataController<EquipPetGemCellVo>
         {
             base.gameObject.SetActive(true);
             var status = DataPort.equippet.GetCurSlotStatus(Data.equipData, Data.index);
-            // HOLE_RANDOM leaves curStatus unchanged, so a reused cell reports whatever value it
-            // had before.
+            // HOLE_RANDOM is an open, empty slot and reports status 1.
             if (status == EquippetGemStatus.HOLE_RANDOM)
             {
                 isShowLock = false;
                 isShowText = true;
                 isShowGem = false;
+                curStatus = 1;
                 gemString = Language.Get(53054);
             }
             else if (status == EquippetGemStatus.LOCK)

@@ -34,7 +34,7 @@ public class EquipPetPropertyCellVo
         }
         if (ue.lv >= u.lv)
         {
-            if (string.IsNullOrEmpty(u.skill))
+            if (string.IsNullOrEmpty(u.skill) || u.skill == "-1")
             {
                 return 0;
             }
@@ -45,7 +45,7 @@ public class EquipPetPropertyCellVo
         }
         else
         {
-            if (!string.IsNullOrEmpty(u.skill))
+            if (!string.IsNullOrEmpty(u.skill) && u.skill != "-1")
             {
                 return 1;
             }
@@ -145,7 +145,7 @@ public class EquipPetPropertyCell : UIDataController<EquipPetPropertyCellVo>
                 txt_info.text = Language.Get(53036, new string[] { Data.lv.ToString() });
                 if (u != null)
                 {
-                    if (string.IsNullOrEmpty(u.skill))
+                    if (string.IsNullOrEmpty(u.skill) || u.skill == "-1")
                     {
                         txt_property.text = Language.Get(53052);
                     }

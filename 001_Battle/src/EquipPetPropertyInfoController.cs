@@ -69,7 +69,7 @@ public class EquipPetPropertyInfoController : UIDataController<EquipPetPropertyI
                 // The row index is used as the level, so this assumes the sorted levels run 0, 1,
                 // 2 with no gaps.
                 epp.lv = i;
-                if (string.IsNullOrEmpty(list[i].skill))
+                if (string.IsNullOrEmpty(list[i].skill) || list[i].skill == "-1")
                 {
                     // Ordinary rows and skill rows are numbered separately, and the count is shown
                     // one-based in their labels.

@@ -206,7 +206,7 @@ public class EquipPetWashController : UIViewController<EquipPetWashVo>
 				continue;
 			}
 			//排除天赋
-			if (!string.IsNullOrEmpty (listBase [i].skill))
+			if (!string.IsNullOrEmpty (listBase [i].skill) && listBase [i].skill != "-1")
 			{
 				continue;
 			}

@@ -25,9 +25,9 @@ public class EquipPetWeaponAllInfo : UIDataController<EquipPetWeaponAllInfoVo>
 		int skillPos = 0;
 		for (int i = 0; i < listBase.Count; i++)
 		{
-			// Since a null or empty skill can never equal "-1", this is true exactly for rows
+			// A null or empty skill, or the no-skill marker "-1", makes this true exactly for rows
 			// without a skill.
-			if (string.IsNullOrEmpty (listBase [i].skill) && listBase [i].skill != "-1")
+			if (string.IsNullOrEmpty (listBase [i].skill) || listBase [i].skill == "-1")
 			{
 				// The lowest-level row is skipped here as it carries no bonus.
 				if (i == 0)

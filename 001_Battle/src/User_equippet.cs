@@ -481,7 +481,7 @@ public class User_equippet {
 					ebd.lv = beus[i].lv;
 					// Rows with no skill are attribute steps; each type keeps its own running
 					// index.
-					if(string.IsNullOrEmpty(beus[i].skill)){
+					if(string.IsNullOrEmpty(beus[i].skill) || beus[i].skill == "-1"){
 						ebd.type = 0;
 						ebd.index = _attrId;
 						_attrId++;

@@ -576,7 +576,7 @@ public class EquipPort
     public bool IsEquipStrengthenMatEnough()
     {
         // Picks needNum from the band holding userLv: <=20 needs 6, 21-30 needs 12, 31-40 needs
-        // 18, at or above the cap 24. Levels between 40 and the cap keep the default 1.
+        // 18, above 40 needs 24.
         int userLv = DataPort.user.GetUser().lv;
         int needNum = 1;
         for (int i = 0; i < equipLvRange.Length; ++i)
@@ -590,7 +590,7 @@ public class EquipPort
             }
             else if (i == equipLvRange.Length - 1)
             {
-                if (userLv >= equipLvRange[i])
+                if (userLv > equipLvRange[i - 1])
                 {
                     needNum = equipNeedRange[i];
                 }

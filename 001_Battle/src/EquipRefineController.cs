@@ -196,9 +196,9 @@ public class EquipRefineController : UIViewController<List<User_equip>>
         for (int i = 0; i < Data.Count; i++)
         {
             EquipRefineCellVo item;
-            // Entries are reused by index; the list only grows and never shrinks when Data gets
+            // Entries are reused by index; extra entries are removed when Data gets
             // shorter.
-            if (listCellVo.Count < Data.Count)
+            if (i >= listCellVo.Count)
             {
                 item = new EquipRefineCellVo();
                 listCellVo.Add(item);
@@ -209,6 +209,10 @@ public class EquipRefineController : UIViewController<List<User_equip>>
             }
             item.uEquip = Data[i];
             item.minLv = GetNextLv(lowLevel) * equipMasterRefineRange;
+        }
+        if (listCellVo.Count > Data.Count)
+        {
+            listCellVo.RemoveRange(Data.Count, listCellVo.Count - Data.Count);
         }
     }
     private void UpdateCell()
@@ -221,8 +225,8 @@ public class EquipRefineController : UIViewController<List<User_equip>>
         {
             EquipRefineCell item;
             // Cells are created only when needed and reused by index; extra cells from a longer
-            // list stay with their old data.
-            if (listCell.Count < listCellVo.Count)
+            // list are hidden.
+            if (i >= listCell.Count)
             {
                 item = Object.Instantiate(pref);
                 item.transform.SetParent(viewContent, false);
@@ -232,7 +236,12 @@ public class EquipRefineController : UIViewController<List<User_equip>>
             {
                 item = listCell[i];
             }
+            item.gameObject.SetActive(true);
             item.Data = listCellVo[i];
+        }
+        for (int i = listCellVo.Count; i < listCell.Count; i++)
+        {
+            listCell[i].gameObject.SetActive(false);
         }
     }
 

@@ -215,8 +215,8 @@ public class EquipStrengthenController : UIViewController<List<User_equip>>
         {
             EquipStrengthenCellVo vo;
             // Existing view objects are reused and new ones appended only while the list is
-            // shorter than Data; extra entries from a longer earlier list stay in place.
-            if (listCellVo.Count < Data.Count)
+            // shorter than Data; extra entries from a longer earlier list are dropped below.
+            if (i >= listCellVo.Count)
             {
                 vo = new EquipStrengthenCellVo();
                 listCellVo.Add(vo);
@@ -229,6 +229,10 @@ public class EquipStrengthenController : UIViewController<List<User_equip>>
             // Every cell gets the same target level, the next tier times the range.
             vo.minLv = GetNextLv(lowLevel) * equipmasterStrengthenRange;
         }
+        if (listCellVo.Count > Data.Count)
+        {
+            listCellVo.RemoveRange(Data.Count, listCellVo.Count - Data.Count);
+        }
     }
 
     void UpdateCell()
@@ -240,9 +244,9 @@ public class EquipStrengthenController : UIViewController<List<User_equip>>
         for (int i = 0; i < listCellVo.Count; i++)
         {
             EquipStrengthenCell cell;
-            // Cells grow to match listCellVo and are never removed or hidden when the count
+            // Cells grow to match listCellVo; extra cells are hidden when the count
             // shrinks.
-            if (listCell.Count < listCellVo.Count)
+            if (i >= listCell.Count)
             {
                 cell = Instantiate<EquipStrengthenCell>(pref);
                 cell.transform.SetParent(viewContent, false);
@@ -252,7 +256,12 @@ public class EquipStrengthenController : UIViewController<List<User_equip>>
             {
                 cell = listCell[i];
             }
+            cell.gameObject.SetActive(true);
             cell.Data = listCellVo[i];
+        }
+        for (int i = listCellVo.Count; i < listCell.Count; i++)
+        {
+            listCell[i].gameObject.SetActive(false);
         }
     }
 

@@ -332,8 +332,6 @@ public class EquipUpgradeStrengthenController : UIViewController<User_equip> {
     /// </summary>
     void UpdateSliderExp(User_equip ue, List<EquipMaterialCellVo> listCommonData)
     {
-        // Reads the field data rather than the parameter, so it runs before the null check below.
-        txtsLv[0].text = Language.Get(28013, null, '#') + data.lv;
         if (ue == null)
         {
             sliderExp.value = 0;
@@ -341,6 +339,8 @@ public class EquipUpgradeStrengthenController : UIViewController<User_equip> {
             txt_exp.text = Language.Get(38016, null, '#') + "0/0";
             return;
         }
+        // Reads the field data rather than the parameter, after the null check above.
+        txtsLv[0].text = Language.Get(28013, null, '#') + data.lv;
         float exp = 0;
         foreach (var item in listCommonData)
         {
@@ -769,10 +769,10 @@ public class EquipUpgradeStrengthenController : UIViewController<User_equip> {
                 };
             }
 
-            // Input is blocked during the animation and freed in OnLevelComplete; if that handler
-            // was already set by an earlier request it is kept, so the unblock still runs.
+            // Input is blocked during the animation and freed in OnLevelComplete, which is set
+            // again for each request so it uses this request's values.
             DataPort.tip.ViewBlock();
-            if (expProg.OnLevelComplete == null) {
+            {
                 expProg.OnLevelComplete = () => {
                     DataPort.tip.ViewUnblock();
 

@@ -1012,7 +1012,7 @@ public class Exchange : MonoBehaviour
     /// </summary>
     public void initSilver( List<ExchangeItemData> dataList )
     {
-        if ( SilverNeedGetNew )
+        if ( SilverNeedGetNew && null != SilverItems )
         {
             SilverNeedGetNew = false;
             EItemCell cell;
@@ -1070,7 +1070,7 @@ public class Exchange : MonoBehaviour
     /// </summary>
     public void initLadder( List<ExchangeItemData> dataList )
     {
-        if ( LadderNeedGetNew )
+        if ( LadderNeedGetNew && null != LadderItems )
         {
             LadderNeedGetNew = false;
             EItemCell cell;
@@ -1106,7 +1106,7 @@ public class Exchange : MonoBehaviour
     /// </summary>
     public void initGuild( List<ExchangeItemData> dataList )
     {
-        if ( GuildNeedGetNew )
+        if ( GuildNeedGetNew && null != GuildItems )
         {
             int sale = 0;
             if ( DataPort.user.data.gid != 0 &&

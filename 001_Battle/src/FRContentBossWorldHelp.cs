@@ -19,8 +19,12 @@ public class FRContentBossWorldHelp : FRContent
 
     private void ViewAwake()
     {
-        // A point string of "-1" means there is no result data. In that case the award slots keep
-        // their previous state.
+        // A point string of "-1" means there is no result data. In that case the award slots stay
+        // hidden.
+        foreach (Transform award in awards)
+        {
+            award.gameObject.SetActive(false);
+        }
         if (endVo.curPoint.Equals("-1"))
         {
             txtPoint.text = string.Empty;

@@ -43,7 +43,7 @@ public class FightProperty : IPort {
     public FightBasePropertyData Get (string value, FightStartTypeEnum type) {
         FightBasePropertyData data = null;
         if (dictFightData.ContainsKey (value) && dictFightData [value].ContainsKey (type)) {
-            var fd = dictFightData [value] [type];
+            data = dictFightData [value] [type];
         }
         return data;
     }
@@ -265,16 +265,16 @@ public class FightGuildBossPropertyData : FightBasePropertyData {
             var gs = DataPort.guild.userGuild.GetUserGuildScience (GuildScienceType.COURAGE);
             // Reduces to count / 100, e.g. 5 courage levels give a 0.05 attack rate.
             float levelGs = gs.Count () * 100f / 100f / 100f;
-            // Built by string concatenation, so the float's text depends on the culture; a comma
-            // decimal separator would break the JSON.
-            string jsongs = "{\"attack\":" + levelGs + '}';
+            // Built by string concatenation with the invariant culture, so the decimal separator
+            // is always a point in the JSON.
+            string jsongs = "{\"attack\":" + levelGs.ToString (System.Globalization.CultureInfo.InvariantCulture) + '}';
             Property p4 = new Property ();
             p4.InitValueFromJson (jsongs);
             p3 += p4;
         }
         if (dict != null && dict.ContainsKey ("inspire")) {
-            // The inspire value is put into the JSON unquoted and must already be numeric text.
-            string js_insipre = "{\"attack\":" + dict["inspire"] + '}';
+            // The inspire value is put into the JSON unquoted, written with the invariant culture.
+            string js_insipre = "{\"attack\":" + System.Convert.ToString (dict["inspire"], System.Globalization.CultureInfo.InvariantCulture) + '}';
             Property p_in = new Property ();
             p_in.InitValueFromJson (js_insipre);
             p3 += p_in;

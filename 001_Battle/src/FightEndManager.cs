@@ -43,6 +43,7 @@ public class FightEndManager : BaseISingleton<FightEndManager>
     public void InitData()
     {
         waitToNextFight = false;
+        outOption = false;
     }
 
     /// <summary>

@@ -205,9 +205,8 @@ public class FightSoundManager : M.BaseISingleton<FightSoundManager> {
             if (curWave == 0 && curPart == 0) {//0波次par0，一定播放第一个音乐//first一定播放第0个
                 curBgm = arrBgms[0];
             } else {
-                // Walks back through earlier parts of the wave; when a part's bgm is null the loop
-                // stops.
-                for (int k = curPart; k >= 0 && curBgm != null; k--) {
+                // Walks back through earlier parts of the wave until a part sets its bgm.
+                for (int k = curPart; k >= 0 && string.IsNullOrEmpty(curBgm); k--) {
                     curBgm = FightWaveManager.I.GetPartData(curWave, k).bgm;
                 }
                 // On the first play, an empty result falls back to the first track.

@@ -97,7 +97,7 @@ public class FightTypeLadder
 		{
 			string key = "BackUp";
 			effAppear = LoadManager.GetBundleAsset<GameObject>("fight/eff", key);
-			M.BaseINetSingleton<EffectManager>.I.RegisterAssetPool(key.GetHashCode(), effAppear);
+			M.BaseINetSingleton<EffectManager>.I.RegisterAssetPool(effAppear.GetHashCode(), effAppear);
 		}
 		EffManagers.Create2dEffect(effAppear.GetHashCode(), null, r.m_transform.position, Quaternion.identity, true, true);
     }

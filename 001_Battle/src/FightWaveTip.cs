@@ -123,6 +123,14 @@ public class FightWaveTip: BaseISingleton<FightWaveTip>
         {
             key = WaveTipType.Energy;
         }
+        else if (vo.GetType() == typeof(WaveTipVo_text))
+        {
+            key = WaveTipType.Text;
+        }
+        else if (vo.GetType() == typeof(WaveTipVo_img))
+        {
+            key = WaveTipType.Img;
+        }
         else
         {
             key = WaveTipType.Sneak;
@@ -277,6 +285,7 @@ public class FightWaveTip: BaseISingleton<FightWaveTip>
     protected override void OnDestroy()
     {
         onEnd = null;
+        GameInfo.onFightEnd -= OnRemove;
         base.OnDestroy();
     }
 }

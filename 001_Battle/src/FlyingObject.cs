@@ -25,8 +25,11 @@ public class FlyingObject : MonoBehaviour
             if (curDis <= minDistance) {
                 speed = 0f;
                 target = null;
-                if (onFlyingEnd != null) {
-                    onFlyingEnd();
+                // Cleared before the call, so a callback that the handler sets through Fly is kept.
+                var callback = onFlyingEnd;
+                onFlyingEnd = null;
+                if (callback != null) {
+                    callback();
                 }
                 if (objectDestroy) {
                     // The object is returned to the pool and only this component is destroyed,
@@ -34,9 +37,6 @@ public class FlyingObject : MonoBehaviour
                     ObjectPoolManager.Unspawn(gameObject);
                     Destroy(this);
                 }
-                // Cleared after the call, which also drops any callback that the handler set
-                // through Fly.
-                onFlyingEnd = null;
             }
         }
     }

@@ -458,8 +458,9 @@ public class ForgeComposeController : UIViewController
                 int tNum = d.card - GetNumInMat(d.pid);
                 if (tNum > 0)
                 {
-                    d.card = tNum;
-                    tList1.Add(d.Copy());
+                    User_pet tCopy = d.Copy();
+                    tCopy.card = tNum;
+                    tList1.Add(tCopy);
                 }
             });
 

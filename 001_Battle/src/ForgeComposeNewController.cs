@@ -265,6 +265,10 @@ public class ForgeComposeNewController : MonoBehaviour
 	{
 		if (obj.Count > 0)
 		{
+			if (listMaterialCell != null)
+			{
+				ClearMaterial();
+			}
 			commonCellData = obj[0];
 		}
 		SetHero();
@@ -364,6 +368,7 @@ public class ForgeComposeNewController : MonoBehaviour
 			else
 			{
 				startNum++;
+				totalNum = 0;
 			}
 		}
 		if (list.Count <= 0)

@@ -37,6 +37,8 @@ public class ForgeMaterial : GridDataListController<CommonCellData>
 		txtTitle.text = vo.title;
 		imgTxt.gameObject.SetActive(vo.isShowNeedNum);
 		listData = new List<CommonCellData>();
+		curNum = 0;
+		addHeroPid.Clear();
 		dataList = vo.dataList;
 		Reload();
 		SetNeedNum();

@@ -172,8 +172,9 @@ public class Formation : UIViewController
             objHeroTw.SetActive(false);
             formationNum = 3;
         }
-        // The on-stage list is built only while upFormation is null, so edits made before the view
-        // is shown again are kept rather than reloaded from stored positions. OnDestroy resets it.
+        // The on-stage list is rebuilt from stored positions each time the view is shown, so it
+        // matches the pick list built in UpdateUI. OnDestroy resets it.
+        upFormation = null;
         if (upFormation == null)
         {
             upFormation = new List<FormationOBJ>();
@@ -1022,6 +1023,7 @@ public class Formation : UIViewController
             int showLv2 = int.Parse(openString2[0]);
             int openLv2 = int.Parse(openString2[1]);
             FormationAddPosOBJ tempObj;
+            listFormationAddPosOBJ.Clear();
             if (DataPort.user.data.lv >= showLv1)
             {
                 tempObj = new FormationAddPosOBJ();

@@ -237,17 +237,15 @@ public class FuncPort : IPort
             var hasTag = false;
             var i = content.IndexOf("<color=");
             int j = 0;
-            if (i != -1)
+            if (i != -1 && (j = content.IndexOf(">", i)) != -1)
             {
-                j = content.IndexOf(">", i);
                 content = content.Remove(i, j - i + 1);
                 hasTag = true;
             }
 
             i = content.IndexOf("<size=");
-            if (i != -1)
+            if (i != -1 && (j = content.IndexOf(">", i)) != -1)
             {
-                j = content.IndexOf(">", i);
                 content = content.Remove(i, j - i + 1);
                 hasTag = true;
             }

@@ -74,9 +74,9 @@ public class GM_Manage : MonoBehaviour {
             DataPort.tip.ViewSys("密码不能为空");
             return;
         }
-        // This branch shows the error tip only when the text equals the literal. Every path then
+        // This branch shows the error tip only when the text differs from the literal. Every path then
         // returns without sending anything.
-        if (txtPass.text.Equals("abc123"))
+        if (!txtPass.text.Equals("abc123"))
         {
             DataPort.tip.ViewSys("密码错误");
             return;

@@ -75,9 +75,9 @@ public class GM_Params : MonoBehaviour {
 	
 	public void OnClickEnter(){
 
-		// A new array starts filled with nulls, not empty strings, so untouched fields pass this
+		// A new array starts filled with nulls, not empty strings, so both count as missing in this
 		// check.
-		int isEmpty = Array.IndexOf (arrValue, string.Empty);
+		int isEmpty = Array.FindIndex (arrValue, string.IsNullOrEmpty);
 
 		if (isEmpty != -1) {
 			DataPort.tip.ViewSys("参数不能为空");

@@ -26,12 +26,12 @@ public class GameData
         int index = UnityEngine.Random.Range(0, rand);
         for (int i = 0; i < weightList.Count; i++)
         {
-            if (index <= weightList[i])
+            if (index < weightList[i])
             {
                 return i;
             }
         }
-        // Unreachable, because the roll is always below the last cumulative sum.
-        return weightList.Count;
+        // Reached only when the total weight is zero, in which case index 0 is returned.
+        return 0;
     }
 }

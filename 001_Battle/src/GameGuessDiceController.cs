@@ -65,13 +65,14 @@ public class GameGuessDiceController : MonoBehaviour
             var info = ani.GetCurrentAnimatorStateInfo(0);
             if (info.IsName(_currentStatus))
             {
-                // Fires once at 90% of the state, then clears the callback and status so it cannot
+                // Fires once at 90% of the state, clearing the callback and status first so it cannot
                 // fire again.
                 if (info.normalizedTime >= 0.90f)
                 {
-                    AnimationComplete(id);
+                    var callback = AnimationComplete;
                     AnimationComplete = null;
                     _currentStatus = string.Empty;
+                    callback(id);
                 }
             }
         }

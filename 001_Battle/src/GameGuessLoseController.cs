@@ -120,8 +120,8 @@ public class GameGuessLoseController : UIViewController<Dictionary<string, objec
 		BaseINetSingleton<SoundManager>.I.PlayKeySound2D(sounds[0]);
 
 		txt_round.gameObject.SetActive((bool)Data["round"]);
-		// Throws if keep is absent, which happens when the reply had no eAward.
-		txt_target.gameObject.SetActive((bool)Data["keep"]);
+		// Hidden when keep is absent, which happens when the reply had no eAward.
+		txt_target.gameObject.SetActive(Data.ContainsKey("keep") && (bool)Data["keep"]);
 		if ((int)Data["result"] == 0)
         {
 			txt_Imgreuslt.text = Language.Get(55030, null, '#');

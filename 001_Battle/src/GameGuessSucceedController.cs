@@ -111,8 +111,8 @@ public class GameGuessSucceedController : UIViewController<Dictionary<string, ob
 		BaseINetSingleton<SoundManager>.I.PlayKeySound2D(sounds[0]);
 
 		txt_round.gameObject.SetActive((bool)Data["round"]);
-		// Throws if keep is absent, which happens when the reply had no eAward.
-		txt_target.gameObject.SetActive((bool)Data["keep"]);
+		// keep is absent when the reply had no eAward; the target text is then hidden.
+		txt_target.gameObject.SetActive(Data.ContainsKey("keep") && (bool)Data["keep"]);
 		if ((int)Data["result"] == 0) {
 			txt_Imgreuslt.text = Language.Get (55030, null, '#');
 		} else {

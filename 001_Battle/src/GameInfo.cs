@@ -783,8 +783,10 @@ public partial class GameInfo
 		// true, otherwise the data for the next index is missing.
 		fs.fightId ++;
 		FightTypeFights.OnLoadBattleScene(fs.fightId , fs.fightData.jData.listFights.Count);
+		List<FightRoleVo> lastFriendEnemy = listFriendEnemy;
 		Reset();
 		HandleBaseFight(fs);
+		listRole.RemoveAll(lastFriendEnemy.Contains);
 		listRole.AddRange(listFriendEnemy);
         InGameManager.I.m_StateManager.Change(InGameManager.State.INITIALIZE);
     }
@@ -1560,8 +1562,8 @@ public partial class GameInfo
 		// current role is swapped out rather than a new one being added.
 		bool noFull = SelfSideStageObjects.RoleList.Count >= 3 ? true : false;
 		RoleBase role = null;
-		// h is a struct that is reused across iterations. In the branch without a role, r keeps
-		// any earlier value.
+		// h is a struct that is reused across iterations. In the branch without a role, r is
+		// cleared.
 		HelpRole h = new HelpRole();
 		for (int i = 0; i < _listMyChange.Count; i++)
 		{
@@ -1590,6 +1592,7 @@ public partial class GameInfo
 					FightRoleVo rv = FightChangeManage.Change2FightRoleVo(new FightRoleVo(), FightChangeManage.listMyChange[i]);
 					AppearVo aw = new AppearVo();
 				    h.pos = AppearManager.AppearPos(rv, aw, SelfSideStageObjects.RoleList.Count);
+					h.r = null;
 					h.c = _listMyChange[i];
 				}
 				helpList.Add(h);

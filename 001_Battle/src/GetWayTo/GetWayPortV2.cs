@@ -1114,7 +1114,7 @@ namespace GetWayTo
 					
 				closeVIP();
 			}
-			// closeShop leaves Exchange open for LadderShop and Shop, which have just opened it.
+			// closeShop leaves Exchange open for the shop ways, which have just opened it.
 			closeShop(cellVo.gotoType);
 			
 			if(TipUseGet.instance)
@@ -1221,7 +1221,7 @@ namespace GetWayTo
 				MainController.CloseUI("ActivityYY");
 			}
 			tmpView = UIViewManager.FindPanel("WorldBoss");
-			if(tmpView != null) {
+			if(tmpView != null && cellVo.gotoType != GoToType.WorldBoss) {
 				MainController.CloseUI("WorldBoss");
 			}
 			tmpView = UIViewManager.FindPanel("WorldBossPrize");
@@ -1732,12 +1732,13 @@ namespace GetWayTo
 		}
 
 		/// <summary>
-		/// LadderShop and Shop never touch Exchange. Copy, CardHero and CardEquip close it with the
+		/// LadderShop, Shop and the other shop ways never touch Exchange. Copy, CardHero and CardEquip close it with the
 		/// default call, and every other way passes false.
 		/// </summary>
 		private void closeShop(GoToType way)
 		{
-			if (way != GoToType.LadderShop && way != GoToType.Shop)
+			if (way != GoToType.LadderShop && way != GoToType.Shop && way != GoToType.GuildShop && way != GoToType.ShopFighter
+				&& way != GoToType.ShopChallenger && way != GoToType.ShopExplorer && way != GoToType.ShopKing)
 			{
 				if (Exchange.instance)
 				{

@@ -50,8 +50,7 @@ public class TimerClass
     }
 
     /// <summary>
-    /// Stores values in _time and _dValue, which update never reads; update uses time and dValue,
-    /// so time starts at 0 with this constructor.
+    /// Stores values in _time and _dValue, and also in time and dValue, which update reads.
     /// </summary>
     public TimerClass(float time, float dValue,
         System.Action<float> perSecondHandler = null, System.Action finishCallBackFunction = null)
@@ -59,6 +58,8 @@ public class TimerClass
         this._max = time;
         this._time = time;
         this._dValue = dValue;
+        this.time = time;
+        this.dValue = dValue;
         this._perSecondHandler = perSecondHandler;
         this._finishCallBackFunction = finishCallBackFunction;
     }
@@ -210,6 +211,12 @@ public class GlobalTimer : MonoBehaviour
         bool status = false;
         if (KeyList.ContainsKey(key))
         {
+            if (KeyList[key].sign < 0)
+            {
+                float prevSign = KeyList[key].sign;
+                KeyList[key].Max = time;
+                KeyList[key].sign = prevSign;
+            }
             KeyList[key].time = time;
             KeyList[key].perHandler = perHandler;
             status = true;

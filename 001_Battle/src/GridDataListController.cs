@@ -80,7 +80,7 @@ public class GridDataListController<T> : DataListController<T>
                     //实例化列(实例化具体的Cell)
                     for (int j = 0; j < this.columnNum; j++)
                     {
-                        RectTransform cell = null;
+                        RectTransform cell = prefabCell;
                         if (this.GetInstanceObj != null)
                         {
                             int instanceIdx = this.GetInstanceObj(i);
@@ -94,7 +94,7 @@ public class GridDataListController<T> : DataListController<T>
                                     RectTransform prefab = this.prefabCells[instanceIdx];
                                     if (prefab != null)
                                     {
-                                        cell = prefabCell;
+                                        cell = prefab;
                                     }
                                 }
                                 else
@@ -108,9 +108,9 @@ public class GridDataListController<T> : DataListController<T>
                             cell = prefabCell;
                         }
                         
-                        // Every column is instantiated from prefabCell, whatever value cell ends
-                        // up holding above.
-                        RectTransform subCell = Instantiate(prefabCell);
+                        // Every column is instantiated from the prefab chosen above, which
+                        // falls back to prefabCell.
+                        RectTransform subCell = Instantiate(cell);
 
                         subCell.SetParent(ct);
                         columnPos(subCell, j);

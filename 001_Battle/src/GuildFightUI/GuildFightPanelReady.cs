@@ -112,6 +112,7 @@ namespace GuildFightUI
 				if (rt == null)
 				{
 					rt = Instantiate(cellRes).gameObject.GetComponent<RectTransform>();
+					rt.SetLocalScaleX(1);
 					cell = rt.gameObject.GetComponent<GuildFightMenberCell>();
 				}
 				else

@@ -45,6 +45,7 @@ public class GuildInformation : MonoBehaviour
         panelSoldiers.gameObject.SetActive(false);
         tabCtrl.OnSwitchTab((int) GuildViewType.INFO);
             
+        isBlockChangeEvent = true;
         txtGuildName.text = txtTodaySignNum.text = txtContent.text = txtTodayExpInfo.text = txtSliderExp.text = txtGuildID.text = string.Empty;
         
         var dataJ = new JsonData();
@@ -180,6 +181,7 @@ public class GuildInformation : MonoBehaviour
         // An unchanged notice skips the request and simply switches back to edit mode.
         if(txtContent.text.Equals(DataPort.guild.userGuild.note))
         {
+            isShowSaveBtn = false;
             btnChangeNote.gameObject.SetActive(true);
             btnSaveNote.gameObject.SetActive(false);
             return;

@@ -83,6 +83,7 @@ public class GuildPanelSoldiers : DataListController<GuildSoldiersCell_VO>
             noTipMy.gameObject.SetActive(true);
             cellMy.gameObject.SetActive(false);
             noOther.gameObject.SetActive(true);
+            Reload();
             return;
         }
 

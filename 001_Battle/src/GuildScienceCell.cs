@@ -77,11 +77,10 @@ public class GuildScienceCell : UIDataController<GuildScienceCellVo> {
             // The button is enabled only when the guild level reaches guildLv[id].
             bool bl = DataPort.guild.userGuild.lv >= int.Parse(gl[id]);
             string str2 = "#5F1600FF";
-            // At lv+1 == content.Length this reads content[lv+1] and throws, because the guard
-            // uses <= rather than <.
-            string skillNum = Data.lv + 1 <= content.Length ? content[Data.lv + 1] : content[content.Length - 1];
+            // Reads content[lv+1] when it exists and falls back to the last entry otherwise.
+            string skillNum = Data.lv + 1 < content.Length ? content[Data.lv + 1] : content[content.Length - 1];
             if (Data.sid == 1) {
-                skillNum = Data.lv + 1 <= content.Length ? (int.Parse(content[Data.lv + 1]) + bgData.max).ToString() : (int.Parse(content[content.Length - 1]) + bgData.max).ToString();
+                skillNum = Data.lv + 1 < content.Length ? (int.Parse(content[Data.lv + 1]) + bgData.max).ToString() : (int.Parse(content[content.Length - 1]) + bgData.max).ToString();
             }
             string info = FormatNextInfo(bgs.nextInfo, skillNum);
             txt_condition.text = bl ? Language.Get(23166, new string[] { str2, info }, '*') : Language.Get(23167, new string[] { str2, gl[id] }, '*');

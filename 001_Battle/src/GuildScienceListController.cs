@@ -123,9 +123,9 @@ public class GuildScienceListController : DataListController<GuildScienceCellVo>
         });
 
         User_guild userGuild = DataPort.guild.userGuild;
-        int lvNow = DataPort.guild.userGuild.GetUserGuildScience(sid).lv;
-
-        User_guild_science ugs = userGuild.GetUserGuildScience(bgs.id); //此条技能数据
+        // A science with no guild record yet is at level 0, as its row shows.
+        User_guild_science ugs = userGuild.GetUserGuildScience(bgs.id) ?? new User_guild_science(bgs.id, 0, 0); //此条技能数据
+        int lvNow = ugs.lv;
         if (ugs != null) {
             string[] exp = ugs.BaseGuildScience.ListExp;
             string[] lv = ugs.BaseGuildScience.ListGuildLv;

@@ -106,8 +106,9 @@ public class GuildSciencePersonalCell : GuildSciencePersonalBaseCell
             // Cost is a comma list of name:amount pairs, for example "gold:500,strength:10" gives
             // cost_coin 500 and cost_strengthen 10.
             var costs = bspLvNext.cost.ToArray(',');
-            // A cost kind absent from the list keeps its old field value, since the fields are not
-            // reset before this loop.
+            // A cost kind absent from the list stays 0, since the fields are reset before this loop.
+            cost_strengthen = 0;
+            cost_coin = 0;
             for (int c = 0; c < costs.Length; c++)
             {
                 var cost = costs[c].ToArray(':');

@@ -91,9 +91,9 @@ public class GuildSciencePersonalCell_Career : GuildSciencePersonalBaseCell
                 foreach (var key in new_property2_dictionary.Keys)
                 {
                     string prop2 = $"<color=#FFFFFF>{(subProps2.ContainsKey(key) ? "+" + subProps2[key] : "+0" + (new_property2.keySub == "%" ? "%" : string.Empty))}</color>";
-                    // Reads the old value by key straight from the dictionary, so it throws if the
-                    // next level has a key the current level lacks.
-                    property_str2 += key + ":" + old_property2_dictionary[key] + prop2;
+                    // Reads the old value by key from the dictionary, falling back to GetValue when
+                    // the next level has a key the current level lacks.
+                    property_str2 += key + ":" + (old_property2_dictionary.ContainsKey(key) ? old_property2_dictionary[key].ToString() : old_property2.GetValue(key).ToString()) + prop2;
                 }
                 button_confirm.enabled = true;
                 Func.SetGrey(button_confirm.gameObject, false, true, true);

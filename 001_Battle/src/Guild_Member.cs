@@ -281,18 +281,22 @@ public class Guild_Member : MonoBehaviour {
 
     //排序
     private int sortManage(Guild_ManageVo a, Guild_ManageVo b) {
-        if (mathA(a) > mathA(b)) {
+        if (a.userMember.duty > b.userMember.duty) {
             return -1;
-        } else if (mathA(a) < mathA(b)) {
+        } else if (a.userMember.duty < b.userMember.duty) {
+            return 1;
+        }
+        if (a.userMember.todayDevote > b.userMember.todayDevote) {
+            return -1;
+        } else if (a.userMember.todayDevote < b.userMember.todayDevote) {
+            return 1;
+        }
+        if (a.fight > b.fight) {
+            return -1;
+        } else if (a.fight < b.fight) {
             return 1;
         }
         return 0;
-    }
-    double mathA(Guild_ManageVo a) {
-        // Sort key as a number made from text: duty before the point, then today's devote and
-        // fight joined after it, e.g. duty 2, devote 35, fight 1200 gives 2.351200. Larger sorts
-        // first.
-        return Convert.ToDouble(a.userMember.duty + "." + a.userMember.todayDevote + "" + a.fight);
     }
     //排序
     private int sortActiv(Guild_ManageVo a, Guild_ManageVo b) {

@@ -51,7 +51,12 @@ public class HeroExpProg : UIDataController<User_pet>
             UpdateUIBaseExpNext();
             
         }
-        isExpFull=  bExpNext == null ? true : false;
+        isExpFull = DataPort.pet.ListBaseExp.Find(d => isRole ? (d.exp2 > tarExp && d.lv <= GameConfig.PET_LV_MAX + 1) : (d.pexp2 > tarExp && d.lv <= GameConfig.PET_LV_MAX + 1)) == null;
+    }
+
+    private void OnDisable()
+    {
+        isAnimating = false;
     }
 
     public int CurExp {

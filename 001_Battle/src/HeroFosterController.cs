@@ -101,6 +101,8 @@ public class HeroFosterController : UIViewController<User_pet>
             }
 
             objFullReminder.SetActive(false);
+            btnFoster.gameObject.SetActive(true);
+            txtGold.transform.parent.gameObject.SetActive(true);
 
             TextMeshProUGUI txtBtnFoster = btnFoster.GetComponentInChildren<TextMeshProUGUI>();
             if (bGrowNext.phase != data.BGrow.phase)

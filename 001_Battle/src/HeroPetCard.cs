@@ -335,13 +335,14 @@ public class HeroPetCard : MonoBehaviour
             );
         if (grow != null)
         {
-            // If no later step holds "pf", Find returns null and this loop throws.
+            // If no later step holds "pf", the search stops at the first missing step and returns 0.
             while (!grow.material.Contains("pf"))
             {
                 grow_next += 1;
                 grow = DataPort.pet.ListBaseGrow.Find((d) =>{
                     return d.grow == userPet.grow + grow_next;
                     });
+                if (grow == null) return 0;
             }
             string[] needs = grow.material.ToArray(',', true);
             if (grow.material.Contains("pf"))

@@ -331,14 +331,15 @@ public class HeroPetController : GridDataListController<HeroPetCardSort>
             else
             {
                 JsonData json = new JsonData();
-                json["pid"] = heroPetCard.UserPet.pid;
+                var synthesisPid = heroPetCard.UserPet.pid;
+                json["pid"] = synthesisPid;
                 DataPort.titleRecevie.Close();
                 CardAnimManager.setListOld();
                 SocketController.api("Composite.SynthesisPet", json, d =>
                 {
                     // Reads the pet again by pid after the reply, so the effect shows its updated
                     // data.
-                    CardAnimManager.onShowHeroEff(new List<User_pet> { DataPort.pet.GetUserPetPID(curHeroPetCard.UserPet.pid) }, null, true, () => { CloseShowHero(); }
+                    CardAnimManager.onShowHeroEff(new List<User_pet> { DataPort.pet.GetUserPetPID(synthesisPid) }, null, true, () => { CloseShowHero(); }
                         , false);
                 });
             }

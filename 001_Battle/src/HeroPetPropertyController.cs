@@ -245,6 +245,10 @@ public class HeroPetPropertyController : UIViewController<User_pet>
         {
             btnUpgrade.gameObject.SetActive(false);
         }
+        else
+        {
+            btnUpgrade.gameObject.SetActive(true);
+        }
         CareerImg.sprite = CareerSpr[basePet.career];
        
         if (VersionInit.Instance.versionVo.runeType == VersionEnum.RuneType.RuneTypeA)

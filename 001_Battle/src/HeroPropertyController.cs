@@ -70,11 +70,14 @@ public class HeroPropertyController : UIViewController<User_pet>
         heroCard.UserPet = data;
         expProg.Data = data;
 
-        // The upgrade button is only ever hidden here, never shown again, so a reused view that
-        // switches from a role to a hero keeps it hidden.
+        // The upgrade button is hidden for a role and shown for any other hero.
         if (data.IsRole())
         {
             btnUpgrade.gameObject.SetActive(false);
+        }
+        else
+        {
+            btnUpgrade.gameObject.SetActive(true);
         }
 
         // Deformation is offered only for non-role heroes that are on duty (position above zero).

@@ -155,8 +155,6 @@ public class HeroSkillCell_MainRole : UIDataController<User_skill> {
 					break;
 			}
 			SetTextStyle(txt);
-			// Unlike the guarded call above, this assumes canUpgrade is assigned.
-			canUpgrade.SetActive(false);
 		}
 		else
 		{

@@ -154,6 +154,10 @@ public class HeroUpExpBottle : UIDataController<User_item>
             yield break;
         }
         yield return new WaitForSeconds(0.05f);
+        if (!this.adding)
+        {
+            yield break;
+        }
         this.RequestAddExp();
         yield break;
     }

@@ -204,6 +204,7 @@ public class AtkHurt
         // A skill name that contains Name counts as a match; an empty Name matches every skill.
         if (hvo.name.ToLower().Contains(Name.ToLower()))
         {
+            float curAtk = atk;
             for (int i = 0; i < _bc.buffs.Count; i++)
             {
                 if (!isbtpye)
@@ -215,16 +216,15 @@ public class AtkHurt
                     BaseBuff.BuffType bt = (BaseBuff.BuffType)Enum.Parse(typeof(BaseBuff.BuffType), bufftpye.ToString());
                     if (_bc.buffs[i].buffs[j].buffType == bt)
                     {
-                        // atk is changed in place, so every matching buff multiplies it again and
-                        // the change carries over to later calls: atk 1.2, datk 1.5 and two
-                        // matching buffs give 2.7.
-                        atk = atk * datk;
+                        // Every matching buff multiplies the value again within this call: atk 1.2,
+                        // datk 1.5 and two matching buffs give 2.7.
+                        curAtk = curAtk * datk;
                     }
                 }
 
             }
             // The result is the extra damage: _hurt 100 times atk 1.2 gives 120.
-            hurt = _hurt * atk;
+            hurt = _hurt * curAtk;
             Debug.Log("PassiveHurt:" + hurt);
         }
         return hurt;
@@ -271,7 +271,7 @@ public class Seff
             }
             else
             {
-                crit = int.Parse(jd["crit"].ToString());
+                crit = float.Parse(jd["crit"].ToString());
             }
         }
         if (jd.Contains("target"))

@@ -145,7 +145,7 @@ public class Hp_Car : RoleBase {//血车的代码
 				StopRun();
 				RandSkill();
 				aiM.CaseType(curAiCvo);				
-			}else if(!FlagDistance(pAarm, 4.5f))
+			}else if(FlagDistance(pAarm, 4.5f))
 			{
 				RandAttack();
 				curAiCvo.type = AIChangeType.AttackCur;

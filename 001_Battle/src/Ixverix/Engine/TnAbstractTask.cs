@@ -25,6 +25,7 @@ namespace Ixverix.Engine
         /// </summary>
         public virtual void Init()
         {
+            this.m_isFinished = false;
             DoInit();
 
             // DoInit may call SetFinished or Cancel. In that case the task never counts as started
@@ -35,8 +36,6 @@ namespace Ixverix.Engine
             }
 
             this.m_isStarted = true;
-            // Clears the finished flag for a task that is being started again.
-            this.m_isFinished = false;
 
             TnTaskNotifier.NotifyTaskBegin(this);
         }

@@ -50,6 +50,7 @@ public class KOBFormationInfoCell : MonoBehaviour
 		index = _index;
 		formationCallBack = _formationCallBack;
 		kobFormationInfoData = _kobFormationInfoData;
+		listUserPet = null;
 
 		txtTitle.text = Language.Get(54029, new string[] { (_index + 1).ToString() });
 		txtFight.text = string.Empty;
@@ -187,8 +188,8 @@ public class KOBFormationInfoCell : MonoBehaviour
 		}
 		else
 		{
-			// The pet list is built once per cell and then reused on later clicks, even if
-			// fsTeamVo is changed by SetContent.
+			// The pet list is built once per team and then reused on later clicks until
+			// SetContent assigns a new team.
 			if (listUserPet == null)
 			{
 				listUserPet = new List<User_pet>();

@@ -130,7 +130,7 @@ public class KOBMyBattle : MonoBehaviour
 		int num = list.Count;
 		for (i = 0; i < n; i++)
 		{
-			if (num >= i)
+			if (i >= num)
 			{
 				list.Add(null);
 			}

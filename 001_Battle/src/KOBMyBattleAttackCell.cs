@@ -32,6 +32,7 @@ public class KOBMyBattleAttackCell : MonoBehaviour
         fsTeamVo = _fsTeamVo;
         index = _index;
         teamIndex = _teamIndex;
+        listUserPet = null;
 
         // Rows are reused, so title, info and button are reset before each fill.
         txtTitle.text = Language.Get(54029, new string[] { (_index + 1).ToString() });

@@ -95,7 +95,7 @@ public class KOBTipGuessResult : MonoBehaviour
             }
 
             //竞猜成功人的提示
-            if (DataPort.kingOfBattle.KOBEndData.listUsersBet.IndexOf(int.Parse(DataPort.kingOfBattle.KOBEndData.listUsers[i].uid)) == -1)
+            if (rid.Equals(string.Empty))
             {
                 objTips[i].SetActive(false);
             }

@@ -28,6 +28,7 @@ public class KOBTipUserInfoCell : MonoBehaviour
         txtFight.text = Language.Get(54038, new string[] { fsTeamVo.fight.ToString() });
 
         //角色
+        cellItemList.gameObject.SetActive(true);
         cellItemList.setData(GetPetStr(), ',', false, true, true);
         txtInfo.text = string.Empty;
 
@@ -36,8 +37,7 @@ public class KOBTipUserInfoCell : MonoBehaviour
             // Locked teams read the needed count from OpenNum by row index, not the team's own
             // openNum.
             txtInfo.text = Language.Get(54057, new string[] { DataPort.kingOfBattle.OpenNum[_index].ToString() });
-            // Hidden when locked but never shown again here, so a reused cell needs this handled
-            // elsewhere.
+            // Hidden when locked; shown again above when a reused cell gets an unlocked team.
             cellItemList.gameObject.SetActive(false);
             txtFight.text = string.Empty;
         }

@@ -162,11 +162,11 @@ public class ActivityCrazyController : MonoBehaviour
             timeEnd = DataPort.seven.sevenActEndTime - Singleton.Instance.curServerTime;
             txtTime.text = Language.Get(34067) + (timeEnd > 86400 ? Func.dateFormatDay(timeEnd) : Func.dateFormat("h:m:s", timeEnd));
         }
-        if (DataPort.seven.sevenActEndTime < Singleton.Instance.curServerTime && DataPort.seven.sevenActAwardTime >= Singleton.Instance.curServerTime)
+        if (DataPort.seven.sevenActEndTime < Singleton.Instance.curServerTime && (DataPort.seven.sevenActAwardTime >= Singleton.Instance.curServerTime || timeEnd > 0))
         {
-            timeEnd = DataPort.seven.sevenActAwardTime - Singleton.Instance.curServerTime;
+            timeEnd = Mathf.Max(0, DataPort.seven.sevenActAwardTime - Singleton.Instance.curServerTime);
             txtTime.text = Language.Get(16002) + (timeEnd > 86400 ? Func.dateFormatDay(timeEnd) : Func.dateFormat("h:m:s", timeEnd));
-            if (DataPort.seven.sevenActAwardTime == Singleton.Instance.curServerTime)
+            if (timeEnd == 0)
             {
                 txtTime.text = Language.Get(16001);
             }

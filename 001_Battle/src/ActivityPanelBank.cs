@@ -81,22 +81,22 @@ public class ActivityPanelBank : DataListController<UserActivityBank> {
     // [private] Function start
     private void BankTime() {
         // getTime stays 0 until the first Init reply, so no claim countdown shows before then.
-        if (getTime >= Singleton.Instance.curServerTime) {
-            timeEnd = getTime - Singleton.Instance.curServerTime;
+        if (getTime >= Singleton.Instance.curServerTime || timeEnd > 0) {
+            timeEnd = Mathf.Max(0, getTime - Singleton.Instance.curServerTime);
             timeTxt.text = Language.Get(17037, new string[] { Func.dateFormat("h:m:s", timeEnd, false, false) });
-            // Clears the text on the exact arrival second. After that the branch is skipped and
-            // the text keeps its last value.
-            if (getTime == Singleton.Instance.curServerTime) {
+            // Clears the text on the first tick at or past the arrival second. After that the
+            // branch is skipped and the text stays empty.
+            if (timeEnd == 0) {
                 timeTxt.text = string.Empty;
             }
         }
 
-        if (DataPort.activity.bankTime >= Singleton.Instance.curServerTime) {
-            timeActivityEnd = DataPort.activity.bankTime - Singleton.Instance.curServerTime;
+        if (DataPort.activity.bankTime >= Singleton.Instance.curServerTime || timeActivityEnd > 0) {
+            timeActivityEnd = Mathf.Max(0, DataPort.activity.bankTime - Singleton.Instance.curServerTime);
             timeActivityTxt.text = Language.Get(17037, new string[] {
             timeActivityEnd > 86400 ? Func.dateFormatDay(timeActivityEnd) : Func.dateFormat("h:m:s", timeActivityEnd, false, false) });
-            if (DataPort.activity.bankTime == Singleton.Instance.curServerTime) {
-                // Only shows the ended text on the exact matching second; later ticks skip the
+            if (timeActivityEnd == 0) {
+                // Shows the ended text on the first tick at or past bankTime; later ticks skip the
                 // branch entirely.
                 timeActivityTxt.text = Language.Get(17039);
             }

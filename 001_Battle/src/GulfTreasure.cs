@@ -46,6 +46,7 @@ public class GulfTreasure : MonoBehaviour
 
     public static GulfTreasure instance;
     int progressTime = 0;
+    int chestLeft = 0;
 
     bool isShowHidePlayer;
 
@@ -113,15 +114,15 @@ public class GulfTreasure : MonoBehaviour
     {
         // Updates the chest countdown only while time remains; when it runs out the last text is
         // left in place.
-        if (DataPort.chest.chestET >= Singleton.Instance.curServerTime)
+        if (DataPort.chest.chestET >= Singleton.Instance.curServerTime || chestLeft > 0)
         {
 
-            progressTime = DataPort.chest.chestET - Singleton.Instance.curServerTime;
+            progressTime = chestLeft = Mathf.Max(0, DataPort.chest.chestET - Singleton.Instance.curServerTime);
 
             timeText.text = "<color=#fff7c4>" + Language.Get("treasure7") + "</color>" + "\n" + Func.dateFormat("xx:xx:xx", progressTime);
 
-            // At the exact expiry second the goto-tip flag resets; a skipped second leaves it set.
-            if (DataPort.chest.chestET == Singleton.Instance.curServerTime)
+            // On the first tick at or past the expiry second the goto-tip flag resets.
+            if (chestLeft == 0)
             {
                 isShowTip = false;
             }

@@ -89,12 +89,17 @@ public class KingOfBattleController : MonoBehaviour
         {
             progressTime = DataPort.kingOfBattle.Time - Singleton.Instance.curServerTime;
             txtInfo.text = DataPort.kingOfBattle.Info + Func.dateFormat("xx:xx:xx", progressTime);
-            // The refresh fires only on the exact second the deadline is reached. If a tick skips
-            // that second, no reload happens.
+            // The refresh fires on the second the deadline is reached. If a tick skips that
+            // second, the branch below reloads once on the next tick.
             if (DataPort.kingOfBattle.Time == Singleton.Instance.curServerTime)
             {
                 GetData();
             }
+        }
+        else if (progressTime > 0)
+        {
+            progressTime = 0;
+            GetData();
         }
     }
     /// <summary>

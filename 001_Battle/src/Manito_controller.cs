@@ -194,15 +194,14 @@ public class Manito_controller : MonoBehaviour
     //参拜剩余时间
     private void manitoShowtime()
     {
-        // Runs every second. Nothing happens once server time passes manitoTime, so the label
-        // keeps its last value.
-        if (DataPort.guild.userGuild.manitoTime >= Singleton.Instance.curServerTime)
+        // Runs every second. Once the countdown has reached 0, nothing happens after server time
+        // passes manitoTime, so the label keeps its last value.
+        if (DataPort.guild.userGuild.manitoTime >= Singleton.Instance.curServerTime || progressTime > 0)
         {
-            progressTime = (DataPort.guild.userGuild.manitoTime - Singleton.Instance.curServerTime);
+            progressTime = Mathf.Max(0, DataPort.guild.userGuild.manitoTime - Singleton.Instance.curServerTime);
             txt_time.text = Language.Get(23009, new string[] { Func.dateFormat("xx:xx:xx", progressTime) });
-            // Data is reloaded only on the exact tick where the times are equal; a skipped second
-            // misses it.
-            if (DataPort.guild.userGuild.manitoTime == Singleton.Instance.curServerTime)
+            // Data is reloaded once, on the first tick at or past manitoTime.
+            if (progressTime == 0)
             {
                 JsonData obj = new JsonData();
                 obj["gid"] = DataPort.guild.userGuild.id;

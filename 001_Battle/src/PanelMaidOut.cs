@@ -259,23 +259,25 @@ public class PanelMaidOut : MonoBehaviour
                     // Seconds left in the current trip. Example: hasTime 10000 with Hours 7200
                     // leaves 2800. Hours must not be zero here, or both this and the division
                     // above throw.
+                    int lastOverTime = overTime;
                     overTime = hasTime % Hours;
                     float over = (float)overTime / Hours;
-                    if (overTime == 0)
+                    if (overTime == 0 || lastOverTime > 0 && overTime - lastOverTime > Hours / 2)
                     {
-                        // At an exact trip boundary the server is asked for the one-trip award.
-                        // isToJava then skips the next five ticks so the request is not sent again
-                        // while it is pending.
+                        // At a trip boundary the server is asked for the one-trip award, also when a
+                        // tick skipped the boundary second (the seconds left then jump up by almost
+                        // a whole trip). isToJava then skips the next five ticks so the request is
+                        // not sent again while it is pending.
                         toJava();
                     }
                     cellOutIng.setSlide(1 - over, overTime, num);
                 }
                 else
                 {
-                    // overTime is 1 only when the previous tick was one second before the end. The
-                    // final trip's award is requested here, and only once, because overTime is
-                    // reset to -1 just after.
-                    if (overTime == 1)
+                    // overTime is -1 unless the previous tick was still in a trip. The final
+                    // trip's award is requested on the first tick at or past the end, and only
+                    // once, because overTime is reset to -1 just after.
+                    if (overTime != -1)
                     {
                         toJava();
                     }

@@ -60,6 +60,8 @@ public class SuperEquipSoul : MonoBehaviour
 
     //當前要吸收的謎語值
     private int curNeedSoul;
+    // Server time of the previous RevertSoul tick.
+    private int lastTick;
 
     [SerializeField] HeroPropertyInfoBase hpib;
     void Awake()
@@ -77,6 +79,7 @@ public class SuperEquipSoul : MonoBehaviour
                 DataPort.user.data.soulTime += DataPort.BaseInit.gainSoulSpeed;
 
             // Checks once per second whether the regen time has been reached.
+            lastTick = Singleton.Instance.curServerTime - 1;
             InvokeRepeating("RevertSoul", 0, 1);
         },true);
     }
@@ -85,11 +88,12 @@ public class SuperEquipSoul : MonoBehaviour
     {
         if (baseVip != null)
         {
-            // Grants regen only when soulTime equals server time exactly; soulTime 0 means no
+            // Grants regen once, on the first tick at or past soulTime; soulTime 0 means no
             // regen is scheduled.
             if (DataPort.user.data.soul < baseVip.soulMax &&
             DataPort.user.data.soulTime != 0 &&
-            DataPort.user.data.soulTime == Singleton.Instance.curServerTime
+            DataPort.user.data.soulTime > lastTick &&
+            DataPort.user.data.soulTime <= Singleton.Instance.curServerTime
                 )
             {
                 // Schedules the next tick before adding, so the next check looks for a later time.
@@ -98,6 +102,7 @@ public class SuperEquipSoul : MonoBehaviour
                 UpdateUserSoul();
             }
         }
+        lastTick = Singleton.Instance.curServerTime;
     }
 
     public void SetData(User_artifact _user_artifact, bool isShow)

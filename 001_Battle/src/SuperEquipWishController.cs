@@ -248,7 +248,7 @@ public class SuperEquipWishController : SuperEquipWishBaseController
                     SetFxWishPosition(curArt.aid - 1);
                     fx_canGet.gameObject.SetActive(false);
                 }
-                else if (dt == 0)
+                else
                 {
                     UpdateCells();
                     CancelUpdateTimeGain();

@@ -263,8 +263,8 @@ public class SuperEquipWishController_Career : SuperEquipWishBaseController
         {
             if (wishing.BaseData.aid == curArt.aid)
             {
-                // Only exactly 0 ends the countdown here; a negative remaining time skips both
-                // branches and the timer keeps running.
+                // The first tick at or past the end (0 or below, as a tick can skip a second) ends
+                // the countdown here.
                 int time = wishing.endTime - Singleton.Instance.curServerTime;
                 if (time > 0)
                 {
@@ -285,7 +285,7 @@ public class SuperEquipWishController_Career : SuperEquipWishBaseController
                     SetFxWishPosition(curArt.aid - 1);
                     fx_canGet.SetActive(false);
                 }
-                else if (time == 0)
+                else
                 {
                     // Refreshes the cells so the finished row switches to its claim state, then
                     // stops the timer.

@@ -54,7 +54,7 @@ public class LadderController : UIViewController
     /// The currency display registered here is switched off again in OnDestroy with the same shop
     /// type, so both switches must stay in step.
     /// </summary>
-    [SerializeField] protected override void Awake()
+    protected override void Awake()
     {
         _isClosing = false;
         DataPort.ladder.LadderController = this;
@@ -412,8 +412,8 @@ public class LadderController : UIViewController
             LadderPlayerChallenge lpc = Instantiate(challengePlayer);
             lpc.actionCell += OnClickCell;
             lpc.actionChallenge += OnClickPlayerChallenge;
-            // Handlers are attached only when a card is first created. Later Vo updates reuse the
-            // card without changing which handlers it has.
+            // Handlers are attached when a card is first created. Later Vo updates reuse the
+            // card and refresh its sweep handler to match the new Vo.
             if (vo.isLowChallenge)
                 lpc.actionSweep += OnClickPlayerSweep;
             lpc.Vo = vo;
@@ -422,6 +422,9 @@ public class LadderController : UIViewController
         }
         else
         {
+            listPlayersInfo[index].actionSweep -= OnClickPlayerSweep;
+            if (vo.isLowChallenge)
+                listPlayersInfo[index].actionSweep += OnClickPlayerSweep;
             listPlayersInfo[index].Vo = vo;
         }
     }
@@ -574,6 +577,7 @@ public class LadderController : UIViewController
         if (ladderVo.list_userPet_my.Count <= 0 || ladderVo.list_userPet_enemy.Count <= 0)
         {
             DataPort.tip.ViewSys("请布阵至少一个英雄");
+            return;
         }
         
         List<User_pet> current = DataPort.pet.GetUserPetsInPosition(FormationType.LADDER).FindAll(d => d.positionLadder <= DataPort.gameConfig.GetIntValue(GameConfigName.FORMATION_NUM));

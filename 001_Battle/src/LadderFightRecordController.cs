@@ -71,7 +71,7 @@ public class LadderFightRecordController : MonoBehaviour
     private void initListVo(JsonData obj)
     {
         // The list is created with null slots on first load and later loads overwrite those slots,
-        // so it never shrinks and old entries past a shorter new list stay.
+        // then entries past a shorter new list are removed.
         if (_listVo == null)
         {
             _listVo = new List<LadderFightRecordVo>();
@@ -92,6 +92,10 @@ public class LadderFightRecordController : MonoBehaviour
             {
                 _listVo.Add(vo);
             }
+        }
+        if (_listVo.Count > obj.Count)
+        {
+            _listVo.RemoveRange(obj.Count, _listVo.Count - obj.Count);
         }
     }
 

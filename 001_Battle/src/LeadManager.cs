@@ -44,8 +44,8 @@ public class LeadManager : MonoBehaviour
 	}
 	private LeadManager _leader;
 	/// <summary>
-	/// The component is cached once and not cleared when leaderRole changes, so the old leader's
-	/// LeadManager stays cached.
+	/// The component is cached once and cleared when SetLead assigns a leaderRole, so the current
+	/// leader's LeadManager is looked up again.
 	/// </summary>
 	private LeadManager leader {
 		get {
@@ -153,6 +153,7 @@ public class LeadManager : MonoBehaviour
 	public void SetLead (bool _isLeader, RoleBase _leader) {
 		isLeader = _isLeader;
 		leaderRole = _leader;
+		this._leader = null;
 		if (!isLeader && leaderRole) {
 			ResetJudge (true);
 		}

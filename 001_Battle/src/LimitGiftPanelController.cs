@@ -63,8 +63,8 @@ public class LimitGiftPanelController : UIDataController<LimitGiftPanelVo>
     {
         if (Data != null && Data.ucg != null)
         {
-            // A timeEnd of -1 means the offer has no countdown, so the time label is hidden.
-            if(Data.ucg.timeEnd != -1)
+            // A timeEnd of -1 or 0 means the offer has no countdown, so the time label is hidden.
+            if(Data.ucg.timeEnd != -1 && Data.ucg.timeEnd != 0)
             {               
                 txt_time.gameObject.SetActive(true);
 
@@ -134,9 +134,9 @@ public class LimitGiftPanelController : UIDataController<LimitGiftPanelVo>
         {
             LimitGiftCell cell;
             LimitGiftCellVo vo;
-            // New cells are created only until the list holds as many as there are awards; after
-            // that, existing cells are reused by index.
-            if (listCells.Count < list.Length)
+            // Existing cells are reused by index; new cells are created only for awards beyond
+            // the current list.
+            if (i >= listCells.Count)
             {
                 var item = GameObject.Instantiate(pref_cell);
                 item.transform.SetParent(trans_awards, false);

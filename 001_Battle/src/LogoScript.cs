@@ -72,6 +72,7 @@ public class LogoScript : MonoBehaviour
                 // old bundles.
                 updateTesting.OnDownloadCompleted += (arg1, arg2, argKey) =>
                 {
+                    if (updateTestingKey != argKey) { return; }
                     if (updateTestingKey == argKey)
                     {
                         if (BaseINetSingleton<EffectManager>.IsValid())

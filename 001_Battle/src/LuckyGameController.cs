@@ -632,7 +632,9 @@ public class LuckyGameController : MonoBehaviour
 
     void OpenTenAwards(JsonData data)
     {
-        awardsController.Run(listTenData[0], OnAnimationTenComplete);
+        int first = listTenData[0];
+        listTenData.RemoveAt(0);
+        awardsController.Run(first, OnAnimationTenComplete);
     }
 
     List<int> listTenData = new List<int>();

@@ -367,7 +367,7 @@ namespace M.Effect
 			if (parentViewID > 0)
 			{
 				netPos = parent.InverseTransformPoint(netPos);
-				netRot = rot * Quaternion.Inverse(parent.rotation);
+				netRot = Quaternion.Inverse(parent.rotation) * rot;
 			}
 
 			// This picks the shortest RPC signature that carries everything needed. An empty key,
@@ -670,6 +670,10 @@ namespace M.Effect
             if (effect != null)
             {
                 EffectController ec = effect.GetComponent<EffectController>();
+                if (!ec)
+                {
+                    ec = effect.AddComponent<EffectController>();
+                }
 
                 // This is the same reset-then-assign sequence as in Awake. Every client applies
                 // the view id allocated by the sender, so the effect has one shared network
@@ -684,10 +688,6 @@ namespace M.Effect
                 ec.photonView.instantiationDataField = new object[] { scaleRate };
                 ec.photonView.didAwake = true;
                 ec.photonView.viewID = viewId;
-                if (!ec)
-                {
-                    ec = effect.AddComponent<EffectController>();
-                }
 
                 ec.Init();
                 ec.SetLifeTime(duration);
@@ -854,6 +854,10 @@ namespace M.Effect
 						}
 					}
                     m_ActiveEffects.Remove(component);
+                    if (!isRealDestroy && !(m_EffectPool.ContainsKey(component.Id) && m_EffectPool[component.Id].Contains(component.m_gameObject)))
+                    {
+                        Object.Destroy(component.m_gameObject);
+                    }
                 }
 
                 // Returning an object to the pool means putting it back under the manager and
@@ -1347,6 +1351,7 @@ namespace M.Effect
 					{
 						EffectController ec = pools[eIdx].GetComponent<EffectController>();
 						this.DestroyEffect(ec, true);
+						Object.Destroy(pools[eIdx]);
 					}
 					catch
 					{

@@ -60,6 +60,7 @@ namespace M
 
             //粒子大小设置
             private Dictionary<ParticleSystem, float> m_ParticleInitScale = null;
+            private Vector3? m_InitLocalScale = null;
 
             private bool unScaleTime;
             public bool UnScaleTime
@@ -571,7 +572,11 @@ namespace M
                     ResetParticleScale();
                 }
                 //根据父类的size放大或者缩小粒子
-                Vector3 sizeAfter = m_Transform.localScale;
+                if (m_InitLocalScale == null)
+                {
+                    m_InitLocalScale = m_Transform.localScale;
+                }
+                Vector3 sizeAfter = m_InitLocalScale.Value;
                 sizeAfter.x *= scale.x;
                 sizeAfter.y *= scale.y;
                 sizeAfter.z *= scale.z;

@@ -83,8 +83,17 @@ namespace Maid
         private void loadSpine()
         {
             // The model arrives in a callback, so model stays null until loading finishes.
+            if (model != null)
+            {
+                Destroy(model.gameObject);
+                model = null;
+            }
             MaidModelLoad.CreateModel(vo.baseData, a =>
                 {
+                    if (model != null)
+                    {
+                        Destroy(model.gameObject);
+                    }
                     model = a;
                     model.transform.SetParent(contSpine.transform, false);
                     // Layer 12 is applied to every child so the whole model renders on the same

@@ -154,7 +154,10 @@ namespace Mail.Script
 				}
 			}
 			
-			setTxtInfo();
+			if (isUpdateTime)
+			{
+				setTxtInfo();
+			}
 		}
 		
 		public void show()

@@ -1088,6 +1088,11 @@ public class MainController : MonoBehaviour
         {
             return true;
         }
+        StopSound();
+        audioObj = new GameObject(key);
+        AudioSource source = audioObj.AddComponent<AudioSource>();
+        source.clip = bundleAsset;
+        source.Play();
         return false;
     }
 

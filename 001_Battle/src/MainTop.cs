@@ -191,9 +191,8 @@ public class MainTop : MonoBehaviour
 		}
 		else if (MainTop.GetMoneyTypeDic(28) > 0)
 		{
-			this.txt_actionP.text = this.FormatData(DataPort.user.data.fsCoin, 2);
-			this.img_action.sprite = DataPort.func.MoneyIcon("fsCoin");
-			this.redNode.UpdateNew(false);
+			this.txt_goldP.text = this.FormatData(DataPort.user.data.fsCoin, 2);
+			this.img_gold.sprite = DataPort.func.MoneyIcon("fsCoin");
 		}
 		else if (MainTop.GetMoneyTypeDic(25) > 0)
 		{

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Server;
 using Server.Tools;
@@ -51,10 +52,10 @@ public class MapAPI {
 		msg.Clear();
 		msg["tosig"] = "node_enter";
         // Builds the JSON array text from the vector parts and then parses it back. A position of
-        // (1, 2, 3) becomes "[1,2,3]". The text uses the current culture's number format.
-        msg["p"] = JsonMapper.ToObject("[" + userdata.position.x + "," + userdata.position.y + "," + userdata.position.z + "]");
-        msg["r"] = JsonMapper.ToObject("[" + userdata.rotation.x + "," + userdata.rotation.y + "," + userdata.rotation.z + "]");
-        msg["v"] = JsonMapper.ToObject("[" + userdata.velocity.x + "," + userdata.velocity.y + "," + userdata.velocity.z + "]");
+        // (1, 2, 3) becomes "[1,2,3]". The text uses the invariant culture's number format.
+        msg["p"] = JsonMapper.ToObject("[" + userdata.position.x.ToString(CultureInfo.InvariantCulture) + "," + userdata.position.y.ToString(CultureInfo.InvariantCulture) + "," + userdata.position.z.ToString(CultureInfo.InvariantCulture) + "]");
+        msg["r"] = JsonMapper.ToObject("[" + userdata.rotation.x.ToString(CultureInfo.InvariantCulture) + "," + userdata.rotation.y.ToString(CultureInfo.InvariantCulture) + "," + userdata.rotation.z.ToString(CultureInfo.InvariantCulture) + "]");
+        msg["v"] = JsonMapper.ToObject("[" + userdata.velocity.x.ToString(CultureInfo.InvariantCulture) + "," + userdata.velocity.y.ToString(CultureInfo.InvariantCulture) + "," + userdata.velocity.z.ToString(CultureInfo.InvariantCulture) + "]");
         msg["s"] = userdata.state;
         SocketController.api("MapAPI.EnterNode", msg, MapAPIDispatcher.RetEnterNode, true);
     }
@@ -70,9 +71,9 @@ public class MapAPI {
     public static void BroadcastPDU(int uid, UserVo userdata) {
 		msg.Clear();
 		msg["tosig"] = "node_senduserdata";
-        msg["p"] = JsonMapper.ToObject("[" + userdata.position.x + "," + userdata.position.y + "," + userdata.position.z + "]");
-		msg["r"] = JsonMapper.ToObject("[" + userdata.rotation.x + "," + userdata.rotation.y + "," + userdata.rotation.z + "]");
-		msg["v"] = JsonMapper.ToObject("[" + userdata.velocity.x + "," + userdata.velocity.y + "," + userdata.velocity.z + "]");
+        msg["p"] = JsonMapper.ToObject("[" + userdata.position.x.ToString(CultureInfo.InvariantCulture) + "," + userdata.position.y.ToString(CultureInfo.InvariantCulture) + "," + userdata.position.z.ToString(CultureInfo.InvariantCulture) + "]");
+		msg["r"] = JsonMapper.ToObject("[" + userdata.rotation.x.ToString(CultureInfo.InvariantCulture) + "," + userdata.rotation.y.ToString(CultureInfo.InvariantCulture) + "," + userdata.rotation.z.ToString(CultureInfo.InvariantCulture) + "]");
+		msg["v"] = JsonMapper.ToObject("[" + userdata.velocity.x.ToString(CultureInfo.InvariantCulture) + "," + userdata.velocity.y.ToString(CultureInfo.InvariantCulture) + "," + userdata.velocity.z.ToString(CultureInfo.InvariantCulture) + "]");
 		msg["s"] = userdata.state;
 		// Passing a null callback means no reply handler is given, so the broadcast is
 		// fire-and-forget.

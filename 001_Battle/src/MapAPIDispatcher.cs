@@ -39,6 +39,13 @@ public class MapAPIDispatcher {
 		return result;
 	}
 
+	static float ToFloat(JsonData j)
+	{
+		if(j.IsInt) return (int)j;
+		if(j.IsLong) return (long)j;
+		return (float)(double)j;
+	}
+
 	static bool MakeUserData(JsonData jdata, UserVo userData) 
 	{
 		float[] d = new float[3];
@@ -48,29 +55,28 @@ public class MapAPIDispatcher {
 		result = GetValue(jdata,"p");
 		if(result!=null)
 		{
-			// Each component must be a JSON double; an integer literal such as 1 fails the cast
-			// and throws.
-			d[0] = (float)(double)result[0];
-			d[1] = (float)(double)result[1];
-			d[2] = (float)(double)result[2];
+			// Each component may be a JSON double or an integer literal such as 1.
+			d[0] = ToFloat(result[0]);
+			d[1] = ToFloat(result[1]);
+			d[2] = ToFloat(result[2]);
 			userData.SetPosition(new Vector3(d[0],d[1],d[2]));
 		}
 
 		result = GetValue(jdata,"v");
 		if(result!=null)
 		{
-			d[0] = (float)(double)result[0];
-			d[1] = (float)(double)result[1];
-			d[2] = (float)(double)result[2];
+			d[0] = ToFloat(result[0]);
+			d[1] = ToFloat(result[1]);
+			d[2] = ToFloat(result[2]);
 			userData.SetVelocity(new Vector3(d[0],d[1],d[2]));
 		}
 	
 		result = GetValue(jdata,"r");
 		if(result!=null)
 		{
-			d[0] = (float)(double)result[0];
-			d[1] = (float)(double)result[1];
-			d[2] = (float)(double)result[2];
+			d[0] = ToFloat(result[0]);
+			d[1] = ToFloat(result[1]);
+			d[2] = ToFloat(result[2]);
 			userData.SetRotation(new Vector3(d[0],d[1],d[2]));
 		}
 	

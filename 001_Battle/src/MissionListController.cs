@@ -169,9 +169,8 @@ public class MissionListController : MissionList
     /// <returns></returns>
     public List<User_mission_daily> sortMissionDailyFunc(List<User_mission_daily> list)
     {
-        // Equal statuses are ordered by sort ascending. This comparer never returns 0, even for
-        // the same element, so List.Sort may throw or give an unstable order when two entries
-        // share a sort value.
+        // Equal statuses are ordered by sort ascending. Entries that share a status and a sort
+        // value compare as equal.
         list.Sort((left, right) =>
         {
             if (left.status == right.status)
@@ -180,9 +179,13 @@ public class MissionListController : MissionList
                 {
                     return -1;
                 }
-                else
+                else if (left.BaseMissionDaily.sort > right.BaseMissionDaily.sort)
                 {
                     return 1;
+                }
+                else
+                {
+                    return 0;
                 }
             }
             else

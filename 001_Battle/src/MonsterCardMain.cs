@@ -479,7 +479,7 @@ public class MonsterCardMain : DataListController<MonsterCard.MonsterGroup_VO>
             if (pageCurr != pageMax - 1)
             {
                 User_monster_copy _vo = DataPort.monsterC.GetCopyBuyChapter(pageMax - 1);
-                if (_vo.ActivNumAndMax()[0] == 0)
+                if (_vo != null && _vo.ActivNumAndMax()[0] == 0)
                 {
                     if (pageCurr < pageMax - 1)
                     {

@@ -71,6 +71,10 @@ public class MonsterDisassembly : UIViewController<User_monster>
         btnDisassembly.enabled = true;
         Func.SetGrey(btnDisassembly.gameObject, false);
 
+        if (currNum > Data.num)
+        {
+            currNum = Data.num;
+        }
         txt_num.text = "" + currNum;
 
         baseData = Data.baseData;

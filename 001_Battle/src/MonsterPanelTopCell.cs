@@ -259,7 +259,7 @@ public class MonsterPanelTopCell : MonoBehaviour {
 		if(str.Equals ("3")) {
 			vipData = haseVipOpen ("2");
 		}
-		if(vipData == null) {
+		if(vipData == null && !str.Equals ("1")) {
 			vipData = haseVipOpen ("1");
 		}
 		return vipData;

@@ -133,7 +133,7 @@ public class NpcMissionVO
                 // "length" is appended so that Substring(0, 5) cannot run past the end of a short
                 // first part.
                 string strLen = str[0] + "length";
-                if (strLen.Substring(0, 5).Equals("{npc}") || strLen.Substring(0, 4).Equals("{me}") || strLen.Substring(0, 5).Equals("{me1}") || strLen.Substring(0, 5).Equals("{me3}"))
+                if (strLen.Substring(0, 5).Equals("{npc}") || strLen.Substring(0, 4).Equals("{me}") || strLen.Substring(0, 5).Equals("{me1}") || strLen.Substring(0, 5).Equals("{me2}") || strLen.Substring(0, 5).Equals("{me3}"))
                 {
                     str2 = str[0] + str[1].Substring(3, str[1].Length - 3);
                     str3 = str[1].Substring(1, 1);
@@ -258,7 +258,7 @@ public class NpcMissionVO
             else if (str.Length > 1)
             {
                 string strLen = str[0] + "length";
-                if (strLen.Substring(0, 5).Equals("{npc}") || strLen.Substring(0, 4).Equals("{me}") || strLen.Substring(0, 5).Equals("{me1}") || strLen.Substring(0, 5).Equals("{me3}"))
+                if (strLen.Substring(0, 5).Equals("{npc}") || strLen.Substring(0, 4).Equals("{me}") || strLen.Substring(0, 5).Equals("{me1}") || strLen.Substring(0, 5).Equals("{me2}") || strLen.Substring(0, 5).Equals("{me3}"))
                 {
                     str2 = str[0] + str[1].Substring(3, str[1].Length - 3);
                     str3 = str[1].Substring(1, 1);

@@ -716,12 +716,18 @@ public class RunTalkDialog : MonoBehaviour
 
 
         int len = 0;
+        bool done = false;
         Func<bool> fun = () =>
         {
             // Returning true ends the coroutine. Clearing funcShow tells OnClickNext that typing
             // is finished.
             if (len >= text.Length)
             {
+                if (done)
+                {
+                    return true;
+                }
+                done = true;
                 funcShow = null;
                 int d = dialogIndex;
                 // On the last dialog the callback fires when typing finishes, and clicks are

@@ -30,10 +30,14 @@ public class ObjectDestroyInPool : MonoBehaviour {
     void OnDisable()
     {
         StopCoroutine(Start());
-        if (IsAutoDestroy == false)
+        if (IsAutoDestroy == false && gameObject.activeSelf)
         {
             ObjectPoolManager.instance.DestroyListData(this.gameObject);
             Destroy(this.gameObject);
+        }
+        else if (IsAutoDestroy == false)
+        {
+            Destroy(this);
         }
     }
     void OnDestroy()

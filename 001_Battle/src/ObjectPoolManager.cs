@@ -18,7 +18,8 @@ public class ObjectPoolManager:MonoBehaviour
     }
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
     #endregion
 
@@ -202,8 +203,7 @@ public class ObjectPoolManager:MonoBehaviour
 
     public void DestroyListData(GameObject obj)
     {
-        int id = GetPoolID(obj);
-        if (id != -1)          
+        for (int id = 0; id < poolList.Count; id++)
         {
             // Removes the object from the active list only; it is not put back in the inactive
             // list.

@@ -57,6 +57,7 @@ public class PanelMaid : MonoBehaviour
     User_maid vo;
     Base_maidExp expVo;
     GameObject maidPrefab;
+    int loadSeq = 0;
     Dictionary<int, int> dict = new Dictionary<int, int>();
     Base_vip vipBase;
 
@@ -227,8 +228,11 @@ public class PanelMaid : MonoBehaviour
         string[] abStr = abStrList.ToArray();
         // Loading is asynchronous, so maidPrefab stays null until the callback runs. setData calls
         // that arrive before then skip the prefab update.
+        int seq = ++loadSeq;
         AppLoad.LoadAsset(abStr, _vo.baseData.resName, () =>
         {
+            if (seq != loadSeq)
+                return;
             print(_vo.baseData.resName);
             GameObject res = LoadManager.GetBundleAsset<GameObject>(abStr[0], _vo.baseData.resName);
             maidPrefab = Instantiate(res);

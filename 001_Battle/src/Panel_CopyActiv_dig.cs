@@ -194,7 +194,11 @@ public class Panel_CopyActiv_dig : MonoBehaviour
                 default:
                     break;
             }
-            // A new cell is created under BoxShow_trans on every refresh.
+            // The previous cell goes back to its pool and a new one is created under BoxShow_trans on every refresh.
+            if (BoxShow_cell != null)
+            {
+                BoxShow_cell.Clear();
+            }
             BoxShow_cell = CommonCell.Create(BoxShow_trans, new CommonCellData(DataPort.copyDig.userVo.baseData.award_Box));
             BoxShow_txtName.text = BoxShow_cell.Data.name;
             // Box state: isBox 1 means claimed; otherwise num below BossTimes means not yet
@@ -383,8 +387,8 @@ public class Panel_CopyActiv_dig : MonoBehaviour
 
     public void OnClickRefresh()
     {
-        // The refresh check compares gold against costDig, which is the dig cost, not costRefresh.
-        if (DataPort.user.data.gold < DataPort.copyDig.userVo.baseData.costDig)
+        // The refresh check compares gold against costRefresh, the refresh cost.
+        if (DataPort.user.data.gold < DataPort.copyDig.userVo.baseData.costRefresh)
         {
             DataPort.tip.ViewSys(Language.Get(29014));
         }

@@ -262,21 +262,20 @@ public class Panel_CopyList : MonoBehaviour
     {
         currType = Base_copy.TYPE_MAIN;
         setData();
-        // The chest reads selectVo.chapterID, not the chapterID field, so an order chapter
-        // override does not reach it.
-        copyBox.setData(selectVo.chapterID, Base_copy.TYPE_MAIN);
+        // The chest reads the chapterID field, so an order chapter override reaches it.
+        copyBox.setData(chapterID, Base_copy.TYPE_MAIN);
     }
     private void funcClickElite()
     {
         currType = Base_copy.TYPE_ELITE;
         setData();
-        copyBox.setData(selectVo.chapterID, Base_copy.TYPE_ELITE);
+        copyBox.setData(chapterID, Base_copy.TYPE_ELITE);
     }
     private void funcClickHard()
     {
         currType = Base_copy.TYPE_HARD;
         setData();
-        copyBox.setData(selectVo.chapterID, Base_copy.TYPE_HARD);
+        copyBox.setData(chapterID, Base_copy.TYPE_HARD);
     }
     /// <summary>
     /// 刷新
@@ -301,6 +300,7 @@ public class Panel_CopyList : MonoBehaviour
         if (listData.Count == 0)
         {
             DataPort.tip.ViewSys(Language.Get(43018), false);
+            view.ReloadData(TeachStepManage.IsTeach() ? -2 : -1);
             return;
         }
         softPass(listData);

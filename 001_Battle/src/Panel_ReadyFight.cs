@@ -373,13 +373,17 @@ public class Panel_ReadyFight : UIViewController<Vo_CellCopy>
     }
     /// <summary>
     /// Downloads or loads asset bundle group "2" before the battle. cbFunc runs only from the
-    /// completion callback, so it never runs if loading does not complete.
+    /// completion callback, so it never runs if loading does not complete; a declined download
+    /// turns the fight button back on.
     /// </summary>
     private void loadFB(Action cbFunc)
     {
         List<string> listBundlePath = new List<string>();
         listBundlePath.AddRange(AssetBundleUpdate.GetBundleList("2"));
-        AssetBundleUpdate coroutine = LoadManager.LoadAssetBundle(listBundlePath.ToArray(), "FightAssetBundleKey", UpdateTestingUI.CreateYesDownloadRequestUI(false), null, null, delegate
+        AssetBundleUpdate coroutine = LoadManager.LoadAssetBundle(listBundlePath.ToArray(), "FightAssetBundleKey", UpdateTestingUI.CreateYesDownloadRequestUI(false), delegate
+        {
+            btnFight.interactable = true;
+        }, null, delegate
         {
             if (cbFunc != null)
             {

@@ -156,6 +156,23 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(901, Assert.Single(DataPort.dress.GetEquipedUserDresses()).did);
 	}
 
+	// Job 38: a dress not owned, tried on from its detail, adds its properties to the ones the panel shows.
+	[Fact]
+	public void DressTriedOnShowsItsProperties()
+	{
+		host = new PanelHost(Row("INSERT INTO base_dress (id, name, suitId, part, isOpen, career, vip, shopId, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?)", 902, "cape", 6, 1, 1, 0, 1, 0, "{\"hp\":70}"), Level30);
+		PanelHost.Before(Role + "}");
+		host.Open("DressUp");
+		DressSuitListCell cape = Assert.Single(Panel<DressController>("DressUp").tbView.content.GetComponentsInChildren<DressSuitListCell>());
+		DressUpController dressUp = Panel<DressUpController>("DressUp");
+		// the hp shown before the try-on
+		int hp = int.Parse(TextOf(dressUp, "txtProperty0").Split(':')[1]);
+
+		Tap(cape, "_status3");
+		Tap(Panel<DressDetailController>("DressUp"), "OnClickEquipDress");
+		Assert.Equal(hp + 70, int.Parse(TextOf(dressUp, "txtProperty0").Split(':')[1]));
+	}
+
 	// Job 39: the town's start shows the title gained, whose close tells the server it was seen; the title panel opens
 	// on the normal page; the special page's tab lists the gained title, whose wear button wears it, and the reply turns
 	// it into the take-off button.

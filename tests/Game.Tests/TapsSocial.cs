@@ -396,6 +396,22 @@ public class TapsSocial : System.IDisposable
 		Assert.Single(Shown<GuildScienceLogCell>(PanelHost.Panel<GuildScienceLogListController>("GuildScienceLogList")));
 	}
 
+	// Job 62: a science the guild's record (slv) does not list yet is at level 0; its donate button donates it too.
+	[Fact]
+	public void ScienceDonationOfAScienceWithoutARecord()
+	{
+		Host();
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gid\":3,\"consCoin\":100}," + TownLogin(7) + ",\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0\",\"sexp\":\"0\"}}");
+		host.Open("GuildScienceList");
+		host.Sent("Guild.open");
+		host.Reply("{}");
+		GuildScienceCell cell = PanelHost.Panel<GuildScienceListController>("GuildScienceList").tbView.content.GetComponentsInChildren<GuildScienceCell>()[1];
+		Assert.Equal("Attendance", TextOf(cell, "txt_name"));
+
+		Tap(cell, "objButton");
+		Assert.Equal(2, (int)host.Sent("Guild.donation")["id"]);
+	}
+
 	// Job 63: the guild's activity menu opens the boss (GuildBoss.config), whose inspire button inspires
 	// (Embrave.embrave): the inspiring hero raises the bonus; its fight button readies the boss fight: the attempts
 	// left and the featured heroes. Its prize button lists the members' prizes.
@@ -495,6 +511,26 @@ public class TapsSocial : System.IDisposable
 		EngineHost.RunFrames(2);
 		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessLoseController>("GameGuessLose"), "txt_Imgreuslt"));
 		Assert.Equal(3, DataPort.guessGame.userGuess.num);
+	}
+
+	// Job 65: a bet whose reply has no extra award (no eAward) shows its result too.
+	[Fact]
+	public void DiceBetWithoutAnExtraAwardShowsItsResult()
+	{
+		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"));
+		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
+		host.Texts("55030", "big");
+		host.Open("GameGuess");
+		host.Sent("Guild_craps.initCrops");
+		host.Reply("{\"rankList\":[]}");
+		GameGuessController dice = PanelHost.Panel<GameGuessController>("GameGuess");
+		dice.transform.Find("toggle_skipAnimation").GetComponent<Toggle>().isOn = true;
+
+		Tap(dice, "btnBig");
+		host.Sent("Guild_craps.betCrops");
+		host.Reply("{\"isWin\":1,\"isDice\":0,\"isBig\":1,\"total\":12,\"cAward\":\"gold:100\",\"craps\":\"4,4,4\",\"user_craps\":{\"num\":2}}");
+		EngineHost.RunFrames(2);
+		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessSucceedController>("GameGuessSucceed"), "txt_Imgreuslt"));
 	}
 
 	// Job 65 (worship): a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);

@@ -390,7 +390,10 @@ public class TapsContests : System.IDisposable
 		host.Reply("{\"fs_end\":{\"state\":9,\"title\":{\"tip\":\"cup\",\"num\":2,\"time\":600},\"users\":[" + Player(11) + "," + Player(12) + "," + Player(13) + "],"
 			+ "\"manito\":[\"0\",\"0\",\"0\"],\"usersBet\":[11,13],\"canGet\":0}}");
 		Tap(Panel<KingOfBattleController>("KingOfBattle").GetComponentInChildren<KOBResultRank>(), "btnGuessResult");
-		Assert.Equal(2, Shown<CommonCell>(Panel<KOBTipGuessResult>("KOBTipGuessResult")).Length);
+		KOBTipGuessResult guess = Panel<KOBTipGuessResult>("KOBTipGuessResult");
+		Assert.Equal(2, Shown<CommonCell>(guess).Length);
+		// each shown bet (11, then 13) wears the success tip, the empty third slot none
+		Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll((GameObject[])Kit.Get(guess, "objTips"), t => t.activeSelf));
 	}
 
 	// Job 21: a player past the first fight opens the monster book: its top panel lists the chapter's reward monsters. A

@@ -85,6 +85,21 @@ public class TapsSocial : System.IDisposable
 		Assert.True(unread.transform.Find("img_finish").gameObject.activeSelf);
 	}
 
+	// Job 57: a mail whose end has passed shows on its row that it has expired.
+	[Fact]
+	public void MailRowPastItsEndShowsItHasExpired()
+	{
+		Host();
+		host.Texts("35004", "expired");
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"lv\":7}," + TownLogin(7) + "}");
+		host.Open("Mail");
+		host.Sent("Mail.MyMails");
+		host.Reply("{\"list\":[{\"id\":1,\"mid\":0,\"sid\":\"0\",\"sname\":\"s\",\"savatar\":\"\",\"scareer\":\"\",\"uid\":7,\"status\":0,"
+			+ "\"prizes\":\"gold:5\",\"expirationTime\":500,\"content\":\"C1\",\"title\":\"T1\"}]}");
+		Mail.Script.MailItem row = Assert.Single(Shown<Mail.Script.MailItem>(PanelHost.Panel<Mail.Script.Mail>("Mail")));
+		Assert.Equal("expired", TextOf(row, "txt_Time"));
+	}
+
 	// Job 58: the world page lists the messages kept so far; its send button sends the typed message
 	// (Chat.worldChat), the horn box's its own as a world talk; the private tab lists the channels (Chat.getPrivateChat), a channel's button shows its messages.
 	[Fact]

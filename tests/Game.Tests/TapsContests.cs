@@ -465,6 +465,31 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Monster, GameInfo.fightSType.type);
 	}
 
+	// Job 21: a decompose that leaves fewer cards than were chosen counts only the cards left.
+	[Fact]
+	public void MonsterDecomposeCountsOnlyTheCardsLeft()
+	{
+		host = new PanelHost();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7) + ",\"user_pet\":" + RolePets
+			+ ",\"user_copy\":[{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":1,\"num\":98,\"resetNum\":0,\"starMissionStatus\":\"1,1,1\"}]}");
+		Town();
+		host.Open("MonsterCard");
+		host.Sent("Monster.open");
+		host.Reply("{\"user_monster_info\":{\"uid\":7,\"refreshNum\":0,\"copyNum\":0},\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":5},\"user_monster_copy\":[{\"id\":1,\"cid\":1,\"chapter\":1,\"gid\":\"1:0\",\"award\":\"1\"}]}");
+		Tap(Panel<MonsterCardMain>("MonsterCard"), "btnCard");
+		Tap(Shown<MonsterCard.MonsterCardListCellChild>(Panel<MonsterCardList>("MonsterCardList").transform)[0].GetComponentInChildren<CommonCell>());
+		Tap(Panel<MonsterInfo>("MonsterInfo"), "btnDisassembly");
+		MonsterDisassembly decompose = Panel<MonsterDisassembly>("MonsterDisassembly");
+		for (int i = 0; i < 3; i++)
+		{
+			Tap(decompose, "btnAdd");
+		}
+		Tap(decompose, "btnDisassembly");
+		Assert.Equal(4, (int)host.Sent("Monster.decompose")["num"]);
+		host.Reply("{\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":1,\"num\":1}}");
+		Assert.Equal("1", TextOf(decompose, "txt_num"));
+	}
+
 	// Job 21: where the chapter's activated groups open its sweep (base_monster_copy_pro), the top panel's fight sweeps the
 	// copy and shows the sweep's awards.
 	[Fact]

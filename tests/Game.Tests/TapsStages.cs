@@ -133,6 +133,21 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(1011, GameInfo.fightSType.fightStartCommon.id);
 	}
 
+	// Job 8: a jump to an elite chapter the player has not reached (a mission's go, MissionListController's ccid jump)
+	// shows the elite chapter's lock and opens no stage list.
+	[Fact]
+	public void JumpToAnEliteChapterNotReachedShowsItsLock()
+	{
+		Host(TestDatabase.Row("INSERT INTO base_copy (id, name, chapterName, type, part, pass, nextPass, fightID, starMission, scene) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+			2011, "Elite battle", "Chapter 1", Base_copy.TYPE_ELITE, 1, 1, 0, 1011, "1", "Scene_Fight_1"));
+		Stage(3);
+		PanelHost.Before("{\"user\":{\"teachID\":100}}");
+		host.Texts("43012", "elite locked");
+		host.Open("CopySelect", new Vo_CopySelect(new OrderCopyVo { id_chapter = 1, partType = Base_copy.TYPE_ELITE }));
+		Assert.Equal("elite locked", (string)Kit.Get(DataPort.tip, "_lastContent"));
+		Assert.False(UIViewManager.FindPanel("Panel_CopyList")?.IsShow ?? false);
+	}
+
 	// Job 8: with no plays left the ready panel offers more (AddChallenge): its price and the buys left asked in the
 	// dialog, the buy sent, the plays of the reply kept. (Here the panels and the tips share the front canvas, so the
 	// dialog takes the ready panel's place.)

@@ -570,4 +570,25 @@ public class TapsContests : System.IDisposable
 		Tap(Panel<PanelMaidOut>("MaidLive2D"), "btnGet");
 		Assert.Equal("100", TextOf(Panel<Maid.MaidTipOutGet>("MaidTipOutGet"), "txt_gold"));
 	}
+
+	// Job 22: the chosen maid's last trip ends two seconds after the outing shows; the refresh's reply sets the server's
+	// time one second past the end (as the heartbeat's reply may), and the outing still asks for the last trip's award.
+	[Fact]
+	public void MaidOutingAsksTheLastTripsAwardPastItsEnd()
+	{
+		host = new PanelHost(Row("UPDATE base_vip SET headoff = ? WHERE lv = ?", 1, 0));
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":1,\"headoffNum\":0}," + TownLogin(7) + ",\"user_maid\":[" + Maid(1, 7).Replace("\"ET\":0", "\"ET\":1002") + "]}");
+		Loading();
+		Assets.Maids();
+		host.Load("town/personmaid");
+		host.Open("MaidLive2D");
+		Tap(Panel<MaidMain>("MaidLive2D"), "btnMaidOut");
+		host.Sent("Maid.RefreshMaid");
+		host.Reply("{\"other_info\":[],\"other_maid\":[]}");
+
+		Tap(Panel<PanelMaidOut>("MaidLive2D"), "btnRefresh");
+		Assert.Equal(0, (int)host.Sent("Maid.RefreshMaid")["type"]);
+		host.Reply("{\"serverTime\":1003,\"other_info\":[],\"other_maid\":[]}");
+		host.Sent("Maid.OneTimeAward");
+	}
 }

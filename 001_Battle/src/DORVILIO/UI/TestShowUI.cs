@@ -85,17 +85,25 @@ namespace DORVILIO.UI
                     uiSwapStack.Push(pel);
                 }
 
-                // Pushes panels back in their old order with the chosen one last, renumbering
-                // sortingOrder from the bottom.
-                while (uiSwapStack.Count > 0)
-                {
-                    pel = (GameObject)uiSwapStack.Pop();
-                    uiStack.Push(pel);
-                    Canvas canvas = pel.GetComponent<Canvas>();
-                    canvas.sortingOrder = uiStack.Count;
-                }
+                // Pushes panels back in their old order with the chosen one last.
+                PutBack();
 
                 return panel;
+            }
+        }
+
+        /// <summary>
+        /// Puts the panels lifted aside back on the stack in their old order, renumbering sortingOrder
+        /// from the bottom.
+        /// </summary>
+        static void PutBack()
+        {
+            while (uiSwapStack.Count > 0)
+            {
+                GameObject pel = (GameObject)uiSwapStack.Pop();
+                uiStack.Push(pel);
+                Canvas canvas = pel.GetComponent<Canvas>();
+                canvas.sortingOrder = uiStack.Count;
             }
         }
 
@@ -107,20 +115,13 @@ namespace DORVILIO.UI
         {
             if (go)
             {
-                // Lifts the panels above go aside, takes go out, then puts them back in order,
-                // renumbering sortingOrder from the bottom.
+                // Lifts the panels above go aside, takes go out, then puts them back in order.
                 GameObject pel;
                 while (uiStack.Count > 0 && (pel = (GameObject)uiStack.Pop()) != go)
                 {
                     uiSwapStack.Push(pel);
                 }
-                while (uiSwapStack.Count > 0)
-                {
-                    pel = (GameObject)uiSwapStack.Pop();
-                    uiStack.Push(pel);
-                    Canvas canvas = pel.GetComponent<Canvas>();
-                    canvas.sortingOrder = uiStack.Count;
-                }
+                PutBack();
                 // The static field keeps the destroyed reference; Unity's null check then makes
                 // the next Show create a new panel.
                 Destroy(go);

@@ -206,25 +206,6 @@ public class PanelTests : System.IDisposable
 		Assert.Equal(16, mine.listCopy.Count);
 	}
 
-	// Job 13: the gem mine's refresh is weighed against its refresh price (base.sql: a dig 10, a refresh 20), so 15 gold
-	// cannot refresh it.
-	[Fact]
-	public void GemMineRefreshIsWeighedAgainstItsOwnPrice()
-	{
-		Host();
-		host.Texts("29014", "no gold");
-		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":15}," + PanelHost.TownLogin(7) + "}");
-		host.Open("CopyActiv_dig");
-		host.Sent("CopyActivityDig.initCopyActivity");
-		string sixteen = string.Join(",", System.Linq.Enumerable.Repeat("0", 16));
-		host.Reply("{\"user_copyActivityDig\":{\"uid\":7,\"copyID\":1,\"type\":\"" + sixteen + "\",\"status\":\"" + sixteen + "\",\"num\":4,"
-			+ "\"award\":\"" + string.Join(",", System.Linq.Enumerable.Repeat("i_3:1", 16)) + "\",\"fight\":\"" + sixteen + "\",\"isBox\":0,\"isPass\":0,\"isDouble\":0,\"refresh\":0,"
-			+ "\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}}");
-
-		PanelHost.Tap(PanelHost.Panel<Panel_CopyActiv_dig>("CopyActiv_dig"), "OnClickRefresh");
-		Assert.Equal("no gold", (string)Kit.Get(DataPort.tip, "_lastContent"));
-	}
-
 	// Stage 1011 of base.sql, three plays left, and the player's main role.
 	static void Stage()
 	{

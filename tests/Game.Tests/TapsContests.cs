@@ -552,13 +552,9 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);
 	}
 
-	// Job 22: with the chosen maid back from her outings the outing's get button shows the returned trips' awards.
-	[Fact]
-	public void MaidBackFromHerOutingsShowsTheirAwards()
+	// Job 22: the maid panel's outing, with no other player's maid on its map.
+	void Outing()
 	{
-		host = new PanelHost();
-		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":1,\"headoffNum\":0}," + TownLogin(7) + ",\"user_maid\":[" + Maid(1, 7).Replace("\"ET\":0", "\"ET\":900") + "],"
-			+ "\"user_maid_travel\":[{\"id\":1,\"uid\":7,\"num\":1,\"allaward\":\"\",\"award\":\"gold:100,gift:5,i_3:1\",\"name\":\"\",\"snatch\":\"\",\"status\":false}]}");
 		Loading();
 		Assets.Maids();
 		host.Load("town/personmaid");
@@ -566,6 +562,16 @@ public class TapsContests : System.IDisposable
 		Tap(Panel<MaidMain>("MaidLive2D"), "btnMaidOut");
 		host.Sent("Maid.RefreshMaid");
 		host.Reply("{\"other_info\":[],\"other_maid\":[]}");
+	}
+
+	// Job 22: with the chosen maid back from her outings the outing's get button shows the returned trips' awards.
+	[Fact]
+	public void MaidBackFromHerOutingsShowsTheirAwards()
+	{
+		host = new PanelHost();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":1,\"headoffNum\":0}," + TownLogin(7) + ",\"user_maid\":[" + Maid(1, 7).Replace("\"ET\":0", "\"ET\":900") + "],"
+			+ "\"user_maid_travel\":[{\"id\":1,\"uid\":7,\"num\":1,\"allaward\":\"\",\"award\":\"gold:100,gift:5,i_3:1\",\"name\":\"\",\"snatch\":\"\",\"status\":false}]}");
+		Outing();
 
 		Tap(Panel<PanelMaidOut>("MaidLive2D"), "btnGet");
 		Assert.Equal("100", TextOf(Panel<Maid.MaidTipOutGet>("MaidTipOutGet"), "txt_gold"));
@@ -578,13 +584,7 @@ public class TapsContests : System.IDisposable
 	{
 		host = new PanelHost(Row("UPDATE base_vip SET headoff = ? WHERE lv = ?", 1, 0));
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"vip\":0,\"maidNum\":1,\"headoffNum\":0}," + TownLogin(7) + ",\"user_maid\":[" + Maid(1, 7).Replace("\"ET\":0", "\"ET\":1002") + "]}");
-		Loading();
-		Assets.Maids();
-		host.Load("town/personmaid");
-		host.Open("MaidLive2D");
-		Tap(Panel<MaidMain>("MaidLive2D"), "btnMaidOut");
-		host.Sent("Maid.RefreshMaid");
-		host.Reply("{\"other_info\":[],\"other_maid\":[]}");
+		Outing();
 
 		Tap(Panel<PanelMaidOut>("MaidLive2D"), "btnRefresh");
 		Assert.Equal(0, (int)host.Sent("Maid.RefreshMaid")["type"]);

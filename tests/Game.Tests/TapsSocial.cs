@@ -496,10 +496,8 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("x2", TextOf(PanelHost.Panel<GuildFightGood>("GuildFightGood"), "txtNum"));
 	}
 
-	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
-	// small, a second later, the lost bet's.
-	[Fact]
-	public void DiceBetShowsItsResult()
+	// Job 65's dice (three bets a day) opened by a guild's member, the dice's animation skipped.
+	GameGuessController Dice()
 	{
 		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"));
 		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
@@ -509,6 +507,15 @@ public class TapsSocial : System.IDisposable
 		host.Reply("{\"rankList\":[]}");
 		GameGuessController dice = PanelHost.Panel<GameGuessController>("GameGuess");
 		dice.transform.Find("toggle_skipAnimation").GetComponent<Toggle>().isOn = true;
+		return dice;
+	}
+
+	// Job 65: a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
+	// small, a second later, the lost bet's.
+	[Fact]
+	public void DiceBetShowsItsResult()
+	{
+		GameGuessController dice = Dice();
 
 		Tap(dice, "btnBig");
 		Assert.Equal(1, (int)host.Sent("Guild_craps.betCrops")["bet"]);
@@ -532,14 +539,7 @@ public class TapsSocial : System.IDisposable
 	[Fact]
 	public void DiceBetWithoutAnExtraAwardShowsItsResult()
 	{
-		Host(Row("INSERT INTO base_guild_craps (type, value) VALUES (?, ?)", "CRAPS_TIMES", "3"));
-		PanelHost.Before("{\"serverTime\":1000," + Guild + "," + TownLogin(7) + ",\"user_craps\":{\"num\":1,\"win\":0,\"serialWin\":0,\"award\":\"gold:100\"}}");
-		host.Texts("55030", "big");
-		host.Open("GameGuess");
-		host.Sent("Guild_craps.initCrops");
-		host.Reply("{\"rankList\":[]}");
-		GameGuessController dice = PanelHost.Panel<GameGuessController>("GameGuess");
-		dice.transform.Find("toggle_skipAnimation").GetComponent<Toggle>().isOn = true;
+		GameGuessController dice = Dice();
 
 		Tap(dice, "btnBig");
 		host.Sent("Guild_craps.betCrops");

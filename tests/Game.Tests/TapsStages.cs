@@ -477,6 +477,22 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(4, ((FightStartCommon)GameInfo.fightSType.fightStartType).part);
 	}
 
+	// Job 13: the gem mine's refresh is weighed against its refresh price (base.sql: a dig 10, a refresh 20), so 15 gold
+	// cannot refresh it.
+	[Fact]
+	public void GemMineRefreshIsWeighedAgainstItsOwnPrice()
+	{
+		Host();
+		host.Texts("29014", "no gold");
+		PanelHost.Before("{\"user\":{\"uid\":7,\"gold\":15}," + TownLogin(7) + "}");
+		host.Open("CopyActiv_dig");
+		host.Sent("CopyActivityDig.initCopyActivity");
+		host.Reply("{\"user_copyActivityDig\":" + Mine("0", "0", 4) + "}");
+
+		Tap(Panel<Panel_CopyActiv_dig>("CopyActiv_dig"), "OnClickRefresh");
+		Assert.Equal("no gold", (string)Kit.Get(DataPort.tip, "_lastContent"));
+	}
+
 	// Job 13: a boss cell of the gem mine, once dug open, is fought with a tap: the cell's fight loads as a mine's battle.
 	[Fact]
 	public void GemMineBossCellLoadsItsBattle()

@@ -13,8 +13,8 @@ public class ParticleManagers : MonoBehaviour
     /// </summary>
     public static GameObject Create2dEffect(GameObject obj, Vector3 position, Quaternion rotation)
     {
-        // The first inactive pooled object is turned back on where it was left; the new position,
-        // rotation and obj are ignored, and the method always returns null.
+        // The first inactive pooled object made from obj is moved to the new position and rotation
+        // and turned back on, and the method always returns null.
         if (ListObj.Count >= 1)
         {
             foreach (var item in ListObj)
@@ -24,8 +24,9 @@ public class ParticleManagers : MonoBehaviour
                     continue;
                 }
 
-                if (item.activeSelf == false)
+                if (item.activeSelf == false && item.name == obj.name + "(Clone)")
                 {
+                    item.transform.SetPositionAndRotation(position, rotation);
                     item.SetActive(true);
                     return null;
                 }

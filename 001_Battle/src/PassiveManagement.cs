@@ -49,9 +49,8 @@ public class PassiveManagement
 				{
 					case PassiveType.Vampire:
 						Vampire = _list[0];
-						// UserSkillBuffs is indexed by the passive's own position a, so the buff
-						// list must be at least a+1 long.
-						Vampire.hurtNum = _rb.Data.skillsPassive[a].UserSkillBuffs[a].Values["d%"];
+						// The first buff entry of the passive holds the drain ratio.
+						Vampire.hurtNum = _rb.Data.skillsPassive[a].UserSkillBuffs[0].Values["d%"];
 						break;
 					case PassiveType.Rage:
 						int current = 0;
@@ -73,9 +72,8 @@ public class PassiveManagement
 						_rb.PassiveList[1].AtkEff = LoadManager.GetBundleAsset<GameObject>("fight/eff","Leon_beidong_buff");
 						break;
 					case PassiveType.MagicTime:
-						// Unlike the KnockDown case below, this reads UserSkillBuffs at index a
-						// rather than 0.
-						_list[0].lv = _rb.Data.skillsPassive[a].UserSkillBuffs[a].lv;
+						// Like the KnockDown case below, this reads UserSkillBuffs at index 0.
+						_list[0].lv = _rb.Data.skillsPassive[a].UserSkillBuffs[0].lv;
 
 						_rb.gameObject.AddComponent<PassiveMagic>().InitPassive(_rb,_list[0]);
                         _rb.PassiveList[0].AtkEff = LoadManager.GetBundleAsset<GameObject>("fight/eff","fx_Elsa_Skill4");
@@ -94,14 +92,13 @@ public class PassiveManagement
 			{//新被动
 
                 string PassiveString = _rb.Data.skillsPassive[a].BSkill.property;
-				// A passive without a property string ends the constructor here, so passives after
-				// it in the list are skipped and passvieVo is not assigned.
+				// A passive without a property string is skipped; passives after it are still read.
 				if (PassiveString == string.Empty || PassiveString == "{}" || PassiveString == null)
-					return;
+					continue;
   
                 JsonData jsonData = JsonMapper.ToObject(PassiveString);
 				if (jsonData == null)
-					return;
+					continue;
 				// All new-style passives of a role merge into one PVo; later ones overwrite lv,
 				// Uss and each single-valued part.
 				if (PVo == null)

@@ -1020,7 +1020,7 @@ public class PetPort
         string dic = bslp.DicCost[index];
         int num = Func.str2NumberInt(dic.ToArray(':')[1], NumberStyles.Any);
         int num2 = DataPort.item.GetUserHasNum(dic);
-        if (num2 == 0 || num2 <= num)
+        if (num2 == 0 || num2 < num)
         {
             return false;
         }
@@ -2122,7 +2122,7 @@ public class PetPort
     {
         Dictionary<string, Property> pro = new Dictionary<string, Property>();
 
-        if (OpenFunc.IsOpen(BtnFuncCellType.y英雄羁绊))
+        if (!OpenFunc.IsOpen(BtnFuncCellType.y英雄羁绊))
         {
             return pro;
         }
@@ -2598,14 +2598,14 @@ public class PetPort
     {
         string[] t = DataPort.BaseInit.TeamPosAddArr;
         int lv = DataPort.user.GetUser().lv;
-        int num = 0;
+        int num = t.Length;
         int totalNum = DataPort.gameConfig.GetIntValue(GameConfigName.FORMATION_NUM, 1);
         int teamArrLength = t.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < teamArrLength; i++)
         {
             if (lv < int.Parse(t[i]))
             {
-                num = i + 1;
+                num = i;
                 break;
             }
         }

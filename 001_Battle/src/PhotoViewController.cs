@@ -80,8 +80,8 @@ public class PhotoViewController : MonoBehaviour
     public void Reset()
     {
         if(Data.dataList.Count <= 0)return;
-        // Only a start beyond Count is reset; a start equal to Count passes this check.
-        if(Data.startPosition > Data.dataList.Count) Data.startPosition = 0;
+        // A start at or beyond Count is reset to 0.
+        if(Data.startPosition >= Data.dataList.Count) Data.startPosition = 0;
 
         position = Data.startPosition;
         cellPosition = 0;

@@ -176,8 +176,8 @@ public class Port_Title : IPort
         return list1001;
     }
     /// <summary>
-    /// Picks the highest-sort owned title among genre 1002; with no final title (nextId 0), the
-    /// whole list is searched.
+    /// Picks the highest-sort owned title among genre 1002; with no final title (nextId 0), all
+    /// genre-1002 titles are searched.
     /// </summary>
     private User_title Find1002PropertyTitle(List<User_title> list){
         User_title ut = null;
@@ -194,11 +194,11 @@ public class Port_Title : IPort
              }
          }
          else { 
-             ut1002List = list; 
+             ut1002List = list.FindAll(d => d.baseTitle.genre == 1002); 
          }
 
          List<User_title> tempList = ut1002List;
-         // This sorts the caller's list in place when ut1002List is the same list.
+         // This sorts a filtered copy, not the caller's list.
          tempList.Sort(delegate(User_title x, User_title y)
          {
              // Descending by sort; only the top two entries are checked for an owned title.

@@ -253,14 +253,14 @@ public class Port_sign
     }  
     /// <summary>
     /// Returns the position within the filtered list for the type, not the row id; -1 when no prize
-    /// text contains the award.
+    /// holds the award's whole id.
     /// </summary>
     public int IsHaveItem(int type, string award)
     {
         List<Base_sign> listbs = BaseListBuyType(type);
         for (int i = 0; i < listbs.Count; i++)
         {
-            if (listbs[i].prize.Contains(award))
+            if (("," + listbs[i].prize).Contains("," + award + ":"))
             {
                 return i;
             }

@@ -16,12 +16,12 @@ public class PortFirstChargeAward:IPort
 	
 	public bool IsHaveItem(string award)
 	{
-		// Compares by substring, so a short id also matches longer ids that contain it.
+		// Compares whole ids, the part of each entry before its ':count'.
 		string[] ids = DataPort.firstCharge.award.Split(new char[] { ','}, System.StringSplitOptions.RemoveEmptyEntries);
 		int n = ids.Length;
 		for (int i = 0; i < n; i++)
 		{
-			if (ids[i].Contains(award))
+			if (ids[i].Split(':')[0] == award)
 				return true;
 		}
 		return false;

@@ -378,14 +378,15 @@ public class Port_Activity
         }
         
         User_activity user_Activity = GetDataBuyType(_isRecharg);
+        if (user_Activity == null)
+            return false;
         List<Base_activitySum> list = BaseISingleton<DBManager>.I.DBH.SelectDB<Base_activitySum>("base_activity_sum", _isRecharg ? "aid=1" : "aid=2");
         if (list == null)
             return false;
         for (int i = 0; i < list.Count; i++)
         {
             var v = list[i];
-            // This assumes the player's activity record is loaded; when it is missing this line
-            // throws instead of returning false.
+            // The player's activity record is known to be loaded here.
             if (!user_Activity.isGet(v.id))
             {
                 if (user_Activity.sum >= v.sum)

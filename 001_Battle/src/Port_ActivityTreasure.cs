@@ -61,9 +61,22 @@ public class Port_ActivityTreasure
 
     private void SingleCountDown(float obj, string key)
     {
-        // The timer writes the remaining time back truncated to whole units; this assumes the
-        // first record is still present.
-        queue[0].ETNow = (int)obj;
+        // The timer writes the remaining time back truncated to whole units, while a first record
+        // is present (GetUserOne may have removed them all).
+        if (queue.Count > 0)
+            queue[0].ETNow = (int)obj;
+    }
+
+    private void RemoveKeyAt(int index)
+    {
+        List<int> ids = new List<int>(keys.Keys);
+        foreach (int id in ids)
+        {
+            if (keys[id] == index)
+                keys.Remove(id);
+            else if (keys[id] > index)
+                keys[id] = keys[id] - 1;
+        }
     }
 
     public List<User_activityTreasure> GetDataAll()
@@ -84,6 +97,7 @@ public class Port_ActivityTreasure
             if (queue[i].uid != DataPort.user.data.uid)
             {
                 queue.RemoveAt(i);
+                RemoveKeyAt(i);
                 i--;
             }
         }

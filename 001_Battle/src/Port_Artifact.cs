@@ -126,6 +126,7 @@ public class Port_Artifact
             User_artifact ua = new User_artifact(jsonData);
             queue.Add(aid,ua);
             queueNotSort.Add(ua);
+            selfPro = null;
         }
     }
 
@@ -407,8 +408,8 @@ public class Port_Artifact
     /// <returns></returns>
     public Property[] GetArtifactPropertyAll(List<User_artifact> listUserArtifact, bool IsPlayer)
     {
-        // Only player totals are cached in selfPro. AddUserPet clears the cache only when an
-        // existing artifact is updated, not when a new one is added.
+        // Only player totals are cached in selfPro. AddUserPet clears the cache both when an
+        // existing artifact is updated and when a new one is added.
         if (selfPro != null && IsPlayer)
         {
             return selfPro;

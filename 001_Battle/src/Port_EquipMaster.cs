@@ -19,7 +19,7 @@ public class Port_EquipMaster : IPort
 	}
 
 	/// <summary>
-	/// Returns false in every case.
+	/// Returns true when both the equip count and role level conditions are met.
 	/// </summary>
 	public bool IsOpen(List<User_equip> list, int roleLv)
 	{
@@ -28,7 +28,7 @@ public class Port_EquipMaster : IPort
 			return false;
 		}
 
-		return false;
+		return true;
 	}
 
 	/// <summary>
@@ -46,11 +46,11 @@ public class Port_EquipMaster : IPort
 	}
 
 	/// <summary>
-	/// IsOpen is always false, so this always falls through to the list overload.
+	/// Returns -1 when mastery is not open, otherwise falls through to the list overload.
 	/// </summary>
 	public int GetLowStrengthenEquipLv(List<User_equip> list, int roleLv)
 	{
-		if (IsOpen(list, roleLv))
+		if (!IsOpen(list, roleLv))
 		{
 			return -1;
 		}
@@ -75,7 +75,7 @@ public class Port_EquipMaster : IPort
 
 	public int GetLowRefineEquipRank(List<User_equip> list, int roleLv)
 	{
-		if (IsOpen(list, roleLv))
+		if (!IsOpen(list, roleLv))
 		{
 			return -1;
 		}

@@ -557,7 +557,7 @@ public class Port_Exchange : IPort
         }
         else
         {
-            // Point has no branch here, so a cached Point request never calls the callback. The
+            // Each cached shop, Point included, is handed to the callback here. The
             // chain also restarts with a plain "if" at KingOfBattle.
             if (_type == ExchangeCellType.CommonNew)
                 _CB(_commonShopNewData.ListItems);
@@ -569,6 +569,8 @@ public class Port_Exchange : IPort
                 _CB(_guildShopData.ListItems);
             if (_type == ExchangeCellType.KingOfBattle)
                 _CB(_kingOfBattleShopData.ListItems);
+            else if (_type == ExchangeCellType.Point)
+                _CB(_pointShopData.ListItems);
             else if (_type == ExchangeCellType.Fighter)
                 _CB(_fighterShopData.ListItems);
             else if (_type == ExchangeCellType.Challenger)

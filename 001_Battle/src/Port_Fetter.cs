@@ -144,7 +144,7 @@ public class Port_Fetter
             _userFetter = userFetters;
 
 
-        if (_userFetter.fid == null || _userFetter.lv == null)
+        if (_userFetter == null || _userFetter.fid == null || _userFetter.lv == null)
             return null;
 
         string[] fetterId = userPet.BasePet.fettersid.ToArray(',', true, true);

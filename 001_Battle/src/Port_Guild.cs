@@ -151,13 +151,14 @@ public class Port_Guild
     /// <param name="jsonData"></param>
     private void AddUserApply(JsonData jsonData)
     {
-        // Applications are keyed by guild id alone, so an entry for the same gid but another uid
-        // overwrites the existing one.
+        // Applications are keyed by guild id and user id, so each applicant to a guild keeps its
+        // own entry.
         int gid = (int)jsonData["gid"];
+        int uid = (int)jsonData["uid"];
         bool isExit = false;
         for (int i = 0; i < UserApply.Count; i++)
         {
-            if (UserApply[i].gid == gid)
+            if (UserApply[i].gid == gid && UserApply[i].uid == uid)
             {
                 isExit = true;
                 UserApply[i].SetData(jsonData);

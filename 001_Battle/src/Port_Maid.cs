@@ -114,6 +114,7 @@ public class Port_Maid
         {
             keys.Add(id, queue.Count);
             queue.Add(vo = new User_maid(jsonData));
+            selfPro = null;
         }
         // A maid is marked changed when first seen or when its level differs from the last
         // recorded one.
@@ -584,14 +585,14 @@ public class Port_Maid
     /// </summary>
     public int getNumTravel(User_maid vo) {
         List<User_maidTravel> lists = DataPort.maid.GetDataAllTravel();
-        // While the trip runs, finished slots are (7200 × max − remaining) / 7200. With max 6 and
-        // 3600 s left: (43200 − 3600) / 7200 = 5.
+        // While the trip runs, finished slots are (slot × max − remaining) / slot. With a 7200 s slot,
+        // max 6 and 3600 s left: (43200 − 3600) / 7200 = 5.
         int diffTime = vo.ET - Singleton.Instance.curServerTime;
-        int totalTime = 7200;
+        int totalTime = TravelCostTime > 0 ? TravelCostTime : 7200;
         int number = 0;
         if (diffTime > 0)
         {
-            // The slot length is fixed at 7200 here, regardless of TravelCostTime.
+            // The slot length follows TravelCostTime.
             number = (totalTime * DataPort.maid.travelMaxNum - diffTime) / totalTime;
         }
         else if (lists.Count > 0)

@@ -202,9 +202,8 @@ public class Port_RedMessage : IPort
         {
             DataPort.chat.onReceivedFlower += onUpdateReceiveFlower;
         }
-        // This check reads the event delegate itself, not the chat port. The subscription is added
-        // only if the delegate already has listeners, and it throws if DataPort.chat is null.
-        if (DataPort.chat.onReceivedPrivate != null)
+        // The private chat subscription is guarded on the chat port like the others.
+        if (DataPort.chat != null)
         {
             DataPort.chat.onReceivedPrivate += onUpdateReceiveChatPrivte;
         }
@@ -3896,7 +3895,11 @@ public class Port_RedMessage : IPort
             int day = item.day;
             bool isWeek = item.type == 0 ? true : false;
             string[] priceArr = item.prize.ToArray(',');
-            // Assumes at least one sign record; [0] throws on an empty list.
+            // Stops when no sign record has loaded yet; otherwise reads the first record.
+            if (DataPort.sign.GetDataAll().Count <= 0)
+            {
+                break;
+            }
             string[] status = isWeek ? DataPort.sign.GetDataAll()[0].weekStatus : DataPort.sign.GetDataAll()[0].daysStatus;
             int time = isWeek ? DataPort.sign.GetDataAll()[0].weekTime : DataPort.sign.GetDataAll()[0].daysTime;
             int num = isWeek ? DataPort.sign.GetDataAll()[0].weekSignNum : DataPort.sign.GetDataAll()[0].daysSignNum;
@@ -5246,6 +5249,7 @@ public class Port_RedMessage : IPort
         bankTime = -1;
         if (DataPort.user.GetUser() != null)
         {
+            DataPort.user.GetUser().OnRedDataNew -= SetFirstRedActiveDic;
             DataPort.user.GetUser().OnMissionDailyNew -= OnUpdateMissionDaily;
             DataPort.user.GetUser().OnRMBNew -= OnUserRMBNew;
         }

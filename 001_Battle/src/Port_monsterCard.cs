@@ -260,15 +260,15 @@ public class Port_monsterCard
         int priori = 0;
         for (int i = 0; i < lGroup.Count; i++)
         {
-            // Starts from the first group of the list; it is replaced by the next level only after
+            // Starts from the current group of the list; it is replaced by the next level only after
             // an activation.
-            Base_monster_group currB = lGroup[0];
+            Base_monster_group currB = lGroup[i];
+            priori = 0;
             if (currCopy.ActivBuyGID(lGroup[i].id))
             {//激活
                 priori = 1;
             }
-            // Once any group is active, priori stays 1 for the rest of the loop, so later groups
-            // are judged as upgrades.
+            // priori is reset for each group, so only an active group is judged as an upgrade.
             if (priori == 1)
             {
                 if (lGroup[i].istop)

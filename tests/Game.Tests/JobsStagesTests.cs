@@ -313,6 +313,17 @@ public class JobsStagesTests : System.IDisposable
 		Assert.True(port.IsAdequate(5));
 	}
 
+	[Fact]
+	public void MonsterChapterIsRedWhenAnyOfItsGroupsCanBeActivated()
+	{
+		Insert("base_monster_group", "id", 1, "chapter", 2, "type", 1, "lv", 1, "monster", "mo_5:9");
+		Insert("base_monster_group", "id", 2, "chapter", 2, "type", 2, "lv", 1, "monster", "mo_6:1");
+		Before("{\"user_monster\":{\"id\":1,\"uid\":7,\"mid\":6,\"num\":1},"
+			+ "\"user_monster_copy\":[{\"id\":1,\"cid\":2,\"chapter\":2,\"gid\":\"1:0,2:0\"}]}");
+		// The second group's one monster is held, though the first group's nine are not.
+		Assert.True(DataPort.monsterC.HaseActivBuyChapter(2));
+	}
+
 	static string Maid(int id, int lv, bool train, int et)
 	{
 		return "{\"id\":" + id + ",\"uid\":7,\"mid\":" + (100 + id) + ",\"lv\":" + lv + ",\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":" + (train ? "true" : "false")

@@ -152,6 +152,7 @@ public class Raids : RaidsBase
 		}
 		// Ticks every second and each tick removes one second from recoveryET, so the countdown
 		// relies on this being the only repeating caller.
+		CancelInvoke("RefushTime");
 		InvokeRepeating("RefushTime", 0f, 1f);
 		txt_ready.text = Language.Get(43045);
 		int needAction = baseCopy.needAction;
@@ -309,6 +310,7 @@ public class Raids : RaidsBase
 			int num = i + 1;
 			i = num;
 		}
+		isRaids = false;
 		m_InfoScrollBar.value = 0f;
 	}
 

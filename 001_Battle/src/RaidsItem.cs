@@ -478,7 +478,7 @@ public class RaidsItem : RaidsBase
             }
             
         }
-        isRaids = true;
+        isRaids = this.awards.Count > 0;
         StartCoroutine(UpdateRaidInfo());
         this.InitModifiedUI();
         //战队升级判断

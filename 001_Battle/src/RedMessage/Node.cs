@@ -28,20 +28,19 @@ namespace RedMessage
 			{
 				'/'
 			});
-			// Name segments are indexed by deapth, so only the segment at this node's depth is
-			// taken.
+			// Name segments are indexed by deapth, so the segment after this node's depth names
+			// the child.
 			int num = this.deapth + 1;
 			if (num < array.Length)
 			{
-				string text = array[this.deapth];
+				string text = array[num];
 				if (!this.DicNodes.ContainsKey(text))
 				{
 					Node node = this.GetNewNode(text, num, data);
 					node.parent = this;
 					this.DicNodes.Add(text, node);
-					// The new child receives only the single segment, which splits into one part,
-					// so it adds no further children.
-					node.AddNode(text, data);
+					// The new child receives the whole path and adds the deeper segments itself.
+					node.AddNode(name, data);
 				}
 				else
 				{

@@ -32,9 +32,9 @@ namespace RedMessage
 
 		public override bool IsTopOpen()
 		{
-			// For a child this returns true when the parent is closed; only the root returns its
-			// own isOpen.
-			return (this.parent == null) ? this.isOpen : (!this.parent.IsOpen() || this.parent.IsTopOpen());
+			// For a child this returns true only when the parent and all its ancestors are open;
+			// only the root returns its own isOpen.
+			return (this.parent == null) ? this.isOpen : (this.parent.IsOpen() && this.parent.IsTopOpen());
 		}
 
 		public override void UpdateRoot2DeapthData()

@@ -819,9 +819,9 @@ namespace RedMessage
                         type = TypeShopRefresh.ShopKingOfBattle;
                         isNeedSetData = true;
                         break;
-                    // This key is "shopCallHero", but InitTimer registers the call-hero check as
-                    // "shopCallHeroRefresh", so that check does not reach this case.
-                    case "shopCallHero":
+                    // This key matches "shopCallHeroRefresh", the name InitTimer registers the
+                    // call-hero check under.
+                    case "shopCallHeroRefresh":
                         isShopRefresh = true;
                         type = TypeShopRefresh.ShopCallHero;
                         isNeedSetData = true;

@@ -121,6 +121,7 @@ namespace RedMessage
                     RedNodeEventManager.RemoveEventList(nodeName, this);
                     RemoveImg();
                     DestroyImmediate(this);
+                    return;
                 }
 
             }

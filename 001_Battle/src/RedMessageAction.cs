@@ -409,5 +409,16 @@ public class RedMessageAction
 		OnCopyActWorldBossApplyRecordNew = null;
 		OnCopyActWorldBossTimesNew = null;
 		OnLimitGiftNew = null;
+		onMenuSocialRequestNew = null;
+		onMenuSocialOneKeySendNew = null;
+		onMenuRideHatchNew = null;
+		onMenuRideNew = null;
+		onHeroRuneNew = null;
+		onRoleEquipNew = null;
+		onBagCardCallNew = null;
+		onActivityNewNew = null;
+		onChatGuildBossNew = null;
+		onGuildGameWorldBossNew = null;
+		onArtifactNew = null;
 	}
 }

@@ -421,8 +421,8 @@ public class ResetHero : GridDataListController<CommonCellData>
         }
         int runeNum = 0;
         string[] chanes = StringExtensions.ToArray(up.BasePet.runeChane, ',', true, true);
-        // This throws if no rule exists for upgrade+1 and this pet type, for example at the top
-        // tier while runes are equipped.
+        // A rule for upgrade+1 and this pet type exists whenever a rune is equipped: runes are put
+        // on only by that rule (PetPort.IsCanEquipRune).
         string temGradeRUne = temRuneUpgrade.gradeRune;
         string temRuneNum = temRuneUpgrade.runeNum;
 
@@ -666,13 +666,12 @@ public class ResetHero : GridDataListController<CommonCellData>
         else if (aType && bType)
         {
 
-            // type 0 items go after other items. If both are type 0, the result is 1 in both
-            // directions, so their order is not stable.
-            if (((Base_item)a.originData).type == 0)
+            // type 0 items go after other items. If both are type 0, they are ordered by id.
+            if (((Base_item)a.originData).type == 0 && ((Base_item)b.originData).type != 0)
             {
                 return 1;
             }
-            else if (((Base_item)b.originData).type == 0)
+            else if (((Base_item)b.originData).type == 0 && ((Base_item)a.originData).type != 0)
             {
                 return -1;
             }

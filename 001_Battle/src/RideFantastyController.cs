@@ -81,9 +81,9 @@ public class RideFantastyController : UIViewController<Base_ride_group>
 
 				break;
 			case VersionEnum.RideType.Advance:
-				// Integer division: 7 rides give totalPage 2. Because OnClickChangePage accepts
-				// totalPage, a group of exactly 6 can reach a third page that shows no cells.
-				totalPage = bRides.Count / 3;
+				// Rounded-up page count minus one: 7 rides give totalPage 2, 6 rides give 1.
+				// OnClickChangePage accepts totalPage as the last page index.
+				totalPage = (bRides.Count + 2) / 3 - 1;
 				// firstEnter is cleared on disable and never set to true in this class, so this
 				// jump to the page of the active ride runs only if something else sets it.
 				if (firstEnter)
@@ -106,7 +106,7 @@ public class RideFantastyController : UIViewController<Base_ride_group>
 				{
 					if (rideCell[i] != null)
 					{
-						if (i >= startIndex && i < endIndex)
+						if (i >= startIndex && i < endIndex && i < bRides.Count)
 						{
 							rideCell[i].gameObject.SetActive(true);
 							// Cell index i is also the ride index, so rideCell must have at least

@@ -20,7 +20,7 @@ public class RideItem : MonoBehaviour
     private void Start()
     {
         // The id list is static, so only the first RideItem ever fills it; a later instance skips
-        // the database but adds no options to its own dropdown.
+        // the database and builds its dropdown options from the stored ids.
         if (TestUI._rideId.Count == 0)
         {
             List<Base_ride> list = DB.DBManager.I.DBH.SelectDB<Base_ride>("base_ride", "id", "");
@@ -30,6 +30,13 @@ public class RideItem : MonoBehaviour
                 option.text = milu.id + "" ;
                 sd.options.Add(option);
                 TestUI._rideId.Add(milu.id);
+            }
+        }
+        else
+        {
+            foreach (var id in TestUI._rideId)
+            {
+                sd.options.Add(new Dropdown.OptionData(id + ""));
             }
         }
         text.text = TextData.RideNum + "";

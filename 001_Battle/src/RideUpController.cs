@@ -103,6 +103,7 @@ public class RideUpController : UIViewController
         base.OnAfterShow();
         MissionListController.RideEggMissionComp();//孵蛋里手动触发成就
         MainTop.SetMoneyTypeDic(11, true);
+        listen = true;
 
         // Eggs are rides at level 0 with a hatch time; those whose time has passed on the server
         // clock are finished.

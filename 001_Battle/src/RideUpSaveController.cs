@@ -71,7 +71,7 @@ public class RideUpSaveController : UIViewController<List<System.Object>>
                 if(!DataPort.dress.IsContainDressId(dress.id))
                 {
                     // vip不满足不计入相减cost 商城不卖计入相减cost
-                    if(dress.shopId == 0 || (o as Base_dress).vip >= DataPort.user.GetUser().vip)
+                    if(dress.shopId == 0 || (o as Base_dress).vip > DataPort.user.GetUser().vip)
                         rNotBuy.Add(dress);
                     else
                         rBuy.Add(dress);
@@ -83,7 +83,7 @@ public class RideUpSaveController : UIViewController<List<System.Object>>
                 if(!DataPort.ride.IsContainRideId(ride.id))
                 {
                     // vip不满足不计入相减cost 商城不卖计入相减cost
-                    if(ride.shopId == 0 || ride.vip >= DataPort.user.GetUser().vip)
+                    if(ride.shopId == 0 || ride.vip > DataPort.user.GetUser().vip)
                         rNotBuy.Add(ride);
                     else
                         rBuy.Add(ride);

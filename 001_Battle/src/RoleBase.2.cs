@@ -89,6 +89,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
         if (_layer != animator.gameObject.layer)
         {
             InvincibleEff();
+            CancelInvoke("InvincibleEff");
         }
     }
 
@@ -1361,7 +1362,10 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
                     IsNextOneAttack = false;
                     IsNextAttack = true;
                 }
-                IsNextAttack = IsNextOneAttack = false;
+                else
+                {
+                    IsNextAttack = IsNextOneAttack = false;
+                }
             }
         }
         else

@@ -27,9 +27,9 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
             shakePos = animator.transform.position;
         IsShake = true;
 
-        // Killing by id ends any running hurt shake before a new one starts; shakes on every role
-        // share this id.
-        DOTween.Kill("HurtiTween");
+        // Killing by target ends this role's running hurt shake before a new one starts; shakes
+        // on other roles keep running.
+        DOTween.Kill(animator.gameObject.transform);
         // SetUpdate(true) makes the shake ignore time scale, so it still runs when the game is
         // slowed or paused.
         animator.gameObject.transform.DOShakePosition(time, new Vector3((-0.4f), 0, 0), 60, 0, false, true).SetUpdate(true).SetId("HurtiTween").OnComplete(()
@@ -420,9 +420,8 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
             owner.m_buffController.OnHitArm(hurt);
         }
 
-        // With isExtraHp and an unmatched skill, skillStateMachineData is null here and its us
-        // field is read anyway.
-        if (isExtraHp)
+        // With isExtraHp, extra hp is applied only when the skill lookup above succeeded.
+        if (isExtraHp && skillStateMachineData != null)
         {
             ExtraHpOnSkill(skillStateMachineData.us, hit, owner.Data);
         }

@@ -839,7 +839,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
                     var currentSpeed = Mathf.Abs(velocity);
 
                     airTime = (Mathf.Sqrt(2.0f * airAcceleration * targetY + currentSpeed * currentSpeed) - currentSpeed) / airAcceleration;
-                    airTime += (time + Mathf.Sqrt(Mathf.Abs(downYTimeToVy0) * 2 / currentSpeed) * 2);
+                    airTime += (time + Mathf.Sqrt(Mathf.Abs(downYTimeToVy0) * 2 / airAcceleration) * 2);
                 }
             }
             else

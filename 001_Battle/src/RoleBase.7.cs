@@ -183,6 +183,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 	{
 		skillArmor = false;
 		skillInvincible = false;
+		skillSteelBody = false;
 		skillGravityScale = 1f;
 		skillApplyRootMotion = false;
 		skillRootMotionChange = false;
@@ -264,7 +265,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 					// baseUponPosition.
 					if (info.baseUponPosition == Battle.Enum.GameObjectBasedUpon.Target && lockTarget != null) {
 						positionParentTrans = lockTarget;
-					} else if (info.baseUponPosition == Battle.Enum.GameObjectBasedUpon.Owner) {
+					} else if (info.baseUponPosition == Battle.Enum.GameObjectBasedUpon.Owner || lockTarget == null) {
 						positionParentTrans = stateTest.BattleStageObject.m_transform;
 					}
 					realPos += positionParentTrans.TransformVector(info.positionOffSet);
@@ -281,7 +282,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 					Transform rotationParentTrans = null;
 					if (info.baseUponRotation == Battle.Enum.GameObjectBasedUpon.Target && lockTarget != null) {
 						rotationParentTrans = lockTarget;
-					} else if (info.baseUponRotation == Battle.Enum.GameObjectBasedUpon.Owner) {
+					} else if (info.baseUponRotation == Battle.Enum.GameObjectBasedUpon.Owner || lockTarget == null) {
 						rotationParentTrans = stateTest.BattleStageObject.m_transform;
 					}
 					realRot = rotationParentTrans.rotation * info.rotation;

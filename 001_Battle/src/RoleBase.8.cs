@@ -849,7 +849,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 			float groundTop = groundBounds.center.y + groundBounds.extents.y;
 			// This snaps to the first ground whose top is at most 0.2 above the collider bottom,
 			// or any amount below it. Every object tagged Ground must carry a Collider2D.
-			if (colliderBottom <= groundTop + 0.2f)
+			if (groundTop <= colliderBottom + 0.2f)
 			{
 				Vector3 newPos = m_transform.position;
 				newPos.y += (groundTop - colliderBottom);

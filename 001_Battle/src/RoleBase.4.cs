@@ -444,7 +444,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
         BuffHandle(hit, attackObj, true);
 
         //从hit或者Pool中提取命中图片
-        HitEffectOptions option = defaultHitParticle != null ? defaultHitParticle.hitEffects.GetRandom() : null;
+        HitEffectOptions option = defaultHitParticle != null && defaultHitParticle.hitEffects.Length > 0 ? defaultHitParticle.hitEffects.GetRandom() : null;
 
         // The first option set above is always replaced by one of these two branches; a hit may
         // override the default hit effects, and an empty list gives no effect.
@@ -491,7 +491,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
         }
 
         //从hit或者Pool中提取命中图片
-        HitEffectOptions option = defaultHitParticle != null ? defaultHitParticle.hitEffects.GetRandom() : null;
+        HitEffectOptions option = defaultHitParticle != null && defaultHitParticle.hitEffects.Length > 0 ? defaultHitParticle.hitEffects.GetRandom() : null;
 
         if (hit.overrideHitEffects)
         {

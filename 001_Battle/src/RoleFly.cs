@@ -117,7 +117,7 @@ public class RoleFly : RoleBase
             }
         }
         // This first pick is always replaced by the if or the else just below.
-        HitEffectOptions hitEffect = defaultHitParticle != null ? Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
+        HitEffectOptions hitEffect = defaultHitParticle != null && defaultHitParticle.hitEffects.Length > 0 ? Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
         if (hit.overrideHitEffects)
         {
             hitEffect = hit.hitEffects != null && hit.hitEffects.Length > 0 ? Util.Random.GetRandom(hit.hitEffects) : null;

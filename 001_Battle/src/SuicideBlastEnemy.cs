@@ -317,7 +317,7 @@ public class SuicideBlastEnemy : RoleBase
 
         // The hit effect comes from the hit data when it overrides, else from the default
         // particles; empty lists give no effect.
-        HitEffectOptions effect = defaultHitParticle != null ? M.Common.Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
+        HitEffectOptions effect = defaultHitParticle != null && defaultHitParticle.hitEffects.Length > 0 ? M.Common.Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
         if (hitData.overrideHitEffects)
         {
             effect = (hitData.hitEffects != null && hitData.hitEffects.Length > 0) ? M.Common.Util.Random.GetRandom(hitData.hitEffects) : null;

@@ -163,8 +163,7 @@ namespace Battle
 				return ret;
 			}
 			
-			var hitEffect = defaultHitParticle ? M.Common.Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
-			hitEffect = defaultHitParticle && defaultHitParticle.hitEffects.Length > 0 ? M.Common.Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
+			var hitEffect = defaultHitParticle && defaultHitParticle.hitEffects.Length > 0 ? M.Common.Util.Random.GetRandom(defaultHitParticle.hitEffects) : null;
 			var attackRole = fromAttack as RoleBase;
 			Hurt(hurtVo, attackRole);
 			if(hitEffect != null)

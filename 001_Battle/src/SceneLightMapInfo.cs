@@ -126,9 +126,8 @@ public class SceneLightMapInfo
                                 lightmapInfos[i].render.lightmapScaleOffset = lightmapInfos[i].lightmapScaleOffset;
                                 if (lightmapInfos[i].realtimeLightmapIndex != -1)
                                 {
-                                    // lightmapStartIndex is still -1 unless an earlier append set
-                                    // it, so a realtime index of 3 becomes 2 on this path.
-                                    lightmapInfos[i].render.realtimeLightmapIndex = lightmapInfos[i].realtimeLightmapIndex + lightmapStartIndex;
+                                    // Realtime indices are also used as-is on this path.
+                                    lightmapInfos[i].render.realtimeLightmapIndex = lightmapInfos[i].realtimeLightmapIndex;
                                     lightmapInfos[i].render.realtimeLightmapScaleOffset = lightmapInfos[i].realtimeLightmapScaleOffset;
                                 }
                             }
@@ -138,7 +137,7 @@ public class SceneLightMapInfo
                                 lightmapInfos[i].terrain.lightmapScaleOffset = lightmapInfos[i].lightmapScaleOffset;
                                 if (lightmapInfos[i].realtimeLightmapIndex != -1)
                                 {
-                                    lightmapInfos[i].terrain.realtimeLightmapIndex = lightmapInfos[i].realtimeLightmapIndex + lightmapStartIndex;
+                                    lightmapInfos[i].terrain.realtimeLightmapIndex = lightmapInfos[i].realtimeLightmapIndex;
                                     lightmapInfos[i].terrain.realtimeLightmapScaleOffset = lightmapInfos[i].realtimeLightmapScaleOffset;
                                 }
                             }
@@ -240,16 +239,12 @@ public class SceneLightMapInfo
             LightmapData[] lightmaps = new LightmapData[(LightmapSettings.lightmaps != null ? LightmapSettings.lightmaps.Length : 0) - (sceneLightMaps != null ? sceneLightMaps.Length : 0)];
             if (LightmapSettings.lightmaps != null)
             {
-                // Only slots below the new length are copied, so maps that sat after the appended
-                // block are not carried over and their slots stay empty.
+                // Maps before the appended block keep their slots and maps after it move down by
+                // the block's length.
                 int end = lightmapStartIndex + sceneLightMaps.Length;
                 for (int i = 0; i < lightmaps.Length; i++)
                 {
-                    if (i >= lightmapStartIndex && i < end)
-                    {
-                        continue;
-                    }
-                    lightmaps[i] = LightmapSettings.lightmaps[i];
+                    lightmaps[i] = LightmapSettings.lightmaps[i < lightmapStartIndex ? i : i - lightmapStartIndex + end];
                 }
             }
             // lightmapStartIndex is not reset, so a second call removes another

@@ -51,10 +51,10 @@ namespace Server.API
 		public static string SigTime()
 		{
 			curnum = TimerUtil.millisecond;
-			// Two calls in the same millisecond still get distinct values, but only for the
-			// immediately preceding value.
-			if(curnum == oldnum)
-				curnum++;
+			// Calls in the same millisecond still get distinct values, each above the
+			// previous one.
+			if(curnum <= oldnum)
+				curnum = oldnum + 1;
 			oldnum = curnum;
 			return "t_"+curnum;
 		}

@@ -43,16 +43,25 @@ namespace Server.Net
                 byte[] data = oMsgs.Dequeue();
                 connectObject.SocketSend(data, data.Length);
             }
-            while (inMessages.size> 0)
+            while (true)
             {
-                EvDispatchMsg(inMessages.Dequeue());
+                JsonData msg;
+                lock (iMsgs)
+                {
+                    if (iMsgs.size <= 0) break;
+                    msg = iMsgs.Dequeue();
+                }
+                EvDispatchMsg(msg);
             }
 
         }
 
         public void RecvData(byte[] datas,int datasize)
         {
-            coder.ByteDecoder(datas, datasize, iMsgs);
+            lock (iMsgs)
+            {
+                coder.ByteDecoder(datas, datasize, iMsgs);
+            }
         }
 
         public void reset()
@@ -70,7 +79,7 @@ namespace Server.Net
             dataA["1"] = dataB.ToJson();
             dataA["2"] = 0;
             dataA["id"] = 0;
-            iMsgs.Enqueue(dataA);
+            lock (iMsgs) { iMsgs.Enqueue(dataA); }
         }
         public void Connect(bool state)
         {
@@ -81,7 +90,7 @@ namespace Server.Net
             dataA["1"] = dataB.ToJson();
             dataA["2"] = 0;
             dataA["id"] = 0;
-            iMsgs.Enqueue(dataA);
+            lock (iMsgs) { iMsgs.Enqueue(dataA); }
         }
 
         public void Disconnect(bool state)
@@ -93,7 +102,7 @@ namespace Server.Net
             dataA["1"] = dataB.ToJson();
             dataA["2"] = 0;
             dataA["id"] = 0;
-            iMsgs.Enqueue(dataA);
+            lock (iMsgs) { iMsgs.Enqueue(dataA); }
         }
     }
 }

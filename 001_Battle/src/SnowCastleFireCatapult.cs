@@ -138,9 +138,10 @@ public class SnowCastleFireCatapult : RoleBase {
 
     public override void DeathAction(bool playAnim)
     {
-        // The boss becomes hittable again as soon as the catapult dies; this assumes the boss
-        // still exists.
-        Boss_SnowCastle.I.setHurtTrigger(true);
+        // The boss becomes hittable again as soon as the catapult dies, if the boss still
+        // exists.
+        if (Boss_SnowCastle.I != null)
+            Boss_SnowCastle.I.setHurtTrigger(true);
         base.DeathAction(playAnim);
     }
 

@@ -318,10 +318,9 @@ public class SocialBLL : IPort
                 else if (x.lv == y.lv)
                 {
                     // Reached only when fight, vip and lv all tie; the name with the higher
-                    // ordinal sorts first. Equal names return 1 both ways round, so two friends
-                    // with the same name and stats have no stable order between sorts. A null name
-                    // on x throws here.
-                    return (x.name.CompareTo(y.name) > 0 ? -1 : 1);
+                    // ordinal sorts first. Equal names return 0, so two friends with the same
+                    // name and stats compare as equal. A null name on x throws here.
+                    return -x.name.CompareTo(y.name);
                 }
                 else
                 {
@@ -627,10 +626,9 @@ public class SocialBLL : IPort
         if (data.Contains("ACCEPT_ACTION_MAX"))
         {
             // This copies the server's ACCEPT_ACTION_MAX from the top level of the Social.Get
-            // reply into GameConfig.PET_LV_MAX. The social accept limit itself is set only by
-            // setCommonParms from the "friends" sub-object. The (int) cast throws if the value is
-            // not a JSON integer.
-            GameConfig.PET_LV_MAX = (int)j["ACCEPT_ACTION_MAX"];
+            // reply into the social accept limit, which setCommonParms also sets from the
+            // "friends" sub-object. The (int) cast throws if the value is not a JSON integer.
+            accept_action_max = (int)j["ACCEPT_ACTION_MAX"];
         }
         if (_cb != null)
         {

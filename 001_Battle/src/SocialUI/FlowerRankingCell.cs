@@ -30,8 +30,8 @@ namespace SocialUI
 			txtName.text = data.name;
 			txtGetNum.text = data.getNum.ToString ();
 			txtRank.text = data.rank.ToString ();
-			// The reward cell is created once and reused. It only gets new data when this rank has
-			// a reward entry.
+			// The reward cell is reused while ranks have a reward entry. It is released when this
+			// rank has no reward entry.
 			Base_flower_ranking layerReward = TipFlowerRanking.instance.getLayerBuyRankVO (data.rank);
 			if (layerReward != null) {
 				if (cell == null) {
@@ -40,6 +40,9 @@ namespace SocialUI
 
 				CommonCellData cellD = new CommonCellData (layerReward.award, 0);
 				cell.Data = cellD;
+			} else if (cell != null) {
+				cell.Clear ();
+				cell = null;
 			}
 			rankImg.gameObject.SetActive (true);
 			rankImg1.gameObject.SetActive (false);

@@ -93,8 +93,8 @@ public class SpineChangeDress : MonoBehaviour
 		}
 		// Attachments are swapped only after every needed bundle has loaded.
 		AppLoad.LoadAsset(adressList.ToArray(), "spineDress", delegate () {
-			// Empty slots have their source set to null, so changeBody skips those slots instead
-			// of using data from an older dress.
+			// Empty slots have their source set to null, so changeBody puts those slots back to
+			// setup pose instead of using data from an older dress.
 			if(dressDCache[1] != string.Empty) skeletonDataSource1 = LoadManager.GetBundleAsset<SkeletonDataAsset>("spine/dress/" + dressDCache[1], assetStr);
 			else skeletonDataSource1 = null;
 			if(dressDCache[2] != string.Empty) skeletonDataSource2 = LoadManager.GetBundleAsset<SkeletonDataAsset>("spine/dress/" + dressDCache[2], assetStr);
@@ -150,17 +150,17 @@ public class SpineChangeDress : MonoBehaviour
 			// The first match wins, so a name holding both "_1" and "_2" counts as part 1.
 			if(slotName.IndexOf("_1")!=-1)
 			{
-				if(skeletonDataSource1 != null) AttachmentBody(urlD1, slotName, dressDCache[1], skeletonDataSource1);
+				if(skeletonDataSource1 != null || dressDCache[1] == string.Empty) AttachmentBody(urlD1, slotName, dressDCache[1], skeletonDataSource1);
 				
 			}else if(slotName.IndexOf("_2")!=-1)
 			{
-				if(skeletonDataSource2 != null) AttachmentBody(urlD2, slotName, dressDCache[2], skeletonDataSource2);
+				if(skeletonDataSource2 != null || dressDCache[2] == string.Empty) AttachmentBody(urlD2, slotName, dressDCache[2], skeletonDataSource2);
 				
 			}else if(slotName.IndexOf("_3")!=-1)
 			{
-				if(skeletonDataSource3 != null) AttachmentBody(urlD3, slotName, dressDCache[3], skeletonDataSource3);
+				if(skeletonDataSource3 != null || dressDCache[3] == string.Empty) AttachmentBody(urlD3, slotName, dressDCache[3], skeletonDataSource3);
 			}else{
-				if(skeletonDataSource4 != null) AttachmentBody(urlD4, slotName, dressDCache[4], skeletonDataSource4);
+				if(skeletonDataSource4 != null || dressDCache[4] == string.Empty) AttachmentBody(urlD4, slotName, dressDCache[4], skeletonDataSource4);
 			}
 		}
 	}

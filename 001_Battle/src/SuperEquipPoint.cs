@@ -134,7 +134,7 @@ public class SuperEquipPoint : MonoBehaviour
 
                 if (_curSelectPoint != -1)      // 刷新界面的时候，避免影响另一个界面的调用，通过_curSelectPoint参数来控制curruntSelet
                 {
-                    Toggle toggle = points[curSelectPoint].GetComponent<Toggle>();
+                    Toggle toggle = points[i].GetComponent<Toggle>();
                     toggle.isOn = _curSelectPoint == i ? true : false;
                 }
             }

@@ -31,9 +31,9 @@ public class TalkPoPo : MonoBehaviour
     private void setLayout(TalkPoPoCell cell)
     {
         float y = 0;
-        // Sums every child except the last, which is the cell being placed, so y is where the new
+        // Sums every child placed before the cell being placed, so y is where the new
         // bubble starts. Example: two earlier bubbles 50 and 70 high give y = 140.
-        for (int i = 0, max = contMove.transform.childCount - 1; i < max; i++)
+        for (int i = 0, max = cell.transform.GetSiblingIndex(); i < max; i++)
         {
             y += contMove.transform.GetChild(i).GetComponent<RectTransform>().sizeDelta.y + 10;
         }

@@ -54,6 +54,7 @@ public class Tip : MonoBehaviour
         _local_33.Add("time", 2.2f);
         _local_33.Add("islocal", true);
         _local_33.Add("y", posY + 320);
+        _local_33.Add("oncompletetarget", gameObject);
         _local_33.Add("oncomplete", "MoveUpEnd");
         iTween.MoveTo(main, _local_33);
     }
@@ -66,6 +67,7 @@ public class Tip : MonoBehaviour
         _local_33.Add("to", 0.0f);
         _local_33.Add("time", 0.5f);
         _local_33.Add("onupdate", "it_update");
+        _local_33.Add("onupdatetarget", gameObject);
         // The fade runs on main, but the callbacks go to this object, which holds it_update and
         // ValueUpEnd.
         _local_33.Add("oncompletetarget", gameObject);

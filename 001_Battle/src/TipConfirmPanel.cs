@@ -49,12 +49,13 @@ public class TipConfirmPanel : MonoBehaviour
             SoundManage.single.PlaySoundEF(SoundManage.NAME_EF_CLICK);
         }
 
-        // The callback runs before the panel is cleared and destroyed, so it can open a new panel
+        // The callback runs after the panel is cleared and destroyed, so it can open a new panel
         // that gets its own instance.
-        if(confirmFunc != null) confirmFunc(true);
+        var func = confirmFunc;
         confirmFunc = null;
         _instance = null;
         Destroy(gameObject);
+        if(func != null) func(true);
     }
 
     public void closeUI()
@@ -64,9 +65,10 @@ public class TipConfirmPanel : MonoBehaviour
             SoundManage.single.PlaySoundEF(SoundManage.NAME_EF_CLICK);
         }
 
-        if (confirmFunc != null) confirmFunc(false);
+        var func = confirmFunc;
         confirmFunc = null;
         _instance = null;
         Destroy(gameObject);
+        if (func != null) func(false);
     }
 }

@@ -41,11 +41,11 @@ public class TipEquippet : UIViewController<object> {
 				gem_id += "0,";
 				gem += "0,";
 			}
-			// Substring throws when gem_num is 0 and the string is empty.
-			if (gem_id.Substring (gem_id.Length - 1, 1) == ",") {
+			// When gem_num is 0 the strings stay empty and nothing is cut.
+			if (gem_id.EndsWith (",")) {
 				gem_id = gem_id.Substring (0, gem_id.Length - 1);
 			}
-			if (gem.Substring (gem.Length - 1, 1) == ",") {
+			if (gem.EndsWith (",")) {
 				gem = gem.Substring (0, gem.Length - 1);
 			}
 			data.eid = e.id;
@@ -85,10 +85,10 @@ public class TipEquippet : UIViewController<object> {
 						gem += "0,";
 					}
 				}
-				if (gem_id.Substring (gem_id.Length - 1, 1) == ",") {
+				if (gem_id.EndsWith (",")) {
 					gem_id = gem_id.Substring (0, gem_id.Length - 1);
 				}
-				if (gem.Substring (gem.Length - 1, 1) == ",") {
+				if (gem.EndsWith (",")) {
 					gem = gem.Substring (0, gem.Length - 1);
 				}
 				data = new User_equippet ();

@@ -58,6 +58,7 @@ public class TipGoto : MonoBehaviour
     {
         if (isHide) { instance.gameObject.SetActive(false); return; }
 
+        gameObject.SetActive(true);
         // Cancels the pending CloseTip of the previous tip so the new one gets its full closeTime.
         CancelInvoke();
         tipVo = vo;

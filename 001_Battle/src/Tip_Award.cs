@@ -62,7 +62,7 @@ public class Tip_Award : MonoBehaviour
             {
                 if (i < listObj.Count)
                 {
-                    listObj[i].GetComponentInChildren<CommonCell>().Data = new CommonCellData(awardList[i]);
+                    listObj[i].GetComponentInChildren<CommonCell>(true).Data = new CommonCellData(awardList[i]);
                     listObj[i].gameObject.SetActive(true);
                 }
                 else
@@ -133,7 +133,7 @@ public class Tip_Award : MonoBehaviour
         {
             for (int i = 0; i < listObj.Count; i++)
             {
-                listObj[i].GetComponentInChildren<CommonCell>().Clear();
+                listObj[i].GetComponentInChildren<CommonCell>(true).Clear();
             }
             listObj.Clear();
             listObj = null;

@@ -100,8 +100,12 @@ public class TowerCellLayer : MonoBehaviour
             });
             if (bp != null)
             {
-                // A new head cell is created on every refresh, while only the latest is kept for
-                // cleanup.
+                // The previous head cell is cleared before a new one is created on refresh.
+                if (cellComm != null)
+                {
+                    cellComm.onPointerClick = null;
+                    cellComm.Clear();
+                }
                 cellComm = CommonCell.Create(headCellParent, new CommonCellData(bp));
                 cellComm.setStar(false);
                 cellComm.onPointerClick = onClick;
@@ -130,7 +134,7 @@ public class TowerCellLayer : MonoBehaviour
                 fxFireCurr = GameObject.Instantiate(fxFireRes);
                 fxFireCurr.transform.SetParent(fxCurrCont, false);
             }
-            else if (fxFireCurr != null)
+            else if (fxFireCurr != null && rule.layer != vo.layer)
             {
                 GameObject.Destroy(fxFireCurr.gameObject);
                 fxFireCurr = null;

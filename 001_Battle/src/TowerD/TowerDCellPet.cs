@@ -37,7 +37,11 @@ namespace TowerD {
 
         private void Start() {
             isAwake = false;
-            updataUI();
+            if (voT != null && voT.isSoldiers) {
+                updataUI_Mearc();
+            } else {
+                updataUI();
+            }
         }
 
         public void setData(TowerDPetVO _vo) {

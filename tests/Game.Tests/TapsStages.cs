@@ -455,6 +455,29 @@ public class TapsStages : System.IDisposable
 		Assert.True(Panel<TowerDespair>("TowerDespair").gameObject.activeInHierarchy);
 	}
 
+	// Job 16: the formation's mercenary button, for a guild member who hires none himself (the guild's list holds no
+	// record of his), lists the guild's mercenaries, each cell a mercenary's own name, the stronger first; a tap on one
+	// tells him he has no hire left.
+	[Fact]
+	public void DespairFormationListsTheGuildsMercenaries()
+	{
+		Host();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"gid\":3}," + TownLogin(7) + ",\"user_pet\":" + RolePets + "}");
+		host.Open("TowerDespair");
+		host.Sent("GuildMercenary.getMercList");
+		host.Reply("{\"user_guild_mercenary\":[{\"id\":1,\"gid\":3,\"uid\":8,\"name\":\"A\",\"pid\":1001,\"lv\":1,\"fight\":100},"
+			+ "{\"id\":2,\"gid\":3,\"uid\":9,\"name\":\"B\",\"pid\":1001,\"lv\":1,\"fight\":200}]}");
+
+		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFormat");
+		TowerD.TowerDespairFormat format = Panel<TowerD.TowerDespairFormat>("TowerDespairFormat");
+		Tap(format, "btnSoldiers");
+		EngineHost.RunFrames(1);
+		Assert.Equal(new[] { "B", "A" }, System.Array.ConvertAll(Shown<TowerD.TowerDCellPet>(format), c => TextOf(c, "txt_name")));
+		host.Texts("52025", "no hire left");
+		Tap(Shown<TowerD.TowerDCellPet>(format)[0].GetComponentInChildren<CommonCell>());
+		Assert.Equal("no hire left", TextOf(Panel<TipSys>("TipSys"), "txtContent"));
+	}
+
 	// Job 12: a wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;
 	// the reply loads the stage's battle.
 	[Fact]

@@ -109,7 +109,8 @@ namespace TowerD {
             btnReset.gameObject.SetActive(false);
             // A mercenary already in use is shown greyed out with its name cleared. isGreyAll
             // records this so a later refresh can restore the colour.
-            if (DataPort.guild.GetMercenaryMy().useSoldiersBuyUid(voT.soldiers.uid)) {
+            User_guild_mercenary my = DataPort.guild.GetMercenaryMy();
+            if (my != null && my.useSoldiersBuyUid(voT.soldiers.uid)) {
                 noFightTip.gameObject.SetActive(true);
                 Func.SetGrey(gameObject, true);
                 isGreyAll = true;
@@ -163,11 +164,12 @@ namespace TowerD {
         /// </summary>
         public void onClickUpFormat() {
             if (voT.isSoldiers) {//佣兵
-                if (DataPort.guild.GetMercenaryMy().usenum <= 0) {
+                User_guild_mercenary my = DataPort.guild.GetMercenaryMy();
+                if (my == null || my.usenum <= 0) {
                     DataPort.tip.ViewSys(Language.Get(52025), false);//已达上架兽灵佣兵武将数量上限
                     return;
                 }
-                if (DataPort.guild.GetMercenaryMy().useSoldiersBuyUid(voT.soldiers.uid)) {
+                if (my.useSoldiersBuyUid(voT.soldiers.uid)) {
                     DataPort.tip.ViewSys(Language.Get(52026), false);//同一兽灵佣兵只能上阵一次
                     return;
                 }

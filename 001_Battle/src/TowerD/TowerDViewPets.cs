@@ -96,7 +96,8 @@ namespace TowerD
         /// </summary>
         long softSoldiersValue(TowerDPetVO a)
         {
-            if (!DataPort.guild.GetMercenaryMy().useSoldiersBuyUid(a.soldiers.uid))
+            var mercenaryMy = DataPort.guild.GetMercenaryMy();
+            if (mercenaryMy == null || !mercenaryMy.useSoldiersBuyUid(a.soldiers.uid))
             {
                 return a.soldiers.fight + 10000000000;
             }

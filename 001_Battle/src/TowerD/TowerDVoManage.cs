@@ -19,11 +19,16 @@ namespace TowerD
         public static TowerDVoManage instance;
         public TowerDVoManage()
         {
+            if (instance != null)
+            {
+                DataPort.pet.eventStateChange -= instance.onPetStateChange;
+            }
             instance = this;
             initEvent();
         }
         public void remove()
         {
+            DataPort.pet.eventStateChange -= onPetStateChange;
             instance = null;
         }
         /// <summary>
@@ -47,8 +52,7 @@ namespace TowerD
         }
         void initEvent()
         {
-            // This subscription is never removed here, so an old manager keeps receiving pet state
-            // changes.
+            // This subscription is removed in remove or when a newer manager replaces this one.
             DataPort.pet.eventStateChange += onPetStateChange;
         }
         void onPetStateChange(User_pet obj)
@@ -143,7 +147,7 @@ namespace TowerD
                             {
                                 b.positionDespair = i + 1;
                                 a.positionDespair = 0;
-                                return true;
+                                continue;
                             }
                         }
                     }
@@ -185,6 +189,10 @@ namespace TowerD
                 {
                     return true;
                 }
+                if (i >= towerFormat.Count)
+                {
+                    return true;
+                }
 
                 // Slots fan out from the middle, e.g. with max 5: i=0 gives 3, 1 gives 3, 2 gives
                 // 4, 3 gives 2, 4 gives 5.
@@ -195,8 +203,8 @@ namespace TowerD
                     TowerDPetVO c = isPetInPosition(num);
                     if (c == null)
                     {
-                        // towerFormat[i] needs at least i+1 entries; the Count check above stops
-                        // the loop once Count reaches total.
+                        // towerFormat[i] needs at least i+1 entries; the index check above stops
+                        // the loop once i reaches Count.
                         c = towerFormat[i];
                         c.positionDespair = num;
                     }
@@ -236,6 +244,10 @@ namespace TowerD
                     if (!AddToPosition(a))
                     {
                         flag = false;
+                    }
+                    else if (ExistPetInPosition(a))
+                    {
+                        a.positionDespair = DataPort.pet.maxPetPositionCount / 2 + 1;
                     }
                 }
             }

@@ -414,19 +414,22 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(3, GameInfo.listRole.Count(r => r.name == "1001_1"));
 	}
 
-	// Job 16: the land of despair's reached stage is fought with its info's fight button: the stage asked for with the
-	// team placed for despair, and the reply loads the despair battle.
+	// Job 16: the land of despair's reached stage is fought with its info's fight button (past the day's first
+	// confirmation of the team): the stage asked for with the team placed for despair, and the reply loads the despair
+	// battle.
 	[Fact]
 	public void DespairStageFightLoadsItsBattle()
 	{
 		Host();
 		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"despairid\":0,\"timeLogin\":1000}," + TownLogin(7) + ","
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}]}");
+		PlayerPrefs.DeleteKey("7despair");
 		host.Open("TowerDespair");
 		host.Sent("GuildMercenary.getMercList");
 		host.Reply("{}");
 
 		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFight");
+		Tap(Panel<TipDialog>("TipDialog"), "btnEnter");
 		Assert.Equal(11, (int)host.Sent("Despair.startFight")["cid"]);
 
 		Battles();

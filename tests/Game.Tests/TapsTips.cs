@@ -49,8 +49,9 @@ public class TapsTips : System.IDisposable
 		Assert.False(UIViewManager.FindPanel("TipDialogTop")?.IsShow ?? false);
 	}
 
-	// Job 16: a despair stage whose free plays are used costs a key: its fight button shows the key's use (TipItemUse) with
-	// the keys it takes and those owned, and its enter button asks the server to fight the stage.
+	// Job 16: a despair stage whose free plays are used costs a key: its fight button (past the day's first confirmation
+	// of the team, TipDialog) shows the key's use (TipItemUse) with the keys it takes and those owned, and its enter
+	// button asks the server to fight the stage.
 	[Fact]
 	public void DespairStagePastItsFreePlaysAsksToUseAKey()
 	{
@@ -60,11 +61,13 @@ public class TapsTips : System.IDisposable
 			+ "\"user_pet\":[{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":1,\"exp\":0,\"grow\":0,\"skill\":\"1\",\"position\":1,\"positiondesp\":1}],"
 			+ "\"user_item\":{\"id\":3,\"uid\":7,\"iid\":8,\"num\":2},\"user_copyactivity_despair\":[{\"id\":11,\"uid\":7,\"cid\":11,\"chapter\":1,\"ispass\":false,\"num\":2}]}");
 		host.Texts("52031", "uses {0}", "107", "owned {0}");
+		PlayerPrefs.DeleteKey("7despair");
 		host.Open("TowerDespair");
 		host.Sent("GuildMercenary.getMercList");
 		host.Reply("{}");
 
 		Tap(Panel<TowerDespair>("TowerDespair"), "infoView/btnFight");
+		Tap(Panel<TipDialog>("TipDialog"), "btnEnter");
 		TipItemUse use = Panel<TipItemUse>("TipItemUse");
 		Assert.Equal("uses 1", TextOf(use, "txtNum"));
 		Assert.Equal("owned 2", TextOf(use, "txtHasNum"));

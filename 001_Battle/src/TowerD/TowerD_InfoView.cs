@@ -176,9 +176,9 @@ namespace TowerD
             string today = string.Empty + dt.Year + dt.Month + dt.Day;
             string lastCloseTime = PlayerPrefs.GetString(DataPort.user.data.uid + "despair", string.Empty);
 
-            // The confirmation listing the formation is shown only when the stored key matches
-            // today; otherwise the fight starts directly.
-            if (lastCloseTime.Equals(today))
+            // The confirmation listing the formation is shown only when the stored key differs
+            // from today; otherwise the fight starts directly.
+            if (!lastCloseTime.Equals(today))
             {
                 PlayerPrefs.SetString(DataPort.user.data.uid + "despair", today);
                 string namest = string.Empty;

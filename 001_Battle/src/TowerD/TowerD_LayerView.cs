@@ -92,7 +92,7 @@ namespace TowerD
             for (int i = 0; i < listVo.Count; i++)      //当前ui所有层的选中状态
             {
                 listVo[i].isSelect = _vo == listVo[i];
-                for (int j = 0; j < layerCell.Length; j++)
+                for (int j = 0; j < listVo.Count; j++)
                 {
                     if(layerCell[j].getVO().dataBase.id==listVo[i].dataBase.id)
                     {

@@ -38,10 +38,10 @@ public class TowerProgress : MonoBehaviour {
 		int nodeID = 0;
 		for (int i = 0; i < len; i++) {
 			nodeID = nodeHead * layerInterval + i;
-			// An exact multiple stays in the previous window, so layer 25 gives ids 20 to 24
+			// An exact multiple stays in the previous window, so layer 25 gives ids 21 to 25
 			// rather than 25 to 29.
 			if (nodeTail == 0) {
-				nodeID = (nodeHead - 1) * layerInterval + i;
+				nodeID = (nodeHead - 1) * layerInterval + i + 1;
 			}
 			//小于5层默认为1-5
 			if (curLayer < layerInterval + 1) {

@@ -178,6 +178,10 @@ public class TipTowerRanking : DataListController<RankingVo>
                 this.boxObj.gameObject.SetActive(false);
                 this.txt_getBox.text = Language.Get(42);
             }
+            else
+            {
+                this.boxObj.gameObject.SetActive(true);
+            }
             // Claiming is enabled only with a box and when isGet is 0; otherwise the button is
             // greyed.
             if (this.voTower.box > 0 && this.voTower.isGet == 0)

@@ -79,16 +79,16 @@ namespace TowerUI{
             }else{
                 addList(jsd);
             }
-            // Sorted so rank 1 comes first: 10000 / rank drops quickly with rank, and fight /
-            // 1000000 breaks near ties. Example: rank 1 with fight 500000 scores 10000.5, rank 2
-            // scores 5000 plus its fight term. A rank of 0 gives infinity and sorts to the top.
+            // Sorted so rank 1 comes first: 10000 / rank drops quickly with rank, and the higher
+            // fight breaks ties of that value. Example: rank 1 scores 10000, rank 2
+            // scores 5000. A rank of 0 gives infinity and sorts to the top.
             list.Sort((RankingVo a,RankingVo b) => {
-                if (soft(a.rank,a.fight) > soft(b.rank,b.fight)) {
+                if (soft(a.rank,0) > soft(b.rank,0)) {
                     return -1;
-                }else if (soft(a.rank, a.fight) < soft(b.rank,b.fight)) {
+                }else if (soft(a.rank, 0) < soft(b.rank,0)) {
                     return 1;
                 }
-                return 0;
+                return b.fight.CompareTo(a.fight);
             });
 
         }

@@ -60,13 +60,13 @@ public class User_box_points
         string idStr = baseVo.id.ToString();
         string[] chargeArr = null;
         // rpid is searched before opid, so an id listed in both takes its count from rpid.
-        for (int i = 0; i < rpidArr.Length; i++)
+        for (int i = 0; rpidArr != null && i < rpidArr.Length; i++)
         {
             chargeArr = rpidArr[i].ToArray(':');
             if (chargeArr[0].Equals(idStr))
                 return int.Parse(chargeArr[1]) + 1;
         }
-        for (int i = 0; i < opidArr.Length; i++)
+        for (int i = 0; opidArr != null && i < opidArr.Length; i++)
         {
             chargeArr = opidArr[i].ToArray(':');
             if (chargeArr[0].Equals(idStr))

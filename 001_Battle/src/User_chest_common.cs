@@ -1,5 +1,6 @@
 using UnityEngine;
 using LitJson;
+using System.Globalization;
 /// <summary>
 /// 玩家藏宝图数据
 /// </summary>
@@ -51,6 +52,6 @@ public class User_chest_common
         cid = int.Parse(strs[1]);
         fightid = int.Parse(strs[5]);
         status = int.Parse(strs[6]);
-        zone = new Vector3(float.Parse(strs[2]), float.Parse(strs[3]), float.Parse(strs[4]));
+        zone = new Vector3(float.Parse(strs[2], CultureInfo.InvariantCulture), float.Parse(strs[3], CultureInfo.InvariantCulture), float.Parse(strs[4], CultureInfo.InvariantCulture));
     }
 }

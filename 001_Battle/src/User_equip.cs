@@ -319,6 +319,7 @@ public class User_equip : IEquipStrengthenable
 		_refineProperty = null;
 		rankCoe = -1;
 		_totalExp = -1;
+		equipStrengthen = -1;
 	}
 
 	/// <summary>
@@ -352,7 +353,7 @@ public class User_equip : IEquipStrengthenable
 		{
 			if (equipStrengthen == -1)
 			{
-				// Cached separately from TotalExp and not cleared by SetData.
+				// Cached separately from TotalExp and cleared by SetData.
 				equipStrengthen = DataPort.equip.GetEquipExp(this) - BaseEquip.exp;
 			}
 			return equipStrengthen;

@@ -119,9 +119,8 @@ public class User_monster_copy
                     return p.istop && p.chapter == chapter && p.type == group;
                 });
 
-                // There is no null check here, unlike GetMaxLvBuyGroup. A bought type with no
-                // istop row throws.
-                if (_lv >= bmg.lv)
+                // As in GetMaxLvBuyGroup, a bought type with no istop row is not counted as max.
+                if (bmg != null && _lv >= bmg.lv)
                 {
                     numMax++;
                 }

@@ -75,8 +75,8 @@ public class User_title_Manager
     //查找特殊称号
     public User_title UserSpecialTitle
     {
-        // A user tid of 0 means no special title. Reads the backing field directly, so it throws
-        // if the list was never created or after Destroy.
+        // A user tid of 0 means no special title. Reads through ListUserTitleData, so the list
+        // is created if it does not exist yet.
         get
         {
             int specialID = DataPort.user.GetUser().tid;
@@ -86,7 +86,7 @@ public class User_title_Manager
             }
             else
             {
-                return listUserTitleData.Find((d) =>
+                return ListUserTitleData.Find((d) =>
                 {
                     return d.tid == specialID;
                 });

@@ -204,4 +204,15 @@ public class TapsGear : System.IDisposable
 		Assert.True(hero.transform.Find("dressDown").gameObject.activeSelf);
 		Assert.False(hero.transform.Find("dressUp").gameObject.activeSelf);
 	}
+
+	// Job 39: a player wearing a title (user tid) whose titles the title panel has not asked for yet opens the role's
+	// property page, which shows no title until they are listed.
+	[Fact]
+	public void RolePageOfAPlayerWearingAnUnlistedTitleShowsNoTitle()
+	{
+		host = new PanelHost(Level30);
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":21}," + TownLogin(7) + ",\"user_pet\":{\"id\":1,\"uid\":7,\"pid\":1001,\"lv\":30,\"position\":1}}");
+		HeroPropertyController_MainRole page = host.Open("HeroUpgradeMainRole").GetComponentInChildren<HeroPropertyController_MainRole>();
+		Assert.Equal(Vector3.zero, page.transform.Find("imgTitle").localScale);
+	}
 }

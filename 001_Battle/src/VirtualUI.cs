@@ -37,8 +37,8 @@ public class VirtualUI : BaseISingleton<VirtualUI>
     private void Awake()
     {
         bg.SetActive(false);
-        anBg = bg.GetComponentInChildren<Animator>();
-        anSprint = sprint.GetComponentInChildren<Animator>();
+        anBg = bg.GetComponentInChildren<Animator>(true);
+        anSprint = sprint.GetComponentInChildren<Animator>(true);
         // Unscaled time keeps the control animating while Time.timeScale is slowed or zero.
         anBg.updateMode = AnimatorUpdateMode.UnscaledTime;
         anSprint.updateMode = AnimatorUpdateMode.UnscaledTime;

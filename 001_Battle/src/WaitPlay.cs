@@ -91,10 +91,11 @@ public class WaitPlay : MonoBehaviour
                 {
                     PlayAllParticle();
                 }
-                // Animation waiting starts half a second in, so the loop subtracts that 0.5 from
-                // the clip length.
+                // Animation waiting starts half a second in, and the loop measures the clip length
+                // from when the clip began.
+                float aTime = m_deltaTime;
                 yield return new WaitForSeconds(0.5f);
-                while (m_Animation && m_deltaTime < m_AnimTime - 0.5f)
+                while (m_Animation && m_deltaTime < aTime + m_AnimTime)
                 {
                     if (isLoad != _load) break;
                     yield return null;

@@ -118,9 +118,9 @@ namespace Weak.Step
 						CommonCell equipSelectCell = cell.GetComponent<CommonCell> ();
 						if (equipSelectCell && equipSelectCell.gameObject.activeSelf && equipSelectCell.Data != null && equipSelectCell.Data.originData != null && equipSelectCell.Data.originData.GetType () == typeof(User_equip)) {
 							User_equip user_equip = equipSelectCell.Data.originData as User_equip;
-							// Only items at exactly level 10 are pointed at, to match the level
+							// Only items at level 10 or above are pointed at, to match the level
 							// threshold used in isCanStep.
-							if (user_equip.lv == 10) {
+							if (user_equip.lv >= 10) {
 								if (DataPort.equip.IsCanRiseEquip(user_equip)) {
 									if (action != null) {
 										action (t.gameObject);

@@ -103,7 +103,7 @@ public class WorldBossCell : MonoBehaviour
 		}
 		txtHurtAll.text = !userWorldbossRank.total.Equals("0") ? Func.NumAddUintComm(double.Parse(userWorldbossRank.total),true) : "---";
 		bp = DataPort.pet.SelectFirstBase(userWorldbossRank.roleId);
-		// commonCell is created only when a pet base is found, yet it is used below regardless.
+		// commonCell is created only when a pet base is found, so it is filled only once it exists.
 		if (bp != null)
 		{
 			if (commonCell == null)
@@ -112,10 +112,13 @@ public class WorldBossCell : MonoBehaviour
 			}
 		}
 
-		CommonCellData petcell = new CommonCellData(bp);
-		petcell.lv = userWorldbossRank.lv;
-		commonCell.Data = petcell;
-		commonCell.setStar(false);
+		if (commonCell != null)
+		{
+			CommonCellData petcell = new CommonCellData(bp);
+			petcell.lv = userWorldbossRank.lv;
+			commonCell.Data = petcell;
+			commonCell.setStar(false);
+		}
 	}
 
 	void OnDestroy () {

@@ -23,11 +23,12 @@ public class WorldBossHelpRecordCell : MonoBehaviour
 					commonCell.onPointerClick += Click;
 				}
 			}
-			// As elsewhere, commonCell is used even when no pet base was found for roleId.
-			CommonCellData petcell = new CommonCellData (bp);
-			petcell.lv = userWorldBoss.lv;
-			commonCell.Data = petcell;
-			commonCell.setStar (false);
+			if(commonCell!=null){
+				CommonCellData petcell = new CommonCellData (bp);
+				petcell.lv = userWorldBoss.lv;
+				commonCell.Data = petcell;
+				commonCell.setStar (false);
+			}
 			txt_name.text = userWorldBoss.name;
 			txtInfo.text = userWorldBoss.name + Language.Get ("aims68", new[]{userWorldBoss.hurt.ToString()});
 		}

@@ -29,10 +29,12 @@ public class WorldBossInviteCell : MonoBehaviour
 					commonCell.onPointerClick += Click;
 				}
 			}
-			CommonCellData petcell = new CommonCellData (bp);
-			petcell.lv = userWorldBossInvite.lv;
-			commonCell.Data = petcell;
-			commonCell.setStar (false);
+			if(commonCell!=null){
+				CommonCellData petcell = new CommonCellData (bp);
+				petcell.lv = userWorldBossInvite.lv;
+				commonCell.Data = petcell;
+				commonCell.setStar (false);
+			}
 			txt_name.text = userWorldBossInvite.name;
 			txtInfo.text = userWorldBossInvite.name+Language.Get("aims69",null);
 		}

@@ -33,10 +33,12 @@ public class WorldBossMyFriendsCell : MonoBehaviour
 					commonCell.onPointerClick += Click;
 				}
 			}
-			CommonCellData petcell = new CommonCellData (bp);
-			petcell.lv = friendInfo.lv;
-			commonCell.Data = petcell;
-			commonCell.setStar (false);
+			if (commonCell != null) {
+				CommonCellData petcell = new CommonCellData (bp);
+				petcell.lv = friendInfo.lv;
+				commonCell.Data = petcell;
+				commonCell.setStar (false);
+			}
 			txt_name.text = friendInfo.name;
 			txt_fight.text = Language.Get ("near5",null)+friendInfo.fight.ToString ();
 			// fid holds uids of helpers; this is a substring search, so one uid can match inside a

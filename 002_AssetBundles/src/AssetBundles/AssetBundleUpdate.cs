@@ -212,7 +212,7 @@ namespace AssetBundles
             if (isInDownloadUpdate)
             {
                 isInDownloadUpdate = false;
-                foreach (var req in requestDict)
+                foreach (var req in new List<KeyValuePair<string, string[]>>(requestDict))
                 {
                     LoadAssets(req.Value, true, true, req.Key);
                 }
@@ -415,12 +415,14 @@ namespace AssetBundles
                 do
                 {
                     tryTimes++;
+                    if (File.Exists(assetBundleManifestPath))
+                        File.Delete(assetBundleManifestPath);
                     req = new BestHTTP.HTTPRequest(new Uri(AssetBundleManager.BaseDownloadingURL + Utility.GetPlatformName()), (_req, resp) =>
                     {
                         if (resp != null)
                         {
                             List<byte[]> fragments = resp.GetStreamedFragments();
-                            using (FileStream fs = new FileStream(assetBundleManifestPath, FileMode.OpenOrCreate))
+                            using (FileStream fs = new FileStream(assetBundleManifestPath, FileMode.Append))
                             {
                                 foreach (byte[] data in fragments)
                                     fs.Write(data, 0, data.Length);
@@ -1012,7 +1014,7 @@ namespace AssetBundles
                                 {
                                     if (!OnNetRequestDownloadwork.ContainsKey(loadKey) || OnNetRequestDownloadwork[loadKey] == null)
                                     {
-                                        if (testingNetAssetUI == null || testingStreamingAssetUI.isDestroy)
+                                        if (testingNetAssetUI == null || testingNetAssetUI.isDestroy)
                                         {
                                             testingStreamingAssetUI = testingNetAssetUI = UpdateTestingUI.CreateTestingNetAssetUI();
                                             DontDestroyOnLoad(testingStreamingAssetUI.gameObject);
@@ -1032,6 +1034,7 @@ namespace AssetBundles
                                     autoDestroyStreamingAssetUI = false;
                                     if (!downloadNetworkYes)
                                     {
+                                        isInStreamingDoloading = false;
                                         yield break;
                                     }
                                 }else if(testingNetAssetUI != null && !testingNetAssetUI.isDestroy)
@@ -1985,6 +1988,7 @@ namespace AssetBundles
                             if (requestDownloadCount != RequestDownloadAssetSizeDict.Count)
                             {
                                 requestDownloadCount = RequestDownloadAssetSizeDict.Count;
+                                _request = new string[requestDownloadCount];
                                 RequestDownloadAssetSizeDict.Keys.CopyTo(_request, 0);
                                 _lastDownloadSize = cacheCurrentDownloadSize;
                                 _lastDownloadProgress = cacheProgress;

@@ -308,9 +308,9 @@ namespace DarkTonic.MasterAudio {
             _groupsToRemove.Clear();
 
             for (var i = 0; i < musicDuckingSounds.Count; i++) {
-                var aDuckInfo = MasterAudio.Instance.musicDuckingSounds[i];
+                var aDuckInfo = musicDuckingSounds[i];
                 var left = RemoveReflection(aDuckInfo.soundType, ReflectionMusicDuckingSounds);
-                if (left <= 0 && aDuckInfo.isTemporary) {
+                if (left <= 0 && MasterAudio.Instance.musicDuckingSounds.Exists(d => d.soundType == aDuckInfo.soundType && d.isTemporary)) {
                     MasterAudio.RemoveSoundGroupFromDuckList(aDuckInfo.soundType);
                 }
             }

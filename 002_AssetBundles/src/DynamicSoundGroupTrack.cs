@@ -83,9 +83,9 @@ public class DynamicSoundGroupTrack : MonoBehaviour
         List<GameObject> gameobjList;
         if (MasterAudioExtensions.dynamicGameObjectDict.TryGetValue(hashcode, out gameobjList))
         {
-            // Keeps a destroyed object from being handed out again; Remove takes only the first
+            // Keeps a destroyed object from being handed out again; RemoveAll takes every
             // match, and a missing key changes nothing.
-            gameobjList.Remove(gameObject);
+            gameobjList.RemoveAll(g => g == gameObject);
         }
     }
 }

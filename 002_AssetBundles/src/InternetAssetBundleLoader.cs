@@ -20,6 +20,7 @@ public class InternetAssetBundleLoader : MonoBehaviour
 
     private void Start()
     {
+        StartCoroutine(LoadBundleAndUseAsset());
     }
 
     /// <summary>

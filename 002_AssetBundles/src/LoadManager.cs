@@ -683,6 +683,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 				{
 					Array.Resize(ref tempArrayObj, tempArrayObj.Length + 1);
 					tempArrayObj[tempArrayObj.Length - 1] = obj;
+					successResourcesRequestDict[_path] = tempArrayObj;
 					successReqObjectDict.Add(obj, _path);
 				}
 			}
@@ -792,9 +793,9 @@ public class LoadManager : BaseISingleton<LoadManager>
 				successReqObjectDict.Remove(removeSuccessList[0]);
 				if (successResourcesRequestDict.TryGetValue(tempStr, out tempArrayObj))
 				{
-					// Only the case where the released object is the first stored for its path is
-					// handled here.
-					if (tempArrayObj[0] == removeSuccessList[0])
+					// The released object is taken out of its path's list; a path left empty is
+					// removed.
+					if (Array.IndexOf(tempArrayObj, removeSuccessList[0]) >= 0)
 					{
 						if (tempArrayObj.Length <= 1)
 						{
@@ -802,26 +803,10 @@ public class LoadManager : BaseISingleton<LoadManager>
 						}
 						else
 						{
-							for (tempI = 1; tempI < tempArrayObj.Length; ++tempI)
-							{
-								if (object.Equals(tempArrayObj[tempI], removeSuccessList[0]))
-								{
-									tempIndex = 0;
-									tempArrayObj2 = new UnityEngine.Object[tempI - 1];
-									tempArrayObj2[0] = tempArrayObj[0];
-									tempIndex++;
-									for (tempI = 1; tempI < tempArrayObj.Length; ++tempI)
-									{
-										if (!object.Equals(removeSuccessList[0], tempArrayObj[tempI]))
-											tempArrayObj2[tempIndex] = tempArrayObj[tempI];
-										tempIndex++;
-									}
-									successResourcesRequestDict[tempStr] = tempArrayObj2;
-									tempArrayObj2 = null;
-									break;
-								}
-							}
-
+							tempListObj = new List<UnityEngine.Object>(tempArrayObj);
+							tempListObj.Remove(removeSuccessList[0]);
+							successResourcesRequestDict[tempStr] = tempListObj.ToArray();
+							tempListObj = null;
 						}
 					}
 					tempArrayObj = null;
@@ -1154,6 +1139,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 						else
 						{
 							gRS.reflection++;
+							groupDic[key] = gRS;
 						}
 					}
 				}
@@ -1181,7 +1167,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 									if (groupDic.TryGetValue(mrr.group, out gRS))
 									{
 										gRS.reflection--;
-										mrr.group = string.Empty;
+										groupDic[mrr.group] = gRS;
 										mrr.action(mrr.request.asset);
 										mrr.action = null;
 
@@ -1196,6 +1182,7 @@ public class LoadManager : BaseISingleton<LoadManager>
 												_action = null;
 											}
 										}
+										mrr.group = string.Empty;
 									}
 								}
 								else
@@ -2037,11 +2024,11 @@ public class LoadManager : BaseISingleton<LoadManager>
 	}
 	public static void UnloadAssetBundle(string[] assetBundleNames, bool resourcesUnload = true)
 	{
-		UnloadAssetBundle(assetBundleNames, new string[1] { string.Empty }, resourcesUnload, true);
+		UnloadAssetBundle(assetBundleNames, new string[1] { string.Empty }, false, resourcesUnload);
 	}
 	public static void UnloadAssetBundle(string[] assetBundleNames, string groups, bool resourcesUnload = true)
 	{
-		UnloadAssetBundle(assetBundleNames, new string[1] { groups }, resourcesUnload, true);
+		UnloadAssetBundle(assetBundleNames, new string[1] { groups }, false, resourcesUnload);
 	}
 	public static void UnloadAssetBundle(string[] assetBundleNames, string[] groups, bool unloadAllLoadedObjects, bool resourcesUnload = true)
 	{

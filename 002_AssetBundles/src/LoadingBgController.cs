@@ -376,9 +376,9 @@ public class LoadingBgControllerInfo
             var p = CurrentProcress;
             if (this.onUpdate != null)
                 this.onUpdate(ui, this);
-            // isDone needs p >= 1, so a handle whose maxProgress is below 1 never completes, and
-            // its callbacks then keep firing every frame.
-            if (p >= 1)
+            // isDone needs p >= maxProgress, so a handle completes when its own fraction reaches
+            // 1, whatever its weight.
+            if (p >= maxProgress)
             {
                 isDone = true;
                 if (this.onCompleted != null)

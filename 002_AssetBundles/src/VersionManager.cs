@@ -82,7 +82,7 @@ public class VerifyData
                 List<float> arr2 = new List<float>();
                 for (int j = 0; j < len2; j++)
                 {
-                    arr2.Add(float.Parse(arr1[j]));
+                    arr2.Add(float.Parse(arr1[j], System.Globalization.CultureInfo.InvariantCulture));
                 }
                 town.Add(arr2);
             }

@@ -98,6 +98,7 @@ public class VersionVo :ScriptableObject {
         sciencePersonType = data.sciencePersonType;
         pointShopOpenType = data.pointShopOpenType;
         flowerType = data.flowerType;
+        monsterCardType = data.monsterCardType;
         heroAddExpType = data.heroAddExpType;
         boarSweepType = data.boarSweepType;
         ladderType = data.ladderType;
@@ -110,6 +111,7 @@ public class VersionVo :ScriptableObject {
         runeType = data.runeType;
         shopType = data.shopType;
         teachType = data.teachType;
+        baseChargeInfoType = data.baseChargeInfoType;
         fetterType = data.fetterType;
         godType = data.godType;
         petPhaseType=data.petPhaseType;

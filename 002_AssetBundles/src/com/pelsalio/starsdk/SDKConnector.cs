@@ -420,7 +420,7 @@ namespace com.pelsalio.starsdk
             {
                 device = "Ios";
             }
-            string verifyURL = serverURL + "?api=SDK.login" + "&AC_ID=" + ACId + "&openid=" + openid + "&sessionkey=" + sessionkey + "&device=" + device + "&sdkVersion=" + this.sdkVersion;
+            string verifyURL = serverURL + "?api=SDK.login" + "&AC_ID=" + ACId + "&openid=" + Uri.EscapeDataString(openid) + "&sessionkey=" + Uri.EscapeDataString(sessionkey) + "&device=" + device + "&sdkVersion=" + this.sdkVersion;
 
 			Debug.LogError("Verify:" + serverURL + "?api=SDK.login" + "&AC_ID=" + ACId + "&device=" + device + "&sdkVersion=" + this.sdkVersion);
             rep.CallServer(this, verifyURL, new Action<string>(this.wwwwCallBack));

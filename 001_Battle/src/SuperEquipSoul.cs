@@ -45,8 +45,8 @@ public class SuperEquipSoul : MonoBehaviour
     private bool isDelayAdd;
 
     /// <summary>
-    /// Absorb steps done locally since the last server sync; sent as "number" and reset only in the
-    /// server reply.
+    /// Absorb steps done locally since the last send; sent as "number" and reset when sent, so steps
+    /// made while a reply is pending go out in the next batch.
     /// </summary>
     private int clickNum;
     private bool isPointUp = true;
@@ -60,8 +60,6 @@ public class SuperEquipSoul : MonoBehaviour
 
     //當前要吸收的謎語值
     private int curNeedSoul;
-    // Server time of the previous RevertSoul tick.
-    private int lastTick;
 
     [SerializeField] HeroPropertyInfoBase hpib;
     void Awake()
@@ -79,7 +77,6 @@ public class SuperEquipSoul : MonoBehaviour
                 DataPort.user.data.soulTime += DataPort.BaseInit.gainSoulSpeed;
 
             // Checks once per second whether the regen time has been reached.
-            lastTick = Singleton.Instance.curServerTime - 1;
             InvokeRepeating("RevertSoul", 0, 1);
         },true);
     }
@@ -88,11 +85,10 @@ public class SuperEquipSoul : MonoBehaviour
     {
         if (baseVip != null)
         {
-            // Grants regen once, on the first tick at or past soulTime; soulTime 0 means no
-            // regen is scheduled.
+            // Grants regen once server time has reached soulTime; soulTime 0 means no regen is
+            // scheduled.
             if (DataPort.user.data.soul < baseVip.soulMax &&
             DataPort.user.data.soulTime != 0 &&
-            DataPort.user.data.soulTime > lastTick &&
             DataPort.user.data.soulTime <= Singleton.Instance.curServerTime
                 )
             {
@@ -102,7 +98,6 @@ public class SuperEquipSoul : MonoBehaviour
                 UpdateUserSoul();
             }
         }
-        lastTick = Singleton.Instance.curServerTime;
     }
 
     public void SetData(User_artifact _user_artifact, bool isShow)
@@ -179,10 +174,10 @@ public class SuperEquipSoul : MonoBehaviour
                     Language.Get(242, new string[] { Property.GetFieldName(PropertyField.MDef), Func.Obj2StringNumber(_propertys.mDef, -1), AddSoulProperty(PropertyField.MDef, 1, nextBaseSoul) }, '#') + "\n";
 
                 txtProperty2.text =
-                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.Hp), Func.Obj2StringNumber(_propertys.hp, -1), AddSoulProperty(PropertyField.Hp, 0, nextBaseSoul) }, '#') + "\n" +
-                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.Attack), Func.Obj2StringNumber(_propertys.attack, -1), AddSoulProperty(PropertyField.Attack, 0, nextBaseSoul) }, '#') + "\n" +
-                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.PDef), Func.Obj2StringNumber(_propertys.pDef, -1), AddSoulProperty(PropertyField.PDef, 0, nextBaseSoul) }, '#') + "\n" +
-                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.MDef), Func.Obj2StringNumber(_propertys.mDef, -1), AddSoulProperty(PropertyField.MDef, 0, nextBaseSoul) }, '#') + "\n";
+                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.Hp), Func.Obj2StringNumber(_propertyp.hp, -1), AddSoulProperty(PropertyField.Hp, 0, nextBaseSoul) }, '#') + "\n" +
+                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.Attack), Func.Obj2StringNumber(_propertyp.attack, -1), AddSoulProperty(PropertyField.Attack, 0, nextBaseSoul) }, '#') + "\n" +
+                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.PDef), Func.Obj2StringNumber(_propertyp.pDef, -1), AddSoulProperty(PropertyField.PDef, 0, nextBaseSoul) }, '#') + "\n" +
+                    Language.Get(243, new string[] { Property.GetFieldName(PropertyField.MDef), Func.Obj2StringNumber(_propertyp.mDef, -1), AddSoulProperty(PropertyField.MDef, 0, nextBaseSoul) }, '#') + "\n";
                 break;
             case VersionEnum.SuperEquipType.Disk:
                 txtProperty1.text =txtProperty2.text = string.Empty;
@@ -369,13 +364,11 @@ public class SuperEquipSoul : MonoBehaviour
         JsonData data = new JsonData();
         data["aid"] = userArtifact.aid;
         data["number"] = clickNum;
+        clickNum = 0;
 
         var _curSlv = userArtifact.slv;
         SocketController.api("Artifact.update_soul", data, (data2) =>
         {
-            // clickNum is cleared only on reply, so steps made while waiting are also cleared
-            // without being sent.
-            clickNum = 0;
             if (isUp)
             {
                 if (!SuperEquipController.instance.isUpdatePetFight)

@@ -117,6 +117,7 @@ public class SuperEquipWishController : SuperEquipWishBaseController
             slider_wish.fillAmount = (num >= 1f ? 1f : num);
         }
 
+        wishing = DataPort.artifact.GetUserArtifactWishOnWishing();
         UpdateTimeGain();
         // Refresh order: cells first, then the countdown state, then the red-dot badges, which
         // read the updated data.
@@ -133,7 +134,7 @@ public class SuperEquipWishController : SuperEquipWishBaseController
 
     /// <summary>
     /// Cells are reused by index and only created when more are needed; surplus cells from an
-    /// artifact with more entries are not hidden.
+    /// artifact with more entries are hidden.
     /// </summary>
     private void UpdateCells()
     {
@@ -165,7 +166,13 @@ public class SuperEquipWishController : SuperEquipWishBaseController
                 go.transform.SetParent(trans_container, false);
             }
 
+            curCell.gameObject.SetActive(true);
             curCell.Data = dataList[i];
+        }
+
+        for (int i = dataList.Count; i < listCell.Count; i++)
+        {
+            listCell[i].gameObject.SetActive(false);
         }
     }
 

@@ -142,6 +142,7 @@ public class SuperEquipWishController_Career : SuperEquipWishBaseController
             slider_wish.fillAmount = tmpValue >= 1f ? 1f : tmpValue;
         }
 
+        wishing = DataPort.artifact.GetUserArtifactWishOnWishing();
         UpdateTimeGain();
         SetWishingData();
 
@@ -164,8 +165,8 @@ public class SuperEquipWishController_Career : SuperEquipWishBaseController
     private void UpdateCells()
     {
         List<Base_artifact_wish> listData = DataPort.artifact.ListBaseArtifactWish.FindAll(d => d.aid == curArt.BaseArtifact.id);
-        // Rows appear in ascending sort order; reused cells are rebound by index, so a shorter
-        // list leaves the extra cells bound to old data.
+        // Rows appear in ascending sort order; reused cells are rebound by index, and extra cells
+        // beyond a shorter list are hidden.
         listData.Sort((x, y) => x.sort.CompareTo(y.sort));
 
         if (listCell == null)
@@ -189,7 +190,12 @@ public class SuperEquipWishController_Career : SuperEquipWishBaseController
                 listCell.Add(tmpUwc);
                 tmpUwc.transform.SetParent(trans_container, false);
             }
+            tmpUwc.gameObject.SetActive(true);
             tmpUwc.Data = listData[i];
+        }
+        for (int i = listData.Count; i < listCell.Count; i++)
+        {
+            listCell[i].gameObject.SetActive(false);
         }
     }
 

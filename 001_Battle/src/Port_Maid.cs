@@ -14,7 +14,7 @@ public class Port_Maid
         get
         {
             // Resolved once and cached; -1 means not yet computed. Other open types leave it at -1
-            // and retry on every read.
+            // and retry on every read. A slot without a length of its own takes 2 hours (7200 s).
             if (_travelCostTime == -1)
             {
                 switch (VersionInit.Instance.versionVo.maidOpenType)
@@ -27,7 +27,7 @@ public class Port_Maid
                         break;
                 }
             }
-            return _travelCostTime;
+            return _travelCostTime > 0 ? _travelCostTime : 7200;
         }
     }
     public int travelMaxNum
@@ -588,7 +588,7 @@ public class Port_Maid
         // While the trip runs, finished slots are (slot × max − remaining) / slot. With a 7200 s slot,
         // max 6 and 3600 s left: (43200 − 3600) / 7200 = 5.
         int diffTime = vo.ET - Singleton.Instance.curServerTime;
-        int totalTime = TravelCostTime > 0 ? TravelCostTime : 7200;
+        int totalTime = TravelCostTime;
         int number = 0;
         if (diffTime > 0)
         {

@@ -1982,7 +1982,7 @@ public class Port_RedMessage : IPort
             }
             // A travel slot takes TravelCostTime (2 hours, 7200 s, by default). Example: travelMaxNum 3
             // and 5000 s left give (21600 - 5000) / 7200 = 2 finished slots, and overTime 5000 % 7200 = 5000.
-            int minTime = DataPort.maid.TravelCostTime > 0 ? DataPort.maid.TravelCostTime : 2 * 60 * 60;
+            int minTime = DataPort.maid.TravelCostTime;
             int leastTime = curMaid.ET - Singleton.Instance.curServerTime;
             if (leastTime > 0)
             {

@@ -1,508 +1,321 @@
+using System;
 using System.Collections.Generic;
 
 namespace TowerD
 {
     /// <summary>
-    /// Holds the formation being edited: placed units, with positions from 1 to
-    /// maxPetPositionCount, plus at most one mount.
+    /// Holds the player's pets, hired mercenaries and mounts as view objects, plus the pet lineup
+    /// keyed by slot 1 to 3.
     /// </summary>
     public class TowerDVoManage
     {
-
-        public List<TowerDPetVO> towerFormat;
-        public TowerDRideVO towerRideVO;
-        public System.Action<TowerDPetVO> onPetValueChanged;
-        public System.Action<TowerDRideVO> onRideValueChanged;
-        /// <summary>
-        /// A single static instance; the newest manager replaces it, and remove clears it.
-        /// </summary>
         public static TowerDVoManage instance;
+
+        public System.Action<TowerDRideVO>  onRideValueChanged;
+        public System.Action<TowerDPetVO> onPetValueChanged;
+
+        #region Pet
+        //我的宠物/佣兵
+        public List<TowerDPetVO> listPet = new List<TowerDPetVO>();
+        /// <summary>
+        /// Tower宠物阵型
+        /// </summary>
+        private Dictionary<int, TowerDPetVO> listPetFormat = new Dictionary<int, TowerDPetVO>();
+        #endregion
+        //我的坐骑
+        public List<TowerDRideVO> listRide = new List<TowerDRideVO>();
+
         public TowerDVoManage()
         {
-            if (instance != null)
-            {
-                DataPort.pet.eventStateChange -= instance.onPetStateChange;
-            }
+            // Only the first instance registers itself and loads data; a later one returns early
+            // and stays empty and unsubscribed.
+            if (instance != null) { return; }
             instance = this;
-            initEvent();
-        }
-        public void remove()
-        {
-            DataPort.pet.eventStateChange -= onPetStateChange;
-            instance = null;
-        }
-        /// <summary>
-        /// Resets the formation and rebuilds it from the saved entries in order.
-        /// </summary>
-        public void addFormat(TowerD_FormatVo _vo)
-        {
-            towerFormat = new List<TowerDPetVO>();
-            towerRideVO = null;
-            if (_vo != null)
-            {
-                for (int i = 0; i < _vo.listPet.Count; i++)
-                {
-                    AddToPosition(_vo.listPet[i]);
-                }
-                if (_vo.rideVO != null)
-                {
-                    towerRideVO = setToRide(_vo.rideVO);
-                }
-            }
-        }
-        void initEvent()
-        {
-            // This subscription is removed in remove or when a newer manager replaces this one.
-            DataPort.pet.eventStateChange += onPetStateChange;
-        }
-        void onPetStateChange(User_pet obj)
-        {
-            // Only the first placed entry with a matching id is updated and reported.
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                if (towerFormat[i].pvo.id == obj.id)
-                {
-                    towerFormat[i].setData(obj);
-                    if (onPetValueChanged != null)
-                    {
-                        onPetValueChanged(towerFormat[i]);
-                    }
-                    break;
-                }
-            }
-        }
-        public List<TowerDPetVO> GetLeadPetsAndIsFight(bool isEx = true)
-        {
-            List<TowerDPetVO> listP = new List<TowerDPetVO>();
-            User_pet v;
-            User_guild_mercenary u;
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                if (!towerFormat[i].isSoldiers)
-                {
-                    v = towerFormat[i].pvo;
-                    if (v != null)
-                    {
-                        if (v.islead == true)
-                        {
-                            listP.Add(towerFormat[i]);
-                            break;
-                        }
-                    }
-                }
-                else
-                {
-                    u = towerFormat[i].soldiers;
-                    if (u != null)
-                    {
-                        if (u.islead == true)
-                        {
-                            listP.Add(towerFormat[i]);
-                            break;
-                        }
-                    }
-                }
-            }
 
-            return listP;
-        }
-        public TowerDRideVO setToRide(User_ride a)
-        {
-            return new TowerDRideVO(a);
-        }
-        public bool AddToPosition(TowerDPetVO a)
-        {
-            if (towerFormat == null)
+            #region 坐骑
+            List<User_ride> ursl = DataPort.ride.GetUserRides();
+            listRide.Clear();
+            for (int i = 0; i < ursl.Count; i++)
             {
-                towerFormat = new List<TowerDPetVO>();
+                listRide.Add(new TowerDRideVO(ursl[i]));
             }
-            // A unit already placed is left as it is, and true is still returned.
-            if (!ExistPetInPosition(a))
+            DataPort.ride.onValueChanged += ChangeRide;
+            #endregion
+
+            #region 宠物
+            listPet.Clear();
+            // Only pets with a level above zero are kept, so unleveled entries never enter the
+            // list or the lineup.
+            List<User_pet> all = DataPort.pet.GetAllUserPet().FindAll(dd => dd.lv > 0);
+            for (int i = 0; i < all.Count; i++)
             {
-                // A pet that already has a saved slot goes to the first free slot; if the
-                // formation is full, a non-lead unit's position is set to its own slot.
-                if (a.pvo.positiondesp != 0)
+                listPet.Add(new TowerDPetVO(all[i]));
+                if (all[i].positiondesp != 0)
                 {
-                    for (int i = 0; i < DataPort.pet.maxPetPositionCount; i++)
-                    {
-                        TowerDPetVO b = isPetInPosition(i + 1);
-                        if (towerFormat.Count >= DataPort.pet.maxPetPositionCount)
-                        {
-                            if (b != null && b.isLead == false)
-                            {
-                                b.positionDespair = i + 1;
-                                a.positionDespair = 0;
-                                return true;
-                            }
-                        }
-                        else
-                        {
-                            if (b == null)
-                            {
-                                a.positionDespair = i + 1;
-                                towerFormat.Add(a);
-                                return true;
-                            }
-                            if (b.isLead == false)
-                            {
-                                b.positionDespair = i + 1;
-                                a.positionDespair = 0;
-                                continue;
-                            }
-                        }
-                    }
-                    return false;
-                }
-                // An unplaced unit goes into the first empty slot while there is room. When
-                // nothing is free, true is still returned.
-                for (int j = 0; j < DataPort.pet.maxPetPositionCount; j++)
-                {
-                    TowerDPetVO c = isPetInPosition(j + 1);
-                    if (c == null && towerFormat.Count < DataPort.pet.maxPetPositionCount)
-                    {
-                        a.positionDespair = j + 1;
-                        towerFormat.Add(a);
-                        if (onPetValueChanged != null)
-                        {
-                            onPetValueChanged(a);
-                        }
-                        return true;
-                    }
+                    // listPet[i] lines up with all[i] here because mercenaries are appended only
+                    // after this loop ends.
+                    if (listPetFormat.ContainsKey(all[i].positiondesp))
+                        listPetFormat[all[i].positiondesp] = listPet[i];
+                    else
+                        listPetFormat.Add(all[i].positiondesp, listPet[i]);
                 }
             }
-            return true;
-
-        }
-        public bool AddToMiddle(int total)
-        {
-            if (towerFormat == null)
+            User_guild_mercenary mms = DataPort.guild.GetMercenaryMy();
+            List<User_guild_mercenary> gms = DataPort.guild.GetMercenaryAll(false);
+            if (gms != null)
             {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            for (int i = 0; i < total; i++)
-            {
-                if (towerFormat.Count >= DataPort.pet.maxPetPositionCount)
+                User_guild_mercenary tm = DataPort.guild.GetMercenaryBuyPos();
+                TowerDPetVO tpvo = null;
+                for (int i = 0; i < gms.Count; i++)
                 {
-                    return true;
-                }
-                if (towerFormat.Count >= total)
-                {
-                    return true;
-                }
-                if (i >= towerFormat.Count)
-                {
-                    return true;
-                }
-
-                // Slots fan out from the middle, e.g. with max 5: i=0 gives 3, 1 gives 3, 2 gives
-                // 4, 3 gives 2, 4 gives 5.
-                int num = (DataPort.pet.maxPetPositionCount / 2) + 1 + (i / 2 * (i % 2 == 0 ? 1 : -1));
-
-                if (num > 0 && num <= DataPort.pet.maxPetPositionCount)
-                {
-                    TowerDPetVO c = isPetInPosition(num);
-                    if (c == null)
+                    // The mercenary at the bought position gets a view object built from that
+                    // record instead of the one in the full list.
+                    if (tm != null && tm.uid == gms[i].uid)
                     {
-                        // towerFormat[i] needs at least i+1 entries; the index check above stops
-                        // the loop once i reaches Count.
-                        c = towerFormat[i];
-                        c.positionDespair = num;
+                        tpvo = new TowerDPetVO(tm);
+                        listPet.Add(tpvo);
                     }
                     else
                     {
-                        if (c.isLead)
-                        {
-                            continue;
-                        }                          //主角位不替换。
-                        towerFormat[i].positionDespair = num;
+                        listPet.Add(new TowerDPetVO(gms[i]));
                     }
                 }
+                // A mercenary goes into the lineup only when the bought one was found in the list
+                // and the player's own record has a nonzero slot.
+                if (tpvo != null && tm != null && mms != null && mms.pos != 0)
+                {
+                    if (listPetFormat.ContainsKey(mms.pos))
+                        listPetFormat[mms.pos] = tpvo;
+                    else
+                        listPetFormat.Add(mms.pos, tpvo);
+                }
             }
-            return true;
+            DataPort.pet.onValueChanged += ChangePet;
+            #endregion
         }
+
+        public Dictionary<int, TowerDPetVO> towerFormat {
+            get
+            {
+                return listPetFormat;
+            }
+        }
+
         /// <summary>
-        /// Places a unit in the middle slot, first removing the current occupant unless that
-        /// occupant is the lead.
+        /// Only lineup members are touched; a pet outside the lineup is never marked as lead.
         /// </summary>
-        public bool inPositionLead(TowerDPetVO a)
+        public void setPetLead(TowerDPetVO _tvo)
         {
-            bool flag = true;
-            if (!ExistPetInPosition(a))
+            foreach (int key in listPetFormat.Keys)
             {
-                if (a.pvo.positiondesp != 0)
+                if (listPetFormat[key] == _tvo)
+                {                    
+                    _tvo.isLead = true;
+                }
+                else
                 {
-                    TowerDPetVO c = isPetInPosition(DataPort.pet.maxPetPositionCount / 2 + 1);
-                    if (c != null)
-                    {
-                        if (c.isLead)
-                        {
-                            DataPort.tip.ViewSys(Language.Get("1122"));
-                            return false;
-                        }
-                        RemoveFormPosition(c.pvo);
-                    }
-                    if (!AddToPosition(a))
-                    {
-                        flag = false;
-                    }
-                    else if (ExistPetInPosition(a))
-                    {
-                        a.positionDespair = DataPort.pet.maxPetPositionCount / 2 + 1;
-                    }
+                    listPetFormat[key].isLead = false;
                 }
             }
-            return flag;
         }
-        public bool RemoveFormPosition(User_pet uPet)
+
+        public void setPetFormatUpDown(TowerDPetVO _tvo)
         {
-            bool a = false;
-            if (towerFormat == null)
+            setPetFormatUpDownCH(_tvo);
+        }
+
+        /// <summary>
+        /// Toggles a pet: if it is already in the lineup it is removed, otherwise it takes the
+        /// lowest free slot of 1, 2, 3.
+        /// </summary>
+        void setPetFormatUpDownCH(TowerDPetVO _tvo)
+        {
+            // Slot occupancy is read before any removal, so a pet removed here is not placed again
+            // in the same call.
+            bool has1 = listPetFormat.ContainsKey(1);
+            bool has2 = listPetFormat.ContainsKey(2);
+            bool has3 = listPetFormat.ContainsKey(3);
+            if (_tvo != null)
             {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                if (uPet.id == towerFormat[i].pvo.id)
+                foreach (int key in listPetFormat.Keys)
                 {
-                    // Only the first match by pet id is removed; mercenaries are matched by their
-                    // composed id.
-                    towerFormat.Remove(towerFormat[i]);
-                    a = true;
-                    break;
+                    if (listPetFormat[key] == _tvo)
+                    {
+                        _tvo.positionDespair = 0;
+                        _tvo.isLead = false;
+                        // Returning right after Remove keeps the Keys enumeration from running on
+                        // a changed dictionary.
+                        listPetFormat.Remove(key);
+                        if (onPetValueChanged != null)
+                            onPetValueChanged(_tvo);
+                        return;
+                    }
                 }
             }
 
-            return a;
+            // A null _tvo skips the removal search and reaches these branches with nothing to
+            // assign.
+            if (!has1)
+            {
+                _tvo.positionDespair = 1;
+                listPetFormat.Add(1, _tvo);
+                if (onPetValueChanged != null)
+                    onPetValueChanged(_tvo);
+            }
+            else if (!has2)
+            {
+                _tvo.positionDespair = 2;
+                listPetFormat.Add(2, _tvo);
+                if (onPetValueChanged != null)
+                    onPetValueChanged(_tvo);
+            }
+            else if (!has3)
+            {
+                _tvo.positionDespair = 3;
+                listPetFormat.Add(3, _tvo);
+                if (onPetValueChanged != null)
+                    onPetValueChanged(_tvo);
+            }
+            else
+            {
+                // All three slots are taken; the count 3 is passed to the message text.
+                DataPort.tip.ViewSys(Language.Get(27042, new string[] { "3" }), false);
+            }
+        }
+
+        void ChangePet(User_pet obj)
+        {
+            for (int i = 0; i < listPet.Count; i++)
+            {
+                // Only pets whose id matches are updated; an unknown id raises no event.
+                if (listPet[i].pvo.id == obj.id)
+                {
+                    listPet[i].setData(obj);
+                    if (onPetValueChanged != null)
+                        onPetValueChanged(listPet[i]);
+                    return;
+                }
+            }
+        }
+
+        void ChangeRide(User_ride obj)
+        {
+            for (int i = 0; i < listRide.Count; i++)
+            {
+                if (listRide[i].pvo.id == obj.id)
+                {
+                    listRide[i].setData(obj);
+                    if (onRideValueChanged != null)
+                        onRideValueChanged(listRide[i]);
+                    return;
+                }
+            }
+        }
+
+        public List<TowerDPetVO> GetListPetPositionVO()
+        {
+
+            var listIn = new List<TowerDPetVO>();
+            foreach (int key in towerFormat.Keys)
+            {
+                // Slot number 0 means "not placed", so entries with it are skipped even if still
+                // keyed.
+                if (towerFormat[key].positionDespair != 0)
+                {
+                    listIn.Add(towerFormat[key]);
+                }
+            }
+            return listIn;
+        }
+
+        public TowerDPetVO GetPetBuyID(int id)
+        {
+            for (int i = 0; i < listPet.Count; i++)
+            {
+                if (listPet[i].pvo.id == id)
+                    return listPet[i];
+            }
+            return null;
         }
 
         public List<TowerDPetVO> GetPetAllMy()
         {
-            List<TowerDPetVO> list = new List<TowerDPetVO>();
-            List<User_pet> allPet = DataPort.pet.allPet;
-            for (int i = 0; i < allPet.Count; i++)
-            {
-                list.Add(new TowerDPetVO(allPet[i]));
-            }
-            return list;
+            // Own pets are the entries with no soldiers data; mercenaries are the ones that have
+            // it.
+            return listPet.FindAll(p => p.soldiers == null);
         }
         public List<TowerDPetVO> GetPetAllSoldiers()
         {
-            List<TowerDPetVO> list = new List<TowerDPetVO>();
-            User_guild_mercenary userMy = DataPort.guild.GetMercenaryMy();
-            if (userMy != null)
-            {
-                if (userMy.userInfo != null)
-                {
-                    List<User_guild_mercenary> listData = userMy.userInfo.mercenary;
-                    for (int i = 0; i < listData.Count; i++)
-                    {
-                        list.Add(new TowerDPetVO(listData[i]));
-                    }
-                }
-
-            }
-
-            return list;
+            return listPet.FindAll(p => p.soldiers != null);
         }
 
-        public List<TowerDPetVO> GetPetAllFightWarn()
-        {
-            List<TowerDPetVO> listPet = GetPetAllMy();
-            listPet.Sort(delegate (TowerDPetVO a, TowerDPetVO b)
-            {
-                if (a.pvo.FightPower > b.pvo.FightPower)
-                {
-                    return -1;
-                }
-                if (a.pvo.FightPower < b.pvo.FightPower)
-                {
-                    return 1;
-                }
-                return 0;
-            });
-            return listPet;
-        }
-        public List<TowerDPetVO> GetListPetPositionVO()
-        {
-            return towerFormat;
-        }
-        public List<TowerDPetVO> GetListPetPreview()
-        {
-            List<TowerDPetVO> list = new List<TowerDPetVO>();
-            if (towerFormat == null)
-            {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                // Stops at the first lead found, or at the first entry missing its unit.
-                if (towerFormat[i].soldiers == null)
-                {
-                    if (towerFormat[i].pvo == null)
-                    {
-                        break;
-                    }
-                    if (towerFormat[i].pvo.islead)
-                    {
-                        list.Add(towerFormat[i]);
-                        break;
-                    }
-                }
-                else
-                {
-                    if (towerFormat[i].soldiers == null)
-                    {
-                        break;
-                    }
-                    if (towerFormat[i].soldiers.islead)
-                    {
-                        list.Add(towerFormat[i]);
-                        break;
-                    }
-                }
-            }
-            return list;
-        }
-        public List<User_pet> GetListPetPositionUserPet()
-        {
-            List<User_pet> list = new List<User_pet>();
-            if (towerFormat == null)
-            {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                list.Add(towerFormat[i].pvo);
-            }
-            return list;
-        }
-        public int GetListPetPositionNum()
-        {
-            if (towerFormat == null)
-            {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            return towerFormat.Count;
-        }
-        public int GetListPetPositionNumEmpty()
-        {
-            if (towerFormat == null)
-            {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            // The number of free slots; it goes negative if the formation ever exceeds the
-            // maximum.
-            return DataPort.pet.maxPetPositionCount - towerFormat.Count;
-        }
-
-        public List<TowerDPetVO> GetListMaster()
-        {
-            List<TowerDPetVO> list = new List<TowerDPetVO>();
-            if (towerFormat == null)
-            {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                if (towerFormat[i].pvo.islead)
-                {
-                    list.Add(towerFormat[i]);
-                    break;
-                }
-            }
-            return list;
-        }
         public List<TowerDRideVO> GetRideAll()
         {
-            List<TowerDRideVO> list = new List<TowerDRideVO>();
-            for (int i = 0; i < DataPort._ride.ride.Count; i++)
-            {
-                list.Add(new TowerDRideVO(DataPort._ride.ride[i]));
-            }
-            return list;
+            return listRide;
         }
+
         /// <summary>
-        /// Any mount already equipped is cleared first, so only one mount is ever marked equipdesp.
+        /// 获取出战的那个坐骑
         /// </summary>
-        public bool PutOnRide(User_ride _vo)
+        /// <returns></returns>
+        public TowerDRideVO GetRideFormat()
         {
-            if (towerRideVO != null)
+            for (int i = 0; i < listRide.Count; i++)
             {
-                towerRideVO.pvo.equipdesp = false;
-                towerRideVO.positionDespair = false;
-                towerRideVO = null;
-            }
-            towerRideVO = setToRide(_vo);
-            towerRideVO.pvo.equipdesp = true;
-            towerRideVO.positionDespair = true;
-            if (onRideValueChanged != null)
-            {
-                onRideValueChanged(towerRideVO);
-            }
-            return true;
-        }
-        public bool TakeOffRide(User_ride _vo)
-        {
-            RemoveEquipInPosition();
-            return true;
-        }
-        public bool ExistEquip(User_ride _vo)
-        {
-            return towerRideVO != null && towerRideVO.pvo.id == _vo.id;
-        }
-        public bool RemoveEquipInPosition()
-        {
-            // A mount whose ownerpetid is nonzero is never removed, and false is returned for it.
-            if (towerRideVO != null && towerRideVO.pvo.ownerpetid == 0)
-            {
-                towerRideVO.pvo.equipdesp = false;
-                towerRideVO.positionDespair = false;
-                towerRideVO = null;
-                if (onRideValueChanged != null)
-                {
-                    onRideValueChanged(towerRideVO);
-                }
-                return true;
-            }
-            return false;
-        }
-        /// <summary>
-        /// Returns the first entry at the given slot, or null when the slot is empty.
-        /// </summary>
-        public TowerDPetVO isPetInPosition(int _position)
-        {
-            if (towerFormat == null)
-            {
-                towerFormat = new List<TowerDPetVO>();
-            }
-            for (int i = 0; i < towerFormat.Count; i++)
-            {
-                if (towerFormat[i].positionDespair == _position)
-                {
-                    return towerFormat[i];
-                }
+                if (listRide[i].positionDespair)
+                    return listRide[i];
             }
             return null;
         }
-        public bool ExistPetInPosition(TowerDPetVO _uPet)
+
+        public TowerDRideVO GetRideBaseID(int id)
         {
-            if (towerFormat == null)
+            for (int i = 0; i < listRide.Count; i++)
             {
-                towerFormat = new List<TowerDPetVO>();
+                if (listRide[i].pvo.BaseRide.id == id)
+                    return listRide[i];
             }
-            for (int i = 0; i < towerFormat.Count; i++)
+            return null;
+        }
+
+        /// <summary>
+        /// At most one mount is deployed: toggling this one clears the flag on every other mount.
+        /// </summary>
+        public void setRideFormatUpDown(TowerDRideVO _tvo)
+        {
+            _tvo.positionDespair = !_tvo.positionDespair;
+
+            for (int i = 0; i < listRide.Count; i++)
             {
-                if (towerFormat[i].pvo.id == _uPet.pvo.id)
+                if (listRide[i] != _tvo && listRide[i].positionDespair)
                 {
-                    return true;
+                    listRide[i].positionDespair = false;
                 }
             }
-            return false;
+
+            if (onRideValueChanged != null)
+                onRideValueChanged(_tvo);
         }
-        public TowerDRideVO isEquipInPosition()
+
+        /// <summary>
+        /// Clears lists, drops listeners and unsubscribes so a new instance can load from scratch.
+        /// </summary>
+        public void remove()
         {
-            return towerRideVO;
+            listPet.Clear();
+            listRide.Clear();
+            listPetFormat.Clear();
+
+            onRideValueChanged = null;
+            onPetValueChanged = null;
+
+            DataPort.pet.onValueChanged -= ChangePet;
+            DataPort.ride.onValueChanged -= ChangeRide;
+
+            // Resetting instance lets the next constructor register and reload data.
+            instance = null;
         }
     }
+
 
 }

@@ -1,4 +1,4 @@
-// The panel prefabs that the jobs open by name (MainController.OpenUI -> UIViewSwitcher -> UIViewLoader ->
+// The panel prefabs that the game opens by name (MainController.OpenUI -> UIViewSwitcher -> UIViewLoader ->
 // UICache.GetPrefab), each in its plainest working form, and the shared cells the panels take from the same
 // bundle (CommonCell ...): the assets of the UI bundle (UIViewName.BUNDLE_DIR, "town/ui"). The start registers
 // the bundle; the tests compile this file and register the same one.
@@ -48,7 +48,7 @@
 // panel component that an object above it holds is that one), a Sprite a blank
 // sprite, a Sprite (Font, AudioClip) array some blank ones, arrays and lists start empty, strings empty, a ScrollRect its
 // content, a selectable its graphic on its object; parts hold parts of their own down to a few levels.
-// Rows of different jobs go in separate blocks; add a block for a new job.
+// Rows of different features go in separate blocks; add a block for a new feature.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,7 +97,7 @@ static class Panels
 
 	static readonly string[] Toggle = { "UnityEngine.UI.Toggle" }, Label = { "TMPro.TextMeshProUGUI" }, Plain = { }, Control = { "ActivityControl" };
 
-	// job 51: the egg game (three eggs, each with its buttons and two rows of prizes; the exchange's award cells, a count
+	// the egg game (three eggs, each with its buttons and two rows of prizes; the exchange's award cells, a count
 	// a kind of hammer): the view a plan of type 12 opens, and the panel at type 11's place in the plans' panel (ActivityYY)
 	static readonly View EggGame = new View("ActivityYYEggGame", "EggGameController")
 	{
@@ -121,7 +121,7 @@ static class Panels
 		// the shared cells that the panels take from the bundle
 		new View("CommonCell", "CommonCell") { Shared = true },
 		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
-		// the town's own: the auto-walk mark, the scrolling news line (the notice panel it opens by itself is job 56's)
+		// the town's own: the auto-walk mark, the scrolling news line (the notice panel it opens by itself is below)
 		new View("fx_Auto") { Shared = true },
 		new View("Note", "Note") { Shared = true },
 		// the red dot that a RedNode (the top bar's, a button's) shows when its note is new
@@ -166,7 +166,7 @@ static class Panels
 		new View("TipBrief", "TipBrief"),
 		new View("TipAwardBox", "TipAwardBox") { Taps = { ["OnClose"] = "TipAwardBox.OnClose" } },
 
-		// jobs 5-6: the NPC's talk of a main mission (a tap on the talk shows its next line; at its end, the mission's
+		// the NPC's talk of a main mission (a tap on the talk shows its next line; at its end, the mission's
 		// panel with its button: accept, claim ...)
 		new View("NpcTalkV2", "NpcTalkV2")
 		{
@@ -178,7 +178,7 @@ static class Panels
 			// the rename box that a mission's talk shows before its close
 			Hidden = { "resetName" },
 		},
-		// job 7: stamina (the day's windows, a cell each, taken or taken late; the buy while buys are left, else the VIP panel)
+		// stamina (the day's windows, a cell each, taken or taken late; the buy while buys are left, else the VIP panel)
 		new View("TipBuyAction", "TipBuyActionController")
 		{
 			Fields = { ["cells"] = 2 },
@@ -188,7 +188,7 @@ static class Panels
 				["cells1.ActResign"] = "UserBuyActionCell.OnClickReSign" },
 		},
 
-		// job 8: the chapter map (a cell a chapter on the map, the chapter's list of stages with its star boxes as a
+		// the chapter map (a cell a chapter on the map, the chapter's list of stages with its star boxes as a
 		// sub-view) and the stage's ready-to-fight panel
 		new View("CopySelect", "Copy")
 		{
@@ -225,7 +225,7 @@ static class Panels
 		// calls); it holds no close of its own: its close button is the back key's
 		new View("SelectMap", "CopySelectMap") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 
-		// the town's main menu (the VIP panel that many buttons open is job 49's, below)
+		// the town's main menu (the VIP panel that many buttons open is below)
 		new View("Menu", "Panel_Menu")
 		{
 			After = { "Panel_Menu.OnAfterShow" },
@@ -234,7 +234,7 @@ static class Panels
 				["btnHeroUpgrade_Click"] = "Panel_Menu.OnClickBtn(\"HeroUpgrade\")", ["OnClickClose"] = "Panel_Menu.OnClickClose" },
 		},
 
-		// job 10: sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
+		// sweep (the stage's sweep panel: its buttons by name, a row of awards a sweep)
 		new View("Raids", "Raids")
 		{
 			Cells = { ["m_RaidsInfoPrefab"] = new[] { "RaidsInfoCell" } },
@@ -242,7 +242,7 @@ static class Panels
 			Parts = { ["m_ShinaSlider"] = new[] { "RaidsSliderShina" } },
 			Taps = { ["btnAdd"] = "Raids.ClickAddChallenge" },
 		},
-		// job 10: the sweep's tip of what a sweep lacks (stamina, sweeps, plays), a line each with its price, and their buy
+		// the sweep's tip of what a sweep lacks (stamina, sweeps, plays), a line each with its price, and their buy
 		new View("RaidsTip", "RaidsTip")
 		{
 			Before = { "RaidsTip.onBeforEnter" },
@@ -250,8 +250,8 @@ static class Panels
 			Taps = { ["onClickBuy"] = "RaidsTip.onClickBuy", ["onClickBClose"] = "RaidsTip.onClickBClose" },
 		},
 
-		// job 11: event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
-		// panel of an event stage); the event panel's entry to the treasure bay (job 17)
+		// event stages (the event panel with an entry a kind of stage, the list of a kind's stages, the ready-to-fight
+		// panel of an event stage); the event panel's entry to the treasure bay
 		new View("CopyActivPanel", "Panel_CopyActiv")
 		{
 			Parts = { ["Objs0"] = new[] { "Cell_ActivNormal" }, ["Objs1"] = new[] { "Cell_ActivNormal" }, ["Objs2"] = new[] { "Cell_ActivNormal" },
@@ -276,7 +276,7 @@ static class Panels
 				["ClickClose"] = "Panel_ReadyFightAct.ClickClose" },
 		},
 
-		// job 12: the wild boar stages, each a cell with its stars and its sweep button, and a stage's ready-to-fight panel
+		// the wild boar stages, each a cell with its stars and its sweep button, and a stage's ready-to-fight panel
 		new View("CopyActivList_boar", "Panel_CopyActivList_boar")
 		{
 			Cells = { ["cellRes"] = new[] { "Cell_CopyActivInfoItem_boar" } },
@@ -300,7 +300,7 @@ static class Panels
 			Taps = { ["btnClose"] = "TipInBag.OnClose", ["btnInBag"] = "TipInBag.OnEnter" },
 		},
 
-		// job 13: gem mine (its sixteen dig cells, the box of the boss with its award popup, the buy of digs beside the digs
+		// gem mine (its sixteen dig cells, the box of the boss with its award popup, the buy of digs beside the digs
 		// left) and the list of mines it changes to, a cell a mine
 		new View("CopyActiv_dig", "Panel_CopyActiv_dig")
 		{
@@ -321,7 +321,7 @@ static class Panels
 				["OnClickHelp"] = "Panel_CopyActivList_dig.OnClickHelp", ["OnClickClose"] = "Panel_CopyActivList_dig.OnClickClose" },
 		},
 
-		// job 14: tower
+		// tower
 		new View("TowerPanel", "TowerPanel")
 		{
 			Parts = { ["layerView"] = new[] { "TowerLayerView" } },
@@ -370,7 +370,7 @@ static class Panels
 				["loadHeroTW.petAdds4"] = "TowerUI.TowerFormation.onClickHeroAdd" },
 		},
 
-		// job 16: land of despair (its chapters, the stages of the one chosen, the chosen stage)
+		// land of despair (its chapters, the stages of the one chosen, the chosen stage)
 		new View("TowerDespair", "TowerDespair")
 		{
 			Before = { "TowerDespair.BeforEnter" },
@@ -380,7 +380,7 @@ static class Panels
 			Taps = { ["infoView.btnFight"] = "TowerD.TowerD_InfoView.onClickFight", ["passView.prefabCell"] = "TowerD.TowerD_PassCell.onClick",
 				["onClickHelp"] = "TowerDespair.onClickHelp", ["onClickClose"] = "TowerDespair.onClickClose", ["infoView.btnFormat"] = "TowerD.TowerD_InfoView.onClickFormat" },
 		},
-		// job 16: the chosen stage's formation (its info's format button): the team's three places with their models, the
+		// the chosen stage's formation (its info's format button): the team's three places with their models, the
 		// heroes (or the guild's mercenaries) to place, a cell each, the mounts, the lead's change mask, the save
 		new View("TowerDespairFormat", "TowerD.TowerDespairFormat")
 		{
@@ -395,14 +395,14 @@ static class Panels
 				["viewRide.prefabCell.btn_Fight"] = "TowerD.TowerDCellRide.onClickOut", ["viewRide.prefabCell.btn_Rest"] = "TowerD.TowerDCellRide.onClickOut" },
 		},
 
-		// job 17: treasure bay (its score ranking: this round's and the last round's tabs)
+		// treasure bay (its score ranking: this round's and the last round's tabs)
 		new View("GulfTreasureRank", "GulfTreasureRank")
 		{
 			Cells = { ["prefabCell"] = new[] { "GulfTreasureRankCell" } },
 			Taps = { ["btnScore"] = "GulfTreasureRank.selectTab(0)", ["btnScoreAgo"] = "GulfTreasureRank.selectTab(1)", ["btnClose"] = "GulfTreasureRank.OnClickClose",
 				["prefabCell"] = "GulfTreasureRankCell.OnClick" },
 		},
-		// job 17: the bay's screen over scene_gulftreasure (its counts and buttons, the big chest's buy tip)
+		// the bay's screen over scene_gulftreasure (its counts and buttons, the big chest's buy tip)
 		new View("GulfTreasure", "GulfTreasure")
 		{
 			Taps = { ["btnRank"] = "GulfTreasure.OnClickRank", ["btnShowHidePlayer"] = "GulfTreasure.OnClickShowHidePlayer", ["btnFormation"] = "GulfTreasure.OnClickFormation",
@@ -410,7 +410,7 @@ static class Panels
 				["btnBigChest"] = "GulfTreasure.OnClickBigChest", ["TipBuyChest.btnBuy"] = "GulfTreasure.OnClickBuyBigChest", ["TipBuyChest.btnClose"] = "GulfTreasure.OnClickCloseTip" },
 		},
 
-		// job 18: world boss (its ranking and the player's own row)
+		// world boss (its ranking and the player's own row)
 		new View("WorldBoss", "WorldBossController")
 		{
 			Before = { "WorldBossController.BeforeShowEnter" },
@@ -420,7 +420,7 @@ static class Panels
 			Taps = { ["btnFight"] = "WorldBossController.OnClickFight", ["btnHelp"] = "WorldBossController.OnClickHelp", ["OnClickPrize"] = "WorldBossController.OnClickPrize",
 				["OnClickExplain"] = "WorldBossController.OnClickExplain", ["OnClickClose"] = "WorldBossController.OnClickClose" },
 		},
-		// job 18: the boss fight's ready panel (a remind label a boss type) and the help panel (its tabs: friends to
+		// the boss fight's ready panel (a remind label a boss type) and the help panel (its tabs: friends to
 		// invite, the invitations, the record)
 		new View("WorldBossReadyFight", "WorldBossReadyFight")
 		{
@@ -441,7 +441,7 @@ static class Panels
 				["worldBossHelpRecord.prefabCell.OnClickSendFlower"] = "WorldBossHelpRecordCell.OnClickSendFlower",
 				["worldBossMyFriends.prefabCell.OnClickPrivateChat"] = "WorldBossMyFriendsCell.OnClickPrivateChat" },
 		},
-		// job 18: the boss's prizes (a row a range of ranks, its awards a cell each) under the player's rank
+		// the boss's prizes (a row a range of ranks, its awards a cell each) under the player's rank
 		new View("WorldBossPrize", "WorldBossPrize")
 		{
 			Before = { "WorldBossPrize.BeforeShowEnter" },
@@ -449,7 +449,7 @@ static class Panels
 			Taps = { ["OnClickCloseUI"] = "WorldBossPrize.OnClickCloseUI" },
 		},
 
-		// job 20: King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
+		// King of Battle (the panel of its stage: registration, qualifying, the sixteen, the result)
 		new View("KingOfBattle", "KingOfBattleController")
 		{
 			Before = { "KingOfBattleController.OnBeforeShowC" },
@@ -477,7 +477,7 @@ static class Panels
 				["kobSixteenBattle.kobSixteenBattleRole12.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord", ["kobSixteenBattle.kobSixteenBattleRole13.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord",
 				["kobSixteenBattle.kobSixteenBattleRole14.btnGanTan"] = "KOBSixteenBattleRole.OnClickRecord" },
 		},
-		// job 20: the teams of an enrolment (a cell a team with its heroes and its formation button) and the bet on the sixteen
+		// the teams of an enrolment (a cell a team with its heroes and its formation button) and the bet on the sixteen
 		// (a cell a player to pick, the three picked, the stake's buttons)
 		new View("KOBFormationInfo", "KOBFormationInfo")
 		{
@@ -493,7 +493,7 @@ static class Panels
 			Taps = { ["prefabCell"] = "KOBGuessRankCell.OnClickCell", ["btnComfirm"] = "KOBGuessRank.OnClickComfirm", ["btnAdd"] = "KOBGuessRank.OnClickAdd",
 				["btnReduction"] = "KOBGuessRank.OnClickReduction", ["btnExplain"] = "KOBGuessRank.OnClickExplain" },
 		},
-		// job 20: the player's match of the sixteen (KOBSixteenBattle.OnClickMyBattle: the opponent's teams, a cell each with
+		// the player's match of the sixteen (KOBSixteenBattle.OnClickMyBattle: the opponent's teams, a cell each with
 		// its fight button while not fought, over the player's own) and its attack (the chosen team over the player's, a cell
 		// each with its fight button while unused); these views and the three below hold no close of their own: their close
 		// button is the back key's
@@ -510,7 +510,7 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "KOBMyBattleAttackCell" } },
 			Taps = { ["prefabCell.btnFight"] = "KOBMyBattleAttackCell.OnClickFight", ["btnClose"] = "UIView.keyDownCheck(27)" },
 		},
-		// job 20: a player's teams (a tap on a player's icon: his name, server and a cell a team), a match's record (its
+		// a player's teams (a tap on a player's icon: his name, server and a cell a team), a match's record (its
 		// record button: the two players, the score, a cell a player with a row a round) and the result of the bet on the
 		// cup's end (the three bet on, the award and its claim)
 		new View("KOBTipUserInfo", "KOBTipUserInfo")
@@ -534,7 +534,7 @@ static class Panels
 			Taps = { ["btnGet"] = "KOBTipGuessResult.OnClickGetAward", ["btnExplain"] = "KOBTipGuessResult.OnClickExplain", ["btnClose"] = "UIView.keyDownCheck(27)" },
 		},
 
-		// job 21: monster cards
+		// monster cards
 		// (a cell a group: its monsters' list, each monster's icon under "contParent" beside its count "txt_numMy"; its
 		// activate button; the top panel's list of the chapter's reward monsters, each icon under "contParent" beside the
 		// "label" shown while the player holds too few of it)
@@ -550,7 +550,7 @@ static class Panels
 				["btnJumpCard"] = "MonsterCardMain.onJumpCard", ["btnClose"] = "MonsterCardMain.onClickClose",
 				["topCell.btnFight"] = "MonsterPanelTopCell.onClickFight", ["topCell.btnRefresh"] = "MonsterPanelTopCell.onClickRefresh" },
 		},
-		// job 21: the book's property (MonsterCardMain.onClickProperty: the bonus of each chapter's groups, a title row and a
+		// the book's property (MonsterCardMain.onClickProperty: the bonus of each chapter's groups, a title row and a
 		// row of its steps, over the sums of the role's and the heroes' bonus), its cards (onClickCard: each chapter's monsters,
 		// a cell each with the count owned) and its exchange (onClickChange: each chapter's monsters to exchange for points,
 		// a tap shows the exchange tip)
@@ -572,7 +572,7 @@ static class Panels
 				["prefabInfo"] = new[] { "MonsterCard.MonsterChangeCell" }, ["prefabInfo.prefabCell"] = new[] { "MonsterCard.MonsterChangeCellChild" } },
 			Taps = { ["m_changeTip.btnEnter"] = "MonsterChangeTip.onClickEnter", ["m_changeTip.btnClose"] = "MonsterChangeTip.onClickClose", ["btnClose"] = "MonsterChange.onClickClose" },
 		},
-		// job 21: a monster's card (a tap on a monster's icon: its count, its way to get it, its groups) and its decompose
+		// a monster's card (a tap on a monster's icon: its count, its way to get it, its groups) and its decompose
 		// into points (the count to give, its buttons), and the awards of a top panel's sweep
 		new View("MonsterInfo", "MonsterInfo")
 		{
@@ -589,7 +589,7 @@ static class Panels
 			Taps = { ["OnClose"] = "TipMonsterAward.OnClose" },
 		},
 
-		// job 19: arena (its opponents' cards and the buttons to challenge or to buy challenges)
+		// arena (its opponents' cards and the buttons to challenge or to buy challenges)
 		new View("Ladder", "LadderController")
 		{
 			Cells = { ["challengePlayer"] = new[] { "LadderPlayerChallenge" }, ["formationPosAdd.prefabCell"] = new[] { "FormationPosAddCell" } },
@@ -601,7 +601,7 @@ static class Panels
 				["buttonShop"] = "LadderController.OnClickBtnShop", ["btnFormation"] = "LadderController.OnClickSetFormation", ["btnRule"] = "LadderController.OnClickBtnRule",
 				["btnRankList"] = "LadderController.OnClickBtnRankList", ["btnBattleRecord"] = "LadderController.OnClickBtnBattleRecord", ["btnBack"] = "LadderController.OnClickBtnBackToMain" },
 		},
-		// job 19: the arena's rules (LadderController.OnClickBtnRule): its one page (LadderInstructionCell, built once shown
+		// the arena's rules (LadderController.OnClickBtnRule): its one page (LadderInstructionCell, built once shown
 		// and laid in the view's table): the award of the player's rank's band, the best rank, a row of bounsList's grid
 		// for each band of base_ladder_awards and the rules of base_explain 13
 		new View("LadderInstruction", "LadderInstructionController")
@@ -611,7 +611,7 @@ static class Panels
 			Parts = { ["instanceCell.bounsList"] = new[] { "UnityEngine.UI.GridLayoutGroup" } },
 			Taps = { ["btnClose"] = "LadderInstructionController.onClickClose" },
 		},
-		// job 19: the arena's fight record (LadderController.OnClickBtnBattleRecord's reply: a row a fight, with its opponent,
+		// the arena's fight record (LadderController.OnClickBtnBattleRecord's reply: a row a fight, with its opponent,
 		// result and rank; the note of no record)
 		new View("LadderFightRecord", "LadderFightRecordController")
 		{
@@ -621,8 +621,8 @@ static class Panels
 			Taps = { ["onClickClose"] = "LadderFightRecordController.onClickClose" },
 		},
 
-		// jobs 50-59, 66: activities, quests, notices, chat, friends, options
-		// job 50: the activity panel (its tabs, the tab's panel made from the bundle: the free action points); each tab
+		// activities, quests, notices, chat, friends, options
+		// the activity panel (its tabs, the tab's panel made from the bundle: the free action points); each tab
 		// in a holder of the activity of its page among "btns" (ActivityControl: the tab hidden while its activity has no
 		// running data, the holders sorted), the two new-server ranks' tabs in their rank buttons beside them
 		new View("Activity", "Activity")
@@ -642,7 +642,7 @@ static class Panels
 				["btns.tab8.voID"] = "BuyTimer", ["btns.tab9.voID"] = "MoneyBasin", ["btns.tab10.voID"] = "Picture", ["btns.tab11.voID"] = "RankList" },
 			Taps = { ["onClickClose"] = "Activity.onClickClose" },
 		},
-		// job 50: the tabs' pages: the recharge and spending sums (a cell a step), the bank (a cell a day, its
+		// the tabs' pages: the recharge and spending sums (a cell a step), the bank (a cell a day, its
 		// deposit buttons), the daily sign and the month sign, the snatch, the shop, the puzzle, the new-server rank
 		new View("ActivityPanelSum", "ActivityPanelSum") { Shared = true, Cells = { ["cellRes"] = new[] { "ActivCellSum" } }, Taps = { ["cellRes.btnEnter"] = "ActivCellSum.OnClickBtn", ["onClickRecharge"] = "ActivityPanelSum.onClickRecharge" } },
 		new View("ActivityPanelBank", "ActivityPanelBank")
@@ -681,10 +681,10 @@ static class Panels
 			Taps = { ["cellRes.btnEnter"] = "ActivCellShop.OnClickBuy" },
 		},
 		new View("ActivityPanelPicture", "ActivityPanelPicture") { Shared = true, Fields = { ["btns"] = 3, ["imgTips"] = 3, ["txtInfos"] = 3 }, Taps = { ["btnCall"] = "ActivityPanelPicture.OnClickCall" } },
-		// job 50: the money basin's page (tab 9: the throws left, the next throw's cost and gain, the last log; its throw button)
+		// the money basin's page (tab 9: the throws left, the next throw's cost and gain, the last log; its throw button)
 		new View("ActivityPanelTreasure", "ActivityPanelTreasure") { Shared = true, Taps = { ["btnEnter"] = "ActivityPanelTreasure.onClickThrow" } },
 		new View("NewServerRank", "NewServerRank") { Shared = true },
-		// job 50: the ranking event's page (tab 11: three rankings, each with its go-to and its reward button)
+		// the ranking event's page (tab 11: three rankings, each with its go-to and its reward button)
 		new View("ActivityPanelRankList", "ActivityPanelRankList")
 		{
 			Shared = true,
@@ -703,7 +703,7 @@ static class Panels
 				["cells0.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction", ["cells1.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction", ["cells2.BtnRepickPrizeSpar"] = "ActivityCellAction.getRepickAction" },
 		},
 
-		// job 51: the operations plans (their list, and the panel of the special plans with a panel at each type's place:
+		// the operations plans (their list, and the panel of the special plans with a panel at each type's place:
 		// the day sign, 3: its sign buttons; the snatch, 4: a cell a draw with its buy, the log's switches, the point shop;
 		// the plan shop, 5: a cell an offer, its awards' cells under "contParent" beside the "sale" label; the wheel, 6:
 		// its eight prizes, its draw buttons; the treasure hunt, 8: its throw; the egg game, 11: the egg game's own view;
@@ -738,7 +738,7 @@ static class Panels
 				["activityYYPancelSpecial.prefPanel3.OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp", ["OnClickCloseUI"] = "ActivityYYController.OnClickCloseUI",
 				["activityYYPancelSpecial.OnClickCloseUI"] = "ActivityYYSpecialPanelController.OnClickCloseUI" },
 		}.With("activityYYPancelSpecial.prefPanel11", EggGame),
-		// job 51: the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
+		// the wheel's result (one award, or ten in a row of cells, each with the two effects of a rare award), its
 		// buttons to draw again and to close
 		new View("TipLuckyGameAwards", "TipLuckyGameAwardsController")
 		{
@@ -747,9 +747,9 @@ static class Panels
 				["cellTen4.pref_fx"] = 2, ["cellTen5.pref_fx"] = 2, ["cellTen6.pref_fx"] = 2, ["cellTen7.pref_fx"] = 2, ["cellTen8.pref_fx"] = 2, ["cellTen9.pref_fx"] = 2 },
 			Taps = { ["OnClickConfirm"] = "TipLuckyGameAwardsController.OnClickConfirm", ["OnClickCanel"] = "TipLuckyGameAwardsController.OnClickCanel" },
 		},
-		// job 51: the egg game of a plan of type 12 (the plans' panel holds the same at type 11's place)
+		// the egg game of a plan of type 12 (the plans' panel holds the same at type 11's place)
 		EggGame,
-		// job 51: the turntable of a plan of type 13 (eight places to bet on, the spin's buttons, its dialog's buttons)
+		// the turntable of a plan of type 13 (eight places to bet on, the spin's buttons, its dialog's buttons)
 		new View("ActivTurnDisc", "ActivTurnDisc")
 		{
 			Parts = { ["lightManage"] = new[] { "DiscLightManage" } },
@@ -761,7 +761,7 @@ static class Panels
 				["toggle"] = "ActivTurnDisc.onClickisTip", ["tipDialog.onClickTipEnter"] = "ActivTurnDisc.onClickTipEnter", ["tipDialog.onClickTipClose"] = "ActivTurnDisc.onClickTipClose",
 				["LoseTip"] = "ActivTurnDisc.onClickLoseTip", ["onClickClose"] = "ActivTurnDisc.onClickClose", ["onClickHelp"] = "ActivTurnDisc.onClickHelp", ["onClickAwardList"] = "ActivTurnDisc.onClickAwardList" },
 		},
-		// job 51: the prizes won (the turntable's, the egg game's: a cell an award of the string) and the turntable's list of
+		// the prizes won (the turntable's, the egg game's: a cell an award of the string) and the turntable's list of
 		// prizes, the same view on its prize string; the button that closes them as the back key does
 		new View("TipEggAwards", "TipEggGameAwardsController")
 		{
@@ -774,7 +774,7 @@ static class Panels
 			Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" },
 		},
 
-		// job 52: the seven-day carnival (the chosen day's tab: its tasks)
+		// the seven-day carnival (the chosen day's tab: its tasks)
 		new View("ActivityCrazy", "ActivityCrazyController")
 		{
 			Before = { "ActivityCrazyController.OnBeforeShowT" },
@@ -787,7 +787,7 @@ static class Panels
 				["tabController.btnTabs3"] = "ActivityCrazyController.OnClickSelectTab(3)", ["OnClickCloseUI"] = "ActivityCrazyController.OnClickCloseUI" },
 		},
 
-		// job 52: the new seven-day panel (its login tab: a cell a day; its peak rank tab: a row a player)
+		// the new seven-day panel (its login tab: a cell a day; its peak rank tab: a row a player)
 		new View(UIViewName.ACTIVITYCRAZYNEW, "ActivityCrazyNew")
 		{
 			Before = { "ActivityCrazyNew.OnBeforeShowT" },
@@ -796,7 +796,7 @@ static class Panels
 			Taps = { ["ActivityCrazySevenLogin.prefabCell.btnGet"] = "SevenLoginCell.OnClickGetPrize", ["OnSelectTab0"] = "ActivityCrazyNew.OnSelectTab(0)", ["OnSelectTab1"] = "ActivityCrazyNew.OnSelectTab(1)",
 				["ActivityCrazyRank.OnClickPrize"] = "ActivityCrazyRank.OnClickPrize", ["OnClickCloseUI"] = "ActivityCrazyNew.OnClickCloseUI" },
 		},
-		// job 52: the peak rank's prize table (a row a range of ranks with its award)
+		// the peak rank's prize table (a row a range of ranks with its award)
 		new View("ActivityCrazyNewRankPrize", "ActivityCrazyNewRankPrize")
 		{
 			Before = { "ActivityCrazyNewRankPrize.BeforeShowEnter" },
@@ -804,7 +804,7 @@ static class Panels
 			Taps = { ["OnClickCloseUI"] = "ActivityCrazyNewRankPrize.OnClickCloseUI" },
 		},
 
-		// job 53: the monthly sign-in (a cell a day of the month)
+		// the monthly sign-in (a cell a day of the month)
 		new View("SignMthPanel", "ActivityPanelSignMth")
 		{
 			Before = { "ActivityPanelSignMth.setData" },
@@ -812,7 +812,7 @@ static class Panels
 			Taps = { ["btn_sign"] = "ActivityPanelSignMth.onClickSign", ["btn_signB"] = "ActivityPanelSignMth.onClickBSignSpar", ["OnClickOpenHelp"] = "ActivityPanelSignMth.OnClickOpenHelp" },
 		},
 
-		// job 54: quests (the page's table of mission cells, the buyback offers)
+		// quests (the page's table of mission cells, the buyback offers)
 		new View("Mission", "MissionListController")
 		{
 			Parts = { ["tbViewCtrl"] = new[] { "MissionTbViewCtrl" }, ["buyBackCell.awardCell.picCont"] = new[] { "UnityEngine.UI.Image" } },
@@ -823,7 +823,7 @@ static class Panels
 				["OnClickMission"] = "MissionListController.OnClickMission", ["OnClickDaily"] = "MissionListController.OnClickDaily" },
 		},
 
-		// job 55: achievements (the activity panel's tab 7)
+		// achievements (the activity panel's tab 7)
 		new View("ActivityPanelAchieve", "ActivityPanelAchieve")
 		{
 			Shared = true,
@@ -831,10 +831,10 @@ static class Panels
 			Taps = { ["cellRes.btnEnter"] = "ActivCellAchieve.OnClickBtn" },
 		},
 
-		// job 56: activity notices (a notice: its picture, a click goes to its function)
+		// activity notices (a notice: its picture, a click goes to its function)
 		new View("NoticeAct", "NoticeAct_Controller") { Cells = { ["prefabCell"] = new[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button" } }, Taps = { ["OnClickClose"] = "NoticeAct_Controller.OnClickClose" } },
 
-		// job 57: mail (its rows and the detail of a mail)
+		// mail (its rows and the detail of a mail)
 		new View("Mail", "Mail.Script.Mail")
 		{
 			Parts = { ["m_MailDetailPanel"] = new[] { "Mail.Script.MailDetail" } },
@@ -842,8 +842,8 @@ static class Panels
 			Taps = { ["Btn_Back"] = "Mail.Script.Mail.OnClickBack", ["m_MailDetailPanel.btnUrl"] = "Mail.Script.MailDetail.OnClickUrl", ["m_MailDetailPanel.onClickClose"] = "Mail.Script.MailDetail.onClickClose" },
 		},
 
-		// job 58: chat (the world page with its send box and horn box, the private channels with their box under the
-		// world page, which shows a channel's lines and sends none: the first commit has no call that sends a private
+		// chat (the world page with its send box and horn box, the private channels with their box under the
+		// world page, which shows a channel's lines and sends none: this build has no call that sends a private
 		// line; a tab button a channel) and the menu of another player (private chat, friend, flower, blacklist)
 		new View("Chat", "ChatAll")
 		{
@@ -865,7 +865,7 @@ static class Panels
 				["BtnBlack"] = "TipMenuController.OnClickBlack", ["OnClickClose"] = "TipMenuController.OnClickClose" },
 		},
 
-		// job 59: friends (friends, suggestions, notices, blacklist) and the flower ranking
+		// friends (friends, suggestions, notices, blacklist) and the flower ranking
 		new View("Social", "Social_Main")
 		{
 			Parts = { ["myFriends"] = new[] { "Social_MyFriends" }, ["addMyFriends"] = new[] { "Social_AddMyFriends" }, ["notice"] = new[] { "Social_Notice" },
@@ -879,14 +879,14 @@ static class Panels
 		},
 		new View("TipFlowerRanking", "TipFlowerRanking") { Cells = { ["prefabCell"] = new[] { "SocialUI.FlowerRankingCell" } }, Taps = { ["OnClickClose"] = "TipFlowerRanking.OnClickClose" } },
 
-		// job 66: options (the panel with its sound switches) and the naming dialog
+		// options (the panel with its sound switches) and the naming dialog
 		new View("Options", "Options", "OptionsSoundsSwitch") { Taps = { ["OnClickClose"] = "Options.OnClickClose", ["OnClickLogOut"] = "Options.OnClickLogOut" } },
 		new View("ResetName", "ResetName")
 		{
 			Taps = { ["initBtn"] = "ResetName.onClickSure", ["resetBtn"] = "ResetName.onClickSure", ["onClickRank"] = "ResetName.onClickRank", ["onClickCancel"] = "ResetName.onClickCancel" },
 		},
 
-		// job 24: the heroes' list (the town's heroes button), a card a hero, four to a row; a tap on an owned hero's
+		// the heroes' list (the town's heroes button), a card a hero, four to a row; a tap on an owned hero's
 		// card opens its panel
 		new View("HeroPet", "HeroPetController")
 		{
@@ -895,7 +895,7 @@ static class Panels
 			Fields = { ["prefabCell.runeCells"] = 6 },
 			Taps = { ["prefabCell"] = "HeroPetCard.OnClickCard", ["updateFightPower"] = "HeroPetController.OnClickUpdateFight", ["OnClickUI"] = "HeroPetController.OnClickUI" },
 		},
-		// jobs 24-28 and 35: a hero's panel (its tabs: property, skills, gods, fetters, weapon), its property page with the
+		// a hero's panel (its tabs: property, skills, gods, fetters, weapon), its property page with the
 		// level-up and foster panels, its skill and fetter tabs, its weapon tab (the worn weapon with its gem slots, each
 		// showing the gem bag; its list buttons open the hero weapons, its other buttons the worn weapon's strengthen and
 		// wash, and the tab's explanation)
@@ -914,18 +914,18 @@ static class Panels
 				["heroPetEquipPetControllerObj"] = new[] { "HeroEquipPetController" }, ["heroPetEquipPetControllerObj.info.pref_gemcell"] = new[] { "EquipPetGemCell" },
 				["heroPetEquipPetControllerObj.propertyInfo.pref_cell"] = new[] { "EquipPetPropertyCell" },
 				["heroPetEquipPetControllerObj.gemBag.esbc.prefabCell"] = new[] { "EquipStoneBagCell" } },
-			// job 35: the weapon tab's gem bag, shown by a tap on a gem slot
+			// the weapon tab's gem bag, shown by a tap on a gem slot
 			Hidden = { "heroPetEquipPetControllerObj.gemBag" },
 			Fields = { ["redMessage"] = 3, ["preEff"] = 4, ["heroSkillControllerObj.preEffSkill"] = 2,
 				["heroPetFetterControllerObj.prefabCell.imgActivity"] = 2, ["heroPetFetterControllerObj.prefabCell.sprBg"] = 2, ["heroPetPropertyController.runePropertyCell"] = 6, ["heroPetPropertyController.red"] = 7,
 				["heroPetPropertyController.buttonRise"] = 1, ["heroPetPropertyController.heroPropertyInfoController.languageLabel"] = 8,
-				// job 26: runes (six rune cells on the first tab); job 27: gods (the god tab, made when chosen)
+				// runes (six rune cells on the first tab); gods (the god tab, made when chosen)
 				["heroPetPropertyController.runePropertyCell1.index"] = 1, ["heroPetPropertyController.runePropertyCell2.index"] = 2, ["heroPetPropertyController.runePropertyCell3.index"] = 3,
 				["heroPetPropertyController.runePropertyCell4.index"] = 4, ["heroPetPropertyController.runePropertyCell5.index"] = 5,
 				["heroPetGodControllerObj.lvTxts"] = 4, ["heroPetGodControllerObj.godObjs"] = 4, ["heroPetGodControllerObj.godObjsEffectSelect"] = 4, ["heroPetGodControllerObj.redGodArr"] = 4,
 				["heroPetGodControllerObj.stoneObjs"] = 3, ["heroPetGodControllerObj.gemTxts"] = 3, ["heroPetGodControllerObj.gemLocks"] = 3,
 				["heroPetGodControllerObj.redGemArr"] = 3, ["tabController.btnTabs"] = 5,
-				// job 26: the rise's animations, a rune each
+				// the rise's animations, a rune each
 				["heroPetPropertyController.heroPetRuneAni.runeObjs"] = 6, ["heroPetPropertyController.heroPetRuneTextAni.runeText"] = 6 },
 			Taps = { ["tabController.btnTabs0"] = "HeroPetProperty.SelectTab(1)", ["tabController.btnTabs1"] = "HeroPetProperty.SelectTab(2)",
 				["tabController.btnTabs2"] = "HeroPetProperty.SelectTab(3)", ["tabController.btnTabs3"] = "HeroPetProperty.SelectTab(4)",
@@ -953,7 +953,7 @@ static class Panels
 				["heroPetGodControllerObj.BtnCompose"] = "HeroPetGodController.OnClickAllCompose", ["heroPetGodControllerObj.BtnGotoGbj"] = "HeroPetGodController.OnClickGotoGems",
 				["OnClickCloseUI"] = "HeroPetProperty.OnClickCloseUI" },
 		},
-		// job 26: the view of a rune rise's success
+		// the view of a rune rise's success
 		new View("HeroPetRuneUpSucceed", "HeroPetRuneUpSucceed") { Fields = { ["txt_Property"] = 2 } },
 		new View("HeroUpExp", "HeroUpExpController")
 		{
@@ -970,7 +970,7 @@ static class Panels
 			Taps = { ["btnFoster"] = "HeroFosterController.OnFoster", ["OnClickClose"] = "HeroFosterController.OnClickClose" },
 		},
 		new View("HeroUpFosterSucceed", "HeroUpFosterSucceed") { Fields = { ["txt_Property"] = 3 }, Taps = { ["OnClickClose"] = "HeroUpFosterSucceed.OnClickClose" } },
-		// job 25: the main role's page (the menu's role button): its property page, its equipment page (made when
+		// the main role's page (the menu's role button): its property page, its equipment page (made when
 		// chosen) and its skill page, a cell a skill at the place of its sort, the three slots of the skills taken to battle
 		new View("HeroUpgradeMainRole", "HeroUpgrade_MainRole")
 		{
@@ -983,7 +983,7 @@ static class Panels
 				["content.skills.prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
 			Fields = { ["tabController.btnTabs"] = 3, ["content.property.buttonRise"] = 1, ["content.property.heroPropertyInfoController.languageLabel"] = 8,
 				["content.skills.normalSkillCellTrans"] = 8, ["content.skills.transEquipedSkill"] = 3, ["content.skills.preEffSkill"] = 2,
-				// job 31: the equipment page's six places, each with its empty place's button
+				// the equipment page's six places, each with its empty place's button
 				["heroEquipControllerObj.equipsTrans"] = 6, ["heroEquipControllerObj.imgequips"] = 6, ["heroEquipControllerObj.imgequipsIcon"] = 6,
 				["heroEquipControllerObj.addEquips"] = 6, ["heroEquipControllerObj.red"] = 7, ["heroEquipControllerObj.equipInfoCell.equipStoneSlotCell"] = 4 },
 			Taps = { ["heroEquipControllerObj.imgequips0"] = "HeroEquipController.OnClickEquipNull(1)", ["heroEquipControllerObj.imgequips1"] = "HeroEquipController.OnClickEquipNull(2)",
@@ -1000,13 +1000,13 @@ static class Panels
 				// the skill page's resets (the skills taken to battle, the points) and its buy of points
 				["content.skills.OnClickResetEquipedSkill"] = "HeroSkillControllerMainRole.OnClickResetEquipedSkill", ["content.skills.OnClickResetSkillPoint"] = "HeroSkillControllerMainRole.OnClickResetSkillPoint",
 				["content.skills.OnClickAddSkillStudyPoint"] = "HeroSkillControllerMainRole.OnClickAddSkillStudyPoint" },
-			// job 31: the equipment page's refine button stays hidden and untied: this build's equipType (Normal) makes no refine
+			// the equipment page's refine button stays hidden and untied: this build's equipType (Normal) makes no refine
 			// page (EquipsRefineController), so EquipsRefine has no row
 			Hidden = { "heroEquipControllerObj.OnClickRefineOpen" },
 		},
-		// job 25: the buy of skill points that the hero's skill tab offers (the buy, or below VIP 2 the VIP panel)
+		// the buy of skill points that the hero's skill tab offers (the buy, or below VIP 2 the VIP panel)
 		new View("TipBuySkillDialog", "TipBuySkillDialog") { Taps = { ["buttonBuy"] = "TipBuySkillDialog.OnClickBuySkillNum", ["buttonVip"] = "TipBuySkillDialog.OnClickVip" } },
-		// job 24: the main role's foster (its property page's foster button)
+		// the main role's foster (its property page's foster button)
 		new View("HeroUpgradeFoster", "HeroFosterController")
 		{
 			Cells = { ["prefabMaterial"] = new[] { "MaterialExpend" } },
@@ -1022,7 +1022,7 @@ static class Panels
 		},
 		new View("HeroUpPropDetail", "HeroPropertyDetail") { Fields = { ["txtProperty"] = 2 } },
 
-		// job 41: the summon panel (the hero page of this version and the pool pages of the _TW version) and the
+		// the summon panel (the hero page of this version and the pool pages of the _TW version) and the
 		// shows of the drawn heroes that the card show managers load
 		new View("ChouCardV2", "DrawHeroCardV2")
 		{
@@ -1059,7 +1059,7 @@ static class Panels
 			Taps = { ["btn_skip"] = "CardAnimHeroEff_TW.onClickSkip", ["btn_again"] = "CardAnimHeroEff_TW.onClickAgain", ["btns.onClickBack"] = "CardAnimHeroEff_TW.onClickBack" },
 		},
 
-		// job 60: rankings
+		// rankings
 		new View("Ranking", "Rank.Ranking")
 		{
 			Before = { "Rank.Ranking.beforeEnter" },
@@ -1074,7 +1074,7 @@ static class Panels
 			Taps = { ["addFriend"] = "TipUserInfo.makeFriendAskFor", ["OnClickClose"] = "TipUserInfo.OnClickClose" },
 		},
 
-		// job 62: guild science (the guild's page and the personal page, each a list of its cells)
+		// guild science (the guild's page and the personal page, each a list of its cells)
 		new View("GuildScienceList", "GuildScienceLibraryController")
 		{
 			Before = { "GuildScienceLibraryController.OnBeforeShow" },
@@ -1086,7 +1086,7 @@ static class Panels
 				["prefScience.OnClickBtnOpenLog"] = "GuildScienceListController.OnClickBtnOpenLog", ["tabGuild"] = "GuildScienceLibraryController.SwitchPage(0)",
 				["tabPersonal"] = "GuildScienceLibraryController.SwitchPage(1)", ["OnClickClose"] = "GuildScienceLibraryController.OnClickClose" },
 		},
-		// job 62: the donations' log (the guild page's log button: a row a donation, asked for as it shows)
+		// the donations' log (the guild page's log button: a row a donation, asked for as it shows)
 		new View("GuildScienceLogList", "GuildScienceLogListController")
 		{
 			Cells = { ["prefabCell"] = new[] { "GuildScienceLogCell" } },
@@ -1095,7 +1095,7 @@ static class Panels
 
 		// the exchange-item shop: the shop screen, whose exchange-item tab loads the offers' grid (a title bar of the
 		// currencies over it) into the point store's container
-		// job 43: the shop screen's list of shops (an entry a shop, each opening its shop), the common, arena and guild
+		// the shop screen's list of shops (an entry a shop, each opening its shop), the common, arena and guild
 		// shops (the goods' template cell, held hidden, beside its copies), the common shop's tabs (hot, items, clothes,
 		// horses) and the buy dialog with its count buttons. The tabs page the common shop and sit in it (its goods in a
 		// holder of their own, whose children the paging hides), so they show only with it; the shops' areas are held
@@ -1136,7 +1136,7 @@ static class Panels
 			Taps = { ["prefabCell"] = "ExchangeItemCell.OnBtnClickCell" },
 		},
 
-		// job 23, the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
+		// the farm: the plant page of the "Farm" panel, its lists of the seeds in the warehouse, the seed shop, the friends
 		// to visit (a name to click) and the visitors under the farm's title
 		new View("Farm", "Farm")
 		{
@@ -1146,12 +1146,12 @@ static class Panels
 			Cells = { ["farmPlant.warehouseAndSeeds.prefabCell"] = new[] { "CommonCell" }, ["farmPlant.farmSeedsShop.prefabCell"] = new[] { "CommonCell" },
 				["farmPlant.gotoFrends.prefabCell"] = new[] { "UnityEngine.UI.Button", "UnityEngine.UI.Text" },
 				["farmPlant.farmTitle.prefabCell"] = new[] { "UnityEngine.UI.Text" } },
-			// job 23: the plant page's tabs (warehouse, friends, seed shop) and its one-tap harvest
+			// the plant page's tabs (warehouse, friends, seed shop) and its one-tap harvest
 			Taps = { ["farmPlant.warehouse"] = "FarmPlant.selectTab(1)", ["farmPlant.gotoFriend"] = "FarmPlant.selectTab(2)", ["farmPlant.buySeeds"] = "FarmPlant.selectTab(3)",
 				["farmPlant.btnAllGather"] = "FarmPlant.allGather" },
 		},
 
-		// job 61: guild (its main panel with its floor buttons, and the list of guilds for a player in none with the
+		// guild (its main panel with its floor buttons, and the list of guilds for a player in none with the
 		// creation dialog and a guild's card, both made from the bundle by name, the card also opened as a view; the
 		// members, the guild's information with its sign-in and its mercenaries' tab, the log; the activity menu, an
 		// entry a game)
@@ -1207,7 +1207,7 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "GuildLogCell" } },
 			Taps = { ["OnClickCloseUI"] = "GuildLog.OnClickCloseUI" },
 		},
-		// job 61: the guild's icon (the creation dialog's and the information's icon buttons): the icons, four to a row, a
+		// the guild's icon (the creation dialog's and the information's icon buttons): the icons, four to a row, a
 		// tap on one chooses it, the confirm sends the choice (or, from the creation dialog, hands it back), the close
 		new View("GuildChangeIcon", "Guild_ChangeIcon")
 		{
@@ -1225,7 +1225,7 @@ static class Panels
 				["OnClickClose"] = "GuildPlay.OnClickClose" },
 		},
 
-		// job 64: guild war (the two guilds and their teams; the player's own teams, three slots; the teams to send
+		// guild war (the two guilds and their teams; the player's own teams, three slots; the teams to send
 		// against an enemy team)
 		new View("GuildFightList", "GuildFightList")
 		{
@@ -1252,7 +1252,7 @@ static class Panels
 			Taps = { ["cells0.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight", ["cells1.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight",
 				["cells2.btnFight"] = "GuildFightUI.GuildFightToFightCell.onClickFight", ["OnClickClose"] = "GuildFightToFight.OnClickClose" },
 		},
-		// job 64: the war's ranking (the end panel's ranking button): its tabs, the ranks (a row a rank, the guild's own row)
+		// the war's ranking (the end panel's ranking button): its tabs, the ranks (a row a rank, the guild's own row)
 		// and the awards (a row a range of ranks with its awards)
 		new View("GuildFightRank", "GuildFightRank")
 		{
@@ -1262,10 +1262,10 @@ static class Panels
 			Fields = { ["tab.btnTabs"] = 2 },
 			Taps = { ["tab.btnTabs0"] = "GuildFightRank.onClickRank", ["tab.btnTabs1"] = "GuildFightRank.onClickAward", ["onClickClose"] = "GuildFightRank.onClickClose" },
 		},
-		// job 64: the likes the player got in the war (the end panel's likes button): their count, a cell a member who liked
+		// the likes the player got in the war (the end panel's likes button): their count, a cell a member who liked
 		new View("GuildFightGood", "GuildFightGood") { Cells = { ["prefabCell"] = new[] { "GuildFightUI.GuidlFightGoodCell" } }, Taps = { ["onClickClose"] = "GuildFightGood.onClickClose" } },
 
-		// job 65: the guild's dice game (its list of today's players)
+		// the guild's dice game (its list of today's players)
 		new View("GameGuess", "GameGuessController")
 		{
 			Parts = { ["listController"] = new[] { "GameGuessListController" } },
@@ -1288,7 +1288,7 @@ static class Panels
 				["listItem1.cellParent.contParent"] = new string[0], ["listItem1.cellParent.contTxt"] = new[] { "UnityEngine.UI.Text" } },
 			Fields = { ["listItem"] = 2 },
 		},
-		// job 65: worship (a statue a player of the guild's first three, the statue's card with its two ways to worship)
+		// worship (a statue a player of the guild's first three, the statue's card with its two ways to worship)
 		new View("Manito", "Manito_controller")
 		{
 			Before = { "Manito_controller.OnBeforeEnter" },
@@ -1301,13 +1301,13 @@ static class Panels
 				["OnClickAdd"] = "Manito_controller.OnClickAdd", ["OnClickShow"] = "Manito_controller.OnClickShow", ["OnClickHelp"] = "Manito_controller.OnClickHelp",
 				["OnClickClose"] = "Manito_controller.OnClickClose" },
 		},
-		// job 65: worship's awards (its show button: the awards of the first five ranks of a day; this build's award type
+		// worship's awards (its show button: the awards of the first five ranks of a day; this build's award type
 		// reads no other), the close that shows the statues again; the popup of a day's first worship, closed as the back
 		// key closes it
 		new View("ManitoIns", "ManitoIns_controller") { Taps = { ["OnClickClose"] = "ManitoIns_controller.OnClickClose" } },
 		new View("ManitoLucky", "ManitoLucky_controller") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 
-		// job 22: maid (the chosen maid and her outing, the manager of the outing's tips)
+		// maid (the chosen maid and her outing, the manager of the outing's tips)
 		new View("MaidLive2D", "MaidMain", "Maid.MaidTipManage")
 		{
 			Parts = { ["maid"] = new[] { "PanelMaid" }, ["maidOut"] = new[] { "PanelMaidOut" }, ["maid.property"] = new[] { "Maid.CellMaidProperty" } },
@@ -1323,7 +1323,7 @@ static class Panels
 				["maid.property.onClickGift"] = "Maid.CellMaidProperty.onClickGift", ["maid.property.onClickBox"] = "Maid.CellMaidProperty.onClickBox",
 				["maid.property.onClickProperty"] = "Maid.CellMaidProperty.onClickProperty" },
 		},
-		// job 22: the outing's tips on the front canvas: the travel of the chosen maid, the snatch of another's (the
+		// the outing's tips on the front canvas: the travel of the chosen maid, the snatch of another's (the
 		// player's team's places), the snatch record (a row each, a tap to snatch back)
 		new View("MaidTipOut", "Maid.MaidTipOut")
 		{
@@ -1341,14 +1341,14 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "Maid.CellMaidLogRes" } },
 			Taps = { ["prefabCell.btnKill"] = "Maid.CellMaidLogRes.OnClickKill", ["btnClose"] = "Maid.MaidTipLog.OnClickClose" },
 		},
-		// job 22: the property tip of the chosen maid's card (the maids' sums, her bonus a level), in the manager's tip container
+		// the property tip of the chosen maid's card (the maids' sums, her bonus a level), in the manager's tip container
 		new View("MaidTipProperty", "Maid.MaidTipProperty")
 		{
 			Before = { "Maid.MaidTipProperty.OnBeforEnter" },
 			Fields = { ["languageLabel"] = 8 },
 			Taps = { ["OnClickClose"] = "Maid.MaidTipProperty.OnClickClose" },
 		},
-		// job 22: the awards of the returned outings (the outing's get button: a trip's gold, gift and chests, the trips left),
+		// the awards of the returned outings (the outing's get button: a trip's gold, gift and chests, the trips left),
 		// taken one trip at a time
 		new View("MaidTipOutGet", "Maid.MaidTipOutGet")
 		{
@@ -1360,7 +1360,7 @@ static class Panels
 			Taps = { ["btnGet"] = "Maid.MaidTipOutGet.onClickOpenAll", ["btnClose"] = "Maid.MaidTipOutGet.OnClickClose", ["boxCell.prefabCell"] = "TowerUI.TowerCell_BoxRes.onClickOpen" },
 		},
 
-		// job 63: guild boss (the damage ranking of the guild's members)
+		// guild boss (the damage ranking of the guild's members)
 		new View("GuildBoss", "GuildBossController")
 		{
 			Before = { "GuildBossController.BeforeShowEnter" },
@@ -1373,7 +1373,7 @@ static class Panels
 				["OnClickExplain"] = "GuildBossController.OnClickExplain", ["OnClickCloseUI"] = "GuildBossController.OnClickCloseUI",
 				["guildBossHurtRank.prefabCell.btnRemind"] = "GuildBossHurtCell.OnClickRemind" },
 		},
-		// job 63: the boss's prizes (its prize button): the members' and the guilds' tabs, a row a range of ranks with its
+		// the boss's prizes (its prize button): the members' and the guilds' tabs, a row a range of ranks with its
 		// awards a cell each, the player's rank above them
 		new View("GuildBossPrizeRank", "GuildBossPrizeRank")
 		{
@@ -1391,8 +1391,8 @@ static class Panels
 				["OnClickFormation"] = "GuildBossReadyFight.OnClickFormation", ["ClickClose"] = "GuildBossReadyFight.ClickClose" },
 		},
 
-		// jobs 26-49 (heroes' gear, shops, recharge, VIP)
-		// job 46: gold pointing
+		// heroes' gear, shops, recharge, VIP
+		// gold pointing
 		new View("GoldPointing", "GoldPointingController")
 		{
 			Before = { "GoldPointingController.HideBeforEnter" },
@@ -1401,7 +1401,7 @@ static class Panels
 		},
 		// the awards of a reply that drop on the panel (DataPort.tip.ViewAwardsDrop: gold pointing, the farm)
 		new View("TipAwardsDrop", "TipAwardsDrop"),
-		// job 49: VIP rewards (the levels' page with its award cells and its arrows to the other levels, the daily page
+		// VIP rewards (the levels' page with its award cells and its arrows to the other levels, the daily page
 		// with its rows, a row's receive button showing its "Image0" until the prize is taken, "Image1" after; a tab a page)
 		new View("VIP", "VipController")
 		{
@@ -1414,7 +1414,7 @@ static class Panels
 				["tabVip"] = "VipController.SelectPanel(0)", ["tabDaily"] = "VipController.SelectPanel(1)", ["ClickCharge"] = "VipController.ClickCharge",
 				["_vipView.m_LeftButton"] = "VipView.LeftButton", ["_vipView.m_RightButton"] = "VipView.RightButton" },
 		},
-		// job 48: limited gift packs (a page button a pack, the pack's panel with its award cells)
+		// limited gift packs (a page button a pack, the pack's panel with its award cells)
 		new View("LimitGift", "LimitGiftController")
 		{
 			Parts = { ["panel_limitGift"] = new[] { "LimitGiftPanelController", "UnityEngine.CanvasGroup" } },
@@ -1423,7 +1423,7 @@ static class Panels
 			Taps = { ["pref_btn.obj_btn1"] = "LimitGiftPageCell.OnClickSelect", ["panel_limitGift.OnClickBuy"] = "LimitGiftPanelController.OnClickBuy",
 				["OnClickClose"] = "LimitGiftController.OnClickClose" },
 		},
-		// job 47: recharge (a cell a package; the month and extreme cards beside them) and the first charge's panel (its
+		// recharge (a cell a package; the month and extreme cards beside them) and the first charge's panel (its
 		// awards, its button and the cards it offers)
 		new View("Charge", "Charge")
 		{
@@ -1437,7 +1437,7 @@ static class Panels
 				["obj_charge.RechargeExtremeCard"] = "FirstRecharge.RechargeExtremeCard", ["obj_charge.RechargeSixCard"] = "FirstRecharge.RechargeSixCard",
 				["OnClickClose"] = "FirstRecharge.OnClickClose" },
 		},
-		// job 29: hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
+		// hero rebirth (the hero's refund list and price); its confirmation is the shared TipDialog
 		new View("ResetHero", "ResetHero") { Before = { "ResetHero.OnBeforeShow2" }, Fields = { ["effStands"] = 5 }, Taps = { ["onClickReset"] = "ResetHero.onClickReset", ["onClickClose"] = "ResetHero.onClickClose",
 			["onClickHero"] = "ResetHero.onClickHero", ["OnClickHelp"] = "ResetHero.OnClickHelp" } },
 		// the heroes that can be reborn (a cell each, the chosen one marked), the chosen one taken to the rebirth panel
@@ -1446,12 +1446,12 @@ static class Panels
 			Cells = { ["prefabCell"] = new[] { "ResetHeroCell" } },
 			Taps = { ["OnClickEnter"] = "TipSelectHero.OnClickEnter", ["OnClickClose"] = "TipSelectHero.OnClickClose" },
 		},
-		// the confirmation dialog that DataPort.tip.ViewAnswer opens (jobs 29 and others)
+		// the confirmation dialog that DataPort.tip.ViewAnswer opens (hero rebirth's and others)
 		new View("TipDialog", "TipDialog")
 		{
 			Taps = { ["btnEnter"] = "TipDialog.OnEnter", ["btnRichEnter"] = "TipDialog.OnEnter", ["btnCancel"] = "TipDialog.OnCancel", ["OnClickBg"] = "TipDialog.OnClickBg", ["OnClickBack"] = "TipDialog.OnClickBack" },
 		},
-		// job 30: formation (the heroes to place, a cell each, and the models of the places)
+		// formation (the heroes to place, a cell each, and the models of the places)
 		new View("Formation", "Formation")
 		{
 			Parts = { ["formationHeroPet"] = new[] { "FormationHeroPet" }, ["formationRide"] = new[] { "FormationRide" } },
@@ -1461,14 +1461,14 @@ static class Panels
 				["formationRide.prefabCell.btnDownRide"] = "FormationRideCell.OnClickDownRide", ["btnBack"] = "Formation.OnClickBack", ["OnClickCloseUI"] = "Formation.OnClickCloseUI",
 				["gotoRide"] = "Formation.OnClickGotoRide", ["formationHeroPet.prefabCell.BtnGetHeroPet"] = "FormationHeroPetCell.OnClickGetHeroPet" },
 		},
-		// job 31: equipment (the list of a place's equipment, a cell each with its buttons)
+		// equipment (the list of a place's equipment, a cell each with its buttons)
 		new View("EquipList", "EquipListController")
 		{
 			Cells = { ["prefabCell"] = new[] { "EquipListCell" } },
 			Fields = { ["prefabCell.btns"] = 3 },
 			Taps = { ["prefabCell.btns0"] = "EquipListCell.OnEquipClick" },
 		},
-		// job 31: a piece's strengthen panel (the role's pieces, a place each, on a view of their own, which the panel's showing
+		// a piece's strengthen panel (the role's pieces, a place each, on a view of their own, which the panel's showing
 		// does not empty; and its two pages: the level-up and the rise)
 		new View("EquipsStrengthen", "EquipsStrengthenController")
 		{
@@ -1489,21 +1489,21 @@ static class Panels
 				["equipUpgradeStrengthenController.equipsSelectController.OnClickOneClear"] = "EquipsSelectController.OnClickOneClear",
 				["equipUpgradeStrengthenController.equipsSelectController.prefabCell.btnClear"] = "EquipMaterialCell.OnClearNumButtonClick" },
 		},
-		// job 32: equipment master (its strengthen page, a sub-view with a cell a worn piece)
+		// equipment master (its strengthen page, a sub-view with a cell a worn piece)
 		new View("EquipMaster", "EquipMasterController")
 		{
 			Parts = { ["StrengeContent"] = new[] { "UIView", "EquipStrengthenController" } },
 			Cells = { ["StrengeContent.pref"] = new[] { "EquipStrengthenCell" } },
 			Taps = { ["OnClickClose"] = "EquipMasterController.OnClickClose" },
 		},
-		// job 32: the master's tier risen by a piece's level-up (the piece's level and properties before and after, the
+		// the master's tier risen by a piece's level-up (the piece's level and properties before and after, the
 		// tier's bonus before and after, a row a property)
 		new View("EquipUpLvSucceed", "EquipUpLvSucceed")
 		{
 			Fields = { ["equipLv.txtLv"] = 2, ["equipLv.txtProp"] = 2, ["equipMasterSucceed.propGameObject"] = 8, ["equipMasterSucceed.txtProperty"] = 16 },
 			Taps = { ["OnClickClose"] = "EquipUpLvSucceed.OnClickClose" },
 		},
-		// job 33: gems (the role's equipment, the four gem slots of the chosen piece, the bag of gems)
+		// gems (the role's equipment, the four gem slots of the chosen piece, the bag of gems)
 		new View("EquipsStone", "EquipStoneController")
 		{
 			Parts = { ["equipStoneBagController"] = new[] { "EquipStoneBagController" } },
@@ -1512,13 +1512,13 @@ static class Panels
 			Taps = { ["OnClickOneUnEquipStone"] = "EquipStoneController.OnClickOneUnEquipStone", ["OnClickCloseBtn"] = "EquipStoneController.OnClickCloseBtn",
 				["equipStoneBagController.btnOneKeyCom"] = "EquipStoneController.OnClickOneComposeEquipStone", ["equipStoneBagController.btnNonStone"] = "EquipStoneBagController.OnClickOpenStoneUI" },
 		},
-		// jobs 27 and 33: the small box of a gem's actions (a button an action, made from its button cell)
+		// the small box of a gem's actions (a button an action, made from its button cell)
 		new View("TipEquipStoneConfirm", "TipEquipStoneConfirmController")
 		{
 			Cells = { ["pref"] = new[] { "UnityEngine.UI.Button", "TMPro.TextMeshProUGUI" } },
 			Taps = { ["OnClickClose"] = "TipEquipStoneConfirmController.OnClickClose" },
 		},
-		// job 34: forge (its compose page, a sub-view with the four places of the heroes' shards, and its decompose
+		// forge (its compose page, a sub-view with the four places of the heroes' shards, and its decompose
 		// page, a sub-view with a cell an unworn piece) and the confirmation of what it gives
 		new View("Forge", "ForgeController")
 		{
@@ -1544,14 +1544,14 @@ static class Panels
 			Taps = { ["OnClickBtnConfirm"] = "TipForgeDecomposeConfirmController.OnClickBtnConfirm", ["OnClickBtnCancel"] = "TipForgeDecomposeConfirmController.OnClickBtnCancel",
 				["prefabCell.btnClear"] = "TipMaterialCell.OnClearNumButtonClick" },
 		},
-		// jobs 31 and 34: the gems set in the pieces fed to a level-up or broken down (a cell a gem); the decompose goes on
+		// the gems set in the pieces fed to a level-up or broken down (a cell a gem); the decompose goes on
 		// with its confirm
 		new View("TipStoneConfirm", "TipStoneConfirmController")
 		{
 			Cells = { ["cellRes"] = new[] { "EquipStoneDataCell" } },
 			Taps = { ["OnClickConfirm"] = "TipStoneConfirmController.OnClickConfirm" },
 		},
-		// job 35: hero weapons (a tab a career, the weapons of the chosen career, a cell each with its lock, the wear
+		// hero weapons (a tab a career, the weapons of the chosen career, a cell each with its lock, the wear
 		// buttons, the multi-select and the decompose of the chosen, the look at a chosen part)
 		new View("EquipPetWeapon", "EquipPetWeaponController")
 		{
@@ -1562,7 +1562,7 @@ static class Panels
 				["btnMul"] = "EquipPetWeaponController.OnClickMulSelect", ["btnDespomse"] = "EquipPetWeaponController.OnClickOpenDespose", ["btnCheck"] = "EquipPetWeaponController.OnClickCheck",
 				["pre_cell.objs_lock0"] = "EquipPetWeaponCell.OnClickObjsLock", ["pre_cell.objs_lock1"] = "EquipPetWeaponCell.OnClickObjsLock" },
 		},
-		// job 35: the decompose of the chosen weapons (a cell a weapon, its gold, its button, its animation whose begin clip
+		// the decompose of the chosen weapons (a cell a weapon, its gold, its button, its animation whose begin clip
 		// ends in its end effect, and then the awards) and the appraisal of a weapon's part (its cost, its button, its
 		// animation, at whose end the new weapon shows)
 		new View("EquipPetDecompose", "EquipPetDecomposeController")
@@ -1581,7 +1581,7 @@ static class Panels
 			Taps = { ["btn_check"] = "EquipPetCheckController.OnClickCheck", ["btn_recheck"] = "EquipPetCheckController.OnClickReCheck",
 				["btn_confirm"] = "EquipPetCheckController.OnClickCloseUI", ["OnClickCloseUI"] = "EquipPetCheckController.OnClickCloseUI" },
 		},
-		// job 35: the strengthen of the worn weapon (its name, properties now and next, its cost, its button) and its wash
+		// the strengthen of the worn weapon (its name, properties now and next, its cost, its button) and its wash
 		// (the weapon, a cell a level reached, tapped to choose it, the cost and the button)
 		new View("EquipPetStrengthen", "EquipPetStrengthenController")
 		{
@@ -1597,7 +1597,7 @@ static class Panels
 			Taps = { ["OnClickWash"] = "EquipPetWashController.OnClickWash", ["OnClickClose"] = "EquipPetWashController.OnClickClose",
 				["info.pref_gemcell"] = "EquipPetGemCell.OnClickBtnCell" },
 		},
-		// job 36: artifact (the carousel of artifacts, the activation tab with its points a slot each)
+		// artifact (the carousel of artifacts, the activation tab with its points a slot each)
 		new View("SuperEquip", "SuperEquipController")
 		{
 			// the disk page that follows the last activation
@@ -1639,14 +1639,14 @@ static class Panels
 				["superEquipActivityObj.superEquipPoint0.points6"] = "SuperEquipPointCell.OnChangeToggle", ["superEquipActivityObj.superEquipPoint0.points7"] = "SuperEquipPointCell.OnChangeToggle",
 			},
 		},
-		// job 36: the artifact's rise to its next level (its icons before and after, the role's and the heroes' properties
+		// the artifact's rise to its next level (its icons before and after, the role's and the heroes' properties
 		// with their gains); the artifact page refreshes once it closes
 		new View("SuperEquipUpgradeSucceed", "SuperEquipUpgradeSucceed")
 		{
 			Fields = { ["img_data"] = 2, ["propRole.languageLabel"] = 8, ["propHero.languageLabel"] = 8 },
 			Taps = { ["OnClickClose"] = "SuperEquipUpgradeSucceed.OnClickClose" },
 		},
-		// job 38: dress-up (the dress page, a sub-view with a cell a dress) and the save dialog that wears them
+		// dress-up (the dress page, a sub-view with a cell a dress) and the save dialog that wears them
 		new View("DressUp", "DressUpController")
 		{
 			Parts = { ["dressController=DressController"] = new[] { "UIView", "DressController" } },
@@ -1676,7 +1676,7 @@ static class Panels
 			Parts = { ["BtnConfirm/txtBtnConfirm"] = Label, ["BtnCancel/txtBtnCancel"] = Label },
 			Taps = { ["BtnConfirm"] = "DressUpSaveController.OnClickBtnBuyAndSave", ["BtnCancel"] = "DressUpSaveController.OnClickBtnNotBuy", ["OnClickBtnClose"] = "DressUpSaveController.OnClickBtnClose" },
 		},
-		// job 37: mounts (the mount page, a sub-view with a cell a mount group)
+		// mounts (the mount page, a sub-view with a cell a mount group)
 		new View("RideDressUp", "RideUpController")
 		{
 			Cells = { ["rideController.prefabCell"] = new[] { "RideGroupListCell", "UnityEngine.UI.Button" } },
@@ -1702,12 +1702,12 @@ static class Panels
 		},
 		// the mount models that a mount's detail shows by its urlSwf (the bundle's mount 1)
 		new View("ride1", "RidingAPetModel") { Shared = true },
-		// job 37: the mount got by the detail's grow-up at the top level, and the mount hatched from an egg as the mount page
+		// the mount got by the detail's grow-up at the top level, and the mount hatched from an egg as the mount page
 		// shows, each on the tip of a mount (TipRide, whose own close names its own view): their button closes them as the
 		// back key does; the hatch's close tells the server
 		new View("TipGetRide", "TipRide") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 		new View("TipRideHatchComplete", "TipRide") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
-		// job 39: titles (a cell a title of the chosen page)
+		// titles (a cell a title of the chosen page)
 		new View("title", "TitleController")
 		{
 			After = { "TitleController.UIAfterEnterState" },
@@ -1722,14 +1722,14 @@ static class Panels
 				["OnClickClose"] = "TitleController.OnClickClose", ["cellRes.dressUp"] = "TitleMessageCell.OnClickDressUp", ["cellRes.dressDown"] = "TitleMessageCell.OnClickDressDown",
 			},
 		},
-		// job 39: a title gained, shown as the town starts or a reply brings it; its close tells the server it was seen
+		// a title gained, shown as the town starts or a reply brings it; its close tells the server it was seen
 		new View("TipTitle", "TitleReceiveController")
 		{
 			Before = { "TitleReceiveController.CallBeforeEnterState" },
 			Taps = { ["OnClickClose"] = "TitleReceiveController.OnClickClose" },
 		},
 		// the town's tips that panels open through TipPort (DataPort.tip): the system line and the top dialog (an err
-		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of job 29
+		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of hero rebirth, above
 		new View("TipSys", "TipSys"),
 		new View("TipDialogTop", "TipDialogTop")
 		{
@@ -1750,7 +1750,7 @@ static class Panels
 			Cells = { ["prefabSkillIcon"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" }, ["prefabSkillIconMystery"] = new[] { "UnityEngine.UI.Image", "HeroSkillIcon", "FollowObjRes" } },
 			Taps = { ["OnClickGetWay"] = "TipPet.OnClickGetWay", ["OnClickClose"] = "TipPet.OnClickClose" },
 		},
-		// job 40: the bag (a row of four item slots a cell, each slot with its icon place and its button)
+		// the bag (a row of four item slots a cell, each slot with its icon place and its button)
 		new View("Bag", "Panel_Bag")
 		{
 			Before = { "Panel_Bag.BeforEnterState" },
@@ -1769,7 +1769,7 @@ static class Panels
 				["cellResources.buttons2.txt"] = Label, ["cellResources.buttons3.txt"] = Label,
 			},
 		},
-		// job 40: an item's tip (use it once or all at once, or where to get it), the tip of an item to use and the
+		// an item's tip (use it once or all at once, or where to get it), the tip of an item to use and the
 		// buy dialog with its count buttons
 		new View("TipUseGet", "TipUseGet")
 		{
@@ -1781,7 +1781,7 @@ static class Panels
 			Taps = { ["btnEnter"] = "TipBuy.OnEnter", ["btnCancel"] = "TipBuy.OnCancel", ["btnAdd"] = "TipBuy.OnUpdataNum(true)", ["btnSub"] = "TipBuy.OnUpdataNum(false)",
 				["btn_max"] = "TipBuy.OnClickMaxMin(true)", ["btn_min"] = "TipBuy.OnClickMaxMin(false)" },
 		},
-		// job 42: weapon summon (its draw buttons and free-draw timer, the box it opens and the awards shown after)
+		// weapon summon (its draw buttons and free-draw timer, the box it opens and the awards shown after)
 		new View("CardEquipPet", "CardEquipPetController")
 		{
 			Cells = { ["pref_equipPetAnim"] = new[] { "CardEquipPetSellOff" }, ["pref_equipPetAwards"] = new[] { "CardEquipPetAwardsController" },
@@ -1791,7 +1791,7 @@ static class Panels
 				["pref_equipPetAnim.btn_get"] = "CardEquipPetSellOff.OnClick2GetAward", ["pref_equipPetAnim.btn_skip"] = "CardEquipPetSellOff.OnClickBtnSkip",
 				["pref_equipPetAwards.OnCliCkBtnAgain"] = "CardEquipPetAwardsController.OnCliCkBtnAgain", ["pref_equipPetAwards.OnClickBtnBack"] = "CardEquipPetAwardsController.OnClickBtnBack" },
 		},
-		// job 44: the fighter shop (its goods, an item cell each copied from the hidden template, and the paid refresh)
+		// the fighter shop (its goods, an item cell each copied from the hidden template, and the paid refresh)
 		new View("ShopFighter", "FighterShopController")
 		{
 			Fields = { ["obj_cell"] = 1 },
@@ -1799,7 +1799,7 @@ static class Panels
 			Hidden = { "obj_cell0" },
 			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "FighterShopController.OnClickRefresh" },
 		},
-		// job 44: the challenger and explorer shops, alike
+		// the challenger and explorer shops, alike
 		new View("ShopChallenger", "ChallengerShopController")
 		{
 			Fields = { ["obj_cell"] = 1 },
@@ -1814,7 +1814,7 @@ static class Panels
 			Hidden = { "obj_cell0" },
 			Taps = { ["obj_cell0"] = "EItemCell.OnClick", ["OnClickRefresh"] = "ExplorerShopController.OnClickRefresh" },
 		},
-		// job 45: the GM shop (its tier tabs, a cell each, and the goods of the chosen tier)
+		// the GM shop (its tier tabs, a cell each, and the goods of the chosen tier)
 		new View("ShopGM", "GMShopController")
 		{
 			Parts = { ["shopCellList"] = new[] { "GMShopCellListController" }, ["obj_prefs0"] = new[] { "GMShopPageCell" } },
@@ -1823,13 +1823,13 @@ static class Panels
 			Taps = { ["shopCellList.prefabCell"] = "GMShopCell.OnClickBtnCell", ["obj_prefs0"] = "GMShopPageCell.OnClickSelect", ["OnClickVIP"] = "GMShopController.OnClickVIP",
 				["OnClickCharge"] = "GMShopController.OnClickCharge" },
 		},
-		// job 45: the point shop, loaded into the shop screen's point shop container (a cell an offer)
+		// the point shop, loaded into the shop screen's point shop container (a cell an offer)
 		new View("PointShop", "PointShopController")
 		{
 			Cells = { ["prefabCell"] = new[] { "PointShopItemCell" } },
 			Taps = { ["prefabCell"] = "PointShopItemCell.OnBtnClickCell", ["btn_point"] = "PointShopController.OnClickGoToSnatch" },
 		},
-		// job 44: the card-score shop, loaded into the shop screen's point shop container (a cell an offer)
+		// the card-score shop, loaded into the shop screen's point shop container (a cell an offer)
 		new View("CardShop", "CardShopController")
 		{
 			Cells = { ["prefabCell"] = new[] { "CardShopItemCell" } },

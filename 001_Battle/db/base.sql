@@ -165,18 +165,18 @@ INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (1, 1
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (2, 2, 100, 100, 100, 100);
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (3, 3, 200, 300, 200, 300);
 INSERT INTO "base_exp" ("id", "lv", "exp", "exp2", "pexp", "pexp2") VALUES (90, 90, 8900, 400500, 8900, 400500);
--- Issue 45: the grow step of a new hero (user_pet grow 0, User_pet.BGrow by grow): no star yet (StarImageV2, CommonCellData),
+-- The grow step of a new hero (user_pet grow 0, User_pet.BGrow by grow): no star yet (StarImageV2, CommonCellData),
 -- phase 1 (the art's and icon's suffix, HeroModel; the stars of the phase, GetMaxStarByGrow) and the growth ratios
 -- (phaseUp, growUp) that the role's and the heroes' pages multiply the advance rates by.
 INSERT INTO "base_grow" ("id", "grow", "star", "phase", "growUp", "phaseUp") VALUES (1, 0, 0, 1, 1, 1);
--- Issue 45: a hero's rebirth (ResetHero, its hero list TipSelectHero, the hero page's rebirth button): row 1 the share of
+-- A hero's rebirth (ResetHero, its hero list TipSelectHero, the hero page's rebirth button): row 1 the share of
 -- what a hero took that its rule one and rule two give back (rule one below 0.5, as the call's type reads it), row 2 the
 -- price's factor by the hero's quality (green to red), row 4 the price's factor by the rule, row 5 the lowest hero level.
 INSERT INTO "base_revive" ("id", "param") VALUES (1, '0.3,0.6');
 INSERT INTO "base_revive" ("id", "param") VALUES (2, '1,2,3,4,5');
 INSERT INTO "base_revive" ("id", "param") VALUES (4, '1,2');
 INSERT INTO "base_revive" ("id", "param") VALUES (5, '10');
--- Jobs 24-42 (issue 45, the new player on the shipped data): the role's foster (HeroUpgradeFoster) shows the next grow
+-- For the new player on the shipped data: the role's foster (HeroUpgradeFoster) shows the next grow
 -- step of a new role (grow 1: a star, gold from level 1; without it the role counts as fully fostered); the equipment
 -- page's master (EquipMaster, EquipStrengthenController) reads its tiers (EQUIP_MASTER_DATA: the strengthen's top tier and
 -- its step of levels, the refine's top tier and its step) and each strengthen tier's property (base_equip_master type 0,
@@ -195,10 +195,10 @@ INSERT INTO "base_game_data" ("name", "data") VALUES ('SKILL_RESET', '100,1');
 INSERT INTO "base_vip" ("id", "lv") VALUES (100, 0);
 INSERT INTO "base_mission_lively" ("id", "sort", "lively") VALUES (100, 100, 30);
 INSERT INTO "base_monster_collect" ("lv", "maxNum", "time") VALUES (1, 5, 3600);
--- h31: a player of VIP level 0 may keep friends (SocialBLL.chkFriendMax refuses every friend request without friendLimit)
+-- A player of VIP level 0 may keep friends (SocialBLL.chkFriendMax refuses every friend request without friendLimit)
 -- and worship three times a day (Manito_controller.playNum).
 UPDATE "base_vip" SET "friendLimit" = 50, "manitoNum" = 3 WHERE "lv" = 0;
--- Job 49: the VIP page (VipController): levels 1 to 3 and the spar spent in all that reaches each (needspar; the level
+-- The VIP page (VipController): levels 1 to 3 and the spar spent in all that reaches each (needspar; the level
 -- bar of VipLvView reads the next level's, the level page pages them all), each level's prizes taken once (award, the
 -- level page) and the day's prize of each level from 0 (award2, the day page: the player's level and the next).
 INSERT INTO "base_vip" ("id", "lv", "needspar") VALUES (101, 1, 100);
@@ -208,7 +208,7 @@ INSERT INTO "base_vip_power" ("id", "lv", "award2") VALUES (100, 0, 'gold:1000')
 INSERT INTO "base_vip_power" ("id", "lv", "award", "award2") VALUES (101, 1, 'i_1000:5,gold:10000', 'i_1000:1,gold:2000');
 INSERT INTO "base_vip_power" ("id", "lv", "award", "award2") VALUES (102, 2, 'i_1001:5,spar:50', 'i_1001:1,gold:3000');
 INSERT INTO "base_vip_power" ("id", "lv", "award", "award2") VALUES (103, 3, 'i_1002:5,spar:100', 'i_1002:1,gold:5000');
--- h32: the town from the start (jobs 5-7).
+-- The town from the start.
 -- The first main mission (Port_mission, by the zone's user_mission): its NPC in town 1 (nid 1, NPCCtrl of scene_1), one
 -- line of talk (NpcMissionVO, "{npc}" the NPC's) and no jump after it is accepted. The talk names the lead roles
 -- (NpcMissionVO's petA/petM: lead 1 by career), which the role choice's roles are.
@@ -306,16 +306,16 @@ INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") 
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic", "property") VALUES (1219, 'cardTicketB', 0, 1, 'cardTicketB', '{"cost":"spar:10"}');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17001, 'pool100', 0, 1, 'pool100');
 INSERT INTO "base_item" ("id", "name", "type", "quality", "urlPic") VALUES (17002, 'pool20', 0, 1, 'pool20');
--- h27: the team's size (placed heroes, with the two added places), which the arena reads (LadderController,
+-- The team's size (placed heroes, with the two added places), which the arena reads (LadderController,
 -- GameConfigName.FORMATION_NUM); the strength ratio of a fight between players (GameInfo.RatioFightForAtk: teams
 -- of equal strength keep their attack).
 INSERT INTO "base_game_data" ("name", "data") VALUES ('FORMATION_NUM', '3,5');
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO2_ATK_FIGHT', '2');
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ATK_FIGHT', '1');
--- g19: the extra share of hurt in a fight between players (FightFormula.GetHurt, GameConfigName.RATIO_ADD_PVP), none
+-- The extra share of hurt in a fight between players (FightFormula.GetHurt, GameConfigName.RATIO_ADD_PVP), none
 -- added here.
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_ADD_PVP', '0');
--- Jobs 43-67 (shops, gold pointing, guild) for a new player: the gold pointing's spar exchanges a day (goldenTotal, the
+-- Shops, gold pointing, guild for a new player: the gold pointing's spar exchanges a day (goldenTotal, the
 -- page of GoldPointingView) and the likes of a guild war (thumbs, GuildFightPanelEnd) at each VIP level, the GM shop's
 -- tiers (gm_lv above 0, GMShopController: a tab a tier up to the top one, a player's tier by his VIP level); the guild's
 -- levels 1-3 (base_guild: the exp to the next, the members at most, the elders, the exp of a day), which its list,
@@ -343,11 +343,11 @@ INSERT INTO "base_openfunc" ("id", "typeID", "enterType", "beforState", "openTyp
 INSERT INTO "base_embrave" ("id", "buff", "cost") VALUES (1, '0.1', 20);
 INSERT INTO "base_embrave" ("id", "buff", "cost") VALUES (2, '0.2', 40);
 INSERT INTO "base_embrave" ("id", "buff", "cost") VALUES (3, '0.3', 60);
--- Job 51: the egg game's hammers (EggGameController's itemHammer, base_plan_egg_item of type 1), whose counts its
+-- The egg game's hammers (EggGameController's itemHammer, base_plan_egg_item of type 1), whose counts its
 -- footer shows against the exchange's cost and whose icon its rules box looks up (an "ei_" cost).
 INSERT INTO "base_plan_egg_item" ("id", "name", "type") VALUES (1301, 'Hammer', 1);
 INSERT INTO "base_plan_egg_item" ("id", "name", "type") VALUES (1302, 'Gold hammer', 1);
--- Job 22: the maid panel (MaidMain) and the start's town/personmaid bundle (Assets.Maids: a model for each resName).
+-- The maid panel (MaidMain) and the start's town/personmaid bundle (Assets.Maids: a model for each resName).
 -- One maid, Anna, of three levels: the experience of each level (PanelMaid's bar, CellMaidProperty's next level) and
 -- the role's attack it adds (Base_maidExp.GetProperty reads proRole), the talents at level 0 (MaidTipOut, CellTipInfo),
 -- a travel's speed-up price per minute (PanelMaidOut) and the snatches of a day at VIP level 0 (PanelMaidOut, MaidOutModel).
@@ -358,7 +358,7 @@ INSERT INTO "base_maid_exp" ("id", "mid", "lv", "exp", "proRole") VALUES (3, 101
 INSERT INTO "base_maid_talent" ("id", "lv", "gold", "gift", "box") VALUES (1, 0, 1, 1, 1);
 INSERT INTO "base_maid_other" ("id", "speedup") VALUES (1, 1);
 UPDATE "base_vip" SET "headoff" = 3 WHERE "lv" = 0;
--- Job 36: the artifact page (SuperEquip, the town's first floor button): the four artifacts of its carousel (a slot each;
+-- The artifact page (SuperEquip, the town's first floor button): the four artifacts of its carousel (a slot each;
 -- an owned one shows its name, an unowned one with status 1 its icon), each with its eight points' specs (base_artifact_spec
 -- ids), the activation steps of its award ("points,percent|points,percent", ticked on the activation tab when reached) and
 -- the links between its points (line, "a_b"); a point's spec: the role's property it adds and its open condition (none).
@@ -369,7 +369,7 @@ INSERT INTO "base_artifact" ("id", "name", "spec", "award", "status", "line") VA
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (1, '', '{"attack":5}');
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (2, '', '{"hp":50}');
 INSERT INTO "base_artifact_spec" ("id", "open", "spec_role") VALUES (3, '', '{"pDef":5}');
--- Jobs 8-23 (stages, sweep, event stages, wild boar, gem mine, tower, despair, treasure bay, world boss): what their panels
+-- Stages, sweep, event stages, wild boar, gem mine, tower, despair, treasure bay, world boss: what their panels
 -- read for every player. Stage 1011 on the chapter map and its ready panel: the chapter's name, the recommended power
 -- (info "power:n", which Panel_ReadyFight splits at the colon), the stamina a fight takes and the awards shown.
 UPDATE "base_copy" SET "chapterName" = 'Chapter 1', "info" = 'power:100', "needAction" = 6, "awardShow" = 'gold:100' WHERE "id" = 1011;
@@ -410,21 +410,21 @@ INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (2, 10, 
 INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (11, 100, 'spar:20,honor:100');
 INSERT INTO "base_ladder_awards" ("limitUp", "limitDown", "day") VALUES (101, 1000, 'spar:10,honor:50');
 INSERT INTO "base_explain" ("eid", "content") VALUES (13, 'Challenge the players above you to take their rank. Each day the rank gives its award.');
--- Job 66 (guide-strengthen): the team's recommended power at each player level 1-90 (the login's maxUserLv), 1000 a level.
+-- Guide-strengthen: the team's recommended power at each player level 1-90 (the login's maxUserLv), 1000 a level.
 -- At the day's first second the town's guide red note (Port_RedMessage) sets the formation's power against the row of the
 -- player's own level (Port_guideStrengthen.GetRecommendGradePower: lv, strengthen).
 INSERT INTO "base_guide_grade" ("lv", "strengthen") WITH RECURSIVE "level"("lv") AS (SELECT 1 UNION ALL SELECT "lv" + 1 FROM "level" WHERE "lv" < 90) SELECT "lv", 1000 * "lv" FROM "level";
--- Job 21 (monster book): chapter 1's copy (base_monster_copy type 1, pass 1: the book's, the card list's and the exchange's
+-- Monster book: chapter 1's copy (base_monster_copy type 1, pass 1: the book's, the card list's and the exchange's
 -- chapter name; the top panel's title and its fight: stage 1011's fight and scene, its enemies' ratios), its one group
 -- (MonsterCard_Cell: its name, the monster it needs, the heroes' bonus it gives) and that monster (the card list's and
 -- the exchange's cell: name, quality, the points it gives and costs).
 INSERT INTO "base_monster_copy" ("id", "name", "chapterName", "type", "part", "pass", "fightID", "ratio", "scene") VALUES (1, 'Copy 1', 'Chapter 1', 1, 1, 1, 1011, '{"hpR":1,"atkR":1,"defWR":1,"defMR":1}', 'Scene_Fight_1');
 INSERT INTO "base_monster_group" ("id", "name", "chapter", "type", "lv", "istop", "monster", "proPet") VALUES (101, 'Group 1', 1, 1, 1, 1, 'mo_1:1', '{"hp":10}');
 INSERT INTO "base_monster" ("id", "name", "quality", "card", "chapter", "price", "urlPic") VALUES (1, 'Monster 1', 2, 10, 1, 100, 'monster1');
--- Job 50 (the activity panel's free stamina): the free stamina activity (8) whose windows of the day (seconds from the
+-- The activity panel's free stamina: the free stamina activity (8) whose windows of the day (seconds from the
 -- day's start, as the login's actionPro) the town's red note reads against the login's user_activity_action
 -- (Port_Activity.GetActionStatus, its property's "1").
 INSERT INTO "base_activity" ("id", "name", "property") VALUES (8, 'Action', '{"1":{"0":{"timeS":43200,"timeE":50400},"1":{"timeS":64800,"timeE":72000}},"0":{}}');
--- Issue 50: the fight power's weights (Property.FightPower under roleFormulaType Version0, its formula Default): hp,
+-- The fight power's weights (Property.FightPower under roleFormulaType Version0, its formula Default): hp,
 -- attack, pDef, mDef, hit, miss, crit, crit damage and crit reduction, each counted once (FightPowerNonPerson reads the first four).
 INSERT INTO "base_game_data" ("name", "data") VALUES ('RATIO_FIGHTPOWER_PROPERTY', '1,1,1,1,1,1,1,1,1');

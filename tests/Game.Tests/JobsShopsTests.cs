@@ -1,4 +1,4 @@
-// Jobs 40-53 (bag, summons, shops, gold pointing, recharge, gift packs, VIP, activities, plans, carnival, sign-in):
+// Bag, summons, shops, gold pointing, recharge, gift packs, VIP, activities, plans, carnival, sign-in:
 // the server's replies handed to the program's own SocketController.before or to the api callback a port registers
 // (answered through SocketServer's own dispatcher, as a reply off the socket is), then the port rules their screens use.
 using System;
@@ -95,7 +95,7 @@ public class JobsShopsTests : IDisposable
 		typeof(SocketServer).GetMethod("CmdDispatcher", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { msg });
 	}
 
-	// Job 40: the bag (ItemPort) filled from user_item as Panel_Bag and TipItemUse read it.
+	// the bag (ItemPort) filled from user_item as Panel_Bag and TipItemUse read it.
 	[Fact]
 	public void ItemReplyFillsTheBagAndDropsUnknownOrEmptyStacks()
 	{
@@ -123,7 +123,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(2, DataPort.item.GetAllEquipBalls()[0].num);
 	}
 
-	// Job 41: the hero summon screen's free single draw (BoxBag timers from user_box).
+	// the hero summon screen's free single draw (BoxBag timers from user_box).
 	[Fact]
 	public void HeroDrawTurnsFreeWhenItsTimerEnds()
 	{
@@ -142,7 +142,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(0, DataPort.box.userBoxData.oneET);
 	}
 
-	// Job 43: a shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
+	// a shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
 	// the cache; a paid refresh without the spar for it never reaches the server.
 	[Fact]
 	public void ShopListComesFromServerOnceThenFromCache()
@@ -191,7 +191,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(40, shop.RefreshMoney);
 	}
 
-	// Job 47: recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge
+	// recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge
 	// award (kept from the first reply only).
 	[Fact]
 	public void RechargeOffersMonthCardAndFirstChargeAward()
@@ -221,7 +221,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal("i_1001:1,p_2001:1", DataPort.firstCharge.award);
 	}
 
-	// Job 48: limited gift packs (Port_LimitGift) from cGift_ggid, cGift_timeEnd and user_charge_gift, as
+	// limited gift packs (Port_LimitGift) from cGift_ggid, cGift_timeEnd and user_charge_gift, as
 	// LimitGiftController and the town button read them.
 	[Fact]
 	public void LimitGiftPacksOpenSortAndCloseWithTheReplies()
@@ -257,7 +257,7 @@ public class JobsShopsTests : IDisposable
 		Assert.False(DataPort.limitGift.IsOpen());
 	}
 
-	// Job 49: VIP rewards (VipPort) from user_vip and base_vip, as VipView claims them.
+	// VIP rewards (VipPort) from user_vip and base_vip, as VipView claims them.
 	[Fact]
 	public void VipRewardsAreClaimableUpToThePlayersLevel()
 	{
@@ -281,7 +281,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(1, DataPort.vip.ConvertVIP2GM(2));
 	}
 
-	// Job 50: the activity panel's parts loaded from one reply: recharge sums (Port_Activity), bank, shop, snatch
+	// the activity panel's parts loaded from one reply: recharge sums (Port_Activity), bank, shop, snatch
 	// (Port_ActivitySnatch), puzzle (PuzzlePort) and the new-server rank (Port_newRank).
 	[Fact]
 	public void ActivityPanelRepliesFillSumsBankShopSnatchPuzzleAndRank()
@@ -332,7 +332,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal("1,1", rank.status);
 	}
 
-	// Job 51: operations plans (Port_PlanBetting for the betting wheel and secret turntable, Port_ActivityYY's
+	// operations plans (Port_PlanBetting for the betting wheel and secret turntable, Port_ActivityYY's
 	// plan shop) as ActivityYYController and the plan panels read them.
 	[Fact]
 	public void PlanRepliesFillBettingTurntableAndPlanShop()
@@ -355,7 +355,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(2, told);
 	}
 
-	// Job 52: the seven-day carnival (Port_Seven from base_seven/user_seven, the times) and the 7th-day login and
+	// the seven-day carnival (Port_Seven from base_seven/user_seven, the times) and the 7th-day login and
 	// peak rank (Port_ActivityCrazy from user7thData/PAData), as ActivityCrazyController reads them.
 	[Fact]
 	public void SevenDayCarnivalDaysPrizesAndPeakRank()
@@ -388,7 +388,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(5, DataPort.activityCrazy.GetMyUserPeak().rank);
 	}
 
-	// Job 53: sign-in (Port_sign): the player's record from user_sign and the day lists of base_sign that
+	// sign-in (Port_sign): the player's record from user_sign and the day lists of base_sign that
 	// ActivityPanelSign(Mth) shows, by the build's sign-day mode.
 	[Fact]
 	public void SignInRecordAndDayLists()

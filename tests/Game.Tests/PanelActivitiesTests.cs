@@ -1,5 +1,5 @@
-// Jobs 59 and 66 (friends, naming; jobs 50-56 are TapsActivities', the mail's, chat's and options' taps TapsSocial's)
-// from their panels: each test opens the job's panel by name through MainController.OpenUI with the prefab of
+// Friends and naming (the activity panels' taps are TapsActivities', the mail's, chat's and options' taps TapsSocial's)
+// from their panels: each test opens its panel by name through MainController.OpenUI with the prefab of
 // start/Panels.cs, checks the call the panel sends, hands the reply to SocketServer's dispatcher as the socket does
 // (PanelHost) and reads the result off the panel.
 using System.Linq;
@@ -27,7 +27,7 @@ public class PanelActivitiesTests : System.IDisposable
 	}
 
 
-	// Job 59: the friends panel asks for the friends and notices (Social.Get) and opens on the tab asked for; the
+	// the friends panel asks for the friends and notices (Social.Get) and opens on the tab asked for; the
 	// friends' tab button lists the friends, the adding tab's button asks for suggestions (Social.getRandUsers).
 	[Fact]
 	public void FriendsPanelListsFriendsAndSuggestions()
@@ -47,7 +47,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Equal("new", TextOf(Assert.Single(Shown<Social_AddMyFriends_Item>(social.GetComponentInChildren<Social_AddMyFriends>())), "txt_name"));
 	}
 
-	// Job 59 (flowers): the flower ranking panel asks for the ranking and lists its rows, first rank first; its close
+	// flowers: the flower ranking panel asks for the ranking and lists its rows, first rank first; its close
 	// button closes it.
 	[Fact]
 	public void FlowerRankingAsksForTheRankingAndListsIt()
@@ -65,7 +65,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("TipFlowerRanking"));
 	}
 
-	// Job 66 (naming): the naming dialog opened for the first name suggests a name drawn from base_name's parts,
+	// naming: the naming dialog opened for the first name suggests a name drawn from base_name's parts,
 	// never one holding a base_name_filter word (its dice button draws again), and its button sends the name
 	// (Main.ResetName); the reply closes it.
 	[Fact]
@@ -96,7 +96,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("ResetName"));
 	}
 
-	// Job 66 (guide-strengthen): the way of each guide node names a member of GuideStrengthenWayToType, the strengthen
+	// guide-strengthen: the way of each guide node names a member of GuideStrengthenWayToType, the strengthen
 	// master's included (it opens nothing).
 	[Fact]
 	public void GuideKnowsTheStrengthenMastersWay()

@@ -1,4 +1,4 @@
-// Job 44's card-score shop from its panel: it opens by name as the summon panel's button opens it (PanelHost),
+// The card-score shop from its panel: it opens by name as the summon panel's button opens it (PanelHost),
 // checks the call it sends, hands the reply to SocketServer's dispatcher and reads the result off the panel.
 using LitJson;
 using UnityEngine;
@@ -17,7 +17,7 @@ public class PanelCardShopTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	// Job 44: the shop screen opened on its card-score shop (as the summon panel's button opens it) asks for the
+	// the shop screen opened on its card-score shop (as the summon panel's button opens it) asks for the
 	// shop's offers and lists the red card's first, each at the price of the player's next buy of it.
 	[Fact]
 	public void CardScoreShopListsTheOffersAtThePriceOfTheNextBuy()

@@ -1,4 +1,4 @@
-// What a panel job's test stands on: the database (base.sql and the test's rows), the panel prefabs of
+// What a panel's test stands on: the database (base.sql and the test's rows), the panel prefabs of
 // start/Panels.cs, the town's UI root with its front canvas, and the zone link of SocketController to a
 // listener of the test's own on this machine. A test opens its panel by name (MainController.OpenUI, as the
 // town's button does), reads the call the panel sends off the wire (Sent), and hands the reply to

@@ -1,5 +1,5 @@
-// Job 57 where its panel takes a path of its own (the town's mail poll), and the award drop of a reply with several
-// awards (job 46): each opens its panel by name through MainController.OpenUI with the prefabs of start/Panels.cs (the mail
+// The mail where its panel takes a path of its own (the town's mail poll), and the award drop of a reply with several
+// awards (gold pointing's): each opens its panel by name through MainController.OpenUI with the prefabs of start/Panels.cs (the mail
 // poll: the town's "Main" scene), checks the call sent, hands the reply to SocketServer's dispatcher (PanelHost) and
 // reads the result off the panel.
 using System.Linq;
@@ -19,7 +19,7 @@ public class PanelMoreTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	// Job 46 (its awards): gold pointing's reply with several awards (addWards, comma-separated) drops an icon for
+	// the awards: gold pointing's reply with several awards (addWards, comma-separated) drops an icon for
 	// each of them.
 	[Fact]
 	public void GoldPointingDropsEveryAwardOfTheReply()
@@ -36,7 +36,7 @@ public class PanelMoreTests : System.IDisposable
 		Assert.Equal(2, UIViewManager.FindPanel("TipAwardsDrop").GetComponentsInChildren<Image>().Count(i => i.name == "award"));
 	}
 
-	// Job 57 (its poll): the town's UI scene starts the mail poll (MainController.Start, CheckForMailNew), which
+	// the mail poll: the town's UI scene starts the mail poll (MainController.Start, CheckForMailNew), which
 	// asks for the mails (Mail.MyMails) while the town is open; the reply's mails are kept (an unread one).
 	[Fact]
 	public void TownPollsTheMails()

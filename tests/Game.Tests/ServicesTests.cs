@@ -4,7 +4,7 @@ using Server.Net;
 using Server.Protocal;
 using Xunit;
 
-// The project's own helpers, seen through the first commit's code that calls them.
+// The project's own helpers, seen through the game's code that calls them.
 public class ServicesTests
 {
 	[Fact]

@@ -1,4 +1,4 @@
-// Job 6 of the jobs map (shared/jobs.md section 4), the town: its scenes as the start registers them (start/Town.cs)
+// The town: its scenes as the start registers them (start/Town.cs)
 // loaded on the engine's frames after the login reply, linked to a zone server of the test's own on the game's wire.
 using System;
 using System.Collections.Generic;
@@ -126,7 +126,7 @@ public class TownTests : IDisposable
 		throw new System.IO.FileNotFoundException(file);
 	}
 
-	// Job 6: after the login reply of a player in town 1 (as the zone stand-in sends it), the town's scenes load as
+	// after the login reply of a player in town 1 (as the zone stand-in sends it), the town's scenes load as
 	// the start registers them: MainController.Awake and Start run to their end (the item cells pooled, the notice
 	// panel opened by itself once after login, the data check's timer added), the player's role stands at the town's
 	// born place, the walk leaves the old room (W.L) and the heartbeat goes out on its timer. A town scene of another
@@ -167,7 +167,7 @@ public class TownTests : IDisposable
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<CommonCell>(true));
 		Assert.True(UIViewManager.FindPanel("NoticeAct").IsShow);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<midetec.ValidationTimer>());
-		// Job 66: the login came at the day's first second, when the guide's red note (no record of it yet) lights if the
+		// the login came at the day's first second, when the guide's red note (no record of it yet) lights if the
 		// team is below base.sql's recommended power for the player's level (a level-2 role's power against 2000).
 		Assert.Equal(1, DataPort.redMessage.dicHasRed["guideStrengthen"]);
 		Assert.Equal(1, ControllerMap.curSence);

@@ -323,8 +323,7 @@ namespace Battle
                 pos = new Vector3(-i * 2 + fightEntrance.PositionX, fightEntrance.bottonY, -(25 - i * 5));
             }
 
-            RoleBase bstwRole = AddCommonRole(roleVo, tag, false, pos, true, true);
-            return bstwRole;
+            return AddCommonRole(roleVo, tag, false, pos, true, true);
         }
 
         public RoleBase AddSelfBuildings(FightRoleVo roleVo, int i)
@@ -340,8 +339,7 @@ namespace Battle
                 pos = new Vector3(-i * 2 + fightEntrance.PositionX, fightEntrance.bottonY, -(25 - i * 5));
             }
 
-            RoleBase bstwRole = AddCommonRole(roleVo, tag, false, pos, false, false);
-            return bstwRole;
+            return AddCommonRole(roleVo, tag, false, pos, false, false);
         }
 
         /// <summary>

@@ -151,8 +151,7 @@ public class Formula{
 		if (lv == 0) {
 			lv = 1;
 		}
-		float v = baseData + atkUp * (lv-1);
-		return v;
+		return baseData + atkUp * (lv-1);
 	}
 	/// <summary>
 	/// 技能中心公式(技能加成效果:ma*RATIO_21(αLV1))*(ma/(ma*RATIO_21))^(1/(x-1)[2级值/1级值])^(等级-1))
@@ -258,8 +257,7 @@ public class Formula{
 	/// <param name="lv">Lv.</param>
 	public static Property Formula_equipMasterStrengthenProperty(Property data,int lv){
 		// Linear in lv. For example, lv 4 with a config value of 10 gives 0.4*data.
-		Property value1 = data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,0));
-		return value1;
+		return data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,0));
 	}
 	
 	/// <summary>
@@ -297,8 +295,7 @@ public class Formula{
 	/// <param name="data">Data.</param>
 	/// <param name="lv">Lv.</param>
 	public static Property Formula_equipMasterRefineProperty(Property data,int lv){
-		Property value1 = data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,2));
-		return value1;
+		return data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,2));
 	}
 
 	/// <summary>

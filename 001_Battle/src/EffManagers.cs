@@ -81,8 +81,7 @@ public class EffManagers : MonoBehaviour
         {
             // The parent is not used here. A null result from Create throws on GetComponent.
             var go = EffectManager.I.Create(key, id);
-            EffectController ec = go.GetComponent<EffectController>();
-            return ec;
+            return go.GetComponent<EffectController>();
         }
         return null;
     }

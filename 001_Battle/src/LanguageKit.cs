@@ -115,9 +115,7 @@ public class LanguageKit
     /// <returns></returns>
     public static Font GetFont(string fontName)
     {
-        Font font = LoadManager.GetBundleAsset<Font>("font", fontName);
-
-        return font;
+        return LoadManager.GetBundleAsset<Font>("font", fontName);
     }
 
     /// <summary>
@@ -128,7 +126,6 @@ public class LanguageKit
     public static Sprite GetSprite(string key)
     {
         // Per-language sprites are read from the same "font" bundle as the fonts.
-        Sprite sp = LoadManager.GetBundleAsset<Sprite>("font", key);
-        return sp;
+        return LoadManager.GetBundleAsset<Sprite>("font", key);
     }
 }

@@ -5,8 +5,7 @@ public static class PhotonNetAssetIDExtensions
 {
 	public static PhotonNetAssetID PUNAssetID(this GameObject obj)
 	{
-		var tr = obj.GetComponent<PhotonNetAssetID>();
-		return tr;
+		return obj.GetComponent<PhotonNetAssetID>();
 	}
 
 	public static string GetPUNAssetID(GameObject obj)
@@ -19,8 +18,7 @@ public static class PhotonNetAssetIDExtensions
 
 	public static string[] ToPUNAssetID(this string str)
 	{
-		string[] ss = str.Split('|');
-		return ss;
+		return str.Split('|');
 	}
 
 	public static T GetNetAsset<T>(string asset) where T : UnityEngine.Object

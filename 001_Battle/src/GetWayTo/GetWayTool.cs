@@ -48,8 +48,7 @@ namespace GetWayTo
 
         static WayToData Json2WayToData(string wid, JsonData jd)
         {
-            WayToData wayTo = new WayToData(wid, jd);
-            return wayTo;
+            return new WayToData(wid, jd);
         }
     }
 }

@@ -1179,23 +1179,17 @@ namespace M.Effect
 
 		public List<int> GetEnemyEffectList()
 		{
-			List<int> list = new List<int>();
-
-			return list;
+			return new List<int>();
 		}
 
 		public List<int> GetPlayerEffectList()
 		{
-			List<int> list = new List<int>();
-
-			return list;
+			return new List<int>();
 		}
 
 		public List<int> GetFieldEffectList()
 		{
-			List<int> list = new List<int>();
-
-			return list;
+			return new List<int>();
 		}
 
 		public void ReadyRetry()

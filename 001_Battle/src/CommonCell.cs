@@ -133,8 +133,7 @@ public class CommonCell : Selectable, IPointerClickHandler
         rectTransform.anchorMax = Vector2.one;
         rectTransform.offsetMin = Vector3.zero;
         rectTransform.offsetMax = Vector3.zero;
-        CommonCell commonCell = rectTransform.GetComponent<CommonCell>();
-        return commonCell;
+        return rectTransform.GetComponent<CommonCell>();
     }
 
     /// <summary>

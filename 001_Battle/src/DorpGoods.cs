@@ -184,9 +184,7 @@ public class DorpGoods : MonoBehaviour
             Base_item dto = (Base_item)CommonCellData.Award2BaseData(type, Id);
             type1 = dto.urlPic.ToLower();
         }
-        Sprite sprite1 = LoadManager.GetBundleAsset<Sprite>(rul, type1);
-            
-        return sprite1;
+        return LoadManager.GetBundleAsset<Sprite>(rul, type1);
     }
 
 

@@ -12,8 +12,7 @@ public class EquipPetPropertyCellVo
     public int listPostion = -1;
     public int GetHeight()
     {
-        int h = 59;
-        return h;
+        return 59;
     }
 
     /// <summary>

@@ -27,8 +27,7 @@ public class EquipPetWeaponCellVo
     /// </summary>
     public int GetHeight()
     {
-        int a = 238;
-        return a; 
+        return 238;
     }
 }
 

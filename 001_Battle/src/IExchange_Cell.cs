@@ -57,7 +57,6 @@ public class IExchange_Cell : MonoBehaviour, IGuildPlay_Cell
     public bool IsOpen()
     {
         int level = 0;
-        bool isOpen = OpenFunc.IsOpen(type, out level);
-        return isOpen;
+        return OpenFunc.IsOpen(type, out level);
     }
 }

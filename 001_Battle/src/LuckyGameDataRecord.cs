@@ -47,7 +47,6 @@ public class LuckyGameDataRecord : UIDataController<User_wheel_log>
         int diffTime = Singleton.Instance.curServerTime - Data.time;
 
         string str = "[<color=\"#ff0000\">" + Func.dateFormat("about",diffTime,false,true) + "</color>]";
-        string str1 = Language.Get(48053, new string[] { str, Data.content }, '#');
-        return str1;
+        return Language.Get(48053, new string[] { str, Data.content }, '#');
     }
 }

@@ -149,8 +149,7 @@ public class EquipsSelectController : GridDataListController<EquipMaterialCellVo
 
 			arr = ue_list.FindAll((d)=>{return d.BaseEquip.type == types[i];});
 			arr.Sort(delegate(User_equip left, User_equip right) {
-				int result = DataPort.equip.CompareToEquipExp(left,right);
-				return result;
+				return DataPort.equip.CompareToEquipExp(left,right);
 			});
 			if(arr != null){
 				for(int j = 0;j<arr.Count;j++){

@@ -51,8 +51,7 @@ public class ForgeDecomposeController : GridDataListController<CommonCellData>
 			int dBt = rankSort > 0 ? -1 : (rankSort == 0 ? 0 : 1);	// 突破
 
 			int paraSum = dLv * 100 + dQu * 10 + dBt;
-			int sortSum = paraSum < 0 ? -1 : (paraSum == 0 ? 0 : 1);
-			return sortSum;
+			return paraSum < 0 ? -1 : (paraSum == 0 ? 0 : 1);
 		});
 	}
 

@@ -260,9 +260,7 @@ public class LimitGiftPanelController : UIDataController<LimitGiftPanelVo>
         }
         int n = LimitGiftTextDefultStyle.DATA.Length;
         string jsonStr = LimitGiftTextDefultStyle.DATA[i < n ? i : n - 1];
-        JsonData jsonData = LitJson.JsonMapper.ToObject(jsonStr);
-
-        return jsonData;
+        return LitJson.JsonMapper.ToObject(jsonStr);
 
     }
     private void OnDestroy()

@@ -601,8 +601,7 @@ public class MissionListController : MissionList
 			User_copy user_copy = DataPort.copy.getLastCopy(itemLast.partType, isComplete);
 			itemLast.id_chapter = user_copy.chapter;
 		}
-        Vo_CopySelect voCopySelect = new Vo_CopySelect(itemLast);
-        return voCopySelect;
+        return new Vo_CopySelect(itemLast);
     }
 
     void cb(JsonData obj)
@@ -801,8 +800,7 @@ public class MissionListController : MissionList
     static bool npcInScene(int npc, User_mission mis)
     {
         // This currently reports every NPC as present, so the walk branches always proceed.
-        bool b = true;
-        return b;
+        return true;
     }
     static void toGetPrize(User_mission mis)
     {

@@ -187,8 +187,7 @@ public class MissionResetName : MonoBehaviour {
     }
 
     private bool checkItem() {
-        bool result = true;
-        return result;
+        return true;
     }     
 
 	#region 层级0点击事件

@@ -451,8 +451,7 @@ public class RaidsItem : RaidsBase
 
         if (!_b)
         {
-            Base_cost_get base_cost_get = DB.DBManager.I.DBH.SelectFirstDB<Base_cost_get>("base_cost_get","type=1 and num=" + (DataPort.user.data.numAddAction + 1));
-            return base_cost_get;
+            return DB.DBManager.I.DBH.SelectFirstDB<Base_cost_get>("base_cost_get","type=1 and num=" + (DataPort.user.data.numAddAction + 1));
         }
         return null;
     }

@@ -108,7 +108,6 @@ public  class RectOverlay : MonoBehaviour
 		v.z = toViewPortZ;
 		
 		// 将UI设置为指定视角
-		Vector3 vp = cameraTo.ViewportToWorldPoint(v) + rectOff;
-		return vp;
+		return cameraTo.ViewportToWorldPoint(v) + rectOff;
 	}
 }

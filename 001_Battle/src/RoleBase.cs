@@ -293,9 +293,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
 	{
 		get
 		{
-			bool isfreeze = m_buffController.isFreeze || isFreeze;
-
-			return isfreeze;
+			return m_buffController.isFreeze || isFreeze;
 		}
 	}
 	public virtual Vector3 getAtkPos(RoleBase atker)

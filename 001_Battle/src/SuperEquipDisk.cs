@@ -562,9 +562,7 @@ public class SuperEquipDisk : SuperEquipDiskBase
 
     private string NextUpgradeItem(User_artifact ua)
     {
-        string sss = _cost;
-
-        return sss;
+        return _cost;
     }
 
     void Update()

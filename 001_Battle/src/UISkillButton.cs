@@ -42,8 +42,7 @@ public class UISkillButton : MonoBehaviour {
             if (GameInfo.uiSkills.Count <= _skillId) {
                 return null;
             }
-            string skillId = GameInfo.uiSkills[_skillId];
-            return skillId;
+            return GameInfo.uiSkills[_skillId];
         }
     }
     public void SetData(IUIRole _data, bool _isLock) {

@@ -119,8 +119,7 @@ public class Port_Title : IPort
 	public Property GetPropertyTitleFromJsonData(LitJson.JsonData data)
     {
         List<User_title> list = GetListUserTitleDataFromJson(data);
-        Property p = GetPropertyFromListUserTitleData(list);
-        return p;
+        return GetPropertyFromListUserTitleData(list);
     }
 	/// <summary>
 	/// The func argument is not used; the result is cached until InitProperty clears it.

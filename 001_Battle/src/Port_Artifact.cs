@@ -1144,8 +1144,7 @@ public class Port_Artifact
     /// <returns></returns>
     public List<User_artifact_wish_log> GetUserArtifactWishByAid(int aid)
     {
-        var _tmp = listUserArtifactWishLog.FindAll(d => d.BaseData.aid == aid);
-        return _tmp;
+        return listUserArtifactWishLog.FindAll(d => d.BaseData.aid == aid);
     }
 
     /// <summary>

@@ -99,8 +99,7 @@ public class Port_EquipMaster : IPort
 
 	public Property GetCurrentProperty(List<User_equip> list)
 	{
-		Property property = new Property();
-		return property;
+		return new Property();
 	}
 
 	/// <summary>

@@ -468,10 +468,7 @@ public class Port_Guild
     {
         
         // A fixed bonus; no guild state is read.
-        float inSpireAdd = 0.1f;
-      
-
-        return inSpireAdd;
+        return 0.1f;
     }
 
     /// <summary>

@@ -276,8 +276,7 @@ public class Port_GuildFight
 
     public List<User_guild_fight_team> GetMyTeams()
     {
-        List<User_guild_fight_team> temp = DataPort.guildFight.ListMyTeam.FindAll(p => p.uid == DataPort.user.data.uid);
-        return temp;
+        return DataPort.guildFight.ListMyTeam.FindAll(p => p.uid == DataPort.user.data.uid);
     }
 
     public bool myTeamHasEmpty()

@@ -866,8 +866,7 @@ public class Port_RedMessage : IPort
     {
         // Record key is "uid:type:data". Example: uid 42, "firstCharge" and dayZero 1700000000
         // give "42:firstCharge:1700000000". Returns -1 when the key is missing.
-        int value = PlayerPrefs.GetInt(uid + ":" + type + ":" + data, -1);
-        return value;
+        return PlayerPrefs.GetInt(uid + ":" + type + ":" + data, -1);
     }
 
     /// <summary>

@@ -443,9 +443,7 @@ public class Port_equippet : IPort
     {
         // The key is "uid:type:data", e.g. "9:equippetLock:301". -1 is returned when no record
         // exists, so -1 must not be stored as a real value.
-        int result = UnityEngine.PlayerPrefs.GetInt(uid + ":" + type + ":" + data, -1);
-
-        return result;
+        return UnityEngine.PlayerPrefs.GetInt(uid + ":" + type + ":" + data, -1);
     }
 
     public void SaveRedRecord(string uid, string type, string data, int value)

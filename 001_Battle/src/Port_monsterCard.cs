@@ -723,8 +723,7 @@ public class Port_monsterCard
     //根据章节取得  当前章节basegroufsh属性
     public List<Base_monster_group> GetBaseGroupBuyChapter(int chapter)
     {
-        List<Base_monster_group> results = listBaseGroup.FindAll(p => p.chapter == chapter);
-        return results;
+        return listBaseGroup.FindAll(p => p.chapter == chapter);
     }
 
     public List<Base_monster_copy> listBaseCopy
@@ -739,8 +738,7 @@ public class Port_monsterCard
     //根据章节取得 基础数据
     public List<Base_monster_copy> GetBaseCopyBuyChapter(int chapter)
     {
-        List<Base_monster_copy> results = listBaseCopy.FindAll(p => p.part == chapter);
-        return results;
+        return listBaseCopy.FindAll(p => p.part == chapter);
     }
     public List<Base_monster_collect> listBaseCollect
     {

@@ -91,8 +91,7 @@ public class PuzzlePort
 		// index is 0-based, while sort in the table is 1-based.
 		int _index = index+1;
 		List<Base_puzzle> list = ListBase;
-		Base_puzzle temp = list.Find(p => p.sort == _index);
-		return temp;
+		return list.Find(p => p.sort == _index);
 	}
 	private List<Base_puzzle> listBase;
 	/// <summary>

@@ -168,8 +168,7 @@ public class RidePort : IPort
     }
     public User_ride GetUserRidesInMaid()
     {
-        User_ride equiprid = GetUserRides().Find(u => u.equipMaid == true);
-        return equiprid;
+        return GetUserRides().Find(u => u.equipMaid == true);
     }
 
     /// <summary>

@@ -52,8 +52,7 @@ public class StarBoxPort : IPort
 	{
 		// Rows come back sorted by star ascending, so the last row holds the highest star
 		// threshold; an empty result means no boxes exist for that chapter and mode.
-		List<Base_area_starBox> items = DBManager.I.DBH.SelectDB<Base_area_starBox>("base_area_starBox", "cid=" + chapter  + " and copyType=" + copyType, " star ASC");
-		return items;
+		return DBManager.I.DBH.SelectDB<Base_area_starBox>("base_area_starBox", "cid=" + chapter  + " and copyType=" + copyType, " star ASC");
 	}
 
 	public int MaxStar(int chapter,int copyType)
@@ -61,8 +60,7 @@ public class StarBoxPort : IPort
 		List<Base_area_starBox> list = GetBaseStarByCid(chapter,copyType);
 		// Throws on an empty list, so this assumes the chapter and mode have at least one box row.
 		Base_area_starBox star = list[list.Count - 1];
-		int allstar = star.star;
-		return allstar;
+		return star.star;
 	}
 
 	/**

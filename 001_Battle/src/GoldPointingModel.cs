@@ -79,8 +79,7 @@ public class GoldPointingModel {
 	private int getNeedGold(int _goldenNum){
 		// Example: 10 used gives 20000*1.02^10 ≈ 24379. The cast truncates.
 		double rate = Math.Pow(goldX, _goldenNum);
-		int gold = (int)(initGold * rate);
-		return gold;
+		return (int)(initGold * rate);
 	}
 
 	//[0] exchange count (at most 5), [1] spar needed, [2] gold gained

@@ -289,8 +289,7 @@ public class User_equippet {
 				float temp2 = temp / 5;
 				float temp3 = value;
 				float temp4 = temp3 / temp2;
-				int star = Mathf.CeilToInt (temp4);
-				return star;
+				return Mathf.CeilToInt (temp4);
 			}
 		}
 		return 0;

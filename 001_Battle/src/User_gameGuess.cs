@@ -131,7 +131,6 @@ public class User_gameGuess
     public int GetVipLeastCount()
     {
         Base_vip baseVip = DataPort.vip.SelectFirstBase(DataPort.user.GetUser().vip);
-        int num = baseVip.crapsNum - this.extraNum;
-        return num;
+        return baseVip.crapsNum - this.extraNum;
     }
 }

@@ -233,8 +233,7 @@ public class User_guild_member
     {
         if (this.timeLogin != 0)
         {
-            int num = (Singleton.Instance.curServerTime - this.timeLogin) / 86400;
-            return num;
+            return (Singleton.Instance.curServerTime - this.timeLogin) / 86400;
         }
         return 0;
     }

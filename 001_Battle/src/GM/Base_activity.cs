@@ -69,8 +69,7 @@ using System;
 		public long changeTimer(string timer){
 			// Time strings must match "yyyy-MM-dd HH:mm:ss" or ParseExact throws.
 			DateTime tex = DateTime.ParseExact(timer,"yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
-			long aa = Func.ConvertDateTime2Long(tex);
-			return aa;
+			return Func.ConvertDateTime2Long(tex);
 		}
 			
 		/// <summary>

@@ -292,8 +292,7 @@ public class Cell_ActivNormal : MonoBehaviour, IGuildPlay_Cell, ICellSort {
                 type = 5;
                 break;
         }
-        bool tf = DataPort.copyAct.IsTimeOpen(type); ;
-        return tf;
+        return DataPort.copyAct.IsTimeOpen(type);
     }
 
     /// <summary>

@@ -572,8 +572,7 @@ namespace AssetBundles
         {
             // Returning null instead of a coroutine lets the caller skip the confirmation step
             // entirely.
-            Func<AssetBundleUpdate, IEnumerator> yesDownloadRequest = downloadYes ? (Func<AssetBundleUpdate, IEnumerator>)CreateYesUI : null;
-            return (yesDownloadRequest);
+            return downloadYes ? (Func<AssetBundleUpdate, IEnumerator>)CreateYesUI : null;
         }
 
         public static IEnumerator CreateYesUI(AssetBundleUpdate update)

@@ -102,8 +102,7 @@ public class Fairy : RoleBase {
 	Battle.IHit GetEnemy()
 	{
 		// Always locks onto the first opponent in the list, not the nearest one.
-		int o = 0;
-		return GameInfo.OpponentStageObjects.All[o];
+		return GameInfo.OpponentStageObjects.All[0];
 	}
 
 

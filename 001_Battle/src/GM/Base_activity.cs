@@ -57,11 +57,10 @@ using System;
 		/// </summary>
 		public int HowDay{
 			get{
-				int temp = -1;
 				if(openType == 0){
-					return temp = days - DataPort.openServerTime;
+					return days - DataPort.openServerTime;
 				}else{
-					return temp = days - DataPort.user.data.CreateDay;
+					return days - DataPort.user.data.CreateDay;
 				}
 			}
 		}

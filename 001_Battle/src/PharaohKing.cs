@@ -112,8 +112,7 @@ public class PharaohKing : RoleBase
         // shows early.
         anAnubis.speed = 0f;
         ParticleSystem[] componentsInChildren = roleinit.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
-        ParticleSystem[] array = componentsInChildren;
-        foreach (ParticleSystem particleSystem in array)
+        foreach (ParticleSystem particleSystem in componentsInChildren)
         {
             particleSystem.Stop();
             particleSystem.Clear();

@@ -447,9 +447,7 @@ public class SuperEquipDisk : SuperEquipDiskBase
 
             // basu is captured before the request so the reply reports the luck of the row that
             // was sent, even if the selection changes while the request is in flight.
-            Base_artifact_star_upgrade tmp = basu;
-
-            basuAPI = tmp;
+            basuAPI = basu;
 
             SocketController.api(apistr, api_data, d =>
             {

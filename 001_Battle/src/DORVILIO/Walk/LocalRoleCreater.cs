@@ -335,8 +335,7 @@ namespace DORVILIO.Walk
 			navMove = userRole.GetComponent<NavMove>();
 			navMove.creater = this;
 			navMove.remoteCreater = remoteCreater;
-			RoleBorn[] array = bornPosList;
-			foreach (RoleBorn roleBorn in array)
+			foreach (RoleBorn roleBorn in bornPosList)
 			{
 				// Marks every spawn point as left so none triggers on the role placed inside it.
 				roleBorn.IsLeave = true;

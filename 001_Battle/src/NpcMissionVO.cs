@@ -112,112 +112,112 @@ public class NpcMissionVO
 
         for (int i = 0; i < talk.Length; i++)
         {
-            Dictionary<bool, string> dict = new Dictionary<bool, string>();
-            Dictionary<bool, string> dict1 = new Dictionary<bool, string>();
-            Dictionary<bool, string> dict2 = new Dictionary<bool, string>();
+            Dictionary<bool, string> talkDict = new Dictionary<bool, string>();
+            Dictionary<bool, string> faceDict = new Dictionary<bool, string>();
+            Dictionary<bool, string> expressionDict = new Dictionary<bool, string>();
             // A '#' split of three parts or more means face, speaker tag, then expression. The
             // expression part's first three characters are cut off, and its second character is
             // kept as the expression code. E.g. in "x1y" the code is "1".
-            string[] str = talk[i].ToArray('#', true, false);
-            string str1 = string.Empty;
-            string str2 = string.Empty;
-            string str3 = string.Empty;
-            if (str.Length > 2)
+            string[] parts = talk[i].ToArray('#', true, false);
+            string faceSuffix = string.Empty;
+            string text = string.Empty;
+            string expression = string.Empty;
+            if (parts.Length > 2)
             {
-                str2 = str[1] + str[2].Substring(3, str[2].Length - 3);
-                str1 = "_" + str[0].Substring(1, 1);
-                str3 = str[2].Substring(1, 1);
+                text = parts[1] + parts[2].Substring(3, parts[2].Length - 3);
+                faceSuffix = "_" + parts[0].Substring(1, 1);
+                expression = parts[2].Substring(1, 1);
             }
-            else if(str.Length > 1)
+            else if(parts.Length > 1)
             {
                 // "length" is appended so that Substring(0, 5) cannot run past the end of a short
                 // first part.
-                string strLen = str[0] + "length";
-                if (strLen.Substring(0, 5).Equals("{npc}") || strLen.Substring(0, 4).Equals("{me}") || strLen.Substring(0, 5).Equals("{me1}") || strLen.Substring(0, 5).Equals("{me2}") || strLen.Substring(0, 5).Equals("{me3}"))
+                string paddedFirstPart = parts[0] + "length";
+                if (paddedFirstPart.Substring(0, 5).Equals("{npc}") || paddedFirstPart.Substring(0, 4).Equals("{me}") || paddedFirstPart.Substring(0, 5).Equals("{me1}") || paddedFirstPart.Substring(0, 5).Equals("{me2}") || paddedFirstPart.Substring(0, 5).Equals("{me3}"))
                 {
-                    str2 = str[0] + str[1].Substring(3, str[1].Length - 3);
-                    str3 = str[1].Substring(1, 1);
+                    text = parts[0] + parts[1].Substring(3, parts[1].Length - 3);
+                    expression = parts[1].Substring(1, 1);
                 }
                 else
                 {
-                    str2 = str[1];
-                    str1 = "_" + str[0].Substring(1, 1);
+                    text = parts[1];
+                    faceSuffix = "_" + parts[0].Substring(1, 1);
                 }
             } else
             {
-                str2 = str[0];
+                text = parts[0];
             }
             // Every line must be at least five characters long after parsing, or Substring throws.
             // A line with no recognised tag adds empty dictionaries and no name or pid, so the
             // name and pid lists can be shorter than the talk lists.
-            if (str2.Substring(0, 5).Equals("{npc}"))
+            if (text.Substring(0, 5).Equals("{npc}"))
             {
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(true, str2);
-                dict1.Add(true, str1);
-                dict2.Add(true, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(true, text);
+                faceDict.Add(true, faceSuffix);
+                expressionDict.Add(true, expression);
                 ListNameMy.Add(string.Empty);
                 ListPidMy.Add(DataPort.user.Role.pid);
             }
-            else if (str2.Substring(0, 4).Equals("{me}"))
+            else if (text.Substring(0, 4).Equals("{me}"))
             {
                 ListNameMy.Add(DataPort.user.data.name);
                 ListPidMy.Add(DataPort.user.Role.pid);
-                str2 = str2.Substring(4, str2.Length - 4);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(4, text.Length - 4);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
                 
-            } else if (str2.Substring(0, 5).Equals("{me1}"))
+            } else if (text.Substring(0, 5).Equals("{me1}"))
             {
                 ListNameMy.Add(petA.name);
                 ListPidMy.Add(petA.id);
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
             }
-            else if (str2.Substring(0, 5).Equals("{me2}"))
+            else if (text.Substring(0, 5).Equals("{me2}"))
             {
                 ListNameMy.Add(petS.name);
                 ListPidMy.Add(petS.id);
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
             }
-            else if (str2.Substring(0, 5).Equals("{me3}"))
+            else if (text.Substring(0, 5).Equals("{me3}"))
             {
                 ListNameMy.Add(petM.name);
                 ListPidMy.Add(petM.id);
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
             }
-            ListTalkDict.Add(dict);
-            ListFaceDict.Add(dict1);
-            ListExpression.Add(dict2);
+            ListTalkDict.Add(talkDict);
+            ListFaceDict.Add(faceDict);
+            ListExpression.Add(expressionDict);
         }
         // The start dialogue keeps a copy of the raw lines, because talk is reused for the end
         // dialogue below.
@@ -242,106 +242,106 @@ public class NpcMissionVO
 
         for (int i = 0; i < talk.Length; i++)
         {
-            Dictionary<bool, string> dict = new Dictionary<bool, string>();
-            Dictionary<bool, string> dict1 = new Dictionary<bool, string>();
-            Dictionary<bool, string> dict2 = new Dictionary<bool, string>();
-            string[] str = talk[i].ToArray('#', true, false);
-            string str1 = string.Empty;
-            string str2 = string.Empty;
-            string str3 = string.Empty;
-            if (str.Length > 2)
+            Dictionary<bool, string> talkDict = new Dictionary<bool, string>();
+            Dictionary<bool, string> faceDict = new Dictionary<bool, string>();
+            Dictionary<bool, string> expressionDict = new Dictionary<bool, string>();
+            string[] parts = talk[i].ToArray('#', true, false);
+            string faceSuffix = string.Empty;
+            string text = string.Empty;
+            string expression = string.Empty;
+            if (parts.Length > 2)
             {
-                str2 = str[1] + str[2].Substring(3, str[2].Length - 3);
-                str1 = "_" + str[0].Substring(1, 1);
-                str3 = str[2].Substring(1, 1);
+                text = parts[1] + parts[2].Substring(3, parts[2].Length - 3);
+                faceSuffix = "_" + parts[0].Substring(1, 1);
+                expression = parts[2].Substring(1, 1);
             }
-            else if (str.Length > 1)
+            else if (parts.Length > 1)
             {
-                string strLen = str[0] + "length";
-                if (strLen.Substring(0, 5).Equals("{npc}") || strLen.Substring(0, 4).Equals("{me}") || strLen.Substring(0, 5).Equals("{me1}") || strLen.Substring(0, 5).Equals("{me2}") || strLen.Substring(0, 5).Equals("{me3}"))
+                string paddedFirstPart = parts[0] + "length";
+                if (paddedFirstPart.Substring(0, 5).Equals("{npc}") || paddedFirstPart.Substring(0, 4).Equals("{me}") || paddedFirstPart.Substring(0, 5).Equals("{me1}") || paddedFirstPart.Substring(0, 5).Equals("{me2}") || paddedFirstPart.Substring(0, 5).Equals("{me3}"))
                 {
-                    str2 = str[0] + str[1].Substring(3, str[1].Length - 3);
-                    str3 = str[1].Substring(1, 1);
+                    text = parts[0] + parts[1].Substring(3, parts[1].Length - 3);
+                    expression = parts[1].Substring(1, 1);
                 }
                 else
                 {
-                    str2 = str[1];
-                    str1 = "_" + str[0].Substring(1, 1);
+                    text = parts[1];
+                    faceSuffix = "_" + parts[0].Substring(1, 1);
                 }
             }
             else
             {
-                str2 = str[0];
+                text = parts[0];
             }
-            if (str2.Substring(0, 5).Equals("{npc}"))
+            if (text.Substring(0, 5).Equals("{npc}"))
             {
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(true, str2);
-                dict1.Add(true, str1);
-                dict2.Add(true, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(true, text);
+                faceDict.Add(true, faceSuffix);
+                expressionDict.Add(true, expression);
                 ListNameMyEnd.Add(string.Empty);
                 ListPidMyEnd.Add(DataPort.user.Role.pid);
             }
-            else if (str2.Substring(0, 4).Equals("{me}"))
+            else if (text.Substring(0, 4).Equals("{me}"))
             {
                 ListNameMyEnd.Add(DataPort.user.data.name);
                 ListPidMyEnd.Add(DataPort.user.Role.pid);
-                str2 = str2.Substring(4, str2.Length - 4);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(4, text.Length - 4);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
 
             }
-            else if (str2.Substring(0, 5).Equals("{me1}"))
+            else if (text.Substring(0, 5).Equals("{me1}"))
             {
                 ListNameMyEnd.Add(petA.name);
                 ListPidMyEnd.Add(petA.id);
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
             }
-            else if (str2.Substring(0, 5).Equals("{me2}"))
+            else if (text.Substring(0, 5).Equals("{me2}"))
             {
                 ListNameMyEnd.Add(petS.name);
                 ListPidMyEnd.Add(petS.id);
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
             }
-            else if (str2.Substring(0, 5).Equals("{me3}"))
+            else if (text.Substring(0, 5).Equals("{me3}"))
             {
                 ListNameMyEnd.Add(petM.name);
                 ListPidMyEnd.Add(petM.id);
-                str2 = str2.Substring(5, str2.Length - 5);
-                str2 = str2.Replace("{user}", DataPort.user.data.name);
-                str2 = str2.Replace("{user1}", petA.name);
-                str2 = str2.Replace("{user2}", petS.name);
-                str2 = str2.Replace("{user3}", petM.name);
-                dict.Add(false, str2);
-                dict1.Add(false, str1);
-                dict2.Add(false, str3);
+                text = text.Substring(5, text.Length - 5);
+                text = text.Replace("{user}", DataPort.user.data.name);
+                text = text.Replace("{user1}", petA.name);
+                text = text.Replace("{user2}", petS.name);
+                text = text.Replace("{user3}", petM.name);
+                talkDict.Add(false, text);
+                faceDict.Add(false, faceSuffix);
+                expressionDict.Add(false, expression);
             }
-            ListTalkDictEnd.Add(dict);
-            ListFaceDictEnd.Add(dict1);
-            ListExpressionEnd.Add(dict2);
+            ListTalkDictEnd.Add(talkDict);
+            ListFaceDictEnd.Add(faceDict);
+            ListExpressionEnd.Add(expressionDict);
         }
         talksEnd = talk;
     }

@@ -37,15 +37,15 @@ namespace DORVILIO.Walk
 		/// <summary>
 		/// Keyed by the object itself, so opening the same object twice counts once.
 		/// </summary>
-		private static Dictionary<Object, Object> list = new Dictionary<Object, Object>();
+		private static Dictionary<Object, Object> openMenus = new Dictionary<Object, Object>();
 
 		/// <summary>
-		/// Same as list but without objects whose name starts with "Tutorial"; only this set
+		/// Same as openMenus but without objects whose name starts with "Tutorial"; only this set
 		/// decides when remotes and characters are shown again.
 		/// </summary>
-		private static Dictionary<Object, Object> list2 = new Dictionary<Object, Object>();
+		private static Dictionary<Object, Object> openNonTutorialMenus = new Dictionary<Object, Object>();
 
-		private static Dictionary<string, string> list3 = new Dictionary<string, string>();
+		private static Dictionary<string, string> openMenuKeys = new Dictionary<string, string>();
 
 		private void Awake()
 		{
@@ -69,12 +69,12 @@ namespace DORVILIO.Walk
 		private void addUI()
 		{
 			Object @object = base.gameObject;
-			if (!list.ContainsKey(@object))
+			if (!openMenus.ContainsKey(@object))
 			{
-				list.Add(@object, @object);
+				openMenus.Add(@object, @object);
 				if (!@object.ToString().StartsWith("Tutorial"))
 				{
-					list2.Add(@object, @object);
+					openNonTutorialMenus.Add(@object, @object);
 				}
 			}
 		}
@@ -82,13 +82,13 @@ namespace DORVILIO.Walk
 		private void removeUI()
 		{
 			Object @object = base.gameObject;
-			if (list.ContainsKey(@object))
+			if (openMenus.ContainsKey(@object))
 			{
-				list.Remove(@object);
+				openMenus.Remove(@object);
 			}
-			if (list2.ContainsKey(@object))
+			if (openNonTutorialMenus.ContainsKey(@object))
 			{
-				list2.Remove(@object);
+				openNonTutorialMenus.Remove(@object);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace DORVILIO.Walk
 			// OnDisable usually removed this entry already; removing again is harmless since
 			// absence is checked.
 			removeUI();
-			if (list2.Count <= 0)
+			if (openNonTutorialMenus.Count <= 0)
 			{
 				if (LocalRoleCreater.singleton != null)
 				{
@@ -135,7 +135,7 @@ namespace DORVILIO.Walk
 		public static bool inUI()
 		{
 			// Keyed menus from onOpenUI count here but not toward reshowing remotes in onCloseUI.
-			if (list.Count > 0 || list3.Count > 0)
+			if (openMenus.Count > 0 || openMenuKeys.Count > 0)
 			{
 				return true;
 			}
@@ -144,9 +144,9 @@ namespace DORVILIO.Walk
 
 		public static void onOpenUI(string key)
 		{
-			if (!list3.ContainsKey(key))
+			if (!openMenuKeys.ContainsKey(key))
 			{
-				list3.Add(key, key);
+				openMenuKeys.Add(key, key);
 			}
 			WalkServerAPI.LeaveRoom(del: false);
 			WalkServerAPI.HideRemotes();
@@ -154,11 +154,11 @@ namespace DORVILIO.Walk
 
 		public static void onCloseUI(string key)
 		{
-			if (list3.ContainsKey(key))
+			if (openMenuKeys.ContainsKey(key))
 			{
-				list3.Remove(key);
+				openMenuKeys.Remove(key);
 			}
-			if (list2.Count <= 0)
+			if (openNonTutorialMenus.Count <= 0)
 			{
 				if (LocalRoleCreater.singleton != null)
 				{

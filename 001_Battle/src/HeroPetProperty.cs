@@ -181,9 +181,9 @@ public class HeroPetProperty : UIViewController<HeroPetData>
         {
             if (heroSkillController == null)
             {
-                GameObject tmp1 = GameObject.Instantiate(heroSkillControllerObj);
-                tmp1.transform.SetParent(parentObj.transform, false);
-                heroSkillController = tmp1.GetComponent<HeroSkillController>();
+                GameObject tabObj = GameObject.Instantiate(heroSkillControllerObj);
+                tabObj.transform.SetParent(parentObj.transform, false);
+                heroSkillController = tabObj.GetComponent<HeroSkillController>();
             }
             heroSkillController.SetData(Data.userPet, selectIndex == 2);
         }
@@ -191,9 +191,9 @@ public class HeroPetProperty : UIViewController<HeroPetData>
         {
             if (heroPetGodController == null)
             {
-                GameObject tmp1 = GameObject.Instantiate(heroPetGodControllerObj);
-                tmp1.transform.SetParent(parentObj.transform, false);
-                heroPetGodController = tmp1.GetComponent<HeroPetGodController>();
+                GameObject tabObj = GameObject.Instantiate(heroPetGodControllerObj);
+                tabObj.transform.SetParent(parentObj.transform, false);
+                heroPetGodController = tabObj.GetComponent<HeroPetGodController>();
             }
             heroPetGodController.SetData(Data.userPet, selectIndex == 3);
         }
@@ -201,9 +201,9 @@ public class HeroPetProperty : UIViewController<HeroPetData>
         {
             if (heroPetFetterController == null)
             {
-                GameObject tmp1 = GameObject.Instantiate(heroPetFetterControllerObj);
-                tmp1.transform.SetParent(parentObj.transform, false);
-                heroPetFetterController = tmp1.GetComponent<HeroPetFetterController>();
+                GameObject tabObj = GameObject.Instantiate(heroPetFetterControllerObj);
+                tabObj.transform.SetParent(parentObj.transform, false);
+                heroPetFetterController = tabObj.GetComponent<HeroPetFetterController>();
             }
             heroPetFetterController.SetData(Data.userPet, selectIndex == 4);
         }
@@ -211,9 +211,9 @@ public class HeroPetProperty : UIViewController<HeroPetData>
         {
             if (heroEquipPetController == null)
             {
-                GameObject tmp1 = GameObject.Instantiate(heroPetEquipPetControllerObj);
-                tmp1.transform.SetParent(parentObj.transform, false);
-                heroEquipPetController = tmp1.GetComponent<HeroEquipPetController>();
+                GameObject tabObj = GameObject.Instantiate(heroPetEquipPetControllerObj);
+                tabObj.transform.SetParent(parentObj.transform, false);
+                heroEquipPetController = tabObj.GetComponent<HeroEquipPetController>();
             }
             // The equipped-pet controller is shown or hidden here by its GameObject rather than by
             // a SetData flag.

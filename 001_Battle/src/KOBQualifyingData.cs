@@ -213,34 +213,34 @@ public class KOB16record
         listTeam1 = new List<List<FSTeamVo>>();
         int m;
         FSTeamVo vo;
-        List<FSTeamVo> list1 = new List<FSTeamVo>();
+        List<FSTeamVo> lineup = new List<FSTeamVo>();
         for (i = 0; i < n; i++)
         {
             // A fresh inner list per lineup is needed; reusing one would make every entry share
             // the same members.
-            list1 = new List<FSTeamVo>();
+            lineup = new List<FSTeamVo>();
             m = data["team1"][i].Count;
             for (j = 0; j < m; j++)
             {
                 vo = new FSTeamVo();
                 vo.SetData(data["team1"][i][j]);
-                list1.Add(vo);
+                lineup.Add(vo);
             }
-            listTeam1.Add(list1);
+            listTeam1.Add(lineup);
         }
         n = data["team2"].Count;
         listTeam2 = new List<List<FSTeamVo>>();
         for (i = 0; i < n; i++)
         {
             m = data["team2"][i].Count;
-            list1 = new List<FSTeamVo>();
+            lineup = new List<FSTeamVo>();
             for (j = 0; j < m; j++)
             {
                 vo = new FSTeamVo();
                 vo.SetData(data["team2"][i][j]);
-                list1.Add(vo);
+                lineup.Add(vo);
             }
-            listTeam2.Add(list1);
+            listTeam2.Add(lineup);
         }
     }
 }

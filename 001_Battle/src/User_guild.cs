@@ -261,18 +261,18 @@ public class User_guild
         {
             this.fightclaim = int.Parse(json["fightclaim"].ToString());
         }
-        bool flag = jsonDictionary.Contains("slv");
-        bool flag2 = jsonDictionary.Contains("sexp");
+        bool hasSlv = jsonDictionary.Contains("slv");
+        bool hasSexp = jsonDictionary.Contains("sexp");
         // The cached science list is dropped before slv or sexp change, so the next
         // ListGuildScience read rebuilds it from the new strings.
-        if (flag || flag2)
+        if (hasSlv || hasSexp)
         {
             this.UpdateData();
-            if (flag)
+            if (hasSlv)
             {
                 this.slv = (string)json["slv"];
             }
-            if (flag2)
+            if (hasSexp)
             {
                 this.sexp = (string)json["sexp"];
             }
@@ -343,14 +343,14 @@ public class User_guild
     /// </summary>
     public int[] GetScienceData(GuildScienceType gstype)
     {
-        int num = (int)gstype;
+        int index = (int)gstype;
         // Throws if slv is null or shorter than the index.
-        int num2 = int.Parse(StringExtensions.ToArray<string>(this.slv, ',', true, true)[num]);
-        int num3 = int.Parse(StringExtensions.ToArray<string>(this.sexp, ',', true, true)[num]);
+        int scienceLevel = int.Parse(StringExtensions.ToArray<string>(this.slv, ',', true, true)[index]);
+        int scienceExp = int.Parse(StringExtensions.ToArray<string>(this.sexp, ',', true, true)[index]);
         return new int[]
         {
-            num2,
-            num3
+            scienceLevel,
+            scienceExp
         };
     }
 
@@ -378,11 +378,11 @@ public class User_guild
             if (this._listGuildScience == null)
             {
                 this._listGuildScience = new List<User_guild_science>();
-                string[] array = StringExtensions.ToArray<string>(this.slv, ',', true, true);
-                string[] array2 = StringExtensions.ToArray<string>(this.sexp, ',', true, true);
-                for (int i = 0; i < array.Length; i++)
+                string[] scienceLevels = StringExtensions.ToArray<string>(this.slv, ',', true, true);
+                string[] scienceExps = StringExtensions.ToArray<string>(this.sexp, ',', true, true);
+                for (int i = 0; i < scienceLevels.Length; i++)
                 {
-                    this._listGuildScience.Add(new User_guild_science(i + 1, int.Parse(array[i]), int.Parse(array2[i])));
+                    this._listGuildScience.Add(new User_guild_science(i + 1, int.Parse(scienceLevels[i]), int.Parse(scienceExps[i])));
                 }
             }
             return this._listGuildScience;

@@ -12,17 +12,17 @@ public class FightTypeKingPvp
 
 	public static void FightEnd()
 	{
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		List<string> atkHps = new List<string>();
+		List<string> defHps = new List<string>();
 		FightStartKingPvP fightStartKingPvp = GameInfo.fightSType.fightStartKingPvp;
 		// Every pet starts at "0", so a pet with no matching role on the stage is reported as 0.
 		foreach (User_pet current in fightStartKingPvp.pets)
 		{
-			list.Add("0");
+			atkHps.Add("0");
 		}
 		foreach (User_pet current2 in fightStartKingPvp.enemy)
 		{
-			list2.Add("0");
+			defHps.Add("0");
 		}
 		int i = 0;
 		// A role matches a pet when its eid equals the pet pid; the ratio goes into that pet's
@@ -39,8 +39,8 @@ public class FightTypeKingPvp
 				{
 					// The ratio is formatted to two decimals, e.g. hp 50 of maxHp 200 gives
 					// "0.25".
-					float num = roleBase.Data.hp / roleBase.Data.maxHp;
-					list[j] = num.ToString("#0.00");
+					float hpRatio = roleBase.Data.hp / roleBase.Data.maxHp;
+					atkHps[j] = hpRatio.ToString("#0.00");
 					break;
 				}
 				j++;
@@ -52,21 +52,21 @@ public class FightTypeKingPvp
 		while (k < count3)
 		{
 			RoleBase roleBase2 = GameInfo.OpponentStageObjects.RoleList[k];
-			int num2 = 0;
+			int j = 0;
 			int count4 = fightStartKingPvp.enemy.Count;
-			while (num2 < count4)
+			while (j < count4)
 			{
-				if (roleBase2.Data.eid == fightStartKingPvp.enemy[num2].pid)
+				if (roleBase2.Data.eid == fightStartKingPvp.enemy[j].pid)
 				{
-					float num3 = roleBase2.Data.hp / roleBase2.Data.maxHp;
-					list2[num2] = num3.ToString("#0.00");
+					float hpRatio = roleBase2.Data.hp / roleBase2.Data.maxHp;
+					defHps[j] = hpRatio.ToString("#0.00");
 					break;
 				}
-				num2++;
+				j++;
 			}
 			k++;
 		}
-		FightTypeKingPvp.atkHpStr = StringExtensions.ToString(list.ToArray(), ",");
-		FightTypeKingPvp.defHpStr = StringExtensions.ToString(list2.ToArray(), ",");
+		FightTypeKingPvp.atkHpStr = StringExtensions.ToString(atkHps.ToArray(), ",");
+		FightTypeKingPvp.defHpStr = StringExtensions.ToString(defHps.ToArray(), ",");
 	}
 }

@@ -141,16 +141,16 @@ public class Port_Title : IPort
         Property p = new Property();
         if (list != null)
         {
-            List<User_title> list1001 = GetAddPropListUserTitle(list, 0);
-            List<User_title> list2001 = GetAddPropListUserTitle(list,2);
+            List<User_title> titlesToAdd = GetAddPropListUserTitle(list, 0);
+            List<User_title> moreTitlesToAdd = GetAddPropListUserTitle(list,2);
             // Type-1 titles are all added, not just the best per sequence.
-            list2001.AddRange(list.FindAll(p => p.status == 1 && p.baseTitle.type == 1 && p.baseTitle.genre != 1002));
-            list1001.AddRange(list2001);
-            User_title eee = Find1002PropertyTitle(list);
-            if (eee != null) { 
-                list1001.Add(eee); 
+            moreTitlesToAdd.AddRange(list.FindAll(p => p.status == 1 && p.baseTitle.type == 1 && p.baseTitle.genre != 1002));
+            titlesToAdd.AddRange(moreTitlesToAdd);
+            User_title genre1002Title = Find1002PropertyTitle(list);
+            if (genre1002Title != null) { 
+                titlesToAdd.Add(genre1002Title); 
             }
-            foreach (User_title u in list1001)
+            foreach (User_title u in titlesToAdd)
             {
                 Property property = new Property(u.baseTitle);
                 p += property;
@@ -168,11 +168,11 @@ public class Port_Title : IPort
     /// <returns></returns>
     private List<User_title> GetAddPropListUserTitle(List<User_title> list,int type)
     {
-        List<User_title> list1001 = new List<User_title>();
+        List<User_title> titlesToAdd = new List<User_title>();
         foreach(Base_title_order bto in ListBaseTitleOrder){
-            list1001.AddRange(GetLastTitleAndNextTitle(bto.genre,type, list).FindAll(p=>p.status == 1));
+            titlesToAdd.AddRange(GetLastTitleAndNextTitle(bto.genre,type, list).FindAll(p=>p.status == 1));
         }
-        return list1001;
+        return titlesToAdd;
     }
     /// <summary>
     /// Picks the highest-sort owned title among genre 1002; with no final title (nextId 0), all

@@ -382,15 +382,15 @@ public class Port_Maid
     public string[] getAward(string award)
     {
         string[] strs = award.ToArray(',', true, true);
-        int num1 = 0;
-        int num2 = 0;
-        int num3 = 0;
+        int gold = 0;
+        int gift = 0;
+        int itemCount = 0;
         string item = string.Empty;
         if (strs.Length == 3)
         {
             string[] strs2 = strs[2].ToArray('|', true, true);
             if (strs2.Length == 1)
-                num3 = 1;
+                itemCount = 1;
             item = strs[2];
         }
         for (int i = 0; i < strs.Length; i++)
@@ -398,7 +398,7 @@ public class Port_Maid
             string[] strs1 = strs[i].ToArray('|', true, true);
             if (strs1.Length > 1)
             {
-                num3 += strs1.Length;
+                itemCount += strs1.Length;
             }
             else
             {
@@ -408,16 +408,16 @@ public class Port_Maid
                 {
                     if (names[0].Equals("gold"))
                     {
-                        num1 += Convert.ToInt32(arrDouble[1]);
+                        gold += Convert.ToInt32(arrDouble[1]);
                     }
                     else if (names[0].Equals("gift"))
                     {
-                        num2 += Convert.ToInt32(arrDouble[1]);
+                        gift += Convert.ToInt32(arrDouble[1]);
                     }
                 }
             }
         }
-        return new string[] { num1.ToString(), num2.ToString(), num3.ToString(), item };
+        return new string[] { gold.ToString(), gift.ToString(), itemCount.ToString(), item };
     }
 
     public void LoadLog(JsonData jsonData)

@@ -56,15 +56,15 @@ public class ActivityYYPanelSum : DataListController<ActivityYYSumData>
         userPlan = DataPort.activity.GetUserPlan(basePlan.id);
         // Each tier line is "need#prize#title"; gets must have an entry for every line or the
         // index throws.
-        string[] array = userPlan.property.ToArray('\n');
-        for (int i = 0; i < array.Length; i++)
+        string[] tierLines = userPlan.property.ToArray('\n');
+        for (int i = 0; i < tierLines.Length; i++)
         {
             ActivityYYSumData item;
-            string[] array2 = array[i].ToArray('#');
+            string[] tierParts = tierLines[i].ToArray('#');
             item = new ActivityYYSumData();
-            item.titleStr = array2[2];
-            item.prizeStr = array2[1];
-            item.needMomey = int.Parse(array2[0]);
+            item.titleStr = tierParts[2];
+            item.prizeStr = tierParts[1];
+            item.needMomey = int.Parse(tierParts[0]);
             item.curMomey = userPlan.sum;
             item.getStatus = int.Parse(userPlan.gets[i]);
 
@@ -131,15 +131,15 @@ public class ActivityYYPanelSum : DataListController<ActivityYYSumData>
             else
                 rectBg.SetWdith(80 + 37 * basePlan.name.Length);
         }
-        string[] array = userPlan.property.ToArray('\n', true, false);
-        for (int i = 0; i < array.Length; i++)
+        string[] tierLines = userPlan.property.ToArray('\n', true, false);
+        for (int i = 0; i < tierLines.Length; i++)
         {
             ActivityYYSumData item;
-            string[] array2 = array[i].ToArray('#', true, false);
+            string[] tierParts = tierLines[i].ToArray('#', true, false);
             item = new ActivityYYSumData();
-            item.titleStr = array2[2];
-            item.prizeStr = array2[1];
-            item.needMomey = int.Parse(array2[0]);
+            item.titleStr = tierParts[2];
+            item.prizeStr = tierParts[1];
+            item.needMomey = int.Parse(tierParts[0]);
             item.curMomey = userPlan.sum;
             item.getStatus = int.Parse(userPlan.gets[i]);
 

@@ -236,22 +236,22 @@ public class ResetHero : GridDataListController<CommonCellData>
                     dic.Add(arr[0], int.Parse(arr[1]));
                 }
             }
-            float num2 = 0;
+            float refund = 0;
             foreach (string key in dic.Keys)
             {
                 // The refund is truncated per key after merging, so small counts from many sources
                 // still add up. For example, 3 + 4 of one key at 0.3 gives (int)2.1 = 2, and
                 // amounts under 1 are dropped.
-                num2 = dic[key] * currSale;
-                if (num2 >= 1)
+                refund = dic[key] * currSale;
+                if (refund >= 1)
                 {
                     if (sumRevive.Equals(string.Empty))
                     {
-                        sumRevive = setNumAward(key, (int)num2);
+                        sumRevive = setNumAward(key, (int)refund);
                     }
                     else
                     {
-                        sumRevive += "," + setNumAward(key, (int)num2);
+                        sumRevive += "," + setNumAward(key, (int)refund);
                     }
                 }
             }
@@ -639,9 +639,9 @@ public class ResetHero : GridDataListController<CommonCellData>
         Base_revive baseRevive2 = listRevive.Find((Base_revive p) => { return p.id == 2; });
         // The base cost is scaled by row 4 at the chosen rule and by row 2 at the pet's quality,
         // with a minimum charge of 1.
-        float num = float.Parse(baseRevive.paramArr[currSaleIndex]);
-        float num2 = float.Parse(baseRevive2.paramArr[model.Data.BasePet.quality - 1]);
-        money = money * num * num2;
+        float ruleRate = float.Parse(baseRevive.paramArr[currSaleIndex]);
+        float qualityRate = float.Parse(baseRevive2.paramArr[model.Data.BasePet.quality - 1]);
+        money = money * ruleRate * qualityRate;
         if (money < 1)
         {
             money = 1;

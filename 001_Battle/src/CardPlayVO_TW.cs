@@ -19,31 +19,31 @@ public class CardPlayVO_TW
     public CardPlayVO_TW(string _item)
     {
         item = _item.ToArray(':', true, true)[0];
-        var bb = _item.ToArray('_', true, true);
-        if (bb[0].Equals("p"))
+        var parts = _item.ToArray('_', true, true);
+        if (parts[0].Equals("p"))
         {
             isPet = true;
-            var _pid = bb[1].ToArray(':', true, true);
+            var _pid = parts[1].ToArray(':', true, true);
             if (_pid.Length > 1)
             {
                 pet = DataPort.pet.GetUserPetPID(int.Parse(_pid[0]));
             }
             else
             {
-                pet = DataPort.pet.GetUserPetPID(int.Parse(bb[1]));
+                pet = DataPort.pet.GetUserPetPID(int.Parse(parts[1]));
             }
         }
-        else if (bb[0].Equals("pf"))
+        else if (parts[0].Equals("pf"))
         {
             isPF = true;
-            var _pid = bb[1].ToArray(':', true, true);
+            var _pid = parts[1].ToArray(':', true, true);
             if (_pid.Length > 1)
             {
                 pet = DataPort.pet.GetUserPetPID(int.Parse(_pid[0]));
             }
             else
             {
-                pet = DataPort.pet.GetUserPetPID(int.Parse(bb[1]));
+                pet = DataPort.pet.GetUserPetPID(int.Parse(parts[1]));
             }
         }
         cellData = new CommonCellData(_item, 0);

@@ -323,50 +323,50 @@ public class Raids : RaidsBase
 		{
 			return false;
 		}
-		string[] array = RaidsBase.awardNeed.ToArray(':');
-		if (array.Length == 1)
+		string[] needParts = RaidsBase.awardNeed.ToArray(':');
+		if (needParts.Length == 1)
 		{
 			return false;
 		}
-		string[] array2 = array[0].ToArray('_');
-		if (array2.Length == 1)
+		string[] typeAndId = needParts[0].ToArray('_');
+		if (typeAndId.Length == 1)
 		{
 			return false;
 		}
-		int id = int.Parse(array2[1]);
-		int num = int.Parse(array[1]);
+		int id = int.Parse(typeAndId[1]);
+		int needCount = int.Parse(needParts[1]);
 		// "f" looks up runes and "i" looks up items; the owned count falls back to 0 when the
 		// player has none.
-		if (array2[0].Equals("f"))
+		if (typeAndId[0].Equals("f"))
 		{
 			User_rune user_rune = DataPort.rune.getUserRune(id);
 			if (user_rune != null)
 			{
-				txt_tip.text = user_rune.BaseRune.name + " " + user_rune.num + "/" + num;
+				txt_tip.text = user_rune.BaseRune.name + " " + user_rune.num + "/" + needCount;
 			}
 			else
 			{
 				Base_rune base_rune = DataPort.rune.SelectFirstBase(id);
 				if (base_rune != null)
 				{
-					txt_tip.text = base_rune.name + " 0/" + num;
+					txt_tip.text = base_rune.name + " 0/" + needCount;
 				}
 			}
 			return true;
 		}
-		if (array2[0].Equals("i"))
+		if (typeAndId[0].Equals("i"))
 		{
 			User_item user_bag = DataPort.item.GetUserBag(id);
 			if (user_bag != null)
 			{
-				txt_tip.text = user_bag.BaseItem.name + " " + user_bag.num + "/" + num;
+				txt_tip.text = user_bag.BaseItem.name + " " + user_bag.num + "/" + needCount;
 			}
 			else
 			{
 				Base_item base_item = DataPort.item.ListBaseItem.Find((Base_item p) => p.id == id);
 				if (base_item != null)
 				{
-					txt_tip.text = base_item.name + " 0/" + num;
+					txt_tip.text = base_item.name + " 0/" + needCount;
 				}
 			}
 			return true;

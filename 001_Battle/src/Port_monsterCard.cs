@@ -290,11 +290,11 @@ public class Port_monsterCard
             int evenNum = 0;
             for (int k = 0; k < currB.monsterArr.Length; k++)
             {
-                string[] str2 = currB.monsterArr[k].ToArray(':');
+                string[] entryParts = currB.monsterArr[k].ToArray(':');
                 // Each monsterArr entry reads "prefix_mid:count", e.g. "mo_12:3" needs three of
                 // mount 12.
-                int mid = int.Parse(str2[0].ToArray('_')[1]);
-                int num = int.Parse(str2[1]);
+                int mid = int.Parse(entryParts[0].ToArray('_')[1]);
+                int num = int.Parse(entryParts[1]);
                 User_monster um = DataPort.monsterC.GetMonsterBuyMid(mid);
                 if (um != null && um.num >= num)
                 {//符合条件
@@ -351,9 +351,9 @@ public class Port_monsterCard
         int evenNum = 0;
         for (int k = 0; k < currB.monsterArr.Length; k++)
         {
-            string[] str2 = currB.monsterArr[k].ToArray(':');
-            int mid = int.Parse(str2[0].ToArray('_')[1]);
-            int num = int.Parse(str2[1]);
+            string[] entryParts = currB.monsterArr[k].ToArray(':');
+            int mid = int.Parse(entryParts[0].ToArray('_')[1]);
+            int num = int.Parse(entryParts[1]);
             User_monster um = DataPort.monsterC.GetMonsterBuyMid(mid);
             if (um != null && um.num >= num)
             {//符合条件

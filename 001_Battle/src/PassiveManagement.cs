@@ -213,13 +213,13 @@ public class PassiveManagement
 		}
 		if (fr.passvieVo.pSeff != null){
 			Seff seff = fr.passvieVo.pSeff;
-			float num1 = 0;
-			float num2 = 0;
+			float pDefAdd = 0;
+			float attackAdd = 0;
 			float crit = 0;
 			
 			if (seff.IsSeff == 1){
-				num1 = fr.property.pDef * seff.pDef;
-				num2 = fr.property.attack * seff.atk;
+				pDefAdd = fr.property.pDef * seff.pDef;
+				attackAdd = fr.property.attack * seff.atk;
 			}else{
 				crit = seff.crit;
 			}
@@ -237,11 +237,11 @@ public class PassiveManagement
 						// physical defence of every ally.
 						case 2:
 							if (male.Data.career == 2){
-								male.Data.property.attack += num2;
+								male.Data.property.attack += attackAdd;
 							}
 							break;
 						case 0:
-							male.Data.property.pDef += num1;
+							male.Data.property.pDef += pDefAdd;
 							break;
 					}
 				}

@@ -82,13 +82,13 @@ public class LadderFightSweepResultController : MonoBehaviour
         if (vo.awards.IndexOf(',') != -1)
         {
             string[] aStr = vo.awards.Split(',');
-            string str1 = aStr[0];
-            string str2 = aStr[1];
-            txtBadge.text = str1.Split(':')[1].ToString();
-            txtSpar.text = str2.Split(':')[1].ToString();
-            string icoUrl = Func.GetURL_Ico("i", str1.Split(':')[0]);
+            string badgeAward = aStr[0];
+            string sparAward = aStr[1];
+            txtBadge.text = badgeAward.Split(':')[1].ToString();
+            txtSpar.text = sparAward.Split(':')[1].ToString();
+            string icoUrl = Func.GetURL_Ico("i", badgeAward.Split(':')[0]);
             imgCoin.sprite = Resources.Load<Sprite>(icoUrl);
-            icoUrl = Func.GetURL_Ico("i", str2.Split(':')[0]);
+            icoUrl = Func.GetURL_Ico("i", sparAward.Split(':')[0]);
             imgSpar.sprite = Resources.Load<Sprite>(icoUrl);
         }
         else

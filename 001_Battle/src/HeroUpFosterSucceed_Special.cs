@@ -38,8 +38,8 @@ public class HeroUpFosterSucceed_Special : HeroUpFosterSucceedBase
 
     private void UpdateTotalUI()
     {
-        int num = 0;
-        int num2 = 0;
+        int skillHeightChange = 0;
+        int contentHeightChange = 0;
         this.baseSkillOpen = DataPort.pet.ListBaseSkillOpen.Find((Base_skill_open d) => d.lv == this.data.grow && d.type == 1);
         bool flag = false;
         if (this.baseSkillOpen != null && !this.data.IsRole())
@@ -56,7 +56,7 @@ public class HeroUpFosterSucceed_Special : HeroUpFosterSucceedBase
         {
             flag = false;
             // Without an unlocked skill the panel loses 200 units of height.
-            num -= 200;
+            skillHeightChange -= 200;
             this.skillObj.SetActive(false);
         }
         this.skillObj.SetActive(flag);
@@ -66,7 +66,7 @@ public class HeroUpFosterSucceed_Special : HeroUpFosterSucceedBase
         }
         else
         {
-            int num3 = num;
+            int frameHeightChange = skillHeightChange;
             Base_grow base_grow = DataPort.pet.ListBaseGrow.Find((Base_grow d) => d.grow == this.data.grow);
             // Expects both the current and the previous grow entries to exist; a missing one would
             // throw.
@@ -90,12 +90,12 @@ public class HeroUpFosterSucceed_Special : HeroUpFosterSucceedBase
             {
                 // Hiding the rate section takes 168 off both the outer frame and the content; with
                 // no skill as well, the frame shrinks by 368.
-                num3 -= 168;
+                frameHeightChange -= 168;
                 this.obj_specialProperty.SetActive(false);
-                num2 -= 168;
+                contentHeightChange -= 168;
             }
-            this.baseTransform.AddHeight(num3);
-            this.rect_content.AddHeight(num2);
+            this.baseTransform.AddHeight(frameHeightChange);
+            this.rect_content.AddHeight(contentHeightChange);
         }
     }
 

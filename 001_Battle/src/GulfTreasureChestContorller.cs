@@ -259,39 +259,39 @@ public class GulfTreasureChestContorller : MonoBehaviour
     /// </summary>
     public string RandomChestPosition()
     {
-        float num = 0;
-        float num2 = 0;
-        float num3 = 20;
+        float x = 0;
+        float z = 0;
+        float rayHeight = 20;
 
-        int num4 = 0;
+        int attempt = 0;
         int length = 10;
         string positions = string.Empty;
 
-        for (num4 = 0; num4 < length; num4++)
+        for (attempt = 0; attempt < length; attempt++)
         {
-            num = UnityEngine.Random.Range(
+            x = UnityEngine.Random.Range(
                 mer.bounds.min.x + 1,
                 mer.bounds.max.x - 1
                 );
 
-            num2 = UnityEngine.Random.Range(
+            z = UnityEngine.Random.Range(
                 mer.bounds.min.z + 1,
                 mer.bounds.max.z - 1
                 );
 
-            Vector3 pos = new Vector3(num, num3, num2);
+            Vector3 pos = new Vector3(x, rayHeight, z);
             Ray ray = new Ray(pos, Vector3.down);
-            RaycastHit[] hp = Physics.RaycastAll(ray);
+            RaycastHit[] hits = Physics.RaycastAll(ray);
 
-            if (hp.Length > 0)
+            if (hits.Length > 0)
             {
-                for (int i = 0, j = hp.Length; i < j; i++)
+                for (int i = 0, j = hits.Length; i < j; i++)
                 {
                     // Only hits on the collider named "walk" are kept, so fewer than 10 points may
                     // come back, or an empty string.
-                    if (hp[i].collider.name.Equals("walk"))
+                    if (hits[i].collider.name.Equals("walk"))
                     {
-                        pos = gameObject.transform.InverseTransformPoint(hp[i].point);
+                        pos = gameObject.transform.InverseTransformPoint(hits[i].point);
 
                         if (positions == string.Empty)
                         {

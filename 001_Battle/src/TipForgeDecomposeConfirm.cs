@@ -144,19 +144,19 @@ public class TipForgeDecomposeConfirmController : GridDataListController<CommonC
                     LitJson.JsonData jd = LitJson.JsonMapper.ToObject(listItem[j].property);
                     if (jd.Keys.Contains("exp"))
                     {
-                        int exp2 = (int)jd["exp"];
-                        int num2 = exp / exp2;
-                        exp -= num2 * exp2;
-                        if (num2 > 0)
+                        int itemExp = (int)jd["exp"];
+                        int dustCount = exp / itemExp;
+                        exp -= dustCount * itemExp;
+                        if (dustCount > 0)
                         {
                             string key = "i_" + listItem[j].id;
                             if (!dctAwardItem.ContainsKey(key))
                             {
-                                dctAwardItem.Add(key, num2);
+                                dctAwardItem.Add(key, dustCount);
                             }
                             else
                             {
-                                dctAwardItem[key] += num2;
+                                dctAwardItem[key] += dustCount;
                             }
                         }
                     }

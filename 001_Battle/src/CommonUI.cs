@@ -295,12 +295,12 @@ public class RunePropertyCell : MonoBehaviour
         // redraw.
         UserPet = DataPort.pet.GetUserPetPID(userPet.pid);
         UpdateUI();
-        GameObject obj2 = ObjectPoolManager.Spawn(HeroPetProperty.instance.preEff[0]);
-        obj2.transform.parent = cellObj.transform;
-        obj2.transform.localPosition = Vector3.zero;
-        obj2.transform.localScale = Vector3.one;
+        GameObject eff = ObjectPoolManager.Spawn(HeroPetProperty.instance.preEff[0]);
+        eff.transform.parent = cellObj.transform;
+        eff.transform.localPosition = Vector3.zero;
+        eff.transform.localScale = Vector3.one;
         // The pooled effect removes itself after 1.67 seconds.
-        obj2.AddComponent<ObjectDestroyInPool>().delayTime = 1.67f;
+        eff.AddComponent<ObjectDestroyInPool>().delayTime = 1.67f;
         DarkTonic.MasterAudio.MasterAudio.PlaySound("wearRune");
         if (callBackRefresh != null)
         {

@@ -32,12 +32,12 @@ public class DebugScreen : MonoBehaviour
 
     void DrawFps()
     {
-        GUIStyle bb = new GUIStyle();
-        bb.normal.background = null;    //这是设置背景填充的
-        bb.normal.textColor = new Color(1.0f, 0.0f, 0.0f);   //设置字体颜色的
-        bb.fontSize = size;
+        GUIStyle style = new GUIStyle();
+        style.normal.background = null;    //这是设置背景填充的
+        style.normal.textColor = new Color(1.0f, 0.0f, 0.0f);   //设置字体颜色的
+        style.fontSize = size;
 
-        GUI.Label(new Rect(0, 0, 1, 1), "fps: " + mLastFps, bb);
+        GUI.Label(new Rect(0, 0, 1, 1), "fps: " + mLastFps, style);
     }
     void UpdateTick()
     {

@@ -32,12 +32,12 @@ namespace Server.API
 			// The length is measured in UTF-8 bytes, not chars. For example "{\"A\":\"é\"}" is 10
 			// bytes, so the frame is 18 bytes: the int 10, the int 10, then the body.
 			int len = Encoding.UTF8.GetBytes(data.ToJson()).Length ;
-			ByteBuffer bb = ByteBuffer.Allocate( len+8) ;
+			ByteBuffer buffer = ByteBuffer.Allocate( len+8) ;
 			
-			bb.WriteInt( 10 );
-			bb.WriteInt( len );
-			bb.WriteBytes(Encoding.UTF8.GetBytes(data.ToJson()));
-			return bb.ToArray() ;
+			buffer.WriteInt( 10 );
+			buffer.WriteInt( len );
+			buffer.WriteBytes(Encoding.UTF8.GetBytes(data.ToJson()));
+			return buffer.ToArray() ;
 		}
 
 		public delegate void SendNoConnect();

@@ -320,8 +320,8 @@ public class HeroUpExpController : UIViewController<User_pet>
     /// </summary>
     public void SaveUseItem(bool isClose = true, Action callBack = null)
     {
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string usedIids = string.Empty;
+        string usedNums = string.Empty;
         if (this.ls.Count > 0)
         {
             int i = 0;
@@ -331,14 +331,14 @@ public class HeroUpExpController : UIViewController<User_pet>
                 User_item userBag = DataPort.item.GetUserBag(this.ls[i].iid);
                 if (userBag != null && userBag.num > this.ls[i].num)
                 {
-                    text = ((!(text == string.Empty)) ? (text + "," + this.ls[i].iid) : this.ls[i].iid.ToString());
-                    text2 = ((!(text2 == string.Empty)) ? (text2 + "," + (userBag.num - this.ls[i].num)) : (userBag.num - this.ls[i].num).ToString());
+                    usedIids = ((!(usedIids == string.Empty)) ? (usedIids + "," + this.ls[i].iid) : this.ls[i].iid.ToString());
+                    usedNums = ((!(usedNums == string.Empty)) ? (usedNums + "," + (userBag.num - this.ls[i].num)) : (userBag.num - this.ls[i].num).ToString());
                 }
                 i++;
             }
         }
         // With nothing spent, closing and the callback run immediately without a server call.
-        if (text == string.Empty)
+        if (usedIids == string.Empty)
         {
             if (isClose)
             {
@@ -353,8 +353,8 @@ public class HeroUpExpController : UIViewController<User_pet>
         {
             LitJson.JsonData data = new LitJson.JsonData();
             data["id"] = this.data.id;
-            data["iid"] = text;
-            data["num"] = text2;
+            data["iid"] = usedIids;
+            data["num"] = usedNums;
             SocketController.api("Pet.UpPetLv", data, delegate (LitJson.JsonData d)
             {
                 // When closing, the callback is not invoked after the server reply.

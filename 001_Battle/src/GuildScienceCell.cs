@@ -76,14 +76,14 @@ public class GuildScienceCell : UIDataController<GuildScienceCellVo> {
 
             // The button is enabled only when the guild level reaches guildLv[id].
             bool bl = DataPort.guild.userGuild.lv >= int.Parse(gl[id]);
-            string str2 = "#5F1600FF";
+            string color = "#5F1600FF";
             // Reads content[lv+1] when it exists and falls back to the last entry otherwise.
             string skillNum = Data.lv + 1 < content.Length ? content[Data.lv + 1] : content[content.Length - 1];
             if (Data.sid == 1) {
                 skillNum = Data.lv + 1 < content.Length ? (int.Parse(content[Data.lv + 1]) + bgData.max).ToString() : (int.Parse(content[content.Length - 1]) + bgData.max).ToString();
             }
             string info = FormatNextInfo(bgs.nextInfo, skillNum);
-            txt_condition.text = bl ? Language.Get(23166, new string[] { str2, info }, '*') : Language.Get(23167, new string[] { str2, gl[id] }, '*');
+            txt_condition.text = bl ? Language.Get(23166, new string[] { color, info }, '*') : Language.Get(23167, new string[] { color, gl[id] }, '*');
             objSlider.SetActive(true);
             objFull.SetActive(false);
 

@@ -278,10 +278,10 @@ public class MainTop : MonoBehaviour
 			}
 			else
 			{
-				int num3 = _lvUpData.exp;
+				int lvUpExp = _lvUpData.exp;
 				int exp2 = _lvUpData.exp2;
 				// Progress is exp over the row's exp, e.g. 250 / 1000 gives 0.25, shown as "25%".
-				progress = (float)DataPort.user.data.exp / (float)num3;
+				progress = (float)DataPort.user.data.exp / (float)lvUpExp;
 				numeric = (int)(progress * 100f) + "%";
 			}
 		}

@@ -89,17 +89,17 @@ public class MonsterPanelTopCell : MonoBehaviour {
 		}
 
 		fightTitle = Language.Get (26033);
-		string str1 = "<color=#9dff55>" + Language.Get (26033) + "</color>";
+		string coloredFightTitle = "<color=#9dff55>" + Language.Get (26033) + "</color>";
 		if(baseData.type == 2) {
 			fightTitle = Language.Get (26034);
-			str1 = "<color=#ffeb8d>" + Language.Get (26034) + "</color>";
+			coloredFightTitle = "<color=#ffeb8d>" + Language.Get (26034) + "</color>";
 		}else if(baseData.type == 3) {
 			fightTitle = Language.Get (26035);
-			str1 = "<color=#ff8282>" + Language.Get (26035) + "</color>";
+			coloredFightTitle = "<color=#ff8282>" + Language.Get (26035) + "</color>";
 		}
 		fightTitle = baseData.name + " " + fightTitle;
 
-		txt_title.text = baseData.name + " " + str1;
+		txt_title.text = baseData.name + " " + coloredFightTitle;
 		
 		User_copy userCopyData = DataPort.copy .getLastCopy (Base_copy.TYPE_MAIN);   //主线
 		monsterAwardArr = null;

@@ -286,13 +286,13 @@ public class Panel_CopyActiv_dig : MonoBehaviour
             TipDialogVo vo = new TipDialogVo();
             vo.isClickBackClose = true;
             vo.isAnswer = true;
-            int num1 = DataPort.BaseInit.num_buy_dig;
+            int buyLimit = DataPort.BaseInit.num_buy_dig;
             // Remaining purchases are the limit minus those already bought, e.g. 5 - 2 = 3.
-            int num2 = DataPort.BaseInit.num_buy_dig - DataPort.copyDig.userVo.buytimes;
+            int buysLeft = DataPort.BaseInit.num_buy_dig - DataPort.copyDig.userVo.buytimes;
             // cost_dig is split on ':' and its second field is taken as the price amount.
-            int n1 = Func.str2NumberInt(DataPort.BaseInit.cost_dig.ToArray(':', true)[1], NumberStyles.Any);
-            int num3 = DataPort.BaseInit.num_add_dig;
-            vo.content = Language.Get(256, new string[] { Func.Obj2StringNumber(n1), Func.Obj2StringNumber(num3), Func.Obj2StringNumber(num2), Func.Obj2StringNumber(num1) });
+            int price = Func.str2NumberInt(DataPort.BaseInit.cost_dig.ToArray(':', true)[1], NumberStyles.Any);
+            int triesPerBuy = DataPort.BaseInit.num_add_dig;
+            vo.content = Language.Get(256, new string[] { Func.Obj2StringNumber(price), Func.Obj2StringNumber(triesPerBuy), Func.Obj2StringNumber(buysLeft), Func.Obj2StringNumber(buyLimit) });
             vo.onEnter = delegate
             {
                 OnClickBuyTimes();

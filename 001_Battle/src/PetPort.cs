@@ -1017,10 +1017,10 @@ public class PetPort
     {
         // DicCost is indexed by skill sort - 1. Each entry is an id:count string, and the count is
         // compared with what the player holds.
-        string dic = bslp.DicCost[index];
-        int num = Func.str2NumberInt(dic.ToArray(':')[1], NumberStyles.Any);
-        int num2 = DataPort.item.GetUserHasNum(dic);
-        if (num2 == 0 || num2 < num)
+        string cost = bslp.DicCost[index];
+        int needNum = Func.str2NumberInt(cost.ToArray(':')[1], NumberStyles.Any);
+        int hasNum = DataPort.item.GetUserHasNum(cost);
+        if (hasNum == 0 || hasNum < needNum)
         {
             return false;
         }

@@ -54,11 +54,11 @@ public class Port_TowerDespair
         int cid = (int)jsonData["cid"];
         if (keys.ContainsKey(cid))
         {
-            User_copyactivity_despair temp = queue[keys[cid]];
-            temp.setData(jsonData);
+            User_copyactivity_despair userCopy = queue[keys[cid]];
+            userCopy.setData(jsonData);
             if (onValueChanged != null)
             {
-                onValueChanged(temp);
+                onValueChanged(userCopy);
             }
         }
         else
@@ -66,11 +66,11 @@ public class Port_TowerDespair
             // The index is taken before the Add, so it equals the new item's position (e.g. Count
             // 3 gives index 3).
             keys.Add(cid, queue.Count);
-            User_copyactivity_despair temp1 = new User_copyactivity_despair(jsonData);
-            queue.Add(temp1);
+            User_copyactivity_despair userCopy = new User_copyactivity_despair(jsonData);
+            queue.Add(userCopy);
             if (onValueChanged != null)
             {
-                onValueChanged(temp1);
+                onValueChanged(userCopy);
             }
         }
     }

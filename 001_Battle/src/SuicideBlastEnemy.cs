@@ -363,11 +363,11 @@ public class SuicideBlastEnemy : RoleBase
 
                 startingPosition += m_transform.TransformVector(effect.effectOffset);
 
-                var obj2 = EffManagers.Create2dEffect(effect.hitParticleVo.id, m_transform, startingPosition, m_transform.rotation);
+                var eff = EffManagers.Create2dEffect(effect.hitParticleVo.id, m_transform, startingPosition, m_transform.rotation);
 
-                M.BaseISingleton<FixedMirrorManager>.I.CheckFixedOwnerEffect(attacker.m_gameObject, obj2.gameObject);
+                M.BaseISingleton<FixedMirrorManager>.I.CheckFixedOwnerEffect(attacker.m_gameObject, eff.gameObject);
 
-                obj2.WalkChildren(obj2.gameObject, (obj) =>
+                eff.WalkChildren(eff.gameObject, (obj) =>
                 {
                     if (obj.GetComponent<Renderer>() && obj.GetComponent<CustomLayerSet>() == null)
                     {
@@ -377,7 +377,7 @@ public class SuicideBlastEnemy : RoleBase
 
                 if (effect.duration > 0)
                 {
-                    obj2.SetLifeTime(effect.duration);
+                    eff.SetLifeTime(effect.duration);
                 }     
                 
             }

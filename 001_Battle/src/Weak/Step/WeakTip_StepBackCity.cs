@@ -7,7 +7,7 @@ namespace Weak.Step
           protected override void addData()
         {//默认0步
 
-             List<WeakTip_Vo> list1 = new List<WeakTip_Vo>();
+             List<WeakTip_Vo> steps = new List<WeakTip_Vo>();
 
             //回城
             WeakTip_Vo item = new WeakTip_Vo();
@@ -15,10 +15,10 @@ namespace Weak.Step
             item.nextTypes.Add("MainMission");
                             //副本界面的回城按钮
             item.findContTrans = "barBG/btnCity_Close";
-            list1.Add(item);
+            steps.Add(item);
      
             // A single step holding a single hint.
-            ListStep.Add(list1);
+            ListStep.Add(steps);
 
         }
 

@@ -33,21 +33,21 @@ namespace Weak.Step
             viewname += ",DressUp";
             viewname += ",ActivityYY";
             viewname += ",ChouCardV2";
-            var ss = new List<WeakTip_Vo>();
+            var steps = new List<WeakTip_Vo>();
             var vo = new WeakTip_Vo();
             vo.name = "主界面活动副本图标";
             vo.isOrderPass = true;
             vo.soundKey = "1706_01";
             vo.nextTypes.Add("MainCopyActiv");
             vo.findContTrans = "ActCopy_Click";
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "通天塔按钮";
             vo.nextTypes.Add("ActivTower");
             vo.findContTrans = "CellResTower";
             vo.updataFunc = updataFunc;
             vo.setArrow(new Vector2(0, 44), new Vector3(0, 0, 90), new Vector3(40, 40, 22));
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "通天塔进入战斗";
             vo.delayShow = 0.2f;
@@ -56,8 +56,8 @@ namespace Weak.Step
             vo.findContTrans = "PanelInfo/btnGoFight";
             vo.msg = Language.Get(49008, null, '#');
             vo.msgPos = new Vector2(0, -355);
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         /// <summary>
         /// Shows the arrow only while the tower cell sits below the visible area, so the player is

@@ -31,13 +31,13 @@ namespace Weak.Step
             viewname += ",DressUp";
             viewname += ",ActivityYY";
             viewname += ",ChouCardV2";
-            var ss = new List<WeakTip_Vo>();
+            var steps = new List<WeakTip_Vo>();
             var vo = new WeakTip_Vo();
             vo.name = "主界面活动副本图标";
             vo.isOrderPass = true;
             vo.nextTypes.Add("MainCopyActiv");
             vo.findContTrans = "ActCopy_Click";
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "活动副本按钮";
             vo.delayShow = 0.2f;
@@ -45,7 +45,7 @@ namespace Weak.Step
             vo.findContTrans = "CellResDig";
             vo.updataFunc = updataFunc;
             vo.setArrow(new Vector2(0, 44), new Vector3(0, 0, 90), new Vector3(40, 40, 22));
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "矿区界面";
             vo.delayShow = 0.2f;
@@ -54,8 +54,8 @@ namespace Weak.Step
             vo.findContFunc = findFinger;
             vo.msg = Language.Get(49009, null, '#');
             vo.msgPos = new Vector2(0, -112);
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         /// <summary>
         /// Points the finger at the first child under the mine list background; with no child, the

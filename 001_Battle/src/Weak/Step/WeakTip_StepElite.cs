@@ -14,14 +14,14 @@ namespace Weak.Step
         }
         protected override void addData()
         {
-            List<WeakTip_Vo> ss = new List<WeakTip_Vo>();
+            List<WeakTip_Vo> steps = new List<WeakTip_Vo>();
             WeakTip_Vo vo;
             vo = new WeakTip_Vo();
             vo.name = "打开英雄界面";
             vo.isOrderPass = true;
             vo.nextTypes.Add("HeroPetAwake");
             vo.findContTrans = "FloorBtns/BtnHero_Click";
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "点击柱男";
             vo.delayShow = 0.1f;
@@ -33,13 +33,13 @@ namespace Weak.Step
             vo.nextFunc = nextFunc;
             vo.msg = Language.Get(49011, null, '#');
             vo.msgPos = new Vector2(0, -133);
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "空";
             vo.nextTypes.Add("HeroPet1005");
             vo.isCricle = false;
             vo.isFinger = false;
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "点击前往副本";
             vo.nextTypes.Add("WeakTipMsgBtn");
@@ -48,7 +48,7 @@ namespace Weak.Step
             vo.msgBtnShow("快速前往", gotoCopy);
             vo.msg = Language.Get(49012, null, '#');
             vo.msgPos = new Vector2(0, -61);
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "精英按钮";
             vo.delayShow = 0.1f;
@@ -56,8 +56,8 @@ namespace Weak.Step
             vo.nextTypesFilter.Add("CopyOpen");
             vo.findContTrans = "Cont_Elite/btnElite";
             vo.vectFinger = new Vector3(-99, 255, 0);
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         /// <summary>
         /// Searches two levels deep for the card whose pet id is 1005 and accepts it only when its

@@ -16,7 +16,7 @@ namespace Weak.Step
 
         protected override void addData()
         {
-            List<WeakTip_Vo> ss = new List<WeakTip_Vo>();
+            List<WeakTip_Vo> steps = new List<WeakTip_Vo>();
             WeakTip_Vo vo;
             vo = new WeakTip_Vo();
             vo.name = "主界面主角按钮";
@@ -25,21 +25,21 @@ namespace Weak.Step
             vo.isOrderPass = true;
             vo.nextTypes.Add("Hero");
             vo.isMask = false;
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "equipUpGrade";
             vo.vectFinger = new Vector3(-43, 437, 0);
             vo.delayShow = 0.2f;
             vo.findContTrans = "EquipItem1";
             vo.nextTypes.Add("EquipUpgrade");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "装备精炼按钮";
             vo.vectFinger = new Vector3(-43, 437, 0);
             vo.delayShow = 0.2f;
             vo.findContTrans = "BaseFullListFrame/BtnFatBlue";
             vo.nextTypes.Add("TEquipUp");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "提示功能";
             vo.delayShow = 0.3f;
@@ -48,8 +48,8 @@ namespace Weak.Step
             vo.clickNext = 1;
             vo.msg = Language.Get(49013, null, '#');
             vo.msgPos = new Vector2(0, -54);
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         public override List<WeakTip_Vo> getData(int mainAgain = 0)
         {

@@ -15,7 +15,7 @@ namespace Weak.Step
         }
         protected override void addData()
         {
-            List<WeakTip_Vo> ss = new List<WeakTip_Vo>();
+            List<WeakTip_Vo> steps = new List<WeakTip_Vo>();
             WeakTip_Vo vo;
             vo = new WeakTip_Vo();
             vo.name = "功能按钮";
@@ -25,14 +25,14 @@ namespace Weak.Step
             vo.nextTypes.Add("tofarm");
             vo.isMask = false;
             vo.end = true;
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "种植";
             vo.delayShow = 0.1f;
             vo.findContTrans = "Farm.Menu/BtnSeed" + lastName;
             vo.nextTypes.Add("Farm");
             vo.nextTypesFilter.Add("Farm.Menu");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             // Both the seed step and this drag step wait for "Farm" with "Farm.Menu" filtered out.
             vo.name = "箭头拖动种子";
@@ -44,8 +44,8 @@ namespace Weak.Step
             // The arrow is rotated about 91.6 degrees to point along the drag path toward the
             // seed.
             vo.setArrow(new Vector2(-235, -34), new Vector3(0, 0, 91.6f), new Vector3(35, 35, 22));
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         public override List<WeakTip_Vo> getData(int mainAgain = 0)
         {

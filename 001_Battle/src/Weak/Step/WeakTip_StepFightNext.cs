@@ -17,14 +17,14 @@ namespace Weak.Step
         /// </summary>
         protected override void addData()
         {
-            var ss = new List<WeakTip_Vo>();
+            var steps = new List<WeakTip_Vo>();
             var vo = new WeakTip_Vo();
             vo.name = "战斗返回按钮";
             vo.isOrderPass = true;
             vo.nextTypes.Add("FightNextBtn");
             vo.findContTrans = "LayBtn/btnY2";
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         public override List<WeakTip_Vo> getData(int mainAgain = 0)
         {

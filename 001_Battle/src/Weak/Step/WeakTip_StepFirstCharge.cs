@@ -32,13 +32,13 @@ namespace Weak.Step
             viewname += ",DressUp";
             viewname += ",ActivityYY";
             viewname += ",ChouCardV2";
-            var ss = new List<WeakTip_Vo>();
+            var steps = new List<WeakTip_Vo>();
             var vo = new WeakTip_Vo();
             vo.name = "首充图标";
             vo.nextTypes.Add("f");
             vo.findContTrans = "BtnFirstRecharge_Click";
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         public override List<WeakTip_Vo> getData(int mainAgain = 0)
         {

@@ -15,14 +15,14 @@ namespace Weak.Step
 
         protected override void addData()
         {
-            List<WeakTip_Vo> ss = new List<WeakTip_Vo>();
+            List<WeakTip_Vo> steps = new List<WeakTip_Vo>();
             WeakTip_Vo vo;
             vo = new WeakTip_Vo();
             vo.name = "功能按钮";
             vo.findContTrans = "BtnMenu" + lastName;
             vo.isOrderPass = true;
             vo.nextTypes.Add("Menu");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "进入好友";
             vo.vectFinger = new Vector3(69, 269, 0);
@@ -30,14 +30,14 @@ namespace Weak.Step
             vo.delayShow = 0.1f;
             vo.nextTypes.Add("Social");
             vo.nextTypesFilter.Add("Menu");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             // No findContTrans here, so only the fixed finger position marks the add-friend
             // button.
             vo.name = "添加好友按钮";
             vo.vectFinger = new Vector3(-30, 367, 0);
             vo.nextTypes.Add("addFriend");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "提示功能";
             vo.delayShow = 0.1f;
@@ -47,8 +47,8 @@ namespace Weak.Step
             vo.clickNext = 1;
             vo.msg = Language.Get(49015, null, '#');
             vo.msgPos = new Vector2(0, -404);
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         public override List<WeakTip_Vo> getData(int mainAgain = 0)
         {

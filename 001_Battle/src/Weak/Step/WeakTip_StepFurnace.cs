@@ -15,14 +15,14 @@ namespace Weak.Step
 
         protected override void addData()
         {
-            List<WeakTip_Vo> ss = new List<WeakTip_Vo>();
+            List<WeakTip_Vo> steps = new List<WeakTip_Vo>();
             WeakTip_Vo vo;
             vo = new WeakTip_Vo();
             vo.name = "功能按钮";
             vo.findContTrans = "BtnMenu" + lastName;
             vo.isOrderPass = true;
             vo.nextTypes.Add("Menu");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "进入熔化炉";
             vo.vectFinger = new Vector3(69, 269, 0);
@@ -30,7 +30,7 @@ namespace Weak.Step
             vo.delayShow = 0.1f;
             vo.nextTypes.Add("Forge");
             vo.nextTypesFilter.Add("Menu");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "魂石合成";
             vo.vectFinger = new Vector3(69, 269, 0);
@@ -38,7 +38,7 @@ namespace Weak.Step
             vo.findContTrans = "Forge/BaseListFrame/TabCompose";
             vo.delayShow = 0.1f;
             vo.nextTypes.Add("ForgeCompose");
-            ss.Add(vo);
+            steps.Add(vo);
             vo = new WeakTip_Vo();
             vo.name = "提示功能";
             vo.delayShow = 0.2f;
@@ -49,8 +49,8 @@ namespace Weak.Step
             vo.nextTypesFilter.Add("dressTab");
             vo.msg = Language.Get(49016, null, '#');
             vo.msgPos = new Vector2(0, -345);
-            ss.Add(vo);
-            ListStep.Add(ss);
+            steps.Add(vo);
+            ListStep.Add(steps);
         }
         public override List<WeakTip_Vo> getData(int mainAgain = 0)
         {

@@ -24,13 +24,13 @@ public class TipUpdateVip : MonoBehaviour
 
         vipLvText.text = Language.Get(41003, new string[] { DataPort.user.data.vip.ToString() });
         string[] info = vipPower.info.ToArray('\n', isDelon: true);
-        string str1 = string.Empty;
+        string vipInfo = string.Empty;
         for (int i = 0; i < info.Length; i++)
         {
             // Every line, the last included, ends with a newline.
-            str1 += info[i] + "\n";
+            vipInfo += info[i] + "\n";
         }
-        vipInfoText.text = str1;
+        vipInfoText.text = vipInfo;
     }
     // Update is called once per frame
     void Update()

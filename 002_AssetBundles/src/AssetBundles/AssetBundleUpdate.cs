@@ -772,7 +772,7 @@ namespace AssetBundles
             {
                 yield return new WaitForEndOfFrame();
             }
-            List<string> temp1 = new List<string>();
+            List<string> uncheckedAssets = new List<string>();
             for (int i = 0; i < assets.Length; i++)
             {
                 if (i != 0 && i % 1000 == 0)
@@ -781,11 +781,11 @@ namespace AssetBundles
                 }
                 if (!checkAssetDict.ContainsKey(assets[i]))
                 {
-                    temp1.Add(assets[i]);
+                    uncheckedAssets.Add(assets[i]);
                 }
             }
-            assets = temp1.ToArray();
-            temp1 = null;
+            assets = uncheckedAssets.ToArray();
+            uncheckedAssets = null;
             yield return new WaitForEndOfFrame();
             List<string> _asset1 = new List<string>();
             List<string> _asset2 = new List<string>();

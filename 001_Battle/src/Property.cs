@@ -1091,15 +1091,15 @@ public class Property
     }
 
     /// <summary>
-    /// num1 sets the decimals for flat stats and num2 sets them for rate stats. With the defaults,
+    /// flatDecimals sets the decimals for flat stats and rateDecimals sets them for rate stats. With the defaults,
     /// hp 1500 gives "1500" and critRate 0.05 gives "5.0%". Only positive stats are included, and
     /// the JSON key check is not used here.
     /// </summary>
-    public Dictionary<PropertyField, string> ToFieldDictionary(int num1 = 0, int num2 = 1)
+    public Dictionary<PropertyField, string> ToFieldDictionary(int flatDecimals = 0, int rateDecimals = 1)
     {
         Dictionary<PropertyField, string> d = new Dictionary<PropertyField, string>();
-        string s1 = num1.ToString();
-        string s2 = num2.ToString();
+        string s1 = flatDecimals.ToString();
+        string s2 = rateDecimals.ToString();
         if (hp > 0f)
         {
             d[PropertyField.Hp] = hp.ToString("f" + s1);

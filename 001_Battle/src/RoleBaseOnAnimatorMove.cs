@@ -7,12 +7,12 @@ public class RoleBaseOnAnimatorMove : MonoBehaviour
   private void Start()
   {
     // Falls back to the nearest RoleBase up the hierarchy when none was assigned.
-    if ((Object) this.roleBase == (Object) null)
+    if (this.roleBase == null)
       this.roleBase = this.GetComponentInParent<RoleBase>();
-    if (!((Object) this.roleBase != (Object) null))
+    if (!(this.roleBase != null))
       return;
     this.roleBase.roleBaseOnAnimatorMove = this;
-    if (!((Object) ((Component) this.roleBase).gameObject != (Object) this.gameObject))
+    if (!(this.roleBase.gameObject != this.gameObject))
       return;
     this.transform.localPosition = Vector3.zero;
     this.transform.localRotation = Quaternion.identity;
@@ -23,7 +23,7 @@ public class RoleBaseOnAnimatorMove : MonoBehaviour
   /// </summary>
   protected void OnAnimatorMove()
   {
-    if ((Object) this.roleBase == (Object) null)
+    if (this.roleBase == null)
       return;
     this.roleBase.IOnAnimatorMove();
   }

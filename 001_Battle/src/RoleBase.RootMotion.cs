@@ -27,7 +27,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
     }
     if (ApplyRootMotion)
     {
-      if ((UnityEngine.Object) this.animator != (UnityEngine.Object) null)
+      if (this.animator != null)
       {
         if (!this.animator.applyRootMotion)
           this.animator.applyRootMotion = true;
@@ -47,7 +47,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
         // factor is applied only in the air.
         if (this.isInGround)
         {
-          if ((double) deltaPosition.y < 0.0)
+          if (deltaPosition.y < 0.0)
             deltaPosition = Vector3.zero;
         }
         else
@@ -71,23 +71,23 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
     if (ApplyRootMotion)
     {
       // Adds the relay only once, and only when an animator exists.
-      if (!((UnityEngine.Object) this.roleBaseOnAnimatorMove == (UnityEngine.Object) null) || !((UnityEngine.Object) this.animator != (UnityEngine.Object) null))
+      if (!(this.roleBaseOnAnimatorMove == null) || !(this.animator != null))
         return;
-      this.roleBaseOnAnimatorMove = ((Component) this.animator).gameObject.AddComponent<RoleBaseOnAnimatorMove>();
+      this.roleBaseOnAnimatorMove = this.animator.gameObject.AddComponent<RoleBaseOnAnimatorMove>();
       // When the animator sits on a child object, the child is reset to the parent's origin so
       // root motion moves the role itself.
-      if (!((UnityEngine.Object) ((Component) this.animator).gameObject != (UnityEngine.Object) this.gameObject))
+      if (!(this.animator.gameObject != this.gameObject))
         return;
-      ((Component) this.animator).transform.localPosition = Vector3.zero;
-      ((Component) this.animator).transform.localRotation = Quaternion.identity;
+      this.animator.transform.localPosition = Vector3.zero;
+      this.animator.transform.localRotation = Quaternion.identity;
     }
     else
     {
-      if (!((UnityEngine.Object) this.roleBaseOnAnimatorMove != (UnityEngine.Object) null))
+      if (!(this.roleBaseOnAnimatorMove != null))
         return;
       // DestroyImmediate removes the relay at once, so this same frame no longer routes animator
       // moves to the role.
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this.roleBaseOnAnimatorMove);
+      UnityEngine.Object.DestroyImmediate(this.roleBaseOnAnimatorMove);
       this.roleBaseOnAnimatorMove = null;
     }
   }
@@ -119,7 +119,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
       for (int index = 0; index < GameInfo.SelfSideStageObjects.RoleList.Count; ++index)
       {
         // Distance uses only x and y, and roles exactly at viewDis are included.
-        if ((double) Vector2.Distance((Vector2) this.m_transform.position, (Vector2) GameInfo.SelfSideStageObjects.RoleList[index].gameObject.transform.position) <= (double) viewDis)
+        if (Vector2.Distance(this.m_transform.position, GameInfo.SelfSideStageObjects.RoleList[index].gameObject.transform.position) <= viewDis)
           roleBaseList.Add(GameInfo.SelfSideStageObjects.RoleList[index]);
       }
     }
@@ -127,7 +127,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
     {
       for (int index = 0; index < GameInfo.OpponentStageObjects.RoleList.Count; ++index)
       {
-        if ((double) Vector2.Distance((Vector2) this.m_transform.position, (Vector2) GameInfo.OpponentStageObjects.RoleList[index].gameObject.transform.position) <= (double) viewDis)
+        if (Vector2.Distance(this.m_transform.position, GameInfo.OpponentStageObjects.RoleList[index].gameObject.transform.position) <= viewDis)
           roleBaseList.Add(GameInfo.OpponentStageObjects.RoleList[index]);
       }
     }
@@ -161,9 +161,9 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
   public override void IStateCameraCreate(StateTestCamera data)
   {
     // A null camera config clears the zoom, so the next non-null config builds a fresh one.
-    if ((UnityEngine.Object) data == (UnityEngine.Object) null)
+    if (data == null)
     {
-      this.skillZoomVo = (SkillZoomVo) null;
+      this.skillZoomVo = null;
     }
     else
     {
@@ -180,21 +180,21 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
   private void ShowState()
   {
     string msg1 = this.name + "\n";
-    string msg2 = msg1 + "curAiCvo:" + (this.curAiCvo != null ? this.curAiCvo.type.ToString() : "null") + "\n" + "pAarm:" + ((bool) (UnityEngine.Object) this.pAarm ? this.pAarm.name : "null") + "\n";
-    string str1 = msg2 + "curFindType:" + ((bool) (UnityEngine.Object) this.findAtkArm ? this.findAtkArm.curFindType.ToString() : "null") + "\n";
-    if ((bool) (UnityEngine.Object) this.leader)
+    string msg2 = msg1 + "curAiCvo:" + (this.curAiCvo != null ? this.curAiCvo.type.ToString() : "null") + "\n" + "pAarm:" + (this.pAarm ? this.pAarm.name : "null") + "\n";
+    string str1 = msg2 + "curFindType:" + (this.findAtkArm ? this.findAtkArm.curFindType.ToString() : "null") + "\n";
+    if (this.leader)
       str1 = str1 + this.leader.Log(false) + "\n";
     // Shows base properties (propertyOrg) first, then current properties.
     string str2 = str1 + Language.Get(44052, null, '#') + "atk:" + this.Data.propertyOrg.attack + "\n" + "pDef:" + this.Data.propertyOrg.pDef + "\n" + "mDef:" + this.Data.propertyOrg.mDef + "\n" + "hp:" + this.Data.propertyOrg.hp + "\n" + Language.Get(44053, null, '#') + this.maxHitRecover + "\n" + Language.Get(44054, null, '#');
-    Debug.LogWarning((object) (str2 + "atk:" + this.Data.property.attack + "\n" + "pDef:" + this.Data.property.pDef + "\n" + "mDef:" + this.Data.property.mDef + "\n" + "hp:" + this.Data.property.hp + "\n" + Language.Get(44055, null, '#') + this.maxHitRecover + "\n"));
+    Debug.LogWarning(str2 + "atk:" + this.Data.property.attack + "\n" + "pDef:" + this.Data.property.pDef + "\n" + "mDef:" + this.Data.property.mDef + "\n" + "hp:" + this.Data.property.hp + "\n" + Language.Get(44055, null, '#') + this.maxHitRecover + "\n");
   }
 
   public void P_Eff_Buff()
   {
-    if ((UnityEngine.Object) this.psb == (UnityEngine.Object) null)
+    if (this.psb == null)
       this.psb = this.gameObject.AddComponent<PassiveSeffBuff>();
     // Checks again after adding, since the add can leave a destroyed or missing component.
-    if (!(bool) (UnityEngine.Object) this.psb)
+    if (!this.psb)
       return;
     this.psb.init(this);
   }
@@ -219,7 +219,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, IOnTriggerT
     // Returns the shield left after the hit, which can be negative; with no shield it returns 0
     // and leaves shieldBlood unchanged.
     float shild = 0.0f;
-    if ((double) this.shieldBlood > 0.0)
+    if (this.shieldBlood > 0.0)
       shild = this.shieldBlood - _h;
     return shild;
   }

@@ -71,13 +71,13 @@ public class Base_monster_copy_pro
                 }
                 // critRate is compared as a double, but the result is the same as the float
                 // checks.
-                if ((double)this.GetProperty.critRate > 0.0f)
+                if (this.GetProperty.critRate > 0.0f)
                 {
-                    str += Language.Get(26050, new string[] { Convert.ToInt32((float)this.GetProperty.critRate * 100.0f).ToString() }, '#');
+                    str += Language.Get(26050, new string[] { Convert.ToInt32(this.GetProperty.critRate * 100.0f).ToString() }, '#');
                 }
-                if ((float)this.GetProperty.critSub > 0.0f)
+                if (this.GetProperty.critSub > 0.0f)
                 {
-                    str += Language.Get(26051, new string[] { Convert.ToInt32((float)this.GetProperty.critSub * 100.0f).ToString() }, '#');
+                    str += Language.Get(26051, new string[] { Convert.ToInt32(this.GetProperty.critSub * 100.0f).ToString() }, '#');
                 }
                 break;
             case VersionEnum.MonsterPropertyType.ValueAdd:

@@ -61,38 +61,38 @@ public class Base_monster_group
                 {
                     // isRole selects the role label set 31066 to 31071 or the pet label set 31072
                     // to 31077.
-                    str = str + (this.isRole ? Language.Get(31066, null, '#') : Language.Get(31072, null, '#')) + (object)this.GetProperty.attack;
+                    str = str + (this.isRole ? Language.Get(31066, null, '#') : Language.Get(31072, null, '#')) + this.GetProperty.attack;
                 }
                 if ((float)this.GetProperty.hp > 0.0f)
                 {
                     // Two spaces go between entries, but never before the first one shown.
                     if (!str.Equals(string.Empty))
                         str += "  ";
-                    str = str + (this.isRole ? Language.Get(31067, null, '#') : Language.Get(31073, null, '#')) + (object)this.GetProperty.hp;
+                    str = str + (this.isRole ? Language.Get(31067, null, '#') : Language.Get(31073, null, '#')) + this.GetProperty.hp;
                 }
                 if ((float)this.GetProperty.pDef > 0.0f)
                 {
                     if (!str.Equals(string.Empty))
                         str += "  ";
-                    str = str + (this.isRole ? Language.Get(31068, null, '#') : Language.Get(31074, null, '#')) + (object)this.GetProperty.pDef;
+                    str = str + (this.isRole ? Language.Get(31068, null, '#') : Language.Get(31074, null, '#')) + this.GetProperty.pDef;
                 }
                 if ((float)this.GetProperty.mDef > 0.0f)
                 {
                     if (!str.Equals(string.Empty))
                         str += "  ";
-                    str = str + (this.isRole ? Language.Get(31069, null, '#') : Language.Get(31075, null, '#')) + (object)this.GetProperty.mDef;
+                    str = str + (this.isRole ? Language.Get(31069, null, '#') : Language.Get(31075, null, '#')) + this.GetProperty.mDef;
                 }
-                if ((double)this.GetProperty.critRate > 0.0f)
+                if (this.GetProperty.critRate > 0.0f)
                 {
                     if (!str.Equals(string.Empty))
                         str += "  ";
-                    str = str + (this.isRole ? Language.Get(31070, null, '#') : Language.Get(31076, null, '#')) + (object)this.GetProperty.critRate;
+                    str = str + (this.isRole ? Language.Get(31070, null, '#') : Language.Get(31076, null, '#')) + this.GetProperty.critRate;
                 }
-                if ((float)this.GetProperty.critSub > 0.0f)
+                if (this.GetProperty.critSub > 0.0f)
                 {
                     if (!str.Equals(string.Empty))
                         str += "  ";
-                    str = str + (this.isRole ? Language.Get(31071, null, '#') : Language.Get(31077, null, '#')) + (object)this.GetProperty.critSub;
+                    str = str + (this.isRole ? Language.Get(31071, null, '#') : Language.Get(31077, null, '#')) + this.GetProperty.critSub;
                 }
                 break;
             case VersionEnum.MonsterPropertyType.ValueAdd:

@@ -43,11 +43,11 @@ public class MainMenuList : MonoBehaviour, ILayoutGroup, ILayoutController
 		{
 			if (this.childNum > 4)
 			{
-				this.rect.sizeDelta = new Vector2(540f, (float)(this.pldHight * 2));
+				this.rect.sizeDelta = new Vector2(540f, this.pldHight * 2);
 			}
 			else
 			{
-				this.rect.sizeDelta = new Vector2((float)(20 + 130 * this.childNum), (float)this.pldHight);
+				this.rect.sizeDelta = new Vector2(20 + 130 * this.childNum, this.pldHight);
 			}
 			print(string.Concat(new object[]
 			{

@@ -411,10 +411,10 @@ namespace Battle
                         // Keyed by the hurt owner, so several colliders of one target make one
                         // entry and the last trigger to enter wins; any exit removes the entry
                         // even if another collider still overlaps.
-                        _hitTargets[(IHit)target.owner] = owner;
+                        _hitTargets[target.owner] = owner;
                         break;
                     case OnTriggerType.Blockable:
-                        _blockableTargets[(IHit)target.owner] = owner;
+                        _blockableTargets[target.owner] = owner;
                         break;
                 }
             }
@@ -434,10 +434,10 @@ namespace Battle
                 switch (owner.triggerType)
                 {
                     case OnTriggerType.Hit:
-                        _hitTargets.Remove((IHit)target.owner);
+                        _hitTargets.Remove(target.owner);
                         break;
                     case OnTriggerType.Blockable:
-                        _blockableTargets.Remove((IHit)target.owner);
+                        _blockableTargets.Remove(target.owner);
                         break;
                 }
             }
@@ -452,10 +452,10 @@ namespace Battle
                 switch (owner.triggerType)
                 {
                     case OnTriggerType.Hit:
-                        _hitTargets[(IHit)target.owner] = owner;
+                        _hitTargets[target.owner] = owner;
                         break;
                     case OnTriggerType.Blockable:
-                        _blockableTargets[(IHit)target.owner] = owner;
+                        _blockableTargets[target.owner] = owner;
                         break;
                 }
             }
@@ -475,10 +475,10 @@ namespace Battle
                 switch (owner.triggerType)
                 {
                     case OnTriggerType.Hit:
-                        _hitTargets.Remove((IHit)target.owner);
+                        _hitTargets.Remove(target.owner);
                         break;
                     case OnTriggerType.Blockable:
-                        _blockableTargets.Remove((IHit)target.owner);
+                        _blockableTargets.Remove(target.owner);
                         break;
                 }
             }

@@ -317,9 +317,9 @@ namespace Battle
 
                     if (pData.isPhysics2D)
                     {
-                        Vector3 position = (Vector3)moveToPosition;
+                        Vector3 position = moveToPosition;
                         position.z = this.m_transform.position.z;
-                        Vector3 dir = position - (Vector3)this.m_transform.position;
+                        Vector3 dir = position - this.m_transform.position;
                         // The threshold compares squared length, so 0.1 here means a distance of
                         // roughly 0.316 units.
                         if ((isMoveToTarget || pData.moveToPosition) && dir.sqrMagnitude >= 0.1f)

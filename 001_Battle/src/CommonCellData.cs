@@ -87,7 +87,7 @@ public class CommonCellData
         } else if (data.GetType() == typeof(User_ride)) {
             User_ride o = data as User_ride;
             num = 1;
-            lv = (int) o.lv;
+            lv = o.lv;
             SetUpFromBaseData(o.BaseRide);
         } else if (data.GetType() == typeof(User_rune)) {
             User_rune o = data as User_rune;

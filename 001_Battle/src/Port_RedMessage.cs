@@ -4910,10 +4910,10 @@ public class Port_RedMessage : IPort
 
         User_ride ure = DataPort.user.Role.UserRide;
         // Lit when the ride is below max level and gold and food cover the next level.
-        if (ure != null && (int)ure.lv < ure.BaseRide.lvMax)
+        if (ure != null && ure.lv < ure.BaseRide.lvMax)
         {
-            int cost = DataPort.ride.GetRideNextCostCoin(ure.BaseRide, (int)ure.lv + 1);
-            int foodCost = DataPort.ride.GetRideNextCostFood(ure.BaseRide, (int)ure.lv + 1);
+            int cost = DataPort.ride.GetRideNextCostCoin(ure.BaseRide, ure.lv + 1);
+            int foodCost = DataPort.ride.GetRideNextCostFood(ure.BaseRide, ure.lv + 1);
             if ((DataPort.user.GetUser().gold >= cost) && DataPort.user.GetUser().food >= foodCost)
             {
                 isRed = true;

@@ -156,7 +156,7 @@ public class RideDetailController : UIDataController<Base_ride>
 		User_ride userRide = DataPort.ride.GetUserRideId(data.id);
 		// A record with level 0 or below counts as not owned, so the unowned layout is used for
 		// it.
-		User_ride uRide = userRide != null ? ((int) userRide.lv > 0 ? userRide : null) : null;
+		User_ride uRide = userRide != null ? (userRide.lv > 0 ? userRide : null) : null;
 		// 是否拥有改坐骑
 		if (uRide != null)
 		{
@@ -188,8 +188,8 @@ public class RideDetailController : UIDataController<Base_ride>
 			uRideMax.lv = data.lvMax;
 			Property propMax = uRideMax.Property;
 
-			txtLv.text = Language.Get(28013) + (int) uRide.lv + "/" + data.lvMax;
-			if ((int) uRide.lv < data.lvMax) // 升级
+			txtLv.text = Language.Get(28013) + uRide.lv + "/" + data.lvMax;
+			if (uRide.lv < data.lvMax) // 升级
 			{
 				User_ride uRideNext = uRide.Copy();
 				uRideNext.lv++;
@@ -202,10 +202,10 @@ public class RideDetailController : UIDataController<Base_ride>
 				txtTitleInfo.text = Language.Get(30024);
 				SetTextActivie(true);
 				// 升/进阶 1级 消耗货币
-				costGold = DataPort.ride.GetRideNextCostCoin(data, (int) uRideNext.lv);
+				costGold = DataPort.ride.GetRideNextCostCoin(data, uRideNext.lv);
 				txtCoin.text = Func.Obj2StringNumber(costGold);
 				// 消耗粮草
-				costFood = DataPort.ride.GetRideNextCostFood(data, (int) uRideNext.lv);
+				costFood = DataPort.ride.GetRideNextCostFood(data, uRideNext.lv);
 				txtProvisions.text = Func.Obj2StringNumber(costFood);
 				txtBtnUpgrade.text = Language.Get(30025);
 				btnUpgrade.interactable = true;
@@ -552,7 +552,7 @@ public class RideDetailController : UIDataController<Base_ride>
 		// uRide is not null-checked here, so this handler relies on the owned layout being shown.
 		User_ride uRide = DataPort.ride.GetUserRideId(data.id);
 		// 非满级，升级
-		if ((int) uRide.lv < data.lvMax)
+		if (uRide.lv < data.lvMax)
 		{
 			// The costs come from the last UpdateUI, so they are current only if UI refreshed
 			// after the last level change.

@@ -14,7 +14,7 @@ public class RideInfo : UIDataController<Base_ride> {
         if(uRide != null) {
             rideComCell.Data = uRide.BaseRide;
             txtRideInfo.text = uRide.BaseRide.info;
-            int l = (int)uRide.lv;
+            int l = uRide.lv;
             int m = uRide.BaseRide.lvMax;
             // An owned mount at lvMax or above is shown as "Max" and not as a fraction.
             string strlv = l < m ? l + "/" + m : "Max";

@@ -144,7 +144,7 @@ public class Activity:MonoBehaviour
                     btnRank[i].SetActive(true);
                     txtRankName[i].text = DataPort.activity.ListBaseNewranking[i].name;
                     // Any shown rank makes the rank tab the default, here index 11.
-                    currRankPos = (int)Type_Rank;
+                    currRankPos = Type_Rank;
                 }
                 else
                 {
@@ -171,7 +171,7 @@ public class Activity:MonoBehaviour
                     {
                         if (WeakTip.instances.CurrStep == 3)
                         {
-                            tabIndex = (int)Type_Picture;
+                            tabIndex = Type_Picture;
                         }
                     }
 

@@ -234,7 +234,7 @@ public class ActivityPanelSignMth : GridDataListController<Base_sign>
 		{
 			return;
 		}
-		currTime = (int)Singleton.Instance.curServerTime;
+		currTime = Singleton.Instance.curServerTime;
 		JsonData dataJD = new JsonData();
 		dataJD["addSign"] = true;
 		SocketController.api("Sign.signMonthDays", dataJD, callbackSign);

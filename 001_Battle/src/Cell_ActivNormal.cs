@@ -149,7 +149,7 @@ public class Cell_ActivNormal : MonoBehaviour, IGuildPlay_Cell, ICellSort {
                                 }
                                 // Relies on openfuncData from setData; a missing open-function row
                                 // would throw here.
-                                int id = WeakTipManage.getWeakIDbuyMid((int)own.mid, (WeakTipType)openfuncData.openType);
+                                int id = WeakTipManage.getWeakIDbuyMid(own.mid, (WeakTipType)openfuncData.openType);
                                 if (id == (int)cell) {
                                     tf = true;
                                 }

@@ -264,7 +264,7 @@ public class EBuyCell : MonoBehaviour
         {
             // Outside the member shop and the exchange-item offers, the starting quantity is the
             // award's own count, with a minimum of 1.
-            curNum = cell.Data.num <= 0 ? 1 : (int)cell.Data.num;
+            curNum = cell.Data.num <= 0 ? 1 : cell.Data.num;
         }
         SetMoney();
     }
@@ -355,7 +355,7 @@ public class EBuyCell : MonoBehaviour
             SetCurNum(1);
             this.curNum = 1;
             leastnum = "1";
-            limitMaxNum = (int)(200000000 / data.price);
+            limitMaxNum = 200000000 / data.price;
         }
         else
         {

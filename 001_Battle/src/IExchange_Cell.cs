@@ -33,7 +33,7 @@ public class IExchange_Cell : MonoBehaviour, IGuildPlay_Cell
         }
         else
         {
-            _isOpen = (int)isOpenConfineLv;
+            _isOpen = isOpenConfineLv;
         }
         return _isOpen;
     }
@@ -48,7 +48,7 @@ public class IExchange_Cell : MonoBehaviour, IGuildPlay_Cell
     /// </summary>
     public int SortB()
     {
-        return (int)isOpenConfineLv;
+        return isOpenConfineLv;
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ public class FightTypeBoss
     {
         // Listed special roles do more damage depending on quality: 3 gives x5, 4 gives x3, 5
         // gives x2, and any other quality gives x1.
-        if (data.type == "Role" && fs.specialRoles.Contains((int)data.eid))
+        if (data.type == "Role" && fs.specialRoles.Contains(data.eid))
         {
             int m = 1;
             switch (data.userPet.BasePet.quality)

@@ -181,11 +181,11 @@ public class ForgeForluma
 								string key = "i_" + _temp[i].id;
 								if (!_desireExp.ContainsKey(key))
 								{
-									_desireExp.Add(key, (int)num);
+									_desireExp.Add(key, num);
 								}
 								else
 								{
-									_desireExp[key] += (int)num;
+									_desireExp[key] += num;
 								}
 							}
 						}

@@ -89,7 +89,7 @@ public class HeroPetCard : MonoBehaviour
         }
 
         // The quality is used straight as an index into the colour table.
-        var currentColor = petColor[(int)basePet.quality];
+        var currentColor = petColor[basePet.quality];
         outLine.effectColor = currentColor;
         nameTxt.outlineColor = currentColor;
         animationOutLine.effectColor = currentColor;

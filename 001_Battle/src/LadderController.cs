@@ -866,8 +866,8 @@ public class LadderController : UIViewController
     public void OnClickBtnRule()
     {
         LitJson.JsonData d = new LitJson.JsonData();
-        d["oldMaxRank"] = (int)DataPort.ladder.userLadder.oldMaxRank;
-        d["rank"] = (int)DataPort.ladder.userLadder.rank;
+        d["oldMaxRank"] = DataPort.ladder.userLadder.oldMaxRank;
+        d["rank"] = DataPort.ladder.userLadder.rank;
         UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "LadderInstruction", ViewState.Show, d, false, false, false, null);
     }
 

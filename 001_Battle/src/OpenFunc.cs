@@ -52,7 +52,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
         // has no restriction and the script disables itself.
         int length = baseList.Count;
         for (int a = 0; a < length; a++) {
-            if ((int)baseList[a].typeID == (int)btnType && (int)baseList[a].enterType == (int)enterType) {
+            if (baseList[a].typeID == (int)btnType && baseList[a].enterType == (int)enterType) {
                 data = baseList[a];
                 break;
             }
@@ -236,7 +236,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
         Base_openFunc data = null;
         int length = baseList.Count;
         for (int a = 0; a < length; a++) {
-            if ((int)baseList[a].typeID == (int)_btnType) {
+            if (baseList[a].typeID == (int)_btnType) {
                 data = baseList[a];
                 break;
             }
@@ -376,7 +376,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
         }
         if (data == null) {
             for (int a = 0; a < baseList.Count; a++) {
-                if ((int)baseList[a].typeID == typeID) {
+                if (baseList[a].typeID == typeID) {
                     data = baseList[a];
                     break;
                 }
@@ -440,7 +440,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
     public static Base_openFunc OpenDB(BtnFuncCellType _btnType) {
         int length = baseList.Count;
         for (int a = 0; a < length; a++) {
-            if ((int)baseList[a].typeID == (int)_btnType) {
+            if (baseList[a].typeID == (int)_btnType) {
                 return baseList[a];
             }
         }

@@ -1472,7 +1472,7 @@ namespace AssetBundles
                     {
                         int _sub = (currentNetDownloadSize - lastNetDownloadSize);
                         lastNetDownloadSize = currentNetDownloadSize;
-                        netDownloadSpeed = (int)(_sub * 2);
+                        netDownloadSpeed = _sub * 2;
                         lastNetDownloadSizeTime = Time.time;
                     }
 

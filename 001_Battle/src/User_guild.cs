@@ -208,7 +208,7 @@ public class User_guild
     /// </summary>
     public void SetData(JsonData json)
     {
-        IDictionary jsonDictionary = (IDictionary)json;
+        IDictionary jsonDictionary = json;
         if (jsonDictionary.Contains("id"))
         {
             this.id = int.Parse(json["id"].ToString());

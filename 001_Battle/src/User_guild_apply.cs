@@ -37,7 +37,7 @@ public class User_guild_apply
     /// </summary>
     public void SetData(JsonData json)
     {
-        IDictionary jsonDictionary = (IDictionary)json;
+        IDictionary jsonDictionary = json;
         if (jsonDictionary.Contains("gid"))
         {
             this.gid = int.Parse(json["gid"].ToString());

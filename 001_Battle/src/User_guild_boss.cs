@@ -84,7 +84,7 @@ public class User_guild_boss
 
     public void SetData(JsonData data)
     {
-        IDictionary jsonDictionary = (IDictionary)data;
+        IDictionary jsonDictionary = data;
         if (jsonDictionary.Contains("gid"))
         {
             this.gid = int.Parse(data["gid"].ToString());

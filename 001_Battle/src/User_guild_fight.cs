@@ -40,7 +40,7 @@ public class User_guild_fight
 
     public void SetData(JsonData json)
     {
-        IDictionary jsonDictionary = (IDictionary)json;
+        IDictionary jsonDictionary = json;
         if (jsonDictionary.Contains("id"))
         {
             this.id = int.Parse(json["id"].ToString());

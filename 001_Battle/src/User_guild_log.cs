@@ -56,7 +56,7 @@ public class User_guild_log
     /// </summary>
     public void SetData(JsonData json)
     {
-        IDictionary jsonDictionary = (IDictionary)json;
+        IDictionary jsonDictionary = json;
         if (jsonDictionary.Contains("id"))
         {
             this.id = (int)json["id"];

@@ -85,7 +85,7 @@ public class User_guild_manito
 
     public void SetData(JsonData data)
     {
-        IDictionary jsonDictionary = (IDictionary)data;
+        IDictionary jsonDictionary = data;
         if (jsonDictionary.Contains("gid"))
         {
             this.gid = int.Parse(data["gid"].ToString());

@@ -66,7 +66,7 @@ public class User_sign
 
 	public void SetData (JsonData data)
 	{
-		IDictionary jsonDictionary = (IDictionary)data;
+		IDictionary jsonDictionary = data;
 		id = (int)data ["id"];
 		if (jsonDictionary.Contains ("uid")) uid = Int (data, "uid");
 		if (jsonDictionary.Contains ("daysSignNum")) daysSignNum = Int (data, "daysSignNum");

@@ -69,7 +69,7 @@ public class GuildFightRank : MonoBehaviour {
 	public static void Show() {
 		JsonData jsonData = new JsonData();
 		SocketController.api("GuildFight.ranking", jsonData, (JsonData p) => {
-			IDictionary idc = p as IDictionary;
+			IDictionary idc = p;
 			// A reply without "ranklist" opens no window.
 			if (idc.Contains("ranklist")) {
 				var list = new List<User_guild>();

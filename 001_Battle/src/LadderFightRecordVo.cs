@@ -52,7 +52,7 @@ public class LadderFightRecordVo
 
     public void setData(JsonData data)
     {
-        IDictionary obj = data as IDictionary;
+        IDictionary obj = data;
         if (obj.Contains("id"))
         {
             id = (int)data["id"];

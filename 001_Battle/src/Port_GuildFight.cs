@@ -83,7 +83,7 @@ public class Port_GuildFight
     public void LoadUserData(LitJson.JsonData jd)
     {
         // The payload must be a JSON object; a non-object gives a null dictionary and this throws.
-        System.Collections.IDictionary ds = jd as System.Collections.IDictionary;
+        System.Collections.IDictionary ds = jd;
         if (ds.Contains("type"))
         {
             // Type is read first because it decides which branch parses the team lists below.

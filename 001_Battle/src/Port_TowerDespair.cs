@@ -419,7 +419,7 @@ public class Port_TowerDespair
 
         // The response is read as a dictionary so optional keys like "player" and "FT" can be
         // checked before use.
-        IDictionary s = obj as IDictionary;
+        IDictionary s = obj;
         FightPlayerVO fighter = null;
         if (s.Contains("player"))
         {

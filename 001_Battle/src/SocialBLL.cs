@@ -622,7 +622,7 @@ public class SocialBLL : IPort
         {
             PostGetBlackFriendCb(j["blacks"], null);
         }
-        IDictionary data = (IDictionary)j;
+        IDictionary data = j;
         if (data.Contains("ACCEPT_ACTION_MAX"))
         {
             // This copies the server's ACCEPT_ACTION_MAX from the top level of the Social.Get

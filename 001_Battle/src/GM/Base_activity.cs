@@ -75,7 +75,7 @@ using System;
 		/// Only keys present in the JSON are copied, so missing ones keep their old values.
 		/// </summary>
 		public void SetData(LitJson.JsonData data){
-			System.Collections.IDictionary d = ((System.Collections.IDictionary)data);
+			System.Collections.IDictionary d = data;
 			if(d.Contains("id")){
 				id = (int)data["id"];	
 			}	

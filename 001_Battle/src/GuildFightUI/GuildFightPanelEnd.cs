@@ -209,7 +209,7 @@ namespace GuildFightUI
 				IDictionary id = p;
 				if (id.Contains("userlist"))
 				{
-					IList il = p["userlist"] as IList;
+					IList il = p["userlist"];
 					List<GuildFightPetVO> list = new List<GuildFightPetVO>();
 					for (int i = 0; i < il.Count; i++)
 					{

@@ -433,7 +433,7 @@ public class DrawHeroCardV2 : MonoBehaviour
  // repeated draws keep adding up.
  if (obj.Keys.Contains("awards_extra"))
         {
-            string[] _ary = ((object)obj["awards_extra"]).ToString().ToArray(',', true, true);
+            string[] _ary = obj["awards_extra"].ToString().ToArray(',', true, true);
             for(int i = 0; i < _ary.Length; i++)
             {
                 expStr.Add(_ary[i]);
@@ -442,7 +442,7 @@ public class DrawHeroCardV2 : MonoBehaviour
 
         if (obj.Keys.Contains("awards"))
         {
-            cardAwards = ((object)obj["awards"]).ToString();
+            cardAwards = obj["awards"].ToString();
 
             // The button handler is passed as the callback, so the animation can start the same
             // draw again, and that repeat goes through the same price and time checks.
@@ -494,7 +494,7 @@ public class DrawHeroCardV2 : MonoBehaviour
         // "awards".
         if (obj.Keys.Contains("award"))
         {
-            cardAwards = ((object)obj["award"]).ToString();
+            cardAwards = obj["award"].ToString();
             showEquipEff(cardAwards, ClickOneEquipButton);
         }
         print("获得装备奖励: " + cardAwards);
@@ -640,7 +640,7 @@ public class DrawHeroCardV2 : MonoBehaviour
         #region 每颗星 经验
         if (obj.Keys.Contains("awards_extra"))
         {
-            string[] _ary = ((object)obj["awards_extra"]).ToString().ToArray(',', true, true);
+            string[] _ary = obj["awards_extra"].ToString().ToArray(',', true, true);
             for (int i = 0; i < _ary.Length; i++)
             {
                 expStr.Add(_ary[i]);
@@ -650,7 +650,7 @@ public class DrawHeroCardV2 : MonoBehaviour
 
         if (obj.Keys.Contains("awards"))
         {
-            cardAwards = ((object)obj["awards"]).ToString();
+            cardAwards = obj["awards"].ToString();
             print("10连抽角色:" + cardAwards);
             showHeroEff(cardAwards, ClickTenHeroButton);
         }
@@ -692,7 +692,7 @@ public class DrawHeroCardV2 : MonoBehaviour
 
         if (obj.Keys.Contains("awards"))
         {
-            cardAwards = ((object)obj["awards"]).ToString();
+            cardAwards = obj["awards"].ToString();
             showEquipEff(cardAwards, ClickTenEquipButton);
             print("10连抽装备:" + cardAwards);
         }

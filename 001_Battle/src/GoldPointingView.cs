@@ -100,7 +100,7 @@ public class GoldPointingView : MonoBehaviour {
 		// refresh through the user change event.
 		if(obj.Keys.Contains("addWards")){
 			TipAwardsDropVO drop = new TipAwardsDropVO();
-			drop.awards = ((object)obj["addWards"]).ToString();
+			drop.awards = obj["addWards"].ToString();
 			drop.transSpawn = initPrizePos.transform;
 			drop.transGround = endPrizePos.transform;
 			drop.dropPosType = 1;

@@ -194,14 +194,14 @@ public class GuildFightList : MonoBehaviour {
 			}
 			if (dic.Contains("myuserlist")) {
 				listIconMy = new List<JsonData>();
-				JsonData tempData = obj["myuserlist"] as JsonData;
+				JsonData tempData = obj["myuserlist"];
 				for (int i = 0; i < tempData.Count; i++) {
 					listIconMy.Add(tempData[i]);
 				}
 			}
 			if (dic.Contains("enemyuserlist")) {
 				listIconEnemy = new List<JsonData>();
-				JsonData tempData = obj["enemyuserlist"] as JsonData;
+				JsonData tempData = obj["enemyuserlist"];
 				for (int i = 0; i < tempData.Count; i++) {
 					listIconEnemy.Add(tempData[i]);
 				}

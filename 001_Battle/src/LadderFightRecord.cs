@@ -127,7 +127,7 @@ public class LadderFightRecord : MonoBehaviour
             cell.enabled = false;
 
             lvText.text = Language.Get(25014, new string[] { _vo.lv.ToString() });
-            fight.text = (string)Language.Get(36007) + Func.Obj2StringNumber(_vo.fight);
+            fight.text = Language.Get(36007) + Func.Obj2StringNumber(_vo.fight);
             time.text = formationLastDay(_vo.time);
             playerName.text = _vo.name;
 

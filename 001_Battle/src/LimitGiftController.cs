@@ -179,7 +179,7 @@ public class LimitGiftController : UIViewController<LimitGiftVo>
         info.gid = obj.ucg.gid;
         try
         {
-            string orderView = "0  " + (string)obj.ucg.fpid + "  " + obj.ucg.price.ToString() + "  " + obj.ucg.property + "  " + obj.ucg.type + "  " + obj.ucg.gid;
+            string orderView = "0  " + obj.ucg.fpid + "  " + obj.ucg.price.ToString() + "  " + obj.ucg.property + "  " + obj.ucg.type + "  " + obj.ucg.gid;
 
         }
         catch (System.Exception e)

@@ -484,7 +484,7 @@ public class User
         {
             // Through ToArray with both flags true; if the flags drop empty items, a trailing
             // comma adds no item to the array.
-            mid = ((string)data["mid"].ToString()).ToArray(',', true, true);
+            mid = data["mid"].ToString().ToArray(',', true, true);
         }
         // Must go through HandlerRed rather than assign reds directly, so that changed flags are
         // found and listeners are notified.
@@ -567,7 +567,7 @@ public class User
         }
         if (((IDictionary)data).Contains("sevenGet"))
         {
-            sevenGet = ((string)data["sevenGet"].ToString()).ToArray(',', true, true);
+            sevenGet = data["sevenGet"].ToString().ToArray(',', true, true);
         }
         if (((IDictionary)data).Contains("point"))
         {
@@ -615,7 +615,7 @@ public class User
         }
         if (((IDictionary)data).Contains("chargenum"))
         {
-            chargenum = ((string)data["chargenum"].ToString()).ToArray(',', true, true);
+            chargenum = data["chargenum"].ToString().ToArray(',', true, true);
         }
     }
 

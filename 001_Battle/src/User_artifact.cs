@@ -100,7 +100,7 @@ public class User_artifact
         }
         if (((IDictionary)data).Contains("spec"))
         {
-            spec = ((string)data["spec"].ToString()).ToArray(',', true, true);
+            spec = data["spec"].ToString().ToArray(',', true, true);
         }
         if (((IDictionary)data).Contains("soul"))
         {

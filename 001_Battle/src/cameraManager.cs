@@ -56,7 +56,7 @@ public class CameraManager : M.BaseISingleton<CameraManager> {
             if (((IDictionary)jdata).Contains("leftLimit")) {
                 // If the key is absent, leftLimit stays at 0, which keeps the unit at the left
                 // screen edge.
-                leftLimit = (float)float.Parse(jdata["leftLimit"].ToString());
+                leftLimit = float.Parse(jdata["leftLimit"].ToString());
             }
         }
     }

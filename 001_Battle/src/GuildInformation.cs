@@ -87,9 +87,9 @@ public class GuildInformation : MonoBehaviour
         // The level row is fetched again only when the guild level has changed. The sign row is
         // fetched once.
         if(baseGuild == null || baseGuild.lv != DataPort.guild.userGuild.lv)
-            baseGuild = DB.DBManager.I.DBH.SelectFirstDB<Base_guild>("base_guild", "lv = " + DataPort.guild.userGuild.lv, string.Empty) as Base_guild;
+            baseGuild = DB.DBManager.I.DBH.SelectFirstDB<Base_guild>("base_guild", "lv = " + DataPort.guild.userGuild.lv, string.Empty);
         if (baseGuildSign == null)
-            baseGuildSign = DB.DBManager.I.DBH.SelectFirstDB<Base_guild_sign>("base_guild_sign", "1", string.Empty) as Base_guild_sign;
+            baseGuildSign = DB.DBManager.I.DBH.SelectFirstDB<Base_guild_sign>("base_guild_sign", "1", string.Empty);
             
         txtGuildName.text = DataPort.guild.userGuild.name + " " + Language.Get("Guild_019") + DataPort.guild.userGuild.lv;
         txtGuildID.text = Language.Get("Guild_056") + DataPort.guild.userGuild.id;

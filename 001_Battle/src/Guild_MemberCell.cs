@@ -299,7 +299,7 @@ public class Guild_MemberCell : MonoBehaviour
         else if(clickTypeLeft == 2)
         {
             //任命为长老
-            Base_guild _base_guild = DB.DBManager.I.DBH.SelectFirstDB<Base_guild>("base_guild", "lv=" + DataPort.guild.userGuild.lv, string.Empty) as Base_guild;
+            Base_guild _base_guild = DB.DBManager.I.DBH.SelectFirstDB<Base_guild>("base_guild", "lv=" + DataPort.guild.userGuild.lv, string.Empty);
 
             if(_base_guild != null && numZhangLao >= _base_guild.elders)
             {

@@ -166,7 +166,7 @@ public class ActivityPlanPanelSnatch : MonoBehaviour {
 		view.delegateTransformOfIndex = (t, i) => {
 			// Reused cells keep their PlanCellSnatch; new ones are cloned from the hidden
 			// template.
-			RectTransform cell = t.DequeueReusabelCell (i) as RectTransform;
+			RectTransform cell = t.DequeueReusabelCell (i);
 			PlanCellSnatch item;
 			if (cell == null) {
 				cell = Instantiate (cellRes).gameObject.GetComponent<RectTransform> ();

@@ -61,7 +61,7 @@ public class EquipPetDecomposeController : UIViewController<EquipPetDecomposeVo>
         tbview_equippet.delegateSizeOfIndex = (t, i) => { return 185; };
         tbview_equippet.delegateTransformOfIndex = (t, i) =>
         {
-            RectTransform rect = (RectTransform)t.DequeueReusabelCell(i);
+            RectTransform rect = t.DequeueReusabelCell(i);
             EquipPetDecomposeCell cell;
             if (rect == null)
             {
@@ -83,7 +83,7 @@ public class EquipPetDecomposeController : UIViewController<EquipPetDecomposeVo>
         tbview_decompose.delegateSizeOfIndex = (t, i) => { return 160; };
         tbview_decompose.delegateTransformOfIndex = (t, i) =>
         {
-            RectTransform rect = (RectTransform)t.DequeueReusabelCell(i);
+            RectTransform rect = t.DequeueReusabelCell(i);
             EquipPetDecomposeCell cell;
             if (rect == null)
             {

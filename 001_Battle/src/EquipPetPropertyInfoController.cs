@@ -30,7 +30,7 @@ public class EquipPetPropertyInfoController : UIDataController<EquipPetPropertyI
         tableV.delegateSizeOfIndex = (t, i) => { return listData[i].GetHeight(); };
         tableV.delegateTransformOfIndex = (t, i) =>
         {
-            RectTransform rect = (RectTransform)t.DequeueReusabelCell(i);
+            RectTransform rect = t.DequeueReusabelCell(i);
             EquipPetPropertyCell cell;
             if (rect == null)
             {

@@ -86,7 +86,7 @@ public class Guild_Member : MonoBehaviour {
             if (itemCell) {
                 itemCell.setData(dataList[i], type_curr, dataMy, numZhangLao);
             }
-            return (RectTransform)cell;
+            return cell;
         };
     }
 

@@ -115,7 +115,7 @@ public class MonsterCardList : UIViewController<object> {
 		return "M_Cell" + listViewVo[i].typeOf;
 	}
 	RectTransform delegateTransformOfIndex(TableView t, int i) {
-		RectTransform findCell = (RectTransform)t.DequeueReusabelCell (i);
+		RectTransform findCell = t.DequeueReusabelCell (i);
 		int typeOf = listViewVo[i].typeOf;
 		// Only new cells are instantiated; the prefabs are hidden in Awake, so copies are
 		// activated here.

@@ -107,7 +107,7 @@ public class Boss_SnowCastle : Enmey {
 		MyInitAppear();
 	}
 	private void MyInitAppear() {
-		GameObject go = LoadManager.GetBundleAsset<GameObject>("fight/role","b_snow_castleinit") as GameObject;
+		GameObject go = LoadManager.GetBundleAsset<GameObject>("fight/role","b_snow_castleinit");
 		this.bno = (GameObject)GameObject.Instantiate(go);
 		this.anAnimator = this.bno.GetComponentInChildren<Animator>();
 		// Frozen at speed 0 until startAnAnimator runs one second into AppearHold.

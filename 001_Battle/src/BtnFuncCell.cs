@@ -118,15 +118,15 @@ public class BtnFuncCell : MonoBehaviour
 			{
 				if (DataPort.user.data.roleId == 1001)
 				{
-					spr = (Sprite)sprRoleMan;
+					spr = sprRoleMan;
 				}
 				else if (DataPort.user.data.roleId == 3000)
 				{
-					spr = (Sprite)sprRoleGirl;
+					spr = sprRoleGirl;
 				}
 				else
 				{
-					spr = (Sprite)sprRoleGirl;
+					spr = sprRoleGirl;
 				}
 			}
 			else

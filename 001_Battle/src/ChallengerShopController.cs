@@ -84,7 +84,7 @@ public class BaseChallengerShopController : UIViewController<ChallengerShopVo>
 			} else {
 				var loadCell = GetLoadCell ();
 				loadCell = GameObject.Instantiate (loadCell);
-				cell = (EItemCell)loadCell.GetComponent<EItemCell> ();
+				cell = loadCell.GetComponent<EItemCell> ();
 				cell.transform.SetParent (trans_container, false);
 				cell.gameObject.SetActive (true);
 				cell.OnClickBuy=OnClickBuy;

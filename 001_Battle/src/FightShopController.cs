@@ -81,7 +81,7 @@ public class BaseFighterShopController : UIViewController<FightShopVo>
 			} else {
 				var loadCell = GetLoadCell ();
 				loadCell = GameObject.Instantiate (loadCell);
-				cell = ((GameObject)loadCell).GetComponent<EItemCell> ();
+				cell = loadCell.GetComponent<EItemCell> ();
 				cell.transform.SetParent (trans_container,false);
 				cell.gameObject.SetActive (true);
 				cell.OnClickBuy = OnClickBuy;

@@ -252,7 +252,7 @@ public class HurtNumber : MonoBehaviour
         addS = 0.5f;
         _text.color = new Color(1, 1, 1, 1);
         isb = false;
-        gameObject.transform.position = (Vector2)new Vector2(0, 50);
+        gameObject.transform.position = new Vector2(0, 50);
         enabled = false;
     }
 

@@ -766,7 +766,7 @@ public class PersonModel : MonoBehaviour
                     // A url of "0" returns here, which also skips the effect step below.
                     return;
                 }
-                ((LayoutGroup)topProCH).padding.right = 56;
+                topProCH.padding.right = 56;
                 title.gameObject.SetActive(true);
                 title.sprite = LoadManager.GetBundleAsset<Sprite>("icon/title", titleUrl);
             }
@@ -803,7 +803,7 @@ public class PersonModel : MonoBehaviour
             }
             if (topProCH != null)
             {
-                ((LayoutGroup)topProCH).padding.right = 0;
+                topProCH.padding.right = 0;
             }
             titleUrl = string.Empty;
             if (titleEff != null)

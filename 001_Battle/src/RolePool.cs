@@ -56,7 +56,7 @@ public class RolePool : M.BaseISingleton<RolePool>
             // from its bundle and instantiates a fresh copy.
             PoolManage<RoleBase>.AddCell func = delegate
             {
-                var obj = (GameObject)LoadManager.GetBundleAsset<GameObject>(asb, name);
+                var obj = LoadManager.GetBundleAsset<GameObject>(asb, name);
                 var role = (GameObject)GameObject.Instantiate(obj);
                 return role.GetComponent<RoleBase>();
             };

@@ -558,14 +558,14 @@ namespace AssetBundles
             // The prefab's Awake sets instance as soon as it is instantiated.
             var prefab = Resources.Load("Load/Prefabs/UpdateTestingStreamingAssetUI") as GameObject;
             prefab = Instantiate(prefab) as GameObject;
-            return ((UpdateTestingUI)prefab.GetComponent<UpdateTestingUI>());
+            return prefab.GetComponent<UpdateTestingUI>();
         }
 
         public static ITestingUI CreateTestingNetAssetUI()
         {
             var prefab = Resources.Load("Load/Prefabs/UpdateTestingNetAssetUI") as GameObject;
             prefab = Instantiate(prefab) as GameObject;
-            return ((UpdateTestingUI)prefab.GetComponent<UpdateTestingUI>());
+            return prefab.GetComponent<UpdateTestingUI>();
         }
 
         public static Func<AssetBundleUpdate, IEnumerator> CreateYesDownloadRequestUI(bool downloadYes)

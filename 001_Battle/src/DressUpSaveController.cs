@@ -56,10 +56,10 @@ public class DressUpSaveController: UIViewController<List<System.Object>> {
                 if(!DataPort.dress.IsContainDressId(d.id)){
 
                     if(DataPort.dress.IsDressCanBuy(d)) {
-                            buyables.Add((System.Object)d);
+                            buyables.Add(d);
                     } else {
                         if(d.shopId == 0) {
-                            cantBuys.Add((System.Object)d);
+                            cantBuys.Add(d);
                         }
                     }
                 }

@@ -299,7 +299,7 @@ public class TipPet : UIViewController<object> {
         basePet = bPet;
         string careerKey = DataPort.num2str.GetData(ENumber2String.CAREER, bPet.career);
         string qualityKey = DataPort.num2str.GetData(ENumber2String.QUALITY, bPet.quality);
-        txtBase.text = Language.Get(113, (string[])null, '#') + ": " + LanguageKit.GetLabel(careerKey) + "\n" + Language.Get(114, (string[])null, '#') + ": " + LanguageKit.GetLabel(qualityKey);
+        txtBase.text = Language.Get(113, null, '#') + ": " + LanguageKit.GetLabel(careerKey) + "\n" + Language.Get(114, null, '#') + ": " + LanguageKit.GetLabel(qualityKey);
         txtInfo.text = LanguageKit.GetLabel(bPet.info);
     }
     private void UpdateUIProperty(Property prop) {
@@ -642,14 +642,14 @@ public class TipRide : UIViewController<Base_ride> {
     }
     public override void UpdateUI() {
         base.UpdateUI();
-        cell = CommonCell.Create(conComCell, (object)data);
+        cell = CommonCell.Create(conComCell, data);
         txtName.text = data.name;
-        txtProcess.text = DataPort.ride.IsContainRideId(data.id) ? Language.Get(121, (string[])null, '#') : Language.Get(122, (string[])null, '#');
+        txtProcess.text = DataPort.ride.IsContainRideId(data.id) ? Language.Get(121, null, '#') : Language.Get(122, null, '#');
         Property property = new Property();
         property.InitValueFromJson(data.property, string.Empty, false, false);
         txtProp.text = formatText(property.ToStringArray(":", false), 0, 2, "      ");
         User_skill skill = new User_skill(1, DataPort.user.data.roleId, data.skillId, 5);
-        txtInfo.text = Language.Get(115, (string[])null, '#') + ":" + skill.Info + "。\n" + LanguageKit.GetLabel(data.info) + string.Empty;
+        txtInfo.text = Language.Get(115, null, '#') + ":" + skill.Info + "。\n" + LanguageKit.GetLabel(data.info) + string.Empty;
     }
     /// <summary>
     /// The separator follows every entry, and a newline follows every num-th entry. For example,

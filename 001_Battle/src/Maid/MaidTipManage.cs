@@ -66,7 +66,7 @@ namespace Maid
             SocketController.api("Maid.SnatchMaid", json, (JsonData data) =>
             {
                 TipKillVo vo = new TipKillVo(ouid, data);
-                UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "MaidTipKill", ViewState.Show, (object)vo, true, false, true);
+                UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "MaidTipKill", ViewState.Show, vo, true, false, true);
             });
         }
         void OnDestroy()

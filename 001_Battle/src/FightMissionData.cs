@@ -113,7 +113,7 @@ public class FightMission
 
                     foreach (var item in GameInfo.SelfSideStageObjects.All)
                     {
-                        RoleBase data = item as RoleBase;
+                        RoleBase data = item;
                         if (fmData.isPass)
                         {
                             // Every surviving self role must stay strictly above the percentage;
@@ -136,7 +136,7 @@ public class FightMission
                     bool has = false;
                     foreach (var item in GameInfo.listRoleDie)
                     {
-                        RoleBase data = item as RoleBase;
+                        RoleBase data = item;
                         if (data.career == n)
                         {
                             has = true;
@@ -149,7 +149,7 @@ public class FightMission
                     {
                         foreach (var item in GameInfo.SelfSideStageObjects.All)
                         {
-                            RoleBase data = item as RoleBase;
+                            RoleBase data = item;
                             if (data.career == n)
                             {
                                 has = true;
@@ -180,7 +180,7 @@ public class FightMission
                     has = false;
                     foreach (var item in GameInfo.listRoleDie)
                     {
-                        RoleBase data = item as RoleBase;
+                        RoleBase data = item;
                         if (data.career == n)
                         {
                             has = true;
@@ -193,7 +193,7 @@ public class FightMission
                     {
                         foreach (var item in GameInfo.SelfSideStageObjects.All)
                         {
-                            RoleBase data = item as RoleBase;
+                            RoleBase data = item;
                             if (data.career == n)
                             {
                                 has = true;
@@ -333,7 +333,7 @@ public class FightMission
 
                         foreach (var item in GameInfo.SelfSideStageObjects.All)
                         {
-                            RoleBase data = item as RoleBase;
+                            RoleBase data = item;
                             if (data.career == n)
                             {
                                 _n++;

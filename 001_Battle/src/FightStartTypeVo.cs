@@ -395,7 +395,7 @@ public class FightStartBoss : FightStartPve
 
     public override void Destroy()
     {
-        (FightTypeBoss.I as FightTypeBoss).Destroy();
+        FightTypeBoss.I.Destroy();
         base.Destroy();
     }
 

@@ -20,7 +20,7 @@ public class ForgeMaterialCell : MonoBehaviour
 		unSelectBack = _unSelectBack;
 		if (cCell == null)
 		{
-			cCell = CommonCell.Create(transform) as CommonCell;
+			cCell = CommonCell.Create(transform);
 			cCell.transform.SetAsFirstSibling();
 			cCell.onPointerClick = OnClickSelect;
 		}

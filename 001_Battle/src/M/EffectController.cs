@@ -117,7 +117,7 @@ namespace M
                 // Skip removal when already destroyed or when the manager is gone, since removal
                 // goes through the manager.
                 if (isDestroy || !BaseINetSingleton<EffectManager>.IsValid()) { return; }
-                if ((RemoveType)removeType == RemoveType.RemoveOnDisableWithParnetActiveInHierarchy)
+                if (removeType == RemoveType.RemoveOnDisableWithParnetActiveInHierarchy)
                 {
                     // Only remove when the disable came from a parent going inactive; an effect
                     // parked under the manager's own transform is left alone.

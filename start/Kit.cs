@@ -111,7 +111,7 @@ static class Kit
 	public static Component[] Many(GameObject parent, string name, string typeName, int n)
 	{
 		Type t = Type(typeName);
-		return Enumerable.Range(0, n).Select(i => (Component)EngineHost.CreateChild(parent, name + i, t).GetComponent(t)).ToArray();
+		return Enumerable.Range(0, n).Select(i => EngineHost.CreateChild(parent, name + i, t).GetComponent(t)).ToArray();
 	}
 
 	/// <summary>The first live, active component of the named type (null when none or not built).</summary>

@@ -191,7 +191,7 @@ public class TapsTown : IDisposable
 			Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel(view)?.IsShow == true, 10f), view + " is not shown");
 			return UIViewManager.FindPanel(view);
 		}
-		bool Shows(UIView view, Type page) => ((Component)view.GetComponentInChildren(page, true)).gameObject.activeInHierarchy;
+		bool Shows(UIView view, Type page) => view.GetComponentInChildren(page, true).gameObject.activeInHierarchy;
 
 		// the artifact's activation and property tabs (its soul and wish tabs are hidden in this build): none owned, the
 		// activation tab is greyed and takes no tap

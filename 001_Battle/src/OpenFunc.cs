@@ -414,7 +414,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
             if (data.lv > DataPort.user.data.lv || data.vipLv > DataPort.user.data.vip) {
                 // Server type 3 reports the VIP shortfall before the level; other servers always
                 // show the level tip.
-                if (VersionInit.Instance.versionVo.serverType == (VersionEnum.ServerType)3) {
+                if (VersionInit.Instance.versionVo.serverType == VersionEnum.ServerType.hans_bt3) {
                     if (data.vipLv > DataPort.user.data.vip) {
                         DataPort.tip.ViewSys(Language.Get(329, null, '#'), false);
                         return;

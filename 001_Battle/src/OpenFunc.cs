@@ -82,7 +82,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
     private void change(User obj) {
         // Type 2701 stays hidden until NoticeAct reports open; on the first check, if the level is
         // met, it asks the server and shows itself in the callback.
-        if (data.typeID == 2701) {
+        if (data.typeID == (int)BtnFuncCellType.h活动公告) {
             if (!NoticeAct_Controller.IsOpen_NoticeAct()) {
                 if (obj == null) {
                     if (data.lv <= DataPort.user.data.lv) {
@@ -99,7 +99,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
         }
         // Type 1501 is hidden once the account is older than newActivDays, or when no activity is
         // left with IsEnd false.
-        if (data.typeID == 1501) {
+        if (data.typeID == (int)BtnFuncCellType.t特惠) {
             bool isClose = false;
             if (DataPort.user.data.CreateDay > DataPort.activity.newActivDays || DataPort.activity.baseActivList.Count == 0) {
                 isClose = true;
@@ -135,19 +135,19 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
                 if (data.enterType == 1) {
                     // These enter-type-1 buttons are greyed with the last SetGrey flag false,
                     // unlike all others.
-                    if (data.typeID == 1709 ||
-                        data.typeID == 1703 ||
-                        data.typeID == 1702 ||
-                        data.typeID == 1708 ||
-                        data.typeID == 1705 ||
-                        data.typeID == 1707 ||
-                        data.typeID == 1704 ||
-                        data.typeID == 1706 ||
-                        data.typeID == 3101 ||
-                        data.typeID == 30028 ||
-                        data.typeID == 1710 ||
-                        data.typeID == 1711 ||
-                        data.typeID == 30031) {
+                    if (data.typeID == (int)BtnFuncCellType.c藏宝海湾 ||
+                        data.typeID == (int)BtnFuncCellType.m魔法森林 ||
+                        data.typeID == (int)BtnFuncCellType.x小偷哥布林 ||
+                        data.typeID == (int)BtnFuncCellType.y野猪大作战 ||
+                        data.typeID == (int)BtnFuncCellType.j剿灭余党 ||
+                        data.typeID == (int)BtnFuncCellType.b宝石矿区 ||
+                        data.typeID == (int)BtnFuncCellType.j竞技场 ||
+                        data.typeID == (int)BtnFuncCellType.t通天魔塔 ||
+                        data.typeID == (int)BtnFuncCellType.m魔物图鉴 ||
+                        data.typeID == (int)BtnFuncCellType.s世界Boss ||
+                        data.typeID == (int)BtnFuncCellType.f符文之塔 ||
+                        data.typeID == (int)BtnFuncCellType.j绝望之地 ||
+                        data.typeID == (int)BtnFuncCellType.w王者之战) {
                         Func.SetGrey(this.gameObject, true, true, false);
                     } else {
                         Func.SetGrey(this.gameObject, true, true, true);
@@ -242,7 +242,7 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
             }
         }
         if (data != null) {
-            if (data.typeID == 2701) {
+            if (data.typeID == (int)BtnFuncCellType.h活动公告) {
                 if (!NoticeAct_Controller.IsOpen_NoticeAct()) {
                     return false;
                 }
@@ -278,84 +278,84 @@ public class OpenFunc : MonoBehaviour, IPointerDownHandler {
                 }
                 break;
             case "GoldPointing":
-                typeID = 101;
+                typeID = (int)BtnFuncCellType.d点金手;
                 break;
             case "Farm":
-                typeID = 2401;
+                typeID = (int)BtnFuncCellType.z庄园种植;
                 break;
             case "Activity":
-                typeID = 1501;
+                typeID = (int)BtnFuncCellType.t特惠;
                 break;
             case "Charge":
-                typeID = 201;
+                typeID = (int)BtnFuncCellType.c充值;
                 break;
             case "TipFlowerRanking":
-                typeID = 801;
+                typeID = (int)BtnFuncCellType.h好友;
                 break;
             case "ChouCardV2":
-                typeID = 1401;
+                typeID = (int)BtnFuncCellType.z召唤;
                 // vData picks a sub-feature; for example DrawHeroCardV2.Type_Card checks typeID
                 // 2901 instead of 1401.
                 if (vData != null && vData.GetType() == typeof(int)) {
                     if ((int)vData == DrawHeroCardV2.Type_Card) {
-                        typeID = 2901;
+                        typeID = (int)BtnFuncCellType.t图鉴抽卡;
                     } else if ((int)vData == DrawHeroCardV2.Type_Equip) {
-                        typeID = 2501;
+                        typeID = (int)BtnFuncCellType.c抽卡装备;
                     }
                 }
                 break;
             case "Exchange":
-                typeID = 1601;
+                typeID = (int)BtnFuncCellType.s商店;
                 if (vData != null) {
                     if ((vData as ExchangeOpenVO).typeOpen == Exchange.TYPE_LADDER) {
-                        typeID = 1603;
+                        typeID = (int)BtnFuncCellType.j竞技商店;
                     } else if ((vData as ExchangeOpenVO).typeOpen == Exchange.TYPE_SPAR) {
-                        typeID = 1602;
+                        typeID = (int)BtnFuncCellType.j晶石商店;
                     } else if ((vData as ExchangeOpenVO).typeOpen == Exchange.TYPE_NORMAL) {
-                        typeID = 1601;
+                        typeID = (int)BtnFuncCellType.s商店;
                     } else if ((vData as ExchangeOpenVO).typeOpen == Exchange.TYPE_Guild) {
-                        typeID = 2802;
+                        typeID = (int)BtnFuncCellType.g公会商店;
                     }
                 }
                 break;
             case "DressUp":
-                typeID = 301;
+                typeID = (int)BtnFuncCellType.z装扮;
                 break;
             case "RideDressUp":
-                typeID = 401;
+                typeID = (int)BtnFuncCellType.z坐骑;
                 break;
             case "Mission":
-                typeID = 2001;
+                typeID = (int)BtnFuncCellType.r任务;
                 if (vData != null) {
                     if ((string)vData == MissionController.Type_Main) {
-                        typeID = 2001;
+                        typeID = (int)BtnFuncCellType.r任务;
                     } else if ((string)vData == MissionController.Type_Day) {
-                        typeID = 2003;
+                        typeID = (int)BtnFuncCellType.r日常任务;
                     }
                 }
                 break;
             case "HeroUpgradeMainRole":
-                typeID = 2101;
+                typeID = (int)BtnFuncCellType.z主角;
                 if (vData != null && vData.GetType() == typeof(HeroUpgradeOpenType)) {
                     if ((HeroUpgradeOpenType)vData == HeroUpgradeOpenType.EQUIP) {
-                        typeID = 2103;
+                        typeID = (int)BtnFuncCellType.z主角装备标签页;
                     } else if ((HeroUpgradeOpenType)vData == HeroUpgradeOpenType.SKILL) {
-                        typeID = 2107;
+                        typeID = (int)BtnFuncCellType.z主角技能;
                     }
                 }
                 break;
             case "HeroPet":
-                typeID = 2108;
+                typeID = (int)BtnFuncCellType.y英雄;
                 break;
             case "CopyActivList":
                 typeID = -1;
                 if (vData != null) {
                     if ((vData as User_copyActNum).chapter == 3) {
-                        typeID = 1702;
+                        typeID = (int)BtnFuncCellType.x小偷哥布林;
                     } else if ((vData as User_copyActNum).chapter == 1) {
-                        typeID = 1703;
+                        typeID = (int)BtnFuncCellType.m魔法森林;
                     } else if ((vData as User_copyActNum).chapter == 2) {
-                        typeID = 1705;
+                        typeID = (int)BtnFuncCellType.j剿灭余党;
                     }
                 }
                 break;

@@ -191,7 +191,7 @@ public class CopyBox : MonoBehaviour {
             User_mission mis = missions[0];
             if (mis.status == 1)
             {
-                Base_openFunc func = OpenFunc.baseList.Find(p => (p.mid == mis.mid && p.typeID == 30001));  // 30001 返回小镇
+                Base_openFunc func = OpenFunc.baseList.Find(p => (p.mid == mis.mid && p.typeID == (int)BtnFuncCellType.mis副本第二章));  // 30001 返回小镇
                 if (func != null)
                 {
                     

@@ -75,7 +75,7 @@ public class GuildPlay_Cell : MonoBehaviour, IGuildPlay_Cell
                 {
                     if (DataPort.guild.userGuild.lv < DataPort.guildFight.openLv)
                     {
-                        Base_openFunc _func = DB.DBManager.I.DBH.SelectFirstDB<Base_openFunc>("base_openfunc", "typeID=" + 30029 + " and enterType=1");
+                        Base_openFunc _func = DB.DBManager.I.DBH.SelectFirstDB<Base_openFunc>("base_openfunc", "typeID=" + (int)BtnFuncCellType.g公会战 + " and enterType=1");
                         // beforState 3 hides the entry; 2 greys it but leaves it clickable.
                         if (_func.beforState == 3)
                         {

@@ -144,7 +144,7 @@ public class HeroPetGodController : UIViewController<User_pet>
         }
         if (baseOpenFunc == null)
         {
-            baseOpenFunc = DB.DBManager.I.DBH.SelectFirstDB<Base_openFunc>("base_openfunc", "typeID=" + 2207 + " and enterType=1", string.Empty);
+            baseOpenFunc = DB.DBManager.I.DBH.SelectFirstDB<Base_openFunc>("base_openfunc", "typeID=" + (int)BtnFuncCellType.y英雄宝石 + " and enterType=1", string.Empty);
         }
 
         if (tDataDig == null)

@@ -295,11 +295,11 @@ public class NpcTalkEndCell : MonoBehaviour {
                         }
                         WeakTip.onClickBtnNext(null, "Main");
 
-                        if (weakid == 30012)
+                        if (weakid == (int)BtnFuncCellType.mis坐骑引导)
                         {
                             TipRideEgg.Show();
                         }
-                        else if (weakid == 30016)
+                        else if (weakid == (int)BtnFuncCellType.mis神器)
                         {
                             TipSuperEquip.Show(BtnFuncCellType.mis神器);
                         }
@@ -452,7 +452,7 @@ public class NpcTalkEndCell : MonoBehaviour {
 
                     // These three IDs are cast straight to BtnFuncCellType, so they must match
                     // values of that enum.
-                    if(missionCompWeakID == 30019 || missionCompWeakID == 30020 || missionCompWeakID == 30021)
+                    if(missionCompWeakID == (int)BtnFuncCellType.mis神器2 || missionCompWeakID == (int)BtnFuncCellType.mis神器3 || missionCompWeakID == (int)BtnFuncCellType.mis神器4)
                     {
                         TipSuperEquip.Show((BtnFuncCellType)missionCompWeakID);
                     }

@@ -1155,7 +1155,7 @@ public class Cover : MonoBehaviour
 
         try
         {
-            if (DataPort.user.data.teachID <= 2)
+            if (DataPort.user.data.teachID <= TeachStepManage.ID_Fight1)
             {
                 GameInfo.LoadBattleScene(DataPort.copy.GetSection(1011), 0);
             }

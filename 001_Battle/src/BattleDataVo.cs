@@ -257,7 +257,7 @@ public class Formula{
 	/// <param name="lv">Lv.</param>
 	public static Property Formula_equipMasterStrengthenProperty(Property data,int lv){
 		// Linear in lv. For example, lv 4 with a config value of 10 gives 0.4*data.
-		return data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,0));
+		return data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,(int)EquipMaster.strengthenLvMax));
 	}
 	
 	/// <summary>
@@ -295,7 +295,7 @@ public class Formula{
 	/// <param name="data">Data.</param>
 	/// <param name="lv">Lv.</param>
 	public static Property Formula_equipMasterRefineProperty(Property data,int lv){
-		return data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,2));
+		return data * (1.0f*lv / DataPort.gameConfig.GetIntValue (GameConfigName.EQUIP_MASTER_DATA,(int)EquipMaster.refineLvMax));
 	}
 
 	/// <summary>

@@ -35,10 +35,10 @@ public class EquipMasterSucceedController : UIViewController<Dictionary<string, 
         txtStrengthenLv.text = Language.Get(Language.LanKeys.Equip_MasterLv, equipLv);
         // The master level times the config value at index 1 (strengthen) or 3 (refine) is the
         // formula input, e.g. level 2 times 5 gives 10.
-        Property oldStrengeProp = type == (int)EquipMasterType.strenge ? Formula.Formula_equipMasterStrengthenProperty(oldLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1)) :
-            Formula.Formula_equipMasterRefineProperty(oldLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3));
-        Property newStrengeProp = type == (int)EquipMasterType.strenge ? Formula.Formula_equipMasterStrengthenProperty(newLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1)) :
-            Formula.Formula_equipMasterRefineProperty(newLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3));
+        Property oldStrengeProp = type == (int)EquipMasterType.strenge ? Formula.Formula_equipMasterStrengthenProperty(oldLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange)) :
+            Formula.Formula_equipMasterRefineProperty(oldLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange));
+        Property newStrengeProp = type == (int)EquipMasterType.strenge ? Formula.Formula_equipMasterStrengthenProperty(newLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange)) :
+            Formula.Formula_equipMasterRefineProperty(newLv * DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange));
         Dictionary<string, string> oldNormalProp = oldStrengeProp.ToDictionary();
         Dictionary<string, string> newNoramlProp = newStrengeProp.ToDictionary();
         Dictionary<PropertyField, string> oldProps = oldStrengeProp.ToFieldDictionary(0);

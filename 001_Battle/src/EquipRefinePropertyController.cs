@@ -903,7 +903,7 @@ public class EquipRefinePropertyController : EquipRefineBaseController
         {
             isMaster = true;
             //当前装备精通数量最低的精通度//保底的精通度
-            oldStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(curAllEquip, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3);
+            oldStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(curAllEquip, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
             if (oldStrengthenLv == -1)
             {
                 isMaster = false;
@@ -938,7 +938,7 @@ public class EquipRefinePropertyController : EquipRefineBaseController
                     {
                         //当前装备精通数量最低的精通度
                         List<User_equip> curAllEquipAfter = DataPort.equip.GetUserEquipList(Data.position);
-                        int newStrengthenLV = DataPort.equipMaster.GetLowRefineEquipRank(curAllEquipAfter, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3);
+                        int newStrengthenLV = DataPort.equipMaster.GetLowRefineEquipRank(curAllEquipAfter, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
                         if (newStrengthenLV - oldStrengthenLv > 0)
                         {
                             dic["master_type"] = 1;

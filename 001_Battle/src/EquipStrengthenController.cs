@@ -47,8 +47,8 @@ public class EquipStrengthenController : UIViewController<List<User_equip>>
     protected override void Awake()
     {
         base.Awake();
-        equipmasterStrengthenRange = DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1);
-        equipmasterStrengthenLvMax = DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 0);
+        equipmasterStrengthenRange = DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange);
+        equipmasterStrengthenLvMax = DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenLvMax);
     }
 
     void Start()

@@ -528,7 +528,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 				if (listEquip.Count == 6 && DataPort.equipMaster.IsLvOpen(roleLv))
 				{
 					isMaster = true;
-					oldStrengthenLv = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1);
+					oldStrengthenLv = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange);
 					if (oldStrengthenLv == -1)
 					{
 						isMaster = false;
@@ -555,7 +555,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 						if (isMaster)
 						{
 							var listEquip1 = DataPort.equip.GetUserEquipList(this.Data.position);
-							var newStrengthenLV = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip1, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1);
+							var newStrengthenLV = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip1, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange);
 							var change = newStrengthenLV - oldStrengthenLv;
 							if (change > 0)
 							{ //缘分提升有改变
@@ -775,7 +775,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 			if (listEquip.Count == 6 && DataPort.equipMaster.IsLvOpen(roleLv))
 			{
 				isMaster = true;
-				oldStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(listEquip, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3);
+				oldStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(listEquip, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
 				if (oldStrengthenLv == -1)
 				{
 					isMaster = false;
@@ -808,7 +808,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 						if (isMaster)
 						{ //会改变缘分等级
 							var listEquipOther = DataPort.equip.GetUserEquipList(this.Data.position);
-							var newStrengthenLV = DataPort.equipMaster.GetLowRefineEquipRank(listEquipOther, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3);
+							var newStrengthenLV = DataPort.equipMaster.GetLowRefineEquipRank(listEquipOther, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
 							var change = newStrengthenLV - oldStrengthenLv;
 							if (change > 0)
 							{

@@ -672,7 +672,7 @@ public class EquipUpgradeRefineController : EquipRefineBaseController
             isMaster = true;
             // The lowest refine rank divided by the configured step. A result of -1 turns master
             // tracking off.
-            oldStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(UserNewEquipList,roleLv)/DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3);
+            oldStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(UserNewEquipList,roleLv)/DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
             if (oldStrengthenLv == -1)
             {
                 isMaster = false;
@@ -707,7 +707,7 @@ public class EquipUpgradeRefineController : EquipRefineBaseController
                     {
                         
                         List<User_equip> UserEquipList = DataPort.equip.GetUserEquipList(Data.position);
-                        int newStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(UserEquipList,roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 3);
+                        int newStrengthenLv = DataPort.equipMaster.GetLowRefineEquipRank(UserEquipList,roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
                         // The success screen only carries the master fields when the master level
                         // went up.
                         if (newStrengthenLv - oldStrengthenLv > 0)

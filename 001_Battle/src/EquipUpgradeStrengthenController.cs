@@ -648,7 +648,7 @@ public class EquipUpgradeStrengthenController : UIViewController<User_equip> {
         // role level unlocks it; the level is in steps of EQUIP_MASTER_DATA.
         if (listEquip.Count == 6 && DataPort.equipMaster.IsLvOpen(RoleLv)) {
             isMaster = true;
-            oldStrengthenLv = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip, RoleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1);
+            oldStrengthenLv = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip, RoleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange);
             if (oldStrengthenLv == -1) { //不可点亮则没有数据
                 isMaster = false;
             }
@@ -794,7 +794,7 @@ public class EquipUpgradeStrengthenController : UIViewController<User_equip> {
                     if (isMaster) {
                         var prop = new Dictionary<string, object>();
                         var listEquip1 = DataPort.equip.GetUserEquipList(Data.position);
-                        newStrengthenLV = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip1, RoleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, 1);
+                        newStrengthenLV = DataPort.equipMaster.GetLowStrengthenEquipLv(listEquip1, RoleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.strengthenRange);
                         // The success popup shows only when the lowest strengthen level across the
                         // six equips rose by at least one step.
                         if (newStrengthenLV - oldStrengthenLv > 0) {

@@ -268,7 +268,7 @@ public class Formula{
 	public static Property Formula_equipMasterStrengthenProperty(int lv){
 		// Row type 0 is strengthen and type 1 is refine. When no row matches the level, an empty
 		// Property is returned.
-		Base_equip_master be = DataPort.equipMaster.ListBaseEquipMaster.Find (d => d.type == 0 && d.level == lv);
+		Base_equip_master be = DataPort.equipMaster.ListBaseEquipMaster.Find (d => d.type == (int)EquipMasterType.strengthen && d.level == lv);
 		Property value = new Property ();
 		if (be != null) {
 			value.InitValueFromJson (be.property, string.Empty);
@@ -305,7 +305,7 @@ public class Formula{
 	/// <param name="lv">Lv.</param>
 	public static Property Formula_equipMasterRefineProperty(int lv){
 		// Row type 1 is refine. When no row matches the level, an empty Property is returned.
-		Base_equip_master be = DataPort.equipMaster.ListBaseEquipMaster.Find (d => d.type == 1 && d.level == lv);
+		Base_equip_master be = DataPort.equipMaster.ListBaseEquipMaster.Find (d => d.type == (int)EquipMasterType.refine && d.level == lv);
 		Property value = new Property ();
 		if (be != null) {
 			value.InitValueFromJson (be.property, string.Empty);

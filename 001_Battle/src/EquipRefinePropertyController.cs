@@ -941,7 +941,7 @@ public class EquipRefinePropertyController : EquipRefineBaseController
                         int newStrengthenLV = DataPort.equipMaster.GetLowRefineEquipRank(curAllEquipAfter, roleLv) / DataPort.gameConfig.GetIntValue(GameConfigName.EQUIP_MASTER_DATA, (int)EquipMaster.refineRange);
                         if (newStrengthenLV - oldStrengthenLv > 0)
                         {
-                            dic["master_type"] = 1;
+                            dic["master_type"] = (int)EquipMasterType.refine;
                             dic["career"] = Data.BaseEquip.career;
                             dic["equipMaster_oldLv"] = oldStrengthenLv;
                             dic["equipMaster_newLv"] = newStrengthenLV;

@@ -559,7 +559,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 							var change = newStrengthenLV - oldStrengthenLv;
 							if (change > 0)
 							{ //缘分提升有改变
-								dic["master_type"] = 0;
+								dic["master_type"] = (int)EquipMasterType.strengthen;
 								dic["career"] = this.Data.BaseEquip.career;
 								dic["equipMaster_oldLv"] = oldStrengthenLv;
 								dic["equipMaster_newLv"] = newStrengthenLV;
@@ -812,7 +812,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 							var change = newStrengthenLV - oldStrengthenLv;
 							if (change > 0)
 							{
-								dic["master_type"] = 1;
+								dic["master_type"] = (int)EquipMasterType.refine;
 								dic["career"] = this.Data.BaseEquip.career;
 								dic["equipMaster_oldLv"] = oldStrengthenLv;
 								dic["equipMaster_newLv"] = newStrengthenLV;

@@ -712,7 +712,7 @@ public class EquipUpgradeRefineController : EquipRefineBaseController
                         // went up.
                         if (newStrengthenLv - oldStrengthenLv > 0)
                         {
-                            req["master_type"] = 1;
+                            req["master_type"] = (int)EquipMasterType.refine;
                             req["career"] = Data.BaseEquip.career;
                             req["equipMaster_oldLv"] = oldStrengthenLv;
                             req["equipMaster_newLv"] = newStrengthenLv;

@@ -799,7 +799,7 @@ public class EquipUpgradeStrengthenController : UIViewController<User_equip> {
                         // six equips rose by at least one step.
                         if (newStrengthenLV - oldStrengthenLv > 0) {
 
-                            prop["master_type"] = 0;
+                            prop["master_type"] = (int)EquipMasterType.strengthen;
                             prop["career"] = Data.BaseEquip.career;
                             prop["equipMaster_oldLv"] = oldStrengthenLv;
                             prop["equipMaster_newLv"] = newStrengthenLV;

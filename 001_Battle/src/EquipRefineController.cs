@@ -72,7 +72,7 @@ public class EquipRefineController : UIViewController<List<User_equip>>
     {
         base.UpdateUI();
         // Without a lowest item lowLevel keeps its earlier value, which starts at 0.
-        User_equip equip = DataPort.equip.GetLowLevelEquip(Data, 1);
+        User_equip equip = DataPort.equip.GetLowLevelEquip(Data, (int)EquipEnum.XL);
         if (equip != null)
         {
             lowLevel = equip.rank;

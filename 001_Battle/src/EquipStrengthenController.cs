@@ -74,7 +74,7 @@ public class EquipStrengthenController : UIViewController<List<User_equip>>
 
         // When no lowest equip is found, lowLevel keeps its previous value instead of resetting to
         // zero.
-        User_equip ue = DataPort.equip.GetLowLevelEquip(Data, 0);
+        User_equip ue = DataPort.equip.GetLowLevelEquip(Data, (int)EquipEnum.QH);
         if (ue != null)
         {
             lowLevel = ue.lv;

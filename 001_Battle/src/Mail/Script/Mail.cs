@@ -120,7 +120,7 @@ namespace Mail.Script
             {
                 // Status 3 marks a deleted mail; no row is made for it, but index still moves
                 // forward.
-                if (DataPort.mail.user_mail[index].status != 3)
+                if (DataPort.mail.user_mail[index].status != (int)ENUM_MAIL_STATUS.DELECT)
                 {
                     GameObject o1 = GameObject.Instantiate(m_Prefab_MailItem) as GameObject;
                     o1.name = "new Mail Item " + DataPort.mail.user_mail[index].mid;
@@ -175,7 +175,7 @@ namespace Mail.Script
                     if (ids.Length > 0)
                     {
                         // Claimed mails get status 2 in the data before their rows are redrawn.
-                        DataPort.mail.UpdataStatus(ids, 2);
+                        DataPort.mail.UpdataStatus(ids, (int)ENUM_MAIL_STATUS.READ);
                     }
 
                     for (int i = 0; i < max; i++)
@@ -210,10 +210,10 @@ namespace Mail.Script
                         // ids.
                         if (m_MailItemList[i].UserMail.id == (int)obj[a]["id"])
                         {
-                            m_MailItemList[i].UserMail.status = 3;
+                            m_MailItemList[i].UserMail.status = (int)ENUM_MAIL_STATUS.DELECT;
                             // Status 3 is set both on the row's mail and in the data, so later
                             // sorting and checks see it as deleted.
-                            DataPort.mail.UpdataStatus(new string[] { m_MailItemList[i].UserMail.id.ToString() }, 3);
+                            DataPort.mail.UpdataStatus(new string[] { m_MailItemList[i].UserMail.id.ToString() }, (int)ENUM_MAIL_STATUS.DELECT);
                             m_MailItemList[i].SetContent(m_MailItemList[i].UserMail, null);
                         }
                     }

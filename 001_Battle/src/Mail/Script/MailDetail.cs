@@ -101,7 +101,7 @@ namespace Mail.Script
             }
             Btn_Close.onClick.AddListener(() => DisplayDetailPanel(false, m_mailitem));
             // Status 2 is claimed: only delete is allowed and the prize area is hidden.
-            if (m_mailitem.UserMail.status == 2)
+            if (m_mailitem.UserMail.status == (int)ENUM_MAIL_STATUS.READ)
             {
 
                 Btn_Del.interactable = true;
@@ -113,7 +113,7 @@ namespace Mail.Script
                 {
                     // The status is checked again when clicked, since it may have changed after
                     // the listener was added.
-                    if (m_mailitem.UserMail.status == 2)
+                    if (m_mailitem.UserMail.status == (int)ENUM_MAIL_STATUS.READ)
                     {
                         Del();
                     }
@@ -269,8 +269,8 @@ namespace Mail.Script
                     {
                         // Sets status 2 both locally and in the data, then refreshes the buttons,
                         // row and list.
-                        m_mailitem.UserMail.status = 2;
-                        DataPort.mail.UpdataStatus(new string[] { m_mailitem.UserMail.id.ToString() }, 2);
+                        m_mailitem.UserMail.status = (int)ENUM_MAIL_STATUS.READ;
+                        DataPort.mail.UpdataStatus(new string[] { m_mailitem.UserMail.id.ToString() }, (int)ENUM_MAIL_STATUS.READ);
                         SetContent(true);
                         DataPort.mail.sortUserMailList();
                         if (m_mailitem != null)
@@ -317,8 +317,8 @@ namespace Mail.Script
         {
             // Status 3 is set locally and in the data before the list is sorted and the panel
             // closes.
-            m_mailitem.UserMail.status = 3;
-            DataPort.mail.UpdataStatus(new string[] { m_mailitem.UserMail.id.ToString() }, 3);
+            m_mailitem.UserMail.status = (int)ENUM_MAIL_STATUS.DELECT;
+            DataPort.mail.UpdataStatus(new string[] { m_mailitem.UserMail.id.ToString() }, (int)ENUM_MAIL_STATUS.DELECT);
             DataPort.mail.sortUserMailList();
             m_mailitem.SetContent(m_mailitem.UserMail,null);
             DisplayDetailPanel(false, null);

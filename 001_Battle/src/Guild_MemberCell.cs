@@ -239,14 +239,14 @@ public class Guild_MemberCell : MonoBehaviour
                 }
                 
             }
-            else if(vo.userMember.duty == 2)
+            else if(vo.userMember.duty == (int)GDUTY.CHAIRMAN)
             {
                 btnLeft.gameObject.SetActive(false);
                 btnRight.gameObject.SetActive(false);
             }
         }
 
-        else if (dataMy.duty == 2)
+        else if (dataMy.duty == (int)GDUTY.CHAIRMAN)
         {
             if (vo.userMember.duty == 0)
             {
@@ -266,7 +266,7 @@ public class Guild_MemberCell : MonoBehaviour
                 clickTypeLeft = 1;
                 clickTypeRight = 2;
             }
-            else if(vo.userMember.duty == 2)
+            else if(vo.userMember.duty == (int)GDUTY.CHAIRMAN)
             {
                 btnLeft.gameObject.SetActive(false);
 
@@ -316,7 +316,7 @@ public class Guild_MemberCell : MonoBehaviour
         if(clickTypeRight == 1)
         {
             //退出工会
-            if(dataMy.duty == 2 && DataPort.guild.GetDataAllUserMember().Count == 1)
+            if(dataMy.duty == (int)GDUTY.CHAIRMAN && DataPort.guild.GetDataAllUserMember().Count == 1)
             {
                 DataPort.tip.ViewAnswer(Language.Get("Guild_092"), delegate { exitGuild(); });
             }

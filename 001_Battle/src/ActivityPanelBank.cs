@@ -64,7 +64,7 @@ public class ActivityPanelBank : DataListController<UserActivityBank> {
         // The panel can't work without activity 3's config, so Awake destroys the object and
         // returns before any timer starts.
         baseAcitvity = DataPort.activity.baseActivList.Find(
-                               p => p.id == 3);
+                               p => p.id == (int)ActivityType.Bank);
         // Having no activity, could not show this controller.
         if (baseAcitvity == null) {
             DataPort.tip.ViewSys(Language.Get(17015));

@@ -36,7 +36,7 @@ public class ActivityPanelPicture : MonoBehaviour
         }
         // Without config for activity 18 the panel destroys itself. Awake returns before
         // subscribing, so OnDestroy's unsubscribe does nothing.
-        baseActiv = DataPort.activity.baseActivList.Find(p => p.id == 18);
+        baseActiv = DataPort.activity.baseActivList.Find(p => p.id == (int)ActivityType.Picture);
         if (baseActiv == null)
         {
             DataPort.tip.ViewSys(Language.Get(17015));

@@ -28,7 +28,7 @@ public class ActivityPanelRankList : MonoBehaviour {
         Instance = this;
         OnClickGoTo = OnBtnClickGoTo;
         OnClickGood = OnBtnClickGood;
-        baseData = DataPort.activity.baseActivList.Find(d => d.id == 19);
+        baseData = DataPort.activity.baseActivList.Find(d => d.id == (int)ActivityType.RankList);
         // The panel is also removed when the event has ended, so no request is sent.
         if (baseData == null || baseData.IsEnd)
         {

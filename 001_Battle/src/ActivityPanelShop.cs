@@ -42,7 +42,7 @@ public class ActivityPanelShop : MonoBehaviour
 
 	void Awake()
 	{
-		baseActiv = DataPort.activity.baseActivList.Find(p => p.id == 11);
+		baseActiv = DataPort.activity.baseActivList.Find(p => p.id == (int)ActivityType.BuyTimer);
 		if (baseActiv == null)
 		{
 			DataPort.tip.ViewSys(Language.Get(17015));

@@ -42,8 +42,8 @@ public class ActivityPanelSum : MonoBehaviour
 	float t = 0;
 	void Awake()
 	{
-		baseActivRech = DataPort.activity.baseActivList.Find(p => p.id == 1);
-		baseActivPay = DataPort.activity.baseActivList.Find(p => p.id == 2);
+		baseActivRech = DataPort.activity.baseActivList.Find(p => p.id == (int)ActivityType.Recharge);
+		baseActivPay = DataPort.activity.baseActivList.Find(p => p.id == (int)ActivityType.Pay);
 		cellRes.gameObject.SetActive(false);
 
 		JsonData dataJD = new JsonData();

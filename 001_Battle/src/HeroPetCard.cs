@@ -459,7 +459,7 @@ public class HeroPetCard : MonoBehaviour
                 case 8:
                     if (DataPort.user.data.CreateDay > DataPort.activity.newActivDays) continue;
                     if (DataPort.activity.baseActivList.Count == 0) continue;
-                    Base_activity activ = DataPort.activity.baseActivList.Find((p) => { return p.id == 18; });
+                    Base_activity activ = DataPort.activity.baseActivList.Find((p) => { return p.id == (int)ActivityType.Picture; });
                     if (activ == null) continue;
                     MainController.OpenUI("Activity", null, 10);
                     return true;

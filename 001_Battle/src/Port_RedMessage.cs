@@ -1652,7 +1652,7 @@ public class Port_RedMessage : IPort
 
         // Activity id 19 must exist in the activity list, otherwise the badge stays dark whatever
         // the latch says.
-        Base_activity ba = DataPort.activity.baseActivList.Find(d => d.id == 19);
+        Base_activity ba = DataPort.activity.baseActivList.Find(d => d.id == (int)ActivityType.RankList);
         if (ba != null)
         {
             int result = -1;
@@ -3781,7 +3781,7 @@ public class Port_RedMessage : IPort
         }
         string key = "activity/new/puzzle";
         int result = -1;
-        Base_activity ba = DataPort.activity.baseActivList.Find(d => d.id == 18);
+        Base_activity ba = DataPort.activity.baseActivList.Find(d => d.id == (int)ActivityType.Picture);
         if (ba != null && DataPort.puzzle.IsRedTip)
         {
             result = 1;
@@ -4177,7 +4177,7 @@ public class Port_RedMessage : IPort
         string key = "activity/new/limitTimeActivity";
 
         int result = -1;
-        Base_activity ba = DataPort.activity.baseActivList.Find(p => p.id == 11);
+        Base_activity ba = DataPort.activity.baseActivList.Find(p => p.id == (int)ActivityType.BuyTimer);
         if (ba != null)
         {
             if (!ba.IsEnd)

@@ -438,7 +438,7 @@ public class HeroPetCard : MonoBehaviour
                     MainController.OpenUI("FirstRecharge");
                     return true;
                 case 2:
-                    MainController.OpenUI("Activity", null, 3);
+                    MainController.OpenUI("Activity", null, Activity.Type_SighWeek);
                     return true;
                 case 3:
                     MainController.OpenUI("ChouCardV2");
@@ -461,7 +461,7 @@ public class HeroPetCard : MonoBehaviour
                     if (DataPort.activity.baseActivList.Count == 0) continue;
                     Base_activity activ = DataPort.activity.baseActivList.Find((p) => { return p.id == (int)ActivityType.Picture; });
                     if (activ == null) continue;
-                    MainController.OpenUI("Activity", null, 10);
+                    MainController.OpenUI("Activity", null, Activity.Type_Picture);
                     return true;
                 case 9:
                     if (!OpenFunc.IsOpen(BtnFuncCellType.g公会商店)) {

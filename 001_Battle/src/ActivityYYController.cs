@@ -284,11 +284,11 @@ public class ActivityYYController : DataListController<Base_plan>
         switch (obj.type)
         {
             // Plan types 4, 5, 6, 8 and 11 share the special shop panel.
-            case 4:
-            case 5:
-            case 6:
-            case 8:
-            case 11:
+            case (int)ActivittyYYTabType.Snatch:
+            case (int)ActivittyYYTabType.Shop:
+            case (int)ActivittyYYTabType.LuckyGame:
+            case (int)ActivittyYYTabType.TreasureHunt:
+            case (int)ActivittyYYTabType.EggGame:
                 if (VersionInit.Instance.versionVo.activityYYType == ActivityYYType.Type1)
                 {
                     activityYYPancelSpecial.gameObject.SetActive(true);
@@ -342,7 +342,7 @@ public class ActivityYYController : DataListController<Base_plan>
                     });
                 }
                 break;
-            case 13:
+            case (int)PlanEnum.TurnDisc:
                 if (VersionInit.Instance.versionVo.activityYYType == ActivityYYType.Type1)
                 {
                     ActivTurnDiscVoNew vo = new ActivTurnDiscVoNew();

@@ -157,7 +157,7 @@ public class PointShopController : GridDataListController<PointShopItemCellVo>
 				var p = plans.Find((dd) => {
 					// Picks the first plan of type 4 that has already started; time_s must parse
 					// as an int or int.Parse throws.
-					return int.Parse (dd.time_s) <= Singleton.Instance.curServerTime && dd.type == 4;
+					return int.Parse (dd.time_s) <= Singleton.Instance.curServerTime && dd.type == (int)PlanEnum.SingleSnatch;
 				});
 				if (p != null) {
 					//打开夺宝活动的关联窗口

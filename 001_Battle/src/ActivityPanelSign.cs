@@ -46,7 +46,7 @@ public class ActivityPanelSign : MonoBehaviour
 	{
 		if (listData == null || isWeek != _isWeek)
 		{
-			listData = DataPort.sign.BaseListBuyType(_isWeek ? 0 : 1);
+			listData = DataPort.sign.BaseListBuyType(_isWeek ? 0 : (int)VersionEnum.SignType.SIGN);
 		}
 		isWeek = _isWeek;
 

@@ -90,7 +90,7 @@ public class ActivityPanelSignMth : GridDataListController<Base_sign>
 		}
 
 		vip = DataPort.vip.SelectFirstBase(DataPort.user.data.vip);
-		dataList = DataPort.sign.BaseListBuyType(2);
+		dataList = DataPort.sign.BaseListBuyType((int)VersionEnum.SignType.BUYMTH);
 
 
 		updataUI();

@@ -3820,7 +3820,7 @@ public class Port_RedMessage : IPort
         string key = "activity/plan/daySign";
         int result = -1;
 
-        List<Base_sign> listBs = DataPort.sign.BaseListBuyType(1);
+        List<Base_sign> listBs = DataPort.sign.BaseListBuyType((int)VersionEnum.SignType.SIGN);
         foreach (Base_sign item in listBs)
         {
             int day = item.day;

@@ -62,7 +62,7 @@ public class HeroPetProperty : UIViewController<HeroPetData>
         instance = this;
         // Row id 5 is read once here; UpdateReviveButton parses its param as an int on every
         // refresh.
-        baseRevive = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_revive>("base_revive", "id =" + 5, string.Empty);
+        baseRevive = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_revive>("base_revive", "id =" + Base_revive.OPEN_HEROLV, string.Empty);
     }
 
     protected override void OnBeforeShow()

@@ -47,7 +47,7 @@ public class ResetHero : GridDataListController<CommonCellData>
         base.Awake();
         // Row id 5 of base_revive holds the lowest pet level that may be reset; its param must
         // parse as an int or Awake throws.
-        basere = BaseISingleton<DBManager>.I.DBH.SelectFirstDB<Base_revive>("base_revive", "id=" + 5, string.Empty);
+        basere = BaseISingleton<DBManager>.I.DBH.SelectFirstDB<Base_revive>("base_revive", "id=" + Base_revive.OPEN_HEROLV, string.Empty);
         reLv = int.Parse(basere.param);
         // Hide every stand effect until a pet is chosen; this also shows the add-pet tip while
         // model.Data is null.
@@ -62,7 +62,7 @@ public class ResetHero : GridDataListController<CommonCellData>
         // Every base_revive row is loaded once here; setMoney later looks up rows 2 and 4 from
         // this list, so both must exist.
         listRevive = BaseISingleton<DBManager>.I.DBH.SelectDB<Base_revive>("base_revive", "1", string.Empty);
-        baseReviveSale = listRevive.Find((Base_revive p) => { return p.id == 1; });
+        baseReviveSale = listRevive.Find((Base_revive p) => { return p.id == Base_revive.SALE; });
         //回收规则1
         currSale = float.Parse(baseReviveSale.paramArr[currSaleIndex]);
         // The rate is shown as a percentage, for example 0.3 shows as 30.
@@ -635,8 +635,8 @@ public class ResetHero : GridDataListController<CommonCellData>
                 money += dataList[i].num * (((Base_rune)dataList[i].originData).reviveCost);
             }
         }
-        Base_revive baseRevive = listRevive.Find((Base_revive p) => { return p.id == 4; });
-        Base_revive baseRevive2 = listRevive.Find((Base_revive p) => { return p.id == 2; });
+        Base_revive baseRevive = listRevive.Find((Base_revive p) => { return p.id == Base_revive.SALE_RATIO; });
+        Base_revive baseRevive2 = listRevive.Find((Base_revive p) => { return p.id == Base_revive.QUALITY; });
         // The base cost is scaled by row 4 at the chosen rule and by row 2 at the pet's quality,
         // with a minimum charge of 1.
         float ruleRate = float.Parse(baseRevive.paramArr[currSaleIndex]);

@@ -790,7 +790,7 @@ public class TipSelectHero : GridDataListController<User_pet> {
         dataList = new System.Collections.Generic.List<User_pet>();
         // The minimum level comes from the param of base_revive row 5. int.Parse throws if that
         // param is not an integer. The player's role is always left out.
-        Base_revive revive = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_revive>("base_revive", "id=" + 5, string.Empty);
+        Base_revive revive = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_revive>("base_revive", "id=" + Base_revive.OPEN_HEROLV, string.Empty);
         for (int i = 0; i < allPets.Count; i++) {
             if (allPets[i].lv >= int.Parse(revive.param) && !allPets[i].IsRole()) {
                 dataList.Add(allPets[i]);

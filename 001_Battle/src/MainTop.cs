@@ -96,33 +96,33 @@ public class MainTop : MonoBehaviour
 		this.txt_actionS.text = Func.NumAddUint(DataPort.user.data.action, true) + "/" + Func.Obj2StringNumber(DataPort.BaseInit.actionMax, -1);
 		// Keys are tested in this order and the first with a positive count wins. The red dot
 		// shows only for the default action display.
-		if (MainTop.GetMoneyTypeDic(10) > 0)
+		if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_GIFT) > 0)
 		{
 			this.txt_actionP.text = this.FormatData(DataPort.user.data.gift, 2);
 			this.img_action.sprite = DataPort.func.MoneyIcon("gift");
 			this.redNode.UpdateNew(false);
 		}
-		else if (MainTop.GetMoneyTypeDic(11) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_FOOD) > 0)
 		{
 			this.txt_actionP.text = this.FormatData(DataPort.user.data.food, 2);
 			this.img_action.sprite = DataPort.func.MoneyIcon("food");
 			this.redNode.UpdateNew(false);
 		}
-		else if (MainTop.GetMoneyTypeDic(7) > 0)
+		else if (MainTop.GetMoneyTypeDic(MoneyTypeEnum.target_furniture) > 0)
 		{
 			this.txt_actionP.text = this.FormatData(DataPort.user.data.consCoin, 2);
 			this.img_action.sprite = DataPort.func.MoneyIcon("consCoin");
 			this.redNode.UpdateNew(false);
 		}
-		else if (MainTop.GetMoneyTypeDic(20) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_POINT) > 0)
 		{
 			this.txt_actionP.text = this.FormatData(DataPort.user.data.point, 2);
 			this.img_action.sprite = DataPort.func.MoneyIcon("point");
 			this.redNode.UpdateNew(false);
 		}
-		else if (MainTop.GetMoneyTypeDic(1218) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CardTicketA) > 0)
 		{
-			User_item userbag = DataPort.item.GetUserBag(1218);
+			User_item userbag = DataPort.item.GetUserBag(BaseIDSet.ITEM_CardTicketA);
 			if (userbag != null)
 			{
 				// A missing bag entry is shown as "0" rather than left blank.
@@ -135,7 +135,7 @@ public class MainTop : MonoBehaviour
 			this.img_action.sprite = DataPort.func.ItemIcon("1218");
 			this.redNode.UpdateNew(false);
 		}
-		else if (MainTop.GetMoneyTypeDic(21) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_PUMPSCORE) > 0)
 		{
 			this.txt_actionP.text = this.FormatData(DataPort.user.data.pumpScore, 2);
 			this.img_action.sprite = DataPort.func.ItemIcon("pumpScore");
@@ -148,24 +148,24 @@ public class MainTop : MonoBehaviour
 			this.img_action.sprite = DataPort.func.MoneyIcon("action");
 			this.redNode.UpdateNew(true);
 		}
-		if (MainTop.GetMoneyTypeDic(6) > 0)
+		if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_BADGE) > 0)
 		{
 			this.txt_goldP.text = this.FormatData(DataPort.user.data.badge, 2);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("badge");
 		}
-		else if (MainTop.GetMoneyTypeDic(9) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CRISTAL) > 0)
 		{
 			this.txt_goldP.text = Func.NumAddUint(DataPort.user.data.cristal, true);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("spinel");
 		}
-		else if (MainTop.GetMoneyTypeDic(17) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_LOVE) > 0)
 		{
 			this.txt_goldP.text = Func.NumAddUint(DataPort.user.data.love, true);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("love");
 		}
-		else if (MainTop.GetMoneyTypeDic(1219) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CardTicketB) > 0)
 		{
-			User_item userbag2 = DataPort.item.GetUserBag(1219);
+			User_item userbag2 = DataPort.item.GetUserBag(BaseIDSet.ITEM_CardTicketB);
 			if (userbag2 != null)
 			{
 				this.txt_goldP.text = Func.NumAddUint(userbag2.num, true);
@@ -176,9 +176,9 @@ public class MainTop : MonoBehaviour
 			}
 			this.img_gold.sprite = DataPort.func.ItemIcon("1219");
 		}
-		else if (MainTop.GetMoneyTypeDic(1009) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_SWEEP_TRICK) > 0)
 		{
-			User_item userbag3 = DataPort.item.GetUserBag(1009);
+			User_item userbag3 = DataPort.item.GetUserBag(BaseIDSet.ITEM_SWEEP_TRICK);
 			if (userbag3 != null)
 			{
 				this.txt_goldP.text = Func.NumAddUint(userbag3.num, true);
@@ -189,22 +189,22 @@ public class MainTop : MonoBehaviour
 			}
 			this.img_gold.sprite = DataPort.func.ItemIcon("1009");
 		}
-		else if (MainTop.GetMoneyTypeDic(28) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_FSCOIN) > 0)
 		{
 			this.txt_goldP.text = this.FormatData(DataPort.user.data.fsCoin, 2);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("fsCoin");
 		}
-		else if (MainTop.GetMoneyTypeDic(25) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_GLABADGE) > 0)
 		{
 			this.txt_goldP.text = this.FormatData(DataPort.user.data.glabadge, 2);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("glabadge");
 		}
-		else if (MainTop.GetMoneyTypeDic(26) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CBADGE) > 0)
 		{
 			this.txt_goldP.text = this.FormatData(DataPort.user.data.cbadge, 2);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("cbadge");
 		}
-		else if (MainTop.GetMoneyTypeDic(27) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_EBADGE) > 0)
 		{
 			this.txt_goldP.text = this.FormatData(DataPort.user.data.ebadge, 2);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("ebadge");
@@ -214,9 +214,9 @@ public class MainTop : MonoBehaviour
 			this.txt_goldP.text = this.FormatData(DataPort.user.data.gold, 2);
 			this.img_gold.sprite = DataPort.func.MoneyIcon("gold");
 		}
-		if (MainTop.GetMoneyTypeDic(1091) > 0)
+		if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_EQUIPPET_TRICK) > 0)
 		{
-			User_item userbag4 = DataPort.item.GetUserBag(1091);
+			User_item userbag4 = DataPort.item.GetUserBag(BaseIDSet.ITEM_EQUIPPET_TRICK);
 			if (userbag4 != null)
 			{
 				this.txt_sparP.text = Func.NumAddUint(userbag4.num, true);
@@ -307,26 +307,26 @@ public class MainTop : MonoBehaviour
 	{
 		// The tap routing checks keys in a different order from upDataUI: 7 is tested after 21 and
 		// 28 here.
-		if (MainTop.GetMoneyTypeDic(10) > 0)
+		if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_GIFT) > 0)
 		{
 			DataPort.tip.ViewGetWayTo("gift");
 		}
-		else if (MainTop.GetMoneyTypeDic(11) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_FOOD) > 0)
 		{
 			DataPort.tip.ViewAnswer(Language.Get(90, null, '#'), delegate
 			{
 				MainController.OpenUI("TowerPanel", null, null, false, false, null);
 			}, null);
 		}
-		else if (MainTop.GetMoneyTypeDic(20) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_POINT) > 0)
 		{
 			return;
 		}
-		else if (MainTop.GetMoneyTypeDic(1218) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CardTicketA) > 0)
 		{
-			DataPort.box.ClickBuyPump(1218);
+			DataPort.box.ClickBuyPump(BaseIDSet.ITEM_CardTicketA);
 		}
-		else if (MainTop.GetMoneyTypeDic(21) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_PUMPSCORE) > 0)
 		{
 			UIView findPanel = UIViewManager.FindPanel("Exchange");
 			if (findPanel != null && findPanel.gameobj.activeSelf)
@@ -342,11 +342,11 @@ public class MainTop : MonoBehaviour
 				MainController.OpenUI("ChouCardV2", null, null, false, false, null);
 			}
 		}
-		else if (MainTop.GetMoneyTypeDic(28) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_FSCOIN) > 0)
 		{
 			DataPort.tip.ViewGetWayTo("fsCoin:" + 0);
 		}
-		else if (MainTop.GetMoneyTypeDic(7) > 0)
+		else if (MainTop.GetMoneyTypeDic(MoneyTypeEnum.target_furniture) > 0)
 		{
 			DataPort.tip.ViewDialog(Language.Get(91, null, '#'));
 		}
@@ -361,7 +361,7 @@ public class MainTop : MonoBehaviour
 
 	public void ClickAddGold()
 	{
-		if (MainTop.GetMoneyTypeDic(6) > 0)
+		if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_BADGE) > 0)
 		{
 			if (Exchange.instance)
 			{
@@ -369,39 +369,39 @@ public class MainTop : MonoBehaviour
 			}
 			MainController.OpenUI("Ladder", null, null, false, false, null);
 		}
-		else if (MainTop.GetMoneyTypeDic(9) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CRISTAL) > 0)
 		{
 			MainController.OpenUI("Forge", null, ForgeOpen.DECOMPOSE, false, false, null);
 		}
-		else if (MainTop.GetMoneyTypeDic(17) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_LOVE) > 0)
 		{
 			CommonCellData cellData = new CommonCellData("love:" + DataPort.user.GetUser().love, 0);
 			DataPort.tip.ViewData(cellData.originData, null);
 		}
-		else if (MainTop.GetMoneyTypeDic(1219) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CardTicketB) > 0)
 		{
 			// On iOS servers a tap on the 1219 slot does nothing.
 			if (VersionInit.Instance.versionVo.serverType == VersionEnum.ServerType.IOS)
 			{
 				return;
 			}
-			DataPort.box.ClickBuyPump(1219);
+			DataPort.box.ClickBuyPump(BaseIDSet.ITEM_CardTicketB);
 		}
-		else if (MainTop.GetMoneyTypeDic(1009) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_SWEEP_TRICK) > 0)
 		{
-			DataPort.box.ClickBuyPump(1009);
+			DataPort.box.ClickBuyPump(BaseIDSet.ITEM_SWEEP_TRICK);
 		}
-		else if (MainTop.GetMoneyTypeDic(25) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_GLABADGE) > 0)
 		{
 			CommonCellData cellData2 = new CommonCellData("glabadge:" + 0, 0);
 			DataPort.tip.ViewData(cellData2.originData, null);
 		}
-		else if (MainTop.GetMoneyTypeDic(26) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_CBADGE) > 0)
 		{
 			CommonCellData cellData3 = new CommonCellData("cbadge:" + 0, 0);
 			DataPort.tip.ViewData(cellData3.originData, null);
 		}
-		else if (MainTop.GetMoneyTypeDic(27) > 0)
+		else if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_EBADGE) > 0)
 		{
 			CommonCellData cellData4 = new CommonCellData("ebadge:" + 0, 0);
 			DataPort.tip.ViewData(cellData4.originData, null);
@@ -414,9 +414,9 @@ public class MainTop : MonoBehaviour
 
 	public void OnClickAddSpar()
 	{
-		if (MainTop.GetMoneyTypeDic(1091) > 0)
+		if (MainTop.GetMoneyTypeDic(BaseIDSet.ITEM_EQUIPPET_TRICK) > 0)
 		{
-			DataPort.box.ClickBuyPump(1091);
+			DataPort.box.ClickBuyPump(BaseIDSet.ITEM_EQUIPPET_TRICK);
 		}
 		else
 		{

@@ -94,9 +94,9 @@ public class DrawHeroCardV2 : MonoBehaviour
         {
             // These three currency types are turned on in the top bar only for this version, and
             // OnDestroy turns them off again for every version.
-            MainTop.SetMoneyTypeDic(1218, true);
-            MainTop.SetMoneyTypeDic(1219, true);
-            MainTop.SetMoneyTypeDic(1091, true);
+            MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_CardTicketA, true);
+            MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_CardTicketB, true);
+            MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_EQUIPPET_TRICK, true);
             btnsCH.gameObject.SetActive(false);
             btnTW.gameObject.SetActive(true);
 
@@ -763,9 +763,9 @@ public class DrawHeroCardV2 : MonoBehaviour
         {
             MonsterCardMain.instances.setVisible(true);
         }
-        MainTop.SetMoneyTypeDic(1218, false);
-        MainTop.SetMoneyTypeDic(1219, false);
-        MainTop.SetMoneyTypeDic(1091, false);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_CardTicketA, false);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_CardTicketB, false);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_EQUIPPET_TRICK, false);
     }
 
     public void OnAfterEnterState()

@@ -380,25 +380,25 @@ public class Exchange : MonoBehaviour
     {
         if ( ladderShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 6, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_BADGE, false );
         }
         if ( silverShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 9, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CRISTAL, false );
         }
         if ( guildShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 7, false );
+            MainTop.SetMoneyTypeDic( MoneyTypeEnum.target_furniture, false );
         }
         if ( null != kingOfBattleShop && kingOfBattleShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 28, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_FSCOIN, false );
         }
 
         if ( null != PointShopController.Instance &&
             PointShopController.Instance.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 20, false ); // PointStore
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_POINT, false ); // PointStore
         }
 
         removeCell();
@@ -1056,11 +1056,11 @@ public class Exchange : MonoBehaviour
         if ( _isShow )
         {
             commonTitle.text = Language.Get( 22008 );
-            MainTop.SetMoneyTypeDic( 9, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CRISTAL, true );
         }
         else
         {
-            MainTop.SetMoneyTypeDic( 9, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CRISTAL, false );
         }
     }
 
@@ -1190,12 +1190,12 @@ public class Exchange : MonoBehaviour
         ladderShop.SetActive( _isShow );
         if ( _isShow )
         {
-            MainTop.SetMoneyTypeDic( 6, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_BADGE, true );
             commonTitle.text = Language.Get( 22009 );
         }
         else
         {
-            MainTop.SetMoneyTypeDic( 6, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_BADGE, false );
         }
     }
 
@@ -1219,7 +1219,7 @@ public class Exchange : MonoBehaviour
                 PointShopController.Instance.ReloadToTop();
             }
 
-            MainTop.SetMoneyTypeDic( 20, true ); // Reward Store
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_POINT, true ); // Reward Store
             commonTitle.text = Language.Get( 22011 );
         }
         else
@@ -1227,7 +1227,7 @@ public class Exchange : MonoBehaviour
             if ( null != PointShopController.Instance )
             {
                 PointShopController.Instance.gameObject.SetActive( false );
-                MainTop.SetMoneyTypeDic( 20, false ); // Reward Store
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_POINT, false ); // Reward Store
             }
         }
     }
@@ -1250,7 +1250,7 @@ public class Exchange : MonoBehaviour
                 CardShopController.Instance.ReloadToTop();
             }
 
-            MainTop.SetMoneyTypeDic( 21, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_PUMPSCORE, true );
             commonTitle.text = Language.Get( 50040 );
         }
         else
@@ -1258,7 +1258,7 @@ public class Exchange : MonoBehaviour
             if ( null != CardShopController.Instance )
             {
                 Destroy( CardShopController.Instance.gameObject );
-                MainTop.SetMoneyTypeDic( 21, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_PUMPSCORE, false );
             }
         }
     }
@@ -1285,7 +1285,7 @@ public class Exchange : MonoBehaviour
         guildShop.SetActive( _isShow );
         if ( _isShow )
         {
-            MainTop.SetMoneyTypeDic( 7, true );
+            MainTop.SetMoneyTypeDic( MoneyTypeEnum.target_furniture, true );
             commonTitle.text = Language.Get( 22010 );
         }
         else
@@ -1294,7 +1294,7 @@ public class Exchange : MonoBehaviour
             // screen also uses it.
             if ( null == GuildMain.instance )
             {
-                MainTop.SetMoneyTypeDic( 7, false );
+                MainTop.SetMoneyTypeDic( MoneyTypeEnum.target_furniture, false );
             }
         }
     }
@@ -1314,14 +1314,14 @@ public class Exchange : MonoBehaviour
         kingOfBattleShop.SetActive( _isShow );
         if ( _isShow )
         {
-            MainTop.SetMoneyTypeDic( 28, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_FSCOIN, true );
             commonTitle.text = Language.Get( 54014 );
         }
         else
         {
             if ( null == GuildMain.instance )
             {
-                MainTop.SetMoneyTypeDic( 28, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_FSCOIN, false );
             }
         }
     }
@@ -1348,7 +1348,7 @@ public class Exchange : MonoBehaviour
                 BaseFighterShopController.Instance.UpdateUI();
             }
 
-            MainTop.SetMoneyTypeDic( 25, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_GLABADGE, true );
             commonTitle.text = Language.Get( 275 );
         }
         else
@@ -1356,7 +1356,7 @@ public class Exchange : MonoBehaviour
             if ( null != BaseFighterShopController.Instance )
             {
                 BaseFighterShopController.Instance.gameObject.SetActive( false );
-                MainTop.SetMoneyTypeDic( 25, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_GLABADGE, false );
             }
         }
     }
@@ -1381,7 +1381,7 @@ public class Exchange : MonoBehaviour
                 BaseChallengerShopController.Instance.UpdateUI();
             }
 
-            MainTop.SetMoneyTypeDic( 26, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CBADGE, true );
             commonTitle.text = Language.Get( 276 );
         }
         else
@@ -1389,7 +1389,7 @@ public class Exchange : MonoBehaviour
             if ( null != BaseChallengerShopController.Instance )
             {
                 BaseChallengerShopController.Instance.gameObject.SetActive( false );
-                MainTop.SetMoneyTypeDic( 26, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CBADGE, false );
             }
         }
     }
@@ -1414,7 +1414,7 @@ public class Exchange : MonoBehaviour
                 BaseExplorerShopController.Instance.UpdateUI();
             }
 
-            MainTop.SetMoneyTypeDic( 27, true );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_EBADGE, true );
             commonTitle.text = Language.Get( 277 );
         }
         else
@@ -1422,7 +1422,7 @@ public class Exchange : MonoBehaviour
             if ( null != BaseExplorerShopController.Instance )
             {
                 BaseExplorerShopController.Instance.gameObject.SetActive( false );
-                MainTop.SetMoneyTypeDic( 27, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_EBADGE, false );
             }
         }
     }
@@ -1738,26 +1738,26 @@ public class Exchange : MonoBehaviour
     {
         if ( ladderShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 6, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_BADGE, false );
         }
         if ( silverShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 9, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CRISTAL, false );
         }
         if ( guildShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 7, false );
+            MainTop.SetMoneyTypeDic( MoneyTypeEnum.target_furniture, false );
         }
         if ( kingOfBattleShop != null && kingOfBattleShop.gameObject.activeSelf )
         {
-            MainTop.SetMoneyTypeDic( 28, false );
+            MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_FSCOIN, false );
         }
 
         if ( null != BaseFighterShopController.Instance )
         {
             if ( BaseFighterShopController.Instance.gameObject.activeSelf )
             {
-                MainTop.SetMoneyTypeDic( 25, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_GLABADGE, false );
             }
 
             Destroy( BaseFighterShopController.Instance.gameObject );
@@ -1766,7 +1766,7 @@ public class Exchange : MonoBehaviour
         {
             if ( BaseChallengerShopController.Instance.gameObject.activeSelf )
             {
-                MainTop.SetMoneyTypeDic( 26, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_CBADGE, false );
             }
 
             Destroy( BaseChallengerShopController.Instance.gameObject );
@@ -1775,7 +1775,7 @@ public class Exchange : MonoBehaviour
         {
             if ( BaseExplorerShopController.Instance.gameObject.activeSelf )
             {
-                MainTop.SetMoneyTypeDic( 27, false );
+                MainTop.SetMoneyTypeDic( BaseIDSet.ITEM_EBADGE, false );
             }
 
             Destroy( BaseExplorerShopController.Instance.gameObject );

@@ -49,7 +49,7 @@ public class KingOfBattleController : MonoBehaviour
         btnSixteenBattle.gameObject.SetActive(false);
         btnRank.gameObject.SetActive(false);
         // It is paired with the call in OnDestroy, which switches the same money type 28 off.
-        MainTop.SetMoneyTypeDic(28, true);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_FSCOIN, true);
     }
     /// <summary>
     /// 获取界面信息
@@ -259,7 +259,7 @@ public class KingOfBattleController : MonoBehaviour
     }
     private void OnDestroy()
     {
-        MainTop.SetMoneyTypeDic(28, false);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_FSCOIN, false);
         // This stops the repeating countdown so it does not run against a destroyed screen.
         CancelInvoke();
     }

@@ -62,10 +62,10 @@ public class LadderController : UIViewController
         switch (VersionInit.Instance.versionVo.shopType)
         {
             case VersionEnum.ShopType.ShopType_Dark:
-                MainTop.SetMoneyTypeDic(6, true);
+                MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_BADGE, true);
                 break;
             case VersionEnum.ShopType.ShopType_Medal:
-                MainTop.SetMoneyTypeDic(25, true);
+                MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_GLABADGE, true);
                 break;
         }
         beforeVip = DataPort.user.GetUser().vip;
@@ -939,10 +939,10 @@ public class LadderController : UIViewController
         switch (VersionInit.Instance.versionVo.shopType)
         {
             case VersionEnum.ShopType.ShopType_Dark:
-                MainTop.SetMoneyTypeDic(6, false);
+                MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_BADGE, false);
                 break;
             case VersionEnum.ShopType.ShopType_Medal:
-                MainTop.SetMoneyTypeDic(25, false);
+                MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_GLABADGE, false);
                 break;
         }
 

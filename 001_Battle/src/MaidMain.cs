@@ -41,7 +41,7 @@ public class MaidMain : UIViewController
 	protected override void Awake()
 	{
 		// Paired with the false call in OnDestroy.
-		MainTop.SetMoneyTypeDic(10, true);
+		MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_GIFT, true);
 		// Asks the server to refresh all companion data each time the window is created.
 		SocketController.api("Maid.RefreshAll", new LitJson.JsonData(), null, true);
 		base.Awake();
@@ -247,7 +247,7 @@ public class MaidMain : UIViewController
 
 	void OnDestroy()
 	{
-		MainTop.SetMoneyTypeDic(10, false);
+		MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_GIFT, false);
 		// Pet data is refreshed once on close, not after every goodwill change.
 		if (isUpdatePetFight)
 		{

@@ -87,7 +87,7 @@ public class RaidsItem : RaidsBase
         this.InitEvents();
         this.expUpdata(null);
 
-        MainTop.SetMoneyTypeDic(1009, true);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_SWEEP_TRICK, true);
     }
 
     void expUpdata(User_pet obj)
@@ -152,7 +152,7 @@ public class RaidsItem : RaidsBase
         WeakTip.onClickBtnNext(null, "CloseRaids");
         DataPort.pet.onValueChanged -= expUpdata;
 
-        MainTop.SetMoneyTypeDic(1009, false);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_SWEEP_TRICK, false);
     }
 
     /// <summary>

@@ -79,7 +79,7 @@ public class RideUpController : UIViewController
 
         // Undoes the currency type and back camera turned on when shown, and removes the hatch
         // listener.
-        MainTop.SetMoneyTypeDic(11, false);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_FOOD, false);
         if (UIController.instance != null)
             UIController.instance.setCameraUIBackActive(false);
 
@@ -102,7 +102,7 @@ public class RideUpController : UIViewController
     {
         base.OnAfterShow();
         MissionListController.RideEggMissionComp();//孵蛋里手动触发成就
-        MainTop.SetMoneyTypeDic(11, true);
+        MainTop.SetMoneyTypeDic(BaseIDSet.ITEM_FOOD, true);
         listen = true;
 
         // Eggs are rides at level 0 with a hatch time; those whose time has passed on the server

@@ -228,14 +228,14 @@ public class DrawHeroCardLimit_TW : MonoBehaviour {
 
     public void onClickOneBtn()
     {
-        User_item userItem = DataPort.item.GetUserBag(1219);
+        User_item userItem = DataPort.item.GetUserBag(BaseIDSet.ITEM_CardTicketB);
         // Item 1219 is the ticket for this pool; when tickets are short the player gets the buy
         // prompt and no request goes out.
         if ((userItem == null) || (oneHeroCoupon > userItem.num))
         {
             DataPort.tip.ViewAnswerGo(Language.Get(50045) + Language.Get(50046), Language.Get(4), () =>
             {
-                DataPort.box.ClickBuyPump(1219);
+                DataPort.box.ClickBuyPump(BaseIDSet.ITEM_CardTicketB);
             });
             return;
         }
@@ -350,12 +350,12 @@ public class DrawHeroCardLimit_TW : MonoBehaviour {
 
     public void onClickTenBtn()
     {
-        User_item userItem = DataPort.item.GetUserBag(1219);
+        User_item userItem = DataPort.item.GetUserBag(BaseIDSet.ITEM_CardTicketB);
         if ((userItem == null) || (tenHeroCoupon > userItem.num))
         {
             DataPort.tip.ViewAnswerGo(Language.Get(50045) + Language.Get(50046), Language.Get(4), () =>
             {
-                DataPort.box.ClickBuyPump(1219);
+                DataPort.box.ClickBuyPump(BaseIDSet.ITEM_CardTicketB);
             });
             return;
         }

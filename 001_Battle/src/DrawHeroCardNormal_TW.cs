@@ -153,7 +153,7 @@ public class DrawHeroCardNormal_TW : MonoBehaviour {
                 DataPort.tip.ViewSys(Language.Get(314), false);
                 return;
         }
-        User_item userItem = DataPort.item.GetUserBag(1218);
+        User_item userItem = DataPort.item.GetUserBag(BaseIDSet.ITEM_CardTicketA);
         // Tickets (item 1218) are checked only while the free draw is on cooldown; a free draw
         // needs none.
         if (DataPort.box.userBoxDataTW.oneET > 0)
@@ -162,7 +162,7 @@ public class DrawHeroCardNormal_TW : MonoBehaviour {
             {
                 DataPort.tip.ViewAnswerGo(Language.Get(50044) + Language.Get(50046), Language.Get(4), ()=>
                 {
-                    DataPort.box.ClickBuyPump(1218);
+                    DataPort.box.ClickBuyPump(BaseIDSet.ITEM_CardTicketA);
                 });
                 return;
             }
@@ -305,13 +305,13 @@ public class DrawHeroCardNormal_TW : MonoBehaviour {
                 DataPort.tip.ViewSys(Language.Get(314), false);
                 return;
         }
-        User_item userItem = DataPort.item.GetUserBag(1218);
+        User_item userItem = DataPort.item.GetUserBag(BaseIDSet.ITEM_CardTicketA);
         // Unlike the single draw, the ten draw always costs tickets, with or without a free draw.
         if ((userItem == null) || (tenHeroCoupon > userItem.num))
         {
             DataPort.tip.ViewAnswerGo(Language.Get(50044) + Language.Get(50046), Language.Get(4), ()=>
             {
-                DataPort.box.ClickBuyPump(1218);
+                DataPort.box.ClickBuyPump(BaseIDSet.ITEM_CardTicketA);
             });
             return;
         }

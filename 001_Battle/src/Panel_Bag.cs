@@ -201,7 +201,7 @@ void funcBag(int type, bool isResetY = true)
 		for (int i = 0; i < tempAL.Count; i++)
 		{
 			tempItem = tempAL[i] as User_item;
-			if (tempItem.BaseItem.id == 1218 || tempItem.BaseItem.id == 1219)
+			if (tempItem.BaseItem.id == BaseIDSet.ITEM_CardTicketA || tempItem.BaseItem.id == BaseIDSet.ITEM_CardTicketB)
 			{
 				tempAL.RemoveAt(i);
 				i--;

@@ -270,8 +270,8 @@ public class MissionResetName : MonoBehaviour {
                 name = Language.Get(11029);
 
                 TipBuyVo buyVo = new TipBuyVo();
-                Base_item card = DataPort.item.ListBaseItem.Find(p => { return p.id == 1044; });
-                Base_shop shop = DB.DBManager.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + 1044.ToString() + "'");
+                Base_item card = DataPort.item.ListBaseItem.Find(p => { return p.id == BaseIDSet.ITEM_RENAME_CARD; });
+                Base_shop shop = DB.DBManager.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + BaseIDSet.ITEM_RENAME_CARD.ToString() + "'");
 
                 // baseId is first set from the item and then overwritten by the shop id, so the
                 // shop id is what is sent.

@@ -257,7 +257,7 @@ public class ResetName : MonoBehaviour
     {
         bool isChecked = true;
         // Only renames cost an item; the first naming is always free at any level.
-        if (!isInit && DataPort.user.data.lv >= 30 && DataPort.item.GetUserBag(1044) == null)
+        if (!isInit && DataPort.user.data.lv >= 30 && DataPort.item.GetUserBag(BaseIDSet.ITEM_RENAME_CARD) == null)
         {
             isChecked = false;
             showTip(4);
@@ -349,8 +349,8 @@ public class ResetName : MonoBehaviour
                 // Besides the message, opens a purchase tip for item 1044 priced from the
                 // base_shop row whose award is "i_1044".
                 TipBuyVo tipData = new TipBuyVo();
-                Base_item bItem = DataPort.item.ListBaseItem.Find(p => p.id == 1044);
-                var baseShop = DBManager.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + 1044.ToString() + "'");
+                Base_item bItem = DataPort.item.ListBaseItem.Find(p => p.id == BaseIDSet.ITEM_RENAME_CARD);
+                var baseShop = DBManager.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + BaseIDSet.ITEM_RENAME_CARD.ToString() + "'");
                 tipData.baseId = bItem.id;
                 tipData.name = bItem.name;
                 tipData.content = bItem.info;

@@ -246,7 +246,7 @@ public class RideDetailController : UIDataController<Base_ride>
 					{
 						case VersionEnum.RideType.Stone:
 							// 进阶石消耗
-							User_item item = DataPort.item.GetUserBag(1011);
+							User_item item = DataPort.item.GetUserBag(BaseIDSet.ITEM_RIDE_STONE);
 							if (item == null)
 							{
 								txtStone.text = "<color=red>0</color>/" + Func.Obj2StringNumber(data.stone);
@@ -632,9 +632,9 @@ public class RideDetailController : UIDataController<Base_ride>
 	private void OpenBuyTip()
 	{
 		TipBuyVo vo = new TipBuyVo();
-		Base_item item = DBManager.I.DBH.SelectFirstDB<Base_item>("base_item", "id=" + 1011, string.Empty);
+		Base_item item = DBManager.I.DBH.SelectFirstDB<Base_item>("base_item", "id=" + BaseIDSet.ITEM_RIDE_STONE, string.Empty);
 		// The shop row is looked up by an award string of the form "i_" followed by the item id.
-		Base_shop shop = DBManager.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + 1011 + "'", string.Empty);
+		Base_shop shop = DBManager.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + BaseIDSet.ITEM_RIDE_STONE + "'", string.Empty);
 		vo.baseId = item.id;
 		vo.name = item.name;
 		vo.content = item.info;

@@ -577,8 +577,8 @@ public class RideGroupListCell : UIDataController<Base_ride_group>{
     private void OpenBuyTip() {
         TipBuyVo vo = new TipBuyVo();
 
-        Base_item item = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_item>("base_item", "id=" + 1011.ToString());
-        Base_shop bShop = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + 1011.ToString() + "'");
+        Base_item item = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_item>("base_item", "id=" + BaseIDSet.ITEM_RIDE_STONE.ToString());
+        Base_shop bShop = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + BaseIDSet.ITEM_RIDE_STONE.ToString() + "'");
 
         vo.baseId = item.id;
         vo.name = item.name;

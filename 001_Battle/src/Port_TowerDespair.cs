@@ -505,7 +505,7 @@ public class Port_TowerDespair
             Base_item foodBase = null;
             for (int i = 0; i < DataPort.item.ListBaseItem.Count; i++)
             {
-                if (DataPort.item.ListBaseItem[i].id == 1090)
+                if (DataPort.item.ListBaseItem[i].id == BaseIDSet.ITEM_WATER)
                 {
                     foodBase = DataPort.item.ListBaseItem[i];
                     break;
@@ -513,7 +513,7 @@ public class Port_TowerDespair
             }
             // Item 1090 is looked up twice: in the item list for name and text, and in the shop
             // table for the sale id and price, which overwrite baseId.
-            Base_shop shop = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + 1090.ToString() + "'", string.Empty);
+            Base_shop shop = M.BaseISingleton<DB.DBManager>.I.DBH.SelectFirstDB<Base_shop>("base_shop", "award='i_" + BaseIDSet.ITEM_WATER.ToString() + "'", string.Empty);
             _tempVo.baseId = foodBase.id;
             _tempVo.num = num;
             _tempVo.name = foodBase.name;

@@ -45,7 +45,7 @@ public class ForgeForluma
 						{
 							_Token += int.Parse(t.ToArray(':', true, true)[1]);
 						}
-						else if (t.Contains("i_" + 1010))
+						else if (t.Contains("i_" + BaseIDSet.ITEM_HERO_STONE))
 						{
 							_Stone += int.Parse(t.ToArray(':', true, true)[1]);
 						}
@@ -67,7 +67,7 @@ public class ForgeForluma
 			_Glod =  (int) (_Exp * 0.8f);
 			_Token = (int) (_Token * 0.8f);
 			_Stone = (int) (_Stone * 1f);
-			Base_item token = DataPort.item.ListBaseItem.Find(d=>d.id == 1010);
+			Base_item token = DataPort.item.ListBaseItem.Find(d=>d.id == BaseIDSet.ITEM_HERO_STONE);
 			_Reamider = (_Glod > 0 ? "gold:" + _Glod + ", " : string.Empty)
 					  + (_Token > 0 ? "pf_" + hero.pid + ":" + _Token + ", " : string.Empty)
 					  + (_Stone > 0 ? LanguageKit.GetLabel(token.name) + ":" + _Stone + ", " : string.Empty);

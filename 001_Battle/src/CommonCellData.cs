@@ -365,97 +365,97 @@ public class CommonCellData
         switch (type) {
 
             case "gold":
-                id = 1;
+                id = BaseIDSet.ITEM_GOLD;
                 break;
             case "spar":
-                id = 2;
+                id = BaseIDSet.ITEM_SPAR;
                 break;
             case "honor":
-                id = 3;
+                id = BaseIDSet.ITEM_HONOR;
                 break;
             case "exp":
-                id = 4;
+                id = BaseIDSet.ITEM_EXP;
                 break;
             case "action":
-                id = 5;
+                id = BaseIDSet.ITEM_ACTION;
                 break;
             case "fsCoin":
-                id = 28;
+                id = BaseIDSet.ITEM_FSCOIN;
                 break;
             case "badge":
-                id = 6;
+                id = BaseIDSet.ITEM_BADGE;
                 break;
             case "glabadge":
-                id = 25;
+                id = BaseIDSet.ITEM_GLABADGE;
                 break;
             case "cbadge":
-                id = 26;
+                id = BaseIDSet.ITEM_CBADGE;
                 break;
             case "ebadge":
-                id = 27;
+                id = BaseIDSet.ITEM_EBADGE;
                 break;
             case "consCoin":
-                id = 7;
+                id = BaseIDSet.ITEM_CONSTITUTE_COIN;
                 break;
             case "devote":
-                id = 8;
+                id = BaseIDSet.ITEM_CONSTITUTE_DEVOTE;
                 break;
             case "cristal":
-                id = 9;
+                id = BaseIDSet.ITEM_CRISTAL;
                 break;
             case "pf":
                 id = DataPort.user.data.roleId;
                 break;
             case "gift":
-                id = 10;
+                id = BaseIDSet.ITEM_GIFT;
                 break;
             case "food":
-                id = 11;
+                id = BaseIDSet.ITEM_FOOD;
                 break;
             case "lively":
-                id = 12;
+                id = BaseIDSet.ITEM_LIVELY;
                 break;
             case "flower":
-                id = 13;
+                id = BaseIDSet.ITEM_FLOWER;
                 break;
             case "social":
-                id = 14;
+                id = BaseIDSet.ITEM_SOCIAL;
                 break;
             case "gexp":
-                id = 15;
+                id = BaseIDSet.ITEM_GEXP;
                 break;
             case "strength":
-                id = 16;
+                id = BaseIDSet.ITEM_STRENGTH;
                 break;
             case "love":
-                id = 17;
+                id = BaseIDSet.ITEM_LOVE;
                 break;
             case "mof":
-                id = 18;
+                id = BaseIDSet.ITEM_MOF;
                 break;
             case "pool":
                 // Only "20" and "100" change the pool id; any other non-empty amount keeps the
                 // default 1.
                 if (type2 != string.Empty) {
                     if (type2 == "20") {
-                        id = 17002;
+                        id = BaseIDSet.ITEM_POOL_20;
                     }
                     if (type2 == "100") {
-                        id = 17001;
+                        id = BaseIDSet.ITEM_POOL_100;
                     }
 
                 } else {
-                    id = 17001;
+                    id = BaseIDSet.ITEM_POOL_100;
                 }
                 break;
             case "flock"://牧场经验
-                id = 19;
+                id = BaseIDSet.ITEM_FLOCK;
                 break;
             case "point":
-                id = 20;
+                id = BaseIDSet.ITEM_POINT;
                 break;
             case "pumpScore":
-                id = 21;
+                id = BaseIDSet.ITEM_PUMPSCORE;
                 break;
 
             default:

@@ -53,22 +53,22 @@ public class TipItem : UIViewController<object>
             User_item type = DataPort.item.GetUserBag(baseItem.id);
             // Ids 10, 11, 17 and 18 take their counts from user or monster data instead of the
             // bag; 17001 and 17002 always show 0.
-            if (baseItem.id == 11)
+            if (baseItem.id == BaseIDSet.ITEM_FOOD)
             {
                 num = DataPort.user.data.food;
-            }else if (baseItem.id == 10)
+            }else if (baseItem.id == BaseIDSet.ITEM_GIFT)
             {
                 num = DataPort.user.data.gift;
             }
-            else if(baseItem.id == 17)
+            else if(baseItem.id == BaseIDSet.ITEM_LOVE)
             {
                 num = DataPort.user.data.love;
             }
-            else if (baseItem.id == 18)
+            else if (baseItem.id == BaseIDSet.ITEM_MOF)
             {
                 num = DataPort.monsterC.userInfo.num;
             }
-            else if (baseItem.id == 17002 || baseItem.id == 17001)
+            else if (baseItem.id == BaseIDSet.ITEM_POOL_20 || baseItem.id == BaseIDSet.ITEM_POOL_100)
             {
                 num = 0;
             }else

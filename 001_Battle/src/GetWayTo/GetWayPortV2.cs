@@ -137,27 +137,27 @@ namespace GetWayTo
 				}
 				else if (array.Length == 1 && array[0].Equals("food"))
 				{
-					SetVo("i_" + 11, way, vo);
+					SetVo("i_" + BaseIDSet.ITEM_FOOD, way, vo);
 				}
 				else if (array.Length == 1 && array[0].Equals("gift"))
 				{
-					SetVo("i_" + 10, way, vo);
+					SetVo("i_" + BaseIDSet.ITEM_GIFT, way, vo);
 				}
 				else if (array.Length == 1 && array[0].Equals("glabadge"))
 				{
-					SetVo("i_" + 25, way, vo);
+					SetVo("i_" + BaseIDSet.ITEM_GLABADGE, way, vo);
 				}
 				else if (array.Length == 1 && array[0].Equals("cbadge"))
 				{
-					SetVo("i_" + 26, way, vo);
+					SetVo("i_" + BaseIDSet.ITEM_CBADGE, way, vo);
 				}
 				else if (array.Length == 1 && array[0].Equals("ebadge"))
 				{
-					SetVo("i_" + 27, way, vo);
+					SetVo("i_" + BaseIDSet.ITEM_EBADGE, way, vo);
 				}
 				else if (array.Length == 1 && array[0].Equals("fsCoin"))
 				{
-					SetVo("i_" + 28, way, vo);
+					SetVo("i_" + BaseIDSet.ITEM_FSCOIN, way, vo);
 				}
 			}
 		}
@@ -360,7 +360,7 @@ namespace GetWayTo
 			GetWayToVo cellVo = new GetWayToVo(GoToType.Maid, -1);
 			cellVo.name = Language.Get(11042, null, '#');
 			// Only the "i_10" key is linked to Maid.
-			LoadData("i_" + 10, GoToType.Maid, cellVo);
+			LoadData("i_" + BaseIDSet.ITEM_GIFT, GoToType.Maid, cellVo);
 		}
 
 		private void addCopyActiv()

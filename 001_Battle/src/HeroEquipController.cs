@@ -78,15 +78,15 @@ public class HeroEquipController : UIDataController<User_pet>
 		UIViewSwitcher.LoadToState(UIController.instance.canvasMain.transform, "EquipList", ViewState.Show, new Dictionary<string, int>() { { "position", Data.position }, { "career", be.career }, { "type", be.type } }, true, true, false, _obj =>
 		{
 			var v = _obj.GetComponent<UIView>();
-			v.stateTransform[0].callBeforeEnterState.AddListener(() => {   //打开界面之前
+			v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() => {   //打开界面之前
 				SetHeroModel(false);
 			});
-			v.stateTransform[0].callBeforeEnterState.AddListener(() => {  //打开界面之前
+			v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() => {  //打开界面之前
 				HideUI();
 			});
 			// When the opened screen reaches state 1, this screen is shown again and its data
 			// reloaded.
-			v.stateTransform[1].callAfterEnterState.AddListener(OnOtherUIHide);
+			v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
 
             
 		});
@@ -408,18 +408,18 @@ public class HeroEquipController : UIDataController<User_pet>
 		UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "EquipMaster", ViewState.Show, userEquips, true, true, false, _obj =>
 		{
 			var v = _obj.GetComponent<UIView>();
-			v.stateTransform[0].callBeforeEnterState.AddListener(() => {  //打开之前
+			v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() => {  //打开之前
 				if (HeroUpgrade_MainRole.instance != null)
 				{
 					HeroUpgrade_MainRole.instance.SetPanel(false);
 				}
 				SetHeroModel(false);
 			});
-			v.stateTransform[0].callAfterEnterState.AddListener(() => { //打开之后
+			v.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener(() => { //打开之后
 				HideUI();
 			});
 
-			v.stateTransform[1].callAfterEnterState.AddListener(OnOtherUIHide);
+			v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
 		});
 	}
 
@@ -535,7 +535,7 @@ public class HeroEquipController : UIDataController<User_pet>
 				SetHeroModel(false);
 			});
 
-			v.stateTransform[0].callAfterEnterState.AddListener (() => {
+			v.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener (() => {
 			    HideUI ();
 			});
 			v.stateTransform [1].callAfterEnterState.AddListener(OnOtherUIHide);
@@ -571,7 +571,7 @@ public class HeroEquipController : UIDataController<User_pet>
 
 		UIViewSwitcher.LoadToState (UIController.instance.canvasMain.transform, "EquipsRefine", ViewState.Show, map, true, true, false, _obj => {
 			var v = _obj.GetComponent<UIView> ();
-            v.stateTransform[0].callBeforeEnterState.AddListener(() => {
+            v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() => {
                 SetHeroModel(false);
             }); //打开之前
 			v.stateTransform [0].callAfterEnterState.AddListener(() => {
@@ -593,13 +593,13 @@ public class HeroEquipController : UIDataController<User_pet>
 		map.Add("equips",userEquips);
 		UIViewSwitcher.LoadToState (UIController.instance.canvasMain.transform,"EquipsRefine", ViewState.Show, map,true,true,false,  _obj => {
 			var v = _obj.GetComponent<UIView>();
-			v.stateTransform[0].callBeforeEnterState.AddListener (() => {  //打开界面之前
+			v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener (() => {  //打开界面之前
 				SetHeroModel(false);
 			});
-			v.stateTransform[0].callAfterEnterState.AddListener (() => {  //打开界面之后
+			v.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener (() => {  //打开界面之后
 				HideUI ();
 			});
-			v.stateTransform[1].callAfterEnterState.AddListener(OnOtherUIHide);
+			v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
 		});
 	}
 
@@ -635,10 +635,10 @@ public class HeroEquipController : UIDataController<User_pet>
 
 		UIViewSwitcher.LoadToState (UIController.instance.canvasMain.transform, "EquipsStrengthen" ,ViewState.Show,map,true,true,false, _obj => {
 			var v = _obj.GetComponent<UIView> ();
-			v.stateTransform[0].callBeforeEnterState.AddListener (() => {  //打开之前
+			v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener (() => {  //打开之前
 				SetHeroModel(false);
 			});
-			v.stateTransform[0].callAfterEnterState.AddListener (() => {  //打开之后
+			v.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener (() => {  //打开之后
 				HideUI ();
 			});
 			v.stateTransform [1].callAfterEnterState.AddListener(OnOtherUIHide);

@@ -218,7 +218,7 @@ public class HeroEquipPetController : UIDataController<HeroEquippetVo>
             UIView panel = o.GetComponent<UIView>();
             // The screen is hidden while the child screen is open and shown again after the
             // child's state 1 is entered, which here stands for its closing.
-            panel.stateTransform[1].callAfterEnterState.AddListener(delegate
+            panel.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(delegate
             {
                 SetVisible(true);
                 UpdateUIByPetID(Data.petid);
@@ -246,7 +246,7 @@ public class HeroEquipPetController : UIDataController<HeroEquippetVo>
             MainController.OpenUI("EquipPetWeapon", null, vo, false, false, (GameObject o) =>
             {
                 UIView panel = o.GetComponent<UIView>();
-                panel.stateTransform[1].callAfterEnterState.AddListener(delegate
+                panel.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(delegate
                 {
                     SetVisible(true);
                     UpdateUIByPetID(Data.petid);
@@ -271,7 +271,7 @@ public class HeroEquipPetController : UIDataController<HeroEquippetVo>
         MainController.OpenUI("EquipPetStrengthen", null, Data.Uep, false, false, (GameObject o) =>
         {
             UIView panel = o.GetComponent<UIView>();
-            panel.stateTransform[1].callAfterEnterState.AddListener(delegate
+            panel.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(delegate
             {
                 UpdateUI();
                 SetVisible(true);
@@ -295,7 +295,7 @@ public class HeroEquipPetController : UIDataController<HeroEquippetVo>
         MainController.OpenUI("EquipPetWash", null, wvo, false, false, (GameObject o) =>
         {
             UIView panel = o.GetComponent<UIView>();
-            panel.stateTransform[1].callAfterEnterState.AddListener(delegate
+            panel.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(delegate
             {
                 UpdateUI();
                 SetVisible(true);

@@ -98,7 +98,7 @@ public class HeroPetController : GridDataListController<HeroPetCardSort>
             {
                 this.objCard.SetActive(false);
                 UIView uiView = o.GetComponent<UIView>();
-                uiView.stateTransform[1].callAfterEnterState.AddListener(OnHeroPetPropertyHide);
+                uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnHeroPetPropertyHide);
             });
         }
         else
@@ -325,7 +325,7 @@ public class HeroPetController : GridDataListController<HeroPetCardSort>
                 {
                     this.objCard.SetActive(false);
                     UIView uiView = o.GetComponent<UIView>();
-                    uiView.stateTransform[1].callAfterEnterState.AddListener(OnHeroPetPropertyHide);
+                    uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnHeroPetPropertyHide);
                 });
             }
             else
@@ -399,7 +399,7 @@ public class HeroPetController : GridDataListController<HeroPetCardSort>
         {
             UIView uiView = gameObject.GetComponent<UIView>();
             if (uiView != null)
-                uiView.stateTransform[1].callAfterEnterState.AddListener(DepartureCallBack);
+                uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(DepartureCallBack);
         }
         isDespairFormat = false;
         tbView.enabled = true;

@@ -243,7 +243,7 @@ public class HeroPetProperty : UIViewController<HeroPetData>
             UIView uiView = o.GetComponent<UIView>();
             // Refreshes after the reset view finishes entering state 1, then reselects the current
             // tab so the controllers show the new pet data.
-            uiView.stateTransform[1].callAfterEnterState.AddListener(() =>
+            uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {
                 UpdateUIData();
                 SelectTab(selectTab);

@@ -356,7 +356,7 @@ public class HeroPetPropertyController : UIViewController<User_pet>
         UIViewSwitcher.LoadToState(this.transform.parent, "HeroPetFoster", ViewState.Show, data, true, false, false, (o) =>
         {
             var view = o.GetComponent<UIView>();
-            view.stateTransform[1].callAfterEnterState.AddListener(OnHeroPetFosterHide);
+            view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnHeroPetFosterHide);
             model.gameObject.SetActive(false);
         });
     }

@@ -177,7 +177,7 @@ public class HeroPropertyController : UIViewController<User_pet>
         UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "HeroUpExp", ViewState.Show, data, false, false, false, delegate (GameObject o)
         {
             var v = o.GetComponent<UIView>();
-            v.stateTransform[1].callAfterEnterState.AddListener(OnHeroUpExpHide);
+            v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnHeroUpExpHide);
         }, false);
     }
 

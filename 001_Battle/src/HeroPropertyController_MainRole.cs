@@ -210,11 +210,11 @@ public class HeroPropertyController_MainRole : UIDataController<User_pet>
         UIViewSwitcher.LoadToState(transform.parent, "HeroUpgradeFoster", ViewState.Show, DataPort.user.Role, true, true, false, (o) =>
         {
             var v = o.GetComponent<UIView>();
-            v.stateTransform[0].callBeforeEnterState.AddListener(() =>
+            v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() =>
             {
                 HideUI();
             });
-            v.stateTransform[1].callAfterEnterState.AddListener(OnOtherUIHide);
+            v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
         });
     }
 
@@ -240,11 +240,11 @@ public class HeroPropertyController_MainRole : UIDataController<User_pet>
         MainController.OpenUI("title", UIController.instance.canvasFront.gameObject, "special", false, false, (o) =>
         {
             var v = o.GetComponent<UIView>();
-            v.stateTransform[0].callBeforeEnterState.AddListener(() =>
+            v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() =>
             {
                 HideUI();
             });
-            v.stateTransform[1].callAfterEnterState.AddListener(() =>
+            v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {
                 OnOtherUIHide();
             });

@@ -194,11 +194,11 @@ public class HeroUpExpController : UIViewController<User_pet>
     private void OnClickAddCell(GameObject o)
     {
         UIView component = o.GetComponent<UIView>();
-        component.stateTransform[0].callBeforeEnterState.AddListener(delegate
+        component.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(delegate
         {
             this.model.gameObject.SetActive(false);
         });
-        component.stateTransform[1].callAfterEnterState.AddListener(delegate
+        component.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(delegate
         {
             this.model.gameObject.SetActive(true);
         });

@@ -101,7 +101,7 @@ public class EquipListController : DataListController<System.Object>
 				UIViewSwitcher.SetState(name, ViewState.Hide);
 				// The equip effect is played after the hide transition's second state is entered;
 				// a listener is added on every equip.
-				GetComponent<UIView>().stateTransform[1].callAfterEnterState.AddListener(AddEquipEff);
+				GetComponent<UIView>().stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(AddEquipEff);
 			}, true);
         }
         else if (c.Data.GetType() == typeof(Base_equip))

@@ -656,7 +656,7 @@ public class EquipPetWeaponController : UIViewController<EquipPetWeaponVo>
             UIView view = o.GetComponent<UIView>();
             // Rebuilds this screen when the opened screen enters state 1, so broken-down gear
             // leaves the list.
-            view.stateTransform[1].callAfterEnterState.AddListener(() =>
+            view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {
                 UpdateUIAfter();
             });
@@ -753,7 +753,7 @@ public class EquipPetWeaponController : UIViewController<EquipPetWeaponVo>
                     MainController.OpenUI("EquipPetCheck", null, vo, true, false, (o) =>
                     {
                         UIView view = o.GetComponent<UIView>();
-                        view.stateTransform[1].callAfterEnterState.AddListener(() =>
+                        view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
                         {
                             UpdateUIAfter();
                         });

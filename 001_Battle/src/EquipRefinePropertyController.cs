@@ -980,7 +980,7 @@ public class EquipRefinePropertyController : EquipRefineBaseController
     void UIViewRefineSucceedAction(GameObject o)
     {
         UIView view = o.GetComponent<UIView>();
-        view.stateTransform[1].callAfterEnterState.AddListener(() =>
+        view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
         {
             DataPort.titleRecevie.Open();
             DataPort.titleRecevie.NextStep();

@@ -460,7 +460,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 		UIViewSwitcher.LoadToState(transform.parent, "EquipList", ViewState.Show, new Dictionary<string, int>() { { "position", oriPosition }, { "career", be.career }, { "type", be.type } }, true, true, false, (o) =>
 		{
 			var uiM = o.GetComponent<UIView>();
-			uiM.stateTransform[1].callAfterEnterState.AddListener(OnEquipListDidHide);
+			uiM.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnEquipListDidHide);
 		});
 	}
 	void OnEquipListDidHide()
@@ -838,7 +838,7 @@ public class EquipUpgradeController : UIViewController<User_equip>
 	void UIViewRefineSucceedAction(GameObject o)
 	{
 		var uiM = o.GetComponent<UIView>();
-		uiM.stateTransform[1].callAfterEnterState.AddListener(() =>
+		uiM.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
 		{
 			DataPort.titleRecevie.Open();
 			DataPort.titleRecevie.NextStep();

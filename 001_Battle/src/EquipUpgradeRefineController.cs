@@ -754,7 +754,7 @@ public class EquipUpgradeRefineController : EquipRefineBaseController
     void UIViewRefineSucceedAction(UnityEngine.GameObject o)
     {
         UIView ui = o.GetComponent<UIView>();
-        ui.stateTransform[1].callAfterEnterState.AddListener(() =>
+        ui.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
         {
             DataPort.titleRecevie.Open();
             DataPort.titleRecevie.NextStep();

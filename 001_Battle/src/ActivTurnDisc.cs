@@ -489,7 +489,7 @@ public class ActivTurnDisc: UIViewController<ActivTurnDiscVoNew>
             UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "TipEggAwards", ViewState.Show, award, true, false, false, (g) =>
             {
                 UIView vv = g.GetComponent<UIView>();
-                vv.stateTransform[1].callAfterEnterState.AddListener(() =>
+                vv.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
                 {
                     noClickObj.gameObject.SetActive(false);
                     lightManage.StopFlashAll();
@@ -879,7 +879,7 @@ public class ActivTurnDiscNew : UIViewController<ActivTurnDiscVoNew>
             UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "TipEggAwards", ViewState.Show, award, true, false, false, (g) =>
             {
                 UIView vv = g.GetComponent<UIView>();
-                vv.stateTransform[1].callAfterEnterState.AddListener(() =>
+                vv.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
                 {
                     noClickObj.gameObject.SetActive(false);
                     lightManage.StopFlashAll();

@@ -189,11 +189,11 @@ public class ActivityPanelRankList : MonoBehaviour {
             UIView view = o.GetComponent<UIView>();
             // Hides this panel while the awards view is open and shows it again on state 1, so the
             // two never overlap.
-            view.stateTransform[1].callAfterEnterState.AddListener(() =>
+            view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {
                 SetUIVisible(true);
             });
-            view.stateTransform[0].callAfterEnterState.AddListener(() =>
+            view.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener(() =>
             {
                 SetUIVisible(false);
             });

@@ -207,7 +207,7 @@ public class Charge : MonoBehaviour
 		UIView uiv = go.GetComponent<UIView>();
 		// State index 1 is the popup's enter state; the title queue goes on only once the popup is
 		// fully shown.
-		uiv.stateTransform[1].callAfterEnterState.AddListener(() =>
+		uiv.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
 		{
 			DataPort.titleRecevie.Open();
 			DataPort.titleRecevie.NextStep();
@@ -417,7 +417,7 @@ public class Charge : MonoBehaviour
 			{
 				uiView = go.GetComponent<UIView>();
 
-				uiView.stateTransform[1].callAfterEnterState.AddListener(() =>
+				uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
 				{
 					if (DataPort.user.data.getFirst)
 						btnFirstCharge.gameObject.transform.SetLocalScaleX(0);

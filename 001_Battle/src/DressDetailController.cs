@@ -296,7 +296,7 @@ public class DressDetailController : UIViewController<Base_dress>
         UIView view = o.GetComponent<UIView>();//获取UIVIEW脚本
         // The opened view needs at least two state transforms. Whichever of the dress or ride list
         // is alive is refreshed, dress first.
-        view.stateTransform[1].callAfterEnterState.AddListener(() =>
+        view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
         {
             if (DressController.Instance != null)
             {

@@ -358,7 +358,7 @@ public class EggGameController : UIViewController<EggGameVo>
                 o =>
                 {
                     UIView view = o.GetComponent<UIView>();
-                    view.stateTransform[1].callBeforeEnterState.AddListener(() =>
+                    view.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(() =>
                     {
                     });
                 });
@@ -379,7 +379,7 @@ public class EggGameController : UIViewController<EggGameVo>
                 null, true, false, o =>
                 {
                     var view = o.GetComponent<UIView>();
-                    view.stateTransform[1].callBeforeEnterState
+                    view.stateTransform[(int)ViewState.Hide].callBeforeEnterState
                         .AddListener(() =>
                         {
                             // Reloads the panel when the VIP view enters its state, so new spar

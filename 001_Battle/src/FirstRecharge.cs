@@ -418,7 +418,7 @@ public class FirstRecharge : MonoBehaviour {
     void CloseUI(GameObject go)
     {
         UIView ui = go.GetComponent<UIView>();
-        ui.stateTransform[1].callAfterEnterState.AddListener(() =>
+        ui.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
         {
             DataPort.titleRecevie.Open();
             DataPort.titleRecevie.NextStep();

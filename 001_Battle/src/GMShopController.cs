@@ -199,13 +199,13 @@ public class GMShopController : BaseGMShopController
         MainController.OpenUI("Charge", null, null, false, false, delegate (GameObject o)
         {
             UIView uiView = o.GetComponent<UIView>();
-            uiView.stateTransform[0].callAfterEnterState.AddListener(
+            uiView.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener(
                 delegate ()
                 {
                     this.shopCellList.gameObject.SetActive(false);
                 }
                 );
-            uiView.stateTransform[1].callAfterEnterState.AddListener(
+            uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(
                 delegate ()
                 {
                     this.shopCellList.gameObject.SetActive(true);
@@ -223,13 +223,13 @@ public class GMShopController : BaseGMShopController
         MainController.OpenUI("VIP", null, null, false, false, delegate (GameObject o)
         {
             UIView uiView = o.GetComponent<UIView>();
-            uiView.stateTransform[0].callAfterEnterState.AddListener(
+            uiView.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener(
                 delegate ()
                 {
                     this.shopCellList.gameObject.SetActive(false);
                 }
                 );
-            uiView.stateTransform[1].callAfterEnterState.AddListener(
+            uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(
                 delegate ()
                 {
                     this.shopCellList.gameObject.SetActive(true);

@@ -368,7 +368,7 @@ public class GameGuessController : UIViewController
             {
                 UIView tmp_view = o.GetComponent<UIView>();
                 // Refreshes counters once the result panel reaches state 1.
-                tmp_view.stateTransform[1].callAfterEnterState.AddListener(delegate() { UpdateUI(); });
+                tmp_view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(delegate() { UpdateUI(); });
             }, false);
 
         // When animation is skipped, dice jump straight to the server faces.
@@ -450,7 +450,7 @@ public class GameGuessController : UIViewController
                         MainController.OpenUI("VIP", null, null, true, false, delegate(GameObject o)
                         {
                             UIView tmp_view = o.GetComponent<UIView>();
-                            tmp_view.stateTransform[1].callBeforeEnterState.AddListener(delegate
+                            tmp_view.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(delegate
                             {
                                 StopDice();
                                 UpdateUI();

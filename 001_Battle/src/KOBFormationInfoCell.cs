@@ -183,7 +183,7 @@ public class KOBFormationInfoCell : MonoBehaviour
 				UIView uiView = o.GetComponent<UIView>();
 				// The formation view's state 1 enter callback refreshes this list through
 				// formationCallBack.
-				uiView.stateTransform[1].callAfterEnterState.AddListener(FormatCB);
+				uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(FormatCB);
 			});
 		}
 		else

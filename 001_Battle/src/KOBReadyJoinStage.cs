@@ -71,7 +71,7 @@ public class KOBReadyJoinStage : DataListController<FSServerVo>
         MainController.OpenUI("KOBFormationInfo", MainController.ContainerNormal, kobFormationInfoData, true, false, (GameObject obj) =>
         {
             UIView uiView = obj.GetComponent<UIView>();
-            uiView.stateTransform[1].callAfterEnterState.AddListener(() =>
+            uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {
                 RefreshList();
             });

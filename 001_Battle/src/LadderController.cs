@@ -735,7 +735,7 @@ public class LadderController : UIViewController
                     MainController.OpenUI("VIP", null, null, true, false, (GameObject o) =>
                     {
                         UIView uiView = o.GetComponent<UIView>();
-                        uiView.stateTransform[1].callBeforeEnterState.AddListener(() =>
+                        uiView.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(() =>
                         {
                         });
                     });
@@ -805,7 +805,7 @@ public class LadderController : UIViewController
         UIViewSwitcher.LoadToState(MainController.ContainerTop.transform, "Formation", ViewState.Show, formationData, true, false, false, (GameObject o) =>
         {
             UIView uiView = o.GetComponent<UIView>();
-            uiView.stateTransform[1].callAfterEnterState.AddListener(UpdateFormation);
+            uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(UpdateFormation);
 
             Teach.StepNext();
         });

@@ -167,7 +167,7 @@ public class Manito_controller : MonoBehaviour
                 UIView view = o.GetComponent<UIView>();
                 // Refreshes the counts when the VIP view enters the state in stateTransform[1], so
                 // a VIP upgrade is shown on return.
-                view.stateTransform[1].callBeforeEnterState.AddListener(delegate
+                view.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(delegate
                 {
                     updateUI();
                 });

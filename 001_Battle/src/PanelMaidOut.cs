@@ -602,7 +602,7 @@ public class PanelMaidOut : MonoBehaviour
             modulesCont.gameObject.SetActive(false);
             UIView curView = o.GetComponent<UIView>();
             // Shows this panel's models again once the formation view finishes its entry state.
-            curView.stateTransform[1].callAfterEnterState.AddListener(formatCB);
+            curView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(formatCB);
         });
     }
 

@@ -401,7 +401,7 @@ public class Panel_ReadyFightAct_boar : MonoBehaviour
                 var t = g.GetComponent<UIView>();
                 // Uses the second state transform of the formation view; this requires at least
                 // two entries.
-                t.stateTransform[1].callAfterEnterState.AddListener(formatCB);
+                t.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(formatCB);
             });
     }
 

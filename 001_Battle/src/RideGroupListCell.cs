@@ -485,7 +485,7 @@ public class RideGroupListCell : UIDataController<Base_ride_group>{
     void AfterOtherHide(GameObject o) {
         var viewsw = o.GetComponent<UIView>();
         // Assumes the opened view has a UIView component and at least two stateTransform entries.
-        viewsw.stateTransform[1].callAfterEnterState.AddListener(() => {
+        viewsw.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() => {
             UpdateAfterGetRide();
         });
     }

@@ -135,7 +135,7 @@ public class RideUpController : UIViewController
                 br, true, false, false, o =>
                 {
                     var v = o.GetComponent<UIView>();
-                    v.stateTransform[1].callAfterEnterState.AddListener(() =>
+                    v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
                     {
                         JsonData jd = new JsonData();
                         jd["rid"] = ls.ToArray().ToString(",");
@@ -178,7 +178,7 @@ public class RideUpController : UIViewController
                                 userData.BaseRide, true, false, false, o =>
                                 {
                                     var v = o.GetComponent<UIView>();
-                                    v.stateTransform[1].callAfterEnterState.AddListener(() =>
+                                    v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
                                     {
                                         UpdateTotalUI();
                                     });
@@ -196,7 +196,7 @@ public class RideUpController : UIViewController
                             userData.BaseRide, true, false, false, o =>
                             {
                                 var v = o.GetComponent<UIView>();
-                                v.stateTransform[1].callAfterEnterState.AddListener(() =>
+                                v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
                                 {
                                     UpdateTotalUI();
                                 });

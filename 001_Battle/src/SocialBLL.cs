@@ -1078,7 +1078,7 @@ public class SocialBLL : IPort
             SocialFriendInfo info = new SocialFriendInfo(j["friendinfo"]);
             MainController.OpenUI("SocialSendFlower", null, info, true, false, (GameObject o) => {
                 UIView view = o.GetComponent<UIView>();
-                view.stateTransform[1].callAfterEnterState.AddListener(() => {
+                view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() => {
                     if (_closeCB != null)
                         _closeCB();
                 });

@@ -547,7 +547,7 @@ public class SuperEquipDisk : SuperEquipDiskBase
             UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "SuperEquipUpgradeSucceed", ViewState.Show, this._ua, false, false, false, o =>
             {
                 UIView v = o.GetComponent<UIView>();
-                v.stateTransform[1].callAfterEnterState.AddListener(() => {
+                v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() => {
                     
                         SetData(_ua);
                         SuperEquipController.instance.needUpdate = true;

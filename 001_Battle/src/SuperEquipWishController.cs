@@ -355,7 +355,7 @@ public class SuperEquipWishController : SuperEquipWishBaseController
             MainController.OpenUI("TipEggAwards", UIController.instance.canvasFront.gameObject, addWards, true, false, o =>
             {
                 UIView uv = o.GetComponent<UIView>();
-                uv.stateTransform[1].callBeforeEnterState.AddListener(() =>
+                uv.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(() =>
                 {
                 });
             });

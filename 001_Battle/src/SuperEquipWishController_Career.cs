@@ -416,7 +416,7 @@ public class SuperEquipWishController_Career : SuperEquipWishBaseController
             MainController.OpenUI("TipEggAwards", UIController.instance.canvasFront.gameObject, tmpAwards, true, false, (go2) =>
             {
                 UIView uiView = go2.GetComponent<UIView>();
-                uiView.stateTransform[1].callBeforeEnterState.AddListener(() =>
+                uiView.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(() =>
                 {
                 });
             });

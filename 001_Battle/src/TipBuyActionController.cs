@@ -241,7 +241,7 @@ public class TipBuyActionController : UIViewController
             // the cost shown matches any recharge.
             DataPort.tip.ViewAnswerGo(Language.Get(8), Language.Get(4), () => { MainController.OpenUI("Charge", null, null, false, false, (go)=> { 
                 UIView v = go.GetComponent<UIView>();
-                v.stateTransform[1].callAfterEnterState.AddListener(()=> {
+                v.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(()=> {
                     UpdateUI();
                 });
 

@@ -102,7 +102,7 @@ public class TipSuperEquipEvoController : UIViewController<TipSuperEquipEvoVo> {
 			UIView view = obj.GetComponent<UIView>();
 			// Refreshes this dialog once the charge view finishes entering, since a VIP change can
 			// shorten the cooldown.
-			view.stateTransform[1].callAfterEnterState.AddListener(() =>
+			view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
 			{
 				this.UpdateUI();
 			});

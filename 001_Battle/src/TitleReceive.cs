@@ -92,7 +92,7 @@ public class TitleReceive
             var view = o.GetComponent<UIView>();
             // When the popup reaches state 1, the open flag is cleared and the server is told the
             // title was received. The next NextStep call can then show another title.
-            view.stateTransform[1].callAfterEnterState.AddListener(() =>
+            view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {
                 JsonData jd = new JsonData();
                 jd["tid"] = vo.id;

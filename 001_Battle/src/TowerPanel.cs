@@ -352,7 +352,7 @@ public class TowerPanel : MonoBehaviour {
         UIViewSwitcher.LoadToState(tipCont.transform, "TipTowerUnLock", ViewState.Show, null, true, false, false,
                                    (GameObject o) => {
                                        UIView view = o.GetComponent<UIView>();
-                                       view.stateTransform[1].callAfterEnterState.AddListener(OnTowerProgress);
+                                       view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnTowerProgress);
                                    },
                                    false);
     }
@@ -366,7 +366,7 @@ public class TowerPanel : MonoBehaviour {
             UIViewSwitcher.LoadToState(tipCont.transform, "TipTowerRanking", ViewState.Show, rankVo, true, false, false,
                                    (GameObject o) => {
                                        UIView view = o.GetComponent<UIView>();
-                                       view.stateTransform[1].callAfterEnterState.AddListener(OnTowerProgress);
+                                       view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnTowerProgress);
                                    },
                                    false);
         }
@@ -430,7 +430,7 @@ public class TowerPanel : MonoBehaviour {
             UIViewSwitcher.LoadToState(transform.parent, "TipTowerOpenBox", ViewState.Show, obj["boxaward"].ToString(), true, false, false,
                                    (GameObject o) => {
                                        UIView view = o.GetComponent<UIView>();
-                                       view.stateTransform[1].callAfterEnterState.AddListener(OnTowerProgress);
+                                       view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnTowerProgress);
                                    },
                                    false);
             updataUI();
@@ -468,7 +468,7 @@ public class TowerPanel : MonoBehaviour {
             UIViewSwitcher.LoadToState(tipCont.transform, "TipTowerRanking", ViewState.Show, rankVo, true, false, false,
                                    (GameObject o) => {
                                        UIView view = o.GetComponent<UIView>();
-                                       view.stateTransform[1].callAfterEnterState.AddListener(OnTowerProgress);
+                                       view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(OnTowerProgress);
                                    },
                                    false);
         }

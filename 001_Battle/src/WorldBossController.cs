@@ -75,7 +75,7 @@ public class WorldBossController : DataListController<Port_WorldBoss.WorldBossRa
 			UIView uiView = o.GetComponent<UIView>();
 			// State 1 is taken as the help view's leave state, so red dots refresh after the help
 			// panel closes.
-			uiView.stateTransform[1].callAfterLeaveState.AddListener(UpdateRedMessage);
+			uiView.stateTransform[(int)ViewState.Hide].callAfterLeaveState.AddListener(UpdateRedMessage);
 		});
 	}
 

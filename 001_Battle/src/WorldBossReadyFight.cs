@@ -147,7 +147,7 @@ public class WorldBossReadyFight : MonoBehaviour
             // so the formation changes show here.
             this.currLoad.gameObject.SetActive(false);
             // Index 1 of stateTransform is the state whose enter event fires FormatCB.
-            uiView.stateTransform[1].callAfterEnterState.AddListener(this.FormatCB);
+            uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(this.FormatCB);
         }, false);
     }
 

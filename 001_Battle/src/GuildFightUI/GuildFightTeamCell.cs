@@ -220,7 +220,7 @@ namespace GuildFightUI
                 //隐藏军团自身界面
                 showHidePanel(false);
                 UIView view = o.GetComponent<UIView>();
-                view.stateTransform[1].callAfterEnterState.AddListener(FormatCB);//监听阵型界面隐藏了
+                view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(FormatCB);//监听阵型界面隐藏了
 
             }, false);
         }

@@ -158,7 +158,7 @@ public class JobsSocialTests : IDisposable
 		Assert.True(DataPort.mail.Available());
 
 		// MailDetail after Mail.GetPrize / Mail.ReadMail: status 2, the newest mail first.
-		DataPort.mail.UpdataStatus(new[] { "2", "x" }, 2);
+		DataPort.mail.UpdataStatus(new[] { "2", "x" }, (int)ENUM_MAIL_STATUS.READ);
 		Assert.False(DataPort.mail.Available());
 		DataPort.mail.sortUserMailList();
 		Assert.Equal(new[] { 2, 1 }, mails.ConvertAll(m => m.id));

@@ -23,7 +23,7 @@ public class Cell_CopyBoxTip : MonoBehaviour {
         chapter = _chapter;
         copyType = _copyType;
         // A chapter that is not open never shows the marker, whatever its star-box state.
-        if (!DataPort.copy.isOpenChapterID(chapter, 1)){
+        if (!DataPort.copy.isOpenChapterID(chapter, Base_copy.TYPE_MAIN)){
             this.gameObject.SetActive(false);
             return;
         }

@@ -101,8 +101,8 @@ public class Cell_CopyInfoItem : MonoBehaviour {
 			if(vo.dataBase.isBoss == 1){
 				bossIconCont.gameObject.SetActive(true);
 				// Type 1 uses the normal background; types 2 and 3 both use the elite one.
-				bgBossNormal.gameObject.SetActive(vo.dataBase.type==1);
-				bgBossElite.gameObject.SetActive(vo.dataBase.type==2 || vo.dataBase.type==3);
+				bgBossNormal.gameObject.SetActive(vo.dataBase.type==Base_copy.TYPE_MAIN);
+				bgBossElite.gameObject.SetActive(vo.dataBase.type==Base_copy.TYPE_ELITE || vo.dataBase.type==Base_copy.TYPE_HARD);
 				bgNormal.gameObject.SetActive(false);
 				bgElite.gameObject.SetActive(false);
 				// The title text moves left to -58 to make room for the boss icon; without a boss
@@ -129,8 +129,8 @@ public class Cell_CopyInfoItem : MonoBehaviour {
 				}
 			}else{
 				bossIconCont.gameObject.SetActive(false);
-				bgNormal.gameObject.SetActive(vo.dataBase.type==1);
-				bgElite.gameObject.SetActive(vo.dataBase.type==2 || vo.dataBase.type==3);
+				bgNormal.gameObject.SetActive(vo.dataBase.type==Base_copy.TYPE_MAIN);
+				bgElite.gameObject.SetActive(vo.dataBase.type==Base_copy.TYPE_ELITE || vo.dataBase.type==Base_copy.TYPE_HARD);
 				bgBossNormal.gameObject.SetActive(false);
 				bgBossElite.gameObject.SetActive(false);
 				txtCont.localPosition = new Vector3(-184,txtCont.localPosition.y , txtCont.localPosition.z);

@@ -141,7 +141,7 @@ public class Copy : UIViewController<object> {
                     if (!DataPort.copy.isOpenChapterID(voData.orderVo.id_chapter, voData.orderVo.partType))
                     {
                         next = false;
-                        if (voData.orderVo.partType == 2)
+                        if (voData.orderVo.partType == Base_copy.TYPE_ELITE)
                         {
                             DataPort.tip.ViewSys(Language.Get(43012));
                         }

@@ -186,7 +186,7 @@ public class CopyBox : MonoBehaviour {
         System.Collections.Generic.List<User_mission> missions = DataPort.mission.GetAllMissionBuyType(1);
         // After the chapter 2 main chest, a done type-1 mission tied to function 30001 sends the
         // player back to town.
-        if (missions.Count > 0 && partID == 2 && copyType == 1)
+        if (missions.Count > 0 && partID == 2 && copyType == Base_copy.TYPE_MAIN)
         {
             User_mission mis = missions[0];
             if (mis.status == 1)

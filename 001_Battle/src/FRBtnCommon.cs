@@ -116,9 +116,9 @@ public class FRBtnCommon : FRBtn
                     bool allCleared = false;
                     // While isPassAll(2, 1) is false, winning a type-1 stage of part 1 or 2 locks
                     // both next stage and retry.
-                    if (DataPort.copy.isPassAll(2, 1) == false)
+                    if (DataPort.copy.isPassAll(2, Base_copy.TYPE_MAIN) == false)
                     {
-                        if (section.baseData.type == 1)
+                        if (section.baseData.type == Base_copy.TYPE_MAIN)
                         {
                             if ((section.baseData.part == 1 || section.baseData.part == 2))
                             {
@@ -137,7 +137,7 @@ public class FRBtnCommon : FRBtn
                     }
                     //第二关解锁符文，第二关符文打完之前关卡类型appart应为2，如果此时为1则锁住
                     //这样做可以完整的只点击下一关，不重玩
-                    if (section.baseData.type == 2)
+                    if (section.baseData.type == Base_copy.TYPE_ELITE)
                     {
                         if (section.baseData.part == 1 || section.baseData.part == 2)
                         {

@@ -859,7 +859,7 @@ public class FightEndManager : BaseISingleton<FightEndManager>
                             if (!_vo.isAct && _vo.lastPassMission.Contains(false))
                             {
                                 User_copy copy = DataPort.copy.GetCopyBuyID(_vo.id);
-                                if (copy != null && copy.baseData.type == 1)
+                                if (copy != null && copy.baseData.type == Base_copy.TYPE_MAIN)
                                 {
                                     if (!copy.starMissionStatus.Contains("0"))
                                     {

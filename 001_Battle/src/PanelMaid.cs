@@ -402,7 +402,7 @@ public class PanelMaid : MonoBehaviour
                 {
                     OrderCopyVo cpoyVo = new OrderCopyVo();
                     cpoyVo.cid = baseCpoy.id;
-                    cpoyVo.partType = 2;
+                    cpoyVo.partType = Base_copy.TYPE_ELITE;
                     MainController.OpenUI("CopySelect", null, new Vo_CopySelect(cpoyVo));
                 }
                 else

@@ -117,7 +117,7 @@ public class Guild_MemberCell : MonoBehaviour
 
         txt_name.text = vo.name + "  " +Language.Get("Guild_082") + vo.lv;
 
-        if (pageType == 0)
+        if (pageType == Guild_Member.Type_Manage)
         {
             // LoginDay is shown as days since last login. Values below 1 fall back to the
             // Guild_122 text.
@@ -132,7 +132,7 @@ public class Guild_MemberCell : MonoBehaviour
             imgLabel.sprite = spriteLabel[vo.userMember.duty];
             imgLabel.SetNativeSize();
         }
-        else if (pageType == 1)
+        else if (pageType == Guild_Member.Type_Activ)
         {
             txt_offer.text = Language.Get("Guild_085") + vo.userMember.todayDevote;
             // The active array is read by position: 0 sign, 1 science, 2 guess, 3 worship, 4 boss.
@@ -148,14 +148,14 @@ public class Guild_MemberCell : MonoBehaviour
             imgLabel.sprite = spriteLabel[vo.userMember.duty];
             imgLabel.SetNativeSize();
         }
-        else if (pageType == 2)
+        else if (pageType == Guild_Member.Type_Apply)
             txt_info.text = Language.Get("Guild_012") + vo.fight;
         setUIstatus();
     }
 
     void setUIstatus()
     {
-        if(pageType == 0)
+        if(pageType == Guild_Member.Type_Manage)
         {
             txtCont.anchoredPosition = new Vector2(posTxtRight.x, posTxtRight.y);
             btnNo.gameObject.SetActive(false);
@@ -166,14 +166,14 @@ public class Guild_MemberCell : MonoBehaviour
 
             setJobBtnStatus();
         }
-        else if(pageType == 1)
+        else if(pageType == Guild_Member.Type_Activ)
         {
             txtCont.anchoredPosition = new Vector2(posTxtRight.x, posTxtRight.y);
             btnsCont.gameObject.SetActive(false);
             txt_offer.gameObject.SetActive(true);
             imgLabel.gameObject.SetActive(true);
         }
-        else if(pageType == 2)
+        else if(pageType == Guild_Member.Type_Apply)
         {
             txtCont.anchoredPosition = new Vector2(posTxtLeft.x, posTxtLeft.y);
             btnNo.gameObject.SetActive(true);

@@ -1311,7 +1311,7 @@ public partial class GameInfo
 			
 			// Type 5 skills are also registered as passives, while still staying in the skills
 			// dictionary.
-			if(bs.type == 5)
+			if(bs.type == (int)SkillType.Passive)
 			{
 				vo.skillsPassive.Add(new User_skill( -1, 0, bs.id, 0));
 			}

@@ -105,7 +105,7 @@ public class HeroSkillCell : UIDataController<User_skill>
                 case VersionEnum.HeroSkillType.V1:
                     txtSkillInfo.text = Language.Get(213, new string[] { Data.lv.ToString() });
                     // Skills of type 5 show no cooldown.
-                    txt_cd.text = Data.BSkill.type != 5 ? Language.Get(249, new string[] { Data.CD.ToString("f0") }) : string.Empty;
+                    txt_cd.text = Data.BSkill.type != (int)SkillType.Passive ? Language.Get(249, new string[] { Data.CD.ToString("f0") }) : string.Empty;
                     break;
             }
 

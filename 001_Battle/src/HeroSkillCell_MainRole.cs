@@ -147,7 +147,7 @@ public class HeroSkillCell_MainRole : UIDataController<User_skill> {
 				case VersionEnum.SkillType.MAIN_SKILL:
 					// Type 3 skills show a short "L" plus level label in main-skill mode instead
 					// of the localized level text.
-					txt = Data.BSkill.type != 3 ? Language.Get(12032, Data.lv.ToString()) : "L" + Data.lv;
+					txt = Data.BSkill.type != (int)SkillType.Mystery ? Language.Get(12032, Data.lv.ToString()) : "L" + Data.lv;
 					break;
 				
 				case VersionEnum.SkillType.SUMMON_SKILL:
@@ -240,7 +240,7 @@ public class HeroSkillCell_MainRole : UIDataController<User_skill> {
 				switch (VersionInit.Instance.versionVo.skillType)
 				{
 					case VersionEnum.SkillType.MAIN_SKILL:
-						txt = Data.BSkill.type != 3 ? Language.Get(12032, Data.lv.ToString()) : "L" + Data.lv;
+						txt = Data.BSkill.type != (int)SkillType.Mystery ? Language.Get(12032, Data.lv.ToString()) : "L" + Data.lv;
 						txtName.text = txt;
 						break;
 					case VersionEnum.SkillType.SUMMON_SKILL:
@@ -286,7 +286,7 @@ public class HeroSkillCell_MainRole : UIDataController<User_skill> {
 		if (followDrag != null)
 		{
 			// Only learned, unequipped skills that are not type 5 can be dragged.
-			followDrag.dragEnable = (data.lv != 0 && data.equip == 0 && !(data.BSkill.type == 5));
+			followDrag.dragEnable = (data.lv != 0 && data.equip == 0 && !(data.BSkill.type == (int)SkillType.Passive));
 		}
 
 		if (icon != null)

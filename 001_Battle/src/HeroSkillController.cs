@@ -337,7 +337,7 @@ public class HeroSkillController : UIViewController<User_pet> {
     {
 		// The identifier must match the prefab picked in OnTransformOfIndex so reused cells keep
 		// the right layout.
-		return dataList[i].BSkill.type == 3 ? "SUPER" : "NORMAL";
+		return dataList[i].BSkill.type == (int)SkillType.Mystery ? "SUPER" : "NORMAL";
     }
 
     private RectTransform OnTransformOfIndex(TableView t, int i)
@@ -347,7 +347,7 @@ public class HeroSkillController : UIViewController<User_pet> {
         if (rtf == null)
         {
 			RectTransform p = null;
-			if (dataList[i].BSkill.type == 3)
+			if (dataList[i].BSkill.type == (int)SkillType.Mystery)
 			{
 				p = prefabSuperCell;
 			}
@@ -366,7 +366,7 @@ public class HeroSkillController : UIViewController<User_pet> {
 			}
             // Callbacks are attached only to new cells; a reused cell keeps the ones it already
             // has, while the owner and data are set again every time.
-            rtf = dataList[i].BSkill.type == 3 ? Instantiate<RectTransform>(prefabSuperCell) : Instantiate<RectTransform>(p);
+            rtf = dataList[i].BSkill.type == (int)SkillType.Mystery ? Instantiate<RectTransform>(prefabSuperCell) : Instantiate<RectTransform>(p);
             uicell = rtf.GetComponent<HeroSkillCell>();
 			uicell.onUpgrade = OnUpgradeSkill;
 			uicell.onLearn = OnLearnSkill;

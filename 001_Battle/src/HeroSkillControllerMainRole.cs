@@ -123,7 +123,7 @@ public class HeroSkillControllerMainRole : UIDataController<User_pet> {
         foreach(User_skill skill in dataList) {
             // A type 3 skill always takes the special cell at slot 0 and never goes into a battle
             // slot, since the equip list below filters type 3 out.
-            if(skill.BSkill.type == 3) {
+            if(skill.BSkill.type == (int)SkillType.Mystery) {
                 HeroSkillCell_MainRole mCell;
                 // Cells are created once and reused; later calls only rebind the callbacks and the
                 // data.
@@ -202,7 +202,7 @@ public class HeroSkillControllerMainRole : UIDataController<User_pet> {
         }
 
         //显示出战技能
-        List<User_skill> equipedSkill = Data.Skills.FindAll(d => d.equip > 0 && d.BSkill.type != 3);
+        List<User_skill> equipedSkill = Data.Skills.FindAll(d => d.equip > 0 && d.BSkill.type != (int)SkillType.Mystery);
         for(int i = 1; i <= 3; i++) {
             User_skill skill = equipedSkill.Find(d => d.equip == i);
             if(skill != null) {

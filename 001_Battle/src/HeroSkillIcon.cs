@@ -32,7 +32,7 @@ public class HeroSkillIcon : Selectable {
     private void UpdateUI() {
         if(uSkill == null) return;
         // Type 3 skills keep whatever sprite they already have.
-        if(uSkill.BSkill.type != 3) {  //不显示超能技能
+        if(uSkill.BSkill.type != (int)SkillType.Mystery) {  //不显示超能技能
             image.sprite = LoadManager.GetBundleAsset<Sprite>("icon/skill", uSkill.BSkill.urlPic);
         }
     }

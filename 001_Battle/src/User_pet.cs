@@ -158,11 +158,11 @@ public class User_pet
 	/// Learned active skills (type 5 is passive).
 	/// </summary>
 	public List<User_skill> EquipedSkills{
-		get { return Skills.FindAll (s => s.lv > 0 && s.BSkill.type != 5); }
+		get { return Skills.FindAll (s => s.lv > 0 && s.BSkill.type != (int)SkillType.Passive); }
 	}
 
 	public List<User_skill> PassiveSkills{
-		get { return Skills.FindAll (s => s.lv > 0 && s.BSkill.type == 5); }
+		get { return Skills.FindAll (s => s.lv > 0 && s.BSkill.type == (int)SkillType.Passive); }
 	}
 
 	/// <summary>
@@ -185,7 +185,7 @@ public class User_pet
 			EquipPetReplaceManage replace = new EquipPetReplaceManage (this);
 			PetFightInfo fi = new PetFightInfo ();
 			fi.ListAtk = replace.GetListAtk () ?? new List<Base_skill> ();
-			fi.EquipedSkills = replace.GetSkills ().FindAll (s => s.lv > 0 && s.BSkill.type != 5);
+			fi.EquipedSkills = replace.GetSkills ().FindAll (s => s.lv > 0 && s.BSkill.type != (int)SkillType.Passive);
 			fi.ListEquipPetPassiveSkill = replace.GetEquipPetSkill ();
 			return fi;
 		}

@@ -310,7 +310,7 @@ public class TipPet : UIViewController<object> {
             // Only skills with equip above 0 get an icon. Type 3 skills use the mystery icon
             // prefab.
             if (skill.equip > 0) {
-                UnityEngine.Transform iconTransform = skill.BSkill.type == 3 ? UnityEngine.Object.Instantiate<UnityEngine.GameObject>(prefabSkillIconMystery).transform : UnityEngine.Object.Instantiate<UnityEngine.GameObject>(prefabSkillIcon).transform;
+                UnityEngine.Transform iconTransform = skill.BSkill.type == (int)SkillType.Mystery ? UnityEngine.Object.Instantiate<UnityEngine.GameObject>(prefabSkillIconMystery).transform : UnityEngine.Object.Instantiate<UnityEngine.GameObject>(prefabSkillIcon).transform;
                 iconTransform.SetParent(skillCon, false);
                 iconTransform.localScale = UnityEngine.Vector3.one;
                 HeroSkillIcon skillIcon = iconTransform.GetComponent<HeroSkillIcon>();

@@ -1379,7 +1379,7 @@ namespace GetWayTo
 					DataPort.tip.ViewSys(Language.Get(36, null, '#'),false);
 					return false;
 				}
-				MaidOpenVO vo = new MaidOpenVO(1, true);
+				MaidOpenVO vo = new MaidOpenVO(MaidOpenVO.TYPE_OUT, true);
 				MainController.OpenUI("MaidLive2D", obj: vo);
 			}
 			return true;

@@ -464,7 +464,7 @@ public class EBuyCell : MonoBehaviour
         // In the guild shop, for a guild member, the price science level takes a percentage off,
         // rounded up, e.g. 10% off 95 gives 86.
         sumPrice = data.price * this.curNum;
-        if (type == 3 && DataPort.user.data.gid != 0 && DataPort.guild.userGuild != null)
+        if (type == BuyShopType.GUILD && DataPort.user.data.gid != 0 && DataPort.guild.userGuild != null)
         {
             float m = DataPort.guild.userGuild.GetUserGuildScience(GuildScienceType.PRICE).Count();
             sumPrice = (int)Mathf.Ceil(sumPrice * ((100f - m) / 100f));
@@ -497,7 +497,7 @@ public class EBuyCell : MonoBehaviour
     {
         // Repeats the discount from SetMoney so the check uses the same total that is shown.
         int m = data.price * this.curNum;
-        if (type == 3 && DataPort.user.data.gid != 0 && DataPort.guild.userGuild != null)
+        if (type == BuyShopType.GUILD && DataPort.user.data.gid != 0 && DataPort.guild.userGuild != null)
         {
             float _m = DataPort.guild.userGuild.GetUserGuildScience(GuildScienceType.PRICE).Count();
             m = (int)Mathf.Ceil(m * ((100f - _m) / 100f));

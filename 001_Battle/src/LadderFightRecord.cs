@@ -101,7 +101,7 @@ public class LadderFightRecord : MonoBehaviour
 
             // Sweeps and old records without a before-fight rank never show an arrow, even when
             // the ranks differ.
-            if (_vo.isRaids == 1||rankChange == "error") //扫荡无排名变化
+            if (_vo.isRaids == LadderFightRecordVo.LOW_PLAYER||rankChange == "error") //扫荡无排名变化
             {
                 currentFloatIcon.gameObject.SetActive(false);
             }

@@ -22,7 +22,7 @@ public class LadderFightRecordVo
         {
             // For sweep records the level shown is the local player's current level, not the
             // stored one.
-            return isRaids == 0 ? _lv : DataPort.user.GetUser().lv;
+            return isRaids == NORMAL_PLAYER ? _lv : DataPort.user.GetUser().lv;
         }
         set
         {

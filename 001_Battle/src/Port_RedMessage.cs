@@ -388,7 +388,7 @@ public class Port_RedMessage : IPort
         }
         int result = -1;
         string keyName = "chat/sys";
-        if (dicOneHasRed.ContainsKey(keyName) && dicOneHasRed[keyName] == 1)
+        if (dicOneHasRed.ContainsKey(keyName) && dicOneHasRed[keyName] == RED_HAS)
         {
             result = 1;
         }
@@ -396,7 +396,7 @@ public class Port_RedMessage : IPort
         if (rma.onChatSysNew != null)
         {
             // Reads dicHasRed, which HandlerNewDic above guarantees contains this key.
-            rma.onChatSysNew(dicHasRed[keyName] == 1 ? true : false, -1);
+            rma.onChatSysNew(dicHasRed[keyName] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -483,7 +483,7 @@ public class Port_RedMessage : IPort
                 break;
         }
 
-        dicOneHasRed[name] = v ? 1 : 0;
+        dicOneHasRed[name] = v ? RED_HAS : RED_NON_HAS;
     }
 
     /// <summary>
@@ -594,7 +594,7 @@ public class Port_RedMessage : IPort
                 break;
         }
 
-        dicHasRed[name] = v ? 1 : 0;
+        dicHasRed[name] = v ? RED_HAS : RED_NON_HAS;
 
     }
 
@@ -1590,7 +1590,7 @@ public class Port_RedMessage : IPort
             isRed = true;
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.OnLimitGiftNew != null) rma.OnLimitGiftNew(dicHasRed[key] == 1, -1);
+        if (rma.OnLimitGiftNew != null) rma.OnLimitGiftNew(dicHasRed[key] == RED_HAS, -1);
     }
 
     /// <summary>
@@ -1616,7 +1616,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, isRed ? 1 : 0);
         if (rma.OnArtifactUpgradeNew != null)
         {
-            rma.OnArtifactUpgradeNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.OnArtifactUpgradeNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -1638,7 +1638,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isred ? 1 : 0);
-        if (rma.OnActSevenNew != null) rma.OnActSevenNew(dicHasRed[key] == 1, -1);
+        if (rma.OnActSevenNew != null) rma.OnActSevenNew(dicHasRed[key] == RED_HAS, -1);
     }
 
     private void UpdateActivityNewRankListRedMessage()
@@ -1698,7 +1698,7 @@ public class Port_RedMessage : IPort
         }
 
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.OnActivityNewRankListNew != null) rma.OnActivityNewRankListNew(dicHasRed[key] == 1, -1);
+        if (rma.OnActivityNewRankListNew != null) rma.OnActivityNewRankListNew(dicHasRed[key] == RED_HAS, -1);
     }
 
     /// <summary>
@@ -1746,7 +1746,7 @@ public class Port_RedMessage : IPort
         // result holds the raw latched value, so a value other than 0 or 1 is copied through
         // as-is.
         HandlerNewDic(key, result);
-        if (rma.onGuideStrengthenNew != null) rma.onGuideStrengthenNew(dicHasRed[key] == 1, -1);
+        if (rma.onGuideStrengthenNew != null) rma.onGuideStrengthenNew(dicHasRed[key] == RED_HAS, -1);
     }
 
     private void UpdateActivityNewNewRedMessage()
@@ -1759,7 +1759,7 @@ public class Port_RedMessage : IPort
         // Roll-up: lit if any "activity/new/..." child is 1.
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onActivityNewNew != null) rma.onActivityNewNew(dicHasRed[key] == 1, -1);
+        if (rma.onActivityNewNew != null) rma.onActivityNewNew(dicHasRed[key] == RED_HAS, -1);
     }
 
     private void UpdateChatGuildBossReadMessage()
@@ -1772,7 +1772,7 @@ public class Port_RedMessage : IPort
         // hitBoss equal to 1 lights the badge.
         bool isRed = DataPort.user.GetUser().hitBoss == 1 ? true : false;
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onChatGuildBossNew != null) rma.onChatGuildBossNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onChatGuildBossNew != null) rma.onChatGuildBossNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateGuildInfoBoxRedMessage()
@@ -1784,7 +1784,7 @@ public class Port_RedMessage : IPort
         string key = "guild/info/box";
         bool isRed = GetRedStatus(RedType.GuildSignBox);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildInfoBoxNew != null) rma.onGuildInfoBoxNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildInfoBoxNew != null) rma.onGuildInfoBoxNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateGuildInfoSignRedMessage()
@@ -1798,7 +1798,7 @@ public class Port_RedMessage : IPort
         isRed = GetRedStatus(RedType.GuildSign);
         HandlerNewDic(key, isRed ? 1 : 0);
 
-        if (rma.onGuildInfoSignNew != null) rma.onGuildInfoSignNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildInfoSignNew != null) rma.onGuildInfoSignNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -1824,7 +1824,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildInfoNew != null) rma.onGuildInfoNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildInfoNew != null) rma.onGuildInfoNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -1843,7 +1843,7 @@ public class Port_RedMessage : IPort
             isRed = GetRedStatus(RedType.GuildApply);
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildMemberApplyNew != null) rma.onGuildMemberApplyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildMemberApplyNew != null) rma.onGuildMemberApplyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateGuildMemberRedMessage()
@@ -1855,7 +1855,7 @@ public class Port_RedMessage : IPort
         string key = "guild/member";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildMemberNew != null) rma.onGuildMemberNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildMemberNew != null) rma.onGuildMemberNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateGuildGameBattleEmptyRedMessage()
@@ -1867,7 +1867,7 @@ public class Port_RedMessage : IPort
         string key = "guild/game/battle/empty";
         bool isRed = GetRedStatus(RedType.GuildFightTeam);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildGameBattleEmptyNew != null) rma.onGuildGameBattleEmptyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildGameBattleEmptyNew != null) rma.onGuildGameBattleEmptyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateGuildGameBattleBatingRedMessage()
@@ -1879,7 +1879,7 @@ public class Port_RedMessage : IPort
         string key = "guild/game/battle/bating";
         bool isRed = GetRedStatus(RedType.GuildFight);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildGameBattleBatingNew != null) rma.onGuildGameBattleBatingNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildGameBattleBatingNew != null) rma.onGuildGameBattleBatingNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateGuildGameBattleRedMessage()
@@ -1891,7 +1891,7 @@ public class Port_RedMessage : IPort
         string key = "guild/game/battle";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onGuildGameBattleNew != null) rma.onGuildGameBattleNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildGameBattleNew != null) rma.onGuildGameBattleNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMenuSocialFlowerRecordWeekAwardGetRedMessage()
@@ -1907,7 +1907,7 @@ public class Port_RedMessage : IPort
             isRed = true;
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSoicalFlowerRecordWeekAwardGetNew != null) rma.onMenuSoicalFlowerRecordWeekAwardGetNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSoicalFlowerRecordWeekAwardGetNew != null) rma.onMenuSoicalFlowerRecordWeekAwardGetNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMenuSocialFlowerRecordWeekAwardRedMessage()
@@ -1919,7 +1919,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/flowerRecord/weekAward";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSoicalFlowerRecordWeekAwardNew != null) rma.onMenuSoicalFlowerRecordWeekAwardNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSoicalFlowerRecordWeekAwardNew != null) rma.onMenuSoicalFlowerRecordWeekAwardNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMenuSocialFlowerRecordPage99RedMessage()
@@ -1931,7 +1931,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/flowerRecord/page99";
         bool isRed = GetRedStatus(RedType.Flower99);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSoicalFlowerRecordPage99New != null) rma.onMenuSoicalFlowerRecordPage99New(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSoicalFlowerRecordPage99New != null) rma.onMenuSoicalFlowerRecordPage99New(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMenuSocialFlowerRecordPage1RedMessage()
@@ -1943,7 +1943,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/flowerRecord/page1";
         bool isRed = GetRedStatus(RedType.Flower1);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSoicalFlowerRecordPage1New != null) rma.onMenuSoicalFlowerRecordPage1New(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSoicalFlowerRecordPage1New != null) rma.onMenuSoicalFlowerRecordPage1New(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMenuSocialFlowerRecord()
@@ -1955,7 +1955,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/flowerRecord";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSoicalFlowerRecordNew != null) rma.onMenuSoicalFlowerRecordNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSoicalFlowerRecordNew != null) rma.onMenuSoicalFlowerRecordNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -2013,7 +2013,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed ? 1 : -1);
-        if (rma.onMaidOutGetAward != null) rma.onMaidOutGetAward(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidOutGetAward != null) rma.onMaidOutGetAward(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -2797,7 +2797,7 @@ public class Port_RedMessage : IPort
 
 
         HandlerNewDic(key, redFlag ? 1 : -1);
-        if (rma.onMaidFreeForGiftNew != null) rma.onMaidFreeForGiftNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidFreeForGiftNew != null) rma.onMaidFreeForGiftNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMaidFreeSuperGiftRedMessage()
@@ -2828,7 +2828,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, redFlag ? 1 : -1);
-        if (rma.onMaidFreeSuperGiftNew != null) rma.onMaidFreeSuperGiftNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidFreeSuperGiftNew != null) rma.onMaidFreeSuperGiftNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMaidFreeHighGiftRedMessage()
@@ -2857,7 +2857,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, redFlag ? 1 : -1);
-        if (rma.onMaidFreeHighGiftNew != null) rma.onMaidFreeHighGiftNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidFreeHighGiftNew != null) rma.onMaidFreeHighGiftNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMaidNewRedMessage()
@@ -2881,7 +2881,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, redFlag ? 1 : -1);
-        if (rma.onMaidNewNew != null) rma.onMaidNewNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidNewNew != null) rma.onMaidNewNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMaidOutRedMessage()
@@ -2897,7 +2897,7 @@ public class Port_RedMessage : IPort
             isRed = false;
         }
         HandlerNewDic(key, isRed ? 1 : -1);
-        if (rma.onMaidOutNew != null) rma.onMaidOutNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidOutNew != null) rma.onMaidOutNew(dicHasRed[key] == RED_HAS ? true : false, -1);
 
     }
 
@@ -2916,7 +2916,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(keyName, result != -1 ? 1 : 0);
         if (rma.onMaidOutRecordNew != null)
         {
-            rma.onMaidOutRecordNew(dicHasRed[keyName] == 1 ? true : false, -1);
+            rma.onMaidOutRecordNew(dicHasRed[keyName] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -2946,7 +2946,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed == true ? 1 : 0);
-        if (rma.onMaidOutOneKeyNew != null) rma.onMaidOutOneKeyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMaidOutOneKeyNew != null) rma.onMaidOutOneKeyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -2964,7 +2964,7 @@ public class Port_RedMessage : IPort
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(roleKey, isRed ? 1 : 0);
         HandlerNewDic(menuKey, isRed ? 1 : 0);
-        if (rma.onMaidNew != null) rma.onMaidNew(dicHasRed[roleKey] == 1 ? true : false, -1);
+        if (rma.onMaidNew != null) rma.onMaidNew(dicHasRed[roleKey] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3068,7 +3068,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed != -1 ? 1 : 0);
-        if (rma.onRoleEquipStoneNew != null) rma.onRoleEquipStoneNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onRoleEquipStoneNew != null) rma.onRoleEquipStoneNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void HandlerActionInvoke(Action<bool, int> act, bool red, int redIndex = -1)
@@ -3122,7 +3122,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed != -1 ? 1 : 0);
-        if (rma.onRoleEquipRefineNew != null) rma.onRoleEquipRefineNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onRoleEquipRefineNew != null) rma.onRoleEquipRefineNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3201,7 +3201,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed != -1 ? 1 : 0);
-        if (rma.onRoleEquipStrengthenNew != null) rma.onRoleEquipStrengthenNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onRoleEquipStrengthenNew != null) rma.onRoleEquipStrengthenNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3256,7 +3256,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, result != -1 ? 1 : 0);
         if (rma.onMenuTitleFlowerNew != null)
         {
-            rma.onMenuTitleFlowerNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onMenuTitleFlowerNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
     private void UpdateRoleTitleReadMessage()
@@ -3278,7 +3278,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, result != -1 ? 1 : 0);
         if (rma.onRolePropertyTitleNew != null)
         {
-            rma.onRolePropertyTitleNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onRolePropertyTitleNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -3287,7 +3287,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/num";
         int num = DataPort.social.GetSocialNoticeNum();
         HandlerNewDic(key, num > 0 ? 1 : 0);
-        if (rma.onMenumSocialNumNew != null) rma.onMenumSocialNumNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenumSocialNumNew != null) rma.onMenumSocialNumNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateMenuMonsterRedMessage()
@@ -3304,7 +3304,7 @@ public class Port_RedMessage : IPort
         string key = "menu/monster";
         bool isRed = DataPort.monsterC.Red_HasActiv();
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuMonsterNew != null) rma.onMenuMonsterNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuMonsterNew != null) rma.onMenuMonsterNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateChatNoticeReadMessage()
@@ -3312,7 +3312,7 @@ public class Port_RedMessage : IPort
         string key = "chat/notice";
         int result = DataPort.chat.isShowRed() ? 1 : -1;
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onChatNoticeNew != null) rma.onChatNoticeNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onChatNoticeNew != null) rma.onChatNoticeNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3329,7 +3329,7 @@ public class Port_RedMessage : IPort
         string key = "chat/";
         foreach (string item in dicHasRed.Keys)
         {
-            if (item.IndexOf(key) != -1 && dicHasRed[item] == 1)
+            if (item.IndexOf(key) != -1 && dicHasRed[item] == RED_HAS)
             {
                 result = true;
                 if (rma.onChatNew != null)
@@ -3373,7 +3373,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/moster";
         bool isRed = DataPort.monsterC.Red_HasActiv();
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onCopyActMosterNew != null) rma.onCopyActMosterNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActMosterNew != null) rma.onCopyActMosterNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateCopyActChestRedMessage()
@@ -3399,7 +3399,7 @@ public class Port_RedMessage : IPort
                 break;
         }
         HandlerNewDic(key, isRed == -1 || !canPlayTime ? 0 : 1);
-        if (rma.onCopyActChestNew != null) rma.onCopyActChestNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActChestNew != null) rma.onCopyActChestNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateCopyActBoarRedMessage()
@@ -3424,7 +3424,7 @@ public class Port_RedMessage : IPort
                 break;
         }
         HandlerNewDic(key, isRed == -1 || !canPlayTime ? 0 : 1);
-        if (rma.onCopyActBoarNew != null) rma.onCopyActBoarNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActBoarNew != null) rma.onCopyActBoarNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
     private void UpdateCopyActTherestRedMessage()
     {
@@ -3447,7 +3447,7 @@ public class Port_RedMessage : IPort
                 break;
         }
         HandlerNewDic(key, isRed == -1 || !canPlayTime ? 0 : 1);
-        if (rma.onCopyActTherestNew != null) rma.onCopyActTherestNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActTherestNew != null) rma.onCopyActTherestNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateCopyActMagicRedMessage()
@@ -3472,7 +3472,7 @@ public class Port_RedMessage : IPort
                 break;
         }
         HandlerNewDic(key, isRed == -1 || !canPlayTime ? 0 : 1);
-        if (rma.onCopyActMagicNew != null) rma.onCopyActMagicNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActMagicNew != null) rma.onCopyActMagicNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateCopyActGoblinRedMessage()
@@ -3496,7 +3496,7 @@ public class Port_RedMessage : IPort
             isRed = 1;
         }
         HandlerNewDic(key, isRed == -1 || !canPlayTime ? 0 : 1);
-        if (rma.onCopyActGoblinNew != null) rma.onCopyActGoblinNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActGoblinNew != null) rma.onCopyActGoblinNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActWorldBossRedMessage()
@@ -3504,7 +3504,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/worldBoss";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.OnCopyActWorldBossNew != null) rma.OnCopyActWorldBossNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnCopyActWorldBossNew != null) rma.OnCopyActWorldBossNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActWorldBossTimesRedMessage()
@@ -3516,7 +3516,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/worldBoss/times";
         bool isRed = GetRedStatus(RedType.WorldBossNum);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.OnCopyActWorldBossTimesNew != null) rma.OnCopyActWorldBossTimesNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnCopyActWorldBossTimesNew != null) rma.OnCopyActWorldBossTimesNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActWorldBossApplyRedMessage()
@@ -3528,7 +3528,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/worldBoss/apply";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.OnCopyActWorldBossApplyNew != null) rma.OnCopyActWorldBossApplyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnCopyActWorldBossApplyNew != null) rma.OnCopyActWorldBossApplyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActWorldBossApplyBattleRedMessage()
@@ -3541,7 +3541,7 @@ public class Port_RedMessage : IPort
         int result = -1;
         result = GetRedStatus(RedType.WorldBossInvite) ? 1 : -1;
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.OnCopyActWorldBossApplyBattleNew != null) rma.OnCopyActWorldBossApplyBattleNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnCopyActWorldBossApplyBattleNew != null) rma.OnCopyActWorldBossApplyBattleNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActWorldBossApplyRecordRedMessage()
@@ -3553,7 +3553,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/worldBoss/apply/record";
         int result = GetRedStatus(RedType.WorldBossAccept) ? 1 : -1;
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.OnCopyActWorldBossApplyRecordNew != null) rma.OnCopyActWorldBossApplyRecordNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnCopyActWorldBossApplyRecordNew != null) rma.OnCopyActWorldBossApplyRecordNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void InitWorldBossHasData()
@@ -3629,7 +3629,7 @@ public class Port_RedMessage : IPort
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
         if (rma.onRoleOneEquipNew != null)
-            rma.onRoleOneEquipNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onRoleOneEquipNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3673,7 +3673,7 @@ public class Port_RedMessage : IPort
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
         if (rma.onRoleOneStrenthenNew != null)
-            rma.onRoleOneStrenthenNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onRoleOneStrenthenNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3688,7 +3688,7 @@ public class Port_RedMessage : IPort
         string key = "activity/new/moneyBowl";
         int result = -1;
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewMoneyBowlNew != null) rma.onActivityNewMoneyBowlNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewMoneyBowlNew != null) rma.onActivityNewMoneyBowlNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewOnePieceBuyReadMessage()
@@ -3700,7 +3700,7 @@ public class Port_RedMessage : IPort
         string key = "activity/new/onePieceBuy";
         int result = -1;
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewOnePieceBuyNew != null) rma.onActivityNewOnePieceBuyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewOnePieceBuyNew != null) rma.onActivityNewOnePieceBuyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewLimitBuyReadMessage()
@@ -3712,7 +3712,7 @@ public class Port_RedMessage : IPort
         string key = "activity/new/limitBuy";
         int result = -1;
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewLimitBuyNew != null) rma.onActivityNewLimitBuyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewLimitBuyNew != null) rma.onActivityNewLimitBuyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewPowerGiftReadMessage()
@@ -3728,7 +3728,7 @@ public class Port_RedMessage : IPort
             result = 1;
         }
         HandlerNewDic(key, result);
-        if (rma.onActivityNewPowerGiftNew != null) rma.onActivityNewPowerGiftNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewPowerGiftNew != null) rma.onActivityNewPowerGiftNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3753,7 +3753,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewLuckMoneyNew != null) rma.onActivityNewLuckMoneyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewLuckMoneyNew != null) rma.onActivityNewLuckMoneyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewAddCostReadMessage()
@@ -3770,7 +3770,7 @@ public class Port_RedMessage : IPort
             result = 1;
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewAddCostNew != null) rma.onActivityNewAddCostNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewAddCostNew != null) rma.onActivityNewAddCostNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewPuzzleRedMessage()
@@ -3787,7 +3787,7 @@ public class Port_RedMessage : IPort
             result = 1;
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.OnActivityNewPuzzleNew != null) rma.OnActivityNewPuzzleNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnActivityNewPuzzleNew != null) rma.OnActivityNewPuzzleNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewAddChargeReadMessage()
@@ -3804,7 +3804,7 @@ public class Port_RedMessage : IPort
             result = 1;
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewAddChargeNew != null) rma.onActivityNewAddChargeNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewAddChargeNew != null) rma.onActivityNewAddChargeNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -3859,7 +3859,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityPlanDaySignNew != null) rma.onActivityPlanDaySignNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityPlanDaySignNew != null) rma.onActivityPlanDaySignNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityMthSignReadMessage()
@@ -3876,7 +3876,7 @@ public class Port_RedMessage : IPort
             result = 1;
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityPlanDaySignNew != null) rma.onActivityPlanDaySignNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityPlanDaySignNew != null) rma.onActivityPlanDaySignNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateActivityNewServerSignReadMessage()
@@ -3932,7 +3932,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, result != -1 ? 1 : 0);
-        if (rma.onActivityNewServerSignNew != null) rma.onActivityNewServerSignNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewServerSignNew != null) rma.onActivityNewServerSignNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateRoleBagCardReadMessage()
@@ -3950,7 +3950,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, redvalue != -1 ? 1 : 0);
         if (rma.onBagCardNew != null)
         {
-            rma.onBagCardNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onBagCardNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -3972,7 +3972,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, redvalue != -1 ? 1 : 0);
         if (rma.onBagMaterialNew != null)
         {
-            rma.onBagMaterialNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onBagMaterialNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -3982,7 +3982,7 @@ public class Port_RedMessage : IPort
         string lockName = "role/bag/";
         foreach (string item in dicHasRed.Keys)
         {
-            if (item.IndexOf(lockName) != -1 && dicHasRed[item] == 1)
+            if (item.IndexOf(lockName) != -1 && dicHasRed[item] == RED_HAS)
             {
                 isFindRedLock = true;
 
@@ -4017,7 +4017,7 @@ public class Port_RedMessage : IPort
             indexValue = DataPort.missionDaily.HasGetBox() ? 1 : -1;
         }
         HandlerNewDic(key, indexValue != -1 ? 1 : 0);
-        if (rma.onMissionTodayNew != null) rma.onMissionTodayNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMissionTodayNew != null) rma.onMissionTodayNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMissionNormalReadMessage()
@@ -4034,7 +4034,7 @@ public class Port_RedMessage : IPort
             return false;
         });
         HandlerNewDic(key, indexValue != -1 ? 1 : 0);
-        if (rma.onMissionNormalNew != null) rma.onMissionNormalNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMissionNormalNew != null) rma.onMissionNormalNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateShopReadMessage()
@@ -4047,7 +4047,7 @@ public class Port_RedMessage : IPort
         string lockName = "shop/";
         foreach (string item in dicHasRed.Keys)
         {
-            if (item.IndexOf(lockName) != -1 && dicHasRed[item] == 1)
+            if (item.IndexOf(lockName) != -1 && dicHasRed[item] == RED_HAS)
             {
                 isFindRedLock = true;
 
@@ -4108,7 +4108,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, result);
-        if (rma.onShopSilverNew != null) rma.onShopSilverNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onShopSilverNew != null) rma.onShopSilverNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateShopLadderReadMessage(bool forseRed = false)
@@ -4151,7 +4151,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, result);
         if (rma.onShopLadderNew != null)
         {
-            rma.onShopLadderNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onShopLadderNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
 
     }
@@ -4164,7 +4164,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, isRed ? 1 : -1);
         if (rma.onBagCardCallNew != null)
         {
-            rma.onBagCardCallNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onBagCardCallNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -4186,7 +4186,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, result != -1 ? 1 : -1);
-        if (rma.onActivityNewLimitTimeActivityNew != null) rma.onActivityNewLimitTimeActivityNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActivityNewLimitTimeActivityNew != null) rma.onActivityNewLimitTimeActivityNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateActivityRedMessage()
@@ -4214,7 +4214,7 @@ public class Port_RedMessage : IPort
             value = 1;
         }
         HandlerNewDic(key, value != -1 ? 1 : 0);
-        if (rma.onLadderRecordNew != null) rma.onLadderRecordNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onLadderRecordNew != null) rma.onLadderRecordNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActTowerReadMessage()
@@ -4226,7 +4226,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/tower";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onCopyActTowerNew != null) rma.onCopyActTowerNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActTowerNew != null) rma.onCopyActTowerNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActTowerSweepReadMessage()
@@ -4246,7 +4246,7 @@ public class Port_RedMessage : IPort
             isRed = true;
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onCopyActTowerSweepNew != null) rma.onCopyActTowerSweepNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActTowerSweepNew != null) rma.onCopyActTowerSweepNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActTowerGetWeeksReadMessage()
@@ -4258,7 +4258,7 @@ public class Port_RedMessage : IPort
         string key = "copyAct/tower/getWeek";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onCopyActTowerGetWeeksNew != null) rma.onCopyActTowerGetWeeksNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCopyActTowerGetWeeksNew != null) rma.onCopyActTowerGetWeeksNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCopyActTowerGetWeeksAwardsReadMessage()
@@ -4287,7 +4287,7 @@ public class Port_RedMessage : IPort
         // The free hero draw flag depends on the card version mode.
         bool isRed = VersionInit.Instance.versionVo.cardType == VersionEnum.CardType.台湾版 ? DataPort.box.IsHeroFreeTW : DataPort.box.IsHeroFree;
         HandlerNewDic(key, isRed == true ? 1 : 0);
-        if (rma.onCardHeroNew != null) rma.onCardHeroNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCardHeroNew != null) rma.onCardHeroNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCardTimeRedMessage()
@@ -4299,7 +4299,7 @@ public class Port_RedMessage : IPort
         string key = "card/time";
         bool isRed = GetRedStatus(RedType.BoxPump) && VersionInit.Instance.versionVo.cardType == VersionEnum.CardType.台湾版;
         HandlerNewDic(key, isRed == true ? 1 : 0);
-        if (rma.onCardTimeNew != null) rma.onCardTimeNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCardTimeNew != null) rma.onCardTimeNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCardDrawRedMessage()
@@ -4320,7 +4320,7 @@ public class Port_RedMessage : IPort
                 break;
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onCardDrawNew != null) rma.onCardDrawNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCardDrawNew != null) rma.onCardDrawNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCardEquipReadMessage()
@@ -4332,7 +4332,7 @@ public class Port_RedMessage : IPort
         string key = "card/equip";
         bool isRed = DataPort.box.IsEquipFree;
         HandlerNewDic(key, isRed == true ? 1 : 0);
-        if (rma.onCardEquipNew != null) rma.onCardEquipNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCardEquipNew != null) rma.onCardEquipNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCardEquippetRedMessage()
@@ -4344,7 +4344,7 @@ public class Port_RedMessage : IPort
         string key = "card/equippet";
         bool isRed = DataPort.box.IsEquipPetFree;
         HandlerNewDic(key, isRed == true ? 1 : 0);
-        if (rma.onCardEquipPetNew != null) rma.onCardEquipPetNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onCardEquipPetNew != null) rma.onCardEquipPetNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateCardsReadMessage()
@@ -4365,7 +4365,7 @@ public class Port_RedMessage : IPort
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : 0);
         HandlerNewDic(key2, isRed ? 1 : 0);
-        if (rma.onMenuRideNew != null) rma.onMenuRideNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuRideNew != null) rma.onMenuRideNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMenuRideHatchReadMessage()
@@ -4385,7 +4385,7 @@ public class Port_RedMessage : IPort
         }
         HandlerNewDic(key, isRed == true ? 1 : 0);
         // Reports through the ride menu listener, not a hatch-specific one.
-        if (rma.onMenuRideNew != null) rma.onMenuRideNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuRideNew != null) rma.onMenuRideNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMenuReadMessage()
@@ -4408,7 +4408,7 @@ public class Port_RedMessage : IPort
             isRed = true;
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMailNew != null) rma.onMailNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMailNew != null) rma.onMailNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateVipReadMessage()
@@ -4416,7 +4416,7 @@ public class Port_RedMessage : IPort
         string key = "vip";
         bool isRed = DataPort.vip.CanReceiveAwards();
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onVipNew != null) rma.onVipNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onVipNew != null) rma.onVipNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMissionReadMessage()
@@ -4426,7 +4426,7 @@ public class Port_RedMessage : IPort
         string lockStr = lockName + "/";
         foreach (string item in dicHasRed.Keys)
         {
-            if (item.IndexOf(lockStr) != -1 && dicHasRed[item] == 1)
+            if (item.IndexOf(lockStr) != -1 && dicHasRed[item] == RED_HAS)
             {
                 isFindRedLock = true;
                 if (rma.onMissionNew != null)
@@ -4455,7 +4455,7 @@ public class Port_RedMessage : IPort
         string key = "farm";
         bool isRed = DataPort.farm.isCanGaher();
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onFarmNew != null) rma.onFarmNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onFarmNew != null) rma.onFarmNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMenuSocialReadMessage()
@@ -4476,7 +4476,7 @@ public class Port_RedMessage : IPort
         }
 
         HandlerNewDic(key, value ? 1 : 0);
-        if (rma.onMenuSocialNew != null) rma.onMenuSocialNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSocialNew != null) rma.onMenuSocialNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMenuSocialMakeFriendReadMessage()
@@ -4488,7 +4488,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/makeFriend";
         bool isRed = GetRedStatus(RedType.FriendApply);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSocialMakeFriendNew != null) rma.onMenuSocialMakeFriendNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSocialMakeFriendNew != null) rma.onMenuSocialMakeFriendNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMenuSocialOneKeySendReadMessage()
@@ -4504,7 +4504,7 @@ public class Port_RedMessage : IPort
         string key = "menu/social/request";
         bool isRed = GetRedStatus(RedType.FriendAction);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuSocialRequestNew != null) rma.onMenuSocialRequestNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuSocialRequestNew != null) rma.onMenuSocialRequestNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateHeroAddFightPowerRedMessage()
@@ -4523,7 +4523,7 @@ public class Port_RedMessage : IPort
         HandlerNewDic(key, isRed ? 1 : 0);
         if (rma.onHeroAddFightPowerNew != null)
         {
-            rma.onHeroAddFightPowerNew(dicHasRed[key] == 1 ? true : false, -1);
+            rma.onHeroAddFightPowerNew(dicHasRed[key] == RED_HAS ? true : false, -1);
         }
     }
 
@@ -4626,7 +4626,7 @@ public class Port_RedMessage : IPort
             emptyBag = IsDicValue(dicHasRed, "hero");
         }
         HandlerNewDic(key, emptyBag ? 1 : 0);
-        if (rma.onHeroNew != null) rma.onHeroNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onHeroNew != null) rma.onHeroNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public bool CheckForHeroGemRedMessage(User_pet up)
@@ -4795,7 +4795,7 @@ public class Port_RedMessage : IPort
         string key = "hero/rune";
         bool isRed = false;
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onHeroRuneNew != null) rma.onHeroRuneNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onHeroRuneNew != null) rma.onHeroRuneNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateActivityFirstChargeRedMessage()
@@ -4826,7 +4826,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, result ? 1 : 0);
-        if (rma.onFirstChargeNew != null) rma.onFirstChargeNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onFirstChargeNew != null) rma.onFirstChargeNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateMissionReBuyReadMessage()
@@ -4844,7 +4844,7 @@ public class Port_RedMessage : IPort
             result = true;
         }
         HandlerNewDic(key, result ? 1 : 0);
-        if (rma.onMissionReBuyNew != null) rma.onMissionReBuyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMissionReBuyNew != null) rma.onMissionReBuyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     public void UpdateHeroGodRedMessage(User_pet up = null)
@@ -4890,7 +4890,7 @@ public class Port_RedMessage : IPort
                 break;
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onRoleUpgradeSkillStudyNew != null) rma.onRoleUpgradeSkillStudyNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onRoleUpgradeSkillStudyNew != null) rma.onRoleUpgradeSkillStudyNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateRoleUpgradeSkillTimeRedMessage()
@@ -4920,7 +4920,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onMenuRideRiseNew != null) rma.onMenuRideRiseNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onMenuRideRiseNew != null) rma.onMenuRideRiseNew(dicHasRed[key] == RED_HAS ? true : false, -1);
 
 
 
@@ -4939,7 +4939,7 @@ public class Port_RedMessage : IPort
 
         isRed = DataPort.pet.IsPetCanRiseUp(DataPort.user.Role);
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onRolePropertyGrowNew != null) rma.onRolePropertyGrowNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onRolePropertyGrowNew != null) rma.onRolePropertyGrowNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -4951,7 +4951,7 @@ public class Port_RedMessage : IPort
         string lockKey = "role/";
         foreach (string item in dicHasRed.Keys)
         {
-            if (item.IndexOf(lockKey) != -1 && dicHasRed[item] == 1)
+            if (item.IndexOf(lockKey) != -1 && dicHasRed[item] == RED_HAS)
             {
                 isFindRedLock = true;
                 break;
@@ -5035,7 +5035,7 @@ public class Port_RedMessage : IPort
         bool isRed = GetRedStatus(RedType.GuildWorship);
 
         HandlerNewDic(key, isRed ? 1 : -1);
-        if (rma.onGuildGameManitoNew != null) rma.onGuildGameManitoNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildGameManitoNew != null) rma.onGuildGameManitoNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateGuildChatRedMessage()
@@ -5047,7 +5047,7 @@ public class Port_RedMessage : IPort
         string key = "guild/chat";
         bool isRed = IsDicValue(dicHasRed, key);
         HandlerNewDic(key, isRed ? 1 : -1);
-        if (rma.onGuildChatNew != null) rma.onGuildChatNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onGuildChatNew != null) rma.onGuildChatNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateGuildChatGLineRedMessage()
@@ -5075,7 +5075,7 @@ public class Port_RedMessage : IPort
         string key = "actionGet";
         bool isRed = GetRedStatus(RedType.ActionGet);
         HandlerNewDic(key, isRed ? 1 : -1);
-        if (rma.onActionGetNew != null) rma.onActionGetNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onActionGetNew != null) rma.onActionGetNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateArtifactRedMessage()
@@ -5103,7 +5103,7 @@ public class Port_RedMessage : IPort
         bool isRed = DataPort.artifact.IsCheckArtifactActivity() || DataPort.artifact.IsArtifactDiskRed();
         string key = "artifact/active";
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onArtifactActiveNew != null) rma.onArtifactActiveNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onArtifactActiveNew != null) rma.onArtifactActiveNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateArtifactInputRedMessage()
@@ -5129,7 +5129,7 @@ public class Port_RedMessage : IPort
         // && binds tighter than ||, so this reads (max and lvMax) or (save and lvMax).
         isRed = DataPort.artifact.IsCheckSoulMax(50f) && isLvMax || DataPort.artifact.IsCheckSoulSave() && isLvMax;
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onArtifactInputNew != null) rma.onArtifactInputNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onArtifactInputNew != null) rma.onArtifactInputNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateArtifactInputMaxRedMessage()
@@ -5143,7 +5143,7 @@ public class Port_RedMessage : IPort
         isRed = DataPort.artifact.IsCheckSoulMax(50f);
         HandlerNewDic(key, isRed ? 1 : 0);
         // The max and buy variants share the input listener, so the last updater run wins.
-        if (rma.onArtifactInputNew != null) rma.onArtifactInputNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onArtifactInputNew != null) rma.onArtifactInputNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateArtifactWishRedMessage()
@@ -5189,7 +5189,7 @@ public class Port_RedMessage : IPort
             }
         }
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.OnArtifactWishNew != null) rma.OnArtifactWishNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.OnArtifactWishNew != null) rma.OnArtifactWishNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     private void UpdateArtifactInputBuyRedMessage()
@@ -5202,7 +5202,7 @@ public class Port_RedMessage : IPort
         string key = "artifact/input/buy";
         isRed = DataPort.artifact.IsCheckSoulSave();
         HandlerNewDic(key, isRed ? 1 : 0);
-        if (rma.onArtifactInputNew != null) rma.onArtifactInputNew(dicHasRed[key] == 1 ? true : false, -1);
+        if (rma.onArtifactInputNew != null) rma.onArtifactInputNew(dicHasRed[key] == RED_HAS ? true : false, -1);
     }
 
     /// <summary>
@@ -5395,7 +5395,7 @@ public class Port_RedMessage : IPort
 
         if (dicHasRed.ContainsKey(keyName))
         {
-            result = dicHasRed[keyName] == 1 ? true : false;
+            result = dicHasRed[keyName] == RED_HAS ? true : false;
         }
         return result;
     }

@@ -121,7 +121,7 @@ static class Panels
 		// the shared cells that the panels take from the bundle
 		new View("CommonCell", "CommonCell") { Shared = true },
 		new View(UIViewName.LOADER, "LoaderController") { Shared = true },
-		// the town's own: the auto-walk mark, the scrolling news line (the notice panel it opens by itself is below)
+		// the town's own: the auto-walk mark, the scrolling news line (the notice panel it opens by itself, NoticeAct, is below)
 		new View("fx_Auto") { Shared = true },
 		new View("Note", "Note") { Shared = true },
 		// the red dot that a RedNode (the top bar's, a button's) shows when its note is new
@@ -225,7 +225,7 @@ static class Panels
 		// calls); it holds no close of its own: its close button is the back key's
 		new View("SelectMap", "CopySelectMap") { Taps = { ["btnClose"] = "UIView.keyDownCheck(27)" } },
 
-		// the town's main menu (the VIP panel that many buttons open is below)
+		// the town's main menu (the VIP panel that many buttons open, "VIP", is below)
 		new View("Menu", "Panel_Menu")
 		{
 			After = { "Panel_Menu.OnAfterShow" },
@@ -1729,7 +1729,7 @@ static class Panels
 			Taps = { ["OnClickClose"] = "TitleReceiveController.OnClickClose" },
 		},
 		// the town's tips that panels open through TipPort (DataPort.tip): the system line and the top dialog (an err
-		// reply's, under Singleton's parent); the dialog (TipDialog) is in the block of hero rebirth, above
+		// reply's, under Singleton's parent); the dialog (TipDialog) is above, after hero rebirth's rows
 		new View("TipSys", "TipSys"),
 		new View("TipDialogTop", "TipDialogTop")
 		{

@@ -95,7 +95,7 @@ public class JobsShopsTests : IDisposable
 		typeof(SocketServer).GetMethod("CmdDispatcher", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { msg });
 	}
 
-	// the bag (ItemPort) filled from user_item as Panel_Bag and TipItemUse read it.
+	// The bag (ItemPort) filled from user_item as Panel_Bag and TipItemUse read it.
 	[Fact]
 	public void ItemReplyFillsTheBagAndDropsUnknownOrEmptyStacks()
 	{
@@ -123,7 +123,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(2, DataPort.item.GetAllEquipBalls()[0].num);
 	}
 
-	// the hero summon screen's free single draw (BoxBag timers from user_box).
+	// The hero summon screen's free single draw (BoxBag timers from user_box).
 	[Fact]
 	public void HeroDrawTurnsFreeWhenItsTimerEnds()
 	{
@@ -142,7 +142,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(0, DataPort.box.userBoxData.oneET);
 	}
 
-	// a shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
+	// A shop's list (Port_Exchange, the silver shop of Exchange) asked of the server once, then served from
 	// the cache; a paid refresh without the spar for it never reaches the server.
 	[Fact]
 	public void ShopListComesFromServerOnceThenFromCache()
@@ -191,7 +191,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(40, shop.RefreshMoney);
 	}
 
-	// recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge
+	// Recharge offers (Port_Charge from base_charge), the month card (ChargeCardPort), the first charge
 	// award (kept from the first reply only).
 	[Fact]
 	public void RechargeOffersMonthCardAndFirstChargeAward()
@@ -221,7 +221,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal("i_1001:1,p_2001:1", DataPort.firstCharge.award);
 	}
 
-	// limited gift packs (Port_LimitGift) from cGift_ggid, cGift_timeEnd and user_charge_gift, as
+	// Limited gift packs (Port_LimitGift) from cGift_ggid, cGift_timeEnd and user_charge_gift, as
 	// LimitGiftController and the town button read them.
 	[Fact]
 	public void LimitGiftPacksOpenSortAndCloseWithTheReplies()
@@ -281,7 +281,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(1, DataPort.vip.ConvertVIP2GM(2));
 	}
 
-	// the activity panel's parts loaded from one reply: recharge sums (Port_Activity), bank, shop, snatch
+	// The activity panel's parts loaded from one reply: recharge sums (Port_Activity), bank, shop, snatch
 	// (Port_ActivitySnatch), puzzle (PuzzlePort) and the new-server rank (Port_newRank).
 	[Fact]
 	public void ActivityPanelRepliesFillSumsBankShopSnatchPuzzleAndRank()
@@ -332,7 +332,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal("1,1", rank.status);
 	}
 
-	// operations plans (Port_PlanBetting for the betting wheel and secret turntable, Port_ActivityYY's
+	// Operations plans (Port_PlanBetting for the betting wheel and secret turntable, Port_ActivityYY's
 	// plan shop) as ActivityYYController and the plan panels read them.
 	[Fact]
 	public void PlanRepliesFillBettingTurntableAndPlanShop()
@@ -355,7 +355,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(2, told);
 	}
 
-	// the seven-day carnival (Port_Seven from base_seven/user_seven, the times) and the 7th-day login and
+	// The seven-day carnival (Port_Seven from base_seven/user_seven, the times) and the 7th-day login and
 	// peak rank (Port_ActivityCrazy from user7thData/PAData), as ActivityCrazyController reads them.
 	[Fact]
 	public void SevenDayCarnivalDaysPrizesAndPeakRank()
@@ -388,7 +388,7 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal(5, DataPort.activityCrazy.GetMyUserPeak().rank);
 	}
 
-	// sign-in (Port_sign): the player's record from user_sign and the day lists of base_sign that
+	// Sign-in (Port_sign): the player's record from user_sign and the day lists of base_sign that
 	// ActivityPanelSign(Mth) shows, by the build's sign-day mode.
 	[Fact]
 	public void SignInRecordAndDayLists()

@@ -53,7 +53,7 @@ public class JobsSocialTests : IDisposable
 		typeof(SocketController).GetMethod("SendBoUser", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { JsonMapper.ToObject(json) });
 	}
 
-	// the quest list (Port_mission), daily liveness quests and chest (Port_missionDaily) and buyback
+	// The quest list (Port_mission), daily liveness quests and chest (Port_missionDaily) and buyback
 	// offers (BuyBackPort) loaded from the replies, read as MissionListController / DayMissionBox / the red
 	// dots do.
 	[Fact]
@@ -99,7 +99,7 @@ public class JobsSocialTests : IDisposable
 		Assert.False(DataPort.bugBack.HasBuyBack());
 		Assert.True(DataPort.bugBack.isBuyBackBtnShow());
 	}
-	// achievements (AchievePort) as ActivCellAchieve and the activity red dot read them.
+	// Achievements (AchievePort) as ActivCellAchieve and the activity red dot read them.
 	[Fact]
 	public void AchievementUpdateToClaimableRaisesTheFlagAndClaimingDropsIt()
 	{
@@ -123,7 +123,7 @@ public class JobsSocialTests : IDisposable
 		Assert.Equal(new[] { true, false }, flags);
 	}
 
-	// the cover announcement (NoticePort, read by Notice) and the player's notice setting (user_noticeAct)
+	// The cover announcement (NoticePort, read by Notice) and the player's notice setting (user_noticeAct)
 	// that MainController checks before it opens the activity notices.
 	[Fact]
 	public void AnnouncementRepliesFillTheNoticeAndTheNoticeSetting()
@@ -139,7 +139,7 @@ public class JobsSocialTests : IDisposable
 		Assert.Equal(1, DataPort.noticeAct.userData.isAuto);
 	}
 
-	// the mail list (MailBLL) from mailInfo / the Mail.MyMails callback, read, claimed and sorted as the
+	// The mail list (MailBLL) from mailInfo / the Mail.MyMails callback, read, claimed and sorted as the
 	// Mail and MailDetail screens do.
 	[Fact]
 	public void MailListTakesTableMailFromBaseListAndTracksReadAndClaimed()
@@ -171,7 +171,7 @@ public class JobsSocialTests : IDisposable
 		Assert.True(DataPort.mail.Available());
 	}
 
-	// chat pushes ("sig_boUser", sigType Chat) into Port_chat: world messages (blacklist filtered, horns
+	// Chat pushes ("sig_boUser", sigType Chat) into Port_chat: world messages (blacklist filtered, horns
 	// not), private messages into the channel list from Chat.getPrivateChat, with its red dot.
 	[Fact]
 	public void ChatPushesFillWorldAndPrivateChannels()
@@ -206,7 +206,7 @@ public class JobsSocialTests : IDisposable
 		Assert.False(DataPort.chat.IsShowRed());
 	}
 
-	// friends, stamina notices and blacklist from the Social.Get callback (SocialBLL.Get_cb) and
+	// Friends, stamina notices and blacklist from the Social.Get callback (SocialBLL.Get_cb) and
 	// user_social, counted as the social red dot counts them.
 	[Fact]
 	public void SocialReplyFillsFriendsNoticesAndBlacklist()
@@ -238,7 +238,7 @@ public class JobsSocialTests : IDisposable
 		Assert.False(DataPort.social.IsHaveApplyAciton());
 		Assert.Equal(1, DataPort.social.GetSocialNoticeNum());
 	}
-	// the player's guild, members, guild list and applications from the replies, the sign-in box rule
+	// The player's guild, members, guild list and applications from the replies, the sign-in box rule
 	// (GuildInformation) and the "evict" push that drops the guild.
 	[Fact]
 	public void GuildRepliesFillGuildMembersAndApplicationsAndEvictionDropsThem()
@@ -263,7 +263,7 @@ public class JobsSocialTests : IDisposable
 		Assert.Empty(DataPort.guild.GetDataAllUserMember());
 	}
 
-	// the sound options (user_options) applied to the audio as OptionBLL does on each place change.
+	// The sound options (user_options) applied to the audio as OptionBLL does on each place change.
 	[Fact]
 	public void OptionsReplySetsTheSoundOfEachPlace()
 	{
@@ -292,7 +292,7 @@ public class JobsSocialTests : IDisposable
 			DarkTonic.MasterAudio.MasterAudio.MixerMuted = mixer;
 		}
 	}
-	// guild war. The team lists of the GuildFight replies as GuildFightList hands them to
+	// Guild war: the team lists of the GuildFight replies as GuildFightList hands them to
 	// Port_GuildFight.LoadUserData, the rematch pair and the empty-slot rule of the line-up screen.
 	[Fact]
 	public void GuildWarTeamsLoadWithoutEmptyLineUpsAndFindTheRematch()
@@ -323,7 +323,7 @@ public class JobsSocialTests : IDisposable
 		Assert.Equal(5, Assert.Single(DataPort.guildFight.ListMyTeam).id);
 	}
 
-	// guild mercenaries (mine, the others, the one I hired), the dice record and the worship statues
+	// Guild mercenaries (mine, the others, the one I hired), the dice record and the worship statues
 	// with the worship table as Manito_controller reads them.
 	[Fact]
 	public void GuildMercenaryDiceAndWorshipRepliesFillTheirPorts()
@@ -360,7 +360,7 @@ public class JobsSocialTests : IDisposable
 			Manito_port.baseData = null;
 		}
 	}
-	// guide-strengthen: the recommended power of the player's level from base.sql's base_guide_grade and the
+	// Guide-strengthen: the recommended power of the player's level from base.sql's base_guide_grade and the
 	// grade bands Port_guideStrengthen gives the strengthen guide.
 	[Fact]
 	public void GuideStrengthenGradesPowerAgainstTheLevelsRecommendation()

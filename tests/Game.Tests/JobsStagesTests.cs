@@ -1,6 +1,6 @@
 // Sweep, event stages, gem mine, tower, rune tower, land of despair, treasure bay, world boss,
 // arena, King of Battle, monster cards, maid: the server reply handed to the program's own
-// SocketController.before, then the port rules its screen uses. Each test runs on its own copy of the
+// SocketController.before, then the port rules their screens use. Each test runs on its own copy of the
 // database built from base.sql, with the base_* rows it needs inserted as parameters.
 using System.Collections.Generic;
 using AssetBundles;

@@ -1,4 +1,4 @@
-// Through the game's own code: the resource
+// The start of the game through the game's own code: the resource
 // update and the account login against the server stand-in (stubs/GameServer, its own process on free ports),
 // the rest through the replies handed to SocketController.before and the ports and rules they fill,
 // over a copy of the database built from 001_Battle/db/base.sql with the rows each test inserts itself.
@@ -301,7 +301,7 @@ public class JobsStartTests : IDisposable
 		s.Write(frame, 0, frame.Length);
 	}
 
-	// the resource update asks GG.php for the bundles' address with its version; an older client is
+	// The resource update asks GG.php for the bundles' address with its version; an older client is
 	// sent to the new one ("H*"). The served version reads version.txt, fetches the platform manifest and reads
 	// the bundle lists, the size list and the version list from the cdn, and is then initialized.
 	[Fact]
@@ -373,7 +373,7 @@ public class JobsStartTests : IDisposable
 		UnityEngine.Object.DestroyImmediate(update.gameObject);
 	}
 
-	// the game's own account login (SDK) against the account server: register, a wrong password
+	// The game's own account login (SDK) against the account server: register, a wrong password
 	// refused with its code, the right one answered with the openid and a session key.
 	[Fact]
 	public void AccountRegistersAndLogsInAndAWrongPasswordIsRefused()
@@ -413,7 +413,7 @@ public class JobsStartTests : IDisposable
 		Assert.False(sdk.isVisitor);
 	}
 
-	// the rule ServerLinkTests does not take: a zone server on the world server's port is refused (the
+	// The rule ServerLinkTests does not take: a zone server on the world server's port is refused (the
 	// game shows a notice) and no link is opened.
 	[Fact]
 	public void EnterGameRefusesTheWorldServersPort()
@@ -435,7 +435,7 @@ public class JobsStartTests : IDisposable
 		Assert.False(SocketController.connected());
 	}
 
-	// on the start's role choice screen (Scene_pick_new, start/Scenes.cs) the player turns to the second role with
+	// On the start's role choice screen (Scene_pick_new, start/Scenes.cs) the player turns to the second role with
 	// its arrow and taps the choose button: Main.test goes out with that role's id and its career name.
 	[Fact]
 	public void ChoosingTheRoleSendsItToTheServer()
@@ -458,7 +458,7 @@ public class JobsStartTests : IDisposable
 		}
 	}
 
-	// a function opens by level, by VIP level, or by the main-line progress (user.mid) as its
+	// A function opens by level, by VIP level, or by the main-line progress (user.mid) as its
 	// base_openfunc row says; a function with no row is open.
 	[Fact]
 	public void FunctionOpensByLevelVipOrProgress()
@@ -487,7 +487,7 @@ public class JobsStartTests : IDisposable
 		Assert.True(OpenFunc.IsOpen(BtnFuncCellType.c充值));
 	}
 
-	// the stages the server sends (user_copy) are kept by stage id with their stars; stages unknown to
+	// The stages the server sends (user_copy) are kept by stage id with their stars; stages unknown to
 	// base_copy are dropped and a later record changes the same stage.
 	[Fact]
 	public void StageRepliesKeepStagesAndCountStars()
@@ -520,7 +520,7 @@ public class JobsStartTests : IDisposable
 		Assert.Equal(4, DataPort.copy.GetAllStar(1, 1));
 	}
 
-	// the check FightEndManager.FightEndApi makes before it sends a fight's end (DataPort.vt.ValidDataOK):
+	// The check FightEndManager.FightEndApi makes before it sends a fight's end (DataPort.vt.ValidDataOK):
 	// a hero of the formation whose stats in memory differ from its base_pet row fails it, and the timer's check
 	// (ValidData) reports the failure; with the check switched off (base_game_data vType) it passes.
 	[Fact]

@@ -1,4 +1,4 @@
-// Friends and naming (the activity panels' taps are TapsActivities', the mail's, chat's and options' taps TapsSocial's)
+// Friends, naming and the strengthen guide (the activity panels' taps are TapsActivities', the mail's, chat's and options' taps TapsSocial's)
 // from their panels: each test opens its panel by name through MainController.OpenUI with the prefab of
 // start/Panels.cs, checks the call the panel sends, hands the reply to SocketServer's dispatcher as the socket does
 // (PanelHost) and reads the result off the panel.
@@ -27,7 +27,7 @@ public class PanelActivitiesTests : System.IDisposable
 	}
 
 
-	// the friends panel asks for the friends and notices (Social.Get) and opens on the tab asked for; the
+	// The friends panel asks for the friends and notices (Social.Get) and opens on the tab asked for; the
 	// friends' tab button lists the friends, the adding tab's button asks for suggestions (Social.getRandUsers).
 	[Fact]
 	public void FriendsPanelListsFriendsAndSuggestions()
@@ -47,7 +47,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Equal("new", TextOf(Assert.Single(Shown<Social_AddMyFriends_Item>(social.GetComponentInChildren<Social_AddMyFriends>())), "txt_name"));
 	}
 
-	// flowers: the flower ranking panel asks for the ranking and lists its rows, first rank first; its close
+	// Flowers: the flower ranking panel asks for the ranking and lists its rows, first rank first; its close
 	// button closes it.
 	[Fact]
 	public void FlowerRankingAsksForTheRankingAndListsIt()
@@ -65,7 +65,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("TipFlowerRanking"));
 	}
 
-	// naming: the naming dialog opened for the first name suggests a name drawn from base_name's parts,
+	// Naming: the naming dialog opened for the first name suggests a name drawn from base_name's parts,
 	// never one holding a base_name_filter word (its dice button draws again), and its button sends the name
 	// (Main.ResetName); the reply closes it.
 	[Fact]
@@ -96,7 +96,7 @@ public class PanelActivitiesTests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("ResetName"));
 	}
 
-	// guide-strengthen: the way of each guide node names a member of GuideStrengthenWayToType, the strengthen
+	// Guide-strengthen: the way of each guide node names a member of GuideStrengthenWayToType, the strengthen
 	// master's included (it opens nothing).
 	[Fact]
 	public void GuideKnowsTheStrengthenMastersWay()

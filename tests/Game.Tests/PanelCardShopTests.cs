@@ -17,7 +17,7 @@ public class PanelCardShopTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	// the shop screen opened on its card-score shop (as the summon panel's button opens it) asks for the
+	// The shop screen opened on its card-score shop (as the summon panel's button opens it) asks for the
 	// shop's offers and lists the red card's first, each at the price of the player's next buy of it.
 	[Fact]
 	public void CardScoreShopListsTheOffersAtThePriceOfTheNextBuy()

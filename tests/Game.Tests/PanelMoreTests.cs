@@ -19,7 +19,7 @@ public class PanelMoreTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	// the awards: gold pointing's reply with several awards (addWards, comma-separated) drops an icon for
+	// Gold pointing's reply with several awards (addWards, comma-separated) drops an icon for
 	// each of them.
 	[Fact]
 	public void GoldPointingDropsEveryAwardOfTheReply()
@@ -36,7 +36,7 @@ public class PanelMoreTests : System.IDisposable
 		Assert.Equal(2, UIViewManager.FindPanel("TipAwardsDrop").GetComponentsInChildren<Image>().Count(i => i.name == "award"));
 	}
 
-	// the mail poll: the town's UI scene starts the mail poll (MainController.Start, CheckForMailNew), which
+	// The mail poll: the town's UI scene starts the mail poll (MainController.Start, CheckForMailNew), which
 	// asks for the mails (Mail.MyMails) while the town is open; the reply's mails are kept (an unread one).
 	[Fact]
 	public void TownPollsTheMails()

@@ -1,4 +1,4 @@
-// The bag from its panel (the bag's shards; the rest of the bag, summons, shops and recharge is in TapsShops, gift packs and VIP in
+// The bag from its panel (the bag's shards; the rest of the bag and the summons, shops, gold pointing and recharge are in TapsShops, gift packs and VIP in
 // TapsActivities): it opens its panel by name as the town's button does (PanelHost), checks the call it sends,
 // hands the reply to SocketServer's dispatcher and reads the result off the panel.
 using LitJson;
@@ -23,7 +23,7 @@ public class PanelShopsTests : System.IDisposable
 		host?.Dispose();
 	}
 
-	// the bag's material page shows a shard with its combine button once enough are held; the combine
+	// The bag's material page shows a shard with its combine button once enough are held; the combine
 	// is sent for the shard, and the reply that uses them up takes it off the page.
 	[Fact]
 	public void BagCombinesTheShardsHeldIntoTheirEquipment()

@@ -24,7 +24,7 @@ public class PanelTests : System.IDisposable
 	}
 
 
-	// the guild science panel opens on the guild's page, which asks for the guild (Guild.open) and lists the
+	// The guild science panel opens on the guild's page, which asks for the guild (Guild.open) and lists the
 	// sciences of base_guild_science at the guild's levels.
 	[Fact]
 	public void GuildScienceListsTheSciencesAtTheGuildsLevels()
@@ -42,7 +42,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("4/300", TextOf(cells[0], "txt_prog"));
 	}
 
-	// the tower panel asks for the tower on opening and shows the player's layer and rank; its ranking's box button
+	// The tower panel asks for the tower on opening and shows the player's layer and rank; its ranking's box button
 	// claims the rank's box, whose award shows in the box tip in the ranking's place.
 	[Fact]
 	public void TowerAsksForTheTowerAndShowsTheLayerAndRankWhoseBoxIsClaimed()
@@ -70,7 +70,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal(1, PanelHost.Panel<TowerUI.TipTowerOpenBox>("TipTowerOpenBox").GetComponentsInChildren<TowerUI.TowerCell_BoxRes>().Length);
 	}
 
-	// the world boss panel asks for the boss on opening and lists its damage ranking and the player's own row.
+	// The world boss panel asks for the boss on opening and lists its damage ranking and the player's own row.
 	[Fact]
 	public void WorldBossListsTheDamageRankingAndMyRow()
 	{
@@ -92,7 +92,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("500+", TextOf(boss.transform.Find("worldBossCell").GetComponent<WorldBossCell>(), "txtRankNumSmall"));
 	}
 
-	// the arena panel asks for the arena on opening and shows the player's rank, the challenges left and a
+	// The arena panel asks for the arena on opening and shows the player's rank, the challenges left and a
 	// card per opponent.
 	[Fact]
 	public void ArenaShowsMyRankChallengesAndTheOpponents()
@@ -115,7 +115,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal(4, rules.GetComponentsInChildren<LadderInstructionTodayAwardInfo>().Length);
 	}
 
-	// the King of Battle panel asks for the cup on opening and shows the stage of its reply: at registration,
+	// The King of Battle panel asks for the cup on opening and shows the stage of its reply: at registration,
 	// the cup's title and the servers that take part.
 	[Fact]
 	public void KingOfBattleShowsTheStageOfTheReply()
@@ -134,7 +134,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("S1", TextOf(server, "txtTitle"));
 	}
 
-	// the guild boss panel asks for the boss on opening and shows the player's damage and the members' ranking.
+	// The guild boss panel asks for the boss on opening and shows the player's damage and the members' ranking.
 	[Fact]
 	public void GuildBossShowsMyDamageAndTheMembersRanking()
 	{
@@ -157,7 +157,7 @@ public class PanelTests : System.IDisposable
 	const string Guild = "\"user\":{\"uid\":7,\"gid\":3},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 		+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}";
 
-	// the guild button of a member opens the guild, which opens the panel it was asked for (its boss here).
+	// The guild button of a member opens the guild, which opens the panel it was asked for (its boss here).
 	[Fact]
 	public void GuildButtonOfAMemberOpensTheGuildAtTheAskedPanel()
 	{
@@ -170,7 +170,7 @@ public class PanelTests : System.IDisposable
 		Assert.True(UIViewManager.FindPanel("GuildBoss").IsShow);
 	}
 
-	// the dice game asks for the guild's game once shown and lists today's players with the best one.
+	// The dice game asks for the guild's game once shown and lists today's players with the best one.
 	[Fact]
 	public void DiceGameListsTodaysPlayersAndTheBest()
 	{
@@ -187,7 +187,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal(2, dice.GetComponentsInChildren<GameGuessListCell>().Length);
 	}
 
-	// the gem mine asks for its mine on opening and lays out its sixteen cells with the bosses beaten.
+	// The gem mine asks for its mine on opening and lays out its sixteen cells with the bosses beaten.
 	[Fact]
 	public void GemMineLaysOutItsCellsAndTheBossesBeaten()
 	{
@@ -213,7 +213,7 @@ public class PanelTests : System.IDisposable
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":3,\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
-	// the stage's sweep panel sweeps the stage once for its button and lists a row of awards a sweep.
+	// The stage's sweep panel sweeps the stage once for its button and lists a row of awards a sweep.
 	[Fact]
 	public void SweepPanelSweepsTheStageAndListsItsAwards()
 	{
@@ -235,7 +235,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("9", TextOf(raids, "m_ShinaSlider/m_SliderText"));
 	}
 
-	// the land of despair asks for the mercenaries on opening and shows the chapters, the reached one chosen
+	// The land of despair asks for the mercenaries on opening and shows the chapters, the reached one chosen
 	// with its stages.
 	[Fact]
 	public void DespairShowsTheChaptersAndTheStagesOfTheReachedOne()
@@ -254,7 +254,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal(new[] { "1-1", "1-2" }, System.Array.ConvertAll(stages, c => TextOf(c, "txtName")));
 	}
 
-	// the treasure bay's ranking asks for this round's scores and lists them with the player's own.
+	// The treasure bay's ranking asks for this round's scores and lists them with the player's own.
 	[Fact]
 	public void TreasureBayRankingListsThisRoundsScoresAndMine()
 	{
@@ -274,7 +274,7 @@ public class PanelTests : System.IDisposable
 		Assert.Equal("50", TextOf(rank, "txtFight"));
 	}
 
-	// the maid panel (with the maid models the start registers, Assets.Maids) refreshes the maids on opening and
+	// The maid panel (with the maid models the start registers, Assets.Maids) refreshes the maids on opening and
 	// shows the chosen maid's level as the reply has it; a new player's maid (the login's) is locked, her gold talent's tip at level 0.
 	[Fact]
 	public void MaidPanelShowsTheMaidsLevelOfTheReply()

@@ -75,7 +75,7 @@ public class TapsContests : System.IDisposable
 	/// <summary>The text of the last system tip shown (TipPort.ViewSys).</summary>
 	static string Tip() => (string)Kit.Get(DataPort.tip, "_lastContent");
 
-	// the world boss's help button lists the friends, one is invited; its fight button readies the fight,
+	// The world boss's help button lists the friends, one is invited; its fight button readies the fight,
 	// whose own fight button asks to fight the boss and loads the battle.
 	[Fact]
 	public void WorldBossInvitesAFriendAndFightsTheBoss()
@@ -111,7 +111,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.BossWorld, GameInfo.fightSType.type);
 	}
 
-	// with the day's fights used up the boss's fight button only tells so and readies no fight.
+	// With the day's fights used up the boss's fight button only tells so and readies no fight.
 	[Fact]
 	public void WorldBossWithNoFightsLeftRefusesTheFight()
 	{
@@ -127,7 +127,7 @@ public class TapsContests : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("WorldBossReadyFight"));
 	}
 
-	// the arena stands the player's team on its stands; an opponent's challenge button asks to fight that player,
+	// The arena stands the player's team on its stands; an opponent's challenge button asks to fight that player,
 	// and the reply loads the fight, which runs (the build's fetterType NORMAL gives the ladder fight its restraint lists):
 	// both teams come in and fight to the end, whose call names the opponent; its reply shows the new rank on the
 	// ladder's result screen.
@@ -174,7 +174,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("5", TextOf(result, "txtHonor"));
 	}
 
-	// the event panel's bay entry takes the player into the bay (scene_gulftreasure with its chest controller, the bay's
+	// The event panel's bay entry takes the player into the bay (scene_gulftreasure with its chest controller, the bay's
 	// screen over it); its big chest button shows the buy tip, whose buy button asks for the chest rain and closes the
 	// tip; the ranking's last-round tab asks for the last round's scores.
 	[Fact]
@@ -219,7 +219,7 @@ public class TapsContests : System.IDisposable
 		return Panel<GulfTreasure>("GulfTreasure");
 	}
 
-	// the server's push lays the bay's chests (SR "D@id|cid|x|y|z|fightid|status"); a tap on a chest walks the
+	// The server's push lays the bay's chests (SR "D@id|cid|x|y|z|fightid|status"); a tap on a chest walks the
 	// role to the chest's nearer side, where it locks the chest (Chest.LockBox, at once for a VIP level whose chestTime
 	// is 0) and opens it (Chest.OpenBox), whose awards float up.
 	[Fact]
@@ -256,7 +256,7 @@ public class TapsContests : System.IDisposable
 		EngineHost.SetKey(KeyCode.Mouse0, false);
 	}
 
-	// a chest being fought over refuses its opening with a tip when the role reaches it; where a VIP level's
+	// A chest being fought over refuses its opening with a tip when the role reaches it; where a VIP level's
 	// chestTime (base.sql's level 0: 3 s) runs the progress bar over the role first, a new tap (on the ground) stops the
 	// opening: no lock goes out.
 	[Fact]
@@ -283,7 +283,7 @@ public class TapsContests : System.IDisposable
 	/// <summary>A team of the cup (FSTeamVo): open, not fought yet, with these heroes.</summary>
 	static string Team(string pets) => "{\"hurt\":-1,\"fight\":100,\"open\":1,\"openNum\":0,\"tidE\":0,\"win\":0,\"record\":0,\"pets\":[" + pets + "]}";
 
-	// at the cup's registration the enrol button lists the player's teams; a team's formation button opens the
+	// At the cup's registration the enrol button lists the player's teams; a team's formation button opens the
 	// formation of that team of the cup with the heroes not in another team.
 	[Fact]
 	public void KingOfBattleEnrolmentOpensATeamsFormation()
@@ -314,7 +314,7 @@ public class TapsContests : System.IDisposable
 	/// <summary>A player of the sixteen to bet on (FSUserVo).</summary>
 	static string Player(int uid) => "{\"uid\":" + uid + ",\"name\":\"p" + uid + "\",\"serverName\":\"S1\",\"award\":\"\",\"numWin\":0,\"record\":0,\"rid\":\"1001\",\"pets\":[],\"fight\":100,\"ratio\":2}";
 
-	// before the sixteen fight, the bet button of the sixteen lists its players; three picked and the stake
+	// Before the sixteen fight, the bet button of the sixteen lists its players; three picked and the stake
 	// raised once, the confirm button bets on them and the bet is locked. A fought match's record button shows its
 	// record, a player's icon his teams.
 	[Fact]
@@ -355,7 +355,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("p12", TextOf(Panel<KOBTipUserInfo>("KOBTipUserInfo"), "txtName"));
 	}
 
-	// in the sixteen's later rounds the player's match button shows his match: an unfought team of the opponent's
+	// In the sixteen's later rounds the player's match button shows his match: an unfought team of the opponent's
 	// has its fight button, which lists the player's teams, whose fight button asks to fight it with that team.
 	[Fact]
 	public void KingOfBattleMyMatchFightsAnOpponentsTeam()
@@ -379,7 +379,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal((1, 1), ((int)fight["id"], (int)fight["tid"]));
 	}
 
-	// at the cup's end the result's bet button shows the result of the bet: the players bet on among the three first.
+	// At the cup's end the result's bet button shows the result of the bet: the players bet on among the three first.
 	[Fact]
 	public void KingOfBattleEndShowsTheBetsResult()
 	{
@@ -396,7 +396,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll((GameObject[])Kit.Get(guess, "objTips"), t => t.activeSelf));
 	}
 
-	// a player past the first fight opens the monster book: its top panel lists the chapter's reward monsters. A
+	// A player past the first fight opens the monster book: its top panel lists the chapter's reward monsters. A
 	// card group whose monsters the player holds is activated by its button: the group goes out, the reply's book is kept,
 	// the tip names what was done and the group's cell shows as finished. The book's property button shows the heroes'
 	// bonus the group gives, its card button the chapter's monster with the count held, its exchange button the monster of
@@ -465,7 +465,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Monster, GameInfo.fightSType.type);
 	}
 
-	// a decompose that leaves fewer cards than were chosen counts only the cards left.
+	// A decompose that leaves fewer cards than were chosen counts only the cards left.
 	[Fact]
 	public void MonsterDecomposeCountsOnlyTheCardsLeft()
 	{
@@ -490,7 +490,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("1", TextOf(decompose, "txt_num"));
 	}
 
-	// where the chapter's activated groups open its sweep (base_monster_copy_pro), the top panel's fight sweeps the
+	// Where the chapter's activated groups open its sweep (base_monster_copy_pro), the top panel's fight sweeps the
 	// copy and shows the sweep's awards.
 	[Fact]
 	public void MonsterSweepShowsItsAwards()
@@ -513,7 +513,7 @@ public class TapsContests : System.IDisposable
 	static string Maid(int id, int uid) => "{\"id\":" + id + ",\"uid\":" + uid + ",\"mid\":101,\"lv\":1,\"exp\":0,\"goldlv\":0,\"giftlv\":0,\"boxlv\":0,\"train\":" + (uid == 7 ? "true" : "false") + ",\"ET\":0,\"status\":0,"
 		+ "\"fightST\":0,\"ouid\":0,\"opponent\":\"\"}";
 
-	// the maid panel's outing shows the other players' maids; its one-key button shows the travel tip, whose
+	// The maid panel's outing shows the other players' maids; its one-key button shows the travel tip, whose
 	// button sends the chosen maid out and asks for the map again; a tap on another's maid asks to snatch it and shows
 	// the snatch tip, whose fight button fights its owner.
 	[Fact]
@@ -552,7 +552,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal(FightStartTypeEnum.Maid, GameInfo.fightSType.type);
 	}
 
-	// the maid panel's outing, with no other player's maid on its map.
+	// The maid panel's outing, with no other player's maid on its map.
 	void Outing()
 	{
 		Loading();
@@ -564,7 +564,7 @@ public class TapsContests : System.IDisposable
 		host.Reply("{\"other_info\":[],\"other_maid\":[]}");
 	}
 
-	// with the chosen maid back from her outings the outing's get button shows the returned trips' awards.
+	// With the chosen maid back from her outings the outing's get button shows the returned trips' awards.
 	[Fact]
 	public void MaidBackFromHerOutingsShowsTheirAwards()
 	{
@@ -577,7 +577,7 @@ public class TapsContests : System.IDisposable
 		Assert.Equal("100", TextOf(Panel<Maid.MaidTipOutGet>("MaidTipOutGet"), "txt_gold"));
 	}
 
-	// the chosen maid's last trip ends two seconds after the outing shows; the refresh's reply sets the server's
+	// The chosen maid's last trip ends two seconds after the outing shows; the refresh's reply sets the server's
 	// time one second past the end (as the heartbeat's reply may), and the outing still asks for the last trip's award.
 	[Fact]
 	public void MaidOutingAsksTheLastTripsAwardPastItsEnd()

@@ -1,4 +1,4 @@
-// Through the player's taps (artifact, mounts, dress-up, titles): each opens its panel by name as the
+// The artifact, mounts, dress-up and titles through the player's taps: each test opens its panel by name as the
 // town's button does (PanelHost), presses the Buttons and Toggles that the panel table ties, checks the call sent,
 // hands the reply and reads the result off the panel.
 using LitJson;
@@ -35,7 +35,7 @@ public class TapsGear : System.IDisposable
 		host.Reply("{}");
 	}
 
-	// the artifact page (superEquipType zh_hant_old, as start/settings.json sets it) shows the owned artifact's
+	// The artifact page (superEquipType zh_hant_old, as start/settings.json sets it) shows the owned artifact's
 	// name and opens on the activation tab on its first ready point; the property tab shows its page and the activation
 	// tab its own again; a tap on the other ready point chooses it, the activation button activates it, and the reply
 	// ticks the first activation step.
@@ -64,7 +64,7 @@ public class TapsGear : System.IDisposable
 		Assert.True(activity.transform.Find("tick1").gameObject.activeSelf);
 	}
 
-	// a player who owns no artifact sees the first one's property page unnamed; the right arrow turns the
+	// A player who owns no artifact sees the first one's property page unnamed; the right arrow turns the
 	// carousel through the four artifacts back to the first (carousel place 4, which read a fifth artifact).
 	[Fact]
 	public void ArtifactCarouselTurnsFullCircleWithNoneOwned()
@@ -77,7 +77,7 @@ public class TapsGear : System.IDisposable
 		Assert.True(Panel<SuperEquipPropertyInfo>("SuperEquip").gameObject.activeSelf);
 	}
 
-	// the last point's activation makes every point active: the activation tab turns into the disk page. Its
+	// The last point's activation makes every point active: the activation tab turns into the disk page. Its
 	// rise to level 2 (for the potion of the bag) shows the role's gain; the page shows the top level once it closes.
 	[Fact]
 	public void ArtifactLastActivationOpensTheDiskPage()
@@ -100,7 +100,7 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(Vector3.one, disk.transform.Find("obj_fullPanel").localScale);
 	}
 
-	// the mount page shows the wolf hatched from the player's egg, whose close tells the server; the big wolf's
+	// The mount page shows the wolf hatched from the player's egg, whose close tells the server; the big wolf's
 	// detail (not owned) shows its skill, whose short tip shows as it is held; the wolf's upgrade
 	// button raises the mount a level, shown with the reply. At the top level the detail's upgrade grows it into the
 	// next mount, which shows.
@@ -135,7 +135,7 @@ public class TapsGear : System.IDisposable
 		Assert.Equal("big wolf", TextOf(Panel<TipRide>("TipGetRide"), "txtName"));
 	}
 
-	// an owned dress is put on by its button; closing the panel asks to save it, and the save dialog's
+	// An owned dress is put on by its button; closing the panel asks to save it, and the save dialog's
 	// button sends it to be worn and closes the panel with the reply.
 	[Fact]
 	public void DressIsWornAndSavedOnClosing()
@@ -156,7 +156,7 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(901, Assert.Single(DataPort.dress.GetEquipedUserDresses()).did);
 	}
 
-	// a dress not owned, tried on from its detail, adds its properties to the ones the panel shows.
+	// A dress not owned, tried on from its detail, adds its properties to the ones the panel shows.
 	[Fact]
 	public void DressTriedOnShowsItsProperties()
 	{
@@ -173,7 +173,7 @@ public class TapsGear : System.IDisposable
 		Assert.Equal(hp + 70, int.Parse(TextOf(dressUp, "txtProperty0").Split(':')[1]));
 	}
 
-	// the town's start shows the title gained, whose close tells the server it was seen; the title panel opens
+	// The town's start shows the title gained, whose close tells the server it was seen; the title panel opens
 	// on the normal page; the special page's tab lists the gained title, whose wear button wears it, and the reply turns
 	// it into the take-off button.
 	[Fact]
@@ -205,7 +205,7 @@ public class TapsGear : System.IDisposable
 		Assert.False(hero.transform.Find("dressUp").gameObject.activeSelf);
 	}
 
-	// a player wearing a title (user tid) whose titles the title panel has not asked for yet opens the role's
+	// A player wearing a title (user tid) whose titles the title panel has not asked for yet opens the role's
 	// property page, which shows no title until they are listed.
 	[Fact]
 	public void RolePageOfAPlayerWearingAnUnlistedTitleShowsNoTitle()

@@ -1,4 +1,4 @@
-// Through the player's taps (bag, summons, shops, gold pointing, recharge): each opens its panel by name as
+// The bag, summons, shops, gold pointing and recharge through the player's taps: each test opens its panel by name as
 // the town's button does (PanelHost), presses the panel's tied Buttons (PanelHost.Tap), checks the call it sends,
 // hands the reply as the server would and reads the result off the panel. Purchases for money go to the server,
 // which refuses them: nothing is credited.
@@ -50,7 +50,7 @@ public class TapsShops : System.IDisposable
 		return "{\"prices\":\"" + prices + "\",\"timeString\":\"21:00\",\"timeRefresh\":7200,\"" + money + "RefreshMoney\":15,\"" + shop + "RefreshCount\":" + count + "}";
 	}
 
-	// a chest in the bag: its tip tells where it is got (GetWayTo), uses one, the reply's awards fill the bag; then
+	// A chest in the bag: its tip tells where it is got (GetWayTo), uses one, the reply's awards fill the bag; then
 	// all at once, and the chest is gone.
 	[Fact]
 	public void BagChestIsUsedOnceThenAllAtOnceFromItsTip()
@@ -99,7 +99,7 @@ public class TapsShops : System.IDisposable
 		return "{\"id\":" + id + ",\"uid\":7,\"pid\":" + pid + ",\"lv\":1,\"grow\":0}";
 	}
 
-	// a single draw on the summon panel; the show, skipped, brings out the drawn hero, new to the player, and closes.
+	// A single draw on the summon panel; the show, skipped, brings out the drawn hero, new to the player, and closes.
 	[Fact]
 	public void SummonDrawsOneHeroAndShowsIt()
 	{
@@ -120,7 +120,7 @@ public class TapsShops : System.IDisposable
 		Assert.Null(CardAnimManager.instance);
 	}
 
-	// a ten draw lists the ten cards, the best on top, and draws again from the show.
+	// A ten draw lists the ten cards, the best on top, and draws again from the show.
 	[Fact]
 	public void SummonDrawsTenAndAgainFromTheShow()
 	{
@@ -148,7 +148,7 @@ public class TapsShops : System.IDisposable
 		Assert.Same(show, CardAnimManager.instance.GetComponentInChildren<CardAnimHeroEff>());
 	}
 
-	// the summon panel's weapon tab draws one for free: the box opens, its awards show, and back returns to the draws.
+	// The summon panel's weapon tab draws one for free: the box opens, its awards show, and back returns to the draws.
 	[Fact]
 	public void WeaponSummonDrawsOneAndShowsTheBoxAndItsAwards()
 	{
@@ -173,7 +173,7 @@ public class TapsShops : System.IDisposable
 		Assert.True(summon.transform.Find("obj_container").gameObject.activeSelf);
 	}
 
-	// the summon panel's shop button opens the card-score shop; an offer's buy dialog spends the score on it.
+	// The summon panel's shop button opens the card-score shop; an offer's buy dialog spends the score on it.
 	[Fact]
 	public void CardScoreShopSellsAnOfferThroughTheBuyDialog()
 	{
@@ -192,7 +192,7 @@ public class TapsShops : System.IDisposable
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipBuy")?.IsShow);
 	}
 
-	// the shop screen opens on its list alone (no shop's area, no tab); the list's common shop (this build's new
+	// The shop screen opens on its list alone (no shop's area, no tab); the list's common shop (this build's new
 	// one) asks for its goods and shows its own area alone (not the list, nor its entries), its goods alone (the template
 	// they are copied from stays hidden); a good's buy dialog buys it and the cell shows it bought; back on the list the
 	// area is hidden again.
@@ -228,7 +228,7 @@ public class TapsShops : System.IDisposable
 		Assert.Empty(shownAreas());
 	}
 
-	// the arena shop's good costs badges; the server refuses a buy without them and the dialog stays open.
+	// The arena shop's good costs badges; the server refuses a buy without them and the dialog stays open.
 	[Fact]
 	public void ArenaShopBuyIsRefusedWithoutTheBadges()
 	{
@@ -248,7 +248,7 @@ public class TapsShops : System.IDisposable
 		Assert.False(good.transform.Find("bought").gameObject.activeSelf);
 	}
 
-	// the guild's shop button opens the guild shop on its goods; a good's buy dialog buys it and the cell shows it
+	// The guild's shop button opens the guild shop on its goods; a good's buy dialog buys it and the cell shows it
 	// bought.
 	[Fact]
 	public void GuildShopSellsAGoodThroughItsBuyDialog()
@@ -270,7 +270,7 @@ public class TapsShops : System.IDisposable
 		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
 	}
 
-	// the fighter shop from the shop list: its goods (its template hidden), and a paid refresh that replaces them.
+	// The fighter shop from the shop list: its goods (its template hidden), and a paid refresh that replaces them.
 	[Fact]
 	public void FighterShopRefreshesItsGoods()
 	{
@@ -290,7 +290,7 @@ public class TapsShops : System.IDisposable
 		Assert.Equal("expBottle3", TextOf(fighter.transform.Find("trans_container").GetComponentInChildren<EItemCell>(), "txtName"));
 	}
 
-	// the challenger and explorer shops sell their goods through the shop screen's buy dialog.
+	// The challenger and explorer shops sell their goods through the shop screen's buy dialog.
 	[Theory]
 	[InlineData("shopList/Objs3", "challenger", "Challenger")]
 	[InlineData("shopList/Objs4", "explorer", "Explorer")]
@@ -312,7 +312,7 @@ public class TapsShops : System.IDisposable
 		Assert.True(good.transform.Find("bought").gameObject.activeSelf);
 	}
 
-	// gold pointing exchanges spar for gold once, then as many times as are left.
+	// Gold pointing exchanges spar for gold once, then as many times as are left.
 	[Fact]
 	public void GoldPointingExchangesOnceThenAtItsMaximum()
 	{
@@ -335,7 +335,7 @@ public class TapsShops : System.IDisposable
 		Assert.True(view.transform.Find("_sparNumRunOut").gameObject.activeSelf);
 	}
 
-	// without the spar for the next exchange, gold pointing sends nothing and offers the recharge panel instead.
+	// Without the spar for the next exchange, gold pointing sends nothing and offers the recharge panel instead.
 	[Fact]
 	public void GoldPointingWithoutTheSparOffersTheRecharge()
 	{
@@ -354,7 +354,7 @@ public class TapsShops : System.IDisposable
 		});
 	}
 
-	// the shop list's GM shop lists the goods of the player's tier; a good's buy dialog buys it.
+	// The shop list's GM shop lists the goods of the player's tier; a good's buy dialog buys it.
 	[Fact]
 	public void GmShopSellsAGoodOfThePlayersTier()
 	{
@@ -373,7 +373,7 @@ public class TapsShops : System.IDisposable
 		Assert.False(shop.transform.Find("buyCell").gameObject.activeSelf);
 	}
 
-	// the point shop lists the table's offers; an offer's buy dialog spends the points and the balance follows.
+	// The point shop lists the table's offers; an offer's buy dialog spends the points and the balance follows.
 	[Fact]
 	public void PointShopSellsAnOfferForPoints()
 	{
@@ -401,7 +401,7 @@ public class TapsShops : System.IDisposable
 		finally { GameVO.channelC = channels; }
 	}
 
-	// a package and the month card, each bought on the recharge panel, go to the game server, which refuses
+	// A package and the month card, each bought on the recharge panel, go to the game server, which refuses
 	// them unpaid: no spar, no VIP, the card still on offer.
 	[Fact]
 	public void RechargePackageAndMonthCardAreRefusedUnpaid()
@@ -426,7 +426,7 @@ public class TapsShops : System.IDisposable
 		});
 	}
 
-	// the first charge's panel offers the cards to a player who never paid; the extreme card's purchase is
+	// The first charge's panel offers the cards to a player who never paid; the extreme card's purchase is
 	// refused unpaid and the offer stays; its close button closes it.
 	[Fact]
 	public void FirstChargeExtremeCardIsRefusedUnpaid()
@@ -450,7 +450,7 @@ public class TapsShops : System.IDisposable
 		DataPort.firstCharge = award;
 	}
 
-	// recharge, the gate: the recharge and first charge panels open only where the player's channel allows charging.
+	// The recharge's gate: the recharge and first charge panels open only where the player's channel allows charging.
 	[Fact]
 	public void RechargeOpensOnlyWhereTheChannelAllowsCharging()
 	{

@@ -58,7 +58,7 @@ public class TapsSocial : System.IDisposable
 		return tip.GetComponentInChildren<Text>(true).text;
 	}
 
-	// a mail's row, tapped, shows its detail, whose button takes the prize: the row shows it taken.
+	// A mail's row, tapped, shows its detail, whose button takes the prize: the row shows it taken.
 	[Fact]
 	public void MailRowShowsItsDetailWhoseButtonTakesThePrize()
 	{
@@ -85,7 +85,7 @@ public class TapsSocial : System.IDisposable
 		Assert.True(unread.transform.Find("img_finish").gameObject.activeSelf);
 	}
 
-	// a mail whose end has passed shows on its row that it has expired.
+	// A mail whose end has passed shows on its row that it has expired.
 	[Fact]
 	public void MailRowPastItsEndShowsItHasExpired()
 	{
@@ -100,7 +100,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("expired", TextOf(row, "txt_Time"));
 	}
 
-	// the world page lists the messages kept so far; its send button sends the typed message
+	// The world page lists the messages kept so far; its send button sends the typed message
 	// (Chat.worldChat), the horn box's its own as a world talk; the private tab lists the channels (Chat.getPrivateChat), a channel's button shows its messages.
 	[Fact]
 	public void ChatSendsWorldMessagesAndShowsAPrivateChannel()
@@ -141,7 +141,7 @@ public class TapsSocial : System.IDisposable
 		Assert.False(DataPort.chat.IsShowRed());
 	}
 
-	// private chat: another player's menu asks to chat with a player who is no friend (Chat.privateChat), then
+	// Private chat: another player's menu asks to chat with a player who is no friend (Chat.privateChat), then
 	// opens the chat on the private tab with the channels.
 	[Fact]
 	public void PlayerMenuOpensAPrivateChat()
@@ -161,7 +161,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("Ann Lv.3", Assert.Single(Shown<Button>(chat.privateContent)).GetComponent<Text>().text);
 	}
 
-	// a player put on the blacklist from his menu (Social.addBlack); on the friends panel's notices tab a
+	// A player put on the blacklist from his menu (Social.addBlack); on the friends panel's notices tab a
 	// friend's request is agreed (Social.AskForPass, then the lists again), a friend's stamina taken
 	// (Social.getActionGift) and given back (Social.giveAction); the blacklist tab lists the player, whose button takes
 	// him off it (Social.removeBlack).
@@ -213,7 +213,7 @@ public class TapsSocial : System.IDisposable
 		Assert.False(DataPort.social.CheckInBlack("9"));
 	}
 
-	// the ranking panel asks for the tab it is opened on and lists the rows with the player's own line; a tap on a
+	// The ranking panel asks for the tab it is opened on and lists the rows with the player's own line; a tap on a
 	// ranked player asks for his data and shows his info tip; the level tab asks for the level ranking.
 	[Fact]
 	public void RankingListsItsTabsAndShowsARankedPlayersInfo()
@@ -244,7 +244,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("1", TextOf(ranking, "txtRank"));
 	}
 
-	// the options panel's town music switch silences the town at once, and its close button saves the
+	// The options panel's town music switch silences the town at once, and its close button saves the
 	// switches (Options.Save).
 	[Fact]
 	public void OptionsSaveTheSwitchesOnClose()
@@ -273,7 +273,7 @@ public class TapsSocial : System.IDisposable
 		}
 	}
 
-	// rename: the naming dialog in rename mode sends the typed name (Main.ResetName); the reply closes it.
+	// Rename: the naming dialog in rename mode sends the typed name (Main.ResetName); the reply closes it.
 	[Fact]
 	public void RenameSendsTheNewName()
 	{
@@ -290,7 +290,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("ResetName"));
 	}
 
-	// a player in no guild gets the guilds' list (Guild.open); a guild that asks a higher level than his has its
+	// A player in no guild gets the guilds' list (Guild.open); a guild that asks a higher level than his has its
 	// apply button greyed and deaf; another takes his application (Guild.applyGuild); the create button's dialog founds
 	// a guild (Guild.createGuild), whose main panel opens.
 	[Fact]
@@ -325,7 +325,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Null(UIViewManager.FindPanel("GuildList"));
 	}
 
-	// a member: the guild's floor buttons open the members (Guild.guildMember) and the guild's
+	// For a guild member, the guild's floor buttons open the members (Guild.guildMember) and the guild's
 	// information, which asks for the sign-in (Guild.openSign); its sign button signs (Guild.sign), its mercenaries' tab
 	// lists the guild's mercenaries (GuildMercenary.getMercList), its log button the log (Guild.guildLog), its icon
 	// button the icons, of which the one chosen is sent (Guild.changeIcon); the activity menu's worship entry opens
@@ -383,7 +383,7 @@ public class TapsSocial : System.IDisposable
 	const string Guild = "\"user\":{\"uid\":7,\"gid\":3,\"roleId\":1001,\"consCoin\":100,\"gold\":500},\"user_guild_member\":{\"uid\":7,\"gid\":3},"
 		+ "\"user_guild\":{\"id\":3,\"name\":\"G\",\"lv\":2,\"slv\":\"0,0,0,0,0\",\"sexp\":\"0,0,0,0,0\"}";
 
-	// a science's donate button donates (Guild.donation); the reply's level shows on its cell. The log button
+	// A science's donate button donates (Guild.donation); the reply's level shows on its cell. The log button
 	// lists the donations (Guild.scienceLog).
 	[Fact]
 	public void ScienceDonationShowsTheNewLevel()
@@ -411,7 +411,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Single(Shown<GuildScienceLogCell>(PanelHost.Panel<GuildScienceLogListController>("GuildScienceLogList")));
 	}
 
-	// a science the guild's record (slv) does not list yet is at level 0; its donate button donates it too.
+	// A science the guild's record (slv) does not list yet is at level 0; its donate button donates it too.
 	[Fact]
 	public void ScienceDonationOfAScienceWithoutARecord()
 	{
@@ -427,7 +427,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal(2, (int)host.Sent("Guild.donation")["id"]);
 	}
 
-	// the guild's activity menu opens the boss (GuildBoss.config), whose inspire button inspires
+	// The guild's activity menu opens the boss (GuildBoss.config), whose inspire button inspires
 	// (Embrave.embrave): the inspiring hero raises the bonus; its fight button readies the boss fight: the attempts
 	// left and the featured heroes. Its prize button lists the members' prizes.
 	[Fact]
@@ -461,7 +461,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("1-3", TextOf(Assert.Single(Shown<GuildBossPrizeRankCell>(PanelHost.Panel<GuildBossPrizeRank>("GuildBossPrizeRank"))), "txtName"));
 	}
 
-	// the guild war panel asks for the war (GuildFight.open) and shows the two guilds; its team button shows the
+	// The guild war panel asks for the war (GuildFight.open) and shows the two guilds; its team button shows the
 	// player's own teams, a slot each. Opened again once the war is over, its ranking button lists the guilds
 	// (GuildFight.ranking), its likes button counts the player's likes (GuildFight.getThumb).
 	[Fact]
@@ -510,7 +510,7 @@ public class TapsSocial : System.IDisposable
 		return dice;
 	}
 
-	// a bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
+	// A bet on big (Guild_craps.betCrops, the dice's animation skipped) shows the won bet's result; a bet on
 	// small, a second later, the lost bet's.
 	[Fact]
 	public void DiceBetShowsItsResult()
@@ -535,7 +535,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal(3, DataPort.guessGame.userGuess.num);
 	}
 
-	// a bet whose reply has no extra award (no eAward) shows its result too.
+	// A bet whose reply has no extra award (no eAward) shows its result too.
 	[Fact]
 	public void DiceBetWithoutAnExtraAwardShowsItsResult()
 	{
@@ -548,7 +548,7 @@ public class TapsSocial : System.IDisposable
 		Assert.Equal("big", TextOf(PanelHost.Panel<GameGuessSucceedController>("GameGuessSucceed"), "txt_Imgreuslt"));
 	}
 
-	// worship: a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);
+	// Worship: a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);
 	// the award shows in its tip and the worships left go down, the day's first worship's popup follows. The show button
 	// shows the ranks' awards.
 	[Fact]

@@ -99,7 +99,7 @@ public class TapsStages : System.IDisposable
 			+ "\"user_copy\":{\"id\":1,\"uid\":7,\"copyID\":1011,\"chapter\":1,\"copyType\":1,\"share\":\"\",\"isPass\":1,\"isFirst\":0,\"num\":" + plays + ",\"resetNum\":0,\"starMissionStatus\":\"1,1,0\"}}");
 	}
 
-	// the town's stage button opens the chapter map, whose select-map button shows the chapter overview (closed as
+	// The town's stage button opens the chapter map, whose select-map button shows the chapter overview (closed as
 	// the back key does); its chapter shows the chapter's stages, a stage the ready panel, and its fight button asks to
 	// fight the stage; the reply loads the stage's battle.
 	[Fact]
@@ -133,7 +133,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(1011, GameInfo.fightSType.fightStartCommon.id);
 	}
 
-	// a jump to an elite chapter the player has not reached (a mission's go, MissionListController's ccid jump)
+	// A jump to an elite chapter the player has not reached (a mission's go, MissionListController's ccid jump)
 	// shows the elite chapter's lock and opens no stage list.
 	[Fact]
 	public void JumpToAnEliteChapterNotReachedShowsItsLock()
@@ -148,7 +148,7 @@ public class TapsStages : System.IDisposable
 		Assert.False(UIViewManager.FindPanel("Panel_CopyList")?.IsShow ?? false);
 	}
 
-	// with no plays left the ready panel offers more (AddChallenge): its price and the buys left asked in the
+	// With no plays left the ready panel offers more (AddChallenge): its price and the buys left asked in the
 	// dialog, the buy sent, the plays of the reply kept. (Here the panels and the tips share the front canvas, so the
 	// dialog takes the ready panel's place.)
 	[Fact]
@@ -170,7 +170,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(5, DataPort.copy.GetSection(1011).num);
 	}
 
-	// a chapter's star box that its stars reach gives its prize: the box chosen, its prize asked for, the box opened.
+	// A chapter's star box that its stars reach gives its prize: the box chosen, its prize asked for, the box opened.
 	[Fact]
 	public void ChaptersStarBoxGivesItsPrize()
 	{
@@ -195,7 +195,7 @@ public class TapsStages : System.IDisposable
 		Assert.False(boxes.transform.Find("panel").gameObject.activeSelf);
 	}
 
-	// the sweep of a stage with no plays left shows what it lacks and its price in the sweep's tip, whose buy sweeps.
+	// The sweep of a stage with no plays left shows what it lacks and its price in the sweep's tip, whose buy sweeps.
 	[Fact]
 	public void SweepWithNoPlaysLeftBuysThemInItsTip()
 	{
@@ -243,7 +243,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(id, (int)host.Sent("CopyActivity.goFight")["cid"]);
 	}
 
-	// an event stage chosen from the event panel and its kind's list is fought from its ready panel: the reply
+	// An event stage chosen from the event panel and its kind's list is fought from its ready panel: the reply
 	// loads the stage's battle as an event stage.
 	[Fact]
 	public void EventStageFromTheEventPanelLoadsItsBattle()
@@ -260,7 +260,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(101, GameInfo.fightSType.fightStartCommon.id);
 	}
 
-	// the rune tower is the event stages' fifth kind: its stage's fight loads as a tower defense.
+	// The rune tower is the event stages' fifth kind: its stage's fight loads as a tower defense.
 	[Fact]
 	public void RuneTowerStageLoadsATowerDefense()
 	{
@@ -279,7 +279,7 @@ public class TapsStages : System.IDisposable
 		Assert.NotNull(Object.FindObjectOfType<FightTypeTowerRune>());
 	}
 
-	// a three-star wild boar stage (base.sql's 401), reached from the event panel's boar entry, is swept with its
+	// A three-star wild boar stage (base.sql's 401), reached from the event panel's boar entry, is swept with its
 	// cell's button at VIP 0 (given the sweep, which base.sql's level 0 lacks): the stage sent, its awards but the team's
 	// exp shown in the bag tip's award cells, the plays left of the reply shown.
 	[Fact]
@@ -312,7 +312,7 @@ public class TapsStages : System.IDisposable
 			+ "\"isBox\":" + isBox + ",\"isPass\":0,\"isDouble\":0,\"refresh\":0,\"datetime\":1700000000000,\"buytimes\":0,\"dig_time\":0}";
 	}
 
-	// a tap on a cell of the gem mine digs it: the cell sent, and once the reply is in and the dig has played
+	// A tap on a cell of the gem mine digs it: the cell sent, and once the reply is in and the dig has played
 	// the cell shows its award; with its bosses killed, the boss box's popup gives the box's award, taken with the reply.
 	[Fact]
 	public void GemMineCellIsDugAndTheBossBoxGivesItsPrize()
@@ -357,7 +357,7 @@ public class TapsStages : System.IDisposable
 		host.Reply("{\"friendlist\":[]}");
 	}
 
-	// the tower's sweep button sweeps the parts passed; the reply's boxes show in their tip, where a tapped chest
+	// The tower's sweep button sweeps the parts passed; the reply's boxes show in their tip, where a tapped chest
 	// opens on its award and the open button opens them all.
 	[Fact]
 	public void TowerSweepShowsItsBoxesThatOpen()
@@ -384,7 +384,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal("close", TextOf(boxes, "txt_btnOpen"));
 	}
 
-	// climbing the tower opens its formation, whose fight button asks to fight the player's layer with the heroes
+	// Climbing the tower opens its formation, whose fight button asks to fight the player's layer with the heroes
 	// placed; the reply loads the tower's battle with the three, each in the art of its phase under the build's
 	// petPhaseType (phase 1: the swordsman's "1001_1").
 	[Fact]
@@ -414,7 +414,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(3, GameInfo.listRole.Count(r => r.name == "1001_1"));
 	}
 
-	// the land of despair's reached stage is fought with its info's fight button (past the day's first
+	// The land of despair's reached stage is fought with its info's fight button (past the day's first
 	// confirmation of the team): the stage asked for with the team placed for despair, and the reply loads the despair
 	// battle.
 	[Fact]
@@ -439,7 +439,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(11, ((FightStartCommon)GameInfo.fightSType.fightStartType).id);
 	}
 
-	// the reached stage's format button shows the stage's formation in the land of despair's place; its close
+	// The reached stage's format button shows the stage's formation in the land of despair's place; its close
 	// shows the land of despair again.
 	[Fact]
 	public void DespairStageFormatShowsItsFormation()
@@ -458,7 +458,7 @@ public class TapsStages : System.IDisposable
 		Assert.True(Panel<TowerDespair>("TowerDespair").gameObject.activeInHierarchy);
 	}
 
-	// the formation's mercenary button, for a guild member who hires none himself (the guild's list holds no
+	// The formation's mercenary button, for a guild member who hires none himself (the guild's list holds no
 	// record of his), lists the guild's mercenaries, each cell a mercenary's own name, the stronger first; a tap on one
 	// tells him he has no hire left.
 	[Fact]
@@ -481,7 +481,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal("no hire left", TextOf(Panel<TipSys>("TipSys"), "txtContent"));
 	}
 
-	// a wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;
+	// A wild boar stage's cell opens its ready panel, whose fight button asks for the stage with the boar team;
 	// the reply loads the stage's battle.
 	[Fact]
 	public void BoarStageFightLoadsItsBattle()
@@ -503,7 +503,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal(4, ((FightStartCommon)GameInfo.fightSType.fightStartType).part);
 	}
 
-	// the gem mine's refresh is weighed against its refresh price (base.sql: a dig 10, a refresh 20), so 15 gold
+	// The gem mine's refresh is weighed against its refresh price (base.sql: a dig 10, a refresh 20), so 15 gold
 	// cannot refresh it.
 	[Fact]
 	public void GemMineRefreshIsWeighedAgainstItsOwnPrice()
@@ -519,7 +519,7 @@ public class TapsStages : System.IDisposable
 		Assert.Equal("no gold", (string)Kit.Get(DataPort.tip, "_lastContent"));
 	}
 
-	// a boss cell of the gem mine, once dug open, is fought with a tap: the cell's fight loads as a mine's battle.
+	// A boss cell of the gem mine, once dug open, is fought with a tap: the cell's fight loads as a mine's battle.
 	[Fact]
 	public void GemMineBossCellLoadsItsBattle()
 	{

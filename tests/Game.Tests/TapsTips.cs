@@ -49,7 +49,7 @@ public class TapsTips : System.IDisposable
 		Assert.False(UIViewManager.FindPanel("TipDialogTop")?.IsShow ?? false);
 	}
 
-	// a despair stage whose free plays are used costs a key: its fight button (past the day's first confirmation
+	// A despair stage whose free plays are used costs a key: its fight button (past the day's first confirmation
 	// of the team, TipDialog) shows the key's use (TipItemUse) with the keys it takes and those owned, and its enter
 	// button asks the server to fight the stage.
 	[Fact]
@@ -76,7 +76,7 @@ public class TapsTips : System.IDisposable
 		Assert.NotEqual(true, UIViewManager.FindPanel("TipItemUse")?.IsShow);
 	}
 
-	// puzzle: a piece not taken yet shows its awards (TipAwardBox); a tap on the weapon among them shows the
+	// Puzzle: a piece not taken yet shows its awards (TipAwardBox); a tap on the weapon among them shows the
 	// weapon's tip (TipEquipPet, with its levels' property and skill lines), one on the hero the hero's tip, whose skill,
 	// held, shows the skill's short tip (TipBrief).
 	[Fact]
@@ -106,7 +106,7 @@ public class TapsTips : System.IDisposable
 		Assert.Equal("Cleave", TextOf(Panel<TipBrief>("TipBrief"), "txtName"));
 	}
 
-	// a place of the forge's compose opens the material tip (TipMaterial) with the player's shards; the shard
+	// A place of the forge's compose opens the material tip (TipMaterial) with the player's shards; the shard
 	// tapped there and confirmed fills the place, and the compose's gold shows.
 	[Fact]
 	public void ForgePlaceTakesTheShardChosenInTheMaterialTip()

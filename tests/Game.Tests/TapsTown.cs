@@ -60,7 +60,7 @@ public class TapsTown : IDisposable
 		EngineHost.RunFrames(2);
 	}
 
-	// the stamina "+" of the town's top bar opens the stamina panel, which asks for the day's windows; with spar
+	// The stamina "+" of the town's top bar opens the stamina panel, which asks for the day's windows; with spar
 	// for the day's first buy it shows its price and stamina (base_cost_get); its buy sends Main.addAction, and the
 	// reply's stamina shows on the top bar, the spar taken, the next buy's price on the panel; after the day's last buy
 	// the panel offers the VIP panel instead.
@@ -92,7 +92,7 @@ public class TapsTown : IDisposable
 		Assert.True(buy.transform.Find("objNon/OnClickOpenVIPUI").gameObject.activeInHierarchy);
 	}
 
-	// with less spar than the buy's price the buy is refused before any call: the dialog that offers the recharge
+	// With less spar than the buy's price the buy is refused before any call: the dialog that offers the recharge
 	// shows instead.
 	[Fact]
 	public void StaminaBuyWithTooLittleSparOffersTheRecharge()
@@ -109,7 +109,7 @@ public class TapsTown : IDisposable
 		Assert.Equal("60/120", TextOf(top, "txt_actionS"));
 	}
 
-	// the town walk's news that a player found the treasure bay's big chest (SR "R2@name|...") shows its go-to line
+	// The town walk's news that a player found the treasure bay's big chest (SR "R2@name|...") shows its go-to line
 	// with its button that goes to the bay (TipGoto).
 	[Fact]
 	public void WalkNewsOfTheBaysChestShowsItsGoToLine()
@@ -120,7 +120,7 @@ public class TapsTown : IDisposable
 		Assert.StartsWith("<color=#FFF36EFF>Ann</color>", TextOf(TipGoto.instance, "txtInfo"));
 	}
 
-	// the town's teaching of the first main mission (teach step 3) points at the main mission's button; its tap
+	// The town's teaching of the first main mission (teach step 3) points at the main mission's button; its tap
 	// walks the role to the mission's NPC (base_npc 1 in scene_1), whose talk opens; a tap on the talk ends its lines and
 	// shows the mission with its accept, whose tap sends Mission.ReceiveMission; the reply ends the teaching (teach step 4)
 	// and shows the function that the mission's accept opens (TipOpenFunc).
@@ -160,7 +160,7 @@ public class TapsTown : IDisposable
 		Assert.Null(UIViewManager.FindPanel("TipOpenFunc"));
 	}
 
-	// for the start's known player (teach step 4, only the role) on base.sql alone, each of the town's four floor
+	// For the start's known player (teach step 4, only the role) on base.sql alone, each of the town's four floor
 	// buttons opens its view (the artifact, the quests, the main role's page, the heroes' list) and each tab of the view
 	// shows its page; the game's code throws nothing, in the taps, the frames or an opening.
 	[Fact]

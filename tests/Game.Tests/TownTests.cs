@@ -126,7 +126,7 @@ public class TownTests : IDisposable
 		throw new System.IO.FileNotFoundException(file);
 	}
 
-	// after the login reply of a player in town 1 (as the zone stand-in sends it), the town's scenes load as
+	// After the login reply of a player in town 1 (as the zone stand-in sends it), the town's scenes load as
 	// the start registers them: MainController.Awake and Start run to their end (the item cells pooled, the notice
 	// panel opened by itself once after login, the data check's timer added), the player's role stands at the town's
 	// born place, the walk leaves the old room (W.L) and the heartbeat goes out on its timer. A town scene of another

@@ -205,8 +205,8 @@ public class Charge : MonoBehaviour
 	void CloseUI(GameObject go)
 	{
 		UIView uiv = go.GetComponent<UIView>();
-		// State index 1 is the popup's enter state; the title queue goes on only once the popup is
-		// fully shown.
+		// The title queue goes on only once the popup has entered its Hide state, i.e. has
+		// closed.
 		uiv.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
 		{
 			DataPort.titleRecevie.Open();

@@ -531,14 +531,14 @@ public class HeroEquipController : UIDataController<User_pet>
 
 		UIViewSwitcher.LoadToState (UIController.instance.canvasMain.transform, "EquipsStone", ViewState.Show, map, true, true, false, _obj => {
 			var v = _obj.GetComponent<UIView> ();
-			v.stateTransform [0].callBeforeEnterState.AddListener (() => {
+			v.stateTransform [(int)ViewState.Show].callBeforeEnterState.AddListener (() => {
 				SetHeroModel(false);
 			});
 
 			v.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener (() => {
 			    HideUI ();
 			});
-			v.stateTransform [1].callAfterEnterState.AddListener(OnOtherUIHide);
+			v.stateTransform [(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
 		});
 	}
 
@@ -574,11 +574,11 @@ public class HeroEquipController : UIDataController<User_pet>
             v.stateTransform[(int)ViewState.Show].callBeforeEnterState.AddListener(() => {
                 SetHeroModel(false);
             }); //打开之前
-			v.stateTransform [0].callAfterEnterState.AddListener(() => {
+			v.stateTransform [(int)ViewState.Show].callAfterEnterState.AddListener(() => {
 			    HideUI ();
 			}); //打开之后
 
-			v.stateTransform [1].callAfterEnterState.AddListener(OnOtherUIHide);
+			v.stateTransform [(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
 		});
 	}
 
@@ -641,7 +641,7 @@ public class HeroEquipController : UIDataController<User_pet>
 			v.stateTransform[(int)ViewState.Show].callAfterEnterState.AddListener (() => {  //打开之后
 				HideUI ();
 			});
-			v.stateTransform [1].callAfterEnterState.AddListener(OnOtherUIHide);
+			v.stateTransform [(int)ViewState.Hide].callAfterEnterState.AddListener(OnOtherUIHide);
 		});
 	}
 

@@ -165,7 +165,7 @@ public class Manito_controller : MonoBehaviour
             MainController.OpenUI("VIP", null, null, true, false, delegate (GameObject o)
             {
                 UIView view = o.GetComponent<UIView>();
-                // Refreshes the counts when the VIP view enters the state in stateTransform[1], so
+                // Refreshes the counts when the VIP view enters its Hide state (stateTransform[(int)ViewState.Hide]), so
                 // a VIP upgrade is shown on return.
                 view.stateTransform[(int)ViewState.Hide].callBeforeEnterState.AddListener(delegate
                 {

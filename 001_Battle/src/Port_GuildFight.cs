@@ -82,7 +82,7 @@ public class Port_GuildFight
 
     public void LoadUserData(LitJson.JsonData jd)
     {
-        // The payload must be a JSON object; a non-object gives a null dictionary and this throws.
+        // The payload must be a JSON object; for an array or a single value, ds.Contains throws.
         System.Collections.IDictionary ds = jd;
         if (ds.Contains("type"))
         {

@@ -1074,7 +1074,7 @@ public class SocialBLL : IPort
         SocketController.api("Chat.openFlower", d, (JsonData j) =>
         {
             // This throws if the reply has no "friendinfo". The close callback fires when the view
-            // enters stateTransform[1], and _cb runs at once, before the UI finishes opening.
+            // enters its Hide state, and _cb runs at once, before the UI finishes opening.
             SocialFriendInfo info = new SocialFriendInfo(j["friendinfo"]);
             MainController.OpenUI("SocialSendFlower", null, info, true, false, (GameObject o) => {
                 UIView view = o.GetComponent<UIView>();

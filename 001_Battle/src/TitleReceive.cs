@@ -90,7 +90,7 @@ public class TitleReceive
         UIViewSwitcher.LoadToState(UIController.instance.canvasFront.transform, "TipTitle", ViewState.Show, vo, true, false, false, delegate (GameObject o)
         {
             var view = o.GetComponent<UIView>();
-            // When the popup reaches state 1, the open flag is cleared and the server is told the
+            // When the popup reaches its Hide state, the open flag is cleared and the server is told the
             // title was received. The next NextStep call can then show another title.
             view.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(() =>
             {

@@ -146,7 +146,7 @@ public class WorldBossReadyFight : MonoBehaviour
             // The loader is hidden while Formation is open. FormatCB shows it again and reloads,
             // so the formation changes show here.
             this.currLoad.gameObject.SetActive(false);
-            // Index 1 of stateTransform is the state whose enter event fires FormatCB.
+            // Entering the Hide state fires FormatCB.
             uiView.stateTransform[(int)ViewState.Hide].callAfterEnterState.AddListener(this.FormatCB);
         }, false);
     }

@@ -69,8 +69,6 @@ public class Base_monster_copy_pro
                 {
                     str += Language.Get(26049, new string[] { Convert.ToInt32((float)this.GetProperty.mDef * 100.0f).ToString() }, '#');
                 }
-                // critRate is compared as a double, but the result is the same as the float
-                // checks.
                 if (this.GetProperty.critRate > 0.0f)
                 {
                     str += Language.Get(26050, new string[] { Convert.ToInt32(this.GetProperty.critRate * 100.0f).ToString() }, '#');

@@ -106,8 +106,8 @@ public class Port_LimitGift:IPort
     }
 
     /// <summary>
-    /// A non-empty array opens the offer and records its ggids as seen; an empty array leaves
-    /// isOpen unchanged; any value that is not an array opens the offer.
+    /// A non-empty array opens the offer and records its ggids as seen; an empty array closes
+    /// it; any value that is not an array opens the offer.
     /// </summary>
     public void LoadOpen(JsonData jd)
     {
@@ -126,6 +126,10 @@ public class Port_LimitGift:IPort
                     }
                 }
 
+            }
+            else
+            {
+                isOpen = false;
             }
         }
         else

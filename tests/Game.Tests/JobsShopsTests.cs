@@ -255,6 +255,12 @@ public class JobsShopsTests : IDisposable
 		DataPort.limitGift.SetLoginOpen();
 		Assert.Empty(DataPort.limitGift.loginRed);
 		Assert.False(DataPort.limitGift.IsOpen());
+
+		// A pack open to buy opens the offer; an empty list of them closes it again.
+		Before("{\"cGift_ggid\":[7]}");
+		Assert.True(DataPort.limitGift.IsOpen());
+		Before("{\"cGift_ggid\":[]}");
+		Assert.False(DataPort.limitGift.IsOpen());
 	}
 
 	// VIP rewards (VipPort) from user_vip and base_vip, as VipView claims them.

@@ -172,6 +172,7 @@ public class LuckyGameAwardsController : MonoBehaviour
                 nextIndex = 0;
             }
             SetCurPosition(nextIndex);
+            step--;
         }
         else
         {
@@ -184,7 +185,6 @@ public class LuckyGameAwardsController : MonoBehaviour
             }
             isRunning = false;
         }
-        step--;
     }
 
     public void OnClickBtnClose()

@@ -365,4 +365,25 @@ public class BattleTests : System.IDisposable
 		Assert.True(controller.isSilence);
 		Assert.Single(role.GetComponent<SilenceBuff>().buffs);
 	}
+
+	[Fact]
+	public void Skill_tip_shown_again_while_shown_drops_the_old_spine_and_keeps_the_new()
+	{
+		var tip = new GameObject("EffectSkillTip", typeof(Animator)).AddComponent<Battle.UI.EffectSkillTipController>();
+		System.Type spine = typeof(Spine.Unity.SkeletonAnimation);
+		GameObject first = new GameObject("first", spine), second = new GameObject("second", spine), third = new GameObject("third", spine);
+
+		tip.ShowTip(new RuntimeAnimatorController(), first, 1f, null);
+		tip.ShowTip(new RuntimeAnimatorController(), second, 1f, null);
+		EngineHost.RunFrames(1);
+		Assert.True(first == null, "old spine kept");
+		Assert.True(second != null, "new spine destroyed");
+		Assert.Same(second, tip.spine);
+
+		// the quality overload the same way
+		tip.ShowTip(third, 2, 1f, null);
+		EngineHost.RunFrames(1);
+		Assert.True(second == null, "old spine kept");
+		Assert.True(third != null, "new spine destroyed");
+	}
 }

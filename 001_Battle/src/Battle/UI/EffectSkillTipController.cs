@@ -166,14 +166,14 @@ namespace Battle.UI
 				spine.transform.SetParent(spineParent, false);
 			}
 
-			this.spine = spine;
-
 			// Turning it off first runs OnDisable, which clears the previous tip, so a repeated
 			// call starts fresh.
 			if (gameObject.activeSelf)
 			{
 				gameObject.SetActive(false);
 			}
+
+			this.spine = spine;
 
 			gameObject.SetActive(true);
 			m_animator.runtimeAnimatorController = controller;
@@ -202,8 +202,6 @@ namespace Battle.UI
 				spine.transform.SetParent(spineParent, false);
 			}
 
-			this.spine = spine;
-
 			// Quality is reduced to a zero-based index, never below 0.
 			quality -= 1;
 			if (quality < 0)
@@ -213,6 +211,8 @@ namespace Battle.UI
 			{
 				gameObject.SetActive(false);
 			}
+
+			this.spine = spine;
 
 			gameObject.SetActive(true);
 

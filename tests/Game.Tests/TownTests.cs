@@ -203,4 +203,27 @@ public class TownTests : IDisposable
 		JobsStartTests.Send(link, (string)again["sig"], "{\"updateUser\":{\"town\":2}}");
 		Assert.True(EngineHost.RunUntil(() => Server.SocketServer.getCurrentAPI() == string.Empty, 10f));
 	}
+
+	// The town camera that follows the role (CameraFollowA): held at the end of its x range while the role walks past
+	// it, it turns back to the role gradually once the role is inside the range again.
+	[Fact]
+	public void CameraTurnsBackToTheRoleGraduallyAfterItsLimit()
+	{
+		GameObject camera = new GameObject("Camera");
+		camera.transform.position = new Vector3(0f, 0f, -3f);
+		var follow = camera.AddComponent<DORVILIO.Walk.CameraFollowA>();
+		follow.xrange = new Vector2(-2f, 2f);
+		Transform role = (follow.targetObject = new GameObject("Role").AddComponent<PersonModel>()).transform;
+		float Off() => Quaternion.Angle(camera.transform.rotation, Quaternion.LookRotation(role.position - camera.transform.position));
+		EngineHost.RunFrames(1);
+		role.position = new Vector3(5f, 0f, 0f);
+		EngineHost.RunFrames(30);
+		Assert.Equal(2f, camera.transform.position.x, 2);
+		Assert.True(Quaternion.Angle(camera.transform.rotation, Quaternion.identity) < 1f);
+		// back inside: a frame later the camera has turned only a little of the way
+		role.position = new Vector3(-1f, 0f, 0f);
+		EngineHost.RunFrames(1);
+		Assert.True(Off() > 20f, "snapped: " + Off());
+		Assert.True(EngineHost.RunUntil(() => Off() < 1f, 10f));
+	}
 }

@@ -216,9 +216,6 @@ namespace DORVILIO.Walk
             this.targetPos = this.transf.position;
             this.targetPos.x = this.targetObject.transform.position.x + this.targetObject.transform.position.x * this.targetPosX;
             bool flag = false;
-            // Cleared every frame before the limit checks, so the limited branch below can only
-            // run on a frame when this is set again.
-            this.isLimit = false;
             Vector3 position = this.targetObject.transform.position;
             if (this.targetPos.x < this.xrange.x)
             {

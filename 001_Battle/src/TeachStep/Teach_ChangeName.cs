@@ -50,8 +50,6 @@ namespace TeachStep
             tempStep.touchPierced = true;
             tempStep.mask = false;
             tempStep.end = false;
-            // The same instance is added twice, making two steps that share their state.
-            tempList1.Add(tempStep);
             tempList1.Add(tempStep);
             ListStep.Add(tempList1);
         }

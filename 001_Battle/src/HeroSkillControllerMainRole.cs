@@ -451,7 +451,7 @@ public class HeroSkillControllerMainRole : UIDataController<User_pet> {
     public void OnClickResetSkillPoint() {
         TipDialogVo vo = new TipDialogVo();
         vo.title = Language.Get(12040);
-        // Reset cost is read from SKILL_RESET with 0 as default. The spar check below happens when
+        // Reset cost is the first value (index 0) of SKILL_RESET. The spar check below happens when
         // the dialog is confirmed, not when it opens.
         int cost = DataPort.gameConfig.GetIntValue(GameConfigName.SKILL_RESET, 0);
         vo.content = Language.Get(12041, new string[] { cost.ToString() });
@@ -471,8 +471,8 @@ public class HeroSkillControllerMainRole : UIDataController<User_pet> {
 
     //购买技能点数，没有技能点数时有效
     public void OnClickAddSkillStudyPoint() {
-        // The required VIP level comes from SKILL_RESET with default 1, the same key used for the
-        // reset cost above.
+        // The required VIP level is the second value (index 1) of SKILL_RESET, the key whose first
+        // value is the reset cost above.
         int vipLv = DataPort.gameConfig.GetIntValue(GameConfigName.SKILL_RESET, 1);
         if(DataPort.vip.VipLv() < vipLv) {
             TipDialogVo vo = new TipDialogVo();

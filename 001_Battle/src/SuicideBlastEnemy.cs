@@ -84,8 +84,8 @@ public class SuicideBlastEnemy : RoleBase
             this.currentBlastDelayTime += Time.fixedDeltaTime;
         }
 
-        // Fires on every fixed step after the delay while still alive; bomb restarts Skill1 each
-        // time until death sets IsDie.
+        // Fires on every fixed step after the delay while still alive; once Skill1 plays, SetStutus
+        // refuses it again, so the explosion runs to its end and death sets IsDie.
         if(this.blastDelayTime - this.currentBlastDelayTime <= 0f && IsDie == false)
         {
             this.bomb();

@@ -327,12 +327,13 @@ public class Property
     }
 
     /// <summary>
-    /// Null or empty input returns at once and leaves every field and flag as it was. Otherwise
+    /// Null or empty input takes only the up-rate flag and leaves every field as it was. Otherwise
     /// each stat is looked up under its name plus keySub, so keySub "%" reads "hp%", "attack%" and
     /// so on. A key that is absent leaves its field unchanged, so values set earlier survive.
     /// </summary>
     public void InitValueFromJson(string json, string keySub = "", bool isUpRate = false, bool keepJson = false)
     {
+        _isUpRate = isUpRate;
         if (json == null || json.Equals(string.Empty))
         {
             return;
@@ -340,7 +341,6 @@ public class Property
         JsonData jd = JsonMapper.ToObject(json);
         // The root must be a JSON object, because the key lookups below go through IDictionary.
         IDictionary id = jd;
-        _isUpRate = isUpRate;
         _isKeepJson = keepJson;
         // The parsed data is kept only when keepJson is set. The formatting methods read jdata
         // only when _isKeepJson is true, so jdata is never touched while it is unset.

@@ -289,8 +289,8 @@ public class Port_Title : IPort
     public List<User_title> GetLastTitleAndNextTitle(int genre,int type,List<User_title> listUserTitle)
     {
         List<User_title> addList = new List<User_title>();
-        // Sorting direction comes from the sequence's orderfunc; as written both values end up
-        // descending by sort.
+        // Sorting direction comes from the sequence's orderfunc: -1 sorts ascending by sort, any
+        // other value descending.
         List<User_title> list = listUserTitle.FindAll(d => d.baseTitle.genre == genre && d.baseTitle.type == type);
         if (list.Count > 0)
         {
@@ -299,7 +299,7 @@ public class Port_Title : IPort
                 Base_title_order bto = ListBaseTitleOrder.Find(d => d.genre == genre);
                 int func = bto.orderfunc;
                 int v = (func == -1 ? left.baseTitle.sort - right.baseTitle.sort : right.baseTitle.sort - left.baseTitle.sort);
-                return v * func;
+                return v;
             });
             if (list.Count >= 2)
             {

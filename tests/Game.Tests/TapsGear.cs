@@ -1,6 +1,7 @@
 // The artifact, mounts, dress-up and titles through the player's taps: each test opens its panel by name as the
 // town's button does (PanelHost), presses the Buttons and Toggles that the panel table ties, checks the call sent,
 // hands the reply and reads the result off the panel.
+using System.Linq;
 using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -203,6 +204,22 @@ public class TapsGear : System.IDisposable
 		host.Reply("{\"user\":{\"tid\":21}}");
 		Assert.True(hero.transform.Find("dressDown").gameObject.activeSelf);
 		Assert.False(hero.transform.Find("dressUp").gameObject.activeSelf);
+	}
+
+	// A title line whose order (orderfunc -1) runs down its sort: the normal page lists the title held (sort 2) and
+	// the next one to gain (sort 1), as it lists a rising line's.
+	[Fact]
+	public void NormalTitlePageListsTheHeldAndNextTitleOfAFallingLine()
+	{
+		host = new PanelHost(Row("INSERT INTO base_title_order (id, genre, orderfunc) VALUES (?, ?, ?)", 1, 1000, -1),
+			Row("INSERT INTO base_title (id, name, genre, type, sort, nextId, num, property) VALUES (?, ?, ?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?, ?, ?)",
+				31, "captain", 1000, 0, 1, 0, 1, "{\"attack\":20}", 32, "soldier", 1000, 0, 2, 31, 1, "{\"attack\":10}"));
+		PanelHost.Before("{\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30,\"tid\":0}," + TownLogin(7) + ",\"user_title\":[{\"id\":1,\"uid\":7,\"tid\":32,\"status\":1,\"isGet\":1,\"count\":1},"
+			+ "{\"id\":2,\"uid\":7,\"tid\":31,\"status\":0,\"isGet\":0,\"count\":0}]}");
+		host.Open("title");
+		host.Sent("Title.init");
+		host.Reply("{}");
+		Assert.Equal(new[] { 31, 32 }, Panel<TitleController>("title").GetComponentsInChildren<TitleMessageCell>().Select(c => c.vo.id).OrderBy(id => id));
 	}
 
 	// A player wearing a title (user tid) whose titles the title panel has not asked for yet opens the role's

@@ -82,6 +82,25 @@ public class TapsShops : System.IDisposable
 		Assert.Equal(3, item("expBottle2").Data.num);
 	}
 
+	// A hero's stones in the bag, got (as its stones pf_2001 and as the hero p_2001) at VIP levels 1 and 2: each time
+	// their tip tells where they are got, the VIP row names the two levels once.
+	[Fact]
+	public void BagStonesTipNamesTheirVipLevelsOnceEachTime()
+	{
+		host = new PanelHost(Row("INSERT INTO base_pet (id, career, quality, name, urlSwf, urlPic, isshow, ai) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", 2001, 1, 3, "Hero", "2001", "2001", 1, 1),
+			Row("UPDATE base_vip_power SET award = ? WHERE lv = ?", "pf_2001:10", 1), Row("UPDATE base_vip_power SET award = ? WHERE lv = ?", "p_2001:1", 2));
+		InTown("{\"user_pet\":{\"id\":2,\"uid\":7,\"pid\":2001,\"lv\":0,\"card\":3}}");
+		Panel_Bag bag = host.Open("Bag").GetComponent<Panel_Bag>();
+		Tap(bag, "tabCont/btnTabs2");
+		for (int i = 0; i < 2; i++)
+		{
+			Tap(bag.tbView.content.GetComponentsInChildren<CommonCell>().Single(c => c.Data.originData is Base_pet));
+			Tap(Panel<TipUseGet>("TipUseGet"), "btn_Get");
+			GetWayTo.GetWayCellTo vip = PanelHost.Shown<GetWayTo.GetWayCellTo>(Panel<GetWayTo.GetWayTo>("GetWayTo")).Single(c => c.VO.gotoType == GetWayTo.GoToType.Vip);
+			Assert.Equal(new[] { 1, 2 }, vip.VO.vipLvs);
+		}
+	}
+
 	// The summon panel's rows: two heroes to draw and the pool of VIP 1 (on base.sql's level), which the pool pages' VIP tip names.
 	static readonly object[][] DrawRows =
 	{

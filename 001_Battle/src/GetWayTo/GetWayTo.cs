@@ -143,15 +143,16 @@ namespace GetWayTo
                         foreach (var key in temarrP.Keys)
                         {
 
-                            // On a key clash only Vip lists are concatenated; for any other key
-                            // the pf entry wins. The inner lists are not copied, so AddRange also
-                            // grows the list held by DataPort.getWay.
+                            // On a key clash only Vip lists are concatenated, into a new list so
+                            // the one held by DataPort.getWay stays as it is; for any other key
+                            // the pf entry wins.
                             if (!temarrPF.ContainsKey(key))
                             {
                                 temarrPF.Add(key, temarrP[key]);
                             }
                             else if (key == GoToType.Vip)
                             {
+                                temarrPF[key] = new List<GetWayToVo>(temarrPF[key]);
                                 temarrPF[key].AddRange(temarrP[key]);
                             }
                         }

@@ -338,6 +338,20 @@ public class JobsShopsTests : IDisposable
 		Assert.Equal("1,1", rank.status);
 	}
 
+	// An activity whose property is empty (the server's "NULL" too) gives empty data for both its seven-day and its
+	// one-time part, whichever is read first.
+	[Fact]
+	public void ActivityWithNoPropertyGivesEmptyDataForBothParts()
+	{
+		Database();
+		Assert.True(Before("{\"base_activity\":[{\"id\":3,\"name\":\"Bank\",\"property\":\"\"},{\"id\":11,\"name\":\"BuyTimer\",\"property\":\"NULL\"}]}").success);
+		GM.Base_activity bank = DataPort.activity.baseActivList.Find(a => a.id == 3), timer = DataPort.activity.baseActivList.Find(a => a.id == 11);
+		Assert.NotNull(bank.propertyDataSeven);
+		Assert.NotNull(bank.propertyDataOnce);
+		Assert.NotNull(timer.propertyDataOnce);
+		Assert.NotNull(timer.propertyDataSeven);
+	}
+
 	// Operations plans (Port_PlanBetting for the betting wheel and secret turntable, Port_ActivityYY's
 	// plan shop) as ActivityYYController and the plan panels read them.
 	[Fact]

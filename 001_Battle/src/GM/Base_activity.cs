@@ -144,6 +144,7 @@ using System;
 					if (property.Equals("NULL") || property.Equals(string.Empty))
 					{
 						_propertyDataSeven = new LitJson.JsonData();
+						_propertyDataOnce = new LitJson.JsonData();
 					}
 					else
 					{
@@ -165,6 +166,7 @@ using System;
 					isSetPro = true;
 					if (property.Equals("NULL") || property.Equals(string.Empty))
 					{
+						_propertyDataSeven = new LitJson.JsonData();
 						_propertyDataOnce = new LitJson.JsonData();
 					}
 					else

@@ -102,12 +102,11 @@ public class Activity:MonoBehaviour
                     listAc.Add(ac);
                 }
             }
-            // Orders tabs by data.sort; a red-dot tab moves ahead of a non-red one only when sort
-            // values differ. Tabs without data go last. Equal sort values return 0 regardless of
-            // red state.
+            // Orders tabs by data.sort, a red-dot tab ahead of a non-red one whatever their sort
+            // values. Tabs without data go last.
             listAc.Sort((a, b) =>
             {
-                if (a.data == null) { return 1; }
+                if (a.data == null) { return b.data == null ? 0 : 1; }
                 if (b.data == null) { return -1; }
                 bool isARed = DataPort.redMessage.IsActivityNewRed(a.data.id);
                 bool isBRed = DataPort.redMessage.IsActivityNewRed(b.data.id);
@@ -123,6 +122,8 @@ public class Activity:MonoBehaviour
                     if (isBRed && !isARed) { return 1; }
                     return 1;
                 }
+                if (isARed && !isBRed) { return -1; }
+                if (!isARed && isBRed) { return 1; }
                 return 0;
             });
 
@@ -252,15 +253,14 @@ public class Activity:MonoBehaviour
                 controls.Add(control);
             }
         }
-        // Unlike OnAfterShow, red state here decides order before sort whenever sort values
-        // differ; equal sort still returns 0.
+        // As in OnAfterShow, red state decides order before sort; tabs without data go last.
         controls.Sort((x, y) =>
         {
-            if (x.data == null) { return 1; }
+            if (x.data == null) { return y.data == null ? 0 : 1; }
             if (y.data == null) { return -1; }
             bool xRed = DataPort.redMessage.IsActivityNewRed(x.data.id);
             bool yRed = DataPort.redMessage.IsActivityNewRed(y.data.id);
-            if (x.data.sort == y.data.sort) { return 0; }
+            if (xRed == yRed && x.data.sort == y.data.sort) { return 0; }
             if (xRed && !yRed) { return -1; }
             if (yRed && !xRed) { return 1; }
             return x.data.sort < y.data.sort ? -1 : 1;

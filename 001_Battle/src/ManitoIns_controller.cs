@@ -133,11 +133,12 @@ public class ManitoIns_controller : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hiding this view brings back the role models that were hidden when it opened.
+    /// Hiding this view brings back the role models and status badges that were hidden when it opened.
     /// </summary>
     public void OnClickClose() {
         UIViewSwitcher.SetState("ManitoIns", ViewState.Hide);
         Manito_controller.Instance.SetRoleActive(true);
+        Manito_controller.Instance.SetStatusActive(true);
     }
 
     void OnDestroy() {

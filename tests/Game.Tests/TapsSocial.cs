@@ -550,7 +550,7 @@ public class TapsSocial : System.IDisposable
 
 	// Worship: a statue's player, tapped, shows his card, whose gold button worships him (Guild_manito.manitoGod);
 	// the award shows in its tip and the worships left go down, the day's first worship's popup follows. The show button
-	// shows the ranks' awards.
+	// shows the ranks' awards, whose close shows the statues' badges again.
 	[Fact]
 	public void WorshipOfAStatuesPlayer()
 	{
@@ -583,7 +583,13 @@ public class TapsSocial : System.IDisposable
 		Assert.True(EngineHost.RunUntil(() => UIViewManager.FindPanel("ManitoLucky") != null, 3f), "no lucky popup");
 
 		Tap(manito, "OnClickShow");
-		Assert.Equal("X5", TextOf(PanelHost.Panel<ManitoIns_controller>("ManitoIns"), "txt_topOne1"));
+		ManitoIns_controller awards = PanelHost.Panel<ManitoIns_controller>("ManitoIns");
+		Assert.Equal("X5", TextOf(awards, "txt_topOne1"));
+		GameObject badges = manito.transform.Find("statusController").gameObject;
+		Assert.False(badges.activeSelf);
+		// its close shows the statues and their status badges again
+		Tap(awards, "OnClickClose");
+		Assert.True(badges.activeSelf);
 	}
 
 	// Refusals with their tips (TipSys): a name too short; the war of a guild below its level, from

@@ -28,16 +28,15 @@ public class ActivitySingleSnatchController : UIViewController<Base_plan>
     }
 
     /// <summary>
-    /// Each call instantiates a new pref copy, but only the first copy is assigned to snatch; later
-    /// copies are created and not parented here.
+    /// A pref copy is instantiated only while snatch is unassigned; later calls refill that same
+    /// panel.
     /// </summary>
     public override void UpdateUI()
     {
         base.UpdateUI();
-        GameObject obj = Instantiate(pref);
         if (snatch == null)
         {
-            snatch = obj.GetComponent<ActivityPlanPanelSnatch>();
+            snatch = Instantiate(pref).GetComponent<ActivityPlanPanelSnatch>();
         }
         snatch.transform.SetParent(content, false);
         snatch.setData(Data);

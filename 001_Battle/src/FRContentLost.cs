@@ -53,7 +53,7 @@ public class FRContentLost : FRContent
             DataPort.tip.ViewSys(Language.Get(44024), false);
             return;
         }
-        FightResult.OnResultBtn(ResultBtnState.Card);
+        FightResult.OnResultBtn(ResultBtnState.Hero);
     }
 
     public void OnClickShop()

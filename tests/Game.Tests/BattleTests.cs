@@ -1,6 +1,6 @@
 // The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
 // InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
-// and a buff that a role's BuffController takes, applies and ends after its time.
+// and a buff that a role's BuffController takes, applies and ends after its time, and a dispel.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -385,5 +385,23 @@ public class BattleTests : System.IDisposable
 		EngineHost.RunFrames(1);
 		Assert.True(second == null, "old spine kept");
 		Assert.True(third != null, "new spine destroyed");
+	}
+
+	[Fact]
+	public void Dispel_buff_removes_the_debuffs_and_leaves_the_role_as_it_is()
+	{
+		RoleBase role = MakeRole();
+		BuffController controller = role.m_buffController;
+		controller.AddBuff(1, role, SkillBuff(7003, BaseBuff.BuffType.Silence, 5f), null, null);
+
+		Assert.IsType<DisperseBuffData>(controller.AddBuff(2, role, SkillBuff(7004, BaseBuff.BuffType.Disperse, 1f), null, null));
+
+		// The silence (a debuff, state 1) is gone at once and its component at the next step; the role is no animal.
+		Assert.Empty(role.GetComponent<SilenceBuff>().buffs);
+		Assert.False(controller.isChangeAnimal);
+		EngineHost.RunFrames(2);
+		Assert.False(controller.isSilence);
+		Assert.Null(role.GetComponent<SilenceBuff>());
+		Assert.False(controller.isChangeAnimal);
 	}
 }

@@ -10,23 +10,11 @@ namespace Battle.Buff
         {
         }
         /// <summary>
-        /// isChangeAnimal is set on every tick while the base reports the buff as active.
-        /// </summary>
-        public override bool ProcessBuff(float deltaTime)
-        {
-            if (base.ProcessBuff(deltaTime))
-            {
-                buffController.isChangeAnimal = true;
-                return true;
-            }
-            return false;
-        }
-        /// <summary>
-        /// The data created here is TurnedSmallAnimalsBuffData.
+        /// The data created here is DisperseBuffData, which removes the holder's debuffs.
         /// </summary>
         protected override BaseBuffData CreateBuffData()
         {
-            return new TurnedSmallAnimalsBuffData();
+            return new DisperseBuffData();
         }
     }
 }

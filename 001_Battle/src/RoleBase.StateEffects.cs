@@ -850,6 +850,10 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                 }
 
                 HitTriggerController controller = createObject.GetComponent<HitTriggerController>();
+                if (!controller)
+                {
+                    controller = createObject.AddComponent<HitTriggerController>();
+                }
                 controller.m_Transform.position = effectPos;
                 controller.m_Transform.rotation = effectRotation;
 
@@ -886,11 +890,6 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                         var offset = controller.m_Transform.position - stateTest.BattleStageObject.m_transform.position;
                         controller.SetTarget(stateTest.BattleStageObject.m_transform, offset);
                     }
-                }
-
-                if (!controller)
-                {
-                    controller = createObject.AddComponent<HitTriggerController>();
                 }
 
                 if (!stateTest.CurrentData.hitTriggerControllerDict.ContainsKey(hit))

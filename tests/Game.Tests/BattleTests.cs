@@ -1,6 +1,7 @@
 // The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
 // InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
-// and a buff that a role's BuffController takes, applies and ends after its time, and a dispel.
+// a buff that a role's BuffController takes, applies and ends after its time, and a dispel; a hit's trigger that
+// a role's attack state builds.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -403,5 +404,47 @@ public class BattleTests : System.IDisposable
 		Assert.False(controller.isSilence);
 		Assert.Null(role.GetComponent<SilenceBuff>());
 		Assert.False(controller.isChangeAnimal);
+	}
+
+	// A hit whose trigger prefab (fight/eff, loaded) holds no HitTriggerController: the role's attack state builds
+	// the hit's trigger from it with the controller added.
+	[Fact]
+	public void Hit_trigger_made_from_a_prefab_without_its_controller_gets_one()
+	{
+		Cached();
+		LoadManager.CreateInstance(false);
+		try
+		{
+			EngineHost.RegisterAssetBundle("fight/eff", new Dictionary<string, Object> { { "hitbox", EngineHost.CreatePrefab("hitbox", typeof(BoxCollider2D)) } });
+			AssetBundles.AssetBundleManager.LoadedAssetBundles["fight/eff"] = new AssetBundles.AssetBundleRef(AssetBundle.LoadFromFile("fight/eff"));
+			LoadManager.GetBundleAsset("fight/eff", "hitbox", o => { });
+			Assert.True(EngineHost.RunUntil(() => LoadManager.GetBundleAsset<GameObject>("fight/eff", "hitbox") != null, 5f));
+
+			RoleBase role = MakeRole();
+			var data = ScriptableObject.CreateInstance<global::Battle.SObject.StateTestHit_SObject>();
+			data.hits = new[] { new global::Battle.Hit { id = "1", activeTimeBegin = 0.3f, activeTimeEnd = 0.5f, hitType = global::Battle.Enum.HitType.Hit,
+				getTargetType = global::Battle.Enum.GetTargetType.Opponent | global::Battle.Enum.GetTargetType.NoSelf | global::Battle.Enum.GetTargetType.LockTarget,
+				hitTriggers = new[] { new HitTriggerInfo { duration = 0f, triggerPrefabVo = new EffGobj { ab = "fight/eff", name = "hitbox" } } } } };
+			var behaviour = ScriptableObject.CreateInstance<global::Battle.SMBehaviour.Common.StateTestHit>();
+			behaviour.stateName = "Attack1";
+			behaviour.data = data;
+			var ac = new RuntimeAnimatorController { name = "role_ac", animationClips = new[] {
+				new AnimationClip { name = "Idle", length = 1f, isLooping = true }, new AnimationClip { name = "Attack1", length = 0.8f } } };
+			EngineHost.AddStateBehaviour(ac, "Attack1", behaviour);
+			role.animator.runtimeAnimatorController = ac;
+			role.InitCustomSMBs();
+			var attack = role.animator.GetBehaviours<global::Battle.SMBehaviour.Common.StateTestHit>().Single();
+			role.animator.Play("Attack1");
+
+			Assert.True(EngineHost.RunUntil(() => attack.CurrentData != null && attack.CurrentData.hitTriggerControllerDict.Count > 0, 1f));
+			HitTriggerController trigger = attack.CurrentData.hitTriggerControllerDict[attack.CurrentData.hits[0]].Single();
+			Assert.StartsWith("hitbox", trigger.name);
+			Assert.Same(attack.CurrentData.hits[0], trigger.hit);
+		}
+		finally
+		{
+			ClearLoads();
+			AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
+		}
 	}
 }

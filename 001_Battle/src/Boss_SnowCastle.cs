@@ -689,7 +689,6 @@ public class Boss_SnowCastle : Enmey {
 			this._data.hp -= _hp;
 			GameInfo.HurtType hurtType = (_hurt.crit ? GameInfo.HurtType.Crit : GameInfo.HurtType.Ordinary);
 			this.SetUIBloodHurt(_hp, hurtType, false);
-			this.HpZero(false);
 			if (!ValueBar.isRecovering)
 			{
 				this.hitRecover -= _hurt.hitRecover;
@@ -700,6 +699,7 @@ public class Boss_SnowCastle : Enmey {
 				// damage then removes 150 hp in all.
 				this._data.hp -= _hp * 0.5f;
 			}
+			this.HpZero(false);
 			if (this.hitRecover <= 0f) {
 				if (!curStatus.Equals("Attack1") && !curStatus.Equals("Attack3") 
 					&& !curStatus.Equals("Attack4") && !curStatus.Equals("Attack6")) {

@@ -1,7 +1,7 @@
 // The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
 // InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
 // a buff that a role's BuffController takes, applies and ends after its time, and a dispel; a hit's trigger that
-// a role's attack state builds.
+// a role's attack state builds; the snow castle boss's hurt.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -445,6 +445,40 @@ public class BattleTests : System.IDisposable
 		{
 			ClearLoads();
 			AssetBundles.AssetBundleManager.ResetAssetBundleManagerInfo();
+		}
+	}
+
+	// The snow castle boss in phase 1 with its hit recovery used up: the hit's extra half damage takes its hp to zero.
+	[Fact]
+	public void Snow_castle_boss_dies_of_the_extra_half_damage_of_a_hit()
+	{
+		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+		new GameObject("Container", typeof(RectTransform)).tag = "container";
+		// the pool's free hurt number that shows the hit
+		var number = new GameObject("hurtnumber", typeof(RectTransform), typeof(UnityEngine.UI.Text));
+		number.transform.localScale = Vector3.zero;
+		var pool = GameInfo.HurtList;
+		GameInfo.HurtList = new List<HurtNumber> { Add<HurtNumber>(number, ("_customfont", Enumerable.Range(0, 6).Select(i => new CustomFont()).ToArray())) };
+		try
+		{
+			GameObject prefab = EngineHost.CreatePrefab("b_snow_castle", typeof(Rigidbody2D), typeof(BoxCollider2D));
+			EngineHost.CreateChild(prefab, "BodyTrigger", typeof(BoxCollider2D));
+			Add<Boss_SnowCastle>(prefab, ("aBodyL", EngineHost.CreateChild(prefab, "BodyL", typeof(Animator))), ("aBody", EngineHost.CreateChild(prefab, "Body", typeof(Animator))),
+				("aBodyR", EngineHost.CreateChild(prefab, "BodyR", typeof(Animator))), ("bloodTrackL", EngineHost.CreateChild(prefab, "BloodL", typeof(BloodTrack))),
+				("bloodTrackR", EngineHost.CreateChild(prefab, "BloodR", typeof(BloodTrack))));
+			var boss = Object.Instantiate(prefab).GetComponent<Boss_SnowCastle>();
+			typeof(RoleBase).GetField("_data", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(boss, new FightRoleVo { type = "enemy", hp = 120, maxHp = 1000, IsBoss = true });
+			boss.hitRecover = 0f;
+
+			// 100 damage leaves 20 hp, and its extra half (50) the rest.
+			boss.Hurt(new HurtVo { hurt = 100 }, null);
+
+			Assert.True(boss.IsDie);
+			Assert.Equal(0f, boss.Data.hp);
+		}
+		finally
+		{
+			GameInfo.HurtList = pool;
 		}
 	}
 }

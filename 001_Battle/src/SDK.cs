@@ -122,9 +122,8 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".login" 
                                            + "&username=" + account
-                                           + "&password=" + password
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
 
 
@@ -162,6 +161,7 @@ public class SDK {
 
 
 
+        request.AddField ("password", password);
         request.Send ();
 
     }
@@ -291,10 +291,9 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".register" 
                                            + "&username=" + account 
-                                           + "&password=" + password
                                            + "&email=" + email
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
             HttpRequestFinished ( req,  res,  (data)=>{
 
@@ -310,6 +309,7 @@ public class SDK {
         });
 
 
+        request.AddField ("password", password);
         request.Send ();
     }
 
@@ -321,10 +321,9 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".register2" 
                                            + "&mobile=" + mobile
-                                           + "&password=" + password
                                            +"&token="+ token
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
             HttpRequestFinished ( req,  res, (data)=>{
 
@@ -341,6 +340,7 @@ public class SDK {
         });
 
 
+        request.AddField ("password", password);
         request.Send ();
     }
 
@@ -408,10 +408,9 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".resetPass" 
                                            + "&username=" + account 
-                                           + "&password=" + newPwd 
                                            + "&token=" +token
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
             HttpRequestFinished ( req,  res,  (data)=>{
 
@@ -423,6 +422,7 @@ public class SDK {
         });
 
 
+        request.AddField ("password", newPwd);
         request.Send ();
     }
 
@@ -432,10 +432,8 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".changePass" 
                                            + "&username=" + account 
-                                           + "&password=" + oldPwd
-                                           + "&password2=" + newPwd
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
 
             HttpRequestFinished ( req,  res,  (data)=>{
@@ -448,6 +446,8 @@ public class SDK {
         });
 
 
+        request.AddField ("password", oldPwd);
+        request.AddField ("password2", newPwd);
         request.Send ();
     }
 
@@ -457,20 +457,16 @@ public class SDK {
         Debug.Log ( ServerConfig.authURL
             + "?api=" + ServerConfig.AUTHAPI_NAME + ".changeName"
             + "&username=" + username
-            + "&password=***"
             + "&username2=" + username2
-            + "&password2=***"
             +"&email=" +email
             + "&channelid=" + GlobalData.I.channelID);
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
             + "?api=" + ServerConfig.AUTHAPI_NAME + ".changeName" 
             + "&username=" + username 
-            + "&password=" + pwd
             + "&username2=" + username2
-            + "&password2=" + pwd2
             +"&email=" +email
             + "&channelid=" + GlobalData.I.channelID
-        ), (req, res) => {
+        ), BestHTTP.HTTPMethods.Post, (req, res) => {
             
             HttpRequestFinished ( req,  res,  (data)=>{
 
@@ -485,6 +481,8 @@ public class SDK {
         });
         
         
+        request.AddField ("password", pwd);
+        request.AddField ("password2", pwd2);
         request.Send ();
     }
   
@@ -517,10 +515,9 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".boundEmail" 
                                            + "&username=" + account
-                                           + "&password=" + password
                                            + "&email=" + email
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
 
             HttpRequestFinished ( req,  res,  (data)=>{
@@ -532,6 +529,7 @@ public class SDK {
 
         });
 
+        request.AddField ("password", password);
         request.Send ();
     }
 
@@ -542,11 +540,10 @@ public class SDK {
         BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest (new Uri (ServerConfig.authURL 
                                            + "?api=" + ServerConfig.AUTHAPI_NAME + ".boundMobile" 
                                            + "&username=" + account
-                                           + "&password=" + password
                                            + "&mobile=" + mobile
                                            + "&token=" + token
                                            + "&channelid=" + GlobalData.I.channelID
-                                           ), (req, res) => {
+                                           ), BestHTTP.HTTPMethods.Post, (req, res) => {
 
 
             HttpRequestFinished ( req,  res,  (data)=>{
@@ -562,6 +559,7 @@ public class SDK {
 
         });
 
+        request.AddField ("password", password);
         request.Send ();
     }
 

@@ -1,8 +1,9 @@
-// Stand-in for BestHTTP's HTTPRequest: a GET sent with HttpClient on a worker thread; the result and the
-// callback arrive on the engine's main loop (EngineHost.Post). As in BestHTTP it is an IEnumerator that a
-// coroutine steps until the request is done.
+// Stand-in for BestHTTP's HTTPRequest: a GET, or a POST of its form fields (url-encoded), sent with HttpClient on
+// a worker thread; the result and the callback arrive on the engine's main loop (EngineHost.Post). As in BestHTTP
+// it is an IEnumerator that a coroutine steps until the request is done.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -10,6 +11,12 @@ using UnityEngine;
 namespace BestHTTP
 {
 	public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
+
+	public enum HTTPMethods : byte
+	{
+		Get,
+		Post
+	}
 
 	public enum HTTPRequestStates
 	{
@@ -24,6 +31,8 @@ namespace BestHTTP
 	{
 		public Uri Uri { get; private set; }
 		readonly OnRequestFinishedDelegate callback;
+		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public HTTPMethods MethodType { get; set; }
 		public HTTPResponse Response { get; private set; }
 		public HTTPRequestStates State { get; private set; }
 		public int DownloadLength { get; private set; }
@@ -42,6 +51,16 @@ namespace BestHTTP
 			StreamFragmentSize = 4 * 1024;
 		}
 
+		public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback) : this(uri, callback)
+		{
+			MethodType = methodType;
+		}
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(new KeyValuePair<string, string>(fieldName, value));
+		}
+
 		public HTTPRequest Send()
 		{
 			State = HTTPRequestStates.Processing;
@@ -53,7 +72,7 @@ namespace BestHTTP
 				try
 				{
 					using (var client = new HttpClient(new SocketsHttpHandler { ConnectTimeout = connect }) { Timeout = total })
-					using (var reply = await client.GetAsync(Uri))
+					using (var reply = MethodType == HTTPMethods.Post ? await client.PostAsync(Uri, new FormUrlEncodedContent(fields)) : await client.GetAsync(Uri))
 					{
 						response = new HTTPResponse { StatusCode = (int)reply.StatusCode, Data = await reply.Content.ReadAsByteArrayAsync(), fragmentSize = StreamFragmentSize };
 					}

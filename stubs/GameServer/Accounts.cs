@@ -1,5 +1,6 @@
 // Stand-in for the game's account server (authURL ?api=User2.xxx / ENUser.xxx, SDK.login and Client.err): accounts with
-// passwords; a login answers the openid (as "uid") and a new sessionkey, which the world server then checks.
+// passwords (which the game sends in the form body); a login answers the openid (as "uid") and a new sessionkey, which
+// the world server then checks.
 // Refusals answer {"err": text, "code": n} as SDK.HttpRequestFinished reads them: 1001 no such account,
 // 1002 wrong password, 1003 name taken, 1004 name or password too short, 1005 mail taken, 1006 wrong code.
 using System;

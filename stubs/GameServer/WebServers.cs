@@ -1,6 +1,7 @@
 // Stand-in for the game's HTTP servers: the download server (GG.php answers the base address of the bundles,
 // and the files of the cdn folder are served below it), the account server (Accounts) and the payment server
-// (GenOrder.php makes an order that stays unpaid; ?cporderid= answers its status: nothing was paid).
+// (GenOrder.php makes an order that stays unpaid; ?cporderid= answers its status: nothing was paid). Each reads
+// its parameters from the query and from a url-encoded form body alike.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -9,6 +10,7 @@ using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace GameServer
 {
@@ -67,7 +69,12 @@ namespace GameServer
 		void Serve(HttpListenerContext c)
 		{
 			string path = c.Request.Url.AbsolutePath;
-			NameValueCollection q = c.Request.QueryString;
+			NameValueCollection q = new NameValueCollection(c.Request.QueryString);
+			if (c.Request.HasEntityBody)
+			{
+				using (StreamReader form = new StreamReader(c.Request.InputStream, c.Request.ContentEncoding))
+					q.Add(HttpUtility.ParseQueryString(form.ReadToEnd()));
+			}
 			int status = 200;
 			byte[] body;
 			string type = "application/json";

@@ -413,6 +413,37 @@ public class JobsStartTests : IDisposable
 		Assert.False(sdk.isVisitor);
 	}
 
+	// The login sends its password in the request's form body, not in its address, which proxies and server logs keep.
+	[Fact]
+	public void LoginSendsThePasswordInTheBody()
+	{
+		Version();
+		Channel(1);
+		EngineHost.RealTime = true;
+		HttpListener listener = new HttpListener();
+		string host = "http://127.0.0.1:" + ServerLinkTests.FreePorts(1)[0] + "/";
+		listener.Prefixes.Add(host);
+		listener.Start();
+		undo.Add(listener.Close);
+		string auth = ServerConfig.authURL;
+		undo.Add(() => ServerConfig.authURL = auth);
+		ServerConfig.authURL = host + "auth/amfphp/Services/Star.php";
+
+		Dictionary<string, object> refused = null;
+		SDK.Instance.Login("player1", "secret1", (u, s) => Assert.Fail("no server answered"), d => refused = d);
+		System.Threading.Tasks.Task<HttpListenerContext> sent = listener.GetContextAsync();
+		Assert.True(EngineHost.RunUntil(() => sent.IsCompleted, 10f));
+		HttpListenerRequest request = sent.Result.Request;
+		Assert.DoesNotContain("secret1", request.Url.ToString());
+		Assert.Equal("player1", request.QueryString["username"]);
+		Assert.Equal("password=secret1", new StreamReader(request.InputStream).ReadToEnd());
+		byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"err\":\"wrong password\",\"code\":\"1002\"}");
+		sent.Result.Response.OutputStream.Write(reply, 0, reply.Length);
+		sent.Result.Response.Close();
+		Assert.True(EngineHost.RunUntil(() => refused != null, 10f));
+		Assert.Equal("1002", refused["code"].ToString());
+	}
+
 	// The rule ServerLinkTests does not take: a zone server on the world server's port is refused (the
 	// game shows a notice) and no link is opened.
 	[Fact]

@@ -9,20 +9,20 @@ namespace midetec
 		public Action OnVaildFail;
 		protected XorInt isInit = 0;
 		protected XorInt isOpen = 1;
-		Dictionary<string,ValidationObject> _dic = new Dictionary<string, ValidationObject>(); 
+		protected Dictionary<string,ValidationObject> _dic = new Dictionary<string, ValidationObject>(); 
 		public ValidationTool ()
 		{
 
 		}
 
-		public bool IsOpen ()
+		public virtual bool IsOpen ()
 		{
 			// The vType row is read again on every call; a missing row would throw.
 			Base_game_data bgd = DBManager.I.DBH.SelectFirstDB<Base_game_data>("base_game_data", "name='vType'", string.Empty);
 			return bgd.data.Equals("1");
 		}
 
-		public void Init ()
+		public virtual void Init ()
 		{
 			// The check table is built once; after OnDestroy resets isInit, the next call builds
 			// it again.
@@ -80,7 +80,7 @@ namespace midetec
 			this.OnVaildFail = null;
 		}
 
-		public bool IsInit ()
+		public virtual bool IsInit ()
 		{
 			return 1 == this.isInit;
 		}

@@ -84,6 +84,12 @@ public class User_options
         string[] array = setting.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         int length = array.Length;
 
+        if (length > 3)
+        {
+            // Assigned through the field before the three setters below, which push their own flag
+            // combined with this stopAll value to the audio.
+            _isStopAllMusic = array[3] == "1" ? true : false;
+        }
         if (length > 0)
         { 
             // Going through the property setters applies each value to the audio at once. Anything
@@ -97,13 +103,6 @@ public class User_options
         if (length > 2)
         {
             isPlayUiMusic = array[2] == "1" ? true : false;
-        }
-        if (length > 3)
-        {
-            // Assigned through the field, so unlike the other three settings nothing is pushed to
-            // the audio. The three setters above run before this line, so they combine their own
-            // flag with whatever stopAll value this object already held.
-            _isStopAllMusic = array[3] == "1" ? true : false;
         }
 
     }

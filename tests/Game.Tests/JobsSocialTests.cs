@@ -292,6 +292,23 @@ public class JobsSocialTests : IDisposable
 			DarkTonic.MasterAudio.MasterAudio.MixerMuted = mixer;
 		}
 	}
+	// A first options reply with stop-all on silences the town's music and the UI at once, with no place change.
+	[Fact]
+	public void OptionsReplyWithStopAllSilencesAtOnce()
+	{
+		bool playlists = DarkTonic.MasterAudio.MasterAudio.PlaylistsMuted, mixer = DarkTonic.MasterAudio.MasterAudio.MixerMuted;
+		try
+		{
+			Assert.True(Before("{\"user_options\":{\"uid\":7,\"setting\":\"1,1,1,1\"}}").success);
+			Assert.True(DarkTonic.MasterAudio.MasterAudio.PlaylistsMuted);
+			Assert.True(DarkTonic.MasterAudio.MasterAudio.MixerMuted);
+		}
+		finally
+		{
+			DarkTonic.MasterAudio.MasterAudio.PlaylistsMuted = playlists;
+			DarkTonic.MasterAudio.MasterAudio.MixerMuted = mixer;
+		}
+	}
 	// Guild war: the team lists of the GuildFight replies as GuildFightList hands them to
 	// Port_GuildFight.LoadUserData, the rematch pair and the empty-slot rule of the line-up screen.
 	[Fact]

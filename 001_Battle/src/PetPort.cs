@@ -1133,8 +1133,8 @@ public class PetPort
                 int[] overMats = IsRoleUpgradeSkillMatEnough(up, us);
 
                 // A failed prerequisite returns 1 when the skill depends on other skills and 2
-                // when it depends only on the level. Material codes are mapped as 0 to 4 and 2 to
-                // 3.
+                // when it depends only on the level. Material codes are mapped as 0 and 1 (gold)
+                // to 4, 2 (items) to 3 and 3 (role level) to 2.
                 if (isdepend)
                 {
                     //存在前置依赖的并且前置没有学习过技能 
@@ -1153,7 +1153,7 @@ public class PetPort
 
                 }
 
-                if (overMats[0] == 0)
+                if (overMats[0] == 0 || overMats[0] == 1)
                 {
                     return new int[] { 4 };
                 }
@@ -1161,6 +1161,11 @@ public class PetPort
                 if (overMats[0] == 2)
                 {
                     return new int[] { 3 };
+                }
+
+                if (overMats[0] == 3)
+                {
+                    return new int[] { 2 };
                 }
 
             }

@@ -109,9 +109,10 @@ public class TipSkillInfo: UIDataController<TipSkillInfoVo>
                                     string skillName = targetSkill.name;
                                     int need_lv = kvp.Value;
 
-                                    // Each requirement line shows the level set by the unlock
-                                    // record, and the same value for every prerequisite skill.
-                                    int curSkillLv = skill_open.lv;
+                                    // Each requirement line shows the pet's own level of that
+                                    // prerequisite skill (0 when the pet has no such skill yet).
+                                    User_skill curSkill = Data.uPet.Skills.Find(d => d.BSkill.sort == kvp.Key);
+                                    int curSkillLv = curSkill != null ? curSkill.lv : 0;
 
                                     active += Language.Get(12118, new string[] { skillName, Func.Obj2StringNumber(need_lv), Func.Obj2StringNumber(curSkillLv) });
                                 }

@@ -101,6 +101,28 @@ public class TapsShops : System.IDisposable
 		}
 	}
 
+	// The ways to get potion 1001 (a VIP level's prize), then (the panel shown again) those of 1003, which nothing gives: no
+	// row of the first stays.
+	[Fact]
+	public void GetWayToOfAnItemWithNoWayShowsNoRowOfTheOneBefore()
+	{
+		host = new PanelHost();
+		InTown();
+		GetWayTo.GetWayTo ways = host.Open("GetWayTo", "i_1001:0").GetComponent<GetWayTo.GetWayTo>();
+		Assert.NotEmpty(PanelHost.Shown<GetWayTo.GetWayCellTo>(ways));
+		host.Open("GetWayTo", "i_1003:0");
+		Assert.Empty(PanelHost.Shown<GetWayTo.GetWayCellTo>(ways));
+	}
+
+	// A rune's ways shown for its bare id tell one rune's properties.
+	[Fact]
+	public void GetWayToOfABareRuneIdTellsItsProperties()
+	{
+		host = new PanelHost(Row("INSERT INTO base_rune (id, name, quality, lv, property) VALUES (?, ?, ?, ?, ?)", 301, "a", 1, 1, "{\"hp\":10}"));
+		InTown();
+		Assert.Contains("10", TextOf(host.Open("GetWayTo", "f_301").GetComponent<GetWayTo.GetWayTo>(), "txt_info"));
+	}
+
 	// The summon panel's rows: two heroes to draw and the pool of VIP 1 (on base.sql's level), which the pool pages' VIP tip names.
 	static readonly object[][] DrawRows =
 	{

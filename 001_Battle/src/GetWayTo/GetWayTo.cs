@@ -102,13 +102,13 @@ namespace GetWayTo
             txt_name.text = cellComm.Data.name;
             txt_info.text = cellComm.Data.info;
             var type = cellComm.Data.originData.GetType();
-            // For a rune, the info text shows its properties scaled by the count. The count is
-            // then zeroed so the icon shows no number.
+            // For a rune, the info text shows its properties scaled by the count (one rune's for a
+            // bare id, whose count is 0). The count is then zeroed so the icon shows no number.
             if (type == typeof(Base_rune))
             {
                 Property pro = new Property();
                     pro.InitValueFromJson((cellComm.Data.originData as Base_rune).property);
-                    pro = pro * (float)cellComm.Data.num;
+                    pro = pro * (float)Math.Max(1, cellComm.Data.num);
                     txt_info.text = pro.ToStringArray("+").ToString(" ");
                     cellComm.Data.num = 0;
                     cellComm.UpdateUI();
@@ -166,9 +166,11 @@ namespace GetWayTo
                 var temString = cellComm.Data.award;
                 temarrPF = DataPort.getWay.GetData(temString);
             }
-            // With no source data the list stays empty and the table is never reloaded.
+            // With no source data the list stays empty and the table is reloaded empty, so no row
+            // of an item shown before stays.
             if (temarrPF == null)
             {
+                view.ReloadData(-2);
                 return;
             }
             GetWayToVo CardPokedex = null;

@@ -135,6 +135,7 @@ public class SuperEquipController : MonoBehaviour
     {
         if(needUpdate)
         {
+            superEquipNum = DataPort.artifact.queueNotSort.Count;
             UpdateUI();
             UpdateSuperEquipIcon();
         }

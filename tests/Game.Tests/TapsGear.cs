@@ -78,6 +78,18 @@ public class TapsGear : System.IDisposable
 		Assert.True(Panel<SuperEquipPropertyInfo>("SuperEquip").gameObject.activeSelf);
 	}
 
+	// An artifact that the page's opening reply brings (the player owned none before) shows as owned: its name.
+	[Fact]
+	public void ArtifactOfTheOpeningReplyShowsAsOwned()
+	{
+		host = new PanelHost();
+		PanelHost.Before("{\"serverTime\":1000,\"user\":{\"uid\":7,\"roleId\":1001,\"lv\":30}," + TownLogin(7) + "}");
+		host.Open("SuperEquip");
+		host.Sent("Artifact.init");
+		host.Reply("{\"user_artifact\":{\"id\":1,\"uid\":7,\"aid\":1,\"lv\":1,\"spec\":\"2,1,1,0,0,0,0,0\",\"slv\":0}}");
+		Assert.Equal("Artifact 1", TextOf(Panel<SuperEquipController>("SuperEquip"), "txtName"));
+	}
+
 	// The last point's activation makes every point active: the activation tab turns into the disk page. Its
 	// rise to level 2 (for the potion of the bag) shows the role's gain; the page shows the top level once it closes.
 	[Fact]

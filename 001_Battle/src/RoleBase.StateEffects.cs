@@ -111,14 +111,14 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                 }
                 else if (particleEffect.particleEffect.positionOffSetSpace == Space.Root)
                 {
-                    // baseLine is null when the position base is Target with no target;
-                    // TransformVector would then throw.
+                    // A Target position base with no target falls back to the caster, as the
+                    // placement above does.
                     Transform baseLine = null;
                     if (particleEffect.particleEffect.baseUponPosition == GameObjectBasedUpon.Target && spawnTarget != null)
                     {
                         baseLine = spawnTarget;
                     }
-                    else if (particleEffect.particleEffect.baseUponPosition == GameObjectBasedUpon.Root)
+                    else
                     {
                         baseLine = stateTest.BattleStageObject.m_transform;
                     }
@@ -144,13 +144,13 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                 }
                 else if (particleEffect.particleEffect.rotationSpace == Space.Root)
                 {
-                    // Same null case for rotation as for position.
+                    // Same fallback for rotation as for position.
                     Transform baseLine = null;
                     if (particleEffect.particleEffect.baseUponRotation == GameObjectBasedUpon.Target && spawnTarget != null)
                     {
                         baseLine = spawnTarget;
                     }
-                    else if (particleEffect.particleEffect.baseUponRotation == GameObjectBasedUpon.Root)
+                    else
                     {
                         baseLine = stateTest.BattleStageObject.m_transform;
                     }
@@ -790,7 +790,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                     {
                         baseLine = spawnTarget;
                     }
-                    else if (hit.hitTriggers[hitTriggerIndex].baseUponPosition == GameObjectBasedUpon.Root)
+                    else
                     {
                         baseLine = stateTest.BattleStageObject.m_transform;
                     }
@@ -817,7 +817,7 @@ public partial class RoleBase : BattleStageObject, IAIRole, IUIRole, Battle.IOnT
                     {
                         baseLine = spawnTarget;
                     }
-                    else if (hit.hitTriggers[hitTriggerIndex].baseUponRotation == GameObjectBasedUpon.Root)
+                    else
                     {
                         baseLine = stateTest.BattleStageObject.m_transform;
                     }

@@ -406,6 +406,27 @@ public class BattleTests : System.IDisposable
 		Assert.False(controller.isChangeAnimal);
 	}
 
+	// The role's attack state (Attack1) with one hit of the given trigger and no target, played until the trigger is made.
+	static global::Battle.SMBehaviour.Common.StateTestHit Attack(RoleBase role, HitTriggerInfo trigger)
+	{
+		var data = ScriptableObject.CreateInstance<global::Battle.SObject.StateTestHit_SObject>();
+		data.hits = new[] { new global::Battle.Hit { id = "1", activeTimeBegin = 0.3f, activeTimeEnd = 0.5f, hitType = global::Battle.Enum.HitType.Hit,
+			getTargetType = global::Battle.Enum.GetTargetType.Opponent | global::Battle.Enum.GetTargetType.NoSelf | global::Battle.Enum.GetTargetType.LockTarget,
+			hitTriggers = new[] { trigger } } };
+		var behaviour = ScriptableObject.CreateInstance<global::Battle.SMBehaviour.Common.StateTestHit>();
+		behaviour.stateName = "Attack1";
+		behaviour.data = data;
+		var ac = new RuntimeAnimatorController { name = "role_ac", animationClips = new[] {
+			new AnimationClip { name = "Idle", length = 1f, isLooping = true }, new AnimationClip { name = "Attack1", length = 0.8f } } };
+		EngineHost.AddStateBehaviour(ac, "Attack1", behaviour);
+		role.animator.runtimeAnimatorController = ac;
+		role.InitCustomSMBs();
+		var attack = role.animator.GetBehaviours<global::Battle.SMBehaviour.Common.StateTestHit>().Single();
+		role.animator.Play("Attack1");
+		Assert.True(EngineHost.RunUntil(() => attack.CurrentData != null && attack.CurrentData.hitTriggerControllerDict.Count > 0, 1f));
+		return attack;
+	}
+
 	// A hit whose trigger prefab (fight/eff, loaded) holds no HitTriggerController: the role's attack state builds
 	// the hit's trigger from it with the controller added.
 	[Fact]
@@ -420,23 +441,7 @@ public class BattleTests : System.IDisposable
 			LoadManager.GetBundleAsset("fight/eff", "hitbox", o => { });
 			Assert.True(EngineHost.RunUntil(() => LoadManager.GetBundleAsset<GameObject>("fight/eff", "hitbox") != null, 5f));
 
-			RoleBase role = MakeRole();
-			var data = ScriptableObject.CreateInstance<global::Battle.SObject.StateTestHit_SObject>();
-			data.hits = new[] { new global::Battle.Hit { id = "1", activeTimeBegin = 0.3f, activeTimeEnd = 0.5f, hitType = global::Battle.Enum.HitType.Hit,
-				getTargetType = global::Battle.Enum.GetTargetType.Opponent | global::Battle.Enum.GetTargetType.NoSelf | global::Battle.Enum.GetTargetType.LockTarget,
-				hitTriggers = new[] { new HitTriggerInfo { duration = 0f, triggerPrefabVo = new EffGobj { ab = "fight/eff", name = "hitbox" } } } } };
-			var behaviour = ScriptableObject.CreateInstance<global::Battle.SMBehaviour.Common.StateTestHit>();
-			behaviour.stateName = "Attack1";
-			behaviour.data = data;
-			var ac = new RuntimeAnimatorController { name = "role_ac", animationClips = new[] {
-				new AnimationClip { name = "Idle", length = 1f, isLooping = true }, new AnimationClip { name = "Attack1", length = 0.8f } } };
-			EngineHost.AddStateBehaviour(ac, "Attack1", behaviour);
-			role.animator.runtimeAnimatorController = ac;
-			role.InitCustomSMBs();
-			var attack = role.animator.GetBehaviours<global::Battle.SMBehaviour.Common.StateTestHit>().Single();
-			role.animator.Play("Attack1");
-
-			Assert.True(EngineHost.RunUntil(() => attack.CurrentData != null && attack.CurrentData.hitTriggerControllerDict.Count > 0, 1f));
+			var attack = Attack(MakeRole(), new HitTriggerInfo { duration = 0f, triggerPrefabVo = new EffGobj { ab = "fight/eff", name = "hitbox" } });
 			HitTriggerController trigger = attack.CurrentData.hitTriggerControllerDict[attack.CurrentData.hits[0]].Single();
 			Assert.StartsWith("hitbox", trigger.name);
 			Assert.Same(attack.CurrentData.hits[0], trigger.hit);
@@ -480,5 +485,16 @@ public class BattleTests : System.IDisposable
 		{
 			GameInfo.HurtList = pool;
 		}
+	}
+
+	// A hit whose trigger is offset in root space from its target, made while the role has none: it is made at the role.
+	[Fact]
+	public void Hit_trigger_offset_from_a_missing_target_is_made_at_the_role()
+	{
+		RoleBase role = MakeRole();
+		var attack = Attack(role, new HitTriggerInfo { duration = 0f, castingOffSet = Vector3.right, castingOffSetSpace = global::Battle.Enum.Space.Root,
+			baseUponPosition = global::Battle.Enum.GameObjectBasedUpon.Target, baseUponRotation = global::Battle.Enum.GameObjectBasedUpon.Target });
+		HitTriggerController trigger = attack.CurrentData.hitTriggerControllerDict[attack.CurrentData.hits[0]].Single();
+		Assert.Equal(role.transform.position.x + 1f, trigger.transform.position.x, 3);
 	}
 }

@@ -1,7 +1,7 @@
 // The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
 // InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
 // a buff that a role's BuffController takes, applies and ends after its time, and a dispel; a hit's trigger that
-// a role's attack state builds; the snow castle boss's hurt.
+// a role's attack state builds; the snow castle boss's hurt; a later wave's appear place.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -496,5 +496,12 @@ public class BattleTests : System.IDisposable
 			baseUponPosition = global::Battle.Enum.GameObjectBasedUpon.Target, baseUponRotation = global::Battle.Enum.GameObjectBasedUpon.Target });
 		HitTriggerController trigger = attack.CurrentData.hitTriggerControllerDict[attack.CurrentData.hits[0]].Single();
 		Assert.Equal(role.transform.position.x + 1f, trigger.transform.position.x, 3);
+	}
+
+	// A later wave's enemy whose placement id has no rule of its own (7) appears in the middle.
+	[Fact]
+	public void Later_wave_enemy_of_an_unlisted_placement_appears_in_the_middle()
+	{
+		Assert.Equal(Vector3.zero, AppearManager.AppearPos(new FightRoleVo { type = "enemy", posId = 7 }, new AppearVo { isFirst = false }));
 	}
 }

@@ -284,6 +284,10 @@ namespace Battle
 				                //右
 				                pos.x = sceneRightX - 1;
 				                break;
+				            default:
+				                //中
+				                pos.x = 0;
+				                break;
                         }
 
 				        // Runs after the posId switch and overwrites its x for this unit name.

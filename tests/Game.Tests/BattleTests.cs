@@ -1,7 +1,8 @@
 // The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
 // InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
 // a buff that a role's BuffController takes, applies and ends after its time, and a dispel; a hit's trigger that
-// a role's attack state builds; the snow castle boss's hurt; a later wave's appear place.
+// a role's attack state builds; the snow castle boss's hurt; a later wave's appear place and a walking
+// figure's weapon revert.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -503,5 +504,21 @@ public class BattleTests : System.IDisposable
 	public void Later_wave_enemy_of_an_unlisted_placement_appears_in_the_middle()
 	{
 		Assert.Equal(Vector3.zero, AppearManager.AppearPos(new FightRoleVo { type = "enemy", posId = 7 }, new AppearVo { isFirst = false }));
+	}
+
+	// A walking figure with no left weapon renderer takes its weapon slot's default back.
+	[Fact]
+	public void Walking_figure_without_a_left_weapon_reverts_its_weapon()
+	{
+		GameObject prefab = EngineHost.CreatePrefab("walker");
+		var part = Add<DORVILIO.Walk.BodyPart>(prefab);
+		part.weaponR.sprite = Picture("sword");
+		part.weaponL = null;
+		var walker = Object.Instantiate(prefab).GetComponent<DORVILIO.Walk.BodyPart>();
+		walker.weaponR.sprite = null;
+
+		walker.revertDressOne(4);
+
+		Assert.Equal("sword", walker.weaponR.sprite.name);
 	}
 }

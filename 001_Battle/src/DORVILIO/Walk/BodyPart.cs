@@ -453,9 +453,10 @@ namespace DORVILIO.Walk
                             {
                                 this.weaponR.sprite = this._weaponR;
                             }
-                            // weaponL has no null check here, so it must be assigned whenever body
-                            // is.
-                            this.weaponL.sprite = this._weaponL;
+                            if (this.weaponL != null)
+                            {
+                                this.weaponL.sprite = this._weaponL;
+                            }
                             if (this.weaponL2 != null)
                             {
                                 this.weaponL2.sprite = this._weaponL2;

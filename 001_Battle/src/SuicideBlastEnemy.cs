@@ -57,11 +57,11 @@ public class SuicideBlastEnemy : RoleBase
 
     public override void ResetAI()
     {
-        // When the AI already has the wanted setup, the handlers are detached; otherwise the AI is
-        // switched to charging forward and the handlers are rebound by assignment, which replaces
-        // earlier subscribers.
-        if(this.AI == AIAtkType.BoarForward 
-            && this.AIIdle == AIIdleType.BoarNear)
+        // With no attack and no idle type the handlers are detached; otherwise the AI is switched
+        // to charging forward and the handlers are rebound by assignment, which replaces earlier
+        // subscribers.
+        if(this.AI == AIAtkType.None 
+            && this.AIIdle == AIIdleType.None)
         {
             this.aiManager.onChangeStatus -= this.OnChangeAction;
             this.aiManager.isAttacking -= this.IsAttacking;

@@ -1,8 +1,8 @@
 // The battle through the program's own code on the engine stand-in's frames: the first stage's battle from
 // InGameManager.Initialize through its states and its fight to its end call and result, and the next battle;
 // a buff that a role's BuffController takes, applies and ends after its time, and a dispel; a hit's trigger that
-// a role's attack state builds; the snow castle boss's hurt; a later wave's appear place and a walking
-// figure's weapon revert.
+// a role's attack state builds; the snow castle boss's hurt; a later wave's appear place, a walking figure's
+// weapon revert and a suicide blaster's AI.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -296,7 +296,7 @@ public class BattleTests : System.IDisposable
 		throw new System.IO.FileNotFoundException(file);
 	}
 
-	static RoleBase MakeRole()
+	static RoleBase MakeRole(System.Type type = null)
 	{
 		// The main camera and the parts that RoleBase.Awake looks for: its body and hurt triggers
 		// and its rigidbody.
@@ -305,7 +305,7 @@ public class BattleTests : System.IDisposable
 		new GameObject("BodyTrigger", typeof(BoxCollider2D)).transform.SetParent(go.transform);
 		new GameObject("HurtTrigger", typeof(BoxCollider2D)).transform.SetParent(go.transform);
 		new GameObject("Body", typeof(Animator)).transform.SetParent(go.transform);
-		var role = go.AddComponent<RoleBase>();
+		var role = (RoleBase)go.AddComponent(type ?? typeof(RoleBase));
 		role.SetTag("Enemy");
 		return role;
 	}
@@ -520,5 +520,19 @@ public class BattleTests : System.IDisposable
 		walker.revertDressOne(4);
 
 		Assert.Equal("sword", walker.weaponR.sprite.name);
+	}
+
+	// A suicide blaster set to charge forward and idle near gets its AI's handlers.
+	[Fact]
+	public void Suicide_blaster_set_to_charge_forward_is_driven_by_its_ai()
+	{
+		var enemy = (SuicideBlastEnemy)MakeRole(typeof(SuicideBlastEnemy));
+		enemy.AI = AIAtkType.BoarForward;
+		enemy.AIIdle = AIIdleType.BoarNear;
+
+		enemy.ResetAI();
+
+		Assert.Equal(AIAtkType.BoarForward, enemy.aiM.atkType);
+		Assert.NotNull(enemy.aiM.onChangeStatus);
 	}
 }
